@@ -1,0 +1,186 @@
+using System.Text;
+using System.ComponentModel;
+
+namespace DataReports.Barcodes
+{
+	internal class Code39ExtendedGraphics : Code39Graphics
+	{
+		private static string validCharSet_pm;
+		
+		#region Constructor
+		static Code39ExtendedGraphics()
+		{
+			validCharSet_pm = charsetAll;
+		}
+
+		internal Code39ExtendedGraphics()
+		{}
+
+		#endregion Constructor
+
+		#region Abstract Property Implementation
+
+		internal override BarCodeType BarcodeType
+		{
+			get
+			{
+				return BarCodeType.Code39Extended;
+			}
+		}
+
+		[Browsable(false),EditorBrowsable(EditorBrowsableState.Never)]
+		internal override bool CodeTextAsSymbol
+		{
+			get{return false;}
+			set{}
+		}
+
+		#endregion Abstract Property Implementation
+
+		#region Methods
+
+		internal override string GetValidCharSet()
+		{
+			return validCharSet_pm;
+		}
+
+		internal override float MeasureWidth(bool processData_pm)
+		{
+			if(processData_pm)
+				IntializeData();
+			
+			return base.MeasureWidth(false);
+		}
+
+		internal override void IntializeData()
+		{
+			this._codeData = EncodeData_pm(this._codeText);
+
+			if(this.EnableCheckSum)
+			{
+				this._codeData += Code39Graphics.GetCheckDigit(this._codeData).ToString();
+			}
+
+			this._codeData = "*" + this._codeData + "*";
+		}
+
+		private string GetExtendedCode_pm(char c)
+		{
+			switch(c)
+			{
+				case (char)0: return "%U";
+				case (char)1: return "$A";
+				case (char)2: return "$B";
+				case (char)3: return "$C";
+				case (char)4: return "$D";
+				case (char)5: return "$E";
+				case (char)6: return "$F";
+				case (char)7: return "$G";
+				case (char)8: return "$H";
+				case (char)9: return "$I";
+				case (char)10: return "$J";
+				case (char)11: return "$K";
+				case (char)12: return "$L";
+				case (char)13: return "$M";
+				case (char)14: return "$N";
+				case (char)15: return "$O";
+				case (char)16: return "$P";
+				case (char)17: return "$Q";
+				case (char)18: return "$R";
+				case (char)19: return "$S";
+				case (char)20: return "$T";
+				case (char)21: return "$U";
+				case (char)22: return "$V";
+				case (char)23: return "$W";
+				case (char)24: return "$X";
+				case (char)25: return "$Y";
+				case (char)26: return "$Z";
+				case (char)27: return "%A";
+				case (char)28: return "%B";
+				case (char)29: return "%C";
+				case (char)30: return "%D";
+				case (char)31: return "%E";
+				case '!': return "/A";
+				case '"': return "/B";
+				case '#': return "/C";
+				case '$': return "/D";
+				case '%': return "/E";
+				case '&': return "/F";
+				case '\'': return "/G";
+				case '(': return "/H";
+				case ')': return "/I";
+				case '*': return "/J";
+				case '+': return "/K";
+				case ',': return "/L";
+				case '/': return "/O";
+				case ':': return "/Z";
+				case ';': return "%F";
+				case '<': return "%G";
+				case '=': return "%H";
+				case '>': return "%I";
+				case '?': return "%J";
+				case '@': return "%V";
+				case '[': return "%K";
+				case '\\': return "%L";
+				case ']': return "%M";
+				case '^': return "%N";
+				case '_': return "%O";
+				case '`': return "%W";
+				case 'a': return "+A";
+				case 'b': return "+B";
+				case 'c': return "+C";
+				case 'd': return "+D";
+				case 'e': return "+E";
+				case 'f': return "+F";
+				case 'g': return "+G";
+				case 'h': return "+H";
+				case 'i': return "+I";
+				case 'j': return "+J";
+				case 'k': return "+K";
+				case 'l': return "+L";
+				case 'm': return "+M";
+				case 'n': return "+N";
+				case 'o': return "+O";
+				case 'p': return "+P";
+				case 'q': return "+Q";
+				case 'r': return "+R";
+				case 's': return "+S";
+				case 't': return "+T";
+				case 'u': return "+U";
+				case 'v': return "+V";
+				case 'w': return "+W";
+				case 'x': return "+X";
+				case 'y': return "+Y";
+				case 'z': return "+Z";
+				case '{': return "%P";
+				case '|': return "%Q";
+				case '}': return "%R";
+				case '~': return "%S";
+				case (char) 127: return "%T";
+				default: return null;
+			}
+		}
+
+		private string EncodeData_pm(string data_pm)
+		{
+			string ls_pm;
+			int dataLength_pm = data_pm.Length;
+			StringBuilder sb_pm = new StringBuilder(dataLength_pm);
+			for(int i = 0; i < dataLength_pm; i ++)
+			{
+				ls_pm = GetExtendedCode_pm(data_pm[i]);
+				if(ls_pm != null)
+				{
+					sb_pm.Append(ls_pm);
+				}
+				else
+				{
+					sb_pm.Append(data_pm[i]);
+				}
+			}
+
+			return sb_pm.ToString();
+		}
+		#endregion Methods
+	}
+}

@@ -1,0 +1,61 @@
+namespace DataReports
+{
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+    /// <summary>
+    /// Page instance of a check box control; all instances share Info and the style objects of the
+    /// template.
+    /// </summary>
+    internal class CheckBoxField : PageField
+    {
+        internal ColorData colordata;
+        internal TextData textdata;
+        internal CheckData checkdata;
+        internal CheckBoxInfo Info;
+        internal bool Checked;
+
+        internal CheckBoxField()
+        {
+        }
+
+        internal CheckBoxField(ref obtaDexControl c)
+            : base(ref c)
+        {
+            obtaDexCheckBox checkBox = (obtaDexCheckBox) c;
+            this.colordata = new ColorData(checkBox.ForeColor, checkBox.BackColor);
+            this.textdata = new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0);
+            this.checkdata = new CheckData(checkBox.CheckLayout_zm, checkBox.StringLayout_zm, checkBox.Text);
+            this.Info = new CheckBoxInfo(ref checkBox);
+            this.Info.template = this;
+        }
+
+        /// <summary>
+        /// Only the bounds are copied. Style data, Info and SplitInfo stay shared with the source,
+        /// and visible and border are read from the control again.
+        /// </summary>
+        internal static CheckBoxField Clone(ref CheckBoxField cbxField_pm)
+        {
+            return new CheckBoxField { colIdx = cbxField_pm.colIdx, control = cbxField_pm.control, bounddata = BoundData.Clone(ref cbxField_pm.bounddata), colordata = cbxField_pm.colordata, textdata = cbxField_pm.textdata, checkdata = cbxField_pm.checkdata, visible = cbxField_pm.control.Visible, border = cbxField_pm.control.Border, Checked = cbxField_pm.Checked, Info = cbxField_pm.Info, SplitInfo = cbxField_pm.SplitInfo };
+        }
+
+        /// <summary>
+        /// Builds the field for column colIdx_pm. Each style group is rebuilt from the control only
+        /// when its change flag is set; otherwise the template's object is reused.
+        /// </summary>
+        internal static CheckBoxField GetNew(ref mainPageField mPField, int colIdx_pm)
+        {
+            CheckBoxField cbxField = mPField.cbxField;
+            PropertiesChanged propertieschanged = mPField.propertieschanged;
+            obtaDexCheckBox checkBox = cbxField.Info.CheckBox;
+            // For bounds the order is: a changed control, then column 0 or below using the
+            // template, then the per-column bounds when there are any.
+            return new CheckBoxField { colIdx = colIdx_pm, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx_pm <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout_zm, checkBox.StringLayout_zm, checkBox.Text) : cbxField.checkdata };
+        }
+
+        internal static void Render(Graphics g, CheckBoxField checkField_pm, RectangleF bound_pm)
+        {
+            obtaDexGraphics_zm.RenderCheckBox_zm(ref g, bound_pm, ref checkField_pm.textdata.Font, checkField_pm.textdata.StringFormat, checkField_pm.colordata.BackColor, checkField_pm.colordata.ForeColor, checkField_pm.checkdata.Text, checkField_pm.Checked, checkField_pm.checkdata.StringBound, checkField_pm.checkdata.CheckBound, ref checkField_pm.border, false);
+        }
+    }
+}

@@ -1,0 +1,2601 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Data;
+using System.Drawing.Printing;
+using System.Text.RegularExpressions;
+using System.Windows.Forms.DataVisualization.Charting;
+
+namespace DataReports
+{
+    public class Document
+    {
+        private String _Name_pm;
+        private float _mLeft_pm;
+        private float _mRight_pm;
+        private float _mTop_pm;
+        private float _mBottom_pm;
+        private float _PRTop_pm;
+        private float _PRBottom_pm;
+        private float _PRHeight_pm;
+        private float _PRWidth_pm;
+        private float _ReportWidth_pm;
+        private Graphics g;
+        private DocHelper _Hfx_pm;
+
+        internal SectionCollection Sections;
+        internal bool IsPageBreakDetail;
+        internal bool IsPageBreakGroup;
+        internal mainPageRows mPageRows;
+        internal mainPageRow mPageHeader;
+        internal mainPageRow mPageFooter;
+        internal mainPageRow mReportHeader;
+        internal mainPageRow mReportFooter;
+        internal GroupField[] GroupFields;
+        internal bool isGroupRepeatAllPage;
+        internal GroupRepeatList groupRepeatList;
+        private obtaDexReport _Report_pm;
+        private PagesCollection _Pages_pm;
+        private bool _IsFetched_pm;
+        private int _cRowIndex_pm;
+        private DataManager _dataManager_pm;
+
+        private ScriptEngine _sEngine_pm;
+        private int _AddRowPageIndex_pm;
+        private PrintDocumentEx _printDocEx_pm;
+        private int _startIdxPH_pm = 0;
+        public static String ApplicationBinDirectory;
+        internal BookmarkNode bookmarkNode;
+        private BookmarkNode[] _curBookmarkNodes_pm;
+        private int _bookmarkNodeIdx_pm;
+        internal PageInitializeArgs pageInitializeArgs = null;
+        private float minCutHeight = 0.4f;
+        private SectionContext sc = new SectionContext();
+        private bool _IsSetFmSR_pm = false;
+
+        public Document(obtaDexReport report_pm)
+        {
+            this.GroupFields = null;
+            this.Sections = new SectionCollection();
+            this._Pages_pm = new PagesCollection();
+            this._sEngine_pm = new ScriptEngine();
+            this._Report_pm = report_pm;
+            this._printDocEx_pm = new PrintDocumentEx(this);
+            this.isGroupRepeatAllPage = false;
+            this.groupRepeatList = new GroupRepeatList();
+            this.SetBookmarkTemplate_pm();         
+        }
+
+        private void SetBookmarkTemplate_pm()
+        {
+            // Templates are attached to their target controls only once. Each template's level is
+            // its position in the list.
+            if (_Report_pm == null || _Report_pm.bookmarkIntialized) return;
+
+            int level = 0;
+
+            foreach (Bookmark bm in _Report_pm.BookmarkTemplates)
+            {
+                bm.level = level++;
+                obtaDexControl control = bm.Target;
+                if (control == null) continue;
+                if (control.bookmarks == null)
+                {
+                    control.bookmarks = new List<Bookmark>();
+                }
+
+                control.bookmarks.Add(bm);
+            }
+
+            SetHasBookmarkFlag_pm(_Report_pm);
+        }
+
+        private bool SetHasBookmarkFlag_pm(obtaDexReport rpt)
+        {
+            bool flag = false;
+
+            if (rpt == null) return flag;
+
+            int count = rpt.Sections.Count;
+            Section section;
+            obtaDexControl control;
+
+            for (int i = 0; i < count; i++)
+            {
+                section = rpt.Sections[i];
+                int no = section.Controls.Count;
+                for (int j = 0; j < no; j++)
+                {
+                    control = section.Controls[j];
+                    if (control.bookmarks != null)
+                    {
+                        flag = true;
+                        section.hasBookmark = true;
+                    }
+
+                    if (control.Type == ControlType.SubReport)
+                    {
+                        // A section is flagged when any control in it, or inside a nested
+                        // subreport, carries a bookmark.
+                        if (SetHasBookmarkFlag_pm(((obtaDexSubReport)control).Report))
+                        {
+                            flag = true;
+                            section.hasBookmark = true;
+                        }
+                    }
+                }
+            }
+
+            return flag;
+        }
+
+        public void SetBookmark()
+        {
+            // The tree is built once, after the pages exist. Later calls return at once.
+            if ((bookmarkNode != null) || (_Report_pm == null) || (_Report_pm.bookmarkTemplates == null) || (_Report_pm.bookmarkTemplates.Count == 0)) return;
+
+            bookmarkNode = new BookmarkNode(0, _Report_pm.bookmarkTitle, 1, new RectangleF(1, 1, 1, 1), null);
+            float top = 0;
+            float left = _mLeft_pm * 96f;
+            // This holds the most recent node for each template level except the deepest, which
+            // never has children. With one template there is no nesting, so it is null.
+            _curBookmarkNodes_pm = (_Report_pm.bookmarkTemplates.Count == 1) ? null : new BookmarkNode[_Report_pm.bookmarkTemplates.Count - 1];
+            _bookmarkNodeIdx_pm = 0;
+
+            for (int i = 0; i < _Pages_pm.Count; i++)
+            {
+                Page page = _Pages_pm.GetPage(i);
+                if (page.PageHeaderRow != null)
+                {
+                    SetBookmarkRow_pm(i + 1, page.PageHeaderRow, top, left, false);
+                }
+
+                foreach (PageRow pagerow in page.PageRows)
+                {
+                    SetBookmarkRow_pm(i + 1, pagerow, top, left, false);
+                }
+
+                if (page.PageFooterRow != null)
+                {
+                    SetBookmarkRow_pm(i + 1, page.PageFooterRow, top, left, false);
+                }
+            }
+        }
+
+        private void SetBookmarkRow_pm(int pageIndex, PageRow pagerow_pm, float top_pm, float left_pm, bool scaleXY_pm)
+        {
+            const float K = 96f;
+            float scale = obtaDexGraphics_zm.GetScaleDpi();
+            RectangleF bound;
+
+            Section section = pagerow_pm.Info.S;
+            if (!pagerow_pm.Visible || !section.hasBookmark) return;
+
+            // Positions convert from inches to device pixels at 96 per inch times the display
+            // scale. For example, 1.5 inches at scale 1.25 gives 180.
+            RectangleF prrb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1), top_pm * ((scaleXY_pm) ? scale : 1) + pagerow_pm.Top * K * scale, this._ReportWidth_pm * K * scale, pagerow_pm.Height * K * scale);
+            List<Bookmark> bookmarks = null;
+
+            if (pagerow_pm.CrossSectionFields != null && pagerow_pm.CrossSectionFields.Count > 0)
+            {
+                CrossSectionField f = null;
+                foreach (PageField pf in pagerow_pm.CrossSectionFields)
+                {
+                    bookmarks = pf.control.bookmarks;
+                    if (!pf.visible || bookmarks == null) continue;
+
+                    f = pf as CrossSectionField;
+                    float h = f.Height;
+                    CrossSectionVertex_zm vertex = f.Info.Vertex;
+                    // Cross-section fields anchored at the top or at neither end run down to the
+                    // bottom of the row.
+                    if (vertex == CrossSectionVertex_zm.Top || vertex == CrossSectionVertex_zm.None)
+                    {
+                        h = pagerow_pm.Height - f.Y;
+                    }
+
+                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + f.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
+                    AddBookmarkNode_pm(ref bookmarks, pageIndex, f.Value, bound);
+                }
+            }
+
+            foreach (PageField pf in pagerow_pm.PFields)
+            {
+                if (!pf.visible) continue;
+
+                bookmarks = pf.control.bookmarks;
+                ControlType type = pf.Type;
+
+                if (type == ControlType.SubReport)
+                {
+                    PageSRField srf = (PageSRField)pf;
+
+                    obtaDexSubReport subreport = srf.FieldSR.SR;
+                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + srf.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + srf.Y) * K * scale, (subreport.Width) * K * scale, srf.Height * K * scale);
+                    if (bookmarks != null)
+                    {
+                        AddBookmarkNode_pm(ref bookmarks, pageIndex, pf.Value, bound);
+                    }
+
+                    foreach (PageRow partPageRow in srf.pageRows)
+                    {
+                        // The flag is false here, so subreport rows use the already scaled bound
+                        // of the field as their origin.
+                        SetBookmarkRow_pm(pageIndex, partPageRow, bound.Top, bound.Left, false);
+                    }
+                }
+                else
+                {
+                    if (bookmarks == null) continue;
+
+                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pf.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pf.Y) * K * scale, pf.Width * K * scale, pf.Height * K * scale);
+                    AddBookmarkNode_pm(ref bookmarks, pageIndex, pf.Value, bound);
+                }
+            }
+        }
+
+        private void AddBookmarkNode_pm(ref List<Bookmark> bookmarks, int pageIndex, object value, RectangleF bound)
+        {
+            BookmarkNode pn = null;
+            BookmarkNode node = null;
+
+            foreach (Bookmark bm in bookmarks)
+            {
+                pn = null;
+                node = null;
+
+                if (_curBookmarkNodes_pm != null)
+                {
+                    int maxLevelIdx = (bm.level < _curBookmarkNodes_pm.Length) ? bm.level : bm.level;
+                    for (int i = 0; i < maxLevelIdx; i++)
+                    {
+                        // Missing parent levels are created from their template, attached to the
+                        // nearest existing ancestor and set on the current page, so every bookmark
+                        // has a full parent chain.
+                        node = _curBookmarkNodes_pm[i];
+                        if (node != null)
+                        {
+                            pn = node;
+                        }
+                        else
+                        {
+                            Bookmark pbm = _Report_pm.BookmarkTemplates[i];
+                            node = new BookmarkNode(_bookmarkNodeIdx_pm++, pbm.Text, pageIndex, RectangleF.Empty, pbm);
+                            _curBookmarkNodes_pm[i] = node;
+
+                            if (pn == null)
+                            {
+                                bookmarkNode.Nodes.Add(node);
+                            }
+                            else
+                            {
+                                pn.Nodes.Add(node);
+                            }
+
+                            pn = node;
+                        }
+                    }
+                }
+
+                // A null value gives an empty title.
+                node = new BookmarkNode(_bookmarkNodeIdx_pm++, value != null ? value.ToString() : string.Empty, pageIndex, bound, bm);
+                if (pn != null)
+                {
+                    pn.Nodes.Add(node);
+                }
+                else
+                {
+                    bookmarkNode.Nodes.Add(node);
+                }
+
+                if (_curBookmarkNodes_pm != null)
+                {
+                    if (bm.level < _curBookmarkNodes_pm.Length) _curBookmarkNodes_pm[bm.level] = node;
+
+                    int curXL = _curBookmarkNodes_pm.Length;
+                    // A new node at a level resets all deeper levels, so later children attach
+                    // under it and not under an older branch.
+                    for (int k = bm.level + 1; k < curXL; k++)
+                    {
+                        _curBookmarkNodes_pm[k] = null;
+                    }
+                }
+            }
+        }
+
+        public float TopMargin
+        {
+            get { return _Report_pm.PageSetting.Margins.Top; }
+        }
+        public float BottomMargin
+        {
+            get { return _Report_pm.PageSetting.Margins.Bottom; }
+        }
+        public float LeftMargin
+        {
+            get { return _Report_pm.PageSetting.Margins.Left; }
+        }
+        public float RightMargin
+        {
+            get { return _Report_pm.PageSetting.Margins.Right; }
+        }
+        public float ReportWidth
+        {
+            get { return _ReportWidth_pm; }
+        }
+        public  PagesCollection Pages
+        {
+            get {  return _Pages_pm; }
+        }
+        
+        public RectangleF PrintBound
+        {
+            get { return _printDocEx_pm.PrintBound; }
+        }
+        public float PageWidth
+        {
+            // Paper sizes are in hundredths of an inch. For example, 850 gives 8.5 inches.
+            get { return (_printDocEx_pm.PaperWidth / 100f); }
+        }
+        public float PageHeight
+        {
+            get { return (_printDocEx_pm.PaperHeight / 100f); }
+        }
+        public long MaxPages
+        {
+            get { return _Report_pm.MaxPages; }
+        }
+
+        public Graphics Graphics
+        {
+            get { return g; }
+            set { g = value; }
+        }
+        internal String Name
+        {
+            get { return _Name_pm; }
+            set { _Name_pm = value; }
+        }
+        internal FieldsCollection Fields
+        {
+            get { return _dataManager_pm.Fields; }
+        }
+ 
+        public obtaDexReport Report
+        {
+            get { return _Report_pm; }
+        }
+        public PrinterSettings PrinterSettings
+        {
+            get 
+            {
+                _printDocEx_pm.SetPrinter(false);
+                return _printDocEx_pm.PrinterSettings; 
+            }
+        }
+        public BookmarkNode BookmarkNode
+        {
+            get
+            {
+                return bookmarkNode;
+            }
+        }
+
+        private void CompileScript_pm()
+        {
+            _sEngine_pm.Dispose();
+            _sEngine_pm.Source = _Report_pm.Script;
+            _sEngine_pm.ScriptRefAssemblies = _Report_pm.ScriptRefAssemblies;
+            _sEngine_pm.ScriptRefNameSpaces = _Report_pm.ScriptRefNameSpaces;
+            if (_sEngine_pm.IsValid())
+            {
+                _sEngine_pm.Language = _Report_pm.ScriptLanguage;
+                _sEngine_pm.Compile(true);
+            }            
+        }
+
+        private void ReportInitilaize_pm()
+        {
+            this.Sections = _Report_pm.Sections;
+            this.CompileScript_pm();
+            // The Report Start script runs only if no handler has already taken the call.
+            if (!_Report_pm.CallReportStart())
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { _Report_pm, EventArgs.Empty };
+                    _sEngine_pm.Invoke("Report", Methods.Start, args);
+                }      
+            }
+            DataManager.SetNew(_Report_pm,_sEngine_pm);
+            _dataManager_pm = _Report_pm.DataManager;
+        }
+        internal void Generate()
+        {
+            this._Pages_pm.Clear();
+            this.ReportInitilaize_pm();
+
+            int index = 0;
+            foreach (Section s in this.Report.Sections)
+            {
+                s.index_zm = index++;
+            }
+
+            if (this.g == null) this.g = Helper.CreateGraphics();
+
+            GraphicsUnit gunit = this.g.PageUnit;
+            // Layout measures in inches. The caller's unit is restored after generation.
+            this.g.PageUnit = GraphicsUnit.Inch;
+
+            this._printDocEx_pm.SetPageSettings();
+            if (this._dataManager_pm != null)
+            {
+                this._dataManager_pm.Initialize();
+                this.Generate_pm(this.PrintBound);
+            }
+            if (this._Pages_pm.MaxPages == 0)
+            {
+                this.AddDefaultPage_pm();
+
+                this._Report_pm.MaxPages = this._Pages_pm.MaxPages;
+            }
+
+            // The print range is reset to all pages each time the report is generated.
+            int total=(int)this._Report_pm.MaxPages;
+            this._printDocEx_pm.PrinterSettings.MaximumPage = total;
+            this._printDocEx_pm.PrinterSettings.MinimumPage = 1;
+            this._printDocEx_pm.PrinterSettings.FromPage = 1;
+            this._printDocEx_pm.PrinterSettings.ToPage = total;
+
+            this.g.PageUnit = gunit;
+
+            if (!_Report_pm.CallReportEnd())
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { _Report_pm, EventArgs.Empty };   
+                    _sEngine_pm.Invoke("Report", Methods.End, args);
+                }             
+            }
+
+            // The measuring Graphics is disposed after generation.
+            this.Dispose_pm();
+        }
+        private void Generate_pm(RectangleF printBound_pm)
+        {
+            float curPos_pm;
+            ProcessText_zm ProcessText_zm = new ProcessText_zm();
+            _Hfx_pm = new DocHelper(ProcessText_zm);
+
+            this._mLeft_pm = printBound_pm.Left;
+            this._mRight_pm = printBound_pm.Right;
+            this._mTop_pm = printBound_pm.Top;
+            this._mBottom_pm = printBound_pm.Bottom;
+            // ReportWidth is kept in pixels at 96 per inch. For example, 768 becomes 8 inches.
+            this._ReportWidth_pm = this._Report_pm.ReportWidth / 96f;
+            foreach (obtaDexControl c in _Report_pm.CrossSectionControls)
+            {
+                c.ConvertToInch_zm();
+            }
+
+            this._Hfx_pm.SetPageRows(this, null, false);
+            if (this.mPageHeader == null)
+            {
+                this._PRTop_pm = this._mTop_pm;
+                this._PRBottom_pm = this._mBottom_pm;
+            }
+            else
+            {
+                this._PRTop_pm = this._mTop_pm + this.mPageHeader.PRow.Height;
+                // The code assumes a page footer exists whenever a page header does. Both are
+                // subtracted to get the body area.
+                this._PRBottom_pm = this._mBottom_pm - this.mPageFooter.PRow.Height;
+            }
+
+            this._PRHeight_pm = this._PRBottom_pm - this._PRTop_pm;
+            this._PRWidth_pm = this._mRight_pm - this._mLeft_pm;
+            // The repeat list gets the body bounds and the minimum cut height, so repeated headers
+            // can be checked against them.
+            this.groupRepeatList.SetBound(this._PRTop_pm, this._PRBottom_pm, this.minCutHeight);
+
+            curPos_pm = this._PRTop_pm;
+            Page pg = new Page(this._Pages_pm.MaxPages + 1);
+
+            if (this.mReportHeader != null)
+            {
+                PageRow prRowRH = this.mReportHeader.PRow;
+                bool btmp = prRowRH.Info.RH.PrintBeforePageHeader;
+
+                NewPage ipb = prRowRH.Info.RH.NewPage;
+                // A single pipe between two bools evaluates both sides without short-circuiting,
+                // but gives the same truth value as ||.
+                if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before))
+                {
+                    this._Pages_pm.AddPage(pg);
+                    pg = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+
+                // A report header printed before the page header starts at the top margin. With no
+                // page header both positions are the same.
+                curPos_pm = (btmp || this.mPageHeader == null) ? this._mTop_pm : this._PRTop_pm;
+                pg = this.RenderReportHeader_pm(ref this.mReportHeader, ref pg, ref curPos_pm);
+
+                // The page is closed after the report header only if the header actually added
+                // rows.
+                if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && pg.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(pg);
+                    pg = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                    _startIdxPH_pm = (btmp) ? _Pages_pm.Count : 0;
+                }
+                else
+                {
+                    if (this.mPageHeader != null)
+                    {
+                        if (btmp)
+                        {
+                            // The page header is placed inline below the report header only if it
+                            // fits above the body bottom. Otherwise the page is closed, and
+                            // headers start on the next page.
+                            if (curPos_pm + this.mPageHeader.PRow.Height < this._PRBottom_pm)
+                            {
+                                SectionInfo sinfoph = this.mPageHeader.PRow.Info;
+                                if (!sinfoph.PH.CallInitialize())
+                                {
+                                    if (_sEngine_pm.IsNew)
+                                    {
+                                        Object[] args = { sinfoph.PH, EventArgs.Empty };
+                                        _sEngine_pm.Invoke(sinfoph.PH.Name, Methods.Initialize, args);
+                                    }
+                                }
+
+                                if (sinfoph.PH.Visible)
+                                {
+                                    PageRow pr = this.CreatePageRowPHPF_pm(ref this.mPageHeader);
+                                    pr.Top += curPos_pm;
+                                    pg.SetPageRow(pr);
+                                    curPos_pm += pr.Height;
+                                }
+
+                                // The page holding the inline page header is skipped later, so the
+                                // header does not appear twice.
+                                _startIdxPH_pm = this._Pages_pm.Count + 1;
+                            }
+                            else
+                            {
+                                this._Pages_pm.AddPage(pg);
+                                pg = new Page(this._Pages_pm.MaxPages + 1);
+                                curPos_pm = this._PRTop_pm;
+                                _startIdxPH_pm = this._Pages_pm.Count;
+                            }
+                        }
+                        else
+                        {
+                            _startIdxPH_pm = 0;
+                        }
+                    }
+                }
+            }
+
+            while (!this._dataManager_pm.EOF)
+            {
+                for (int J = 0; J < this.mPageRows.Count; J++)
+                {
+                    mainPageRow mPageRow = this.mPageRows[J];
+                    PageRow pagerow = mPageRow.PRow;
+
+                    
+                    if (pagerow.Type == SectionType.GroupHeader)
+                    {
+                        pg = this.RenderGroupHeader_pm(ref mPageRow, ref curPos_pm, ref pg);
+
+                        if (this._dataManager_pm.EOF) break;
+                    }
+                    else if (pagerow.Type == SectionType.Detail)
+                    {
+                        pg = this.RenderDetail_pm(ref mPageRow, ref curPos_pm, ref pg);
+                    }
+                    else if (pagerow.Type == SectionType.GroupFooter)
+                    {
+                        pg = this.RenderGroupFooter_pm(ref mPageRow, ref curPos_pm, ref pg);
+                    }
+                }
+            }
+        
+            // The final page is added only if it has rows and was not already added by a break.
+            if (pg != null && pg.PageIndex == this._Pages_pm.MaxPages + 1 && pg.CountPageRow > 0)
+            {
+                this._Pages_pm.AddPage(pg);
+            }
+
+
+            // Group keep together on the last page
+            if (_Pages_pm.MaxPages > 1)
+            {
+                // The loop takes the first (Count - 1) / 2 entries of mPageRows as the group
+                // headers. For example, 5 rows (two headers, a detail and two footers) give 2.
+                int count=( mPageRows.Count- 1 ) / 2;
+                for (int i = 0; i < count; i++)
+                {
+                    PageRow pr = mPageRows[i].PRow;
+                    // This re-reads the page on every pass because a previous pass may have
+                    // replaced it.
+                    Page oP = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
+
+                    bool flagKG = false;
+                    //处理Group keep all page
+                    oP = this.DoGroupKeepTogether_pm(ref pr.Info.GHInstance, ref oP, ref curPos_pm, out flagKG);
+                    if (oP != null)
+                    {
+                        if (flagKG)
+                        {
+                            // The keep-together result replaces the last page, so the page count
+                            // stays the same.
+                            this._Pages_pm.Remove(this._Pages_pm.MaxPages - 1);
+                            this._Pages_pm.AddPage(oP);
+                        }
+                    }
+                }
+            }
+            //ReportFooter
+            if (this.mReportFooter != null)
+            {
+                this.RenderReportFooter_pm(ref this.mReportFooter);
+            }
+
+
+            this._Report_pm.MaxPages = this._Pages_pm.MaxPages;
+            if (this.mPageHeader != null)
+                this.RenderPHPF_pm();
+            else
+                this.CallPageInitialize_pm();
+
+            //roll paper
+            if (this.Report.UseRollPaper)
+            {
+                PageSettings ps = this._Report_pm.PageSetting;
+                float pageWidth = ps.PaperWidth;
+                float height = 0f;
+                if (this._Pages_pm.MaxPages > 0)
+                {
+                    Page p = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
+                    if (p.CountPageRow == 0)
+                    {
+                        height = _PRTop_pm;
+                    }
+                    else
+                    {
+                        PageRow pr = p.PageRows.Item(p.CountPageRow - 1);
+                        height = pr.Top + pr.Height;
+                    }
+                    if (p.PageFooterRow != null)
+                    {
+                        // The footer follows the content instead of sitting at a fixed page
+                        // bottom.
+                        p.PageFooterRow.Top = height;
+                        height += p.PageFooterRow.Height;
+                    }
+                    // For roll paper, one custom-height page ends at the last row, the footer and
+                    // the bottom margin.
+                    height += this.BottomMargin;
+                }
+                this._mBottom_pm = height;
+
+                ps.PaperKind = PaperKind.Custom;
+                ps.PaperWidth = pageWidth;
+                // PaperHeight is in hundredths of an inch. For example, 11.25 inches becomes 1125.
+                ps.PaperHeight = height * 100f;
+                this._printDocEx_pm.SetPageSettings();
+                this._printDocEx_pm.SetPrinter(true);
+            }
+
+            if (this._Hfx_pm != null)
+            {
+                this._Hfx_pm.Dispose();
+                this._Hfx_pm = null;
+            }
+
+            if (ProcessText_zm != null)
+                ProcessText_zm.Dispose();
+        }
+        private void AddDefaultPage_pm()
+        {
+            this._Pages_pm.AddPage(new Page(this._Pages_pm.MaxPages + 1));
+        }
+
+        //*****Report Header***********//
+        private Page RenderReportHeader_pm(ref mainPageRow mPageRow_pm, ref Page oPage_pm, ref float curPos_pm)
+        {
+            Page page = oPage_pm;
+            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+
+            if (!sinfo.RH.CallInitialize())
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { sinfo.RH, EventArgs.Empty };
+                    _sEngine_pm.Invoke(sinfo.RH.Name, Methods.Initialize, args);
+                }
+            }
+            if (sinfo.RH.Visible)
+            {
+                PageBreaks pg = new PageBreaks();
+                PageRow pagerow = null;
+                pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos_pm, false);
+                if (pg.Count > 0 && !this._Report_pm.UseRollPaper)
+                {
+                    page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, false);
+                }
+                else
+                {
+                    page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                }
+            }
+
+            return page;
+        }
+
+        //*****Group Header***********//
+        private Page RenderGroupHeader_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        {
+            Page page = oPage_pm;
+            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            bool flagKG;
+            bool flagRollPaper = _Report_pm.UseRollPaper;
+
+            // Only the first group header fetches a row. Nested headers reuse that row until the
+            // detail consumes it.
+            if (!this._IsFetched_pm)
+            {
+                this._dataManager_pm.DataFetch();
+                
+                if (this._dataManager_pm.EOF) return page;
+
+                this._IsFetched_pm = true;
+            }
+            this._cRowIndex_pm = this._dataManager_pm.RowIndex;
+
+            // The header renders only when the current row starts a new value of this group.
+            if (!DocHelper.IsOfGroup(ref sinfo))
+            {
+                NewPage ipb = sinfo.GH.NewPage;
+                if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+
+                sinfo.UpdateGroupFields(); 
+
+                // 处理上一Page ,Group 是否需要Keep all
+                page = this.DoGroupKeepTogether_pm(ref sinfo.GHInstance, ref page, ref curPos_pm, out flagKG);
+
+
+                sinfo.StartPoint = curPos_pm;
+                bool isVisible;
+                PageBreaks pg;
+                PageRow WhatIsThis;
+
+
+
+                if (!sinfo.GH.CallInitialize())
+                {
+                    if (_sEngine_pm.IsNew)
+                    {
+                        Object[] args = { sinfo.GH, EventArgs.Empty };
+                        _sEngine_pm.Invoke(sinfo.GH.Name, Methods.Initialize, args);
+                    }
+                }
+                isVisible = sinfo.GH.Visible;
+                pg = new PageBreaks();
+                WhatIsThis = null;
+
+                if (isVisible)
+                {
+                    WhatIsThis = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref WhatIsThis, ref mPageRow_pm, ref pg, curPos_pm, true);
+                }
+
+                sinfo.GHInstance = WhatIsThis;    
+                // AddPageRow_pm updates this index to the page where the header actually lands,
+                // which may be a later page.
+                this._AddRowPageIndex_pm = page.PageIndex;
+               
+                if (isVisible)
+                {
+                    if (isGroupRepeatAllPage)
+                    {
+                        // A header repeats on later pages only when it has RepeatAllPages and did
+                        // not itself need a page break. Otherwise its slot in the repeat list is
+                        // cleared.
+                        groupRepeatList.UpdateItem(sinfo.GH.Name, ((pg.Count <= 0) && (sinfo.GH.RepeatAllPages)) ? WhatIsThis : null);
+                    }
+
+                    if (pg.Count > 0 && !flagRollPaper)
+                    {
+                        page = PageBreak_pm(ref mPageRow_pm, ref WhatIsThis, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, false);
+                    }
+                    else {
+                        page = AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref WhatIsThis, ref page);
+                    }
+                }
+
+                sinfo.PageIndex = this._AddRowPageIndex_pm;
+                sinfo.DataRowIndex = this._cRowIndex_pm;
+
+                // No break after the header at the end of the data, since nothing would follow it.
+                if (!flagRollPaper && ipb != NewPage.None && !this._dataManager_pm.EOF && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0 )
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+            }
+
+            return page;
+        }
+
+        private Page DoGroupKeepTogether_pm(ref PageRow PRow_pm, ref Page nPage_pm, ref float curPos_pm, out bool flag_pm)
+        {
+            if (PRow_pm != null)
+            {
+                SectionInfo sinfo = PRow_pm.Info;
+                // Keep-together applies only for a group header with GroupKeepTogether.All and no
+                // detail or group page breaks or repeated headers. The group must also have
+                // started on the page directly before nPage_pm, and nPage_pm must already hold
+                // rows.
+                if (sinfo.GH.GroupKeepTogether == GroupKeepTogether.All && !IsPageBreakDetail && !IsPageBreakGroup && !isGroupRepeatAllPage
+                    && nPage_pm.PageIndex - sinfo.PageIndex == 1 && nPage_pm.CountPageRow > 0)
+                {
+                    // A group that already starts at the top of the body area gains nothing by
+                    // moving, so it is left where it is.
+                    if (sinfo.StartPoint > this._PRTop_pm)
+                    {
+                        Page oPage = this._Pages_pm.GetPage(sinfo.PageIndex - 1);
+                        int index = oPage.PageRows.IndexOf(PRow_pm);
+
+                        if (index != -1)
+                        {
+                            // The group moves only if everything from its header to the end of the
+                            // next page fits in one body area. Otherwise moving it would still
+                            // split it.
+                            if ((this.MeasureGroupHeight_pm(index, ref oPage, ref nPage_pm)) <= (this._PRBottom_pm - this._PRTop_pm))
+                            {
+                                Page retPage = this.MoveGroupToNewPage_pm(ref curPos_pm, index, ref oPage, ref nPage_pm);
+                                flag_pm = true;
+                                return retPage;
+                            }
+                        }
+                    }
+                }
+            }
+            flag_pm = false;
+            return nPage_pm;
+        }
+
+        private Page MoveGroupToNewPage_pm(ref float curPos_pm, int index_pm, ref Page startPage_pm, ref Page finishPage_pm)
+        {
+            PageRow pr;
+            PageRow prePR = null;
+            Page page = startPage_pm;
+            Page newPage = new Page(startPage_pm.PageIndex + 1);
+            curPos_pm = this._PRTop_pm;
+            for (int J = 0; J < 2; J++)
+            {
+                int count = page.CountPageRow;
+                for (int I = index_pm; I < count; I++)
+                {
+                    // The row is always read at index_pm because each moved row is removed from
+                    // the page, which shifts the next row into that slot.
+                    pr = page.PageRows.Item(index_pm);
+                    // A split row continues in the next row. The two halves are merged back into
+                    // one row, and curPos is corrected by the change in height.
+                    if (prePR != null && prePR.IsSplit)
+                    {
+                        curPos_pm -= prePR.Height;
+                        this._Hfx_pm.AddSplitPageRow(ref prePR, ref pr);
+                        curPos_pm += prePR.Height;
+                        index_pm += 1;
+                    }
+                    else
+                    {
+                        pr.Top = curPos_pm;
+                        newPage.SetPageRow(pr);
+                        if (pr.Type == SectionType.GroupHeader)
+                        {
+                            pr.Info.PageIndex = newPage.PageIndex;
+                            pr.Info.StartPoint = curPos_pm;
+                        }
+                        curPos_pm += pr.Height;
+                        page.PageRows.Remove(pr);
+                    }
+                    prePR = pr;
+                }
+                // The second pass takes the next page from its first row.
+                index_pm = 0;
+                page = finishPage_pm;
+            }
+            return newPage;
+        }
+
+        private float MeasureGroupHeight_pm(int index_pm, ref Page startPage_pm, ref Page finishPage_pm)
+        {
+            float height = 0;
+            // Heights are summed from the group header to the end of the start page, then over
+            // every row of the finish page.
+            Page[] pages = { startPage_pm, finishPage_pm };
+            for (int I = 0; I < 2; I++)
+            {
+                Page page = pages[I];
+                for (int J = index_pm; J < page.CountPageRow; J++)
+                {
+                    PageRow pr = page.PageRows.Item(J);
+                    height += pr.Height;
+                }
+                index_pm = 0;
+            }
+            return height;
+        }
+ 
+        //*****Detail***********//
+        private Page RenderDetail_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        {
+            NewPage ipb = NewPage.None;
+            Page page = oPage_pm;
+            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            Detail detail = sinfo.D;
+
+            mPageRow_pm.IsFirstDetail = true;
+
+            int rowInPage = 0;
+            int rowPerPage = mPageRow_pm.ColCount;
+            bool isGroupShow = (this.GroupFields != null && this.GroupFields.Length > 0);
+
+
+            PageRow pagerow = null;
+            bool isRenderDetail = false;
+
+            bool flagRollPaper = _Report_pm.UseRollPaper;
+
+            while (!this._dataManager_pm.EOF)
+            {
+                if (!this._IsFetched_pm)
+                {
+                    this._dataManager_pm.DataFetch();
+
+                    if (this._dataManager_pm.EOF)
+                    {
+                        this._IsFetched_pm = true;
+                        break;
+                    }
+                }
+                else
+                {
+                    // A row fetched ahead by a group header is used once. After that, each pass
+                    // fetches a new row.
+                    this._IsFetched_pm = false;
+                }
+
+                this._cRowIndex_pm = this._dataManager_pm.RowIndex;
+                // A row from a different group ends this detail run. The fetch is undone with
+                // MoveBack, so the next group header reads the same row again.
+                if (isGroupShow && !DocHelper.IsDetailOfGroup(ref this.GroupFields))
+                {
+                    this._IsFetched_pm = false;
+                    this._cRowIndex_pm--;
+                    this._dataManager_pm.MoveBack = true;
+                    return page;
+                }
+
+                DocHelper.CalSummaryRunning(ref mPageRow_pm, false);
+                if (!detail.CallInitialize())
+                {
+                    if (_sEngine_pm.IsNew)
+                    {
+                        Object[] args = { detail, EventArgs.Empty };
+                        _sEngine_pm.Invoke(detail.Name, Methods.Initialize, args);
+                    }
+                }
+                ipb = detail.NewPage;
+                // A break before the detail applies only at the start of a multi-column row and
+                // only when the page already has content, so no blank page is produced.
+                if (!flagRollPaper && rowInPage == 0 && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(page.PageIndex + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+
+
+                PageBreaks PgBreak = new PageBreaks();
+                if (detail.Visible)
+                {
+                    pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, rowInPage, ref pagerow, ref mPageRow_pm, ref PgBreak, curPos_pm, true);
+                }
+
+                mPageRow_pm.IsFirstDetail = false;
+
+                if (detail.Visible)
+                {
+                    isRenderDetail = false;
+
+                    // With several columns, consecutive data rows fill one page row. It is placed
+                    // only once all columns are filled. For example, with 3 columns, rows 1 to 3
+                    // become one page row.
+                    if (rowPerPage > 1)
+                    {
+                        rowInPage += 1;
+                        if (rowInPage >= rowPerPage)
+                        {
+                            isRenderDetail = true;
+                        }
+                    }
+                    else
+                    {
+                        isRenderDetail = true;
+                    }
+                    if (isRenderDetail)
+                    {
+                        if (PgBreak.Count > 0 && !flagRollPaper)
+                        {
+                            page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref PgBreak, ref page, detail.KeepTogether, ref curPos_pm, false);
+                        }
+                        else
+                        {
+                            page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                        }
+                        rowInPage = 0;
+                        pagerow = null;
+                    }
+                }
+
+                if (!flagRollPaper && rowInPage == 0 && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(page.PageIndex + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+            }
+
+            // A partly filled multi-column row left over when the data ends is still placed.
+            if (pagerow != null)
+            {
+                page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                if (!flagRollPaper && ipb != NewPage.None  && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(page.PageIndex + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+                rowInPage = 0;
+                pagerow = null;
+            }
+            return page;
+        }
+
+        //*****Group Footer***********//
+        private Page RenderGroupFooter_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        {
+            Page page = oPage_pm;
+            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            SectionInfo sinfo2 = sinfo.ParentGHInfo;
+            bool flagRollPaper = _Report_pm.UseRollPaper;
+            // The footer prints only when the data has ended or the next row belongs to another
+            // group.
+            if (sinfo2 != null && (this._dataManager_pm.EOF | !DocHelper.IsOfGroup(ref sinfo2)))
+            {
+                NewPage ipb = sinfo.GF.NewPage;
+                if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+
+                // Group footer aggregates cover the rows from the start of the parent group to the
+                // current row.
+                this._Hfx_pm.RunFx(ref mPageRow_pm.FxTextFields, sinfo2.DataRowIndex, this._cRowIndex_pm);
+                if (!sinfo.GF.CallInitialize())
+                {
+                    if (_sEngine_pm.IsNew)
+                    {
+                        Object[] args = { sinfo.GF, EventArgs.Empty };
+                        _sEngine_pm.Invoke(sinfo.GF.Name, Methods.Initialize, args);
+                    }
+                }
+
+                if (sinfo.GF.Visible)
+                {
+                    PageBreaks pg = new PageBreaks();
+                    PageRow pagerow = null;
+
+                    pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos_pm, false);
+                    if (pg.Count > 0 && !flagRollPaper)
+                    {
+                        page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, sinfo.GF.PrintAtBottom);
+                    }
+                    else
+                    {
+                        if (sinfo.GF.PrintAtBottom && !flagRollPaper)
+                        {
+                            // A print-at-bottom footer returns at once, so no page break after it
+                            // is applied for this group.
+                            page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page, sinfo.KeepTogether);
+                            return page;
+                        }
+                        page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                    }
+                }
+
+                if (!flagRollPaper && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(this._Pages_pm.MaxPages + 1);
+                    curPos_pm = this._PRTop_pm;
+                }
+            }
+            return page;
+        }
+
+        //*****PageHeader PageFooter***********//
+        private void RenderPHPF_pm()
+        {
+            PageRow prph = this.mPageHeader.PRow;
+            PageRow prpf = this.mPageFooter.PRow;
+            FxTextFieldPF fxPF;
+            TextBoxInfo tbxInfo;
+            obtaDexTextBox tbx;
+            obtaDexField field;
+            SummaryRunning sr;
+            AggregateType at;
+            int maxPage = this._Pages_pm.MaxPages;
+
+            // The page header and footer are positioned once on the template rows. Every page then
+            // gets copies at the top margin and flush with the bottom margin.
+            prph.Top += this._mTop_pm;
+            prpf.Top += this._mBottom_pm - prpf.Height;
+            FxTextFieldPF[] fxTextPF = this.mPageFooter.fxTextFieldPF;
+            SectionInfo sphinfo = prph.Info;
+            SectionInfo spfinfo = prpf.Info;
+            int xl = -1;
+            int from;
+            int end;
+            bool isFirst = true;
+            Object funcValue;
+
+            if (fxTextPF != null) xl = fxTextPF.Length;
+
+            bool btmp = this._Report_pm.pageInitialize != null;
+            for (int i = 0; i < maxPage; i++)
+            {
+                Page page = this._Pages_pm.GetPage(i);
+
+                // Pages before _startIdxPH_pm get no page header. This covers pages filled by a
+                // report header that has no page header, or pages that already received one
+                // inline.
+                if (i >= this._startIdxPH_pm)
+                {
+                    if (!sphinfo.PH.CallInitialize())
+                    {
+                        if (_sEngine_pm.IsNew)
+                        {
+                            Object[] args = { sphinfo.PH, EventArgs.Empty };
+                            _sEngine_pm.Invoke(sphinfo.PH.Name, Methods.Initialize, args);
+                        }
+                    }
+
+                    page.PageHeaderRow = this.CreatePageRowPHPF_pm(ref this.mPageHeader);
+                }
+
+                for (int K = 0; K < xl; K++)
+                {
+                    fxPF = fxTextPF[K];
+                    tbxInfo = fxPF.tbxField.Info;
+                    tbx = tbxInfo.TextBox;
+                    field = tbxInfo.Field;
+                    sr = tbx.SummaryRunning;
+                    at = tbx.SummaryFunc;
+
+                    // This finds the first detail row on the page that carries the footer's source
+                    // control, then searches backward for the last one. The aggregate covers only
+                    // the data rows between them. For example, detail rows 40 to 59 give
+                    // Aggregate(40, 59).
+                    int[] tb = GetIndex_pm(ref page, ref fxPF, 0, page.CountPageRow - 1, 1);
+                    if (tb[0] != -1)
+                    {
+                        from = tb[0];
+                        tb = GetIndex_pm(ref page, ref fxPF, page.CountPageRow - 1, tb[1] + 1, -1);
+                        end = tb[0];
+                        // With a single matching row the backward search may land before the
+                        // start, so the range collapses to that one row.
+                        if (end < from) end = from;
+
+                        funcValue = tbxInfo.Field.Aggregate(from, end, tbx.SummaryFunc);
+                    }
+                    else
+                    {
+                        funcValue = null;
+                    }
+
+                    // A running sum or count adds each page's value to the total carried from
+                    // earlier pages. For example, page sums of 10, 15 and 5 show as 10, 25 and 30.
+                    if (sr == SummaryRunning.All && (at == AggregateType.Sum || at == AggregateType.Count))
+                    {
+                        Object preVal = tbxInfo.memValue;
+
+                        if (!isFirst)
+                        {
+                            // If the carried or current value cannot be cast to the field's type
+                            // (for example a null value on a page without detail rows), the cast
+                            // throws. The page's own value is then kept.
+                            try
+                            {
+                                if (field.Typecode == TypeCode.Int32)
+                                {
+                                    funcValue = ((int)preVal + (int)funcValue);
+                                }
+                                else if (field.Typecode == TypeCode.Single)
+                                {
+                                    funcValue = ((float)preVal + (float)funcValue);
+                                }
+                                else if (field.Typecode == TypeCode.Decimal)
+                                {
+                                    funcValue = ((decimal)preVal + (decimal)funcValue);
+                                }
+                                else if (field.Typecode == TypeCode.Double)
+                                {
+                                    funcValue = ((double)preVal + (double)funcValue);
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        tbx.Value = funcValue;
+                        // A null page result is stored as 0, so the next page still has a number
+                        // to add to.
+                        tbxInfo.memValue = (funcValue == null) ? 0 : funcValue;
+                    }
+                    else
+                    {
+                        tbx.Value = funcValue;
+                    }
+                }
+
+                if (!spfinfo.PF.CallInitialize())
+                {
+                    if (_sEngine_pm.IsNew)
+                    {
+                        Object[] args = { spfinfo.PF, EventArgs.Empty };
+                        _sEngine_pm.Invoke(spfinfo.PF.Name, Methods.Initialize, args);
+                    }
+                }
+
+                page.PageFooterRow = this.CreatePageRowPHPF_pm(ref this.mPageFooter);
+
+                isFirst = false;
+
+                if (btmp)
+                {
+                    CallPageInitialize_pm(ref page);
+                }
+            }
+        }
+        private void CallPageInitialize_pm()
+        {
+            if (this._Report_pm.pageInitialize == null)
+            {
+                return;
+            }
+
+            Page page;
+            for (int i = 0; i < this._Pages_pm.MaxPages; i++)
+            {
+                page = this._Pages_pm.GetPage(i);
+                CallPageInitialize_pm(ref page);
+            }
+        }
+
+        private void CallPageInitialize_pm(ref Page page)
+        {
+            // One argument object is reused for every page, and only its page number changes.
+            if (pageInitializeArgs == null) pageInitializeArgs = new PageInitializeArgs();
+
+            pageInitializeArgs.PageNumber = page.PageIndex;
+            if (!this._Report_pm.CallPageInitialize(pageInitializeArgs))
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { _Report_pm, pageInitializeArgs };
+                    _sEngine_pm.Invoke("Report", Methods.PageInitialize, args);
+                }
+            }
+
+            // The watermark flag is read after the script has run, so a script can turn the
+            // watermark on or off per page.
+            page.showWaterMark = _Report_pm.WaterMark.Visible;
+        }
+
+        private int[] GetIndex_pm(ref Page page_pm, ref FxTextFieldPF FxTextPF_pm, int index_pm, int endIndex_pm, int step_pm)
+        {
+            bool goForWard = false;
+            if (step_pm > 0 && index_pm <= endIndex_pm) goForWard = true;
+            if (step_pm < 0 && index_pm >= endIndex_pm) goForWard = true;
+
+            while (goForWard)
+            {
+
+                PageRow pagerow = page_pm.PageRows.Item(index_pm);
+                if (pagerow.Type == SectionType.Detail)
+                {
+                    // IsSkip stops the first half of a split detail row from being counted again
+                    // when its continuation is reached on the following page.
+                    if (FxTextPF_pm.IsSkip)
+                    {
+                        FxTextPF_pm.IsSkip = false;
+                    }
+                    else
+                    {
+                        // For a split row, only the piece that still holds the footer's source
+                        // text box counts as a data row.
+                        if (pagerow.IsSplit)
+                        {
+                            foreach (PageField pf in pagerow.PFields)
+                            {
+                                if (pf.Type == ControlType.TextBox && object.ReferenceEquals(pf.control, FxTextPF_pm.DetailControl))
+                                {
+                                    FxTextPF_pm.IsSkip = true;
+                                    return new int[] { pagerow.RowIndex, index_pm };
+                                }
+                            }
+                        }
+                        else
+                        {
+                            return new int[] { pagerow.RowIndex, index_pm };
+                        }
+                    }
+                }
+                if (index_pm == endIndex_pm)
+                    goForWard = false;
+                else
+                    index_pm += step_pm;
+            }
+            return new int[] { -1, -1 };
+        }
+        private PageRow CreatePageRowPHPF_pm(ref mainPageRow mPageRow_pm)
+        {
+            ControlType type;
+            PageRow pagerow = mPageRow_pm.PRow;
+            mainPageField[] mpfs = mPageRow_pm.mPageFields;
+            PageRow newPageRow = pagerow.GetNew(pagerow.Top, false);
+
+            PageFields fields = newPageRow.PFields;
+            int xl = mpfs.Length;
+            mainPageField mpf = null;
+
+            for (int index = 0; index < xl; index++)
+            {
+                mpf = mpfs[index];
+                type = mpf.cType;
+                if (type == ControlType.TextBox)
+                {
+                    TextBoxField field = TextBoxField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Label)
+                {
+                    LabelField field = LabelField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Line)
+                {
+                    LineField field = LineField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Picture)
+                {
+                    PictureField field = PictureField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.CheckBox)
+                {
+                    CheckBoxField field = CheckBoxField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Shape)
+                {
+                    ShapeField field = ShapeField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.RichTextField)
+                {
+                    RichTextField field = RichTextField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Barcode)
+                {
+                    BarcodeField field = BarcodeField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+                else if (type == ControlType.Chart)
+                {
+                    ChartField field = ChartField.GetNew(ref mpf, 0);
+                    fields.Add(field);
+                }
+            }
+            mainPageField[] masters = mPageRow_pm.mCrossSectionFields;
+            if (masters != null && masters.Length > 0)
+            {
+                xl = masters.Length;
+                newPageRow.CrossSectionFields = new PageFields(xl);
+                for (int i = 0; i < xl; i++)
+                {
+                    mpf = masters[i];
+                    newPageRow.CrossSectionFields.Add(CrossSectionField.GetNew(ref mpf));
+                }
+            }
+
+            return newPageRow;
+        }
+
+        //*****Report Footer***********//
+        private void RenderReportFooter_pm(ref mainPageRow mPageRow_pm)
+        {
+            PageRow pagerow = null;
+            float curPos;
+            SectionInfo rfinfo = mPageRow_pm.PRow.Info;
+            Page page = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
+            bool flagRollPaper = _Report_pm.UseRollPaper;
+            NewPage ipb = rfinfo.RF.NewPage;
+
+            if (ipb != NewPage.None && ((ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0))
+            {
+                page = new Page(this._Pages_pm.MaxPages + 1);
+            }
+            else
+            {
+                // In the normal case the last page is taken out and re-added at the end of this
+                // method with the footer rows appended. If a new page is forced before the footer,
+                // the old last page stays and the footer starts a fresh one.
+                this._Pages_pm.Remove(this._Pages_pm.MaxPages - 1);
+            }
+
+            if (page.CountPageRow == 0)
+            {
+                curPos = this._PRTop_pm;
+            }
+            else
+            {
+                pagerow = page.PageRows.Item(page.CountPageRow - 1);
+                curPos = pagerow.Top + pagerow.Height;
+            }
+
+
+            // The report footer aggregates run from row 0 through the current row, covering the
+            // whole data set.
+            this._Hfx_pm.RunFx(ref mPageRow_pm.FxTextFields, 0, this._cRowIndex_pm);
+
+            PageBreaks pg ;
+            bool isVisible;
+
+            if (!rfinfo.RF.CallInitialize())
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { rfinfo.RF, EventArgs.Empty };
+                    _sEngine_pm.Invoke(rfinfo.RF.Name, Methods.Initialize, args);
+                }
+            }
+            pg = new PageBreaks();
+            isVisible = rfinfo.RF.Visible;
+            if (isVisible)
+            {
+                pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos, false);
+                if (pg.Count > 0 && !flagRollPaper)
+                {
+                    page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, rfinfo.KeepTogether, ref curPos,rfinfo.RF.PrintAtBottom);
+                }
+                else
+                {
+                    if (rfinfo.RF.PrintAtBottom && !flagRollPaper)
+                    {
+                        page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos, ref pagerow, ref page, rfinfo.KeepTogether);
+                    }
+                    else
+                    {
+                        page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos, ref pagerow, ref page);
+                    }
+                }
+            }
+            this._Pages_pm.AddPage(page);
+        }
+
+        //******Page Break***********//
+        private Page PageBreak_pm(ref mainPageRow mPageRow_pm, ref PageRow pagerow_pm, ref PageBreaks pagebreakTop_pm, ref Page page_pm, bool KeepTogether_pm, ref float curPos_pm, bool IsPrintAtBottom_pm)
+        {
+            float oldTop_pm = 0f;
+            float height;
+            Page page = page_pm;
+            PageRow pr = pagerow_pm;
+            PageRow pr2 = null;
+
+            // Pages after a forced break restart at the top margin for a report header printed
+            // before the page header. All other rows restart at the top of the body area.
+            float rowTop_pm = pagerow_pm.Type == SectionType.ReportHeader && pagerow_pm.Info.RH.PrintBeforePageHeader ? this._mTop_pm : this._PRTop_pm;
+
+            foreach (float value in pagebreakTop_pm)
+            {
+                height = value - oldTop_pm;
+                oldTop_pm = value;
+                // Each break value is an offset measured from the row's own top, so the slice
+                // height is the gap to the previous break. Adding the current position turns it
+                // into the absolute page bottom the split is cut against. For example, breaks at
+                // 2.0 and 4.5 give slices of 2.0 and 2.5.
+                this._Hfx_pm.SplitPageRow(ref mPageRow_pm, ref pr, out pr2, rowTop_pm, height + curPos_pm);
+                if (IsPrintAtBottom_pm)
+                {
+                    page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page, KeepTogether_pm);
+                }
+                else
+                {
+                    page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page);
+                }
+                pr = pr2;
+                this._Pages_pm.AddPage(page);
+                page = new Page(page.PageIndex + 1);
+                curPos_pm = rowTop_pm;
+            }
+
+            // The last slice after all explicit breaks goes on the page opened by the final
+            // iteration, starting at rowTop.
+            curPos_pm = rowTop_pm;
+            if (IsPrintAtBottom_pm)
+            {
+                page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page, KeepTogether_pm);
+            }
+            else
+            {
+                page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page);
+            }
+            return page;
+        }
+        private Page AddPageRow_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pageRow_pm, ref Page page_pm)
+        {
+            Page page = page_pm;
+            if (Report.UseRollPaper)
+            {
+                pageRow_pm.Top = curPos_pm;
+                _AddRowPageIndex_pm = page.PageIndex;
+                curPos_pm += pageRow_pm.Height;
+                page.SetPageRow(pageRow_pm);
+
+                return page_pm;
+            }
+
+            float gtmp = (isGroupRepeatAllPage && (pageRow_pm.Type == SectionType.Detail|| pageRow_pm.Type == SectionType.GroupFooter))
+                                   ? groupRepeatList.GetHeight() : 0;
+
+            // The repeated group-header height counts only when the row would start at the top of
+            // the body area. Further down the page, those headers are already on it, so only the
+            // row itself must fit above the body bottom.
+            if (curPos_pm + ((curPos_pm > this._PRTop_pm) ? 0 : gtmp) + pageRow_pm.Height > this._PRBottom_pm)
+            {
+                if (pageRow_pm.Info.KeepTogether)
+                {
+                    if (curPos_pm > this._PRTop_pm)
+                    {
+                        // A keep-together row moves whole to a fresh page only if it fits there
+                        // together with any repeated headers. A row taller than the whole body
+                        // area is split anyway, since no page could hold it.
+                        if (gtmp + pageRow_pm.Height <= (this._PRBottom_pm - this._PRTop_pm))
+                        {
+                            this._Pages_pm.AddPage(page);
+                            page = new Page(page.PageIndex + 1);
+                            curPos_pm = this._PRTop_pm;
+
+                            // The repeated headers are laid out first on the new page, so the
+                            // moved row starts below them.
+                            if(gtmp>0) RepeatGroupHeader_pm(ref page, ref curPos_pm);
+
+                            pageRow_pm.Top = curPos_pm;
+                            page.SetPageRow(pageRow_pm);
+                            curPos_pm += pageRow_pm.Height;
+
+                            this._AddRowPageIndex_pm = page.PageIndex;
+                        }
+                        else
+                        {
+                            this._AddRowPageIndex_pm = page.PageIndex;
+                            page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false, gtmp);
+                        }
+                    }
+                    else
+                    {
+                        this._AddRowPageIndex_pm = page.PageIndex;
+                        page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false,gtmp);
+                    }
+                }
+                else
+                {
+                    this._AddRowPageIndex_pm = page.PageIndex;
+                    page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false, gtmp);
+                }
+            }
+            else
+            {
+                // With repeated headers active, this adds them when the page is still empty. The
+                // row's top is then reset so it lands below them instead of at the position
+                // computed before.
+                if (gtmp > 0)
+                {
+                    RepeatGroupHeader_pm(ref page, ref curPos_pm);
+                    pageRow_pm.Top = curPos_pm;
+                }
+
+                this._AddRowPageIndex_pm = page.PageIndex;
+                curPos_pm += pageRow_pm.Height;
+                page.SetPageRow(pageRow_pm);
+            }
+
+            return page;
+        }
+
+        private void RepeatGroupHeader_pm(ref Page page_pm, ref float curPos_pm)
+        {
+            // Headers are repeated only onto a page with no rows yet. There must also be room for
+            // all of them plus minCutHeight, so that at least a minimum slice of body content can
+            // follow.
+            if ((page_pm.CountPageRow == 0) && (curPos_pm + groupRepeatList.GetHeight() + minCutHeight <= _PRBottom_pm))
+            {
+                PageRow pr;
+                for (int idx = 0; idx < groupRepeatList.Size; idx++)
+                {
+                    pr = groupRepeatList[idx];
+                    if (pr != null)
+                    {
+                        page_pm.SetPageRow(pr.Clone(curPos_pm));
+                        curPos_pm += pr.Height;
+                    }
+                }
+            }
+        }
+
+        private Page SplitPageRow_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pageRow_pm, ref Page page_pm, bool IsPrintAtBottom_pm,float heightRepeatGH_pm)
+        {
+            bool flag = false;
+            PageRow newPR = null;
+            PageRow curPR = pageRow_pm;
+            Page nPage = page_pm;
+            float rowTop;
+            // When headers repeat, every continuation slice starts below them. Otherwise a report
+            // header printed before the page header starts at the top margin, and everything else
+            // starts at the top of the body area.
+            if (heightRepeatGH_pm > 0)
+                rowTop = _PRTop_pm + heightRepeatGH_pm;
+            else 
+                rowTop = (pageRow_pm.Type == SectionType.ReportHeader && pageRow_pm.Info.RH.PrintBeforePageHeader) ? this._mTop_pm : this._PRTop_pm;
+           
+            // This emits one full page per slice until the remainder fits between rowTop and the
+            // body bottom. The loop always adds at least one page, because it is entered only
+            // after the row failed to fit.
+            while (!flag)
+            {
+                this._Hfx_pm.SplitPageRow(ref mPageRow_pm, ref curPR, out newPR, rowTop, this._PRBottom_pm);
+                
+                nPage.SetPageRow(curPR);
+                this._Pages_pm.AddPage(nPage);
+                nPage = new Page(nPage.PageIndex + 1);
+                if (heightRepeatGH_pm > 0)
+                {
+                    float tmp = this._PRTop_pm;
+                    this.RepeatGroupHeader_pm(ref nPage, ref tmp);
+                }
+
+                // This measures the remainder from rowTop, not from the caller's position, because
+                // every remainder begins on a fresh page.
+                if (rowTop + newPR.Height <= this._PRBottom_pm)
+                {
+                    flag = true;
+                }
+                else
+                {
+                    curPR = newPR;
+                }
+            }
+            if (IsPrintAtBottom_pm)
+            {
+                // For print-at-bottom, the last slice is pushed down so that its bottom meets the
+                // body bottom. The page is then treated as full.
+                newPR.Top = this._PRBottom_pm - newPR.Height;
+                curPos_pm = this._PRBottom_pm;
+            }
+            else
+            {
+                curPos_pm = (rowTop + newPR.Height);
+            }
+            nPage.SetPageRow(newPR);
+            return nPage;
+        }
+        private Page PrintAtBottom_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pagerow_pm, ref Page page_pm, bool KeepTogether_pm)
+        {
+            Page page = page_pm;
+
+            if (curPos_pm + pagerow_pm.Height > this._PRBottom_pm)
+            {
+                if (KeepTogether_pm && pagerow_pm.Height <= (this._PRBottom_pm - this._PRTop_pm))
+                {
+                    this._Pages_pm.AddPage(page);
+                    page = new Page(page.PageIndex + 1);
+                    pagerow_pm.Top = this._PRBottom_pm - pagerow_pm.Height;
+                    page.SetPageRow(pagerow_pm);
+                    curPos_pm = this._PRBottom_pm;
+                }
+                else
+                {
+                    page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow_pm, ref page, true,0);
+                }
+            }
+            else
+            {
+                pagerow_pm.Top = this._PRBottom_pm - pagerow_pm.Height;
+                page.SetPageRow(pagerow_pm);
+                curPos_pm = this._PRBottom_pm;
+            }
+
+            return page;
+        }
+
+        //******Print Document***********//
+        public void Print()
+        {
+            Print(null);
+        }
+
+        public void Print(PrintDialog dialog)
+        {
+            _printDocEx_pm.SetPrinter(false);
+            // Page coordinates include the margins, so printing from the page origin keeps them in
+            // place.
+            if (_printDocEx_pm.OriginAtMargins)
+            {
+                this._printDocEx_pm.OriginAtMargins = false;
+            }
+               
+            // Nothing prints with no pages or no installed printer.
+            if (this._Report_pm.MaxPages > 0L && this._printDocEx_pm.Installed)
+            {
+                if (dialog != null)
+                {
+                    dialog.Document = this._printDocEx_pm;
+                    if (this._Report_pm.MaxPages > 1L)
+                    {
+                        dialog.AllowSomePages = true;
+                    }
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                    {
+                        // Roll paper needs the custom page size applied again after the dialog has
+                        // changed the printer.
+                        if (this._Report_pm.UseRollPaper)
+                        {
+                            this._printDocEx_pm.SetPrinter(true);
+                        }
+                        this._printDocEx_pm.Print();
+                    }
+                }
+                else
+                {
+                    this._printDocEx_pm.Print();
+                }
+            }
+        }
+        public void PrintPage(Graphics g, int pageIndex, float top)
+        {
+            RectangleF bound = RectangleF.Empty;
+            float left = this._mLeft_pm;
+
+            WaterMark wm = Report.WaterMark;
+
+            // On a Display unit, values are converted from inches to scaled pixels. Otherwise they
+            // stay in inches.
+            if (g.PageUnit == GraphicsUnit.Display)
+            {
+                left *= 96.0f;
+                const float K = 96f;
+                float scale = obtaDexGraphics_zm.GetScaleDpi();
+
+                float r = _ReportWidth_pm * K * scale;
+                bound = new RectangleF(_mLeft_pm * K * scale, this._mTop_pm * K * scale,
+                    (this._mRight_pm - this._mLeft_pm) * K * scale, (this._mBottom_pm - this._mTop_pm) * K * scale);
+
+                // The watermark area is no wider than the report.
+                if (r < bound.Width)
+                {
+                    bound.Width = r;
+                }
+            }
+            else {
+                bound = new RectangleF(_mLeft_pm, this._mTop_pm,
+                    this._mRight_pm - this._mLeft_pm, this._mBottom_pm - this._mTop_pm);                 
+
+                if (this._ReportWidth_pm < bound.Width)
+                {
+                    bound.Width = this._ReportWidth_pm;
+                }
+            }
+
+            Page page = this._Pages_pm.GetPage(pageIndex);
+
+            // A non-overlay watermark is drawn before the content and an overlay one after it, so
+            // the overlay sits on top.
+            if (page.showWaterMark && wm != null && wm.Visible && !wm.IsOverlay)
+            {
+                wm.Render(g, bound);
+            }
+
+            if (page.PageHeaderRow != null)
+            {
+                float lastRowY = 0;
+                this.PrintRow_pm(g, page.PageHeaderRow, top, left, ref lastRowY, true);
+            }
+
+            this.PrintPageDataRows_pm(g, page, top);
+
+            if (page.PageFooterRow != null)
+            {
+                float lastRowY = 0;
+                this.PrintRow_pm(g, page.PageFooterRow, top, left, ref lastRowY, true); 
+            }
+
+            if (page.showWaterMark && wm != null && wm.Visible && wm.IsOverlay)
+            {
+                wm.Render(g, bound);
+            }
+        }
+
+        private void PrintPageDataRows_pm(Graphics g, Page page_pm, float top_pm)
+        {
+            float left = this._mLeft_pm;
+            if (g.PageUnit == GraphicsUnit.Display)
+            {
+                left *= 96.0f;
+            }
+            float lastRowY = 0;
+            foreach (PageRow pagerow in page_pm.PageRows)
+            {
+                this.PrintRow_pm(g, pagerow, top_pm, left, ref lastRowY, true);
+            }
+        }
+
+        private void PrintSR_pm(ref Graphics g, ref PageSRField SRField_pm, RectangleF bound_pm)
+        {
+
+            // Subreport rows are clipped to the subreport's bounds. The previous clip is restored
+            // afterwards.
+            Region saveClip = g.Clip;
+            g.IntersectClip(new Region(bound_pm));
+
+            float lastRowY = 0;
+            foreach (PageRow pagerow in SRField_pm.pageRows)
+            {
+                this.PrintRow_pm(g, pagerow, bound_pm.Top, bound_pm.Left, ref lastRowY, false);
+            }
+            g.Clip = saveClip;
+        }
+
+        private void PrintRow_pm(Graphics g, PageRow pagerow_pm, float top_pm, float left_pm,ref float lastRowY, bool scaleXY_pm)
+        {
+            const float K = 96f;
+            float scale = obtaDexGraphics_zm.GetScaleDpi();
+            RectangleF prrb;
+            RectangleF prb;
+            RectangleF clipBound;
+            Region saveClip = g.Clip;
+
+            Section section = pagerow_pm.Info.S;
+            sc.SetContext(pagerow_pm);
+            // The OnPrint script runs before the visibility check, so a script can hide the
+            // section or the row for this page.
+            if (!section.CallOnPrint(sc))
+            {
+                if (_sEngine_pm.IsNew)
+                {
+                    Object[] args = { sc, EventArgs.Empty };
+                    _sEngine_pm.Invoke(section.Name, Methods.OnPrint, args);
+                }
+            }
+            if (!section.Visible || !pagerow_pm.Visible)
+                return;
+
+            // This keeps the previous row's bottom before lastRowY is overwritten with this row's
+            // bottom.
+            float lrya = lastRowY;
+
+            if (g.PageUnit == GraphicsUnit.Display)
+            {
+                prrb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1), top_pm * ((scaleXY_pm) ? scale : 1) + pagerow_pm.Top * K * scale, this._ReportWidth_pm * K * scale, pagerow_pm.Height * K * scale);
+                clipBound = prrb;
+                // The clip is enlarged slightly so that edge strokes are not cut. The enlargement
+                // is 0.25 pixel on screen and 0.01 inch otherwise.
+                InflateRect_pm(ref clipBound, 0.25f);
+            }
+            else
+            {
+                prrb = new RectangleF(left_pm, top_pm + pagerow_pm.Top, this._ReportWidth_pm, pagerow_pm.Height);
+                clipBound = prrb;
+                InflateRect_pm(ref clipBound, 0.01f);
+            }
+
+            lastRowY = prrb.Bottom;
+
+            if (pagerow_pm.BackColor != Color.Transparent)
+            {
+                using (SolidBrush brush = new SolidBrush(pagerow_pm.BackColor))
+                {
+                    g.FillRectangle(brush, prrb);
+                }
+            }
+
+            if (pagerow_pm.CrossSectionFields != null && pagerow_pm.CrossSectionFields.Count > 0)
+            {
+                CrossSectionField f = null;
+                // For print-at-bottom rows with a gap above them, the code takes the
+                // bottom-anchored cross-section fields and lines.
+                bool btm = pagerow_pm.Info.PrintAtBottom && (prrb.Y - lrya > 0f);
+                foreach (PageField pf in pagerow_pm.CrossSectionFields)
+                {
+                    if (!pf.visible) continue;
+
+                    f = pf as CrossSectionField;
+                    float h = f.Height;
+                    CrossSectionVertex_zm vertex = f.Info.Vertex;
+
+                    if (vertex == CrossSectionVertex_zm.Top || vertex== CrossSectionVertex_zm.None)
+                    {
+                        h = pagerow_pm.Height - f.Y;
+                    }
+
+                    if (g.PageUnit == GraphicsUnit.Display)
+                    {
+                        prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + f.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
+                    }
+                    else
+                    {
+                        prb = new RectangleF(left_pm + f.X, top_pm + pagerow_pm.Top + f.Y, f.Width, h);
+                    }
+
+                    if (btm && (vertex == CrossSectionVertex_zm.Bottom || f.Type == ControlType.CrossSectionLine))
+                    {
+                        // Those fields are stretched upward to the bottom of the previous row, so
+                        // they span the gap.
+                        float t = prb.Y - lrya;
+                        prb.Y = lrya;
+                        prb.Height += t;
+                    }
+
+                    CrossSectionField.Render(g, f, prb);
+                }
+            }
+
+            // Only the ordinary fields are clipped to the row. Cross-section fields are drawn
+            // before the clip is set, so they may extend past it.
+            g.IntersectClip(new Region(clipBound));
+
+            foreach (PageField pagefield in pagerow_pm.PFields)
+            {
+                if (pagefield.visible)
+                {
+                    ControlType type = pagefield.Type;
+                    if (type == ControlType.SubReport)
+                    {
+                        PageSRField pagesrfield = (PageSRField)pagefield;
+
+                        obtaDexSubReport srctrl = pagesrfield.FieldSR.SR;
+                        if (g.PageUnit == GraphicsUnit.Display)
+                        {
+                            prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pagesrfield.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pagesrfield.Y) * K * scale, (srctrl.Width) * K * scale, pagesrfield.Height * K * scale);
+                        }
+                        else
+                        {
+                            prb = new RectangleF(left_pm + pagesrfield.X, top_pm + pagerow_pm.Top + pagesrfield.Y, srctrl.Width, pagesrfield.Height);
+                        }
+
+                        // The subreport frame is drawn first, and its rows are drawn on top inside
+                        // its own clip.
+                        srctrl.Render_zm(g, prb);
+
+                        PrintSR_pm(ref g, ref pagesrfield, prb);
+                    }
+                    else
+                    {
+                        if (g.PageUnit == GraphicsUnit.Display)
+                        {
+                            prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pagefield.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pagefield.Y) * K * scale, pagefield.Width * K * scale, pagefield.Height * K * scale);
+                        }
+                        else
+                        {
+                            prb = new RectangleF(left_pm + pagefield.X, top_pm + pagerow_pm.Top + pagefield.Y, pagefield.Width, pagefield.Height);
+                        }
+
+                        if (type == ControlType.TextBox)
+                        {
+                            TextBoxField.Render(g, (TextBoxField)pagefield, prb);
+                        }
+                        else if (type == ControlType.Label)
+                        {
+                            LabelField.Render(g, (LabelField)pagefield, prb);
+                        }
+                        else if (type == ControlType.Line)
+                        {
+                            LineField.Render(g, (LineField)pagefield, top_pm, left_pm, pagerow_pm.Top, scaleXY_pm);
+                        }
+                        else if (type == ControlType.Picture)
+                        {
+                            PictureField.Render(g, (PictureField)pagefield, prb);
+                        }
+                        else if (pagefield.Type == ControlType.CheckBox)
+                        {
+                            CheckBoxField.Render(g, (CheckBoxField)pagefield, prb);
+                        }
+                        else if (type == ControlType.Shape)
+                        {
+                            ShapeField.Render(g, (ShapeField)pagefield,prb);
+                        }
+                        else if (type == ControlType.RichTextField)
+                        {
+                            RichTextField.Render(g, (RichTextField)pagefield, prb, true, true);
+                        }
+                        else if (type == ControlType.Barcode)
+                        {
+                            BarcodeField.Render(g, (BarcodeField)pagefield, prb);
+                        }
+                        else if (type == ControlType.Chart)
+                        {
+                            ChartField.Render(g, (ChartField)pagefield, prb);
+                        }
+                    }
+                }
+            }
+            // The caller's clip is restored, because this method narrows it on every row.
+            g.Clip = saveClip;
+        }
+
+
+        private void InflateRect_pm(ref RectangleF rectF_pm, float del_pm)
+        {
+            rectF_pm.X -= del_pm;
+            // The top edge moves up by twice the amount while the height grows by the same twice.
+            // For example, with 0.01 the top rises 0.02 and the bottom stays in place.
+            rectF_pm.Y -= 2 * del_pm;
+            rectF_pm.Width += 2 * del_pm;
+            rectF_pm.Height += 2 * del_pm;
+        }
+
+        public Boolean Find(String text,ref int pageno)
+        {
+            FindInfo findInfo = new FindInfo();
+
+            findInfo.Text = text;
+
+            // The page number is a zero-based start page. Search begins there. If nothing is found
+            // and the start was not 1, the search restarts from the first page.
+            if (pageno + 1 <= _Report_pm.MaxPages)
+            {
+                findInfo.page = this._Pages_pm.GetPage(pageno);
+                if (Find(findInfo))
+                {
+                    pageno = findInfo.page.PageIndex;
+                    return true;
+                }
+
+                if (pageno != 1)
+                {
+                    findInfo.page = this._Pages_pm.GetPage(0);
+                    if (Find(findInfo))
+                    {
+                        pageno = findInfo.page.PageIndex;
+                        return true;
+                    }
+
+                    return false;
+                }
+                return false;
+            }
+            findInfo.page = this._Pages_pm.GetPage(0);
+            if (Find(findInfo))
+            {
+                pageno = findInfo.page.PageIndex;
+                return true;
+            }
+            return false;
+        }
+        public Boolean Find(FindInfo findInfo)
+        {
+            _IsSetFmSR_pm = false;
+            int PageIndex = findInfo.page.PageIndex - 1;
+            int PageCount = 0;
+
+            int IDX_Field = -1;
+            int Step = findInfo.Step;
+            Boolean IsSet_IDX_Field = false;
+
+            if (findInfo.Row.PdRow != null && findInfo.Field != null)
+            {
+                ControlType type = findInfo.Field.PF.Type;
+                IDX_Field = findInfo.Field.IDX;
+                if (type == ControlType.SubReport)
+                {
+                    Boolean IsParent = false;
+
+                    FindSRInfo FSrInfo = (FindSRInfo)findInfo.Field;
+
+                    RectangleF RectF_pm = findInfo.Bound;
+
+                    // For a hit inside a subreport, the search continues within that subreport,
+                    // then in each enclosing subreport, before returning to the page.
+                    FindFieldInfo finfos = this.FindSRField_pm(FSrInfo, findInfo, ref RectF_pm, true);
+
+                    if (finfos != null)
+                    {
+                        findInfo.SetBound(RectF_pm);
+                        findInfo.Field = finfos;
+                        return true;
+                    }
+                    if (FSrInfo.Parent != null) IsParent = true;
+                    while (IsParent)
+                    {
+                        FSrInfo = FSrInfo.Parent;
+
+                        finfos = this.FindSRField_pm(FSrInfo, findInfo, ref RectF_pm, true);
+
+                        if (finfos != null)
+                        {
+                            findInfo.SetBound( RectF_pm);
+                            findInfo.Field = finfos;
+                            return true;
+                        }
+                        if (FSrInfo.Parent != null) IsParent = true;
+                        else IsParent = false;
+                    }
+                }
+
+                // An earlier hit is skipped by starting one field past it in the direction of
+                // search.
+                if (Step == 1)
+                    IDX_Field += 1;
+                else
+                    IDX_Field -= 1;
+
+                IsSet_IDX_Field = true;
+            }
+            if (Step == 1)//Forward
+            {
+                if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                {
+                    return true;
+                }
+
+                PageIndex += 1;
+                PageCount = this.Pages.Count;
+                IDX_Field = -1;
+
+                for (int index = PageIndex; index < PageCount; index++)
+                {
+                    findInfo.page = this._Pages_pm.GetPage(index);
+                    if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                    {
+                        return true;
+                    }
+                }
+            }
+            else //Backward
+            {
+                if (FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                {
+                    return true;
+                }
+
+                PageIndex -= 1;
+                PageCount = 0;
+                IDX_Field = -1;
+
+                for (int index = PageIndex; index >= 0; index--)
+                {
+                    findInfo.page = this._Pages_pm.GetPage(index);
+                    if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                    {
+                        return true;
+                    }
+                }
+            }
+
+            findInfo.page = null;
+            findInfo.Row.PdRow = null;
+            findInfo.Row.IDX = -1;
+            findInfo.Field = null;
+
+            return false;
+        }
+
+        private Boolean FindPage_pm(int From_IDX_Field_pm, ref bool IsSet_IDX_Field_pm, ref FindInfo FM_pm)
+        {
+            FindFieldInfo finfos = null;
+            PageRow pagerow = null;
+            SectionType type;
+            int IDX_Row = -1;
+            RectangleF RectF_pm = new RectangleF();
+
+            float left_pm = this._mLeft_pm * 96f;
+
+            int Step = FM_pm.Step;
+
+            Page page = FM_pm.page;
+
+
+            if (FM_pm.Row.PdRow != null)
+            {
+                type = FM_pm.Row.PdRow.Type;
+                // Only body rows keep a row index. The page header and report footer are found by
+                // their row reference.
+                if (type != SectionType.PageHeader && type != SectionType.ReportFooter) IDX_Row = FM_pm.Row.IDX;
+                else IDX_Row = -1;
+            }
+            else
+            {
+                // A new search starts at the page header going forward or at the page footer going
+                // backward.
+                if (Step == 1) type = SectionType.PageHeader;
+                else type = SectionType.PageFooter;
+            }
+
+
+            if (Step == 1)
+            {
+                if (From_IDX_Field_pm == -1) From_IDX_Field_pm = 0;
+
+                if (type == SectionType.PageHeader)
+                {
+                    if (page.PageHeaderRow != null)
+                    {
+                        pagerow = page.PageHeaderRow;
+                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                    }
+                    From_IDX_Field_pm = 0;
+                }
+
+                if (finfos == null && type != SectionType.PageFooter)
+                {
+                    if (IDX_Row == -1) IDX_Row = 0;
+                    for (int index = IDX_Row; index < page.CountPageRow; index++)
+                    {
+                        pagerow = page.PageRows.Item(index);
+                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        if (finfos != null)
+                        {
+                            IDX_Row = index;
+                            break;
+                        }
+                        From_IDX_Field_pm = 0;
+                    }
+                    From_IDX_Field_pm = 0;
+                }
+
+
+                if (finfos == null && page.PageFooterRow != null)
+                {
+                    pagerow = page.PageFooterRow;
+                    finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                }
+            }
+            else
+            {
+                if (type == SectionType.PageFooter)
+                {
+                    if (page.PageFooterRow != null)
+                    {
+                        pagerow = page.PageFooterRow;
+                        // Going backward with no field position, the search starts from the last
+                        // field of the row.
+                        if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = page.PageFooterRow.PFields.Count - 1;
+                        IsSet_IDX_Field_pm = false;
+                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                    }
+                    From_IDX_Field_pm = -1;
+                }
+
+                if (finfos == null && type != SectionType.PageHeader)
+                {
+                    if (IDX_Row == -1) IDX_Row = page.CountPageRow - 1;
+
+                    for (int index = IDX_Row; index >= 0; index--)
+                    {
+                        pagerow = page.PageRows.Item(index);
+                        if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = pagerow.PFields.Count - 1;
+                        IsSet_IDX_Field_pm = false;
+                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        if (finfos != null)
+                        {
+                            IDX_Row = index;
+                            break;
+                        }
+                        From_IDX_Field_pm = -1;
+                    }
+                    From_IDX_Field_pm = -1;
+                }
+
+                if (finfos == null && page.PageHeaderRow != null)
+                {
+                    if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = page.PageHeaderRow.PFields.Count - 1;
+                    IsSet_IDX_Field_pm = false;
+                    pagerow = page.PageHeaderRow;
+                    finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                }
+            }
+
+
+            if (finfos != null)
+            {
+                FM_pm.Row.PdRow = pagerow;
+
+                if (pagerow.Type != SectionType.PageHeader && pagerow.Type != SectionType.ReportFooter)
+                    FM_pm.Row.IDX = IDX_Row;
+                else FM_pm.Row.IDX = -1;
+
+                FM_pm.Field = finfos;
+                FM_pm.SetBound( RectF_pm);
+                return true;
+            }
+            FM_pm.Row.PdRow = null;
+            FM_pm.Row.IDX = -1;
+            FM_pm.Field = null;
+            FM_pm.Bound = RectangleF.Empty;
+
+            return false;
+        }
+
+        private FindFieldInfo FindPdRow_pm(float top_pm, float left_pm,
+                                           PageRow PdRow_pm, int From_IDX_Field_pm,
+                                            FindInfo findInfo_pm, FindSRInfo FSr_pm, ref RectangleF RectF_pm)
+        {
+            String strField;
+            BoundData bdata;
+
+            FindFieldInfo finfos;
+            int count;
+
+            Boolean flag = false;
+            if (findInfo_pm.Step == 1)
+            {
+                count = PdRow_pm.PFields.Count;
+                if (From_IDX_Field_pm < count)
+                    flag = true;
+            }
+            else
+            {
+                count = 0;
+                if (From_IDX_Field_pm >= count)
+                    flag = true;
+            }
+
+            while (flag)
+            {
+                PageField pf = PdRow_pm.PFields[From_IDX_Field_pm];
+                if (pf.Type == ControlType.SubReport)
+                {
+                    FindSRInfo FSr = new FindSRInfo(FSr_pm);
+                    FSr.PF = pf;
+                    FSr.IDX = From_IDX_Field_pm;
+                    // Subreport offsets add up in pixels, so fields in nested subreports get
+                    // page-absolute bounds.
+                    FSr.Top = top_pm + (PdRow_pm.Top + pf.Y) * 96f;
+                    FSr.Left = left_pm + pf.X * 96f;
+
+                    finfos = this.FindSRField_pm(FSr, findInfo_pm, ref RectF_pm, false);
+                    if (finfos != null) return finfos;
+                }
+                else if (pf.Type != ControlType.RichTextField)
+                {
+                    if (pf.Type == ControlType.Label)
+                    {
+                        LabelField lf = (LabelField)pf;
+                        strField = Convert.ToString(lf.Value);
+                    }
+                    else if (pf.Type == ControlType.TextBox)
+                    {
+
+                        TextBoxField tbf = (TextBoxField)pf;
+                        // Text boxes are searched in their formatted output, as shown on the page.
+                        strField = TextBoxInfo.GetString(tbf.Value, tbf.Info.OutputFormat);
+                    }
+                    else
+                    {
+                        // Fields other than labels and text boxes have no text to search. Rich
+                        // text is skipped entirely.
+                        strField = "";
+                    }
+
+                    if (strField.Length > 0 && this.IsMatch_pm(strField, findInfo_pm))
+                    {
+                        bdata = pf.bounddata;
+                        RectF_pm = new RectangleF(left_pm + bdata.X * 96f, top_pm + (bdata.Y + PdRow_pm.Top) * 96f,
+                            bdata.Width * 96f, bdata.Height * 96f);
+                        finfos = new FindFieldInfo();
+                        finfos.IDX = From_IDX_Field_pm;
+                        finfos.PF = pf;
+                        return finfos;
+                    }
+                }
+                From_IDX_Field_pm += findInfo_pm.Step;
+                if (findInfo_pm.Step == 1)
+                {
+                    if (From_IDX_Field_pm < count)
+                        flag = true;
+                    else
+                        flag = false;
+                }
+
+                else
+                {
+                    if (From_IDX_Field_pm >= count)
+                        flag = true;
+                    else
+                        flag = false;
+                }
+            }
+            RectF_pm = Rectangle.Empty;
+
+            return null;
+        }
+
+        private Boolean IsMatch_pm(string strInput_pm, FindInfo findInfo_pm)
+        {
+            if (findInfo_pm.IsMatchWhole)
+            {
+                // Whole-word mode compares the entire field text, ignoring case unless match-case
+                // is set.
+                if (String.Compare(strInput_pm, findInfo_pm.Text, !findInfo_pm.IsMatchCase) == 0)
+                    return true;
+                return false;
+            }
+            RegexOptions options;
+            if (findInfo_pm.IsMatchCase)
+                options = RegexOptions.None;
+            else
+                options = RegexOptions.IgnoreCase;
+            // The search text is escaped, so it matches literally as a substring.
+            return Regex.IsMatch(strInput_pm, Regex.Escape(findInfo_pm.Text), options);
+        }
+
+        private FindFieldInfo FindSRField_pm(FindSRInfo FSr_pm, FindInfo findInfo_pm, ref RectangleF RectF_pm, Boolean IsSet_IDX_Row_pm)
+        {
+            FindFieldInfo finfos = null;
+
+            int rowCount = -1;
+            int row = -1;
+            int from = -1;
+            Boolean flag = false;
+
+            PageSRField sr = (PageSRField)FSr_pm.PF;
+            PageRow pgRow = null;
+            int Step = findInfo_pm.Step;
+
+            if (IsSet_IDX_Row_pm)
+            {
+                // When the search resumes inside a subreport, it starts at the stored row and the
+                // field next to the previous hit.
+                row = FSr_pm.Row.IDX;
+            }
+            else
+            {
+                if (findInfo_pm.Step == 1)
+                {
+                    row = 0;
+                }
+                else
+                {
+                    row = sr.pageRows.Count - 1;
+                }
+            }
+
+
+            if (findInfo_pm.Step == 1)
+            {
+                rowCount = sr.pageRows.Count;
+
+                if (row < rowCount)
+                {
+                    flag = true;
+                    pgRow = sr.pageRows.Item(row);
+                    if (FSr_pm.Field != null)
+                        from = FSr_pm.Field.IDX + 1;
+                    else
+                        from = 0;
+                }
+            }
+            else
+            {
+                rowCount = 0;
+                if (row >= rowCount)
+                {
+                    flag = true;
+                    pgRow = sr.pageRows.Item(row);
+                    if (FSr_pm.Field != null)
+                        from = FSr_pm.Field.IDX - 1;
+                    else
+                        from = pgRow.PFields.Count - 1;
+                }
+            }
+
+            while (flag)
+            {
+                finfos = this.FindPdRow_pm(FSr_pm.Top, FSr_pm.Left, pgRow, from, findInfo_pm, FSr_pm, ref RectF_pm);
+
+                if (finfos != null) break;
+
+                row += findInfo_pm.Step;
+                if (findInfo_pm.Step == 1)
+                {
+                    if (row < rowCount)
+                    {
+                        flag = true;
+                        pgRow = sr.pageRows.Item(row);
+                        from = 0;
+                    }
+                    else
+                    {
+                        flag = false;
+                    }
+                }
+                else
+                {
+                    if (row >= rowCount)
+                    {
+                        flag = true;
+                        pgRow = sr.pageRows.Item(row);
+                        from = pgRow.PFields.Count - 1;
+                    }
+                    else
+                    {
+                        flag = false;
+                    }
+                }
+            }
+
+            if (finfos != null)
+            {
+                // The first subreport to report a hit stores the match and returns itself, with
+                // the bound built from its own origin. Enclosing levels then only record the row
+                // and field.
+                if (!_IsSetFmSR_pm)
+                {
+                    _IsSetFmSR_pm = true;
+                    FSr_pm.Row.PdRow = pgRow;
+                    FSr_pm.Row.IDX = row;
+                    FSr_pm.Field = finfos;
+                    BoundData bdata = finfos.PF.bounddata;
+                    RectF_pm = new RectangleF(FSr_pm.Left + bdata.X * 96f, FSr_pm.Top + (bdata.Y + pgRow.Top) * 96f, bdata.Width * 96f, bdata.Height * 96f);
+                    return FSr_pm;
+                }
+                else
+                {
+                    FSr_pm.Row.PdRow = pgRow;
+                    FSr_pm.Row.IDX = row;
+                    FSr_pm.Field = finfos;
+                    return finfos;
+                }
+            }
+            return finfos;
+
+        }
+        private void Dispose_pm()
+        {
+            this.GroupFields = null;
+            if (this.g != null)
+            {
+                this.g.Dispose();
+            }
+        }
+    }
+}

@@ -1,0 +1,523 @@
+using System;
+using System.ComponentModel.Design;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.Net;
+using System.Reflection;
+using System.Security;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+using System.IO;
+using System.Drawing.Drawing2D;
+using System.Security.Permissions;
+using System.Runtime.Versioning;	// for resolving ambiguous in framework new version
+
+namespace DataReports
+{
+	/// <summary>
+	/// Helper class.
+	/// </summary>
+	public class Helper
+	{
+		public static ImageList LoadImageListStream_zm(Assembly assembly_pm, string imageName_pm, Size imageSize_pm, Point transparentPixel_pm)
+		{ 
+			ImageList iList = new ImageList(); 
+			iList.ImageSize = imageSize_pm; 
+			Stream s = assembly_pm.GetManifestResourceStream(imageName_pm);
+			Bitmap bmp = new Bitmap(s);
+			Color clr = bmp.GetPixel(transparentPixel_pm.X, transparentPixel_pm.Y); 
+			bmp.MakeTransparent(clr);
+			bmp.MakeTransparent();
+			iList.Images.AddStrip(bmp);
+			return iList; 
+		} 
+		public static Bitmap[] ToolBoxBitmap_zm(Assembly assembly_pm)
+		{
+			Bitmap[] bitmaps = new Bitmap[13];			 
+			Bitmap bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Label.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[0] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.TextBox.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[1] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CheckBox.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[2] = bmp; 
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Picture.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[3] = bmp; 
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Shape.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[4] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Line.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[5] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.RichText.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[6] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.SubReport.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[7] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.PageBreak.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[8] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Barcode.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[9] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Chart.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[10] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionBox.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[11] = bmp;
+			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionLine.bmp"));
+			GetToolBoxBitmap_pm(ref bmp);
+			bitmaps[12] = bmp;
+			return bitmaps;
+		} 
+
+
+		private static void GetToolBoxBitmap_pm(ref Bitmap bmp)
+		{ 
+		} 
+
+		public static String FromBase64String_zm(String strBase64_pm)
+		{
+			Byte[] bytes = Convert.FromBase64String(strBase64_pm);
+			return System.Text.Encoding.Unicode.GetString(bytes);
+		}
+
+		public static String ToBase64String_zm(String strInput_pm)
+		{
+			Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(strInput_pm);
+			return Convert.ToBase64String(bytes);
+		}
+
+        #region -- Check box image --
+        /// <summary>
+		/// check picture
+		/// </summary>
+		/// <param name="bmp_pm">Bitmap object</param>
+		public static void Check_zm(ref Bitmap bmp_pm)
+		{
+			bmp_pm = new Bitmap(12, 12, PixelFormat.Format24bppRgb);
+			bmp_pm.MakeTransparent();
+			bmp_pm.SetPixel(8, 2, Color.Black);
+			bmp_pm.SetPixel(9, 2, Color.Black);
+			bmp_pm.SetPixel(8, 3, Color.Black);
+			bmp_pm.SetPixel(9, 3, Color.Black);
+			bmp_pm.SetPixel(7, 4, Color.Black);
+			bmp_pm.SetPixel(8, 4, Color.Black);
+			bmp_pm.SetPixel(7, 5, Color.Black);
+			bmp_pm.SetPixel(8, 5, Color.Black);
+			bmp_pm.SetPixel(3, 6, Color.Black);
+			bmp_pm.SetPixel(4, 6, Color.Black);
+			bmp_pm.SetPixel(6, 6, Color.Black);
+			bmp_pm.SetPixel(7, 6, Color.Black);
+			bmp_pm.SetPixel(3, 7, Color.Black);
+			bmp_pm.SetPixel(4, 7, Color.Black);
+			bmp_pm.SetPixel(6, 7, Color.Black);
+			bmp_pm.SetPixel(7, 7, Color.Black);
+			bmp_pm.SetPixel(4, 8, Color.Black);
+			bmp_pm.SetPixel(5, 8, Color.Black);
+			bmp_pm.SetPixel(6, 8, Color.Black);
+			bmp_pm.SetPixel(4, 9, Color.Black);
+			bmp_pm.SetPixel(5, 9, Color.Black);
+			bmp_pm.SetPixel(6, 9, Color.Black);
+			bmp_pm.SetPixel(5, 10, Color.Black);
+		}
+        #endregion    
+
+        #region -- Trust Level --
+        public static bool IsPartialTrust()
+		{
+			return !IsPermissionGranted(new SecurityPermission(SecurityPermissionFlag.UnmanagedCode)); 
+		}
+
+		public static bool IsPermissionGranted(System.Security.IPermission permission) 
+		{ 
+			try 
+			{ 
+				permission.Demand(); return true;
+			} 
+			catch (SecurityException) 
+			{	 
+				return false; 
+			} 
+		} 
+		#endregion 
+
+		#region -- maketransparent(zm) --
+		public static Image GetImage(string path)
+		{ 
+			if (IsNullString(path)) return null; 
+			Image img = null; 
+			try 
+			{ 
+				if (path.StartsWith("file://") || path.StartsWith("http://") || path.StartsWith("https://")) 
+				{
+					Uri url = new Uri(path);
+					Stream stream_pm = GetResponseStream(url);
+					if (stream_pm != null) 
+						img = Image.FromStream(stream_pm); 
+					else 
+						img = null; 
+				} 
+				else 
+				{ 
+					path = System.IO.Path.GetFullPath(path); 
+					if (!IsNullString(path) && System.IO.File.Exists(path)) 
+						img = Image.FromFile(path); 
+				} 
+			} 
+			catch{img = null;} 
+
+			return img;
+		}
+
+		public static bool IsNullString(string s) 
+		{ 
+			if (string.IsNullOrEmpty(s)) return true;
+			return false; 
+		}
+
+		public static Stream GetResponseStream(Uri url) 
+		{
+			Stream stream;
+			try 
+			{
+				WebRequest request = WebRequest.Create(url); 
+				WebResponse response = request != null ? request.GetResponse() : null; 
+				stream = response != null ? response.GetResponseStream() : (Stream)null; 
+			} 
+			catch{stream = null;} 
+
+			return stream;
+		}
+
+		public static string GetMimeType_zm(Image image_pm)
+		{ 
+			ImageFormat format = image_pm.RawFormat; 
+			if (image_pm is Metafile) return "emf"; 
+			else if (format == ImageFormat.Bmp) return "bmp"; 
+			else if (format == ImageFormat.Gif) return "gif"; 
+			else if (format == ImageFormat.Jpeg) return "jpg"; 
+			else if (format == ImageFormat.Tiff) return "tif"; 
+			return "png"; 
+		} 
+
+		public static string GenImageKey_zm(Image image_pm, int bytesize_pm)
+		{ 
+			return string.Format(@"img[{0}{1}{2}{3}{4}{5}{6}]",
+								Helper.GetMimeType_zm(image_pm),
+								image_pm.Width,
+								image_pm.Height,
+								image_pm.HorizontalResolution,
+								image_pm.VerticalResolution,
+								image_pm.PixelFormat,
+								bytesize_pm);
+		}
+
+		internal static string AESEncryptString(string key_pm, string data_pm)
+		{
+			try
+			{
+				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key_pm, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key_pm))); 
+
+				byte[] clearBytes = Encoding.UTF8.GetBytes(data_pm); 
+				MemoryStream ms = new MemoryStream();
+                Rijndael aes1 = Rijndael.Create();
+
+                aes1.Key = myRfc2898.GetBytes(32); 
+				aes1.IV = myRfc2898.GetBytes(16); 			
+				CryptoStream cs = new CryptoStream(ms, aes1.CreateEncryptor(),CryptoStreamMode.Write); 
+				cs.Write(clearBytes, 0, clearBytes.Length); 
+				cs.FlushFinalBlock(); 
+				return Convert.ToBase64String(ms.ToArray()); 
+			}
+			catch
+			{
+				return String.Empty; 
+			}
+		}
+
+		internal static string AESDecryptString(string key_pm, string data_pm)
+		{
+			try 
+			{
+				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key_pm, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key_pm))); 
+
+				byte[] clearBytes = Convert.FromBase64String(data_pm); 
+				MemoryStream ms = new MemoryStream();
+                Rijndael aes1 = Rijndael.Create();
+				aes1.Key = myRfc2898.GetBytes(32); 
+				aes1.IV = myRfc2898.GetBytes(16); 
+				CryptoStream cs = new CryptoStream(ms, aes1.CreateDecryptor(), CryptoStreamMode.Write); 
+				cs.Write(clearBytes, 0, clearBytes.Length); 
+				cs.FlushFinalBlock(); 
+				byte[] decBytes = ms.ToArray(); 
+				return Encoding.UTF8.GetString(decBytes); 
+			}
+			catch
+			{
+				return String.Empty;
+			}
+		}
+		#endregion
+
+		internal static string XmlEncode(string xml)
+		{
+			return xml.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;").Replace("\r\n", "&#10;").Replace("\n", "&#10;");
+		}
+
+		#region -- saveimagetoarray/saveimagetostream --
+		public static byte[] SaveImageToArray_zm(Image image_pm)
+		{ 
+			byte[] buffer = new byte[0]; 
+			MemoryStream fs = new MemoryStream(); 
+			try 
+			{ 
+				ImageFormat imgFormat = image_pm.RawFormat; 
+				imgFormat = (imgFormat != ImageFormat.Png && imgFormat != ImageFormat.Jpeg) ? ImageFormat.Png : imgFormat; 
+				ImageCodecInfo encoderInfo = GetEncoder(imgFormat); 
+				if (encoderInfo == null) 
+					encoderInfo = GetEncoder(ImageFormat.Png); 
+
+				image_pm.Save(fs, encoderInfo, null); 
+				buffer = fs.ToArray(); 
+			} 
+			finally 
+			{ 
+				fs.Close(); 
+			} 
+			
+			return buffer; 
+		}
+
+		public static Stream SaveImageToStream_zm(Image image_pm)
+		{
+			Stream stream = new MemoryStream();
+			try
+			{
+				ImageFormat format = image_pm.RawFormat;
+				format = (format == ImageFormat.Png || format == ImageFormat.Jpeg) ? format : ImageFormat.Png;
+				ImageCodecInfo encoderInfo = GetEncoder(format);
+				if (encoderInfo == null)
+					encoderInfo = GetEncoder(ImageFormat.Png);
+
+				image_pm.Save(stream, encoderInfo, null);
+			} 
+			catch
+			{
+				stream = null; 
+			}
+			
+			return stream;
+		}
+
+		internal static ImageCodecInfo GetEncoder(ImageFormat format_pm)
+		{
+			ImageCodecInfo[] encoders = ImageCodecInfo.GetImageEncoders();
+
+			for (int i = 0; i < encoders.Length; i++) 
+			{ 
+				if (encoders[i].FormatID.Equals(format_pm.Guid)) 
+					return encoders[i]; 
+			}
+
+			return null; 
+		}
+
+		internal static bool strCompare(string strA_pm, string strB_pm, bool ignoreCase_pm)
+		{
+			if ((strA_pm != null) && ((strB_pm != null) && (string.Compare(strA_pm, strB_pm, ignoreCase_pm, CultureInfo.InvariantCulture) == 0)))
+			{
+				return true;
+			}
+			return false;
+		}
+		#endregion		
+
+		public static Graphics CreateGraphics()
+		{
+			Graphics graphics;
+			try 
+			{
+				graphics = Graphics.FromHwnd((IntPtr)0);
+			}
+			catch
+			{
+				Bitmap temp = new Bitmap(1,1);
+				graphics = Graphics.FromImage(temp);
+			}
+			return graphics;
+		}
+
+		#region -- Script Editor --
+		public static void ScriptEdit_zm(ref string[] Name_pm, ref ScriptLanguage sLang_pm, ref string Script_pm, ref string[] refAssemblies_pm, ref string[] refNamespace_pm)
+		{ 
+			ScriptEditor frmScript_pm = new ScriptEditor(); 
+			frmScript_pm.Initialize(Name_pm, ref sLang_pm, ref Script_pm, ref refAssemblies_pm, ref refNamespace_pm); 
+			if (frmScript_pm.ShowDialog() == DialogResult.OK) 
+			{ 
+				Script_pm = frmScript_pm.rtfScript.Text; 
+				sLang_pm = frmScript_pm.Lang; 
+			}
+		}
+
+
+		public static bool CompileScript(ref ListView lvErrors, ScriptLanguage lang, ref string script, ref string[] refAssemblies, ref string[] refNamespace)
+		{ 
+			lvErrors.Items.Clear(); 
+			ScriptEngine se_pm = new ScriptEngine(); 
+			se_pm.Language = lang; 
+			se_pm.Source = script; 
+			se_pm.ScriptRefAssemblies = refAssemblies; 
+			se_pm.ScriptRefNameSpaces = refNamespace; 
+			if (!se_pm.Compile(false)) 
+			{ 
+				foreach (System.CodeDom.Compiler.CompilerError error_pm in se_pm.Errors) 
+				{ 
+					// add the compile error to the list 
+					ListViewItem lvi = new  ListViewItem(error_pm.ErrorText); 
+					lvi.SubItems.Add((error_pm.Line - se_pm.CodeStartIdx).ToString()); 
+					lvErrors.Items.Add(lvi); 
+				} 
+				return false; 
+			} 
+			else 
+			{ 
+				lvErrors.Items.Clear();
+				return true;
+			}
+		}
+		#endregion
+
+		#region -- GetColor/GetBrush for ATPage(zm) --
+		public static Color GetColor(int rgb)
+		{ 
+			if ((rgb == -1)) return Color.Empty; 
+			return Color.FromArgb((int)((rgb & 16711680) >> 16), (int)((rgb & 65280) >> 8), (int)(rgb & 255)); 
+		} 
+
+		public static Color GetColor(int alpha, int rgb)
+		{ 
+			if ((rgb == -1)) return Color.Empty; 
+			return Color.FromArgb(alpha, (int)((rgb & 16711680) >> 16), (int)((rgb & 65280) >> 8), (int)(rgb & 255)); 
+		} 
+
+		public static Brush CreateLinearGradientBrush(Rectangle r,
+			Color color1,
+			Color color2,
+			float gradientAngle)
+		{
+
+			if(r.Width <= 0) r.Width = 1;
+			if(r.Height <= 0) r.Height = 1;
+
+			if(color2 != Color.Empty)
+			{	
+				LinearGradientBrush lgb = new LinearGradientBrush(
+					new Rectangle(r.X, r.Y - 1, r.Width , r.Height + 1),
+					color1,
+					color2,
+					gradientAngle);
+				return lgb;
+			}
+			else
+			{
+				Brush br = new SolidBrush(color1);
+				return br;
+			}
+		}
+
+		#endregion
+
+		#region -- ShowMessageBox --
+		private static Type[] paraShowMethod_pm = new Type[] {typeof(string), 
+																 typeof(string), 
+																 typeof(MessageBoxButtons), 
+																 typeof(MessageBoxIcon)};
+		public static void ShowMessageBox(ref object customMessageBox, 
+										string text, 
+										string caption, 
+										MessageBoxButtons msgButtons, 
+										MessageBoxIcon msgIcon)
+		{
+			bool _standardMB = false;
+			if (customMessageBox != null)
+			{
+				try 
+				{
+					// invoke custom messagebox
+					MethodInfo mi = customMessageBox.GetType().GetMethod("Show", paraShowMethod_pm);
+					if (mi != null)
+					{
+						mi.Invoke(customMessageBox, new object[]{text, caption, msgButtons, msgIcon});
+					}
+					_standardMB = true;
+				} 
+				catch 
+				{
+					_standardMB = false;
+				}
+			}
+			if (!_standardMB)
+			{
+				// invoke standard default message
+				MessageBox.Show(text, caption, msgButtons, msgIcon);
+			}
+		}
+		#endregion
+
+		#region -- encrypting/decrypting(native) --
+		internal static string XOREncryptDecrypt_zm(int[] s)
+		{
+			// get length
+			int len = s.Length;
+			
+			// get a large enough buffer
+			StringBuilder str = new StringBuilder(s.Length);
+
+			// xor each character with character code 129
+			for(int i=0; i < len; i++)
+			{
+				str.Append((char)(s[i] ^ (int)129));
+			}
+			return str.ToString();
+		}
+
+		#endregion
+
+		internal static bool IsSymmetric(Border border_pm)
+		{
+			if (border_pm.BorderTopStyle != border_pm.BorderLeftStyle ||
+				border_pm.BorderTopStyle != border_pm.BorderBottomStyle ||
+				border_pm.BorderTopStyle != border_pm.BorderRightStyle)
+			{
+				return false;
+			}
+			if (border_pm.BorderTopColor != border_pm.BorderLeftColor ||
+				border_pm.BorderTopColor != border_pm.BorderBottomColor ||
+				border_pm.BorderTopColor != border_pm.BorderRightColor)
+			{
+				return false;
+			}
+			return true;
+		}
+
+		internal static byte[] GetISOBytes(string s)
+		{
+			if (Helper.IsNullString(s)) return null;
+			int len = s.Length;
+			byte[] buffer = new byte[len];
+			for (int i = 0; i < len; i++) 
+				buffer[i] = (byte)s[i];	// ISO-8859-1
+			
+			return buffer;
+		}
+
+	}
+}

@@ -1,0 +1,34 @@
+namespace DataReports
+{
+	internal class ImageData
+	{
+		internal PictureAlignment PictureAlignment;
+		internal SizeMode SizeMode;
+		internal System.Drawing.Color BackColor;
+
+		internal ImageData(PictureAlignment picturealignment_pm, SizeMode sizemode_pm, System.Drawing.Color backcolor_pm)
+		{
+			this.PictureAlignment = picturealignment_pm;
+			this.SizeMode = sizemode_pm;
+			this.BackColor = backcolor_pm;
+		}
+
+		/// <summary>
+		/// Equal when the same reference or all three settings match; a null with a non-null
+		/// throws.
+		/// </summary>
+		internal static bool  IsEqual(ImageData obj1, ImageData obj2)
+		{
+			if (obj1 == obj2)
+			{
+				return true;
+			}
+			else if (obj1.PictureAlignment == obj2.PictureAlignment && obj1.SizeMode == obj2.SizeMode && obj1.BackColor == obj2.BackColor)
+			{
+				return true;
+			}
+
+			return false;
+		}
+	}
+}

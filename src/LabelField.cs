@@ -1,0 +1,108 @@
+namespace DataReports
+{
+    using System;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+    /// <summary>
+    /// Page instance of a label. Its value comes from a bound field or, when there is none, from
+    /// the label's fixed text.
+    /// </summary>
+    internal class LabelField : PageField
+    {
+        internal TextData textdata;
+        internal ColorData colordata;
+        internal LabelInfo Info;
+        private object _value_pm;
+        private TextLineBase[] _lines_pm;
+
+        internal LabelField()
+        {
+        }
+
+        internal LabelField(ref obtaDexControl c)
+            : base(ref c)
+        {
+            obtaDexLabel label = (obtaDexLabel) c;
+            this.textdata = new TextData(label.TextFont, label.TextAlign, label.WordWrap, label.RightToLeft, label.Angle);
+            this.colordata = new ColorData(label.ForeColor, label.BackColor);
+            this.Info = new LabelInfo(ref label);
+            this.Info.template = this;
+        }
+
+        internal static LabelField Clone(ref LabelField lblField_pm)
+        {
+            // Marked IsClone so RestoreSplitInfo treats it as the continued part of a split label.
+            return new LabelField { colIdx = lblField_pm.colIdx, control = lblField_pm.control, bounddata = BoundData.Clone(ref lblField_pm.bounddata), textdata = lblField_pm.textdata, colordata = lblField_pm.colordata, visible = lblField_pm.visible, border = lblField_pm.border, IsClone = true, Info = lblField_pm.Info, Value = lblField_pm.Value, SplitInfo = lblField_pm.SplitInfo };
+        }
+
+        internal static LabelField GetNew(ref mainPageField mPField, int colIdx_pm)
+        {
+            LabelField lblField = mPField.lblField;
+            PropertiesChanged propertieschanged = mPField.propertieschanged;
+            obtaDexLabel label = lblField.Info.Label;
+            LabelField f = new LabelField {
+                colIdx = colIdx_pm,
+                control = lblField.control,
+                visible = label.Visible,
+                border = label.Border,
+                Info = lblField.Info
+            };
+            obtaDexField field = lblField.Info.Field;
+            if (field != null)
+            {
+                f.Value = field.Value;
+            }
+            else
+            {
+                f.Value = label.Text;
+            }
+            f.bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(label.Left, label.Top, label.Width, label.Height, true) : ((colIdx_pm <= 0) ? lblField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : lblField.bounddata));
+            f.textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(label.TextFont, label.TextAlign, label.WordWrap, label.RightToLeft, label.Angle) : lblField.textdata;
+            f.colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(label.ForeColor, label.BackColor) : lblField.colordata;
+            return f;
+        }
+
+        internal static void Render(Graphics g, LabelField lblField_pm, RectangleF bound_pm)
+        {
+            TextData textdata = lblField_pm.textdata;
+            string text = string.Empty;
+            // Split lines take priority: when they are set, the text is passed as null and only
+            // the lines are drawn.
+            TextLineBase[] textLines = lblField_pm.TextLines;
+            if ((textLines != null) && (textLines.Length != 0))
+            {
+                text = null;
+            }
+            else
+            {
+                text = Convert.ToString(lblField_pm.Value);
+            }
+            obtaDexGraphics_zm.RenderTextBox(ref g, bound_pm, lblField_pm.colordata.BackColor, text, textLines, lblField_pm.colordata.ForeColor, ref lblField_pm.textdata.Font, lblField_pm.textdata.StringFormat, textdata.Angle, ref lblField_pm.border);
+        }
+
+        internal override TextLineBase[] TextLines
+        {
+            get
+            {
+                return this._lines_pm;
+            }
+            set
+            {
+                this._lines_pm = value;
+            }
+        }
+
+        internal override object Value
+        {
+            get
+            {
+                return this._value_pm;
+            }
+            set
+            {
+                this._value_pm = value;
+            }
+        }
+    }
+}

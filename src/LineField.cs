@@ -1,0 +1,139 @@
+namespace DataReports
+{
+    using System.Drawing;
+
+    /// <summary>
+    /// Page instance of a line. Its position is its two endpoints, not a BoundData.
+    /// </summary>
+    internal class LineField : PageField
+    {
+        internal LineData linedata;
+        internal LineBaseData linebasedata;
+        internal LineInfo Info;
+
+        internal LineField()
+        {
+        }
+
+        internal LineField(ref obtaDexControl c)
+            : base(ref c)
+        {
+            obtaDexLine ln = (obtaDexLine) c;
+            this.linedata = new LineData(ref ln);
+            this.linebasedata = new LineBaseData(ref ln, false);
+            this.Info = new LineInfo(ref ln);
+            this.Info.template = this;
+        }
+
+        internal static LineField Clone(ref LineField linField_pm)
+        {
+            return new LineField { colIdx = linField_pm.colIdx, control = linField_pm.control, linedata = linField_pm.linedata, linebasedata = LineBaseData.Clone(ref linField_pm.linebasedata), visible = linField_pm.visible, IsClone = true, Info = linField_pm.Info, SplitInfo = linField_pm.SplitInfo };
+        }
+
+        internal static LineField GetNew(ref mainPageField mPField, int colIdx_pm)
+        {
+            LineField linField = mPField.linField;
+            PropertiesChanged propertieschanged = mPField.propertieschanged;
+            obtaDexLine line = linField.Info.Line;
+            // Per-column endpoints are read from colLineBaseData, but only when colBoundData is
+            // not null.
+            return new LineField { colIdx = colIdx_pm, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx_pm <= 0) ? linField.linebasedata : ((mPField.colBoundData != null) ? mPField.colLineBaseData[colIdx_pm] : linField.linebasedata)) };
+        }
+
+        private static float GetTop_pm(ref LineBaseData linebase_pm)
+        {
+            if (linebase_pm.Y1 > linebase_pm.Y2)
+            {
+                return linebase_pm.Y2;
+            }
+            return linebase_pm.Y1;
+        }
+
+        /// <summary>
+        /// Endpoints are in inches. In Display units they are scaled to 96 per inch times the DPI
+        /// scale; page offsets are scaled only when scaleXY_pm is set. Any other unit adds the
+        /// offsets without scaling.
+        /// </summary>
+        internal static void Render(Graphics g, LineField lineField_pm, float pagetop_pm, float pageleft_pm, float pagerowtop_pm, bool scaleXY_pm)
+        {
+            float num2;
+            float num3;
+            float num4;
+            float num5;
+            float num6;
+            LineData linedata = lineField_pm.linedata;
+            LineBaseData linebase = lineField_pm.linebasedata;
+            if (g.PageUnit == GraphicsUnit.Display)
+            {
+                float scaleDpi = obtaDexGraphics_zm.GetScaleDpi();
+                num6 = (pagetop_pm * (scaleXY_pm ? scaleDpi : 1f)) + ((pagerowtop_pm * 96f) * scaleDpi);
+                num2 = ((linebase.X1 * 96f) * scaleDpi) + (pageleft_pm * (scaleXY_pm ? scaleDpi : 1f));
+                num3 = ((linebase.Y1 * 96f) * scaleDpi) + num6;
+                num4 = ((linebase.X2 * 96f) * scaleDpi) + (pageleft_pm * (scaleXY_pm ? scaleDpi : 1f));
+                num5 = ((linebase.Y2 * 96f) * scaleDpi) + num6;
+            }
+            else
+            {
+                num6 = pagetop_pm + pagerowtop_pm;
+                num2 = linebase.X1 + pageleft_pm;
+                num3 = linebase.Y1 + num6;
+                num4 = linebase.X2 + pageleft_pm;
+                num5 = linebase.Y2 + num6;
+            }
+            obtaDexGraphics_zm.RenderLine_zm(ref g, num2, num3, num4, num5, linedata.LineColor, linedata.LineStyle, linedata.LineWeight);
+        }
+
+        /// <summary>
+        /// Width, Height, X and Y are derived from the endpoints, so they stay non-negative
+        /// whichever endpoint comes first.
+        /// </summary>
+        internal override float Height
+        {
+            get
+            {
+                if (this.linebasedata.Y1 > this.linebasedata.Y2)
+                {
+                    return (this.linebasedata.Y1 - this.linebasedata.Y2);
+                }
+                return (this.linebasedata.Y2 - this.linebasedata.Y1);
+            }
+        }
+
+        internal override float Width
+        {
+            get
+            {
+                if (this.linebasedata.X1 > this.linebasedata.X2)
+                {
+                    return (this.linebasedata.X1 - this.linebasedata.X2);
+                }
+                return (this.linebasedata.X2 - this.linebasedata.X1);
+            }
+        }
+
+        internal override float X
+        {
+            get
+            {
+                if (this.linebasedata.X1 > this.linebasedata.X2)
+                {
+                    return this.linebasedata.X2;
+                }
+                return this.linebasedata.X1;
+            }
+        }
+
+        internal override float Y
+        {
+            get
+            {
+                return GetTop_pm(ref this.linebasedata);
+            }
+            set
+            {
+                // Moves both endpoints by the change in the top edge, keeping the line's shape.
+                LineBaseData.SetY(ref this.linebasedata, value - GetTop_pm(ref this.linebasedata));
+            }
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace DataReports
+{
+    internal class PictureField : PageField
+    {
+        internal PictureInfo Info;
+        internal ImageData imagedata;
+        internal Image image;
+        internal String imageFile;
+
+        internal PictureField() { }
+
+        internal PictureField(ref obtaDexControl c)
+            : base(ref c)
+        {
+            obtaDexPicture pc = (obtaDexPicture)c;
+            imagedata = new ImageData(pc.PictureAlignment, pc.SizeMode, pc.BackColor);
+            image = pc.Image;
+            imageFile = pc.ImageFile;
+
+            Info = new PictureInfo(ref pc);
+            Info.template = this;
+        }
+
+        internal static PictureField GetNew(ref mainPageField mPField, int colIdx_pm)
+        {
+            PictureField picField = mPField.picField;
+            PropertiesChanged propChanged = mPField.propertieschanged;
+            obtaDexPicture picture = picField.Info.Picture;
+            obtaDexField field = picField.Info.Field;
+            PictureField newPicField = new PictureField();
+            newPicField.colIdx = colIdx_pm;
+            newPicField.control = picField.control;
+            newPicField.visible = picture.Visible;
+            newPicField.border = picture.Border;
+            newPicField.image = picture.Image;
+            newPicField.imageFile = picture.ImageFile;
+            newPicField.Info = picField.Info;
+
+            // Changed bounds are read again from the control; otherwise bounds are shared, not
+            // copied.
+            if (propChanged.Bound != PropertiesChanged.ChangeType.None)
+            {
+                newPicField.bounddata = new BoundData(picture.Left, picture.Top,
+                    picture.Width, picture.Height, true);
+            }
+            else
+            {
+                // Columns after the first use their own stored bounds when present; column 0
+                // always uses the template's.
+                newPicField.bounddata =
+                    (colIdx_pm > 0 && mPField.colBoundData != null) ?
+                    mPField.colBoundData[colIdx_pm] : picField.bounddata;
+            }
+
+            if (propChanged.Image != PropertiesChanged.ChangeType.None)
+            {
+                newPicField.imagedata = new ImageData(picture.PictureAlignment,
+                    picture.SizeMode, picture.BackColor);
+            }
+            else
+            {
+                newPicField.imagedata = picField.imagedata;
+            }
+
+            return newPicField;
+        }
+
+        /// <summary>
+        /// Only bounds are copied; image settings and the image itself stay shared with the source.
+        /// </summary>
+        internal static PictureField Clone(ref PictureField picField_pm)
+        {
+            PictureField newPage = new PictureField();
+            newPage.colIdx = picField_pm.colIdx;
+            newPage.control = picField_pm.control;
+            newPage.bounddata = BoundData.Clone(ref picField_pm.bounddata);
+            newPage.imagedata = picField_pm.imagedata;
+            newPage.visible = picField_pm.visible;
+            newPage.border = picField_pm.border;
+            newPage.IsClone = true;
+            newPage.Info = picField_pm.Info;
+            newPage.image = picField_pm.image;
+            newPage.imageFile = picField_pm.imageFile;
+            newPage.SplitInfo = picField_pm.SplitInfo;
+            return newPage;
+        }
+
+        /// <summary>
+        /// The image is passed by reference so the render call may replace it, e.g. after loading
+        /// from the file.
+        /// </summary>
+        internal static void Render(Graphics g, PictureField picField_pm, RectangleF bound_pm)
+        {
+            ImageData imgData = picField_pm.imagedata;
+            picField_pm.Info.Picture.Render_zm(g, bound_pm, ref picField_pm.image, picField_pm.imageFile,
+                imgData.PictureAlignment, imgData.SizeMode, imgData.BackColor);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+/*
+ * Wraps an RTF string for custom serialization: GetObjectData writes it under the name "RTF", and
+ * the deserialization constructor reads it back.
+ */
+using System;
+using System.Runtime.Serialization;
+
+namespace DataReports
+{
+    [Serializable]
+    public class RTFStreamer : ISerializable
+    {
+        private string _rtf_pm;
+
+        public RTFStreamer() { }
+        public RTFStreamer(SerializationInfo info, StreamingContext context)
+        {
+            SerializationInfoEnumerator enumerator = info.GetEnumerator();
+            while(enumerator.MoveNext())
+            {
+                SerializationEntry entry = enumerator.Current;
+                // Entries are scanned by name, and the first string entry named "RTF" is used; if
+                // there is none, the text stays null.
+                if (entry.Name == "RTF" && entry.Value is string)
+                {
+                    _rtf_pm = (string)entry.Value;
+                    break;
+                }
+            }
+        }
+        internal string RTF
+        {
+            get { return _rtf_pm; }
+            set { _rtf_pm = value; }
+
+        }
+
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("RTF", _rtf_pm);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace DataReports
+{
+	/// <summary>
+	/// Fill and outline settings copied from a shape control.
+	/// </summary>
+	internal class ShapeData
+	{
+		internal System.Drawing.Color BackColor;
+		internal System.Drawing.Color LineColor;
+		internal LineStyle LineStyle;
+		internal float LineWeight;
+		internal ShapeStyle ShapeStyle;
+
+		internal ShapeData(ref obtaDexShape e)
+		{
+			BackColor = e.BackColor;
+			LineColor = e.LineColor;
+			LineStyle = e.LineStyle;
+			LineWeight = e.LineWeight;
+			ShapeStyle = e.Style;
+		}
+
+		/// <summary>
+		/// Same reference, or every fill, outline and style setting equal; LineWeight is compared
+		/// exactly as a float.
+		/// </summary>
+		internal static bool IsEqual(ShapeData obj1, ShapeData obj2)
+		{
+			if (obj1 == obj2)
+			{
+				return true;
+			}
+			else if (obj1.BackColor == obj2.BackColor && obj1.LineColor == obj2.LineColor && obj1.LineStyle == obj2.LineStyle && obj1.LineWeight == obj2.LineWeight && obj1.ShapeStyle == obj2.ShapeStyle)
+			{
+				return true;
+			}
+
+			return false;
+		}
+	}
+}

@@ -1,0 +1,62 @@
+namespace DataReports {
+	internal class TTCHeader {
+		#region Variables
+		internal byte[] tag;
+		internal uint version;
+		private uint _fontCount_pm;
+		private uint[] _offsetTable_pm;
+		#endregion
+
+		#region Constructors
+		public TTCHeader() {
+		}
+		#endregion
+
+		#region Properties
+		internal uint FontCount {
+			get {
+				return _fontCount_pm;
+			}
+		}
+		internal uint[] OffsetTable {
+			get {
+				return _offsetTable_pm;
+			}
+		}
+		#endregion
+		#region Public Methods
+		internal virtual void Read(InputBuffer s) {
+			s.Seek(0);
+			tag = s.ReadBytes(4);
+			version = s.ReadULong();
+			_fontCount_pm = s.ReadULong();
+			_offsetTable_pm = new uint[_fontCount_pm ];
+			for (int i = 0; i < _fontCount_pm; i++) {
+				_offsetTable_pm[i] = s.ReadULong();
+			}
+		}
+		internal static TTCHeader CreateTTCHeader(InputBuffer s) {
+			
+			s.Seek(4);
+			uint version_lm = s.ReadULong();
+			return version_lm == 0x00010000 ? new TTCHeaderVer1() : new TTCHeaderVer2();
+		}
+		#endregion
+	}
+
+	internal class TTCHeaderVer1 : TTCHeader {
+
+	}
+	internal class TTCHeaderVer2 : TTCHeaderVer1 {
+		internal uint ulDsigTag;
+		internal uint ulDsigLength;
+		internal uint ulDsigOffset;
+		#region Overrides
+		internal override void Read(InputBuffer s) {
+			base.Read(s);
+			ulDsigTag = s.ReadULong();
+			ulDsigLength = s.ReadULong();
+			ulDsigOffset = s.ReadULong();
+		}
+		#endregion
+	}}
