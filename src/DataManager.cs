@@ -324,13 +324,32 @@ namespace DataReports
 			if(!bCreated)
 			{
 				report_pm.DataManager = null;
-				report_pm.CallNoData();
-				if(scriptengine_pm.IsNew)
-				{
-					object[] parms = new object[] {report_pm, new EventArgs()};
-					scriptengine_pm.Invoke("Report", Methods.NoData, parms);
-				}
+				CallNoData_zm(report_pm, scriptengine_pm);
 			}
+		}
+
+		/// <summary>
+		/// Raises the report's NoData, then the script's when the engine reports IsNew. SetNew calls
+		/// it when no manager fits, SetEOF_zm when the first fetch finds no row.
+		/// </summary>
+		protected static void CallNoData_zm(obtaDexReport report_pm, ScriptEngine scriptengine_pm)
+		{
+			report_pm.CallNoData();
+			if(scriptengine_pm.IsNew)
+			{
+				object[] parms = new object[] {report_pm, new EventArgs()};
+				scriptengine_pm.Invoke("Report", Methods.NoData, parms);
+			}
+		}
+
+		/// <summary>
+		/// Ends the data; when no row was read yet, the source had none, so NoData is raised.
+		/// </summary>
+		protected void SetEOF_zm()
+		{
+			_report_zm.EOF = true;
+			if(_rowIndex_zm == -1)
+				CallNoData_zm(_report_zm, _sEngine_zm);
 		}
 
 		/// <summary>
@@ -431,7 +450,7 @@ namespace DataReports
 				}
 				else
 				{	
-					_report_zm.EOF = true;
+					SetEOF_zm();
 				}
 			}
 			else
@@ -503,7 +522,7 @@ namespace DataReports
 				}
 				else
 				{	
-					_report_zm.EOF = true;
+					SetEOF_zm();
 				}
 			}
 			else
@@ -566,6 +585,9 @@ namespace DataReports
 				}
 
 				base.DataFetch();
+				// A handler that ends the data on the first fetch means there were no rows.
+				if(_report_zm.EOF && _rowIndex_zm == -1)
+					CallNoData_zm(_report_zm, _sEngine_zm);
 				_rowIndex_zm ++;
 			}
 			else
@@ -665,7 +687,9 @@ namespace DataReports
 				}
 				else
 				{
-					_report_zm.EOF = true;
+					SetEOF_zm();
+					// Closed at once, which also closes a connection SetNew opened for it.
+					_datareader_pm.Close();
 				}
 			}
 			else
@@ -834,7 +858,7 @@ namespace DataReports
 				}
 				else
 				{
-					_report_zm.EOF = true;
+					SetEOF_zm();
 				}
 			}
 			else
@@ -1100,7 +1124,7 @@ namespace DataReports
 				}
 				else
 				{
-					_report_zm.EOF = true;
+					SetEOF_zm();
 				}
 			}
 			else

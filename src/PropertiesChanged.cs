@@ -23,6 +23,14 @@ namespace DataReports
 		internal MarginChanged Margin;
 		internal CrossSectionChanged CrossSection;
 
+		/// <summary>
+		/// The "no change" value of every flag above.
+		/// </summary>
+		internal static class ChangeType
+		{
+			internal const int None = ChangeStatus.None;
+		}
+
 		internal PropertiesChanged()
 		{
 			Bound = BoundChanged.None;

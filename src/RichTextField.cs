@@ -150,7 +150,7 @@ namespace DataReports
 
             int from_zm = richField_pm.charFrom;
             float height_zm = 0, usedheight_zm = 0;
-            int charcnt = obtaDexGraphics_zm.SplitRTF(box.Handle, box.TextLength,
+            obtaDexGraphics_zm.SplitRTF(box.Handle, box.TextLength,
                 newRichField.bounddata.Width, newRichField.bounddata.Height, splitHeight_pm,
                 ref from_zm, out height_zm, out usedheight_zm);
 

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.ComponentModel;
-using _Description_zm = DataReports.Barcodes.PropertyDescriptionAttribute;
 
 namespace DataReports.Barcodes {
     internal abstract class BarcodeGraphics {
@@ -520,6 +519,46 @@ namespace DataReports.Barcodes {
         #endregion //Internal abstract methods
 
 		#region Internal methods
+        /// <summary>
+        /// Draws elements that alternate bar, space, bar, ..., starting with a bar, each bar
+        /// _barHeightInPixel tall from y_pm, and returns their total width in pixels. In elements_pm
+        /// 'w' is a wide element of wide_pm pixels, 'n' a narrow one of one module, and a digit that
+        /// many modules: "wn2" at a 2 px module and wide_pm 5 is a 5 px bar, a 2 px space and a 4 px
+        /// bar. With g_pm null nothing is drawn, so the same call measures.
+        /// </summary>
+        internal int DrawElements(Graphics g_pm, Brush brush_pm, string elements_pm, int x_pm, int y_pm, int wide_pm) {
+            int start = x_pm;
+            for(int i = 0; i < elements_pm.Length; i++) {
+                char c = elements_pm[i];
+                int width = (c == 'w') ? wide_pm : ((c == 'n') ? 1 : c - '0') * _moduleInPixel;
+                if(g_pm != null && (i % 2) == 0) {
+                    g_pm.FillRectangle(brush_pm, x_pm, y_pm, width, _barHeightInPixel);
+                }
+                x_pm += width;
+            }
+            return x_pm - start;
+        }
+
+        /// <summary>
+        /// The modulo 10 check digit with weights 3, 1, 3, ... from the rightmost digit, as EAN, UPC
+        /// and the 2 of 5 codes use it: "1234567" gives 7*3 + 6 + 5*3 + 4 + 3*3 + 2 + 1*3 = 60, so 0.
+        /// </summary>
+        internal static char GetMod10CheckDigit(string digits_pm) {
+            int sum = 0;
+            for(int i = 0; i < digits_pm.Length; i++) {
+                sum += CharToInt(digits_pm[digits_pm.Length - 1 - i]) * ((i % 2 == 0) ? 3 : 1);
+            }
+            return (char)('0' + (10 - sum % 10) % 10);
+        }
+
+        /// <summary>
+        /// The wide element in whole pixels for a wide to narrow ratio, e.g. 2.5 at a 7 px module
+        /// is 17.5, rounded to even 18 px.
+        /// </summary>
+        internal int WideInPixel(float ratio_pm) {
+            return (int)Math.Round(_moduleInPixel * ratio_pm);
+        }
+
         /// <summary>
         /// The bars start below the top margin, and also below the caption and its spacing whenever
         /// the caption is drawn at the top, including top-and-bottom.
@@ -1189,7 +1228,7 @@ namespace DataReports.Barcodes {
         /// measured size. Returns null when the data fails IsValidData. Resolutions of zero or less
         /// fall back to 600 dpi. The caller owns and must dispose the returned bitmap.
         /// </summary>
-        internal Bitmap SaveAsBitmap(string data_pm, float verticalResolution_pm, float horizontialResolution_pm) {
+        internal Bitmap SaveAsBitmap(string data_pm, float horizontialResolution_pm, float verticalResolution_pm) {
             Bitmap bmp = null;
 
             Reset();

@@ -38,33 +38,23 @@ namespace DataReports.Barcodes
 
 		#region Initialize
 
+		/// <summary>
+		/// Code set A: values 0 to 63 are space to '_', values 64 to 95 the control characters
+		/// NUL to US, so '\t' (9) is 73, '\n' 74 and '\r' 77.
+		/// </summary>
 		private static char[] GetCharSetA_pm()
 		{
-			int index_pm = 0;
 			string digit_pm = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_";
-			string ext_pm = "\0\a\b\f\n\r\t\v";
-			int totalSize_pm = digit_pm.Length + ext_pm.Length + 1;
-			char[] char_pm = new char[totalSize_pm];
-
-			BuildCharList_pm(ref char_pm, ref index_pm, digit_pm);
-			char_pm[index_pm] = '\0';
-			index_pm ++;
-			BuildCharList_pm(ref char_pm, ref index_pm, ext_pm);
-
-			return char_pm;
+			return (digit_pm + new string(GetOnlyA_pm())).ToCharArray();
 		}
 
 		private static char[] GetOnlyA_pm()
 		{
-			int index_pm = 0;
-			string ext_pm = "\0\b\f\n\r\t\v";
-			int totalSize_pm = ext_pm.Length + 1;
-
-			char[] char_pm = new char[totalSize_pm];
-			char_pm[index_pm] = '\0';
-			index_pm ++;
-
-			BuildCharList_pm(ref char_pm, ref index_pm, ext_pm);
+			char[] char_pm = new char[32];
+			for(int i = 0; i < char_pm.Length; i ++)
+			{
+				char_pm[i] = (char)i;
+			}
 			return char_pm;
 		}
 

@@ -1,0 +1,126 @@
+/*
+ * Code 93: 43 characters (as Code 39) plus four shift characters, each nine modules wide as three
+ * bars and three spaces of one to four modules. Start and stop are the same character; a one-module
+ * termination bar follows the stop. The two check characters C (weights 1 to 20 from the right)
+ * and K (weights 1 to 15 over the data and C) are the weighted sums modulo 47 and always present.
+ */
+using System.ComponentModel;
+using System.Drawing;
+
+namespace DataReports.Barcodes
+{
+    internal class Code93Graphics : BarcodeGraphics
+    {
+        /// <summary>
+        /// Characters in value order; values 43 to 46 are the shifts ($), (%), (/) and (+), held
+        /// here as the characters 1 to 4, and 47 is the start/stop character.
+        /// </summary>
+        internal const string Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%\u0001\u0002\u0003\u0004*";
+
+        private static readonly string[] patterns_pm = {
+            "131112", "111213", "111312", "111411", "121113", "121212", "121311", "111114",
+            "131211", "141111", "211113", "211212", "211311", "221112", "221211", "231111",
+            "112113", "112212", "112311", "122112", "132111", "111123", "111222", "111321",
+            "121122", "131121", "212112", "212211", "211122", "211221", "221121", "222111",
+            "112122", "112221", "122121", "123111", "121131", "311112", "311211", "321111",
+            "112131", "113121", "211131", "121221", "312111", "311121", "122211", "111141",
+        };
+
+        /// <summary>
+        /// The characters between start and stop: the encoded data and the C and K characters.
+        /// </summary>
+        private string codeData_pm;
+
+        internal Code93Graphics()
+        {
+        }
+
+        internal override BarCodeType BarcodeType
+        {
+            get { return BarCodeType.Code93; }
+        }
+
+        [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
+        internal override bool EnableCheckSum
+        {
+            get { return true; }
+            set { }
+        }
+
+        [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
+        internal override bool CodeTextAsSymbol
+        {
+            get { return false; }
+            set { }
+        }
+
+        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        {
+            //Nothing to do;
+        }
+
+        internal override string GetValidCharSet()
+        {
+            return Chars.Substring(0, 43);
+        }
+
+        internal override void IntializeData()
+        {
+            SetCodeData(_codeText);
+        }
+
+        /// <summary>
+        /// Appends C and K to data_pm, a string of characters from Chars.
+        /// </summary>
+        internal void SetCodeData(string data_pm)
+        {
+            data_pm += GetCheck_pm(data_pm, 20);
+            codeData_pm = data_pm + GetCheck_pm(data_pm, 15);
+        }
+
+        private static char GetCheck_pm(string data_pm, int maxWeight_pm)
+        {
+            int sum = 0;
+            for (int i = 0; i < data_pm.Length; i++)
+            {
+                sum += Chars.IndexOf(data_pm[data_pm.Length - 1 - i]) * (i % maxWeight_pm + 1);
+            }
+            return Chars[sum % 47];
+        }
+
+        internal override void Reset()
+        {
+            _codeText = string.Empty;
+            codeData_pm = null;
+        }
+
+        internal override float MeasureWidth(bool processData_pm)
+        {
+            if (processData_pm)
+            {
+                IntializeData();
+            }
+            return _leftMarginInPixel + DrawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+        }
+
+        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        {
+            int top = GetBarTopInPixel();
+            using (SolidBrush brush = new SolidBrush(_forecolor))
+            {
+                DrawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
+            }
+            DrawBarText(g_pm, top, barWidth_pm, null);
+        }
+
+        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        {
+            int width = DrawElements(g_pm, brush_pm, patterns_pm[47], x_pm, y_pm, 0);
+            for (int i = 0; i < codeData_pm.Length; i++)
+            {
+                width += DrawElements(g_pm, brush_pm, patterns_pm[Chars.IndexOf(codeData_pm[i])], x_pm + width, y_pm, 0);
+            }
+            return width + DrawElements(g_pm, brush_pm, patterns_pm[47] + "1", x_pm + width, y_pm, 0);
+        }
+    }
+}

@@ -1,0 +1,120 @@
+/*
+ * XmlDataSource: hands the records of an XML document to a report. The caller gives the document
+ * (a file name or a loaded XmlDocument) and an XPath that selects the record nodes. Every
+ * attribute and every child element of a record becomes a String field named after it; a value
+ * is the attribute's value or the element's inner text.
+ */
+using System;
+using System.Xml;
+
+namespace DataReports
+{
+    /// <summary>
+    /// XML records for obtaDexReport.DataSource, read by XmlDataManager: Initialize selects the
+    /// records, SetCurrentNode moves to one of them and GetNodeValue reads its fields.
+    /// </summary>
+    public class XmlDataSource
+    {
+        private string _fileName_pm;
+        private XmlDocument _document_pm;
+        private string _recordsXPath_pm;
+        private XmlNodeList _nodes_pm;
+        private XmlNode _currentNode_pm;
+        private DataFieldSchemaList _dataSchemaList_pm;
+
+        /// <summary>
+        /// The file is read by Initialize, so each report run sees its current content.
+        /// Example: new XmlDataSource("orders.xml", "/Orders/Order").
+        /// </summary>
+        public XmlDataSource(string fileName, string recordsXPath)
+        {
+            _fileName_pm = fileName;
+            _recordsXPath_pm = recordsXPath;
+            _dataSchemaList_pm = new DataFieldSchemaList();
+        }
+
+        public XmlDataSource(XmlDocument document, string recordsXPath)
+        {
+            _document_pm = document;
+            _recordsXPath_pm = recordsXPath;
+            _dataSchemaList_pm = new DataFieldSchemaList();
+        }
+
+        /// <summary>
+        /// Filled by Initialize, which runs here first if it has not run yet. Fields are listed
+        /// in the order they first occur across all records, so a field missing from the first
+        /// record is still listed.
+        /// </summary>
+        public DataFieldSchemaList DataFieldSchemaList
+        {
+            get
+            {
+                if (_nodes_pm == null)
+                    Initialize();
+                return _dataSchemaList_pm;
+            }
+        }
+
+        /// <summary>
+        /// Loads the file (when one was given), selects the record nodes and rebuilds the field
+        /// list; the current record is cleared.
+        /// </summary>
+        public void Initialize()
+        {
+            if (_fileName_pm != null)
+            {
+                _document_pm = new XmlDocument();
+                _document_pm.Load(_fileName_pm);
+            }
+            _nodes_pm = _document_pm.SelectNodes(_recordsXPath_pm);
+            _currentNode_pm = null;
+            _dataSchemaList_pm.Clear();
+            foreach (XmlNode record in _nodes_pm)
+            {
+                if (record.Attributes != null)
+                {
+                    foreach (XmlAttribute attribute in record.Attributes)
+                        _dataSchemaList_pm.Add(new DataFieldSchema(attribute.Name, TypeCode.String));
+                }
+                foreach (XmlNode child in record.ChildNodes)
+                {
+                    if (child.NodeType == XmlNodeType.Element)
+                        _dataSchemaList_pm.Add(new DataFieldSchema(child.Name, TypeCode.String));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes the record at index current; false when index is past the last record.
+        /// </summary>
+        public bool SetCurrentNode(int index)
+        {
+            if (_nodes_pm == null || index < 0 || index >= _nodes_pm.Count)
+                return false;
+            _currentNode_pm = _nodes_pm[index];
+            return true;
+        }
+
+        /// <summary>
+        /// The current record's attribute of that name, else the inner text of its first child
+        /// element of that name; DBNull.Value when the record has neither.
+        /// </summary>
+        public object GetNodeValue(string fieldName)
+        {
+            if (_currentNode_pm == null)
+                return DBNull.Value;
+            if (_currentNode_pm.Attributes != null)
+            {
+                XmlAttribute attribute = _currentNode_pm.Attributes[fieldName];
+                if (attribute != null)
+                    return attribute.Value;
+            }
+            foreach (XmlNode child in _currentNode_pm.ChildNodes)
+            {
+                if (child.NodeType == XmlNodeType.Element && child.Name == fieldName)
+                    return child.InnerText;
+            }
+            return DBNull.Value;
+        }
+    }
+}

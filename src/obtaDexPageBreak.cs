@@ -1,0 +1,37 @@
+/*
+ * Page break control: a generated page ends at the top of an enabled page break and the rest of
+ * the section continues on the next page (DocHelper reads Enabled while laying out a row).
+ */
+using System.ComponentModel;
+
+namespace DataReports
+{
+    public class obtaDexPageBreak : obtaDexControl
+    {
+        private bool _enabled_pm = true;
+
+        public obtaDexPageBreak()
+            : base()
+        {
+            _Type_zm = ControlType.PageBreak;
+        }
+
+        public obtaDexPageBreak(string name)
+            : this()
+        {
+            _Name_zm = name;
+        }
+
+        /// <summary>
+        /// When false the control is laid out like any other and no page is started at its top.
+        /// </summary>
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Behavior"), Description("Indicates whether a new page starts at the top of the control")]
+        [DefaultValue(true)]
+        public bool Enabled
+        {
+            get { return _enabled_pm; }
+            set { _enabled_pm = value; }
+        }
+    }
+}

@@ -1,0 +1,164 @@
+/*
+ * Picture control: draws an image in its bounds over BackColor, placed by PictureAlignment and
+ * sized by SizeMode (Clip, Stretch, Zoom). The image is the one set on the control, or, when the
+ * control is bound to a column of image bytes, the picture of the current row; failing both it is
+ * loaded from ImageFile when drawn. Setters of the back colour, alignment and size mode send the
+ * change notices that mainPageField.OnPictureFieldChanged listens to.
+ */
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+
+namespace DataReports
+{
+    [ToolboxItemFilter("DataReports", ToolboxItemFilterType.Require)]
+    public class obtaDexPicture : obtaDexControl
+    {
+        private Image _image_pm = null;
+        private string _imageFile_pm = null;
+        private PictureAlignment _pictureAlignment_pm = PictureAlignment.TopLeft;
+        private SizeMode _sizeMode_pm = SizeMode.Clip;
+        private Color _backColor_pm = Color.Transparent;
+        private obtaDexField _field_pm = null;
+
+        public obtaDexPicture()
+            : base()
+        {
+            _Type_zm = ControlType.Picture;
+        }
+
+        public obtaDexPicture(string name)
+            : this()
+        {
+            _Name_zm = name;
+        }
+
+        /// <summary>
+        /// The control's own copy of its bound data field, set while the report is generated.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
+        public obtaDexField Field
+        {
+            get { return _field_pm; }
+            set { _field_pm = value; }
+        }
+
+        /// <summary>
+        /// While bound, the picture decoded from the field's current value (a byte[] or an Image;
+        /// null when the value is neither or cannot be decoded); otherwise the image set here.
+        /// </summary>
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [TypeConverter(typeof(TypeConverterImage_zm))]
+        [Category("Appearance"), Description("Indicates the image shown by the control")]
+        public Image Image
+        {
+            get
+            {
+                if (_field_pm != null)
+                {
+                    object value = _field_pm.Value;
+                    if (value is byte[])
+                    {
+                        return obtaDexGraphics_zm.ImageFromBytes_zm((byte[])value);
+                    }
+                    return value as Image;
+                }
+                return _image_pm;
+            }
+            set { _image_pm = value; }
+        }
+        public bool ShouldSerializeImage() { return _image_pm != null; }
+
+        /// <summary>
+        /// Path of an image file drawn when the control has no image of its own.
+        /// </summary>
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Appearance"), Description("Indicates the file the image is loaded from when no image is set")]
+        [DefaultValue(null)]
+        public string ImageFile
+        {
+            get { return _imageFile_pm; }
+            set { _imageFile_pm = value; }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Appearance"), Description("Indicates where a clipped image is placed in the control")]
+        [DefaultValue(PictureAlignment.TopLeft)]
+        public PictureAlignment PictureAlignment
+        {
+            get { return _pictureAlignment_pm; }
+            set
+            {
+                if (_pictureAlignment_pm != value)
+                {
+                    PropertyChangedEvent.SetValue(Properties_zm.PictureAlignment_zm, PropertyChangeType.Image, _pictureAlignment_pm, value);
+                    _pictureAlignment_pm = value;
+                    RaiseOnPropertyChanged_zm(this);
+                }
+            }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Appearance"), Description("Indicates whether the image is clipped, stretched or zoomed to the control")]
+        [DefaultValue(SizeMode.Clip)]
+        public SizeMode SizeMode
+        {
+            get { return _sizeMode_pm; }
+            set
+            {
+                if (_sizeMode_pm != value)
+                {
+                    PropertyChangedEvent.SetValue(Properties_zm.SizeMode_zm, PropertyChangeType.Image, _sizeMode_pm, value);
+                    _sizeMode_pm = value;
+                    RaiseOnPropertyChanged_zm(this);
+                }
+            }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Appearance"), Description("Indicates the background color of the control")]
+        public Color BackColor
+        {
+            get { return _backColor_pm; }
+            set
+            {
+                if (_backColor_pm != value)
+                {
+                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Image, _backColor_pm, value);
+                    _backColor_pm = value;
+                    RaiseOnPropertyChanged_zm(this);
+                }
+            }
+        }
+        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.Transparent; }
+
+        /// <summary>
+        /// Draws one picture field in bound (page units of g): fills backColor, loads image from
+        /// imageFile when image is null and the file exists (the loaded image is handed back
+        /// through image, so the field keeps it), draws it, then the control's border.
+        /// </summary>
+        public void Render_zm(Graphics g, RectangleF bound, ref Image image, string imageFile, PictureAlignment pictureAlignment, SizeMode sizeMode, Color backColor)
+        {
+            using (SolidBrush brush = new SolidBrush(backColor))
+            {
+                g.FillRectangle(brush, bound);
+            }
+
+            if (image == null && !Helper.IsNullString(imageFile) && File.Exists(imageFile))
+            {
+                image = Image.FromFile(imageFile);
+            }
+
+            if (image != null)
+            {
+                obtaDexGraphics_zm.DrawImageBox(g, bound, ref image, pictureAlignment, sizeMode);
+            }
+
+            if (_Border_zm != null)
+            {
+                _Border_zm.Render(g, bound);
+            }
+        }
+    }
+}

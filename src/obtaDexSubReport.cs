@@ -1,0 +1,93 @@
+/*
+ * Sub-report control: a report nested in a section. While the parent is generated, the sections of
+ * Report are laid out inside the control's area (RenderSR), which grows or shrinks to the rows
+ * produced when CanGrow / CanShrink allow; on a page, Render_zm draws the area's background and
+ * frame and the sub-report rows are drawn over it.
+ */
+using System.ComponentModel;
+using System.Drawing;
+
+namespace DataReports
+{
+    public class obtaDexSubReport : obtaDexControl
+    {
+        private obtaDexReport _report_pm;
+        private bool _canGrow_pm = true;
+        private bool _canShrink_pm = false;
+        private Color _backColor_pm = Color.Transparent;
+
+        public obtaDexSubReport()
+            : base()
+        {
+            _Type_zm = ControlType.SubReport;
+        }
+
+        public obtaDexSubReport(string name)
+            : this()
+        {
+            _Name_zm = name;
+        }
+
+        /// <summary>
+        /// The nested report; null lays out an empty report. It is set by the program, not saved
+        /// with the layout.
+        /// </summary>
+        [Category("Data"), Description("Indicates the report shown inside the control")]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public obtaDexReport Report
+        {
+            get { return _report_pm; }
+            set { _report_pm = value; }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Behavior"), Description("Indicates whether the control grows to hold all rows of the sub-report")]
+        [DefaultValue(true)]
+        public bool CanGrow
+        {
+            get { return _canGrow_pm; }
+            set { _canGrow_pm = value; }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Behavior"), Description("Indicates whether the control shrinks to the rows of the sub-report")]
+        [DefaultValue(false)]
+        public bool CanShrink
+        {
+            get { return _canShrink_pm; }
+            set { _canShrink_pm = value; }
+        }
+
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [Category("Appearance"), Description("Indicates the background color of the control area")]
+        public Color BackColor
+        {
+            get { return _backColor_pm; }
+            set { _backColor_pm = value; }
+        }
+
+        /// <summary>
+        /// Saved only when it differs from the Transparent default.
+        /// </summary>
+        public bool ShouldSerializeBackColor()
+        {
+            return _backColor_pm != Color.Transparent;
+        }
+
+        /// <summary>
+        /// Draws the area given in page coordinates: the background (none when Transparent), then
+        /// the border.
+        /// </summary>
+        public void Render_zm(Graphics g, RectangleF bound)
+        {
+            if (_backColor_pm != Color.Transparent)
+            {
+                using (Brush b = new SolidBrush(_backColor_pm))
+                {
+                    g.FillRectangle(b, bound);
+                }
+            }
+            _Border_zm.Render(g, bound);
+        }
+    }
+}
