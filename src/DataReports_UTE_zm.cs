@@ -203,4 +203,38 @@ namespace DataReports
 		}
 	}
 	#endregion
+
+
+	#region -- ListUITypeEditor --
+	/// <summary>
+	/// Edits a string[] property (ScriptRefAssemblies, ScriptRefNameSpaces) in an IListEditorDialog.
+	/// </summary>
+	public class UITypeEditorList : UITypeEditor
+	{
+		public static IListEditorDialog frmListEditor;	// you can set your own dialog to it
+
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context) 
+		{ 
+			if ((context != null) && (context.Instance != null))
+			{
+				return UITypeEditorEditStyle.Modal;
+			}
+			return base.GetEditStyle (context);
+		} 
+
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) 
+		{
+			if ((context == null) || (context.Instance == null) || (provider == null)) return value;
+			IListEditorDialog dlg = (frmListEditor == null) ? new frmUIListEditor() : frmListEditor;
+
+			dlg.ListData = value as string[];
+			if (context.PropertyDescriptor != null) dlg.Caption = context.PropertyDescriptor.DisplayName;
+			if (dlg.ShowDialogEx() == DialogResult.OK)
+			{
+				return dlg.ListData;
+			}
+			return value;
+		}
+	}
+	#endregion
 }

@@ -414,6 +414,8 @@ namespace DataReports
         internal void Generate()
         {
             this._Pages_pm.Clear();
+            // The last run ends with the EOF fetch marked as taken; a new run fetches afresh.
+            this._IsFetched_pm = false;
             this.ReportInitilaize_pm();
 
             int index = 0;
@@ -1173,6 +1175,13 @@ namespace DataReports
             {
                 Page page = this._Pages_pm.GetPage(i);
 
+                // The handlers run before the page's header and footer rows are copied, so what
+                // they change shows on this page.
+                if (btmp)
+                {
+                    CallPageInitialize_pm(ref page);
+                }
+
                 // Pages before _startIdxPH_pm get no page header. This covers pages filled by a
                 // report header that has no page header, or pages that already received one
                 // inline.
@@ -1277,11 +1286,6 @@ namespace DataReports
                 page.PageFooterRow = this.CreatePageRowPHPF_pm(ref this.mPageFooter);
 
                 isFirst = false;
-
-                if (btmp)
-                {
-                    CallPageInitialize_pm(ref page);
-                }
             }
         }
         private void CallPageInitialize_pm()
@@ -2595,6 +2599,7 @@ namespace DataReports
             if (this.g != null)
             {
                 this.g.Dispose();
+                this.g = null;
             }
         }
     }

@@ -79,8 +79,12 @@ namespace DataReports
 		} 
 
 
+		/// <summary>
+		/// Makes the colour of the lower-left pixel transparent, as toolbox bitmaps mark their background.
+		/// </summary>
 		private static void GetToolBoxBitmap_pm(ref Bitmap bmp)
 		{ 
+			bmp.MakeTransparent(bmp.GetPixel(0, bmp.Height - 1));
 		} 
 
 		public static String FromBase64String_zm(String strBase64_pm)
@@ -456,8 +460,8 @@ namespace DataReports
 					if (mi != null)
 					{
 						mi.Invoke(customMessageBox, new object[]{text, caption, msgButtons, msgIcon});
+						_standardMB = true;
 					}
-					_standardMB = true;
 				} 
 				catch 
 				{

@@ -472,6 +472,8 @@ namespace DataReports
             }
 			bool convToInv_pm = false;
 			SectionCollection secColl = report_pm.Sections;
+			// A loaded layout replaces the report's sections.
+			secColl.Clear();
 
 			XmlNode verItem = xmlDoc_pm.DocumentElement.Attributes.GetNamedItem("Version");
 			if (verItem != null)

@@ -49,11 +49,9 @@ namespace DataReports
         {
             this.Name = name;
             this.Size = new Size(24, 24);
-            this.BackColor = backColor;
-            // Initialize_pm sets BackColor to Transparent, so the colour given above is
-            // overwritten. That transparency relies on SupportsTransparentBackColor being set
-            // first.
+            // Initialize_pm sets BackColor to Transparent, so the colour given is set after it.
             Initialize_pm();
+            this.BackColor = backColor;
             this.ToolTipText = strToolTip;
         }
 

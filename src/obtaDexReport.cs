@@ -202,9 +202,9 @@ namespace DataReports
                 { 
                     string tmpdir=string.Format("{0}",Path.GetTempPath());
                     string myTmpFile = CreateUniqueID().Substring(0, 8);
-                    if (!tmpdir.EndsWith("\\"))
+                    if (!tmpdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
-                        myTmpFile = string.Format("{0}\\", tmpdir);
+                        tmpdir = tmpdir + Path.DirectorySeparatorChar;
                     }
                     myTmpFile = string.Format("{0}{1}.bmp", tmpdir, myTmpFile);
                     
@@ -244,9 +244,9 @@ namespace DataReports
                 {
                     string tmpdir=string.Format("{0}",Path.GetTempPath());
                     string myTmpFile = CreateUniqueID().Substring(0, 8);
-                    if (!tmpdir.EndsWith("\\"))
+                    if (!tmpdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
-                        myTmpFile = string.Format("{0}\\", tmpdir);
+                        tmpdir = tmpdir + Path.DirectorySeparatorChar;
                     }
                     myTmpFile = string.Format("{0}{1}.bmp", tmpdir, myTmpFile);
                     
@@ -285,9 +285,9 @@ namespace DataReports
                 {
                     string tmpdir=string.Format("{0}",Path.GetTempPath());
                     string myTmpFile = CreateUniqueID().Substring(0, 8);
-                    if (!tmpdir.EndsWith("\\"))
+                    if (!tmpdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
-                        myTmpFile = string.Format("{0}\\", tmpdir);
+                        tmpdir = tmpdir + Path.DirectorySeparatorChar;
                     }
                     myTmpFile = string.Format("{0}{1}.bmp", tmpdir, myTmpFile);
                     
@@ -327,9 +327,9 @@ namespace DataReports
                 {
                     string tmpdir=string.Format("{0}",Path.GetTempPath());
                     string myTmpFile = CreateUniqueID().Substring(0, 8);
-                    if (!tmpdir.EndsWith("\\"))
+                    if (!tmpdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
-                        myTmpFile = string.Format("{0}\\", tmpdir);
+                        tmpdir = tmpdir + Path.DirectorySeparatorChar;
                     }
                     myTmpFile = string.Format("{0}{1}.bmp", tmpdir, myTmpFile);
                     
@@ -370,9 +370,9 @@ namespace DataReports
                 {
                     string tmpdir=string.Format("{0}",Path.GetTempPath());
                     string myTmpFile = CreateUniqueID().Substring(0, 8);
-                    if (!tmpdir.EndsWith("\\"))
+                    if (!tmpdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
                     {
-                        myTmpFile = string.Format("{0}\\", tmpdir);
+                        tmpdir = tmpdir + Path.DirectorySeparatorChar;
                     }
                     myTmpFile = string.Format("{0}{1}.bmp", tmpdir, myTmpFile);
                     

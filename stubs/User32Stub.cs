@@ -1,0 +1,95 @@
+/*
+ * User32Stub.dll — managed half of the user32.dll stand-in for Mono on Linux (libuser32.so
+ * forwards SendMessage here). It answers only EM_FORMATRANGE, the one message DataReports sends,
+ * and lays out the RichTextBox's PLAIN text in a single font and colour (those of the first
+ * character of the range), not its rich formatting:
+ *  - it fits as many whole lines of characters cpMin..cpMax as the rc rectangle holds (at least one
+ *    line, so pagination always moves on), writes the height they use into rc.bottom and returns
+ *    the index of the first character that did not fit, as EM_FORMATRANGE does;
+ *  - with wParam != 0 it also draws those lines into the HDC (a GDI+ graphics handle under Mono)
+ *    at rc; metafile HDCs are skipped, since libgdiplus records nothing into metafiles.
+ * An lParam of zero (release the format cache) and any other message answer 0.
+ * Rectangles are in twips (1/1440 in); layout is done in points (twips / 20), so it does not
+ * depend on the HDC's resolution.
+ * Build (from the repository root):
+ *   mcs -target:library -out:stubs/User32Stub.dll -r:System.Windows.Forms.dll -r:System.Drawing.dll stubs/User32Stub.cs
+ */
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+public static class User32Stub
+{
+    const int EM_FORMATRANGE_pm = 0x400 + 57;
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct RECT_pm { public int left, top, right, bottom; }
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct CHARRANGE_pm { public int cpMin, cpMax; }
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct FORMATRANGE_pm
+    {
+        public IntPtr hdc, hdcTarget;
+        public RECT_pm rc, rcPage;
+        public CHARRANGE_pm chrg;
+    }
+
+    static Graphics measure_pm;
+
+    public static int SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam)
+    {
+        if (msg != EM_FORMATRANGE_pm || lParam == IntPtr.Zero)
+            return 0;
+
+        RichTextBox box = (RichTextBox)Control.FromHandle(hWnd);
+        FORMATRANGE_pm fr = (FORMATRANGE_pm)Marshal.PtrToStructure(lParam, typeof(FORMATRANGE_pm));
+        string text = box.Text;
+        int from = Math.Min(Math.Max(fr.chrg.cpMin, 0), text.Length);
+        int to = (fr.chrg.cpMax < 0 || fr.chrg.cpMax > text.Length) ? text.Length : Math.Max(fr.chrg.cpMax, from);
+        string part = text.Substring(from, to - from);
+
+        box.Select(from, 0);
+        Font font = box.SelectionFont ?? box.Font;
+        Color color = box.SelectionColor.IsEmpty ? box.ForeColor : box.SelectionColor;
+
+        if (measure_pm == null)
+        {
+            measure_pm = Graphics.FromImage(new Bitmap(1, 1));
+            measure_pm.PageUnit = GraphicsUnit.Point;
+        }
+        StringFormat format = new StringFormat(StringFormat.GenericDefault);
+        format.FormatFlags |= StringFormatFlags.LineLimit;
+        RectangleF rc = RectangleF.FromLTRB(fr.rc.left / 20f, fr.rc.top / 20f, fr.rc.right / 20f, fr.rc.bottom / 20f);
+
+        int fitted = 0, lines;
+        if (part.Length > 0)
+        {
+            measure_pm.MeasureString(part, font, rc.Size, format, out fitted, out lines);
+            if (fitted == 0)
+            {
+                // The box is lower than one line: the first line is placed anyway.
+                measure_pm.MeasureString(part, font, new SizeF(rc.Width, font.GetHeight(measure_pm) * 1.5f), format, out fitted, out lines);
+                fitted = Math.Max(fitted, 1);
+            }
+        }
+        string placed = part.Substring(0, fitted);
+        float used = (fitted > 0) ? measure_pm.MeasureString(placed, font, new SizeF(rc.Width, 1e6f), format).Height : 0;
+        fr.rc.bottom = fr.rc.top + (int)Math.Ceiling(used * 20);
+        Marshal.StructureToPtr(fr, lParam, false);
+
+        // The first int of a libgdiplus graphics is its backend: 0 cairo, 1 metafile.
+        if (wParam != 0 && fitted > 0 && Marshal.ReadInt32(fr.hdc) == 0)
+        {
+            using (Graphics g = Graphics.FromHdc(fr.hdc))
+            using (Brush brush = new SolidBrush(color))
+            {
+                g.PageUnit = GraphicsUnit.Point;
+                g.DrawString(placed, font, brush, new RectangleF(rc.X, rc.Y, rc.Width, used), format);
+            }
+        }
+        return from + fitted;
+    }
+}
