@@ -3,6 +3,9 @@ using System.Data;
 using DataReports;
 using Xunit;
 
+// The library keeps shared static drawing and change-notice state, as a desktop program does.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class ReportTests
 {
     /// <summary>
