@@ -207,7 +207,7 @@ namespace DataReports
 
                     while (pos != -1)
                     {
-                        box.SelectionLength = fieldText.Length;
+                        box.Select(pos, fieldText.Length);
 
                         if (!Helper.IsNullString(value))
                         {

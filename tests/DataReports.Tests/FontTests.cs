@@ -1,0 +1,133 @@
+/*
+ * Right-to-left Arabic text: TrueType metrics read by ComplexFont, Arabic shaping, and a report
+ * whose right-to-left text box holds Arabic text.
+ */
+using System;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using DataReports;
+using Xunit;
+
+public class FontTests
+{
+    const string DejaVu = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+
+    static int U16(byte[] d, int at) { return (d[at] << 8) | d[at + 1]; }
+
+    /// <summary>
+    /// Offset of a table, read straight from the sfnt table directory at face.
+    /// </summary>
+    static int TableOffset(byte[] d, int face, string tag)
+    {
+        for (int i = 0; i < U16(d, face + 4); i++)
+            if (Encoding.ASCII.GetString(d, face + 12 + 16 * i, 4) == tag)
+                return (U16(d, face + 20 + 16 * i) << 16) | U16(d, face + 22 + 16 * i);
+        throw new Exception(tag);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)] // the same face inside a one-font .ttc
+    public void ComplexFontGivesTheFileMetrics(bool collection)
+    {
+        byte[] d = File.ReadAllBytes(DejaVu);
+        string file = DejaVu;
+        if (collection)
+        {
+            // "ttcf", version 1.0, one font at 16; table offsets count from the file start.
+            byte[] c = new byte[d.Length + 16];
+            Encoding.ASCII.GetBytes("ttcf").CopyTo(c, 0);
+            c[5] = 1; c[11] = 1; c[15] = 16;
+            d.CopyTo(c, 16);
+            for (int i = 0; i < U16(d, 4); i++)
+            {
+                int at = 16 + 20 + 16 * i, offset = ((U16(c, at) << 16) | U16(c, at + 2)) + 16;
+                c[at] = (byte)(offset >> 24); c[at + 1] = (byte)(offset >> 16);
+                c[at + 2] = (byte)(offset >> 8); c[at + 3] = (byte)offset;
+            }
+            file = Path.Combine(Path.GetTempPath(), "DejaVuSans-font-test.ttc");
+            File.WriteAllBytes(file, c);
+        }
+        int hhea = TableOffset(d, 0, "hhea"), hmtx = TableOffset(d, 0, "hmtx");
+        int unitsPerEm = U16(d, TableOffset(d, 0, "head") + 18);
+        float scale = 1000f / unitsPerEm;
+
+        ComplexFont font = new ComplexFont("DejaVu Sans", file, FontStyle.Regular);
+        TTFFile ttf = new TTFFile();
+        ttf.Read(d);
+
+        Assert.Equal(2048, unitsPerEm);
+        Assert.Equal(unitsPerEm, ttf.Head.UnitsPerEm);
+        Assert.Equal((float)Math.Round((short)U16(d, hhea + 4) * scale), font.GetAscent(1000));
+        Assert.Equal((float)Math.Round((short)U16(d, hhea + 6) * scale), font.GetDescent(1000));
+        for (int g = 0; g < U16(d, hhea + 34); g++)
+            Assert.Equal(U16(d, hmtx + 4 * g) * scale, font.GlyphWidth((ushort)g), 3);
+    }
+
+    [Theory]
+    [InlineData("\u0643\u062A\u0627\u0628", "\uFEDB\uFE98\uFE8E\uFE8F")] // kitab: initial, medial, final, isolated
+    [InlineData("\u0633\u0644\u0627\u0645", "\uFEB3\uFEFC\uFEE1")] // salam: lam + alef as final ligature
+    [InlineData("\u0639\u064E\u0644\u0649", "\uFECB\u064E\uFEE0\uFEF0")] // fatha is transparent
+    [InlineData("\u0640\u0628 \u0644\u0622", "\u0640\uFE90 \uFEF5")] // tatweel joins; isolated lam-alef madda
+    public void ShapingGivesPresentationForms(string word, string shaped)
+    {
+        ArabicShaping shaper = new ArabicShaping(8);
+        Assert.Equal(shaped, shaper.shape(word));
+        Assert.False(shaper.Error);
+    }
+
+    [Fact]
+    public void ShapingWithAnUnsupportedOptionReportsAnError()
+    {
+        ArabicShaping shaper = new ArabicShaping(0x10);
+        Assert.Equal("\u0643\u062A\u0627\u0628", shaper.shape("\u0643\u062A\u0627\u0628"));
+        Assert.True(shaper.Error);
+    }
+
+    [Theory]
+    [InlineData("\u0645\u0631\u062D\u0628\u0627 \u0628\u0643\u0645 \u0641\u064A \u062A\u0642\u0631\u064A\u0631 \u0627\u0644\u0645\u0628\u064A\u0639\u0627\u062A \u0627\u0644\u0634\u0647\u0631\u064A \u0644\u0647\u0630\u0627 \u0627\u0644\u0639\u0627\u0645")]
+    [InlineData("Sales report \u062A\u0642\u0631\u064A\u0631 \u0627\u0644\u0645\u0628\u064A\u0639\u0627\u062A 2024 for the year \u0644\u0647\u0630\u0627 \u0627\u0644\u0639\u0627\u0645")]
+    public void RightToLeftArabicTextBoxWrapsWithinItsWidth(string text)
+    {
+        DataTable t = new DataTable("T");
+        t.Columns.Add("Text", typeof(string));
+        t.Rows.Add(text);
+        obtaDexReport report = ReportTests.DetailReport(t);
+        obtaDexTextBox box = (obtaDexTextBox)report.Sections[0].Controls[0];
+        box.RightToLeft = true;
+        box.TextFont = new Font("DejaVu Sans", 12);
+        box.Left = 96;
+        box.Width = 144;
+        box.Height = 24;
+        report.Generate();
+
+        Assert.Equal(new[] { text }, ReportTests.PageTexts(report.Document));
+        Document doc = report.Document;
+        using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96)))
+        {
+            bmp.SetResolution(96, 96);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                // Display, as on screen: libgdiplus misplaces DrawString's layout box in points.
+                g.PageUnit = GraphicsUnit.Display;
+                doc.PrintPage(g, 0, 0);
+            }
+            bmp.Save("/tmp/rtl-" + text.Length + ".png"); // SCRATCH
+            // Ink only between the box's edges, and in more than one line.
+            int left = (int)(doc.PrintBound.X * 96) + 96, top = (int)(doc.PrintBound.Y * 96);
+            int outside = 0, secondLine = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                    if (bmp.GetPixel(x, y).GetBrightness() < 0.5f)
+                    {
+                        if (x < left || x >= left + 144) outside++;
+                        if (y >= top + 24) secondLine++;
+                    }
+            Assert.Equal(0, outside);
+            Assert.True(secondLine > 20);
+        }
+    }
+}
