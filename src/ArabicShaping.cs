@@ -127,10 +127,10 @@ namespace DataReports
 
         #region Public Methods
         /// <summary>
-        /// Returns text_pm with each Arabic letter in the form its neighbours call for: a letter joins
-        /// the one before it when that one is dual-joining or join-causing, and joins the one after it
-        /// when it is dual-joining itself and the next is dual-, right-joining or join-causing;
-        /// transparent marks are skipped when looking for neighbours. A lam followed by an alef with
+        /// Returns text_pm with each Arabic letter in the form its neighbours call for: a dual- or
+        /// right-joining letter joins the one before it when that one is dual-joining or join-causing,
+        /// and a dual-joining letter joins the one after it when that one is dual-, right-joining or
+        /// join-causing; transparent marks are skipped when looking for neighbours. A lam followed by an alef with
         /// madda, hamza above, hamza below or a plain alef becomes one lam-alef ligature.
         /// </summary>
         internal string shape(string text_pm)

@@ -26,7 +26,7 @@ namespace DataReports
 			ImageList iList = new ImageList(); 
 			iList.ImageSize = imageSize_pm; 
 			Stream s = assembly_pm.GetManifestResourceStream(imageName_pm);
-			Bitmap bmp = new Bitmap(s);
+			Bitmap bmp = ToArgb_pm(new Bitmap(s));
 			Color clr = bmp.GetPixel(transparentPixel_pm.X, transparentPixel_pm.Y); 
 			bmp.MakeTransparent(clr);
 			bmp.MakeTransparent();
@@ -84,8 +84,23 @@ namespace DataReports
 		/// </summary>
 		private static void GetToolBoxBitmap_pm(ref Bitmap bmp)
 		{ 
+			bmp = ToArgb_pm(bmp);
 			bmp.MakeTransparent(bmp.GetPixel(0, bmp.Height - 1));
 		} 
+
+		/// <summary>
+		/// A 32-bit ARGB copy of the bitmap. Mono's MakeTransparent turns the colour into opaque white
+		/// on a bitmap without alpha (the embedded 24-bit bmps), but keys it out on an ARGB one.
+		/// </summary>
+		private static Bitmap ToArgb_pm(Bitmap bmp_pm)
+		{
+			Bitmap argb_pm = new Bitmap(bmp_pm.Width, bmp_pm.Height, PixelFormat.Format32bppArgb);
+			using (Graphics g_pm = Graphics.FromImage(argb_pm))
+			{
+				g_pm.DrawImage(bmp_pm, new Rectangle(0, 0, bmp_pm.Width, bmp_pm.Height));
+			}
+			return argb_pm;
+		}
 
 		public static String FromBase64String_zm(String strBase64_pm)
 		{

@@ -119,6 +119,9 @@ namespace DataReports
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
             base.OnPrintPage(e);
+            // Inches: on a printer the Display unit is 1/100 inch, not the 96 per inch that
+            // Document.PrintPage assumes for Display.
+            e.Graphics.PageUnit = GraphicsUnit.Inch;
             _owner_pm.PrintPage(e.Graphics, _pageIndex_pm, 0);
             _pageIndex_pm++;
             e.HasMorePages = _pageIndex_pm <= _lastPage_pm;

@@ -15,14 +15,15 @@ namespace DataReports
     /// Compiles and runs a report script.
     /// <para>The script is the body of a class: the engine wraps it in <c>public class
     /// DataReportsScript</c>, after using/Imports lines for System, System.Data, System.Drawing,
-    /// System.Windows.Forms, DataReports and each of ScriptRefNameSpaces. The script may declare
-    /// fields (they keep their values for one Generate) and methods.</para>
+    /// System.Windows.Forms, DataReports (VB also Microsoft.VisualBasic) and each of
+    /// ScriptRefNameSpaces. The script may declare fields (they keep their values for one
+    /// Generate) and methods.</para>
     /// <para>An event method is named ObjectName_Method, where ObjectName is "Report" or a
     /// section's Name and Method is a <see cref="Methods"/> name, and takes two parameters:
     /// (sender, EventArgs). Report_Start, Report_End, Report_DataInitialize, Report_NoData and
     /// Report_DataFetch get (obtaDexReport, EventArgs); Report_PageInitialize gets
-    /// (obtaDexReport, PageInitializeArgs); Section_Initialize gets (the Section, EventArgs);
-    /// Section_OnPrint gets (SectionContext, EventArgs), whose GetControlContext gives a
+    /// (obtaDexReport, PageInitializeArgs); SectionName_Initialize gets (the Section, EventArgs);
+    /// SectionName_OnPrint gets (SectionContext, EventArgs), whose GetControlContext gives a
     /// ControlContext to read or set a printed control's Value. Names match without regard to
     /// case; an event the script has no method for is skipped.</para>
     /// <para>The field <c>rpt</c> holds the report: every call whose sender is the report sets it,
@@ -192,6 +193,8 @@ namespace DataReports
             bool vb_pm = _language_pm == ScriptLanguage.VB;
             List<string> head_pm = new List<string>();
             List<string> nss_pm = new List<string>(DefaultNameSpaces_pm);
+            if (vb_pm)
+                nss_pm.Add("Microsoft.VisualBasic");
             if (_refNameSpaces_pm != null)
                 nss_pm.AddRange(_refNameSpaces_pm);
             foreach (string ns in nss_pm)

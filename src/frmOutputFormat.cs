@@ -54,7 +54,7 @@ namespace DataReports
             InitializeComponent();
             foreach (object[] f in formats_pm)
             {
-                lbFormats.Items.Add(string.Format("{0,-18}{1}", f[0], f[1]));
+                lbFormats.Items.Add(string.Format("{0}  -  {1}", f[0], f[1]));
             }
         }
 

@@ -19,7 +19,7 @@ namespace DataReports
         private bool _canShrink_pm = false;
         private bool _rightToLeft_pm = false;
         private Color _foreColor_pm = Color.Black;
-        private Color _backColor_pm = Color.Transparent;
+        private Color _backColor_pm = Color.White;
         private obtaDexField _field_pm;
 
         public obtaDexRichText()
@@ -117,6 +117,9 @@ namespace DataReports
             return _foreColor_pm != Color.Black;
         }
 
+        /// <summary>
+        /// The page fields hand it to a RichTextBox, which takes no transparent colour.
+        /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
@@ -134,11 +137,11 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Saved only when it differs from the Transparent default.
+        /// Saved only when it differs from the White default.
         /// </summary>
         public bool ShouldSerializeBackColor()
         {
-            return _backColor_pm != Color.Transparent;
+            return _backColor_pm != Color.White;
         }
 
         /// <summary>

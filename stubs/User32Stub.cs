@@ -9,8 +9,8 @@
  *  - with wParam != 0 it also draws those lines into the HDC (a GDI+ graphics handle under Mono)
  *    at rc; metafile HDCs are skipped, since libgdiplus records nothing into metafiles.
  * An lParam of zero (release the format cache) and any other message answer 0.
- * Rectangles are in twips (1/1440 in); layout is done in points (twips / 20), so it does not
- * depend on the HDC's resolution.
+ * Rectangles are in twips (1/1440 in). Layout is measured in pixels at 96 per inch (15 twips each;
+ * libgdiplus mis-sizes text under GraphicsUnit.Point) and drawn at the HDC's resolution.
  * Build (from the repository root):
  *   mcs -target:library -out:stubs/User32Stub.dll -r:System.Windows.Forms.dll -r:System.Drawing.dll stubs/User32Stub.cs
  */
@@ -57,12 +57,14 @@ public static class User32Stub
 
         if (measure_pm == null)
         {
-            measure_pm = Graphics.FromImage(new Bitmap(1, 1));
-            measure_pm.PageUnit = GraphicsUnit.Point;
+            Bitmap bitmap = new Bitmap(1, 1);
+            bitmap.SetResolution(96, 96);
+            measure_pm = Graphics.FromImage(bitmap);
+            measure_pm.PageUnit = GraphicsUnit.Pixel;
         }
         StringFormat format = new StringFormat(StringFormat.GenericDefault);
         format.FormatFlags |= StringFormatFlags.LineLimit;
-        RectangleF rc = RectangleF.FromLTRB(fr.rc.left / 20f, fr.rc.top / 20f, fr.rc.right / 20f, fr.rc.bottom / 20f);
+        RectangleF rc = RectangleF.FromLTRB(fr.rc.left / 15f, fr.rc.top / 15f, fr.rc.right / 15f, fr.rc.bottom / 15f);
 
         int fitted = 0, lines;
         if (part.Length > 0)
@@ -77,7 +79,7 @@ public static class User32Stub
         }
         string placed = part.Substring(0, fitted);
         float used = (fitted > 0) ? measure_pm.MeasureString(placed, font, new SizeF(rc.Width, 1e6f), format).Height : 0;
-        fr.rc.bottom = fr.rc.top + (int)Math.Ceiling(used * 20);
+        fr.rc.bottom = fr.rc.top + (int)Math.Ceiling(used * 15);
         Marshal.StructureToPtr(fr, lParam, false);
 
         // The first int of a libgdiplus graphics is its backend: 0 cairo, 1 metafile.
@@ -86,8 +88,9 @@ public static class User32Stub
             using (Graphics g = Graphics.FromHdc(fr.hdc))
             using (Brush brush = new SolidBrush(color))
             {
-                g.PageUnit = GraphicsUnit.Point;
-                g.DrawString(placed, font, brush, new RectangleF(rc.X, rc.Y, rc.Width, used), format);
+                float x = g.DpiX / 96f, y = g.DpiY / 96f;
+                g.PageUnit = GraphicsUnit.Pixel;
+                g.DrawString(placed, font, brush, new RectangleF(rc.X * x, rc.Y * y, rc.Width * x, used * y), format);
             }
         }
         return from + fitted;

@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using DataReports;
 using Xunit;
@@ -89,8 +90,10 @@ public class FontTests
     [Theory]
     [InlineData("\u0645\u0631\u062D\u0628\u0627 \u0628\u0643\u0645 \u0641\u064A \u062A\u0642\u0631\u064A\u0631 \u0627\u0644\u0645\u0628\u064A\u0639\u0627\u062A \u0627\u0644\u0634\u0647\u0631\u064A \u0644\u0647\u0630\u0627 \u0627\u0644\u0639\u0627\u0645")]
     [InlineData("Sales report \u062A\u0642\u0631\u064A\u0631 \u0627\u0644\u0645\u0628\u064A\u0639\u0627\u062A 2024 for the year \u0644\u0647\u0630\u0627 \u0627\u0644\u0639\u0627\u0645")]
-    public void RightToLeftArabicTextBoxWrapsWithinItsWidth(string text)
+    public void RightToLeftArabicTextBoxWrapsWithinItsWidth(string sentence)
     {
+        // Long enough to run over a page break, where the text is laid out line by line.
+        string text = string.Join(" ", Enumerable.Repeat(sentence, 25));
         DataTable t = new DataTable("T");
         t.Columns.Add("Text", typeof(string));
         t.Rows.Add(text);
@@ -103,8 +106,8 @@ public class FontTests
         box.Height = 24;
         report.Generate();
 
-        Assert.Equal(new[] { text }, ReportTests.PageTexts(report.Document));
         Document doc = report.Document;
+        Assert.True(doc.Pages.MaxPages > 1);
         using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96)))
         {
             bmp.SetResolution(96, 96);
@@ -115,19 +118,18 @@ public class FontTests
                 g.PageUnit = GraphicsUnit.Display;
                 doc.PrintPage(g, 0, 0);
             }
-            bmp.Save("/tmp/rtl-" + text.Length + ".png"); // SCRATCH
-            // Ink only between the box's edges, and in more than one line.
+            // Ink only between the box's edges, and down the page.
             int left = (int)(doc.PrintBound.X * 96) + 96, top = (int)(doc.PrintBound.Y * 96);
-            int outside = 0, secondLine = 0;
+            int outside = 0, lowerHalf = 0;
             for (int y = 0; y < bmp.Height; y++)
                 for (int x = 0; x < bmp.Width; x++)
                     if (bmp.GetPixel(x, y).GetBrightness() < 0.5f)
                     {
                         if (x < left || x >= left + 144) outside++;
-                        if (y >= top + 24) secondLine++;
+                        if (y >= bmp.Height / 2) lowerHalf++;
                     }
             Assert.Equal(0, outside);
-            Assert.True(secondLine > 20);
+            Assert.True(lowerHalf > 100);
         }
     }
 }

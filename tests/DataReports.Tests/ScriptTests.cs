@@ -72,10 +72,10 @@ public class ScriptTests
         report.Generate();
 
         Document doc = report.Document;
-        using (Bitmap bmp = new Bitmap(850, 1100))
+        using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96)))
         using (Graphics g = Graphics.FromImage(bmp))
         {
-            g.PageUnit = GraphicsUnit.Inch;
+            g.PageUnit = GraphicsUnit.Display;
             for (int i = 0; i < doc.Pages.MaxPages; i++)
                 doc.PrintPage(g, i, 0);
         }
