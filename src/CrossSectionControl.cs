@@ -96,7 +96,7 @@ namespace DataReports
             {
                 if (_LineColor_pm != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineColor_zm, PropertyChangeType.Shape, _LineColor_pm, value);
+                    PropertyChangedEvent.SetValue(Properties_zm.LineColor_zm, PropertyChangeType.CrossSection, _LineColor_pm, value);
                     _LineColor_pm = value;
                     RaiseOnPropertyChanged_zm(this);
                 }
@@ -120,7 +120,7 @@ namespace DataReports
             {
                 if (_LineStyle_pm != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineStyle_zm, PropertyChangeType.Shape, _LineStyle_pm, value);
+                    PropertyChangedEvent.SetValue(Properties_zm.LineStyle_zm, PropertyChangeType.CrossSection, _LineStyle_pm, value);
                     _LineStyle_pm = value;
                     RaiseOnPropertyChanged_zm(this);
                 }
@@ -148,7 +148,7 @@ namespace DataReports
             {
                 if (_LineWeight_pm != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineWeight_zm, PropertyChangeType.Shape, _LineWeight_pm, value);
+                    PropertyChangedEvent.SetValue(Properties_zm.LineWeight_zm, PropertyChangeType.CrossSection, _LineWeight_pm, value);
                     _LineWeight_pm = value;
                     RaiseOnPropertyChanged_zm(this);
                 }

@@ -2,9 +2,10 @@
  * Barcode control: the symbol of CodeText (or of the bound column's value, through DataField) in
  * the chosen symbology, with optional caption and human-readable code text. Bar, text and margin
  * sizes are in Unit (millimetres by default), not in the layout's pixels; the bitmap is drawn at
- * DpiX x DpiY. Defaults follow the barcode renderers (DataReports.Barcodes.BarcodeGraphics). Each
- * setter that a page field copies announces its change with the Properties_zm key and
- * PropertyChangeType that mainPageField.OnBarcodeFieldChanged dispatches on.
+ * DpiX x DpiY. Sizes, fonts, margins, colours and text settings default as in the barcode renderers
+ * (DataReports.Barcodes.BarcodeGraphics). Each setter that a page field copies announces its change
+ * with the Properties_zm key and PropertyChangeType that mainPageField.OnBarcodeFieldChanged
+ * dispatches on.
  */
 using System.ComponentModel;
 using System.Drawing;

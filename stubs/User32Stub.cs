@@ -1,8 +1,9 @@
 /*
  * User32Stub.dll — managed half of the user32.dll stand-in for Mono on Linux (libuser32.so
  * forwards SendMessage here). It answers only EM_FORMATRANGE, the one message DataReports sends,
- * and lays out the RichTextBox's PLAIN text in a single font and colour (those of the first
- * character of the range), not its rich formatting:
+ * and lays out the RichTextBox's PLAIN text in a single font and colour (those at the start of the
+ * range; Mono's RichTextBox keeps no RTF character formatting once its handle exists, so in
+ * practice the box's Font and ForeColor), not its rich formatting:
  *  - it fits as many whole lines of characters cpMin..cpMax as the rc rectangle holds (at least one
  *    line, so pagination always moves on), writes the height they use into rc.bottom and returns
  *    the index of the first character that did not fit, as EM_FORMATRANGE does;

@@ -208,7 +208,10 @@ public class ControlsBTests
         box.EndPointY = 12;
         obtaDexReport report = new obtaDexReport();
         report.CrossSectionControls.Add(box);
-        foreach (Section s in new Section[] { ph, Detail(48), pf }) report.Sections.Add(s);
+        Detail detail = Detail(48);
+        int rows = 0;
+        detail.Initialize += (s, e) => { if (++rows == 2) box.LineColor = System.Drawing.Color.Red; };
+        foreach (Section s in new Section[] { ph, detail, pf }) report.Sections.Add(s);
         report.DataSource = Names("x", "y");
         report.Generate();
 
@@ -220,9 +223,9 @@ public class ControlsBTests
         pieces.Add(cc.Vertex_zm + " " + cc.X + " " + cc.Y + " " + cc.Width);
         for (int s = 0; page.SectionContext(ref sc, s); s++)
             if (sc.GetCrossSectionControlContext(ref cc, 0))
-                pieces.Add(cc.Vertex_zm + " " + cc.Height);
+                pieces.Add(cc.Vertex_zm + " " + cc.Height + " " + cc.LineColor.Name);
         Assert.True(page.PageFooterContext(ref sc) && sc.GetCrossSectionControlContext(ref cc, 0));
         pieces.Add(cc.Vertex_zm + " " + cc.Y + " " + cc.Height);
-        Assert.Equal(new[] { "Top 1 0.25 4", "None 0.5", "None 0.5", "Bottom 0 0.125" }, pieces);
+        Assert.Equal(new[] { "Top 1 0.25 4", "None 0.5 Black", "None 0.5 Red", "Bottom 0 0.125" }, pieces);
     }
 }
