@@ -228,4 +228,28 @@ public class ControlsBTests
         pieces.Add(cc.Vertex_zm + " " + cc.Y + " " + cc.Height);
         Assert.Equal(new[] { "Top 1 0.25 4", "None 0.5 Black", "None 0.5 Red", "Bottom 0 0.125" }, pieces);
     }
+
+    /// <summary>
+    /// Mono's DataVisualization cannot render a chart image (SaveImage is not implemented), so
+    /// the chart's page field carries no image there; its place and frame are still laid out.
+    /// </summary>
+    [Fact]
+    public void ChartIsLaidOutWhereItsLayoutPutsIt()
+    {
+        obtaDexChart chart = new obtaDexChart("chart");
+        chart.Chart = new ChartEx();
+        chart.Left = 48;
+        chart.Width = 288;
+        chart.Height = 192;
+        obtaDexReport report = new obtaDexReport();
+        report.Sections.Add(Detail(200, chart));
+        report.DataSource = Names("x");
+        report.Generate();
+
+        SectionContext sc = new SectionContext();
+        ControlContext cc = new ControlContext();
+        Assert.True(report.Document.Pages.GetPage(0).SectionContext(ref sc, 0) && sc.GetControlContext(ref cc, 0, false));
+        Assert.Equal(ControlType.Chart, cc.ControlType);
+        Assert.Equal(new RectangleF(0.5f, 0, 3, 2), new RectangleF(cc.X, cc.Y, cc.Width, cc.Height));
+    }
 }
