@@ -80,7 +80,8 @@ namespace DataReports
 
 
 		/// <summary>
-		/// Makes the colour of the lower-left pixel transparent, as toolbox bitmaps mark their background.
+		/// Replaces the bitmap by an ARGB copy in which the colour of the lower-left pixel, the
+		/// background of a toolbox bitmap, is transparent.
 		/// </summary>
 		private static void GetToolBoxBitmap_pm(ref Bitmap bmp)
 		{ 

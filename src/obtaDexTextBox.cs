@@ -206,6 +206,7 @@ namespace DataReports
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
         [Category("Data"), Description("Indicates the format string used to show the value")]
+        [Editor(typeof(UITypeEditorOutputFormat), typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue(null)]
         public string OutputFormat
         {

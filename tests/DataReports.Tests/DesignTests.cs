@@ -137,7 +137,7 @@ public class DesignTests
         UITypeEditorOutputFormat.frmOutputFormat = dlg;
         try
         {
-            Context(box, "OutputFormat").Edit(new UITypeEditorOutputFormat());
+            Context(box, "OutputFormat").Edit((UITypeEditor)TypeDescriptor.GetProperties(box)["OutputFormat"].GetEditor(typeof(UITypeEditor)));
         }
         finally
         {
