@@ -28,6 +28,11 @@ namespace DataReports
             return _al_pm.Add(value);
         }
 
+        public void Clear()
+        {
+            _al_pm.Clear();
+        }
+
         public IEnumerator GetEnumerator()
         {
             return _al_pm.GetEnumerator();

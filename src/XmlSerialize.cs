@@ -472,8 +472,9 @@ namespace DataReports
             }
 			bool convToInv_pm = false;
 			SectionCollection secColl = report_pm.Sections;
-			// A loaded layout replaces the report's sections.
+			// A loaded layout replaces the report's sections and cross-section controls.
 			secColl.Clear();
+			report_pm.CrossSectionControls.Clear();
 
 			XmlNode verItem = xmlDoc_pm.DocumentElement.Attributes.GetNamedItem("Version");
 			if (verItem != null)

@@ -72,23 +72,24 @@ class Program
     }
 
     /// <summary>
-    /// Positions and sizes are in pixels at 96 per inch.
+    /// Positions and sizes are in pixels at 96 per inch, multiples of 1/8 inch, which a layout file
+    /// (1/1000 inch) keeps exactly.
     /// </summary>
     static void BuildLayout(obtaDexReport report, DataTable table)
     {
         ReportHeader rh = new ReportHeader("ReportHeader");
-        rh.Height = 40;
+        rh.Height = 48;
         obtaDexLabel title = new obtaDexLabel("lblTitle");
         title.Text = "Report of " + table.TableName;
         title.TextFont = new Font("Arial", 16f, FontStyle.Bold);
-        title.Width = 500;
-        title.Height = 32;
+        title.Width = 480;
+        title.Height = 36;
         rh.Controls.Add(title);
 
         PageHeader ph = new PageHeader("PageHeader");
         Detail detail = new Detail("Detail");
         ph.Height = 24;
-        detail.Height = 22;
+        detail.Height = 24;
         float left = 0;
         foreach (DataColumn column in table.Columns)
         {
@@ -96,22 +97,25 @@ class Program
             header.Text = column.ColumnName;
             header.TextFont = new Font("Arial", 10f, FontStyle.Bold);
             header.Left = left;
-            header.Width = 150;
+            header.Width = 144;
+            header.Height = 24;
             ph.Controls.Add(header);
 
             obtaDexTextBox box = new obtaDexTextBox("txt" + column.ColumnName);
             box.DataField = column.ColumnName;
             box.Left = left;
-            box.Width = 150;
+            box.Width = 144;
+            box.Height = 24;
             detail.Controls.Add(box);
-            left += 160;
+            left += 168;
         }
 
         PageFooter pf = new PageFooter("PageFooter");
         pf.Height = 24;
         obtaDexLabel footer = new obtaDexLabel("lblFooter");
         footer.Text = "DataReports example";
-        footer.Width = 300;
+        footer.Width = 288;
+        footer.Height = 24;
         pf.Controls.Add(footer);
 
         report.Sections.Add(rh);
