@@ -540,6 +540,29 @@ namespace DataReports.Barcodes {
         }
 
         /// <summary>
+        /// MeasureWidth of a renderer whose drawSymbol_pm draws its bars from (x, y), or with a null
+        /// Graphics only measures them, and returns their width: the margins plus that width.
+        /// </summary>
+        internal float MeasureSymbolWidth(bool processData_pm, Func<Graphics, Brush, int, int, int> drawSymbol_pm) {
+            if(processData_pm) {
+                IntializeData();
+            }
+            return _leftMarginInPixel + drawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+        }
+
+        /// <summary>
+        /// DrawBarcode of such a renderer: its bars below the top caption, then the code text, with
+        /// checkText_pm (or null) as the check characters to show.
+        /// </summary>
+        internal void DrawSymbolBarcode(Graphics g_pm, float barWidth_pm, Func<Graphics, Brush, int, int, int> drawSymbol_pm, string checkText_pm) {
+            int top = GetBarTopInPixel();
+            using(SolidBrush brush = new SolidBrush(_forecolor)) {
+                drawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
+            }
+            DrawBarText(g_pm, top, barWidth_pm, checkText_pm);
+        }
+
+        /// <summary>
         /// The modulo 10 check digit with weights 3, 1, 3, ... from the rightmost digit, as EAN, UPC
         /// and the 2 of 5 codes use it: "1234567" gives 7*3 + 6 + 5*3 + 4 + 3*3 + 2 + 1*3 = 60, so 0.
         /// </summary>

@@ -88,21 +88,12 @@ namespace DataReports.Barcodes
 
         internal override float MeasureWidth(bool processData_pm)
         {
-            if (processData_pm)
-            {
-                IntializeData();
-            }
-            return _leftMarginInPixel + DrawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
         }
 
         internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
         {
-            int top = GetBarTopInPixel();
-            using (SolidBrush brush = new SolidBrush(_forecolor))
-            {
-                DrawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
-            }
-            DrawBarText(g_pm, top, barWidth_pm, EnableCheckSum ? codeData_pm[codeData_pm.Length - 2].ToString() : null);
+            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, EnableCheckSum ? codeData_pm[codeData_pm.Length - 2].ToString() : null);
         }
 
         private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)

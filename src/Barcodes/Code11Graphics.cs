@@ -87,21 +87,12 @@ namespace DataReports.Barcodes
 
         internal override float MeasureWidth(bool processData_pm)
         {
-            if (processData_pm)
-            {
-                IntializeData();
-            }
-            return _leftMarginInPixel + DrawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
         }
 
         internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
         {
-            int top = GetBarTopInPixel();
-            using (SolidBrush brush = new SolidBrush(_forecolor))
-            {
-                DrawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
-            }
-            DrawBarText(g_pm, top, barWidth_pm, checkDigits_pm.Length > 0 ? checkDigits_pm : null);
+            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, checkDigits_pm.Length > 0 ? checkDigits_pm : null);
         }
 
         /// <summary>

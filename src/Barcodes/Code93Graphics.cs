@@ -96,21 +96,12 @@ namespace DataReports.Barcodes
 
         internal override float MeasureWidth(bool processData_pm)
         {
-            if (processData_pm)
-            {
-                IntializeData();
-            }
-            return _leftMarginInPixel + DrawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
         }
 
         internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
         {
-            int top = GetBarTopInPixel();
-            using (SolidBrush brush = new SolidBrush(_forecolor))
-            {
-                DrawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
-            }
-            DrawBarText(g_pm, top, barWidth_pm, null);
+            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, null);
         }
 
         private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
