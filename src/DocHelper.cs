@@ -1378,7 +1378,7 @@ namespace DataReports
 						// On the first detail of a group a group running total restarts from this
 						// record alone: 1 or 0 for Count, the raw value for Sum.
 						obj_pm = (summaryFunc == AggregateType.Count) ? ((txt.IgnoreNullValue &&
-							dfield.Value == null) ? (object)0  : (object)1) : dfield.Value;
+							(dfield.Value == null || dfield.Value == DBNull.Value)) ? (object)0  : (object)1) : dfield.Value;
 					}
 					else
 					{
@@ -1397,7 +1397,7 @@ namespace DataReports
 								{
 									obj_pm = 
 										(cur_obj_pm == null ? 0 : (int)cur_obj_pm) + 
-										((txt.IgnoreNullValue && dfield.Value == null) ? 0 : 1);
+										((txt.IgnoreNullValue && (dfield.Value == null || dfield.Value == DBNull.Value)) ? 0 : 1);
 								}
 								else
 								{

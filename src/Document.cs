@@ -984,12 +984,13 @@ namespace DataReports
                 this._cRowIndex_pm = this._dataManager_pm.RowIndex;
                 // A row from a different group ends this detail run. The fetch is undone with
                 // MoveBack, so the next group header reads the same row again.
+                // The loop is left with break, so a partly filled multi-column row is still placed.
                 if (isGroupShow && !DocHelper.IsDetailOfGroup(ref this.GroupFields))
                 {
                     this._IsFetched_pm = false;
                     this._cRowIndex_pm--;
                     this._dataManager_pm.MoveBack = true;
-                    return page;
+                    break;
                 }
 
                 DocHelper.CalSummaryRunning(ref mPageRow_pm, false);
@@ -1062,7 +1063,7 @@ namespace DataReports
                 }
             }
 
-            // A partly filled multi-column row left over when the data ends is still placed.
+            // A partly filled multi-column row left over when the data or the group ends is still placed.
             if (pagerow != null)
             {
                 page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);

@@ -35,9 +35,8 @@ namespace DataReports
             LineField linField = mPField.linField;
             PropertiesChanged propertieschanged = mPField.propertieschanged;
             obtaDexLine line = linField.Info.Line;
-            // Per-column endpoints are read from colLineBaseData, but only when colBoundData is
-            // not null.
-            return new LineField { colIdx = colIdx_pm, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx_pm <= 0) ? linField.linebasedata : ((mPField.colBoundData != null) ? mPField.colLineBaseData[colIdx_pm] : linField.linebasedata)) };
+            // Per-column endpoints are read from colLineBaseData, which a line fills.
+            return new LineField { colIdx = colIdx_pm, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx_pm <= 0) ? linField.linebasedata : ((mPField.colLineBaseData != null) ? mPField.colLineBaseData[colIdx_pm] : linField.linebasedata)) };
         }
 
         private static float GetTop_pm(ref LineBaseData linebase_pm)

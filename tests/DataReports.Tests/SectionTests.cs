@@ -111,6 +111,66 @@ public class SectionTests
     }
 
     [Fact]
+    public void MultiColumnDetailKeepsTheLastRecordOfAnOddGroup()
+    {
+        obtaDexReport r = new obtaDexReport();
+        GroupHeader gh = new GroupHeader("GH");
+        gh.GroupFields = new[] { "Cat" };
+        Detail d = new Detail("Detail");
+        d.MultiColumn.ColumnCount = 2;
+        d.Controls.Add(Box("n", "Amt", 0));
+        r.Sections.Add(gh);
+        r.Sections.Add(d);
+        r.DataSource = Amounts(20);
+        r.Generate();
+
+        List<string> all = new List<string>();
+        for (int p = 0; p < r.Document.Pages.MaxPages; p++) all.AddRange(Texts(r.Document, p));
+        Assert.Equal(Enumerable.Range(1, 20).Select(i => "Detail:" + i), all.Where(x => x.StartsWith("Detail:")));
+    }
+
+    [Fact]
+    public void MultiColumnDetailDrawsEachLineInItsOwnColumn()
+    {
+        obtaDexReport r = new obtaDexReport();
+        Detail d = new Detail("Detail");
+        d.MultiColumn.ColumnCount = 3;
+        obtaDexLine line = new obtaDexLine("ln");
+        line.X1 = 0; line.X2 = 48;
+        d.Controls.Add(line);
+        r.Sections.Add(d);
+        r.DataSource = Amounts(3);
+        r.Generate();
+
+        SectionContext sc = new SectionContext();
+        ControlContext cc = new ControlContext();
+        List<string> x1 = new List<string>();
+        Assert.True(r.Document.Pages.GetPage(0).SectionContext(ref sc, 0));
+        for (int c = 0; sc.GetControlContext(ref cc, c, false); c++) x1.Add(cc.X1.ToString("0.00"));
+        Assert.Equal(new[] { "0.00", "0.50", "1.00" }, x1);
+    }
+
+    [Fact]
+    public void RunningCountIgnoresDBNullValues()
+    {
+        DataTable t = Amounts(10);
+        t.Rows[4]["Amt"] = System.DBNull.Value;
+        t.Rows[9]["Amt"] = System.DBNull.Value;
+        obtaDexReport r = new obtaDexReport();
+        Detail d = new Detail("Detail");
+        obtaDexTextBox count = Box("cnt", "Amt", 0);
+        count.SummaryFunc = AggregateType.Count;
+        count.SummaryRunning = SummaryRunning.Group;
+        count.IgnoreNullValue = true;
+        d.Controls.Add(count);
+        r.Sections.Add(d);
+        r.DataSource = t;
+        r.Generate();
+
+        Assert.Equal(new[] { "1", "2", "3", "4", "4", "5", "6", "7", "8", "8" }, ReportTests.PageTexts(r.Document));
+    }
+
+    [Fact]
     public void SubReportDrawsItsRowsInsideTheParentRow()
     {
         DataTable child = new DataTable("C");
