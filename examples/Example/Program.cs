@@ -22,6 +22,12 @@ class Program
         string layout = args.Length > 0 && args[0].Length > 0 ? args[0] : null;
         string data = args.Length > 1 && args[1].Length > 0 ? args[1] : null;
         string outdir = args.Length > 2 && args[2].Length > 0 ? args[2] : "out";
+        foreach (string file in new[] { layout, data })
+            if (file != null && !File.Exists(file))
+            {
+                Console.Error.WriteLine("file not found: " + file);
+                return 1;
+            }
         Directory.CreateDirectory(outdir);
 
         DataSet ds = new DataSet();
