@@ -274,7 +274,7 @@ namespace DataReports
                         {
                             bound_pm.Width = num3;
                             bound_pm.Height = num4;
-                            g.DrawImage(image, bound_pm.X, bound_pm.Y);
+                            g.DrawImage(image, bound_pm.X, bound_pm.Y, num3, num4);
                         }
                         else
                         {

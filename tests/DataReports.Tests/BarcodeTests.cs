@@ -110,6 +110,40 @@ public class BarcodeTests
         Assert.Equal(expected.Length == 0, blankInside);
     }
 
+    /// <summary>
+    /// An auto-sized barcode on a page drawn in Display units, scaled to 300 dpi: the symbol is
+    /// drawn at the size computed for it, inside its border, not at one bitmap pixel a unit.
+    /// </summary>
+    [Fact]
+    public void AutoSizeBarcodeIsDrawnAtItsComputedSize()
+    {
+        foreach (Orientation angle in new[] { Orientation.Angle0, Orientation.Angle90 })
+        {
+            obtaDexReport report = new obtaDexReport();
+            Detail detail = new Detail("Detail");
+            detail.Height = 300;
+            obtaDexBarcode bc = Barcode(BarCodeType.Code128, "AUTOSIZE-12345");
+            bc.AutoSize = true;
+            bc.Width = bc.Height = 96;
+            bc.Orientation = angle;
+            detail.Controls.Add(bc);
+            report.Sections.Add(detail);
+            System.Data.DataTable table = new System.Data.DataTable();
+            table.Rows.Add();
+            report.DataSource = table;
+            report.Generate();
+            Bitmap page = new Bitmap((int)(report.Document.PageWidth * 300), (int)(report.Document.PageHeight * 300));
+            using (Graphics g = Graphics.FromImage(page))
+            {
+                g.Clear(Color.White);
+                g.PageUnit = GraphicsUnit.Display;
+                g.ScaleTransform(300 / 96f, 300 / 96f);
+                report.Document.PrintPage(g, 0, 0);
+            }
+            Assert.Equal("CODE-128:AUTOSIZE-12345", Zbar(page));
+        }
+    }
+
     [Theory]
     [InlineData(BarCodeType.EAN13, "590123412345", UPCSupplement.None, "", "EAN-13:5901234123457")]
     [InlineData(BarCodeType.EAN13, "590123412345", UPCSupplement.Digits5, "52495", "EAN-13:5901234123457|EAN-5:52495")]
