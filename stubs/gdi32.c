@@ -1,18 +1,24 @@
 /*
  * libgdi32.so, gdi32 stand-in for Mono on Linux: NOT Windows GDI. It exports the five
  * gdi32 entry points ComplexFont calls (SelectObject, GetFontData,
- * DeleteObject, GetTextCharset, TranslateCharsetInfo) so those calls return
- * instead of throwing EntryPointNotFoundException (Mono maps gdi32 to
- * libgdiplus, which has none of them). Handles there are GDI+ objects, not
- * GDI fonts, so it holds no font data: GetFontData answers GDI_ERROR as GDI
- * does for a font without TrueType data, and ComplexFont falls back to GDI+
- * measuring. src/DataReports.dll.config maps gdi32 to it (the csproj copies both
- * next to DataReports.dll).
+ * DeleteObject, GetTextCharset, TranslateCharsetInfo), which Mono would map to
+ * libgdiplus, where none of them exists. The "font" selected into a DC is what
+ * Font.ToHfont() gives under Mono, libgdiplus's GpFont: GetFontData takes its
+ * family name and style from libgdiplus, asks fontconfig for the matching font
+ * file and answers from that file's bytes: the whole file, the whole
+ * collection for 'ttcf', or one table found through the table directory (of
+ * the face at FC_INDEX in a collection), as GDI does for a TrueType font.
+ * src/DataReports.dll.config maps gdi32 to it (the csproj copies both next to
+ * DataReports.dll).
  * Build (from the repository root):
- *   gcc -shared -fPIC -O2 -o stubs/libgdi32.so stubs/gdi32.c
+ *   gcc -shared -fPIC -O2 -o stubs/libgdi32.so stubs/gdi32.c -lfontconfig -l:libgdiplus.so.0
  */
 #include <stdint.h>
 #include <stddef.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <fontconfig/fontconfig.h>
 
 #define GDI_ERROR 0xFFFFFFFFu
 #define DEFAULT_CHARSET 1
@@ -49,10 +55,146 @@ void *SelectObject(void *dc, void *obj)
     return previous;
 }
 
-/* No font data is available for any table: GDI_ERROR. */
+/* libgdiplus (Mono's gdiplus): a GpFont's family and style; WCHAR is 16-bit there. */
+int GdipGetFamily(void *font, void **family);
+int GdipGetFamilyName(const void *family, uint16_t name[32], uint16_t language);
+int GdipGetFontStyle(void *font, int *style);
+int GdipDeleteFontFamily(void *family);
+
+/* The last font file read, kept for the next call (ComplexFont asks three times). */
+static char *file_path;
+static unsigned char *file_data;
+static uint32_t file_size;
+
+static uint32_t be32(const unsigned char *p)
+{
+    return (uint32_t)p[0] << 24 | (uint32_t)p[1] << 16 | (uint32_t)p[2] << 8 | p[3];
+}
+
+/* Loads the whole file at path into file_data unless it is there already; 0 on failure. */
+static int load(const char *path)
+{
+    FILE *f;
+    long size = 0;
+
+    if (file_path != NULL && strcmp(file_path, path) == 0)
+        return 1;
+    free(file_path);
+    free(file_data);
+    file_path = NULL;
+    file_data = NULL;
+    f = fopen(path, "rb");
+    if (f == NULL)
+        return 0;
+    if (fseek(f, 0, SEEK_END) == 0 && (size = ftell(f)) >= 12 && size < 0x7FFFFFFF
+        && fseek(f, 0, SEEK_SET) == 0 && (file_data = malloc(size)) != NULL
+        && fread(file_data, 1, size, f) == (size_t)size) {
+        file_path = strdup(path);
+        file_size = (uint32_t)size;
+    }
+    fclose(f);
+    return file_path != NULL;
+}
+
+/* Loads the file fontconfig matches to the GpFont's family and style and gives the face index
+   in it; 0 on failure. */
+static int load_font(void *font, int *face)
+{
+    void *family;
+    uint16_t wide[32];
+    char name[97], *n = name;
+    int i, style, ok;
+    FcPattern *pattern, *match;
+    FcResult result;
+    FcChar8 *path;
+
+    if (font == NULL || GdipGetFamily(font, &family) != 0)
+        return 0;
+    ok = GdipGetFamilyName(family, wide, 0) == 0 && GdipGetFontStyle(font, &style) == 0;
+    GdipDeleteFontFamily(family); /* GdipGetFamily hands back a clone */
+    if (!ok)
+        return 0;
+    for (i = 0; i < 32 && wide[i] != 0; i++) { /* UTF-16 to UTF-8, for the BMP */
+        if (wide[i] < 0x80) {
+            *n++ = (char)wide[i];
+        } else if (wide[i] < 0x800) {
+            *n++ = (char)(0xC0 | wide[i] >> 6);
+            *n++ = (char)(0x80 | (wide[i] & 0x3F));
+        } else {
+            *n++ = (char)(0xE0 | wide[i] >> 12);
+            *n++ = (char)(0x80 | (wide[i] >> 6 & 0x3F));
+            *n++ = (char)(0x80 | (wide[i] & 0x3F));
+        }
+    }
+    *n = 0;
+
+    pattern = FcPatternCreate();
+    FcPatternAddString(pattern, FC_FAMILY, (const FcChar8 *)name);
+    FcPatternAddInteger(pattern, FC_WEIGHT, style & 1 ? FC_WEIGHT_BOLD : FC_WEIGHT_REGULAR);
+    FcPatternAddInteger(pattern, FC_SLANT, style & 2 ? FC_SLANT_ITALIC : FC_SLANT_ROMAN);
+    FcConfigSubstitute(NULL, pattern, FcMatchPattern);
+    FcDefaultSubstitute(pattern);
+    match = FcFontMatch(NULL, pattern, &result);
+    FcPatternDestroy(pattern);
+    if (match == NULL)
+        return 0;
+    if (FcPatternGetInteger(match, FC_INDEX, 0, face) != FcResultMatch)
+        *face = 0;
+    *face &= 0xFFFF; /* the upper bits name an instance of a variable font */
+    ok = FcPatternGetString(match, FC_FILE, 0, &path) == FcResultMatch && load((const char *)path);
+    FcPatternDestroy(match);
+    return ok;
+}
+
+/* Data of the font last selected into dc: table 0 is the whole file, 'ttcf' the whole file of
+   a collection, any other tag (first character in the low byte) that table of the face. Copies
+   from offset at most size bytes into buffer and returns the count; with buffer NULL, returns
+   the bytes there are from offset. */
 uint32_t GetFontData(void *dc, uint32_t table, uint32_t offset, void *buffer, uint32_t size)
 {
-    return GDI_ERROR;
+    size_t slot = ((uintptr_t)dc >> 4) % SLOTS;
+    uint32_t start = 0, length, at = 0, tables, i, count;
+    const unsigned char *entry;
+    int face;
+
+    if (dc == NULL || slot_dc[slot] != dc || !load_font(slot_obj[slot], &face))
+        return GDI_ERROR;
+    length = file_size;
+    if (table == ('t' | 't' << 8 | 'c' << 16 | (uint32_t)'f' << 24)) {
+        if (memcmp(file_data, "ttcf", 4) != 0)
+            return GDI_ERROR;
+    } else if (table != 0) {
+        /* A collection lists its faces' offsets at 12; a face's table directory starts with
+           the table count at 4 and holds 16-byte entries from 12: tag, sum, offset, length. */
+        if (memcmp(file_data, "ttcf", 4) == 0) {
+            if ((uint32_t)face >= be32(file_data + 8) || 16 + 4 * (uint32_t)face > file_size)
+                return GDI_ERROR;
+            at = be32(file_data + 12 + 4 * face);
+        }
+        if (at > file_size - 12)
+            return GDI_ERROR;
+        tables = file_data[at + 4] << 8 | file_data[at + 5];
+        for (i = 0; i < tables && at + 28 + 16 * i <= file_size; i++) {
+            entry = file_data + at + 12 + 16 * i;
+            if ((entry[0] | entry[1] << 8 | entry[2] << 16 | (uint32_t)entry[3] << 24) == table)
+                break;
+        }
+        if (i == tables || at + 28 + 16 * i > file_size)
+            return GDI_ERROR;
+        start = be32(entry + 8);
+        length = be32(entry + 12);
+        if (start > file_size || length > file_size - start)
+            return GDI_ERROR;
+    }
+    if (offset > length)
+        return GDI_ERROR;
+    count = length - offset;
+    if (buffer == NULL)
+        return count;
+    if (count > size)
+        count = size;
+    memcpy(buffer, file_data + start + offset, count);
+    return count;
 }
 
 /* The objects are owned by GDI+ and freed there: nonzero for a handle, zero for NULL. */

@@ -1,13 +1,16 @@
 /*
  * Right-to-left Arabic text: TrueType metrics read by ComplexFont, Arabic shaping, and a report
- * whose right-to-left text box holds Arabic text.
+ * whose right-to-left text box holds Arabic text, measured through ComplexFont.
  */
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using DataReports;
 using Xunit;
 
@@ -26,6 +29,27 @@ public class FontTests
             if (Encoding.ASCII.GetString(d, face + 12 + 16 * i, 4) == tag)
                 return (U16(d, face + 20 + 16 * i) << 16) | U16(d, face + 22 + 16 * i);
         throw new Exception(tag);
+    }
+
+    static TTFFile Ttf(ComplexFont font)
+    {
+        return (TTFFile)typeof(ComplexFont).GetField("_ttffile_pm",
+            BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
+    }
+
+    /// <summary>
+    /// Width in inches of a space, measured by GDI+ as the text box layout measures it.
+    /// </summary>
+    static float SpaceWidth(Font font)
+    {
+        Graphics g = obtaDexGraphics_zm.GetGraphics_zm();
+        GraphicsUnit unit = g.PageUnit;
+        g.PageUnit = GraphicsUnit.Point;
+        ProcessText_zm.sf.SetMeasurableCharacterRanges(new[] { new CharacterRange(0, 1) });
+        float width = g.MeasureCharacterRanges(" ", font, new RectangleF(0, 0, 1000, 999999),
+            ProcessText_zm.sf)[0].GetBounds(g).Width / 72f;
+        g.PageUnit = unit;
+        return width;
     }
 
     [Theory]
@@ -108,6 +132,42 @@ public class FontTests
 
         Document doc = report.Document;
         Assert.True(doc.Pages.MaxPages > 1);
+
+        // The box's font, read through gdi32's GetFontData, has the metrics of the DejaVu file.
+        ComplexFont read = new ComplexFont(box.TextFont);
+        ComplexFont file = new ComplexFont("DejaVu Sans", DejaVu, FontStyle.Regular);
+        Assert.False(read.IsError);
+        Assert.Equal(Ttf(file).Head.UnitsPerEm, Ttf(read).Head.UnitsPerEm);
+        Assert.Equal(file.GetAscent(1000), read.GetAscent(1000));
+        Assert.Equal(file.GetDescent(1000), read.GetDescent(1000));
+        for (int g = 0; g < Ttf(file).HMtx.Count; g++)
+            Assert.Equal(file.GlyphWidth((ushort)g), read.GlyphWidth((ushort)g));
+
+        // The box's lines on all pages. From the second on (Latin words before the first Arabic
+        // one are measured by GDI+), each starts at the word that the box's width less its
+        // margins cannot hold after the ones before it, by the widths of the shaped words; a
+        // space keeps the width GDI+ gives it.
+        List<TextLineBase> lines = new List<TextLineBase>();
+        for (int p = 0; p < doc.Pages.MaxPages; p++)
+            foreach (PageRow row in doc.Pages.GetPage(p).PageRows)
+                foreach (PageField field in row.PFields)
+                    if (field is TextBoxField && field.TextLines != null)
+                        lines.AddRange(field.TextLines.Where(l => l.Data != null));
+        float bound = 144 / 96f - 2 * (1 / 36f), space = SpaceWidth(box.TextFont), acc = 0;
+        List<int> starts = new List<int>();
+        foreach (Match m in Regex.Matches(text.Substring(lines[1].StartIndex), " |[^ ]+"))
+        {
+            float w = m.Value == " " ? space :
+                file.GetTextWidth(new ArabicShaping(8).shape(m.Value), 12) / 72f;
+            if (acc + w > bound || starts.Count == 0)
+            {
+                starts.Add(lines[1].StartIndex + m.Index);
+                acc = 0;
+            }
+            acc += w;
+        }
+        Assert.Equal(starts, lines.Skip(1).Select(l => l.StartIndex));
+
         using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96)))
         {
             bmp.SetResolution(96, 96);
