@@ -53,6 +53,34 @@ public class BarcodeTests
     }
 
     /// <summary>
+    /// The first page of a report whose detail holds the barcode, printed at 300 dpi: in inches,
+    /// or in Display units scaled from 96 to 300 per inch.
+    /// </summary>
+    static Bitmap PrintPage(obtaDexBarcode bc, int detailHeight, GraphicsUnit unit)
+    {
+        obtaDexReport report = new obtaDexReport();
+        Detail detail = new Detail("Detail");
+        detail.Height = detailHeight;
+        detail.Controls.Add(bc);
+        report.Sections.Add(detail);
+        System.Data.DataTable table = new System.Data.DataTable();
+        table.Rows.Add();
+        report.DataSource = table;
+        report.Generate();
+        Bitmap page = new Bitmap((int)(report.Document.PageWidth * 300), (int)(report.Document.PageHeight * 300));
+        page.SetResolution(300, 300);
+        using (Graphics g = Graphics.FromImage(page))
+        {
+            g.Clear(Color.White);
+            g.PageUnit = unit;
+            if (unit == GraphicsUnit.Display)
+                g.ScaleTransform(300 / 96f, 300 / 96f);
+            report.Document.PrintPage(g, 0, 0);
+        }
+        return page;
+    }
+
+    /// <summary>
     /// Widths in modules of the bars and spaces along row y, from the first bar to the last.
     /// </summary>
     static string Runs(Bitmap bmp, int y, int module)
@@ -80,27 +108,11 @@ public class BarcodeTests
     [InlineData(BarCodeType.EAN13, "59012341234A", "")]
     public void ReportPageShowsTheBarcode(BarCodeType type, string text, string expected)
     {
-        obtaDexReport report = new obtaDexReport();
-        Detail detail = new Detail("Detail");
-        detail.Height = 120;
         obtaDexBarcode bc = Barcode(type, text);
         bc.Width = 300;
         bc.Height = 100;
         bc.BorderTopStyle = bc.BorderBottomStyle = bc.BorderLeftStyle = bc.BorderRightStyle = BorderLineStyle.Solid;
-        detail.Controls.Add(bc);
-        report.Sections.Add(detail);
-        System.Data.DataTable table = new System.Data.DataTable();
-        table.Rows.Add();
-        report.DataSource = table;
-        report.Generate();
-        Bitmap page = new Bitmap((int)(report.Document.PageWidth * 300), (int)(report.Document.PageHeight * 300));
-        page.SetResolution(300, 300);
-        using (Graphics g = Graphics.FromImage(page))
-        {
-            g.Clear(Color.White);
-            g.PageUnit = GraphicsUnit.Inch;
-            report.Document.PrintPage(g, 0, 0);
-        }
+        Bitmap page = PrintPage(bc, 120, GraphicsUnit.Inch);
         Assert.Equal(expected, Zbar(page));
         // The border runs around (300, 300)-(1237, 612): 1 in page margin, 300 x 100 at 96 dpi.
         bool blankInside = true;
@@ -119,27 +131,11 @@ public class BarcodeTests
     {
         foreach (Orientation angle in new[] { Orientation.Angle0, Orientation.Angle90 })
         {
-            obtaDexReport report = new obtaDexReport();
-            Detail detail = new Detail("Detail");
-            detail.Height = 300;
             obtaDexBarcode bc = Barcode(BarCodeType.Code128, "AUTOSIZE-12345");
             bc.AutoSize = true;
             bc.Width = bc.Height = 96;
             bc.Orientation = angle;
-            detail.Controls.Add(bc);
-            report.Sections.Add(detail);
-            System.Data.DataTable table = new System.Data.DataTable();
-            table.Rows.Add();
-            report.DataSource = table;
-            report.Generate();
-            Bitmap page = new Bitmap((int)(report.Document.PageWidth * 300), (int)(report.Document.PageHeight * 300));
-            using (Graphics g = Graphics.FromImage(page))
-            {
-                g.Clear(Color.White);
-                g.PageUnit = GraphicsUnit.Display;
-                g.ScaleTransform(300 / 96f, 300 / 96f);
-                report.Document.PrintPage(g, 0, 0);
-            }
+            Bitmap page = PrintPage(bc, 300, GraphicsUnit.Display);
             Assert.Equal("CODE-128:AUTOSIZE-12345", Zbar(page));
         }
     }
