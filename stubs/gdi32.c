@@ -114,18 +114,8 @@ static int load_font(void *font, int *face)
     GdipDeleteFontFamily(family); /* GdipGetFamily hands back a clone */
     if (!ok)
         return 0;
-    for (i = 0; i < 32 && wide[i] != 0; i++) { /* UTF-16 to UTF-8, for the BMP */
-        if (wide[i] < 0x80) {
-            *n++ = (char)wide[i];
-        } else if (wide[i] < 0x800) {
-            *n++ = (char)(0xC0 | wide[i] >> 6);
-            *n++ = (char)(0x80 | (wide[i] & 0x3F));
-        } else {
-            *n++ = (char)(0xE0 | wide[i] >> 12);
-            *n++ = (char)(0x80 | (wide[i] >> 6 & 0x3F));
-            *n++ = (char)(0x80 | (wide[i] & 0x3F));
-        }
-    }
+    for (i = 0; i < 32 && wide[i] != 0; i++) /* UTF-16 to UTF-8, for the BMP */
+        n += FcUcs4ToUtf8(wide[i], (FcChar8 *)n);
     *n = 0;
 
     pattern = FcPatternCreate();
