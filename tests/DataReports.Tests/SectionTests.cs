@@ -40,6 +40,21 @@ public class SectionTests
         return texts;
     }
 
+    /// <summary>
+    /// f applied to every control of every body section on page 1, with the section's index.
+    /// </summary>
+    static List<string> Cells(obtaDexReport r, System.Func<int, ControlContext, string> f)
+    {
+        Page page = r.Document.Pages.GetPage(0);
+        SectionContext sc = new SectionContext();
+        ControlContext cc = new ControlContext();
+        List<string> cells = new List<string>();
+        for (int s = 0; page.SectionContext(ref sc, s); s++)
+            for (int c = 0; sc.GetControlContext(ref cc, c, false); c++)
+                cells.Add(f(s, cc));
+        return cells;
+    }
+
     static DataTable Amounts(int rows)
     {
         DataTable t = new DataTable("T");
@@ -100,14 +115,8 @@ public class SectionTests
         r.DataSource = Amounts(6);
         r.Generate();
 
-        Page page = r.Document.Pages.GetPage(0);
-        SectionContext sc = new SectionContext();
-        ControlContext cc = new ControlContext();
-        List<string> cells = new List<string>();
-        for (int s = 0; page.SectionContext(ref sc, s); s++)
-            for (int c = 0; sc.GetControlContext(ref cc, c, false); c++)
-                cells.Add(s + "/" + cc.X.ToString("0.00") + "=" + cc.Text);
-        Assert.Equal(new[] { "0/0.00=1", "0/1.04=2", "0/2.08=3", "1/0.00=4", "1/1.04=5", "1/2.08=6" }, cells);
+        Assert.Equal(new[] { "0/0.00=1", "0/1.04=2", "0/2.08=3", "1/0.00=4", "1/1.04=5", "1/2.08=6" },
+            Cells(r, (s, cc) => s + "/" + cc.X.ToString("0.00") + "=" + cc.Text));
     }
 
     [Fact]
@@ -142,12 +151,7 @@ public class SectionTests
         r.DataSource = Amounts(3);
         r.Generate();
 
-        SectionContext sc = new SectionContext();
-        ControlContext cc = new ControlContext();
-        List<string> x1 = new List<string>();
-        Assert.True(r.Document.Pages.GetPage(0).SectionContext(ref sc, 0));
-        for (int c = 0; sc.GetControlContext(ref cc, c, false); c++) x1.Add(cc.X1.ToString("0.00"));
-        Assert.Equal(new[] { "0.00", "0.50", "1.00" }, x1);
+        Assert.Equal(new[] { "0.00", "0.50", "1.00" }, Cells(r, (s, cc) => cc.X1.ToString("0.00")));
     }
 
     [Fact]
