@@ -81,6 +81,19 @@ namespace DataReports
             this.BackColor = Color.Transparent;
 
         }
+
+        /// <summary>
+        /// The ToolTip is disposed with the button, so its window and its hold on the button go too.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _ToolTip_pm != null)
+            {
+                _ToolTip_pm.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         public bool IsPressed_zm
         {
             get { return _IsPressed_pm; }
@@ -175,9 +188,8 @@ namespace DataReports
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            // Up does not invalidate, so the pressed look stays until the next mouse move or leave
-            // repaints the control.
             _MouseState_pm = MouseState_pm.Up_pm;
+            this.Invalidate();
             base.OnMouseUp(e);
         }
 
@@ -453,6 +465,7 @@ namespace DataReports
                 new Rectangle((int)x_pm, (int)y_pm, Img_pm.Width, Img_pm.Height),
                 0, 0, Img_pm.Width, Img_pm.Height,
                 GraphicsUnit.Pixel, obj_pm);
+            obj_pm.Dispose();
         }
 
         private void SetImageTextLocation_pm()
