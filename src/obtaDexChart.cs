@@ -148,7 +148,8 @@ namespace DataReports
             MemoryStream strem=null;
                     try
                     {
-                        Graphics graphics = Helper.CreateGraphics ();
+                        using (Graphics graphics = Helper.CreateGraphics ())
+                        {
                                _chart_pm.Top = 0;
                                _chart_pm.Left = 0;
                                // With isInch true, a width of 2 becomes 192 pixels; otherwise the
@@ -160,6 +161,7 @@ namespace DataReports
                                // The stream stays open on success because an Image from
                                // Image.FromStream needs its stream for its lifetime.
                                _chartImage_pm= Image.FromStream(strem);
+                        }
                     }
                     catch
                     {
