@@ -144,6 +144,10 @@ namespace DataReports
     public void Remove(Section value)
     {
       int index = _al_pm.IndexOf(value);
+      if (index < 0)
+      {
+        return;
+      }
       _al_pm.RemoveAt(index);
       if (Removed != null)
       {

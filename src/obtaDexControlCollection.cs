@@ -145,6 +145,10 @@ namespace DataReports
     public void Remove(obtaDexControl value)
     {
       int index = _al_pm.IndexOf(value);
+      if (index < 0)
+      {
+        return;
+      }
       _al_pm.RemoveAt(index);
       UpdateIndex_pm(index);
       if (Removed != null)
