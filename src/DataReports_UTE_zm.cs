@@ -26,8 +26,8 @@ namespace DataReports
 
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value) 
 		{
-			obtaDexControl control = (obtaDexControl) context.Instance;
 			if ((context == null) || (context.Instance == null) || (provider == null)) return value;
+			obtaDexControl control = (obtaDexControl) context.Instance;
 		
 			ListBox listBox = new ListBox();
 			listBox.MouseDown += new MouseEventHandler(listBox_MouseDown_pm);

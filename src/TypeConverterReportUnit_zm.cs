@@ -123,7 +123,7 @@ namespace DataReports
 
 		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
 		{
-			return true;
+			return destinationType == typeof(string);
 		}
 	}
 }
