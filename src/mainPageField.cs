@@ -1254,8 +1254,9 @@ namespace DataReports
         {
             if (e.Property == Properties_zm.CaptionAlignment_zm)
             {
-                // This branch is reached for the CaptionAlignment key but compares the new value
-                // against BarHeight as a float.
+                // obtaDexBarcode.BarHeight announces its change under the CaptionAlignment key with
+                // the Bar type (there is no BarHeight key); a CaptionAlignment change comes with the
+                // BarCap type and never reaches here, so the new value is always a float.
                 if ((barData_pm.BarHeight != (float)e.NewValue))
                 {
                     barChanged_pm |= BarChanged.BarHeight;
@@ -1448,8 +1449,9 @@ namespace DataReports
 
         private static void SetBarUPCChanged_pm(ref BarUPCChanged barUPCChanged_pm, PropertyChangedArgs e, BarUPCData barUPCData_pm)
         {
-            // This branch is keyed on CodeTextAlignment, and the new value is cast to
-            // UPCSupplement.
+            // obtaDexBarcode.UPCSupplement announces its change under the CodeTextAlignment key
+            // with the BarUPC type (there is no UPCSupplement key); a CodeTextAlignment change comes
+            // with the BarText type and never reaches here.
             if (e.Property == Properties_zm.CodeTextAlignment_zm)
             {
                 if ((barUPCData_pm.UPC != (DataReports.Barcodes.UPCSupplement)e.NewValue))
