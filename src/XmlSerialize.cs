@@ -34,9 +34,9 @@ namespace DataReports
 						ms.WriteTo(stream_pm);
 					}
 				}
-				catch(Exception ex)
+				catch
 				{
-					Exception e = new Exception(ex.Message);
+					throw;
 				}
 				finally
 				{
@@ -52,29 +52,30 @@ namespace DataReports
 			{
 				StreamReader sr = new StreamReader(ms, System.Text.Encoding.UTF8);
 				XmlTextWriter xtw = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
-				using (StreamWriter sw = new StreamWriter(fileName_pm, false, System.Text.Encoding.UTF8))
+				try
 				{
-					try
+					bool done = DoSerialize_pm(ref xtw, ref report_pm, key_pm);
+					if(done)
 					{
-						bool done = DoSerialize_pm(ref xtw, ref report_pm, key_pm);
-						if(done)
+						ms.Seek(0, SeekOrigin.Begin);
+						// Opened only once the layout is complete, so a failed save leaves the previous file.
+						using (StreamWriter sw = new StreamWriter(fileName_pm, false, System.Text.Encoding.UTF8))
 						{
-							ms.Seek(0, SeekOrigin.Begin);
 							sw.Write(sr.ReadToEnd());
 							sw.Flush();
 						}
 					}
-					catch(Exception ex)
-					{
-						Exception e = new Exception(ex.Message);
-					}
-					finally
-					{
-						if(xtw != null)
-							xtw.Close();
-						if(sr != null)
-							sr.Close();
-					}
+				}
+				catch
+				{
+					throw;
+				}
+				finally
+				{
+					if(xtw != null)
+						xtw.Close();
+					if(sr != null)
+						sr.Close();
 				}
 			}
 		}
@@ -206,10 +207,9 @@ namespace DataReports
 
 				return true;
 			}
-			catch(Exception ex)
+			catch
 			{
-				Exception e = new Exception(ex.Message);
-				return false;
+				throw;
 			}
 		}
 
@@ -430,9 +430,9 @@ namespace DataReports
 					xmlDoc.Load(sr);
 					DoDeSerialize_pm(xmlDoc, report_pm, host_pm, key_pm);
 				}
-				catch(Exception ex)
+				catch
 				{
-					Exception e = new Exception(ex.Message);
+					throw;
 				}
 				finally
 				{}
@@ -453,9 +453,9 @@ namespace DataReports
 				xmlDoc.Load(fileName_pm);
 				DoDeSerialize_pm(xmlDoc, report_pm, host_pm, key_pm);
 			}
-			catch(Exception ex)
+			catch
 			{
-				Exception e = new Exception(ex.Message);
+				throw;
 			}
 			finally
 			{}
@@ -570,8 +570,8 @@ namespace DataReports
 					if (attrib.Value != null)
 					{
 						desc = descs[attrib.Name];
-
-						desc.SetValue(section_pm, (convtLst && attrib.Name == "GroupFields") ? ConvertToList_pm(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
+						if (desc != null)
+							desc.SetValue(section_pm, (convtLst && attrib.Name == "GroupFields") ? ConvertToList_pm(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
 					}
 				}
 

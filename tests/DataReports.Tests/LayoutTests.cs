@@ -2,8 +2,10 @@
  * LayoutTests: a layout holding every section kind and every control kind (a chart excepted: Mono's
  * DataVisualization has no chart serializer) is saved, loaded into a report that already holds a
  * loaded and generated layout, and saved again to the same XML, and it gives the same pages; a
- * password keeps an Odbc connection string encrypted in the file; loading into a designer host
- * makes every section and control a component of the host.
+ * failed save (a chart, under Mono) throws and keeps the file saved before, and a layout cut short
+ * throws on loading and leaves the report's layout; a password keeps an Odbc connection string
+ * encrypted in the file; loading into a designer host makes every section and control a component
+ * of the host.
  */
 using System;
 using System.Collections.Generic;
@@ -165,6 +167,32 @@ public class LayoutTests
         Assert.True(pages.Count > 1);
         Assert.Contains("GroupFooter:45", pages[0]);
         Assert.Equal(pages, Pages(loaded));
+    }
+
+    /// <summary>
+    /// Mono's DataVisualization has no chart serializer, so a layout holding a chart cannot be saved.
+    /// </summary>
+    [Fact]
+    public void AFailedSaveOrLoadThrowsAndLosesNoLayout()
+    {
+        obtaDexReport r = Build();
+        string file = Path.GetTempFileName();
+        r.SaveLayout(file);
+        byte[] saved = File.ReadAllBytes(file);
+        Add(r.Sections["Detail"], new obtaDexChart("chart")).Chart = new ChartEx();
+        Stream ms = new MemoryStream();
+        Assert.ThrowsAny<Exception>(() => r.SaveLayout(ref ms));
+        Assert.ThrowsAny<Exception>(() => r.SaveLayout(file));
+        Assert.Equal(saved, File.ReadAllBytes(file));
+
+        string xml = Save(Build());
+        obtaDexReport loaded = new obtaDexReport();
+        Load(loaded, xml, null);
+        File.WriteAllText(file, xml.Substring(0, xml.Length / 2));
+        Assert.Throws<System.Xml.XmlException>(() => loaded.LoadLayout(file));
+        Assert.Throws<System.Xml.XmlException>(() => Load(loaded, xml.Substring(0, xml.Length / 2), null));
+        File.Delete(file);
+        Assert.Equal(7, loaded.Sections.Count);
     }
 
     [Fact]
