@@ -221,10 +221,10 @@ namespace DataReports
 		{ 
 			ImageFormat format = image_pm.RawFormat; 
 			if (image_pm is Metafile) return "emf"; 
-			else if (format == ImageFormat.Bmp) return "bmp"; 
-			else if (format == ImageFormat.Gif) return "gif"; 
-			else if (format == ImageFormat.Jpeg) return "jpg"; 
-			else if (format == ImageFormat.Tiff) return "tif"; 
+			else if (format.Equals(ImageFormat.Bmp)) return "bmp"; 
+			else if (format.Equals(ImageFormat.Gif)) return "gif"; 
+			else if (format.Equals(ImageFormat.Jpeg)) return "jpg"; 
+			else if (format.Equals(ImageFormat.Tiff)) return "tif"; 
 			return "png"; 
 		} 
 
@@ -300,7 +300,7 @@ namespace DataReports
 			try 
 			{ 
 				ImageFormat imgFormat = image_pm.RawFormat; 
-				imgFormat = (imgFormat != ImageFormat.Png && imgFormat != ImageFormat.Jpeg) ? ImageFormat.Png : imgFormat; 
+				imgFormat = (!imgFormat.Equals(ImageFormat.Png) && !imgFormat.Equals(ImageFormat.Jpeg)) ? ImageFormat.Png : imgFormat; 
 				ImageCodecInfo encoderInfo = GetEncoder(imgFormat); 
 				if (encoderInfo == null) 
 					encoderInfo = GetEncoder(ImageFormat.Png); 
@@ -322,7 +322,7 @@ namespace DataReports
 			try
 			{
 				ImageFormat format = image_pm.RawFormat;
-				format = (format == ImageFormat.Png || format == ImageFormat.Jpeg) ? format : ImageFormat.Png;
+				format = (format.Equals(ImageFormat.Png) || format.Equals(ImageFormat.Jpeg)) ? format : ImageFormat.Png;
 				ImageCodecInfo encoderInfo = GetEncoder(format);
 				if (encoderInfo == null)
 					encoderInfo = GetEncoder(ImageFormat.Png);

@@ -220,6 +220,19 @@ public class DesignTests
     }
 
     [Fact]
+    public void MimeTypeIsTheFormatTheImageWasReadFrom()
+    {
+        string[] names = { "jpg", "gif", "bmp", "tif" };
+        System.Drawing.Imaging.ImageFormat[] formats = { System.Drawing.Imaging.ImageFormat.Jpeg, System.Drawing.Imaging.ImageFormat.Gif, System.Drawing.Imaging.ImageFormat.Bmp, System.Drawing.Imaging.ImageFormat.Tiff };
+        for (int i = 0; i < names.Length; i++)
+        {
+            MemoryStream ms = new MemoryStream();
+            new Bitmap(4, 3).Save(ms, formats[i]);
+            Assert.Equal(names[i], Helper.GetMimeType_zm(Image.FromStream(ms)));
+        }
+    }
+
+    [Fact]
     public void ExportSettingsShowTheirDescriptions()
     {
         Assert.Equal("Title of the PDF Document.", TypeDescriptor.GetProperties(new PdfExportSettings())["Title"].Description);
