@@ -81,14 +81,14 @@ namespace DataReports
             try
             {
                 IntPtr graphicsHDC_pm = grp_pm.GetHdc();
-                IntPtr hRegion_pm = IntPtr.Zero;
+                IntPtr orig_pm = IntPtr.Zero;
 
                 Font fontClone_pm= (Font)font_pm.Clone();
                 IntPtr rawFont_pm= fontClone_pm.ToHfont();
 
                 try
                 {
-                    SelectObject(graphicsHDC_pm, rawFont_pm);
+                    orig_pm = SelectObject(graphicsHDC_pm, rawFont_pm);
 
                     #region To get font data of ttf, ttc or otf
                      
@@ -125,7 +125,7 @@ namespace DataReports
                 finally 
                 { 
                     fontClone_pm.Dispose(); 
-                    SelectObject(graphicsHDC_pm, hRegion_pm); 
+                    SelectObject(graphicsHDC_pm, orig_pm); 
                     DeleteObject(rawFont_pm); 
                     grp_pm.ReleaseHdc(graphicsHDC_pm); 
                 }
