@@ -65,7 +65,7 @@ namespace DataReports {
 			return data_lm;
 		}
 		internal sbyte ReadChar() {
-			return Convert.ToSByte(ReadByte());
+			return unchecked((sbyte)ReadByte());
 		}
 		internal int ReadLong() {
 			if (Position < 0 || !(Position < Length - 3)) {

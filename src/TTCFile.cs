@@ -13,7 +13,7 @@ namespace DataReports {
 		internal TTFFile this[string fontName_pm] {
 			get {
 				foreach(TTFFile item_lm in _ttfFiles_pm) {		
-					if (item_lm.Name.FullName == fontName_pm) { 
+					if (item_lm != null && item_lm.Name.FullName == fontName_pm) { 
 						return item_lm; 
 					}
 				}
