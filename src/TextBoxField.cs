@@ -446,7 +446,7 @@ namespace DataReports
                             isSpace_pm = true;
                             // A leading non-space white-space character marks the run as other
                             // white space, so it is measured rather than sized as spaces.
-                            delimiter_pm = c_pm == ' ' ? 0 : -1;
+                            delimiter_pm = c_pm == ' ' ? 0 : 1;
                             len_pm = i - sIdx_pm + 1;
                             i++;
 
@@ -617,7 +617,10 @@ namespace DataReports
                     Region[] regions = g.MeasureCharacterRanges(str_pm,
                         _font_pm, rectagle, sf);
 
-                    rect = regions[0].GetBounds(g);
+                    using (Region region_pm = regions[0])
+                    {
+                        rect = region_pm.GetBounds(g);
+                    }
                 }
                 finally
                 {
