@@ -118,14 +118,16 @@ namespace DataReports {
 			Image thumbnailImg_lm = null;
 			using (Bitmap img_lm = new Bitmap(_imageWidth_pm, _imageHeight_pm))
 			{
-				Graphics g_lm = Graphics.FromImage(img_lm);
-				g_lm.FillRectangle( SystemBrushes.Window, 0, 0, _imageWidth_pm, _imageHeight_pm);
+				using (Graphics g_lm = Graphics.FromImage(img_lm))
+				{
+					g_lm.FillRectangle( SystemBrushes.Window, 0, 0, _imageWidth_pm, _imageHeight_pm);
 
-				// set scale graphics to which page will be printed
-				g_lm.ScaleTransform(scale_pm, scale_pm);
+					// set scale graphics to which page will be printed
+					g_lm.ScaleTransform(scale_pm, scale_pm);
 
-				// print the document page
-				_document_pm.PrintPage(g_lm, pageNo-1, 0);
+					// print the document page
+					_document_pm.PrintPage(g_lm, pageNo-1, 0);
+				}
 
 				// create a thumbnail image with callback to abort if it should be so
 				Image.GetThumbnailImageAbort callback_lm = 

@@ -404,7 +404,10 @@ namespace DataReports
                         // counter-clockwise on screen, about the page centre, and the page
                         // transform is appended after it.
                         ddxf.RotateAt(360 - this._txtAngle_pm, centerPoint);
-                        ddxf.Multiply(g_pm.Transform, MatrixOrder.Append);
+                        using (Matrix pageTransform = g_pm.Transform)
+                        {
+                            ddxf.Multiply(pageTransform, MatrixOrder.Append);
+                        }
                         g_pm.Transform = ddxf;
                         using (SolidBrush brush = new SolidBrush(c))
                         {
@@ -417,6 +420,7 @@ namespace DataReports
                 }
 
                 g_pm.Restore(state);
+                orginalClip.Dispose();
             }
         }
 
