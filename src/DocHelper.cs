@@ -633,6 +633,7 @@ namespace DataReports
 						oFields2.Add(PF);
 					}
 				}
+				oPRow_pm.CrossSectionFields = oFields2;
 			}
 		}
 
@@ -1326,7 +1327,10 @@ namespace DataReports
 						{
 							foreach(mainPageField detailm_pm in mDetailFields_pm)
 							{
-								newField = detailm_pm.tbxField.Info.Field.dbField;
+								// Labels, lines and other controls have no text box field, and an
+								// unbound text box has no data field.
+								newField = (detailm_pm.cType == ControlType.TextBox && detailm_pm.tbxField.Info.Field != null)
+									? detailm_pm.tbxField.Info.Field.dbField : null;
 								// A footer summary is paired with the first detail textbox bound
 								// to the same data field, and that field is marked Stored so its
 								// values are kept for aggregation.

@@ -75,6 +75,7 @@ public class SectionTests
         gh.GroupFields = new[] { "Cat" };
         gh.Controls.Add(Box("ghCat", "Cat", 0));
         Detail d = new Detail("Detail");
+        d.Controls.Add(new obtaDexLabel("dLabel"));
         d.Controls.Add(Box("dAmt", "Amt", 150));
         GroupFooter gf = new GroupFooter("GF");
         gf.Controls.Add(Sum("gfSum", SummaryRunning.Group));
@@ -228,6 +229,33 @@ public class SectionTests
         SectionContext last = new SectionContext();
         Assert.True(r.Document.Pages.GetPage(0).SectionContext(ref last, 59));
         Assert.Equal(last.Top + last.Height + 1, r.Document.PageHeight, 2);
+    }
+
+    [Fact]
+    public void CrossSectionBoxBelowAPageCutMovesToTheNextPage()
+    {
+        obtaDexReport r = new obtaDexReport();
+        Detail d = new Detail("Detail");
+        d.Height = 1200;
+        CrossSectionBox box = new CrossSectionBox("box");
+        box.StartSection = box.EndSection = d;
+        box.StartPointX = 96;
+        box.StartPointY = 1000;
+        box.EndPointX = 480;
+        box.EndPointY = 1100;
+        r.CrossSectionControls.Add(box);
+        r.Sections.Add(d);
+        r.DataSource = Amounts(1);
+        r.Generate();
+
+        List<string> boxes = new List<string>();
+        SectionContext sc = new SectionContext();
+        ControlContext cc = new ControlContext();
+        for (int p = 0; p < r.Document.Pages.MaxPages; p++)
+            for (int s = 0; r.Document.Pages.GetPage(p).SectionContext(ref sc, s); s++)
+                if (sc.GetCrossSectionControlContext(ref cc, 0))
+                    boxes.Add(p + ":" + cc.Y.ToString("0.00") + "+" + cc.Height.ToString("0.00"));
+        Assert.Equal(new[] { "1:0.73+1.04" }, boxes);
     }
 
     [Fact]
