@@ -105,6 +105,28 @@ public class SectionTests
         Assert.Equal("ReportFooter:" + Enumerable.Range(1, 90).Sum(), all.Single(x => x.StartsWith("ReportFooter:")));
     }
 
+    [Theory]
+    [InlineData(typeof(uint), "4294967294", "4294967295")]
+    [InlineData(typeof(ulong), "100000000000001", "100000000000002")]
+    public void ReportFooterSumOfAnUnsignedColumnKeepsEveryDigit(System.Type type, string big, string sum)
+    {
+        DataTable t = new DataTable("T");
+        t.Columns.Add("Amt", type);
+        t.Rows.Add(System.Convert.ChangeType(big, type));
+        t.Rows.Add(System.Convert.ChangeType("1", type));
+        obtaDexReport r = new obtaDexReport();
+        Detail d = new Detail("Detail");
+        d.Controls.Add(Box("dAmt", "Amt", 0));
+        ReportFooter rf = new ReportFooter("RF");
+        rf.Controls.Add(Sum("rfSum", SummaryRunning.All));
+        r.Sections.Add(d);
+        r.Sections.Add(rf);
+        r.DataSource = t;
+        r.Generate();
+
+        Assert.Equal(new[] { big, "1", sum }, ReportTests.PageTexts(r.Document));
+    }
+
     [Fact]
     public void MultiColumnDetailPlacesRecordsAcross()
     {
