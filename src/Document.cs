@@ -148,17 +148,17 @@ namespace DataReports
                 Page page = _Pages_pm.GetPage(i);
                 if (page.PageHeaderRow != null)
                 {
-                    SetBookmarkRow_pm(i + 1, page.PageHeaderRow, top, left, false);
+                    SetBookmarkRow_pm(i + 1, page.PageHeaderRow, top, left, true);
                 }
 
                 foreach (PageRow pagerow in page.PageRows)
                 {
-                    SetBookmarkRow_pm(i + 1, pagerow, top, left, false);
+                    SetBookmarkRow_pm(i + 1, pagerow, top, left, true);
                 }
 
                 if (page.PageFooterRow != null)
                 {
-                    SetBookmarkRow_pm(i + 1, page.PageFooterRow, top, left, false);
+                    SetBookmarkRow_pm(i + 1, page.PageFooterRow, top, left, true);
                 }
             }
         }
@@ -1265,9 +1265,9 @@ namespace DataReports
                             }
                         }
                         tbx.Value = funcValue;
-                        // A null page result is stored as 0, so the next page still has a number
-                        // to add to.
-                        tbxInfo.memValue = (funcValue == null) ? 0 : funcValue;
+                        // A null page result keeps the total carried so far (0 on the first page),
+                        // so the next page still adds to it.
+                        tbxInfo.memValue = (funcValue == null) ? (isFirst ? (object)0 : preVal) : funcValue;
                     }
                     else
                     {
@@ -1452,6 +1452,8 @@ namespace DataReports
             PageRow pagerow = null;
             float curPos;
             SectionInfo rfinfo = mPageRow_pm.PRow.Info;
+            // With no rows and no report header there is no page yet; the footer starts the first.
+            if (this._Pages_pm.MaxPages == 0) this._Pages_pm.AddPage(new Page(1));
             Page page = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
             bool flagRollPaper = _Report_pm.UseRollPaper;
             NewPage ipb = rfinfo.RF.NewPage;
@@ -1880,7 +1882,7 @@ namespace DataReports
             // Subreport rows are clipped to the subreport's bounds. The previous clip is restored
             // afterwards.
             Region saveClip = g.Clip;
-            g.IntersectClip(new Region(bound_pm));
+            g.IntersectClip(bound_pm);
 
             float lastRowY = 0;
             foreach (PageRow pagerow in SRField_pm.pageRows)
@@ -1888,6 +1890,7 @@ namespace DataReports
                 this.PrintRow_pm(g, pagerow, bound_pm.Top, bound_pm.Left, ref lastRowY, false);
             }
             g.Clip = saveClip;
+            saveClip.Dispose();
         }
 
         private void PrintRow_pm(Graphics g, PageRow pagerow_pm, float top_pm, float left_pm,ref float lastRowY, bool scaleXY_pm)
@@ -1912,7 +1915,10 @@ namespace DataReports
                 }
             }
             if (!section.Visible || !pagerow_pm.Visible)
+            {
+                saveClip.Dispose();
                 return;
+            }
 
             // This keeps the previous row's bottom before lastRowY is overwritten with this row's
             // bottom.
@@ -1986,7 +1992,7 @@ namespace DataReports
 
             // Only the ordinary fields are clipped to the row. Cross-section fields are drawn
             // before the clip is set, so they may extend past it.
-            g.IntersectClip(new Region(clipBound));
+            g.IntersectClip(clipBound);
 
             foreach (PageField pagefield in pagerow_pm.PFields)
             {
@@ -2065,6 +2071,7 @@ namespace DataReports
             }
             // The caller's clip is restored, because this method narrows it on every row.
             g.Clip = saveClip;
+            saveClip.Dispose();
         }
 
 
@@ -2085,7 +2092,7 @@ namespace DataReports
             findInfo.Text = text;
 
             // The page number is a zero-based start page. Search begins there. If nothing is found
-            // and the start was not 1, the search restarts from the first page.
+            // and the start was not the first page, the search restarts from the first page.
             if (pageno + 1 <= _Report_pm.MaxPages)
             {
                 findInfo.page = this._Pages_pm.GetPage(pageno);
@@ -2095,7 +2102,7 @@ namespace DataReports
                     return true;
                 }
 
-                if (pageno != 1)
+                if (pageno != 0)
                 {
                     findInfo.page = this._Pages_pm.GetPage(0);
                     if (Find(findInfo))

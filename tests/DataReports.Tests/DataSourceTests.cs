@@ -217,6 +217,21 @@ public class DataSourceTests
     }
 
     [Fact]
+    public void EmptyTableStillPrintsTheReportFooter()
+    {
+        obtaDexReport report = NewReport("Name");
+        report.DataSource = Table().Clone();
+        ReportFooter footer = new ReportFooter("Footer");
+        obtaDexLabel end = new obtaDexLabel("end");
+        end.Text = "End";
+        footer.Controls.Add(end);
+        report.Sections.Add(footer);
+        report.Generate();
+        Assert.Equal(1, report.Document.Pages.MaxPages);
+        Assert.Equal(new[] { "End" }, ReportTests.PageTexts(report.Document));
+    }
+
+    [Fact]
     public void DataFetchReadsCurrentValuesIntoCalculatedAndLookupFields()
     {
         DataTable lookup = new DataTable();

@@ -146,6 +146,9 @@ public class OutputTests
         int pageno = 1;
         Assert.True(doc.Find("B-2", ref pageno));
         Assert.Equal(2, pageno);
+        pageno = 1;
+        Assert.True(doc.Find("A-1", ref pageno));
+        Assert.Equal(1, pageno);
 
         FindInfo fi = new FindInfo();
         fi.Text = "pear";
