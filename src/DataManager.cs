@@ -280,15 +280,17 @@ namespace DataReports
 					DbCommand cmd = ada.SelectCommand;
 					if(cmd != null && cmd.Connection != null)
 					{
+						IDataReader reader = null;
+						bool opened = false;
 						try
 						{
-							IDataReader reader = null;
 							// A connection opened here is tied to the reader with CloseConnection,
 							// so closing the reader in Reset closes it too; a connection that is
 							// already open is left as the caller had it.
 							if(cmd.Connection.State == ConnectionState.Closed)
 							{
 								cmd.Connection.Open();
+								opened = true;
 								reader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
 							}
 							else
@@ -303,7 +305,11 @@ namespace DataReports
 							}
 						}
 						finally
-						{}
+						{
+							// A connection opened here whose select command failed is closed again.
+							if(opened && reader == null)
+								cmd.Connection.Close();
+						}
 					}
 				}
 				else if(report_pm.DataSource is ExternalDataSource)

@@ -103,7 +103,7 @@ namespace DataReports
             _size_pm = 0;
             _keys_pm = new string[10];
             _items_pm = new PageRow[10];
-
+            _modified_pm = true;
         }
         private void CheckCapacity_pm()
         {

@@ -33,7 +33,7 @@ namespace DataReports
         {
             foreach (PageField item in _data_pm)
             {
-                if (string.Compare(strName_pm, item.Name) == 0)
+                if (item != null && string.Compare(strName_pm, item.Name) == 0)
                     return item;
             }
             return null;
