@@ -3,8 +3,7 @@ using System;
 namespace DataReports
 {
     /// <summary>
-    /// Column of float values; also the base of the Int64, UInt32 and UInt64 columns, which keep
-    /// their values here.
+    /// Column of float values.
     /// </summary>
     internal class SingleStorage : DataStorage
     {
@@ -49,8 +48,7 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Virtual so the 64-bit and UInt32 columns can parse their own types and still store them
-        /// as float.
+        /// Virtual so a derived column can parse its own type and still store it as float.
         /// </summary>
         protected virtual void Insert(int index_pm, object data_pm)
         {
