@@ -1238,24 +1238,25 @@ namespace DataReports
 
                         if (!isFirst)
                         {
-                            // If the carried or current value cannot be cast to the field's type
-                            // (for example a null value on a page without detail rows), the cast
-                            // throws. The page's own value is then kept.
+                            // The values are added as the type the aggregate gave (a count is an
+                            // int whatever the field's type). If the carried value cannot be cast
+                            // to it (a null on a page without detail rows), the cast throws and the
+                            // page's own value is kept.
                             try
                             {
-                                if (field.Typecode == TypeCode.Int32)
+                                if (funcValue is int)
                                 {
                                     funcValue = ((int)preVal + (int)funcValue);
                                 }
-                                else if (field.Typecode == TypeCode.Single)
+                                else if (funcValue is float)
                                 {
                                     funcValue = ((float)preVal + (float)funcValue);
                                 }
-                                else if (field.Typecode == TypeCode.Decimal)
+                                else if (funcValue is decimal)
                                 {
                                     funcValue = ((decimal)preVal + (decimal)funcValue);
                                 }
-                                else if (field.Typecode == TypeCode.Double)
+                                else if (funcValue is double)
                                 {
                                     funcValue = ((double)preVal + (double)funcValue);
                                 }

@@ -105,6 +105,26 @@ public class SectionTests
         Assert.Equal("ReportFooter:" + Enumerable.Range(1, 90).Sum(), all.Single(x => x.StartsWith("ReportFooter:")));
     }
 
+    [Fact]
+    public void RunningPageFooterCountOfADoubleColumnCarriesOver()
+    {
+        DataTable t = new DataTable("T");
+        t.Columns.Add("Amt", typeof(double));
+        for (int i = 0; i < 90; i++) t.Rows.Add(i + 0.5);
+        obtaDexReport r = new obtaDexReport();
+        Detail d = new Detail("Detail");
+        d.Controls.Add(Box("dAmt", "Amt", 0));
+        PageFooter pf = new PageFooter("PF");
+        obtaDexTextBox count = Sum("pfCount", SummaryRunning.All);
+        count.SummaryFunc = AggregateType.Count;
+        pf.Controls.Add(count);
+        foreach (Section s in new Section[] { new PageHeader("PH"), d, pf }) r.Sections.Add(s);
+        r.DataSource = t;
+        r.Generate();
+
+        Assert.Equal(new[] { "PF:32", "PF:63", "PF:90" }, Enumerable.Range(0, r.Document.Pages.MaxPages).Select(p => Texts(r.Document, p).Last()));
+    }
+
     [Theory]
     [InlineData(typeof(uint), "4294967294", "4294967295")]
     [InlineData(typeof(ulong), "100000000000001", "100000000000002")]
