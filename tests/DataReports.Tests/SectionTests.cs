@@ -129,7 +129,7 @@ public class SectionTests
     [InlineData(typeof(uint), "4294967294", "4294967295")]
     [InlineData(typeof(ulong), "100000000000001", "100000000000002")]
     [InlineData(typeof(long), "100000000000001", "100000000000002")]
-    public void ReportFooterSumOfAnUnsignedColumnKeepsEveryDigit(System.Type type, string big, string sum)
+    public void ReportFooterSumOfAWideIntegerColumnKeepsEveryDigit(System.Type type, string big, string sum)
     {
         DataTable t = new DataTable("T");
         t.Columns.Add("Amt", type);
