@@ -167,6 +167,7 @@ namespace DataReports
             // The new piece runs to the end of the text, unlike the -1 end marker a new field
             // gets.
             newRichField.charTo = box.TextLength;
+            box.Dispose();
             newRichField.Y = 0;
             newRichField.Height = height_zm;
             newRichField.SplitInfo = richField_pm.SplitInfo;
@@ -199,11 +200,11 @@ namespace DataReports
 
                     if (pos != -1)
                     {
-                        // Values are indexed by how many fields were found, not by field position,
-                        // so an absent field shifts later values onto earlier fields.
+                        // Values are indexed by field position, so an absent field's value is
+                        // skipped.
                         value = richField_pm.Values[i];
-                        i++;
                     }
+                    i++;
 
                     while (pos != -1)
                     {
@@ -226,8 +227,10 @@ namespace DataReports
 
             // An end of -1 means the whole text.
             int charTo_pm = richField_pm.charTo == -1 ? box.TextLength : richField_pm.charTo;
-            return obtaDexGraphics_zm.RenderRTF(g, box.Handle, box.BackColor, richField_pm.border, bound_pm,
+            Image res = obtaDexGraphics_zm.RenderRTF(g, box.Handle, box.BackColor, richField_pm.border, bound_pm,
                 false, richField_pm.rightToLeft, richField_pm.charFrom, charTo_pm, useMetafile_pm, drawToInputGraphics);
+            box.Dispose();
+            return res;
         }
 
     }

@@ -565,6 +565,7 @@ namespace DataReports
                     float height = (float)obtaDexGraphics_zm.MeasureRTF_zm(null,
                         rtbxTemp.Handle,
                         rtbxTemp.TextLength, bound.Width, bound.Height);
+                    rtbxTemp.Dispose();
 
                     // A measured height of 0 or less is ignored. A smaller height is used only
                     // with CanShrink, and a larger or equal height only with CanGrow.

@@ -103,6 +103,23 @@ public class ControlsBTests
     }
 
     /// <summary>
+    /// A row whose text (set in Detail.Initialize) drops the first of two bound placeholders
+    /// shows the second field's own value.
+    /// </summary>
+    [Fact]
+    public void RichTextWithoutAnEarlierPlaceholderShowsTheLaterFieldsValue()
+    {
+        DataTable t = Names("alpha");
+        t.Columns.Add("Code", typeof(string));
+        t.Rows[0]["Code"] = "C-7";
+        obtaDexRichText rt = RichText("[!Name] [!Code]", true);
+        Detail detail = Detail(30, rt);
+        detail.Initialize += (s, e) => rt.RTF = @"{\rtf1\ansi Code: [!Code]\par}";
+        obtaDexReport literal = Generate(Names("x"), Detail(30, RichText("Code: C-7", false)));
+        Assert.True(SamePixels((Bitmap)Fields(Generate(t, detail), 0, "rt")[0], (Bitmap)Fields(literal, 0, "rt")[0]));
+    }
+
+    /// <summary>
     /// A text taller than a page grows its field and continues on the following pages; the
     /// user32 stand-in's answers end the measuring and splitting loops.
     /// </summary>
