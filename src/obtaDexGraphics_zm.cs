@@ -654,23 +654,24 @@ namespace DataReports
             System.Drawing.Bitmap result = new System.Drawing.Bitmap(img.Width, img.Height);
 
             //create a graphics object from the image  
-            System.Drawing.Graphics gfx = System.Drawing.Graphics.FromImage(result);
+            using (System.Drawing.Graphics gfx = System.Drawing.Graphics.FromImage(result))
+            {
+                //create a color matrix object  
+                System.Drawing.Imaging.ColorMatrix matrix = new System.Drawing.Imaging.ColorMatrix();
 
-            //create a color matrix object  
-            System.Drawing.Imaging.ColorMatrix matrix = new System.Drawing.Imaging.ColorMatrix();
+                //set the opacity  
+                matrix.Matrix33 = opacity;
 
-            //set the opacity  
-            matrix.Matrix33 = opacity;
+                //create image attributes  
+                using (System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes())
+                {
+                    //set the color(opacity) of the image  
+                    attributes.SetColorMatrix(matrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
 
-            //create image attributes  
-            System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes();
-
-            //set the color(opacity) of the image  
-            attributes.SetColorMatrix(matrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
-
-            //now draw the image  
-            gfx.DrawImage(img, new System.Drawing.Rectangle(0, 0, result.Width, result.Height), 0, 0, img.Width, img.Height, System.Drawing.GraphicsUnit.Pixel, attributes);
-            gfx.Dispose();
+                    //now draw the image  
+                    gfx.DrawImage(img, new System.Drawing.Rectangle(0, 0, result.Width, result.Height), 0, 0, img.Width, img.Height, System.Drawing.GraphicsUnit.Pixel, attributes);
+                }
+            }
 
             return result;
         }
@@ -828,9 +829,8 @@ namespace DataReports
                     Region backup = g_pm.Clip;
                     g_pm.PageUnit = GraphicsUnit.Pixel;
                     // The bitmap is drawn in pixels so that its 12x12 pixels are not stretched to
-                    // 12 inches. Both coordinates use DpiX, so the result matches only when DpiX
-                    // equals DpiY.
-                    g_pm.DrawImage(CheckBitmap_zm, rectFCheck.X * g_pm.DpiX, rectFCheck.Y * g_pm.DpiX);
+                    // 12 inches.
+                    g_pm.DrawImage(CheckBitmap_zm, rectFCheck.X * g_pm.DpiX, rectFCheck.Y * g_pm.DpiY);
                     g_pm.PageUnit = GraphicsUnit.Inch;
                     g_pm.Clip = backup;
                 }
@@ -1090,11 +1090,12 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Returns the total height in inches needed to lay out textLength characters at the given
-        /// width. It uses the same grow-until-stable measurement as SplitRTF and sums the chunk
-        /// heights in pixels before dividing by DpiY. When g is null it uses the shared Graphics.
+        /// Returns the total height in inches needed to lay out the characters from charFrom_pm up
+        /// to textLength at the given width. It uses the same grow-until-stable measurement as
+        /// SplitRTF and sums the chunk heights in pixels before dividing by DpiY. When g is null it
+        /// uses the shared Graphics.
         /// </summary>
-        public static float MeasureRTF_zm(Graphics g, IntPtr rtfHandle_pm, int textLength, float widthInInch_pm, float heightInInch_pm)
+        public static float MeasureRTF_zm(Graphics g, IntPtr rtfHandle_pm, int textLength, float widthInInch_pm, float heightInInch_pm, int charFrom_pm = 0)
         {
             if (g == null)
                 g = GetGraphics_zm();
@@ -1106,8 +1107,8 @@ namespace DataReports
             ht_pm = (int)(heightInInch_pm * 1440);
 
             IntPtr hdc = g.GetHdc();
-            int charStart = 0;
-            int charEnd_pm = 0;
+            int charStart = charFrom_pm;
+            int charEnd_pm = charFrom_pm;
             int textHeight_pm = 0;
             int totalHeight = 0;
             try
@@ -1117,7 +1118,7 @@ namespace DataReports
                     int ht_ = 0;
                     while (charEnd_pm < textLength)
                     {
-                        textHeight_pm = FormatRange_pm(rtfHandle_pm, hdc, DpiY, wid_pm, ht_pm, true, charStart, -1, out charEnd_pm);
+                        textHeight_pm = FormatRange_pm(rtfHandle_pm, hdc, DpiY, wid_pm, ht_pm, true, charStart, textLength, out charEnd_pm);
                         if (textHeight_pm == ht_)
                         {
                             charStart = charEnd_pm;
@@ -1191,7 +1192,7 @@ namespace DataReports
                 {
                     try
                     {
-                        float htActual = MeasureRTF_zm(inputGraphics_pm, rtfHandle_pm, charTo_pm - charFrom_pm, wid_pm / 1440f, ht_pm / 1440f);
+                        float htActual = MeasureRTF_zm(inputGraphics_pm, rtfHandle_pm, charTo_pm, wid_pm / 1440f, ht_pm / 1440f, charFrom_pm);
                         htActual *= 1440;
                         if (htActual > ht_pm)
                         {
@@ -1219,7 +1220,7 @@ namespace DataReports
                 Graphics temp = Graphics.FromImage(res);
                 using (Brush b = new SolidBrush(backcolor_pm))
                 {
-                    temp.FillRectangle(b, left, top, width, height);
+                    temp.FillRectangle(b, 0, 0, width, height);
                 }
 
                 IntPtr hdc = temp.GetHdc();
@@ -1293,6 +1294,7 @@ namespace DataReports
             Image dummy = new Bitmap((int)Math.Ceiling(wid_), (int)Math.Ceiling(ht_));
             Graphics g_ = Graphics.FromImage(dummy);
             Image result = RichTextField.Render(g_, richField_pm, new RectangleF(0, 0, wid_, ht_), useMetafile, !useMetafile);
+            g_.Dispose();
 
             if (result != null)
             {

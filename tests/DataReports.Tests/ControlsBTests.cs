@@ -134,6 +134,40 @@ public class ControlsBTests
     }
 
     /// <summary>
+    /// Printed in inches at 192 dpi (not the screen's 96), the second page's piece of a
+    /// right-to-left rich text, drawn through a bitmap, is re-measured from its own first
+    /// character: short lines first, then a long paragraph, so measuring the text's start would
+    /// squash the piece. Its ink is as tall as at 96 dpi (the stand-in draws at 96 per inch).
+    /// </summary>
+    [Fact]
+    public void RightToLeftRichTextPieceKeepsItsHeightAtAnotherDpi()
+    {
+        string text = string.Empty;
+        for (int i = 0; i < 70; i++) text += @"a\par ";
+        for (int i = 0; i < 120; i++) text += "word" + i + " ";
+        obtaDexRichText rt = RichText(text, false);
+        rt.RightToLeft = true;
+        Document doc = Generate(Names("x"), Detail(30, rt)).Document;
+        int[] ink = new int[2];
+        for (int k = 0; k < 2; k++)
+            using (Bitmap page = new Bitmap((int)(doc.PageWidth * 96 * (k + 1)), (int)(doc.PageHeight * 96 * (k + 1))))
+            {
+                page.SetResolution(96 * (k + 1), 96 * (k + 1));
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    g.PageUnit = GraphicsUnit.Inch;
+                    doc.PrintPage(g, 1, 0);
+                }
+                int top = -1;
+                for (int y = 0; y < page.Height; y++)
+                    for (int x = 0; x < page.Width / 2; x++)
+                        if (page.GetPixel(x, y).R < 128) { if (top < 0) top = y; ink[k] = y - top; break; }
+            }
+        Assert.InRange(ink[1], ink[0] - 4, ink[0] + 4);
+    }
+
+    /// <summary>
     /// Bound to a column, each row's barcode encodes that row's value; a BarHeight set while the
     /// report runs (Detail.Initialize) reaches the rows laid out after it.
     /// </summary>

@@ -179,6 +179,44 @@ public class ControlsTests
             Each(Generate(check), "chk", (cc, sc) => cc.Checked + " " + cc.Text + " " + cc.CheckBound_zm.X + " " + cc.CheckBound_zm.Y + " " + cc.StringBound_zm.Width));
     }
 
+    /// <summary>
+    /// Printed in inches on a device of 96 by 192 dpi, the check mark lies inside its 12 x 24
+    /// pixel box.
+    /// </summary>
+    [Fact]
+    public void CheckMarkStaysInItsBoxWhenTheDpisDiffer()
+    {
+        obtaDexCheckBox check = new obtaDexCheckBox("chk");
+        check.DataField = "Ok";
+        DataTable t = Table();
+        t.Rows.RemoveAt(2);
+        t.Rows.RemoveAt(1);
+        Document doc = Generate(t, check).Document;
+        using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 192)))
+        {
+            bmp.SetResolution(96, 192);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                g.PageUnit = GraphicsUnit.Inch;
+                doc.PrintPage(g, 0, 0);
+            }
+            Rectangle dark = Rectangle.Empty;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                    if (bmp.GetPixel(x, y).R < 128)
+                        dark = dark.IsEmpty ? new Rectangle(x, y, 1, 1) : Rectangle.Union(dark, new Rectangle(x, y, 1, 1));
+            Assert.InRange(dark.Width, 12, 14);
+            Assert.InRange(dark.Height, 24, 26);
+            dark.Inflate(-2, -2);
+            int mark = 0;
+            for (int y = dark.Top; y < dark.Bottom; y++)
+                for (int x = dark.Left; x < dark.Right; x++)
+                    if (bmp.GetPixel(x, y).R < 128) mark++;
+            Assert.True(mark > 10, mark + " dark pixels inside the box");
+        }
+    }
+
     [Fact]
     public void CanGrowTextBoxWithLongTextGrowsItsRow()
     {
