@@ -152,7 +152,7 @@ namespace DataReports
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
-            return string.Empty;
+            return tagError_zm;
         }
 
         /// <summary>
@@ -537,9 +537,6 @@ namespace DataReports
             }
             #endregion
 
-            if (imageDispose)
-                img.Dispose();
-
             float left = context_pm.X * 96;
             float top = context_pm.Y * 96;
             float width = context_pm.Width * 96;
@@ -599,6 +596,9 @@ namespace DataReports
                 }
             }
             #endregion
+
+            if (imageDispose)
+                img.Dispose();
 
             // Zoom maps to Uniform and Stretch maps to Fill. Other modes emit no Stretch
             // attribute.

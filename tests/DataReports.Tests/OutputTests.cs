@@ -241,6 +241,32 @@ public class OutputTests
         Assert.Equal(string.Empty, XamlHelperBase_zm.GetPage_zm(doc, 4, null, true, false));
     }
 
+    /// <summary>
+    /// A picture loaded from its file in Clip mode keeps its own 40 x 20 size in its larger box;
+    /// an image callback that fails gives the error marker, not an empty page.
+    /// </summary>
+    [Fact]
+    public void XamlOfAPictureFileAndOfAFailingImageCallback()
+    {
+        obtaDexTextBox groupBox;
+        obtaDexReport report = MakeReport(out groupBox);
+        string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
+        using (Bitmap b = new Bitmap(40, 20)) b.Save(path);
+        obtaDexPicture pic = new obtaDexPicture("pic");
+        pic.ImageFile = path;
+        pic.SizeMode = SizeMode.Clip;
+        pic.Left = 400;
+        pic.Width = 96;
+        pic.Height = 30;
+        report.Sections.Cast<Section>().First(s => s is GroupHeader).Controls.Add(pic);
+        report.Generate();
+        XElement canvas = XElement.Parse(XamlHelperBase_zm.GetPage_zm(report.Document, 1, img => "pic.png", true, false));
+        XElement image = canvas.Descendants().Single(e => e.Name.LocalName == "Image");
+        Assert.Equal("pic.png 40 20", image.Attribute("Source").Value + " " + image.Attribute("Width").Value + " " + image.Attribute("Height").Value);
+        Assert.Equal(XamlHelperBase_zm.tagError_zm, XamlHelperBase_zm.GetPage_zm(report.Document, 1, img => { throw new IOException("disk full"); }, true, false));
+        File.Delete(path);
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
