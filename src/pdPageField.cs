@@ -174,10 +174,13 @@ namespace DataReports
         {
             if (chartField_pm.ChartImage != null)
             {
-                Region clip = g.Clip;
-                g.Clip = new Region(bound_pm);
-                g.DrawImage(chartField_pm.ChartImage, bound_pm.X, bound_pm.Y);
-                g.Clip = clip;
+                using (Region clip = g.Clip)
+                using (Region boundClip = new Region(bound_pm))
+                {
+                    g.Clip = boundClip;
+                    g.DrawImage(chartField_pm.ChartImage, bound_pm.X, bound_pm.Y);
+                    g.Clip = clip;
+                }
             }
 
             if (chartField_pm.border != null)
