@@ -1151,7 +1151,6 @@ namespace DataReports
             FxTextFieldPF fxPF;
             TextBoxInfo tbxInfo;
             obtaDexTextBox tbx;
-            obtaDexField field;
             SummaryRunning sr;
             AggregateType at;
             int maxPage = this._Pages_pm.MaxPages;
@@ -1205,7 +1204,6 @@ namespace DataReports
                     fxPF = fxTextPF[K];
                     tbxInfo = fxPF.tbxField.Info;
                     tbx = tbxInfo.TextBox;
-                    field = tbxInfo.Field;
                     sr = tbx.SummaryRunning;
                     at = tbx.SummaryFunc;
 
