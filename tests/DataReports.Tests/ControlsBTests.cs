@@ -150,15 +150,8 @@ public class ControlsBTests
         Document doc = Generate(Names("x"), Detail(30, rt)).Document;
         int[] ink = new int[2];
         for (int k = 0; k < 2; k++)
-            using (Bitmap page = new Bitmap((int)(doc.PageWidth * 96 * (k + 1)), (int)(doc.PageHeight * 96 * (k + 1))))
+            using (Bitmap page = ReportTests.Print(doc, 1, 96 * (k + 1), 96 * (k + 1), GraphicsUnit.Inch))
             {
-                page.SetResolution(96 * (k + 1), 96 * (k + 1));
-                using (Graphics g = Graphics.FromImage(page))
-                {
-                    g.Clear(Color.White);
-                    g.PageUnit = GraphicsUnit.Inch;
-                    doc.PrintPage(g, 1, 0);
-                }
                 int top = -1;
                 for (int y = 0; y < page.Height; y++)
                     for (int x = 0; x < page.Width / 2; x++)

@@ -79,15 +79,7 @@ public class ControlsTests
     /// </summary>
     static Bitmap Draw(obtaDexReport report)
     {
-        Document doc = report.Document;
-        Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96));
-        using (Graphics g = Graphics.FromImage(bmp))
-        {
-            g.Clear(Color.White);
-            g.PageUnit = GraphicsUnit.Display;
-            doc.PrintPage(g, 0, 0);
-        }
-        return bmp;
+        return ReportTests.Print(report.Document, 0, 96, 96, GraphicsUnit.Display);
     }
 
     static int Count(Bitmap bmp, Color c)
@@ -192,15 +184,8 @@ public class ControlsTests
         t.Rows.RemoveAt(2);
         t.Rows.RemoveAt(1);
         Document doc = Generate(t, check).Document;
-        using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 192)))
+        using (Bitmap bmp = ReportTests.Print(doc, 0, 96, 192, GraphicsUnit.Inch))
         {
-            bmp.SetResolution(96, 192);
-            using (Graphics g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                g.PageUnit = GraphicsUnit.Inch;
-                doc.PrintPage(g, 0, 0);
-            }
             Rectangle dark = Rectangle.Empty;
             for (int y = 0; y < bmp.Height; y++)
                 for (int x = 0; x < bmp.Width; x++)

@@ -168,16 +168,9 @@ public class FontTests
         }
         Assert.Equal(starts, lines.Skip(1).Select(l => l.StartIndex));
 
-        using (Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96)))
+        // Display, as on screen: libgdiplus misplaces DrawString's layout box in points.
+        using (Bitmap bmp = ReportTests.Print(doc, 0, 96, 96, GraphicsUnit.Display))
         {
-            bmp.SetResolution(96, 96);
-            using (Graphics g = Graphics.FromImage(bmp))
-            {
-                g.Clear(Color.White);
-                // Display, as on screen: libgdiplus misplaces DrawString's layout box in points.
-                g.PageUnit = GraphicsUnit.Display;
-                doc.PrintPage(g, 0, 0);
-            }
             // Ink only between the box's edges, and down the page.
             int left = (int)(doc.PrintBound.X * 96) + 96, top = (int)(doc.PrintBound.Y * 96);
             int outside = 0, lowerHalf = 0;

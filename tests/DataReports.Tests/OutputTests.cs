@@ -74,15 +74,7 @@ public class OutputTests
     // page units.
     static Bitmap Render(Document doc, int pageIndex)
     {
-        Bitmap bmp = new Bitmap((int)(doc.PageWidth * 96), (int)(doc.PageHeight * 96));
-        bmp.SetResolution(96, 96);
-        using (Graphics g = Graphics.FromImage(bmp))
-        {
-            g.Clear(Color.White);
-            g.PageUnit = GraphicsUnit.Display;
-            doc.PrintPage(g, pageIndex, 0);
-        }
-        return bmp;
+        return ReportTests.Print(doc, pageIndex, 96, 96, GraphicsUnit.Display);
     }
 
     static int CountPixels(Bitmap bmp, Rectangle area, Func<Color, bool> test)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using DataReports;
 using Xunit;
 
@@ -24,6 +25,22 @@ public class ReportTests
                     texts.Add(cc.Text);
         }
         return texts;
+    }
+
+    /// <summary>
+    /// Page p drawn on a white bitmap of dpiX by dpiY pixels per inch, in the given page unit.
+    /// </summary>
+    internal static Bitmap Print(Document doc, int p, int dpiX, int dpiY, GraphicsUnit unit)
+    {
+        Bitmap bmp = new Bitmap((int)(doc.PageWidth * dpiX), (int)(doc.PageHeight * dpiY));
+        bmp.SetResolution(dpiX, dpiY);
+        using (Graphics g = Graphics.FromImage(bmp))
+        {
+            g.Clear(Color.White);
+            g.PageUnit = unit;
+            doc.PrintPage(g, p, 0);
+        }
+        return bmp;
     }
 
     internal static obtaDexReport DetailReport(DataTable table)
