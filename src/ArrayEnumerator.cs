@@ -10,37 +10,37 @@ namespace DataReports
 {
 	public class ArrayEnumerator : IEnumerator
 	{
-        private int _index_pm;
-        private int _endIndex_pm;
-        private Array _array_pm;
-		public ArrayEnumerator(Array array_pm)
+        private int _index;
+        private int _endIndex;
+        private Array _array;
+		public ArrayEnumerator(Array array)
 		{
-            _array_pm = array_pm;
-            _index_pm = -1;
-            _endIndex_pm = array_pm.Length;
+            _array = array;
+            _index = -1;
+            _endIndex = array.Length;
 		}
-        public ArrayEnumerator(Array array_pm, int size_pm)
+        public ArrayEnumerator(Array array, int size)
         {
-            _array_pm = array_pm;
-            _index_pm = -1;
-            _endIndex_pm = size_pm;
+            _array = array;
+            _index = -1;
+            _endIndex = size;
         }
         #region IEnumerator Members
 
         public void Reset()
         {
-            _index_pm = -1;
+            _index = -1;
         }
 
         public object Current
         {
             get
             {
-                if (_index_pm < 0)
+                if (_index < 0)
                     throw new InvalidOperationException("InvalidOperation_EnumNotStarted");
-                if (_index_pm >= _endIndex_pm)
+                if (_index >= _endIndex)
                     throw new InvalidOperationException("InvalidOperation_EnumEnded");
-                return _array_pm.GetValue(_index_pm);
+                return _array.GetValue(_index);
             }
         }
 
@@ -50,10 +50,10 @@ namespace DataReports
         /// </summary>
         public bool MoveNext()
         {
-            if (_index_pm < _endIndex_pm)
+            if (_index < _endIndex)
             {
-                _index_pm++;
-                return _index_pm < _endIndex_pm;
+                _index++;
+                return _index < _endIndex;
             }
             return false;
         }

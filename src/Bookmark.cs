@@ -10,8 +10,8 @@ namespace DataReports
 {
     public class Bookmark
     {
-        private obtaDexControl _target_pm;
-        private string _text_pm;
+        private obtaDexControl _target;
+        private string _text;
 
         /// <summary>
         /// Nesting depth: the template's position in obtaDexReport.BookmarkTemplates, set by the
@@ -19,77 +19,77 @@ namespace DataReports
         /// </summary>
         internal int level;
 
-        public Bookmark(obtaDexControl target_pm, string text_pm)
+        public Bookmark(obtaDexControl target, string text)
         {
-            _target_pm = target_pm;
-            _text_pm = text_pm;
+            _target = target;
+            _text = text;
         }
 
         /// <summary>The control whose value, on every page it appears, becomes a bookmark.</summary>
         public obtaDexControl Target
         {
-            get { return _target_pm; }
+            get { return _target; }
         }
 
         /// <summary>Title of the nodes made for this level when a deeper level needs a parent.</summary>
         public string Text
         {
-            get { return _text_pm; }
+            get { return _text; }
         }
     }
 
     public class BookmarkNode
     {
-        private int _index_pm;
-        private string _text_pm;
-        private int _pageIndex_pm;
-        private RectangleF _bound_pm;
-        private Bookmark _template_pm;
-        private List<BookmarkNode> _nodes_pm;
+        private int _index;
+        private string _text;
+        private int _pageIndex;
+        private RectangleF _bound;
+        private Bookmark _template;
+        private List<BookmarkNode> _nodes;
 
-        /// <param name="index_pm">Running number of the node in the tree.</param>
-        /// <param name="text_pm">Title shown for the node.</param>
-        /// <param name="pageIndex_pm">One-based page the node points to.</param>
-        /// <param name="bound_pm">Area of the bookmarked value on the page, in pixels.</param>
-        /// <param name="template_pm">Template that made the node; null for the root.</param>
-        public BookmarkNode(int index_pm, string text_pm, int pageIndex_pm, RectangleF bound_pm, Bookmark template_pm)
+        /// <param name="index">Running number of the node in the tree.</param>
+        /// <param name="text">Title shown for the node.</param>
+        /// <param name="pageIndex">One-based page the node points to.</param>
+        /// <param name="bound">Area of the bookmarked value on the page, in pixels.</param>
+        /// <param name="template">Template that made the node; null for the root.</param>
+        public BookmarkNode(int index, string text, int pageIndex, RectangleF bound, Bookmark template)
         {
-            _index_pm = index_pm;
-            _text_pm = text_pm;
-            _pageIndex_pm = pageIndex_pm;
-            _bound_pm = bound_pm;
-            _template_pm = template_pm;
-            _nodes_pm = new List<BookmarkNode>();
+            _index = index;
+            _text = text;
+            _pageIndex = pageIndex;
+            _bound = bound;
+            _template = template;
+            _nodes = new List<BookmarkNode>();
         }
 
         public int Index
         {
-            get { return _index_pm; }
+            get { return _index; }
         }
 
         public string Text
         {
-            get { return _text_pm; }
+            get { return _text; }
         }
 
         public int PageIndex
         {
-            get { return _pageIndex_pm; }
+            get { return _pageIndex; }
         }
 
         public RectangleF Bound
         {
-            get { return _bound_pm; }
+            get { return _bound; }
         }
 
         public Bookmark Template
         {
-            get { return _template_pm; }
+            get { return _template; }
         }
 
         public List<BookmarkNode> Nodes
         {
-            get { return _nodes_pm; }
+            get { return _nodes; }
         }
     }
 }

@@ -24,42 +24,42 @@ namespace DataReports
 	/// </summary>
 	internal class DataManager
 	{
-		protected obtaDexReport _report_zm;
-		protected FieldsCollection _fields_zm;
-		protected ScriptEngine _sEngine_zm;
+		protected obtaDexReport _report;
+		protected FieldsCollection _fields;
+		protected ScriptEngine _sEngine;
 		/// <summary>
 		/// Zero-based index of the row last fetched; -1 before the first fetch and after Reset.
 		/// </summary>
-		protected int _rowIndex_zm;
+		protected int _rowIndex;
 		/// <summary>
 		/// True after the report steps back one row; the next DataFetch clears it instead of
 		/// reading.
 		/// </summary>
-		protected bool _moveback_zm;
+		protected bool _moveback;
 		/// <summary>
 		/// The report's bound fields, advanced and updated at the end of every DataFetch that reads
 		/// a row.
 		/// </summary>
-		private FieldsCollection _boundFields_pm;
+		private FieldsCollection _boundFields;
 
-		internal DataManager(obtaDexReport report_pm, ScriptEngine scriptengine_pm)
+		internal DataManager(obtaDexReport report, ScriptEngine scriptengine)
 		{
-			_rowIndex_zm = -1;
-			_report_zm = report_pm;
-			_fields_zm = report_pm.Fields;
-			_moveback_zm = false;
-			_sEngine_zm = scriptengine_pm;
-			_boundFields_pm = report_pm.boundFields;
+			_rowIndex = -1;
+			_report = report;
+			_fields = report.Fields;
+			_moveback = false;
+			_sEngine = scriptengine;
+			_boundFields = report.boundFields;
 		}
 
-		internal obtaDexField this[int index_pm]
+		internal obtaDexField this[int index]
 		{
-			get{return _fields_zm[index_pm];}
+			get{return _fields[index];}
 		}
 
-		internal obtaDexField this[string name_pm]
+		internal obtaDexField this[string name]
 		{
-			get{return _fields_zm[ name_pm];}
+			get{return _fields[ name];}
 		}
 
 		/// <summary>
@@ -67,17 +67,17 @@ namespace DataReports
 		/// </summary>
 		internal bool EOF
 		{
-			get{return _report_zm.EOF;}
+			get{return _report.EOF;}
 		}
 
 		internal int RowIndex
 		{
-			get{return _rowIndex_zm;}
+			get{return _rowIndex;}
 		}
 
 		internal FieldsCollection Fields
 		{
-			get{return _fields_zm;}
+			get{return _fields;}
 		}
 
 		/// <summary>
@@ -88,12 +88,12 @@ namespace DataReports
 		/// </summary>
 		internal bool MoveBack
 		{
-			get{return _moveback_zm;}
+			get{return _moveback;}
 			set
 			{
-				_moveback_zm = value;
+				_moveback = value;
 				if(value)
-					_rowIndex_zm --;
+					_rowIndex --;
 			}
 		}
 
@@ -108,15 +108,15 @@ namespace DataReports
 		/// Returns the first field whose ColIndex matches; fields added with ColIndex -1 (list, XML
 		/// and external sources) are never found here, so those sources always yield DBNull.Value.
 		/// </summary>
-		internal object GetCurrentDBValue(int colindex_pm)
+		internal object GetCurrentDBValue(int colindex)
 		{
-			if(_fields_zm != null)
+			if(_fields != null)
 			{
-				foreach(obtaDexField field in _fields_zm)
+				foreach(obtaDexField field in _fields)
 				{
-					if(field.ColIndex != -1 && field.ColIndex == colindex_pm)
+					if(field.ColIndex != -1 && field.ColIndex == colindex)
 					{
-						if(!_moveback_zm)
+						if(!_moveback)
 							return field.CurrentDBValue;
 						else
 							return field.PreviousDBValue;
@@ -131,14 +131,14 @@ namespace DataReports
 		/// Lookup by name goes through the fields collection, so it also reaches fields with no
 		/// column index; an unknown name gives DBNull.Value.
 		/// </summary>
-		internal object GetCurrentDBValue(string columnname_pm)
+		internal object GetCurrentDBValue(string columnname)
 		{
-			if(_fields_zm != null)
+			if(_fields != null)
 			{
-				obtaDexField field = _fields_zm[columnname_pm];
+				obtaDexField field = _fields[columnname];
 				if(field != null)
 				{
-					if(!_moveback_zm)
+					if(!_moveback)
 						return field.CurrentDBValue;
 					else
 						return field.PreviousDBValue;
@@ -150,9 +150,9 @@ namespace DataReports
 
 		internal virtual void DataFetch()
 		{
-			if(_boundFields_pm != null)
+			if(_boundFields != null)
 			{
-				foreach(obtaDexField field in _boundFields_pm)
+				foreach(obtaDexField field in _boundFields)
 				{
 					field.MoveNext();
 					field.Update();
@@ -165,18 +165,18 @@ namespace DataReports
 		/// </summary>
 		internal virtual void Reset()
 		{
-			_report_zm.EOF = false;
-			_rowIndex_zm = -1;
-			_moveback_zm = false;
-			if(_fields_zm != null && _fields_zm.Count > 0)
+			_report.EOF = false;
+			_rowIndex = -1;
+			_moveback = false;
+			if(_fields != null && _fields.Count > 0)
 			{
-				for(int i = 0; i<_fields_zm.Count; i ++)
-					_fields_zm[i].Reset();
+				for(int i = 0; i<_fields.Count; i ++)
+					_fields[i].Reset();
 			}
-			if(_boundFields_pm != null && _boundFields_pm.Count > 0)
+			if(_boundFields != null && _boundFields.Count > 0)
 			{
-				for(int i = 0; i<_boundFields_pm.Count; i ++)
-					_boundFields_pm[i].Reset();
+				for(int i = 0; i<_boundFields.Count; i ++)
+					_boundFields[i].Reset();
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace DataReports
 		/// returns true; here it always returns false, so those sources get a new manager unless a
 		/// subclass overrides it.
 		/// </summary>
-		internal virtual bool IsEqualSource(object datasource_pm)
+		internal virtual bool IsEqualSource(object datasource)
 		{
 			return false;
 		}
@@ -196,87 +196,87 @@ namespace DataReports
 		/// matches, DataManager is cleared and NoData is raised instead. This method does not call
 		/// Initialize on the manager it creates.
 		/// </summary>
-		internal static void SetNew(obtaDexReport report_pm, ScriptEngine scriptengine_pm)
+		internal static void SetNew(obtaDexReport report, ScriptEngine scriptengine)
 		{
 			bool bCreated = false;
 			// Reset runs on the old manager before any replacement, which also closes a reader
 			// left open by the last run.
-			if(report_pm.DataManager != null)
+			if(report.DataManager != null)
 			{
-				report_pm.DataManager.Reset();
+				report.DataManager.Reset();
 			}
 
-			report_pm.CallDataInitialize ();
+			report.CallDataInitialize ();
 			// Script events are raised only when the engine reports IsNew, and always after the
 			// report's own handler.
-			if(scriptengine_pm.IsNew)
+			if(scriptengine.IsNew)
 			{
-				object[] parms = new object[] {report_pm, new EventArgs()};
-				scriptengine_pm.Invoke("Report", Methods.DataInitialize, parms);
+				object[] parms = new object[] {report, new EventArgs()};
+				scriptengine.Invoke("Report", Methods.DataInitialize, parms);
 			}
 
-			if(report_pm.DataAdapter != null || report_pm.DataSource != null)
+			if(report.DataAdapter != null || report.DataSource != null)
 			{
 				// Only the first table of a DataSet is read; the set must hold at least one table.
-				if(report_pm.DataSource is DataSet)
+				if(report.DataSource is DataSet)
 				{
-					report_pm.DataManager = new DataTableManager(
-						report_pm,
-						scriptengine_pm,
-						(DataSet)report_pm.DataSource);
+					report.DataManager = new DataTableManager(
+						report,
+						scriptengine,
+						(DataSet)report.DataSource);
 					bCreated = true;
 				}
-				else if(report_pm.DataSource is DataTable)
+				else if(report.DataSource is DataTable)
 				{
-					report_pm.DataManager = new DataTableManager(
-						report_pm,
-						scriptengine_pm,
-						(DataTable)report_pm.DataSource); 
+					report.DataManager = new DataTableManager(
+						report,
+						scriptengine,
+						(DataTable)report.DataSource); 
 					bCreated = true;
 				}
-				else if(report_pm.DataSource is DataView)
+				else if(report.DataSource is DataView)
 				{
-					report_pm.DataManager = new DataViewManager(
-						report_pm,
-						scriptengine_pm,
-						(DataView)report_pm.DataSource);
+					report.DataManager = new DataViewManager(
+						report,
+						scriptengine,
+						(DataView)report.DataSource);
 					bCreated = true;
 				}
-				else if(report_pm.DataSource is IListDataSource)
+				else if(report.DataSource is IListDataSource)
 				{
 					// An existing manager is reused when IsEqualSource matches; it has already
 					// been reset above.
-					if(report_pm.DataManager == null || !report_pm.DataManager.IsEqualSource(report_pm.DataSource))
+					if(report.DataManager == null || !report.DataManager.IsEqualSource(report.DataSource))
 					{
-						report_pm.DataManager = new IListDataManager(
-							report_pm,
-							scriptengine_pm,
-							(IListDataSource)report_pm.DataSource);
+						report.DataManager = new IListDataManager(
+							report,
+							scriptengine,
+							(IListDataSource)report.DataSource);
 					}
 					bCreated = true;
 				}
-				else if(report_pm.DataSource is XmlDataSource)
+				else if(report.DataSource is XmlDataSource)
 				{
-					if(report_pm.DataManager == null || !report_pm.DataManager.IsEqualSource(report_pm.DataSource))
+					if(report.DataManager == null || !report.DataManager.IsEqualSource(report.DataSource))
 					{
-						report_pm.DataManager = new XmlDataManager(
-							report_pm,
-							scriptengine_pm,
-							(XmlDataSource)report_pm.DataSource);
+						report.DataManager = new XmlDataManager(
+							report,
+							scriptengine,
+							(XmlDataSource)report.DataSource);
 					}
 					bCreated = true;
 				}
-				else if(report_pm.DataSource is IDataReader)
+				else if(report.DataSource is IDataReader)
 				{
-					report_pm.DataManager = new IDataReaderManager(
-						report_pm,
-						scriptengine_pm,
-						(IDataReader)report_pm.DataSource);
+					report.DataManager = new IDataReaderManager(
+						report,
+						scriptengine,
+						(IDataReader)report.DataSource);
 					bCreated = true;
 				}
-				else if((object)report_pm.DataAdapter is DbDataAdapter)
+				else if((object)report.DataAdapter is DbDataAdapter)
 				{
-					DbDataAdapter ada = (DbDataAdapter)(object)report_pm.DataAdapter;
+					DbDataAdapter ada = (DbDataAdapter)(object)report.DataAdapter;
 					DbCommand cmd = ada.SelectCommand;
 					if(cmd != null && cmd.Connection != null)
 					{
@@ -299,8 +299,8 @@ namespace DataReports
 							}
 							if(reader != null)
 							{
-								report_pm.DataManager = 
-									new IDataReaderManager(report_pm, scriptengine_pm, reader);
+								report.DataManager = 
+									new IDataReaderManager(report, scriptengine, reader);
 								bCreated = true;
 							}
 						}
@@ -312,14 +312,14 @@ namespace DataReports
 						}
 					}
 				}
-				else if(report_pm.DataSource is ExternalDataSource)
+				else if(report.DataSource is ExternalDataSource)
 				{
-					if(report_pm.DataManager == null || !report_pm.DataManager.IsEqualSource(report_pm.DataSource))
+					if(report.DataManager == null || !report.DataManager.IsEqualSource(report.DataSource))
 					{
-						report_pm.DataManager = new ExtDataManager(
-							report_pm,
-							scriptengine_pm,
-							(ExternalDataSource)report_pm.DataSource);
+						report.DataManager = new ExtDataManager(
+							report,
+							scriptengine,
+							(ExternalDataSource)report.DataSource);
 					}
 					bCreated = true;
 				}
@@ -329,39 +329,39 @@ namespace DataReports
 			// connection.
 			if(!bCreated)
 			{
-				report_pm.DataManager = null;
-				CallNoData_zm(report_pm, scriptengine_pm);
+				report.DataManager = null;
+				CallNoData_zm(report, scriptengine);
 			}
 		}
 
 		/// <summary>
 		/// Raises the report's NoData, then the script's when the engine reports IsNew. SetNew calls
-		/// it when no manager fits, SetEOF_zm when the first fetch finds no row.
+		/// it when no manager fits, SetEOF when the first fetch finds no row.
 		/// </summary>
-		protected static void CallNoData_zm(obtaDexReport report_pm, ScriptEngine scriptengine_pm)
+		protected static void CallNoData_zm(obtaDexReport report, ScriptEngine scriptengine)
 		{
-			report_pm.CallNoData();
-			if(scriptengine_pm.IsNew)
+			report.CallNoData();
+			if(scriptengine.IsNew)
 			{
-				object[] parms = new object[] {report_pm, new EventArgs()};
-				scriptengine_pm.Invoke("Report", Methods.NoData, parms);
+				object[] parms = new object[] {report, new EventArgs()};
+				scriptengine.Invoke("Report", Methods.NoData, parms);
 			}
 		}
 
 		/// <summary>
 		/// Ends the data; when no row was read yet, the source had none, so NoData is raised.
 		/// </summary>
-		protected void SetEOF_zm()
+		protected void SetEOF()
 		{
-			_report_zm.EOF = true;
-			if(_rowIndex_zm == -1)
-				CallNoData_zm(_report_zm, _sEngine_zm);
+			_report.EOF = true;
+			if(_rowIndex == -1)
+				CallNoData_zm(_report, _sEngine);
 		}
 
 		/// <summary>
 		/// Any type string other than "1", "2" or "4" returns null.
 		/// </summary>
-		public static System.Data.Common.DataAdapter GetDataAdapter_zm(string type, string cmdText, string cnnText)
+		public static System.Data.Common.DataAdapter GetDataAdapter(string type, string cmdText, string cnnText)
 		{
 			if(type == "1")	//OleDb
 			{
@@ -385,24 +385,24 @@ namespace DataReports
 	/// </summary>
 	internal class DataTableManager : DataManager
 	{
-		DataTable _datatable_pm;
+		DataTable _datatable;
 
 		internal DataTableManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			DataTable datatable_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			DataTable datatable)
+			:base(report, scriptengine)
 		{
-			_datatable_pm = datatable_pm;
+			_datatable = datatable;
 		}
 
 		internal DataTableManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			DataSet dataset_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			DataSet dataset)
+			:base(report, scriptengine)
 		{
-			_datatable_pm = dataset_pm.Tables[0];
+			_datatable = dataset.Tables[0];
 		}
 
 		/// <summary>
@@ -410,11 +410,11 @@ namespace DataReports
 		/// </summary>
 		internal override void Initialize()
 		{
-			DataColumnCollection columns = _datatable_pm.Columns;
+			DataColumnCollection columns = _datatable.Columns;
 			int i = 0;
 			foreach(DataColumn dataColumn in columns)
 			{
-				_fields_zm.Add(
+				_fields.Add(
 					dataColumn.ColumnName,
 					i,
 					System.Type.GetTypeCode(dataColumn.DataType),
@@ -431,38 +431,38 @@ namespace DataReports
 		/// </summary>
 		internal override void DataFetch()
 		{
-			if(!_moveback_zm)
+			if(!_moveback)
 			{
-				DataRowCollection rows = _datatable_pm.Rows;
-				if(_rowIndex_zm + 1 < rows.Count)
+				DataRowCollection rows = _datatable.Rows;
+				if(_rowIndex + 1 < rows.Count)
 				{
-					_rowIndex_zm ++;
-					DataRow row = rows[_rowIndex_zm];
-					foreach(obtaDexField field in _fields_zm)
+					_rowIndex ++;
+					DataRow row = rows[_rowIndex];
+					foreach(obtaDexField field in _fields)
 					{
 						field.MoveNext();
 						if(field.ColIndex != -1)
 							field.CurrentDBValue = row[field.ColIndex];
 					}
 
-					_report_zm.CallDataFetch();
-					if(_sEngine_zm.IsNew)
+					_report.CallDataFetch();
+					if(_sEngine.IsNew)
 					{
-						object[] parms = new object[] {_report_zm, new EventArgs()};
-						_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+						object[] parms = new object[] {_report, new EventArgs()};
+						_sEngine.Invoke("Report", Methods.DataFetch, parms);
 					}
 
 					base.DataFetch();
 				}
 				else
 				{	
-					SetEOF_zm();
+					SetEOF();
 				}
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm ++;
+				_moveback = false;
+				_rowIndex ++;
 			}
 		}
 
@@ -474,27 +474,27 @@ namespace DataReports
 	/// </summary>
 	internal class DataViewManager : DataManager
 	{
-		DataView _dataview_pm;
+		DataView _dataview;
 
 		internal DataViewManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			DataView dataview_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			DataView dataview)
+			:base(report, scriptengine)
 		{
-			_dataview_pm = dataview_pm;
+			_dataview = dataview;
 		}
 
 		internal override void Initialize()
 		{
 			// A view with no table registers no fields.
-			if(_dataview_pm.Table != null)
+			if(_dataview.Table != null)
 			{
-				DataColumnCollection columns = _dataview_pm.Table.Columns;
+				DataColumnCollection columns = _dataview.Table.Columns;
 				int i = 0;
 				foreach(DataColumn dataColumn in columns)
 				{
-					_fields_zm.Add(dataColumn.ColumnName, i, System.Type.GetTypeCode(dataColumn.DataType), true);
+					_fields.Add(dataColumn.ColumnName, i, System.Type.GetTypeCode(dataColumn.DataType), true);
 					i ++;
 				}
 			}
@@ -502,13 +502,13 @@ namespace DataReports
 
 		internal override void DataFetch()
 		{
-			if(!_moveback_zm)
+			if(!_moveback)
 			{
-				if(_rowIndex_zm + 1 < _dataview_pm.Count)
+				if(_rowIndex + 1 < _dataview.Count)
 				{
-					_rowIndex_zm ++;
-					DataRowView rowView = _dataview_pm[_rowIndex_zm];
-					foreach(obtaDexField field in _fields_zm)
+					_rowIndex ++;
+					DataRowView rowView = _dataview[_rowIndex];
+					foreach(obtaDexField field in _fields)
 					{
 						field.MoveNext();
 						// Values are taken by field name from the row view, and only for fields
@@ -517,24 +517,24 @@ namespace DataReports
 							field.CurrentDBValue = rowView[field.Name];
 					}
 
-					_report_zm.CallDataFetch();
-					if(_sEngine_zm.IsNew)
+					_report.CallDataFetch();
+					if(_sEngine.IsNew)
 					{
-						object[] parms = new object[] {_report_zm, new EventArgs()};
-						_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+						object[] parms = new object[] {_report, new EventArgs()};
+						_sEngine.Invoke("Report", Methods.DataFetch, parms);
 					}
 
 					base.DataFetch();
 				}
 				else
 				{	
-					SetEOF_zm();
+					SetEOF();
 				}
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm ++;
+				_moveback = false;
+				_rowIndex ++;
 			}
 		}
 
@@ -546,27 +546,27 @@ namespace DataReports
 	/// </summary>
 	internal class ExtDataManager : DataManager
 	{
-		ExternalDataSource _extdatasource_pm;
+		ExternalDataSource _extdatasource;
 
 		internal ExtDataManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			ExternalDataSource extdatasource_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			ExternalDataSource extdatasource)
+			:base(report, scriptengine)
 		{
-			_extdatasource_pm = extdatasource_pm;
+			_extdatasource = extdatasource;
 		}
 
 		internal override void Initialize()
 		{
-			DataFieldSchemaList list = _extdatasource_pm.DataFieldSchemaList;
+			DataFieldSchemaList list = _extdatasource.DataFieldSchemaList;
 			DataFieldSchema schema = null;
 			for(int i=0; i<list.Count; i++)
 			{
 				schema = list[i];
 				// ColIndex -1 keeps these fields out of column-index lookups, and false is passed
 				// where the other managers pass true.
-				_fields_zm.Add(schema.DataFieldName, -1, schema.TypeCode, false);
+				_fields.Add(schema.DataFieldName, -1, schema.TypeCode, false);
 			}
 		}
 		/// <summary>
@@ -576,30 +576,30 @@ namespace DataReports
 		/// </summary>
 		internal override void DataFetch()
 		{
-			if(!_moveback_zm)
+			if(!_moveback)
 			{
-				foreach(obtaDexField field in _fields_zm)
+				foreach(obtaDexField field in _fields)
 				{
 					field.MoveNext();
 				}
 
-				_report_zm.CallDataFetch();
-				if(_sEngine_zm.IsNew)
+				_report.CallDataFetch();
+				if(_sEngine.IsNew)
 				{
-					object[] parms = new object[] {_report_zm, new EventArgs()};
-					_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+					object[] parms = new object[] {_report, new EventArgs()};
+					_sEngine.Invoke("Report", Methods.DataFetch, parms);
 				}
 
 				base.DataFetch();
 				// A handler that ends the data on the first fetch means there were no rows.
-				if(_report_zm.EOF && _rowIndex_zm == -1)
-					CallNoData_zm(_report_zm, _sEngine_zm);
-				_rowIndex_zm ++;
+				if(_report.EOF && _rowIndex == -1)
+					CallNoData_zm(_report, _sEngine);
+				_rowIndex ++;
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm ++;
+				_moveback = false;
+				_rowIndex ++;
 			}
 		}
 	}
@@ -610,16 +610,16 @@ namespace DataReports
 	/// </summary>
 	public class ExternalDataSource
 	{
-		DataFieldSchemaList _dataSchemaList_pm;
+		DataFieldSchemaList _dataSchemaList;
 
 		public ExternalDataSource()
 		{
-			_dataSchemaList_pm = new DataFieldSchemaList();
+			_dataSchemaList = new DataFieldSchemaList();
 		}
 
 		public DataFieldSchemaList DataFieldSchemaList
 		{
-			get{return _dataSchemaList_pm;}
+			get{return _dataSchemaList;}
 		}
 
 		/// <summary>
@@ -628,7 +628,7 @@ namespace DataReports
 		/// </summary>
 		public void AddDataFieldSchema(string fieldname, TypeCode typecode)
 		{
-			_dataSchemaList_pm.Add(new DataFieldSchema(fieldname, typecode));
+			_dataSchemaList.Add(new DataFieldSchema(fieldname, typecode));
 		}
 	}
 
@@ -638,27 +638,27 @@ namespace DataReports
 	/// </summary>
 	internal class IDataReaderManager : DataManager
 	{
-		IDataReader _datareader_pm;
+		IDataReader _datareader;
 
 		internal IDataReaderManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			IDataReader datareader_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			IDataReader datareader)
+			:base(report, scriptengine)
 		{
-			_datareader_pm = datareader_pm;
+			_datareader = datareader;
 		}
 
 		internal override void Initialize()
 		{
 			// The schema table has one row per result column in ordinal order, so the counter
 			// matches the reader ordinals that DataFetch uses.
-			DataTable schematable = _datareader_pm.GetSchemaTable();
+			DataTable schematable = _datareader.GetSchemaTable();
 			DataRowCollection rows = schematable.Rows;
 			int i=0;
 			foreach(DataRow row in rows)
 			{
-				_fields_zm.Add(
+				_fields.Add(
 					(string)row["ColumnName"], 
 					i, 
 					System.Type.GetTypeCode((Type)row["DataType"]), 
@@ -669,39 +669,39 @@ namespace DataReports
 
 		internal override void DataFetch()
 		{
-			if(!_moveback_zm)
+			if(!_moveback)
 			{
 				// When Read returns false, EOF is set and the index stays on the last row read.
-				if(_datareader_pm.Read())
+				if(_datareader.Read())
 				{
-					_rowIndex_zm ++;
-					foreach(obtaDexField field in _fields_zm)
+					_rowIndex ++;
+					foreach(obtaDexField field in _fields)
 					{
 						field.MoveNext();
 						if(field.ColIndex != -1)
-							field.CurrentDBValue = _datareader_pm[field.ColIndex];
+							field.CurrentDBValue = _datareader[field.ColIndex];
 					}
 
-					_report_zm.CallDataFetch();
-					if(_sEngine_zm.IsNew)
+					_report.CallDataFetch();
+					if(_sEngine.IsNew)
 					{
-						object[] parms = new object[] {_report_zm, new EventArgs()};
-						_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+						object[] parms = new object[] {_report, new EventArgs()};
+						_sEngine.Invoke("Report", Methods.DataFetch, parms);
 					}
 
 					base.DataFetch();
 				}
 				else
 				{
-					SetEOF_zm();
+					SetEOF();
 					// Closed at once, which also closes a connection SetNew opened for it.
-					_datareader_pm.Close();
+					_datareader.Close();
 				}
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm++;
+				_moveback = false;
+				_rowIndex++;
 			}
 		}
 
@@ -713,8 +713,8 @@ namespace DataReports
 		{
 			base.Reset();
 
-			if(_datareader_pm != null && !_datareader_pm.IsClosed)
-				_datareader_pm.Close();
+			if(_datareader != null && !_datareader.IsClosed)
+				_datareader.Close();
 		}
 	}
 
@@ -724,31 +724,31 @@ namespace DataReports
 	/// </summary>
 	internal class IListDataManager : DataManager
 	{
-		IListDataSource _listdatasource_pm;
+		IListDataSource _listdatasource;
 		/// <summary>
 		/// List element for the current row; it is null until the first fetch, which makes every
 		/// property lookup return null.
 		/// </summary>
-		object _currentObj_pm;
+		object _currentObj;
 
 		internal IListDataManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			IListDataSource listdatasource_pm)
-			:base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			IListDataSource listdatasource)
+			:base(report, scriptengine)
 		{
-			_listdatasource_pm = listdatasource_pm;
-			_currentObj_pm = null;
+			_listdatasource = listdatasource;
+			_currentObj = null;
 		}
 
 		internal override void Initialize()
 		{
-			DataFieldSchemaList list = _listdatasource_pm.DataFieldSchemaList;
+			DataFieldSchemaList list = _listdatasource.DataFieldSchemaList;
 			DataFieldSchema schema;
 			for(int i=0; i<list.Count; i++)
 			{
 				schema = list[i];
-				_fields_zm.Add(schema.DataFieldName, -1, schema.TypeCode, true);
+				_fields.Add(schema.DataFieldName, -1, schema.TypeCode, true);
 			}
 		}
 
@@ -757,16 +757,16 @@ namespace DataReports
 		/// Customer from the current element, then Address from Customer, and stops there; City is
 		/// then read from Address. A name without dots is read straight off the current element.
 		/// </summary>
-		internal object GetDBValue(string fieldName_pm)
+		internal object GetDBValue(string fieldName)
 		{
-			string[] strArray = fieldName_pm.Split('.');
+			string[] strArray = fieldName.Split('.');
 			if (strArray.Length == 1)
-				return GetTargetObject_pm(null, strArray[0], -1);
+				return GetTargetObject(null, strArray[0], -1);
 			object target = null;
 			int level = 0;
 			for (int i = 0; i < strArray.Length; i++)
 			{
-				target = GetTargetObject_pm(target, strArray[i], -1);
+				target = GetTargetObject(target, strArray[i], -1);
 				level++;
 				if (target != null && level == strArray.Length - 1)
 					break;
@@ -776,7 +776,7 @@ namespace DataReports
 				return null;
 			if (target == null)
 				return null;
-			return GetTargetObject_pm(target, str, -1);
+			return GetTargetObject(target, str, -1);
 		}
 
 		/// <summary>
@@ -784,16 +784,16 @@ namespace DataReports
 		/// returned. The result is null when no property matches, or when the getter throws, which
 		/// includes indexed properties that need arguments.
 		/// </summary>
-		private object GetTargetObject_pm(object target_pm, string splitString_pm, int level_pm)
+		private object GetTargetObject(object target, string splitString, int level)
 		{
-			if(_currentObj_pm != null)
+			if(_currentObj != null)
 			{
 				object tempObj;
 				object targetObj = null;
-				if (target_pm == null)
-					tempObj = _currentObj_pm;
+				if (target == null)
+					tempObj = _currentObj;
 				else
-					tempObj = target_pm;
+					tempObj = target;
 
 				PropertyInfo [] propertyInfo = tempObj.GetType().GetProperties();
 
@@ -807,12 +807,12 @@ namespace DataReports
 
 					try
 					{
-						if(level_pm == -1)
+						if(level == -1)
 						{
-							if (property.Name == splitString_pm)
+							if (property.Name == splitString)
 								return property.GetValue(tempObj, null);
 						}
-						else if (level_pm == i)
+						else if (level == i)
 						{
 							targetObj = property.GetValue(tempObj, null);
 							break;
@@ -839,38 +839,38 @@ namespace DataReports
 		internal override void DataFetch()
 		{
 			// The list is fetched on every call, so its current Count decides where EOF falls.
-			IList list = _listdatasource_pm.List;
-			if(!_moveback_zm)
+			IList list = _listdatasource.List;
+			if(!_moveback)
 			{
-				if(_rowIndex_zm + 1 < list.Count)
+				if(_rowIndex + 1 < list.Count)
 				{
-					_rowIndex_zm ++;
-					_currentObj_pm = list[_rowIndex_zm];
-					foreach(obtaDexField field in _fields_zm)
+					_rowIndex ++;
+					_currentObj = list[_rowIndex];
+					foreach(obtaDexField field in _fields)
 					{
 						field.MoveNext();
 						if(field.IsDBValue)
 							field.CurrentDBValue = GetDBValue(field.Name);
 					}
 
-					_report_zm.CallDataFetch();
-					if(_sEngine_zm.IsNew)
+					_report.CallDataFetch();
+					if(_sEngine.IsNew)
 					{
-						object[] parms = new object[] {_report_zm, new EventArgs()};
-						_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+						object[] parms = new object[] {_report, new EventArgs()};
+						_sEngine.Invoke("Report", Methods.DataFetch, parms);
 					}
 
 					base.DataFetch();
 				}
 				else
 				{
-					SetEOF_zm();
+					SetEOF();
 				}
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm++;
+				_moveback = false;
+				_rowIndex++;
 			}
 		}
 	}
@@ -880,23 +880,23 @@ namespace DataReports
 	/// </summary>
 	public class DataFieldSchema
 	{
-		string _datafieldname_pm;
-		TypeCode _typecode_pm;
+		string _datafieldname;
+		TypeCode _typecode;
 
 		public DataFieldSchema(string datafieldname, TypeCode typecode)
 		{
-			_datafieldname_pm = datafieldname;
-			_typecode_pm = typecode;
+			_datafieldname = datafieldname;
+			_typecode = typecode;
 		}
 
 		public string DataFieldName
 		{
-			get{return _datafieldname_pm;}
+			get{return _datafieldname;}
 		}
 		
 		public TypeCode TypeCode
 		{
-			get{return _typecode_pm;}
+			get{return _typecode;}
 		}
 	}
 
@@ -906,12 +906,12 @@ namespace DataReports
 	/// </summary>
 	public class DataFieldSchemaList
 	{
-		DataFieldSchema[] _items_pm;
-		int _size_pm;
+		DataFieldSchema[] _items;
+		int _size;
 
 		internal DataFieldSchemaList()
 		{
-			_items_pm = new DataFieldSchema[10];
+			_items = new DataFieldSchema[10];
 		}
 
 		/// <summary>
@@ -921,9 +921,9 @@ namespace DataReports
 		{
 			get
 			{
-				if(index > -1 && index < _size_pm)
+				if(index > -1 && index < _size)
 				{
-					return (DataFieldSchema)_items_pm[index];
+					return (DataFieldSchema)_items[index];
 				}
 				else
 					return null;
@@ -939,9 +939,9 @@ namespace DataReports
 			get
 			{
 				DataFieldSchema schema = null;
-				for(int i = 0; i < _size_pm; i++)
+				for(int i = 0; i < _size; i++)
 				{
-					schema = _items_pm[i];
+					schema = _items[i];
 					if (schema.DataFieldName == datafieldname)
 						return schema;
 				}
@@ -951,7 +951,7 @@ namespace DataReports
 
 		public int Count
 		{
-			get	{return _size_pm;}
+			get	{return _size;}
 		}
 
 		/// <summary>
@@ -960,11 +960,11 @@ namespace DataReports
 		/// </summary>
 		public void Add(DataFieldSchema fieldschema)
 		{		
-			if(IsValid_pm(fieldschema))
+			if(IsValid(fieldschema))
 			{
-				CheckCapacity_pm();
-				_items_pm[_size_pm] = fieldschema;
-				_size_pm++;
+				CheckCapacity();
+				_items[_size] = fieldschema;
+				_size++;
 			}
 		}
 
@@ -975,41 +975,41 @@ namespace DataReports
 		/// </summary>
 		public void Insert(DataFieldSchema dataFieldSchema, int index)
 		{
-			if(IsValid_pm(dataFieldSchema))
+			if(IsValid(dataFieldSchema))
 			{
-				if(index < 0 || index > _size_pm)
+				if(index < 0 || index > _size)
 				{
 					throw new ArgumentOutOfRangeException("index", "ArgumentOutOfRange");
 				}
 
-				CheckCapacity_pm();
+				CheckCapacity();
 
-				if(index < _size_pm)
+				if(index < _size)
 				{
-					Array.Copy(_items_pm, index, _items_pm, index + 1, _size_pm - index);
+					Array.Copy(_items, index, _items, index + 1, _size - index);
 				}
 
-				_items_pm[index] = dataFieldSchema;
-				_size_pm++;
+				_items[index] = dataFieldSchema;
+				_size++;
 			}
 		}
 
 		public void RemoveAt(int index)
 		{
-			if(index < 0 || index >= _size_pm)
+			if(index < 0 || index >= _size)
 			{
 				throw new ArgumentOutOfRangeException("index", "ArgumentOutOfRange");
 			}
       
 			// The size drops first, so the copy moves every element after index down one slot; the
 			// freed last slot is then nulled.
-			_size_pm --;
+			_size --;
       
-			if (index < _size_pm) 
+			if (index < _size) 
 			{
-				Array.Copy(_items_pm, index + 1, _items_pm, index, _size_pm - index);
+				Array.Copy(_items, index + 1, _items, index, _size - index);
 			}
-			_items_pm[_size_pm] = null;
+			_items[_size] = null;
 		}
 
 		public void Remove(DataFieldSchema dataFieldSchema)
@@ -1026,9 +1026,9 @@ namespace DataReports
 		/// </summary>
 		public int IndexOf(DataFieldSchema dataFieldSchema)
 		{
-			for(int i = 0; i < _size_pm; i++)
+			for(int i = 0; i < _size; i++)
 			{
-				if(dataFieldSchema == _items_pm[i])
+				if(dataFieldSchema == _items[i])
 				{
 					return i;
 				}
@@ -1036,12 +1036,12 @@ namespace DataReports
 			return -1;
 		}
 
-		private bool IsValid_pm(DataFieldSchema schema_pm)
+		private bool IsValid(DataFieldSchema schema_pm)
 		{
 			DataFieldSchema schema;
-			for(int i = 0; i < _size_pm; i++)
+			for(int i = 0; i < _size; i++)
 			{
-				schema = _items_pm[i];
+				schema = _items[i];
 				if(schema_pm == schema || schema_pm.DataFieldName == schema.DataFieldName)
 				{
 					return false;
@@ -1054,23 +1054,23 @@ namespace DataReports
 		/// Grows only when full: the eleventh Add enlarges the array from 10 to 20 slots and copies
 		/// the first ten across.
 		/// </summary>
-		private void CheckCapacity_pm()
+		private void CheckCapacity()
 		{
-			if(_size_pm >= _items_pm.Length)
+			if(_size >= _items.Length)
 			{
-				DataFieldSchema[] array = new DataFieldSchema[2 * _items_pm.Length];
-				Array.Copy(_items_pm, array, _size_pm);
-				_items_pm = array;
+				DataFieldSchema[] array = new DataFieldSchema[2 * _items.Length];
+				Array.Copy(_items, array, _size);
+				_items = array;
 			}
 		}
 
 		public void Clear()
 		{
-			for(int i = 0; i < _size_pm; i++)
+			for(int i = 0; i < _size; i++)
 			{
-				_items_pm[i] = null;
+				_items[i] = null;
 			}
-			_size_pm = 0;
+			_size = 0;
 		}
 	}
 
@@ -1079,64 +1079,64 @@ namespace DataReports
 	/// </summary>
 	internal class XmlDataManager : DataManager
 	{
-		XmlDataSource _xmlDataSource_pm;
+		XmlDataSource _xmlDataSource;
 
 		internal XmlDataManager(
-			obtaDexReport report_pm,
-			ScriptEngine scriptengine_pm,
-			XmlDataSource xmldatasource_pm)
-			: base(report_pm, scriptengine_pm)
+			obtaDexReport report,
+			ScriptEngine scriptengine,
+			XmlDataSource xmldatasource)
+			: base(report, scriptengine)
 		{
-			_xmlDataSource_pm = xmldatasource_pm;
+			_xmlDataSource = xmldatasource;
 		}
 
 		internal override void Initialize()
 		{
 			// The source is initialized first so that its schema list is ready to read.
-			_xmlDataSource_pm.Initialize();
-			DataFieldSchemaList list = _xmlDataSource_pm.DataFieldSchemaList;
+			_xmlDataSource.Initialize();
+			DataFieldSchemaList list = _xmlDataSource.DataFieldSchemaList;
 			DataFieldSchema schema;
 			for(int i=0; i<list.Count; i++)
 			{
 				schema = list[i];
-				_fields_zm.Add(schema.DataFieldName, -1, schema.TypeCode, true);
+				_fields.Add(schema.DataFieldName, -1, schema.TypeCode, true);
 			}
 		}
 
 		internal override void DataFetch()
 		{
-			if(!_moveback_zm)
+			if(!_moveback)
 			{
 				// When SetCurrentNode returns false, the data ends and the index stays on the last
 				// node.
-				if(_xmlDataSource_pm.SetCurrentNode(_rowIndex_zm + 1))
+				if(_xmlDataSource.SetCurrentNode(_rowIndex + 1))
 				{
-					_rowIndex_zm ++;
-					foreach(obtaDexField field in _fields_zm)
+					_rowIndex ++;
+					foreach(obtaDexField field in _fields)
 					{
 						field.MoveNext();
 						if(field.IsDBValue)
-							field.CurrentDBValue = _xmlDataSource_pm.GetNodeValue(field.Name);
+							field.CurrentDBValue = _xmlDataSource.GetNodeValue(field.Name);
 					}
 
-					_report_zm.CallDataFetch();
-					if(_sEngine_zm.IsNew)
+					_report.CallDataFetch();
+					if(_sEngine.IsNew)
 					{
-						object[] parms = new object[] {_report_zm, new EventArgs()};
-						_sEngine_zm.Invoke("Report", Methods.DataFetch, parms);
+						object[] parms = new object[] {_report, new EventArgs()};
+						_sEngine.Invoke("Report", Methods.DataFetch, parms);
 					}
 
 					base.DataFetch();
 				}
 				else
 				{
-					SetEOF_zm();
+					SetEOF();
 				}
 			}
 			else
 			{
-				_moveback_zm = false;
-				_rowIndex_zm++;
+				_moveback = false;
+				_rowIndex++;
 			}
 		}
 
@@ -1144,9 +1144,9 @@ namespace DataReports
 		/// Matches only the same source instance, which lets SetNew keep this manager for a rerun
 		/// rather than build a new one.
 		/// </summary>
-		internal override bool IsEqualSource(object datasource_pm)
+		internal override bool IsEqualSource(object datasource)
 		{
-			if(_xmlDataSource_pm != null && _xmlDataSource_pm == datasource_pm)
+			if(_xmlDataSource != null && _xmlDataSource == datasource)
 				return true;
 			
 			return false;

@@ -12,54 +12,54 @@ namespace DataReports
 	internal class DocHelper
 	{
 		//M
-		private RenderSR _RenderSR_pm;
+		private RenderSR _RenderSR;
 
-        private static CultureInfo culInfo_pm = CultureInfo.CurrentCulture;
+        private static CultureInfo culInfo = CultureInfo.CurrentCulture;
 		
 		//textfield
-		private ProcessText_zm _processText_pm;
+		private ProcessText_zm _processText;
 
-		internal DocHelper( ProcessText_zm txtProcessor_pm )
+		internal DocHelper( ProcessText_zm txtProcessor )
 		{
-			_RenderSR_pm = new RenderSR( txtProcessor_pm );
-			_processText_pm = txtProcessor_pm;
+			_RenderSR = new RenderSR( txtProcessor );
+			_processText = txtProcessor;
 		}
 
 		//L
-		internal PageRow CreatePageRow(int rowId_pm, int colIdx_pm, ref PageRow curPRow_pm,
-			ref mainPageRow mPRow_pm, ref PageBreaks PbTop_pm, float top_pm, bool IsGHD_pm)
+		internal PageRow CreatePageRow(int rowId, int colIdx, ref PageRow curPRow,
+			ref mainPageRow mPRow, ref PageBreaks PbTop, float top, bool IsGHD)
 		{
-			float H = 0, ey = 0, rowH_pm = 0;
+			float H = 0, ey = 0, rowH = 0;
 			int preIdx = 0;
 			int curIdx = 0;
 			ControlType ControlType_pm;
-			PageRow PageRow_pm = mPRow_pm.PRow;
-			mainPageField[] PageFields_pm = mPRow_pm.mPageFields;
+			PageRow PageRow_pm = mPRow.PRow;
+			mainPageField[] PageFields_pm = mPRow.mPageFields;
 			// Columns after the first reuse the row created for column 0, so all columns share one
 			// PageRow.
-			PageRow newPRow_pm = (colIdx_pm > 0) ? curPRow_pm :
-				PageRow_pm.GetNew(rowId_pm, top_pm);
-			PageFields PFields = newPRow_pm.PFields;
+			PageRow newPRow = (colIdx > 0) ? curPRow :
+				PageRow_pm.GetNew(rowId, top);
+			PageFields PFields = newPRow.PFields;
 			// In a multicolumn detail each column's fields are placed after the previous columns'
 			// fields: column 2 with 4 fields starts at slot 8.
-			int index = (colIdx_pm > 0) ? colIdx_pm * PageFields_pm.Length : 0;
+			int index = (colIdx > 0) ? colIdx * PageFields_pm.Length : 0;
 			//set first row index
 			if(PageFields_pm.Length > 0)
 				preIdx = PageFields_pm[0].FRIndex;
-			mainPageField mPField_pm = null;
+			mainPageField mPField = null;
 			for(int fIdx = 0; fIdx < PageFields_pm.Length; fIdx++)
 			{
-				mainPageField pfield_pm = PageFields_pm[fIdx];
-				mPField_pm = pfield_pm;
-				ControlType_pm = pfield_pm.cType;
+				mainPageField pfield = PageFields_pm[fIdx];
+				mPField = pfield;
+				ControlType_pm = pfield.cType;
 				if(ControlType_pm == ControlType.TextBox)
 				{
-					TextBoxField TextField = TextBoxField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
+					TextBoxField TextField = TextBoxField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
 					if(TextField.Value != null && TextField.textdata.Angle == Angle.Angle0)
-						rowH_pm = TextBoxInfo.sizeField(ref TextField, ref pfield_pm.tbxField.bounddata);
+						rowH = TextBoxInfo.sizeField(ref TextField, ref pfield.tbxField.bounddata);
 					else
-						rowH_pm = TextField.Y + TextField.Height;
+						rowH = TextField.Y + TextField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -67,15 +67,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref TextField.bounddata, TextField.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(TextField, index);
 				}
 				else if(ControlType_pm == ControlType.Label)
 				{
-					LabelField LabelField_pm = LabelField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
-					rowH_pm = LabelField_pm.Y + LabelField_pm.Height;
+					LabelField LabelField_pm = LabelField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
+					rowH = LabelField_pm.Y + LabelField_pm.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -83,15 +83,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref LabelField_pm.bounddata, LabelField_pm.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(LabelField_pm, index);
 				}
 				else if(ControlType_pm == ControlType.Line)
 				{
-					LineField LineField_pm = LineField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;	
-					rowH_pm = LineField_pm.Y + LineField_pm.Height;
+					LineField LineField_pm = LineField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;	
+					rowH = LineField_pm.Y + LineField_pm.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -99,15 +99,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						LineBaseData.SetY(ref LineField_pm.linebasedata, ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(LineField_pm, index);
 				}
 				else if(ControlType_pm == ControlType.Picture)
 				{
-					PictureField pField = PictureField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;	
-					rowH_pm = pField.Y + pField.Height;
+					PictureField pField = PictureField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;	
+					rowH = pField.Y + pField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -115,15 +115,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref pField.bounddata, pField.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(pField, index);
 				}
 				else if(ControlType_pm == ControlType.CheckBox)
 				{
-					CheckBoxField CheckField = CheckBoxField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
-					rowH_pm = CheckField.Y + CheckField.Height;
+					CheckBoxField CheckField = CheckBoxField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
+					rowH = CheckField.Y + CheckField.Height;
 
 					//grow rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -131,15 +131,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref CheckField.bounddata, CheckField.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(CheckField, index);
 				}
 				else if(ControlType_pm == ControlType.Shape)
 				{
-					ShapeField ShapeField = ShapeField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
-					rowH_pm = ShapeField.Y + ShapeField.Height;
+					ShapeField ShapeField = ShapeField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
+					rowH = ShapeField.Y + ShapeField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -147,18 +147,18 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref ShapeField.bounddata, ShapeField.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(ShapeField, index);
 				}
 				else if(ControlType_pm == ControlType.RichTextField)
 				{
-					RichTextField rtf = RichTextField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
+					RichTextField rtf = RichTextField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
 					if(!Helper.IsNullString(rtf.RTF))
-						rowH_pm = RichTextInfo.sizeField(ref rtf, ref pfield_pm.rtfField.bounddata);
+						rowH = RichTextInfo.sizeField(ref rtf, ref pfield.rtfField.bounddata);
 					else
-						rowH_pm = rtf.Y + rtf.Height;
+						rowH = rtf.Y + rtf.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -170,7 +170,7 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref rtf.bounddata, rtf.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(rtf, index);
 				}
@@ -178,11 +178,11 @@ namespace DataReports
 				{
 					//there may be two subreport fields on one detail band...
 					//we need a distinct PageSRField per PageRow..
-					PageSRField subreport = PageSRField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;
+					PageSRField subreport = PageSRField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;
 					//render SubReport
-					_RenderSR_pm.Render(ref subreport);
-					rowH_pm = subreport.Y + subreport.Height;
+					_RenderSR.Render(ref subreport);
+					rowH = subreport.Y + subreport.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -190,19 +190,19 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref subreport.bounddata, subreport.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(subreport, index);
 				}
 				else if(ControlType_pm == ControlType.Barcode)
 				{
-					BarcodeField barcode = BarcodeField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;	
+					BarcodeField barcode = BarcodeField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;	
 					if(barcode.codeText != null)
-						rowH_pm = BarcodeField.sizeField(ref barcode, ref 
-							pfield_pm.barField.bounddata);
+						rowH = BarcodeField.sizeField(ref barcode, ref 
+							pfield.barField.bounddata);
 					else
-						rowH_pm = barcode.Y + barcode.Height;
+						rowH = barcode.Y + barcode.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -210,15 +210,15 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref barcode.bounddata, barcode.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(barcode, index);
 				}
 				else if(ControlType_pm == ControlType.Chart)
 				{
-					ChartField chart = ChartField.GetNew(ref pfield_pm, colIdx_pm);
-					curIdx = pfield_pm.FRIndex;	
-					rowH_pm = chart.Y + chart.Height;
+					ChartField chart = ChartField.GetNew(ref pfield, colIdx);
+					curIdx = pfield.FRIndex;	
+					rowH = chart.Y + chart.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
@@ -226,31 +226,31 @@ namespace DataReports
 					if(ey != 0)
 					{
 						BoundData.SetY(ref chart.bounddata, chart.bounddata.Y + ey);
-						rowH_pm += ey;
+						rowH += ey;
 					}
 					PFields.AddToIndex(chart, index);
 				}
 				else if(ControlType_pm == ControlType.PageBreak)
 				{
-					PageField Page = pfield_pm.pbField;	
+					PageField Page = pfield.pbField;	
 					if(((obtaDexPageBreak)Page.control).Enabled)
 					{
-						curIdx = pfield_pm.FRIndex;	
+						curIdx = pfield.FRIndex;	
 						ey = SizeRow(preIdx, curIdx, H, 
 							ref PageRow_pm.Info.FieldRowLimit, ey);
 						// The break position is shifted by the same growth as the fields above it,
 						// so the page breaks at the grown position.
-						PbTop_pm.Add(Page.bounddata.Y + ey);		
+						PbTop.Add(Page.bounddata.Y + ey);		
 					}
-					rowH_pm = Page.Y + Page.Height + ey;
+					rowH = Page.Y + Page.Height + ey;
 				}
 				// The shift computed on a row change is kept in ey and reused for every following
-				// field on the same row, because SizeRow returns Delta_pm unchanged when the
+				// field on the same row, because SizeRow returns Delta unchanged when the
 				// indexes are equal.
 				preIdx = curIdx;
 				// H tracks the lowest bottom edge reached so far, including any growth, and feeds
 				// the next SizeRow call.
-				if(H < rowH_pm) H = rowH_pm;
+				if(H < rowH) H = rowH;
 			}
 			// ey now becomes the gap between the last field row's bottom and the section height,
 			// so free space under the controls is kept when the row grows or shrinks.
@@ -261,78 +261,78 @@ namespace DataReports
 				ey = 0;
 			//check section height
 			if(PageRow_pm.Info.S.CanGrow && H + ey > PageRow_pm.Height )
-				newPRow_pm.Height = H + ey;
+				newPRow.Height = H + ey;
 			else if(PageRow_pm.Info.S.CanShrink && H + ey < PageRow_pm.Height)
-				newPRow_pm.Height = H + ey;
+				newPRow.Height = H + ey;
 			//process CrossSectionFields
-			mainPageField[] cfields = mPRow_pm.mCrossSectionFields;
+			mainPageField[] cfields = mPRow.mCrossSectionFields;
 			if(cfields != null && cfields.Length > 0)
 			{
 				int size = cfields.Length;
-				newPRow_pm.CrossSectionFields = new PageFields( size );
+				newPRow.CrossSectionFields = new PageFields( size );
 				for(int i=0; i < size; i++)
 				{
-					mPField_pm = cfields[i];
-					newPRow_pm.CrossSectionFields.Add(CrossSectionField.GetNew(ref mPField_pm));
+					mPField = cfields[i];
+					newPRow.CrossSectionFields.Add(CrossSectionField.GetNew(ref mPField));
 				}
 			}
 			// measuredHeight records the height after growth or shrink.
-			newPRow_pm.Info.S.measuredHeight = newPRow_pm.Height;
-			return newPRow_pm;
+			newPRow.Info.S.measuredHeight = newPRow.Height;
+			return newPRow;
 		}
 
-		internal static void SetFRIndex(ref mainPageField omPF_pm, ref mainPageField mPF_pm,
-			ref ArrayList FieldRowLimit_pm)
+		internal static void SetFRIndex(ref mainPageField omPF, ref mainPageField mPF,
+			ref ArrayList FieldRowLimit)
 		{
 			// FieldRowLimit holds one bottom edge per field row; controls arrive sorted by top, so
 			// only the last entry is compared. The list must already hold an entry, which
 			// SetPageRows adds for the first control.
-			int idx = FieldRowLimit_pm.Count - 1;
-			float Height = (float)FieldRowLimit_pm[idx];
-			BoundData oBD = omPF_pm.PF.bounddata, mBD = mPF_pm.PF.bounddata;
+			int idx = FieldRowLimit.Count - 1;
+			float Height = (float)FieldRowLimit[idx];
+			BoundData oBD = omPF.PF.bounddata, mBD = mPF.PF.bounddata;
 			// A control joins the current field row when it has the same top or starts above that
 			// row's bottom; otherwise it opens a new row. Example: limit 1.0, control at Y 0.8
 			// with height 0.5 joins and raises the limit to 1.3.
 			if(mBD.Y == oBD.Y || Height >= mBD.Y)
 			{
-				mPF_pm.FRIndex = omPF_pm.FRIndex;
+				mPF.FRIndex = omPF.FRIndex;
 				if(Height < mBD.Y + mBD.Height)
-					FieldRowLimit_pm[idx] = mBD.Y + mBD.Height;
+					FieldRowLimit[idx] = mBD.Y + mBD.Height;
 			}
 			else
 			{
-				mPF_pm.FRIndex = omPF_pm.FRIndex + 1;
-				FieldRowLimit_pm.Add(mBD.Y + mBD.Height);
+				mPF.FRIndex = omPF.FRIndex + 1;
+				FieldRowLimit.Add(mBD.Y + mBD.Height);
 			}
 		}
-		internal static float SizeRow(int prevIdx_pm, int curIdx_pm, float Height_pm, 
-			ref ArrayList FieldRowLimit_pm, float Delta_pm)
+		internal static float SizeRow(int prevIdx, int curIdx, float Height, 
+			ref ArrayList FieldRowLimit, float Delta)
 		{
-			// The shift is only recomputed when the field row index changes; prevIdx_pm must be a
-			// valid index into FieldRowLimit_pm.
-			if(prevIdx_pm != curIdx_pm)
+			// The shift is only recomputed when the field row index changes; prevIdx must be a
+			// valid index into FieldRowLimit.
+			if(prevIdx != curIdx)
 			{
-				float preh = (float)FieldRowLimit_pm[prevIdx_pm];
-				// When the content height equals the designed row bottom, Delta_pm passes through
+				float preh = (float)FieldRowLimit[prevIdx];
+				// When the content height equals the designed row bottom, Delta passes through
 				// unchanged, so an earlier shift is kept.
-				if(preh != Height_pm)
-					Delta_pm = Height_pm - preh;
+				if(preh != Height)
+					Delta = Height - preh;
 			}
-			return Delta_pm;
+			return Delta;
 		}
 
 		/// <summary>
 		/// Returns true only when the array is non-null, non-empty and every entry is a group; one
 		/// non-group entry makes it false.
 		/// </summary>
-		internal static bool IsDetailOfGroup(ref GroupField[] groupFields_pm)
+		internal static bool IsDetailOfGroup(ref GroupField[] groupFields)
 		{
 			bool isGroup = false;
-			if(groupFields_pm != null)
+			if(groupFields != null)
 			{
-				for(int i=0; i < groupFields_pm.Length; i++)
+				for(int i=0; i < groupFields.Length; i++)
 				{
-					if(groupFields_pm[i].IsGroup)
+					if(groupFields[i].IsGroup)
 						isGroup = true;
 					else return false;
 				}
@@ -340,10 +340,10 @@ namespace DataReports
 			return isGroup;
 		}
 
-		internal static bool IsOfGroup(ref SectionInfo GHInfo_pm)
+		internal static bool IsOfGroup(ref SectionInfo GHInfo)
 		{
 			bool isOfGroup = false;
-			GroupField[] groupFields_pm = GHInfo_pm.groupFields;
+			GroupField[] groupFields_pm = GHInfo.groupFields;
 			if(groupFields_pm != null)
 			{
 				for(int i=0; i < groupFields_pm.Length; i++)
@@ -356,34 +356,34 @@ namespace DataReports
 			return isOfGroup;
 		}
 
-        internal static string FormatValue(ref object data_pm, ref string format_pm)        
+        internal static string FormatValue(ref object data, ref string format)        
         {
             // Null gives an empty string; strings are returned unformatted even when a format is
             // given.
-            if (data_pm == null) return string.Empty;
+            if (data == null) return string.Empty;
             string str;
             try
             {
-                if (data_pm is System.String)
-                    return data_pm.ToString();
-                if (data_pm is System.DateTime)
+                if (data is System.String)
+                    return data.ToString();
+                if (data is System.DateTime)
                 {
-                    str = Helper.IsNullString(format_pm) ?
-                            System.Convert.ToDateTime(data_pm).ToString(culInfo_pm) : 
-                            System.Convert.ToDateTime(data_pm).ToString(format_pm, culInfo_pm);
+                    str = Helper.IsNullString(format) ?
+                            System.Convert.ToDateTime(data).ToString(culInfo) : 
+                            System.Convert.ToDateTime(data).ToString(format, culInfo);
                 }
-                else if (data_pm is Int32 || data_pm is System.Single
-                    || data_pm is System.Double || data_pm is System.Decimal
-                    || data_pm is System.Int64 || data_pm is System.Int16)
+                else if (data is Int32 || data is System.Single
+                    || data is System.Double || data is System.Decimal
+                    || data is System.Int64 || data is System.Int16)
                 {
                     // All listed numeric types are widened to double before formatting; Decimal
                     // and Int64 values beyond double precision lose digits.
-                    str = Helper.IsNullString(format_pm) ?
-                            System.Convert.ToDouble(data_pm).ToString(culInfo_pm) : 
-                            System.Convert.ToDouble(data_pm).ToString(format_pm, culInfo_pm);                   
+                    str = Helper.IsNullString(format) ?
+                            System.Convert.ToDouble(data).ToString(culInfo) : 
+                            System.Convert.ToDouble(data).ToString(format, culInfo);                   
                 }
                 else
-                    str = data_pm.ToString();
+                    str = data.ToString();
             }
             catch
             {
@@ -395,9 +395,9 @@ namespace DataReports
         /// <summary>
         /// Checks whether every character of the string is a number.
         /// </summary>
-        internal static bool IsNumber(string str_pm)
+        internal static bool IsNumber(string str)
         {
-            foreach (char tmpChar in str_pm)
+            foreach (char tmpChar in str)
             {
                 if (!Char.IsNumber(tmpChar))
                     return false;
@@ -406,39 +406,39 @@ namespace DataReports
         }
 
 		//cut a PageRow
-		internal void SplitPageRow(ref mainPageRow mPageRow_pm, ref PageRow oPRow_pm,
-			out PageRow nPRow_pm, float PRTop_pm, float cutPos_pm)
+		internal void SplitPageRow(ref mainPageRow mPageRow, ref PageRow oPRow,
+			out PageRow nPRow, float PRTop, float cutPos)
 		{
 			PageField PF;
 			float fieldY = 0, preBitmapDis = 0;
-			PageFields oPageFields_pm = oPRow_pm.PFields;
+			PageFields oPageFields = oPRow.PFields;
 			// The row after the cut starts with the full original height and is reduced after the
 			// loop.
-			nPRow_pm = oPRow_pm.GetNew(PRTop_pm, true);
+			nPRow = oPRow.GetNew(PRTop, true);
 			//save info
-			PageRow.SaveSplitInfo(ref oPRow_pm);
-			PageFields oFields = new PageFields( oPageFields_pm.Count);
-			PageFields nFields = nPRow_pm.PFields;
+			PageRow.SaveSplitInfo(ref oPRow);
+			PageFields oFields = new PageFields( oPageFields.Count);
+			PageFields nFields = nPRow.PFields;
 			// Fields are sorted by index first so both halves keep a stable drawing order.
-			oPageFields_pm.SortByIndex();
-			for(int pfIdx = 0, pfIdxCount = oPageFields_pm.Count; pfIdx < pfIdxCount; pfIdx++)
+			oPageFields.SortByIndex();
+			for(int pfIdx = 0, pfIdxCount = oPageFields.Count; pfIdx < pfIdxCount; pfIdx++)
 			{
-				PF = oPageFields_pm[pfIdx];
-				// fieldY is page-absolute, so it is compared directly with cutPos_pm, which is
+				PF = oPageFields[pfIdx];
+				// fieldY is page-absolute, so it is compared directly with cutPos, which is
 				// also page-absolute.
-				fieldY = oPRow_pm.Top + PF.Y;
+				fieldY = oPRow.Top + PF.Y;
 				//the field bottom beyond the cut boundary...
-				if(fieldY + PF.Height > cutPos_pm)
+				if(fieldY + PF.Height > cutPos)
 				{
-					if(fieldY >= cutPos_pm)
+					if(fieldY >= cutPos)
 					{
 						PageField.SaveSplitInfo(ref PF);
 						// A field wholly below the cut moves into the new row, shifted up by the
 						// cut and down by any extra height that text or subreport overflow needs.
-						PF.Y = fieldY - cutPos_pm + preBitmapDis;
+						PF.Y = fieldY - cutPos + preBitmapDis;
 						nFields.Add(PF);
 					}
-					else if(fieldY < cutPos_pm)
+					else if(fieldY < cutPos)
 					{
 						PageField.SaveSplitInfo(ref PF);
 						//textfield..
@@ -450,15 +450,15 @@ namespace DataReports
 							if(td.Angle == Angle.Angle0)
 							{
 								float fieldH = pf.Height;
-								ProcessTextLines_pm(ref PF, ref nTextField, ref td.Font,
-									ref td.OutputFormat, cutPos_pm - fieldY, td.RightToLeft);
+								ProcessTextLines(ref PF, ref nTextField, ref td.Font,
+									ref td.OutputFormat, cutPos - fieldY, td.RightToLeft);
 								if(nTextField.TextLines != null)
 								{
 									// dif is how far the continued text reaches below the original
 									// field bottom, measured from the field top. Only the largest
 									// overrun is kept in preBitmapDis, and it pushes down fields
 									// after it.
-									float dif = cutPos_pm - fieldY + nTextField.Height;
+									float dif = cutPos - fieldY + nTextField.Height;
 									if(dif > fieldH)
 									{
 										dif -= fieldH + 1 / 36f;
@@ -467,12 +467,12 @@ namespace DataReports
 									}
 								}
 								// The continuation starts just above the new row's top; 1/36 in is
-								// the text margin used in ProcessTextLines_pm.
+								// the text margin used in ProcessTextLines.
 								nTextField.Y = - 1 / 36f;
 								
 							}
 							else
-								nTextField.Y = -(cutPos_pm - fieldY);
+								nTextField.Y = -(cutPos - fieldY);
 						
 							oFields.Add(PF);
 							nFields.Add(nTextField);
@@ -485,11 +485,11 @@ namespace DataReports
 							if(td.Angle == Angle.Angle0)
 							{
 								float fieldH = pf.Height;
-								ProcessTextLines_pm(ref PF, ref nLabelField, ref td.Font,
-									ref td.OutputFormat, cutPos_pm - fieldY, td.RightToLeft);
+								ProcessTextLines(ref PF, ref nLabelField, ref td.Font,
+									ref td.OutputFormat, cutPos - fieldY, td.RightToLeft);
 								if(nLabelField.TextLines != null)
 								{
-									float dif = cutPos_pm - fieldY + nLabelField.Height;
+									float dif = cutPos - fieldY + nLabelField.Height;
 									if(dif > fieldH)
 									{
 										dif -= fieldH + 1 / 36f;
@@ -500,7 +500,7 @@ namespace DataReports
 								nLabelField.Y = - 1 / 36f;
 							}
 							else
-								nLabelField.Y = -(cutPos_pm - fieldY);
+								nLabelField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nLabelField);
 						}
@@ -508,7 +508,7 @@ namespace DataReports
 						{
 							LineField pf = (LineField)PF;
 							LineField nLineField = LineField.Clone(ref pf);
-							nLineField.Y = -(cutPos_pm - fieldY);
+							nLineField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nLineField);
 						}
@@ -516,7 +516,7 @@ namespace DataReports
 						{
 							PictureField pf = (PictureField)PF;
 							PictureField nPictureField = PictureField.Clone(ref pf);
-							nPictureField.Y = -(cutPos_pm - fieldY);
+							nPictureField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nPictureField);
 						}
@@ -524,7 +524,7 @@ namespace DataReports
 						{
 							CheckBoxField pf = (CheckBoxField)PF;
 							CheckBoxField nCheckBoxField = CheckBoxField.Clone(ref pf);
-							nCheckBoxField.Y = -(cutPos_pm - fieldY);
+							nCheckBoxField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nCheckBoxField);
 						}
@@ -532,7 +532,7 @@ namespace DataReports
 						{
 							ShapeField pf = (ShapeField)PF;
 							ShapeField nShapeField = ShapeField.Clone(ref pf);
-							nShapeField.Y = -(cutPos_pm - fieldY);
+							nShapeField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nShapeField);
 						}
@@ -540,11 +540,11 @@ namespace DataReports
 						{
 							PageSRField pf = (PageSRField)PF;
 							float fieldH = pf.Height;
-							PageSRField nSRField = _RenderSR_pm.SplitSRField(ref pf,
-								cutPos_pm - fieldY, this, cutPos_pm - PRTop_pm);
+							PageSRField nSRField = _RenderSR.SplitSRField(ref pf,
+								cutPos - fieldY, this, cutPos - PRTop);
 							if(nSRField != null)
 							{
-								float dif = cutPos_pm - fieldY +
+								float dif = cutPos - fieldY +
 									nSRField.Height;
 								if(dif > fieldH)
 								{
@@ -560,7 +560,7 @@ namespace DataReports
 						{
 							RichTextField pf = (RichTextField)PF;
 							RichTextField nRTFField = RichTextField.Split(ref pf,
-								cutPos_pm - fieldY);
+								cutPos - fieldY);
 							oFields.Add(pf);
 							nFields.Add(nRTFField);								
 						}
@@ -568,7 +568,7 @@ namespace DataReports
 						{
 							BarcodeField pf = (BarcodeField)PF;
 							BarcodeField nBarcodeField = BarcodeField.Clone(ref pf);
-							nBarcodeField.Y = -(cutPos_pm - fieldY);
+							nBarcodeField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nBarcodeField);
 						}
@@ -576,7 +576,7 @@ namespace DataReports
 						{
 							ChartField pf = (ChartField)PF;
 							ChartField nChartField = ChartField.Clone(ref pf);
-							nChartField.Y = -(cutPos_pm - fieldY);
+							nChartField.Y = -(cutPos - fieldY);
 							oFields.Add(PF);
 							nFields.Add(nChartField);
 						}
@@ -588,38 +588,38 @@ namespace DataReports
 					oFields.Add(PF);
 				}
 			}
-			oPRow_pm.PFields = oFields;
+			oPRow.PFields = oFields;
 			//new page row with a updated height
-			oPRow_pm.Height = cutPos_pm - oPRow_pm.Top;
-			nPRow_pm.Height = nPRow_pm.Height - oPRow_pm.Height + preBitmapDis;
-			nPRow_pm.Top = PRTop_pm;			
+			oPRow.Height = cutPos - oPRow.Top;
+			nPRow.Height = nPRow.Height - oPRow.Height + preBitmapDis;
+			nPRow.Top = PRTop;			
 			//processing crosssectionfields..
-			PageFields oCSFields = oPRow_pm.CrossSectionFields;
+			PageFields oCSFields = oPRow.CrossSectionFields;
 			if(oCSFields != null && oCSFields.Count > 0)
 			{
 				oCSFields.SortByIndex();
 				int size = oCSFields.Count;
 				PageFields oFields2 = new PageFields( size );
-				nPRow_pm.CrossSectionFields = new PageFields( size );
-				PageFields nFields2 = nPRow_pm.CrossSectionFields;
+				nPRow.CrossSectionFields = new PageFields( size );
+				PageFields nFields2 = nPRow.CrossSectionFields;
 				for(int pfIdx = 0; pfIdx < size; pfIdx++)
 				{
 					PF = oCSFields[pfIdx];
-					fieldY = oPRow_pm.Top + PF.Y;
+					fieldY = oPRow.Top + PF.Y;
 					//the field bottom beyond the cut boundary...
-					if(fieldY + PF.Height > cutPos_pm)
+					if(fieldY + PF.Height > cutPos)
 					{
-						if(fieldY >= cutPos_pm)
+						if(fieldY >= cutPos)
 						{
 							PageField.SaveSplitInfo(ref PF);
-							PF.Y = fieldY - cutPos_pm + preBitmapDis;
+							PF.Y = fieldY - cutPos + preBitmapDis;
 							nFields2.Add(PF);
 						}
-						if(fieldY < cutPos_pm)
+						if(fieldY < cutPos)
 						{
 							CrossSectionField csField = (CrossSectionField)PF;
 							csField = CrossSectionField.Clone(ref csField);
-							csField.Y = -(cutPos_pm - fieldY);
+							csField.Y = -(cutPos - fieldY);
 							// Cross-section clones also grow by the overflow so their lines reach
 							// the new row's bottom.
 							csField.Height += preBitmapDis;
@@ -633,85 +633,85 @@ namespace DataReports
 						oFields2.Add(PF);
 					}
 				}
-				oPRow_pm.CrossSectionFields = oFields2;
+				oPRow.CrossSectionFields = oFields2;
 			}
 		}
 
-		private void ProcessTextLines_pm(ref PageField oField_pm, ref PageField nField_pm,
-			ref Font font_pm, ref string outputFormat_pm, float cutH, bool isRightToLeft)
+		private void ProcessTextLines(ref PageField oField, ref PageField nField,
+			ref Font font, ref string outputFormat, float cutH, bool isRightToLeft)
 		{
 			// 1/36 in margin on each side of the text; the wrap width and the usable cut height
 			// are both reduced by twice this value.
 			float textMargin = 1 / 36f;
-			TextLineBase[] lines_pm = oField_pm.TextLines;			
+			TextLineBase[] lines = oField.TextLines;			
 			//text field containts real data, don't need process ctrl's string value..
 
 			//compute lines and height
-			if(lines_pm == null)
+			if(lines == null)
 			{
-				object value = oField_pm.Value;
+				object value = oField.Value;
 				if(value != null) 
 				{
 					//from original propcess code...
-					string strOut = Helper.IsNullString( outputFormat_pm)?
-						value.ToString() : FormatValue(ref value, ref outputFormat_pm);
-					lines_pm = _processText_pm.Process(ref font_pm, ref strOut,
-						oField_pm.Width - 2 * textMargin, isRightToLeft);
+					string strOut = Helper.IsNullString( outputFormat)?
+						value.ToString() : FormatValue(ref value, ref outputFormat);
+					lines = _processText.Process(ref font, ref strOut,
+						oField.Width - 2 * textMargin, isRightToLeft);
 				}
 			}
 			//cut it
-			if(lines_pm != null)
+			if(lines != null)
 			{
 				TextLineBase tl;
-				float cy_pm = cutH - 2 * textMargin, Y = 0;
+				float cy = cutH - 2 * textMargin, Y = 0;
 				int i = 0;
-				for(; i < lines_pm.Length; i++)
+				for(; i < lines.Length; i++)
 				{
-					tl = lines_pm[i];
+					tl = lines[i];
 					// Counts the whole lines that fit above the cut; a partly fitting line moves
 					// entirely to the next page.
-					if(Y + tl.Height > cy_pm)
+					if(Y + tl.Height > cy)
 						break;
 					Y += tl.Height;
 				}
 				if(i > 0)
 				{
-					if(i < lines_pm.Length)
+					if(i < lines.Length)
 					{
-						oField_pm.TextLines = new TextLineBase[i];
-						Array.Copy(lines_pm, oField_pm.TextLines, i);
-						nField_pm.TextLines = new TextLineBase[lines_pm.Length - i];
-						Array.Copy(lines_pm, i, nField_pm.TextLines, 0, lines_pm.Length - i);
+						oField.TextLines = new TextLineBase[i];
+						Array.Copy(lines, oField.TextLines, i);
+						nField.TextLines = new TextLineBase[lines.Length - i];
+						Array.Copy(lines, i, nField.TextLines, 0, lines.Length - i);
 						Y = 0;
-						for(; i < lines_pm.Length; i++)
-							Y += lines_pm[i].Height;
+						for(; i < lines.Length; i++)
+							Y += lines[i].Height;
 						// The continuation takes the larger of the height its lines need and the
 						// space left in the original field below the cut.
-						if(Y > oField_pm.Height - cutH - 2 * textMargin)
-							nField_pm.Height = Y + textMargin;
+						if(Y > oField.Height - cutH - 2 * textMargin)
+							nField.Height = Y + textMargin;
 						else
-							nField_pm.Height = oField_pm.Height - cutH;
+							nField.Height = oField.Height - cutH;
 					}
 					else
 					{
-						oField_pm.TextLines = lines_pm;
-						nField_pm.Height = oField_pm.Height - cutH;
+						oField.TextLines = lines;
+						nField.Height = oField.Height - cutH;
 						// All lines fit above the cut; the clone keeps the remaining box height
 						// but prints nothing.
-						nField_pm.Value = string.Empty;
+						nField.Value = string.Empty;
 					}
-					oField_pm.Height = cutH + textMargin;
+					oField.Height = cutH + textMargin;
 				}
 				else
 				{
 					// Not even one line fits, so the original prints no text and all lines move to
 					// the continuation.
-					oField_pm.TextLines = ProcessText_zm.DummyLines;
+					oField.TextLines = ProcessText_zm.DummyLines;
 					Y = 0;
-					for(; i < lines_pm.Length; i++)
-						Y += lines_pm[i].Height;
-					nField_pm.TextLines = lines_pm;
-					nField_pm.Height = Y + textMargin;
+					for(; i < lines.Length; i++)
+						Y += lines[i].Height;
+					nField.TextLines = lines;
+					nField.Height = Y + textMargin;
 				}
 			}			
 		}
@@ -732,7 +732,7 @@ namespace DataReports
 					if(PSRF.IsSplit)
 					{
                         DocHelper DH = this;
-                        _RenderSR_pm.AddSRField(ref PSRF, ref DH);
+                        _RenderSR.AddSRField(ref PSRF, ref DH);
 					}
 					else
 					{
@@ -771,10 +771,10 @@ namespace DataReports
 			oFields.SortByIndex();
 		}
 
-		private void SetCrossSectionControls_pm(obtaDexReport rpt, ref mainPageRow mPRow_pm,
-			Section section_pm)
+		private void SetCrossSectionControls(obtaDexReport rpt, ref mainPageRow mPRow,
+			Section section)
 		{
-			mainPageField mfield_pm = null;
+			mainPageField mfield = null;
 			int index = 0;
 			float Y1 = 0, Y2 = 0;
 			CrossSectionVertex_zm bVertex = CrossSectionVertex_zm.None;
@@ -784,32 +784,32 @@ namespace DataReports
 			mainPageField[] mfields = new mainPageField[size];
 			for( int i = 0; i < size; i++ )
 			{
-				obtaDexControl ctrl_pm = controls[i];	
+				obtaDexControl ctrl = controls[i];	
 				Y1 = 0;
 				Y2 = 0;
 				bVertex = CrossSectionVertex_zm.None;
-				CrossSectionControl control = ctrl_pm as CrossSectionControl;
+				CrossSectionControl control = ctrl as CrossSectionControl;
 				if(control.StartSection == null || control.EndSection == null)
 					continue;
 				// Controls starting in a later section are skipped. Sections between the start and
 				// end get a full-height piece from 0 to the section height.
-				if(control.StartSection.index_zm > section_pm.index_zm)
+				if(control.StartSection.index_zm > section.index_zm)
 					continue;
-				else if(control.StartSection.index_zm < section_pm.index_zm)
+				else if(control.StartSection.index_zm < section.index_zm)
 					Y1 = 0;
 				//attention: ==..
-				else if(control.StartSection == section_pm)
+				else if(control.StartSection == section)
 				{
 					bVertex = CrossSectionVertex_zm.Top;
 					Y1 = control.StartPointY;
 				}
 				else continue;
-				if(control.EndSection.index_zm > section_pm.index_zm)
+				if(control.EndSection.index_zm > section.index_zm)
 				{
-					Y2 = section_pm.Height;
+					Y2 = section.Height;
 				}
 				//attention: ==
-				else if(control.EndSection == section_pm)
+				else if(control.EndSection == section)
 				{
 					// Vertex tells which ends of the control fall in this section: Top, Bottom,
 					// Both or None for a middle section.
@@ -818,27 +818,27 @@ namespace DataReports
 					Y2 = control.EndPointY;
 				}
 				else continue;
-				mainPageField.SetMainCrossSectionControl(ref mfield_pm, ref ctrl_pm);
-				mfield_pm.crossSectionField.Info.Vertex = bVertex;
-				mfield_pm.crossSectionField.bounddata = new BoundData(
+				mainPageField.SetMainCrossSectionControl(ref mfield, ref ctrl);
+				mfield.crossSectionField.Info.Vertex = bVertex;
+				mfield.crossSectionField.bounddata = new BoundData(
 					control.StartPointX, Y1, control.Width, Y2 - Y1, false);
 				// Sections with no matching control leave mCrossSectionFields unset, not an empty
 				// array.
-				mfields.SetValue(mfield_pm, index++);
+				mfields.SetValue(mfield, index++);
 			}
 			if(index > 0)
 			{
 				mainPageField[] nfields = mfields;
 				mfields = new mainPageField[index];
 				Array.Copy(nfields, mfields, index);
-				mPRow_pm.mCrossSectionFields = mfields;
+				mPRow.mCrossSectionFields = mfields;
 			}
 		}
 
 		internal void SetPageRows(Document doc, PageSRField PSrField, bool IsSubReport)
 		{
 			SectionCollection sections;
-			ArrayList groupFieldArr_pm = new ArrayList(5);
+			ArrayList groupFieldArr = new ArrayList(5);
 			int gLevel = -1;//grouping level
 			FieldsCollection fields, dbFields;
 			FieldSR fieldSR = null;
@@ -846,12 +846,12 @@ namespace DataReports
 			mainPageRow mPageFooter_pm = null;
 			mainPageRow mReportHeader_pm = null;
 			mainPageRow mReportFooter_pm = null;
-			mainPageField[] mDetailFields_pm = null;
+			mainPageField[] mDetailFields = null;
 			mainPageRows mPageRows_pm; 
 			int dIdx = 0;//detail index
 			mainPageRow mPageRow = null;
-			mainPageField mfield_pm = null;
-			mainPageField prevField_pm = null;
+			mainPageField mfield = null;
+			mainPageField prevField = null;
 			obtaDexReport report = null;
 			if(IsSubReport)
 			{
@@ -888,54 +888,54 @@ namespace DataReports
 					int fieldIndex = 0;
 					for(int cIdx = 0; cIdx < cCount; cIdx++)
 					{
-						obtaDexControl ctrl_pm = curControls[cIdx];
+						obtaDexControl ctrl = curControls[cIdx];
 						//convert the control'
-						ctrl_pm.ConvertToInch_zm();
-						if(ctrl_pm.Type == ControlType.TextBox)
+						ctrl.ConvertToInch_zm();
+						if(ctrl.Type == ControlType.TextBox)
 						{
-							mainPageField.SetMainTextField(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainTextField(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Label)
+						else if(ctrl.Type == ControlType.Label)
 						{
-							mainPageField.SetMainLabel(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainLabel(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Line)
+						else if(ctrl.Type == ControlType.Line)
 						{
-							mainPageField.SetMainLine(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainLine(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Picture)
+						else if(ctrl.Type == ControlType.Picture)
 						{
-							mainPageField.SetMainPicture(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainPicture(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.CheckBox)
+						else if(ctrl.Type == ControlType.CheckBox)
 						{
-							mainPageField.SetMainCheck(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainCheck(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Shape)
+						else if(ctrl.Type == ControlType.Shape)
 						{
-							mainPageField.SetMainShape(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainShape(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.RichTextField)
+						else if(ctrl.Type == ControlType.RichTextField)
 						{
-							RichTextField rtf = new RichTextField(ref ctrl_pm);
-							mainPageField.SetMainRichText(ref mfield_pm, ref rtf);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							RichTextField rtf = new RichTextField(ref ctrl);
+							mainPageField.SetMainRichText(ref mfield, ref rtf);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Barcode)
+						else if(ctrl.Type == ControlType.Barcode)
 						{
-							mainPageField.SetMainBarcode(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainBarcode(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Chart)
+						else if(ctrl.Type == ControlType.Chart)
 						{
-							mainPageField.SetMainChart(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainChart(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
 					}
 					mPageRow.Trim( fieldIndex );
@@ -949,7 +949,7 @@ namespace DataReports
 					{
 						Detail det = (Detail)section;
 						MultiColumn mC = det.MultiColumn;
-						mC.ConvertToInch_zm();
+						mC.ConvertToInch();
 						if(mC.ColumnCount > 1)
 							MC = true;
 					}
@@ -959,20 +959,20 @@ namespace DataReports
 					// field row.
 					section.Controls.SortByTop(out curControls);
 					mPageRow = new mainPageRow(ref section, curControls.Length);
-					PageRow pRow_pm = mPageRow.PRow;
+					PageRow pRow = mPageRow.PRow;
 					int fxIdx = 0, fieldIndex = 0;
 					bool isDetail = true;
 					if(secType == SectionType.GroupHeader)
 					{
 						GroupHeader GH = (GroupHeader)section;
-						string[] gtmpFields_pm = GH.GroupFields;
-						if(gtmpFields_pm != null && gtmpFields_pm.Length != 0)
+						string[] gtmpFields = GH.GroupFields;
+						if(gtmpFields != null && gtmpFields.Length != 0)
 						{
-							for(int gi = 0; gi < gtmpFields_pm.Length; gi++)
+							for(int gi = 0; gi < gtmpFields.Length; gi++)
 							{
-								obtaDexField df = fields[gtmpFields_pm[gi]];
+								obtaDexField df = fields[gtmpFields[gi]];
 								if(df != null)
-									groupFieldArr_pm.Add( new GroupField(ref df));
+									groupFieldArr.Add( new GroupField(ref df));
 							}
 							// An explicit group field list replaces grouping by bound textboxes,
 							// so such textboxes are then not added as group fields.
@@ -984,15 +984,15 @@ namespace DataReports
 					int sCount = section.Controls.Count;
 					for(int cIdx = 0; cIdx < sCount; cIdx++)
 					{
-						obtaDexControl ctrl_pm = curControls[cIdx];
+						obtaDexControl ctrl = curControls[cIdx];
 						//convert the control'
-						ctrl_pm.ConvertToInch_zm();
+						ctrl.ConvertToInch_zm();
 						if(MC)
 						{
- 							if(ctrl_pm.Type == ControlType.Line)
+ 							if(ctrl.Type == ControlType.Line)
  							{
  								float left, right;
- 								obtaDexLine temp = (obtaDexLine)ctrl_pm;
+ 								obtaDexLine temp = (obtaDexLine)ctrl;
                                 if (temp.X1 < temp.X2)
  								{
  									left = temp.X1;
@@ -1013,16 +1013,16 @@ namespace DataReports
 							}
 							else
 							{
-								if(Top == -1 || Top > ctrl_pm.Left)
-									Top = ctrl_pm.Left;
-								if(Right == -1 || Right < ctrl_pm.Left + ctrl_pm.Width)
-									Right = ctrl_pm.Left + ctrl_pm.Width;
+								if(Top == -1 || Top > ctrl.Left)
+									Top = ctrl.Left;
+								if(Right == -1 || Right < ctrl.Left + ctrl.Width)
+									Right = ctrl.Left + ctrl.Width;
 							}
 						}
-						if(ctrl_pm.Type == ControlType.TextBox)
+						if(ctrl.Type == ControlType.TextBox)
 						{
-							mainPageField.SetMainTextField(ref mfield_pm, ref ctrl_pm);
-							TextBoxField textField = mfield_pm.tbxField;
+							mainPageField.SetMainTextField(ref mfield, ref ctrl);
+							TextBoxField textField = mfield.tbxField;
 							//special for textfield...
 							obtaDexTextBox txt = textField.Info.TextBox;
 							if(!Helper.IsNullString(txt.DataField))
@@ -1033,14 +1033,14 @@ namespace DataReports
 									// Each bound control gets its own field, named control.field,
 									// so two controls on one data field keep separate values and
 									// summaries.
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									TextBoxInfo textInfo = textField.Info;
 									textInfo.Field = newField;
 									if(secType == SectionType.GroupHeader)
 									{
 										if(isDetail)
-											groupFieldArr_pm.Add(new GroupField(ref newField ));
+											groupFieldArr.Add(new GroupField(ref newField ));
 										txt.Field = newField;
 									}
 									else if(secType == SectionType.GroupFooter || 
@@ -1062,89 +1062,89 @@ namespace DataReports
 								}
 							}
 							
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Label)
+						else if(ctrl.Type == ControlType.Label)
 						{
-							mainPageField.SetMainLabel(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainLabel(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Line)
+						else if(ctrl.Type == ControlType.Line)
 						{
-							mainPageField.SetMainLine(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainLine(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Picture)
+						else if(ctrl.Type == ControlType.Picture)
 						{
-							mainPageField.SetMainPicture(ref mfield_pm, ref ctrl_pm);
-							PictureInfo PInfo = mfield_pm.picField.Info;
+							mainPageField.SetMainPicture(ref mfield, ref ctrl);
+							PictureInfo PInfo = mfield.picField.Info;
 							obtaDexPicture picture = PInfo.Picture;
 							if(picture.DataField != null)
 							{
 								obtaDexField df = fields[picture.DataField];
 								if(df != null)
 								{
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									PInfo.Field = newField;
 									picture.Field = newField;
 								}
 							}
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.CheckBox)
+						else if(ctrl.Type == ControlType.CheckBox)
 						{
-							mainPageField.SetMainCheck(ref mfield_pm, ref ctrl_pm);
-							CheckBoxInfo CInfo = mfield_pm.cbxField.Info;
+							mainPageField.SetMainCheck(ref mfield, ref ctrl);
+							CheckBoxInfo CInfo = mfield.cbxField.Info;
 							obtaDexCheckBox check = CInfo.CheckBox;
 							if(check.DataField != null)
 							{
 								obtaDexField df = fields[check.DataField];
 								if(df != null)
 								{
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									CInfo.Field = newField;
 									check.Field = newField;
 								}
 							}
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Shape)
+						else if(ctrl.Type == ControlType.Shape)
 						{
-							mainPageField.SetMainShape(ref mfield_pm, ref ctrl_pm);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mainPageField.SetMainShape(ref mfield, ref ctrl);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.PageBreak)
+						else if(ctrl.Type == ControlType.PageBreak)
 						{
 							pgSeted = true;
 							if(!IsSubReport)
 							{
-								mainPageField.SetMainPageBreak(ref mfield_pm, ref ctrl_pm);
-								mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex);
-								if(pRow_pm.Type == SectionType.Detail)
+								mainPageField.SetMainPageBreak(ref mfield, ref ctrl);
+								mPageRow.mPageFields.SetValue(mfield, fieldIndex);
+								if(pRow.Type == SectionType.Detail)
 								{
 									doc.IsPageBreakDetail = true;
 									MC = false; //PageBreak in Detail don't Multicolumn
 								}
-								else if(pRow_pm.Type == SectionType.GroupHeader || 
-									pRow_pm.Type == SectionType.GroupFooter)
+								else if(pRow.Type == SectionType.GroupHeader || 
+									pRow.Type == SectionType.GroupFooter)
 									doc.IsPageBreakGroup = true;
 								fieldIndex++;
 							}
 							else continue;
 						}
-						else if(ctrl_pm.Type == ControlType.SubReport)
+						else if(ctrl.Type == ControlType.SubReport)
 						{
-							PageSRField SRfield = new PageSRField(ref ctrl_pm);	
-							mainPageField.SetMainSubReport(ref mfield_pm, ref SRfield);
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex);
+							PageSRField SRfield = new PageSRField(ref ctrl);	
+							mainPageField.SetMainSubReport(ref mfield, ref SRfield);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex);
 							fieldIndex++;
 						}
-						else if(ctrl_pm.Type == ControlType.RichTextField)
+						else if(ctrl.Type == ControlType.RichTextField)
 						{
-							RichTextField RTField = new RichTextField(ref ctrl_pm, ref fields);	
-							mainPageField.SetMainRichText(ref mfield_pm, ref RTField);
+							RichTextField RTField = new RichTextField(ref ctrl, ref fields);	
+							mainPageField.SetMainRichText(ref mfield, ref RTField);
 							RichTextInfo rtInfo = RTField.Info;
 							obtaDexRichText rtf = rtInfo.RichText;
 							if(rtf.DataField != null)
@@ -1152,65 +1152,65 @@ namespace DataReports
 								obtaDexField df = fields[rtf.DataField];
 								if(df != null)
 								{
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									rtInfo.Field = newField;
 									rtf.Field = newField;
 								}
 							}
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex);
 							fieldIndex++;
 						}
-						else if(ctrl_pm.Type == ControlType.Barcode)
+						else if(ctrl.Type == ControlType.Barcode)
 						{
-							mainPageField.SetMainBarcode(ref mfield_pm, ref ctrl_pm);
-							BarcodeInfo BInfo = mfield_pm.barField.Info;
+							mainPageField.SetMainBarcode(ref mfield, ref ctrl);
+							BarcodeInfo BInfo = mfield.barField.Info;
 							obtaDexBarcode barcode = BInfo.Barcode;
 							if(barcode.DataField != null)
 							{
 								obtaDexField df = fields[barcode.DataField];
 								if(df != null)
 								{
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									BInfo.Field = newField;
 									barcode.Field = newField;
 								}
 							}
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
-						else if(ctrl_pm.Type == ControlType.Chart)
+						else if(ctrl.Type == ControlType.Chart)
 						{
-							mainPageField.SetMainChart(ref mfield_pm, ref ctrl_pm);
-							ChartInfo CInfo = mfield_pm.chartField.Info;
+							mainPageField.SetMainChart(ref mfield, ref ctrl);
+							ChartInfo CInfo = mfield.chartField.Info;
 							obtaDexChart chart = CInfo.Chart;
 							if(chart.DataField != null)
 							{
 								obtaDexField df = fields[chart.DataField];
 								if(df != null)
 								{
-									obtaDexField newField = new obtaDexField(ctrl_pm.Name + "." + df.Name, df);
+									obtaDexField newField = new obtaDexField(ctrl.Name + "." + df.Name, df);
 									dbFields.Add(newField);
 									CInfo.Field = newField;
 									chart.Field = newField;
 								}
 							}
-							mPageRow.mPageFields.SetValue(mfield_pm, fieldIndex++);
+							mPageRow.mPageFields.SetValue(mfield, fieldIndex++);
 						}
 						// The first control starts field row 0; every later one is placed by
 						// SetFRIndex against the previous control.
 						if(cIdx == 0)
 						{
-							pRow_pm.Info.FieldRowLimit.Add(
-								mfield_pm.PF.bounddata.Y + mfield_pm.PF.bounddata.Height);
+							pRow.Info.FieldRowLimit.Add(
+								mfield.PF.bounddata.Y + mfield.PF.bounddata.Height);
 							//record prv control..
-							prevField_pm = mfield_pm;
+							prevField = mfield;
 						}
 						else
 						{
-							DocHelper.SetFRIndex(ref prevField_pm, ref mfield_pm,
-								ref pRow_pm.Info.FieldRowLimit);
-							prevField_pm = mfield_pm;
+							DocHelper.SetFRIndex(ref prevField, ref mfield,
+								ref pRow.Info.FieldRowLimit);
+							prevField = mfield;
 						}
 					}
 					mPageRow.TrimFxTextField(fxIdx);
@@ -1219,13 +1219,13 @@ namespace DataReports
 					if(secType == SectionType.GroupHeader)
 					{
 						mPageRows_pm.Add(mPageRow);
-						pRow_pm.Info.AddGroupField(groupFieldArr_pm, gLevel);
+						pRow.Info.AddGroupField(groupFieldArr, gLevel);
 						// gLevel is passed as the previous level to the next group header, so
 						// nested headers build on the outer ones.
-						gLevel = groupFieldArr_pm.Count - 1;
+						gLevel = groupFieldArr.Count - 1;
 						if(!pgSeted)
 						{
-							GroupHeader GH = pRow_pm.Info.GH;
+							GroupHeader GH = pRow.Info.GH;
 							if(GH.RepeatAllPages)
 							{
 								doc.groupRepeatList.UpdateKey( GH.Name );
@@ -1239,7 +1239,7 @@ namespace DataReports
 						// This index expression locates the group header row paired with this
 						// footer; it depends on the order rows were added to mPageRows_pm.
 						PageRow grow = mPageRows_pm[dIdx - mPageRows_pm.Count+1+dIdx].PRow; 
-						pRow_pm.Info.ParentGHInfo = grow.Info;
+						pRow.Info.ParentGHInfo = grow.Info;
 					}
 					else if(secType == SectionType.ReportHeader)
 						mReportHeader_pm = mPageRow;
@@ -1247,7 +1247,7 @@ namespace DataReports
 						mReportFooter_pm = mPageRow;
 					else if(secType == SectionType.Detail)
 					{
-						mDetailFields_pm = mPageRow.mPageFields;
+						mDetailFields = mPageRow.mPageFields;
 						mPageRows_pm.Add(mPageRow);
 						dIdx = mPageRows_pm.Count - 1;
 						if(MC)
@@ -1258,13 +1258,13 @@ namespace DataReports
 				}
 				// Cross-section pieces are built for every section, including page header and
 				// footer.
-				SetCrossSectionControls_pm(report, ref mPageRow, section);
+				SetCrossSectionControls(report, ref mPageRow, section);
 			}//end for
-			//special process for crosssectionfield(textfield):notice mDetailFields_pm and summary calculate
-			if(mDetailFields_pm != null && 
+			//special process for crosssectionfield(textfield):notice mDetailFields and summary calculate
+			if(mDetailFields != null && 
 				mPageFooter_pm != null && mPageFooter_pm.mPageFields.Length > 0)
 			{
-				SetFxTextFieldPF(ref mPageFooter_pm, ref mDetailFields_pm, fields);
+				SetFxTextFieldPF(ref mPageFooter_pm, ref mDetailFields, fields);
 			}
 			if(!IsSubReport)
 			{
@@ -1273,7 +1273,7 @@ namespace DataReports
 				doc.mReportHeader = mReportHeader_pm;
 				doc.mReportFooter = mReportFooter_pm;
 				doc.mPageRows = mPageRows_pm;
-				doc.GroupFields = SetGroupFields_pm(groupFieldArr_pm);
+				doc.GroupFields = SetGroupFields(groupFieldArr);
 			}
 			else
 			{
@@ -1282,11 +1282,11 @@ namespace DataReports
 				fieldSR.mReportHeader = mReportHeader_pm;
 				fieldSR.mReportFooter = mReportFooter_pm;
 				fieldSR.mPageRows = mPageRows_pm;
-				fieldSR.GroupFields = SetGroupFields_pm(groupFieldArr_pm);
+				fieldSR.GroupFields = SetGroupFields(groupFieldArr);
 			}
 		}
 
-		private GroupField[] SetGroupFields_pm(ArrayList groupFields_pm)
+		private GroupField[] SetGroupFields(ArrayList groupFields_pm)
 		{
 			if(groupFields_pm != null && groupFields_pm.Count > 0)
 			{
@@ -1304,14 +1304,14 @@ namespace DataReports
 		 * fieldPageRow summaryStr..., especfield in FieldTextBox< who need fx process >
 		 * roll back and find the controle textbox has same datafield of fx textbox
 		 */
-		internal void SetFxTextFieldPF(ref mainPageRow mPFRow_pm,
-			ref mainPageField[] mDetailFields_pm, FieldsCollection fields_pm)
+		internal void SetFxTextFieldPF(ref mainPageRow mPFRow,
+			ref mainPageField[] mDetailFields, FieldsCollection fields)
 		{
 			obtaDexField dfield, newField;
 			TextBoxInfo fxInfo;
 			string datafield;
 			int nSize = 0;
-			mainPageField[] pFields = mPFRow_pm.mPageFields;
+			mainPageField[] pFields = mPFRow.mPageFields;
 			FxTextFieldPF[] fxfields = new FxTextFieldPF[pFields.Length];
 			foreach(mainPageField mPfield in pFields)
 			{
@@ -1322,25 +1322,25 @@ namespace DataReports
 					datafield = txt.DataField;
 					if((int)txt.SummaryFunc != 0 && !Helper.IsNullString(datafield))
 					{
-						dfield = fields_pm[datafield];
+						dfield = fields[datafield];
 						if(dfield != null)
 						{
-							foreach(mainPageField detailm_pm in mDetailFields_pm)
+							foreach(mainPageField detailm in mDetailFields)
 							{
 								// Labels, lines and other controls have no text box field, and an
 								// unbound text box has no data field.
-								newField = (detailm_pm.cType == ControlType.TextBox && detailm_pm.tbxField.Info.Field != null)
-									? detailm_pm.tbxField.Info.Field.dbField : null;
+								newField = (detailm.cType == ControlType.TextBox && detailm.tbxField.Info.Field != null)
+									? detailm.tbxField.Info.Field.dbField : null;
 								// A footer summary is paired with the first detail textbox bound
 								// to the same data field, and that field is marked Stored so its
 								// values are kept for aggregation.
-								if(detailm_pm.cType == ControlType.TextBox && dfield == newField)
+								if(detailm.cType == ControlType.TextBox && dfield == newField)
 								{
 									newField.Stored = true;
 									fxInfo.Field = newField;
 									FxTextFieldPF fxField = new FxTextFieldPF();
 									fxField.tbxField = mPfield.tbxField;
-									fxField.DetailControl = detailm_pm.tbxField.control;
+									fxField.DetailControl = detailm.tbxField.control;
 									fxfields.SetValue(fxField, nSize++);
 									break;
 								}
@@ -1357,17 +1357,17 @@ namespace DataReports
 					fxfields = new FxTextFieldPF[nSize];
 					Array.Copy(fxfieldsrc, fxfields, nSize);
 				}
-				mPFRow_pm.fxTextFieldPF = fxfields;
+				mPFRow.fxTextFieldPF = fxfields;
 			}
 		}
 
-		internal static void CalSummaryRunning(ref mainPageRow mPageRow, bool reset_pm)
+		internal static void CalSummaryRunning(ref mainPageRow mPageRow, bool reset)
 		{
 			TextBoxField[] fxfields = mPageRow.FxTextFields;
 			foreach(TextBoxField fxfield in fxfields)
 			{
 				//fxfield is CalSummaryRunning
-				object obj_pm;
+				object obj;
 				obtaDexTextBox txt = fxfield.Info.TextBox;
 				SummaryRunning runtSum = txt.SummaryRunning;
 				AggregateType summaryFunc = txt.SummaryFunc;
@@ -1381,17 +1381,17 @@ namespace DataReports
 					{
 						// On the first detail of a group a group running total restarts from this
 						// record alone: 1 or 0 for Count, the raw value for Sum.
-						obj_pm = (summaryFunc == AggregateType.Count) ? ((txt.IgnoreNullValue &&
+						obj = (summaryFunc == AggregateType.Count) ? ((txt.IgnoreNullValue &&
 							(dfield.Value == null || dfield.Value == DBNull.Value)) ? (object)0  : (object)1) : dfield.Value;
 					}
 					else
 					{
-						object cur_obj_pm = fxfield.Info.memValue;
-						object dif_obj_pm = dfield.Value;
+						object cur_obj = fxfield.Info.memValue;
+						object dif_obj = dfield.Value;
 						//for bug#903 --if the value is not a string, ..
 						if(summaryFunc != AggregateType.Count && 
 							(dfield.Typecode == TypeCode.String || dfield.Typecode == TypeCode.DateTime))
-						{ obj_pm = dif_obj_pm; }
+						{ obj = dif_obj; }
 						else
 						{
 							try
@@ -1399,8 +1399,8 @@ namespace DataReports
 								//for bug#659
 								if(summaryFunc == AggregateType.Count)
 								{
-									obj_pm = 
-										(cur_obj_pm == null ? 0 : (int)cur_obj_pm) + 
+									obj = 
+										(cur_obj == null ? 0 : (int)cur_obj) + 
 										((txt.IgnoreNullValue && (dfield.Value == null || dfield.Value == DBNull.Value)) ? 0 : 1);
 								}
 								else
@@ -1409,54 +1409,54 @@ namespace DataReports
 									// mismatch or null throws and the catch falls back to the
 									// current value.
 									if(dfield.Typecode == TypeCode.Int32)
-										obj_pm = (int)cur_obj_pm + (int)dif_obj_pm;
+										obj = (int)cur_obj + (int)dif_obj;
 									else if(dfield.Typecode == TypeCode.Single)
-										obj_pm = (float)cur_obj_pm + (float)dif_obj_pm;
+										obj = (float)cur_obj + (float)dif_obj;
 									else if(dfield.Typecode == TypeCode.Decimal)
-										obj_pm = (decimal)cur_obj_pm + (decimal)dif_obj_pm;
+										obj = (decimal)cur_obj + (decimal)dif_obj;
 									else if(dfield.Typecode == TypeCode.Double)
-										obj_pm = (double)cur_obj_pm + (double)dif_obj_pm;
+										obj = (double)cur_obj + (double)dif_obj;
 									else if(dfield.Typecode == TypeCode.Empty)
 										//empty--nullfield--but can t add and sum..
-										obj_pm = dif_obj_pm;
+										obj = dif_obj;
 									else
-										obj_pm = dif_obj_pm;
+										obj = dif_obj;
 								}
 							}
 							catch 
 							{
 								//if can't add and sum
-								obj_pm = dif_obj_pm;
+								obj = dif_obj;
 							}
 						}
 					}
-					dfield.Value = obj_pm;
+					dfield.Value = obj;
 					// With reset, the stored total starts again from 0 while the displayed value
 					// keeps this record's result.
-					fxfield.Info.memValue = reset_pm ? (object)0 : obj_pm;
+					fxfield.Info.memValue = reset ? (object)0 : obj;
 				}
 			}
 		}
 
-		internal void RunFx(ref TextBoxField[] fxTextFields_pm, int index_pm, int endIndex_pm)
+		internal void RunFx(ref TextBoxField[] fxTextFields, int index, int endIndex)
 		{
 			TextBoxInfo fInfo;
-			foreach(TextBoxField fxField_pm in fxTextFields_pm)
+			foreach(TextBoxField fxField in fxTextFields)
 			{
-				if(fxField_pm.Type==ControlType.TextBox)
+				if(fxField.Type==ControlType.TextBox)
 				{
-					fInfo = fxField_pm.Info;
+					fInfo = fxField.Info;
 					obtaDexTextBox txt = fInfo.TextBox;
-					// Each summary is computed over records index_pm to endIndex_pm of its bound
+					// Each summary is computed over records index to endIndex of its bound
 					// field.
-					txt.Value = fInfo.Field.Aggregate(index_pm, endIndex_pm, txt.SummaryFunc);
+					txt.Value = fInfo.Field.Aggregate(index, endIndex, txt.SummaryFunc);
 				}
 			}
 		}
 
 		internal void Dispose()
 		{
-			_RenderSR_pm = null;
+			_RenderSR = null;
 		}
 	}
 }

@@ -11,18 +11,18 @@ namespace DataReports
 {
     public class Document
     {
-        private String _Name_pm;
-        private float _mLeft_pm;
-        private float _mRight_pm;
-        private float _mTop_pm;
-        private float _mBottom_pm;
-        private float _PRTop_pm;
-        private float _PRBottom_pm;
-        private float _PRHeight_pm;
-        private float _PRWidth_pm;
-        private float _ReportWidth_pm;
+        private String _Name;
+        private float _mLeft;
+        private float _mRight;
+        private float _mTop;
+        private float _mBottom;
+        private float _PRTop;
+        private float _PRBottom;
+        private float _PRHeight;
+        private float _PRWidth;
+        private float _ReportWidth;
         private Graphics g;
-        private DocHelper _Hfx_pm;
+        private DocHelper _Hfx;
 
         internal SectionCollection Sections;
         internal bool IsPageBreakDetail;
@@ -35,47 +35,47 @@ namespace DataReports
         internal GroupField[] GroupFields;
         internal bool isGroupRepeatAllPage;
         internal GroupRepeatList groupRepeatList;
-        private obtaDexReport _Report_pm;
-        private PagesCollection _Pages_pm;
-        private bool _IsFetched_pm;
-        private int _cRowIndex_pm;
-        private DataManager _dataManager_pm;
+        private obtaDexReport _Report;
+        private PagesCollection _Pages;
+        private bool _IsFetched;
+        private int _cRowIndex;
+        private DataManager _dataManager;
 
-        private ScriptEngine _sEngine_pm;
-        private int _AddRowPageIndex_pm;
-        private PrintDocumentEx _printDocEx_pm;
-        private int _startIdxPH_pm = 0;
+        private ScriptEngine _sEngine;
+        private int _AddRowPageIndex;
+        private PrintDocumentEx _printDocEx;
+        private int _startIdxPH = 0;
         public static String ApplicationBinDirectory;
         internal BookmarkNode bookmarkNode;
-        private BookmarkNode[] _curBookmarkNodes_pm;
-        private int _bookmarkNodeIdx_pm;
+        private BookmarkNode[] _curBookmarkNodes;
+        private int _bookmarkNodeIdx;
         internal PageInitializeArgs pageInitializeArgs = null;
         private float minCutHeight = 0.4f;
         private SectionContext sc = new SectionContext();
-        private bool _IsSetFmSR_pm = false;
+        private bool _IsSetFmSR = false;
 
-        public Document(obtaDexReport report_pm)
+        public Document(obtaDexReport report)
         {
             this.GroupFields = null;
             this.Sections = new SectionCollection();
-            this._Pages_pm = new PagesCollection();
-            this._sEngine_pm = new ScriptEngine();
-            this._Report_pm = report_pm;
-            this._printDocEx_pm = new PrintDocumentEx(this);
+            this._Pages = new PagesCollection();
+            this._sEngine = new ScriptEngine();
+            this._Report = report;
+            this._printDocEx = new PrintDocumentEx(this);
             this.isGroupRepeatAllPage = false;
             this.groupRepeatList = new GroupRepeatList();
-            this.SetBookmarkTemplate_pm();         
+            this.SetBookmarkTemplate();         
         }
 
-        private void SetBookmarkTemplate_pm()
+        private void SetBookmarkTemplate()
         {
             // Templates are attached to their target controls only once. Each template's level is
             // its position in the list.
-            if (_Report_pm == null || _Report_pm.bookmarkIntialized) return;
+            if (_Report == null || _Report.bookmarkIntialized) return;
 
             int level = 0;
 
-            foreach (Bookmark bm in _Report_pm.BookmarkTemplates)
+            foreach (Bookmark bm in _Report.BookmarkTemplates)
             {
                 bm.level = level++;
                 obtaDexControl control = bm.Target;
@@ -88,10 +88,10 @@ namespace DataReports
                 control.bookmarks.Add(bm);
             }
 
-            SetHasBookmarkFlag_pm(_Report_pm);
+            SetHasBookmarkFlag(_Report);
         }
 
-        private bool SetHasBookmarkFlag_pm(obtaDexReport rpt)
+        private bool SetHasBookmarkFlag(obtaDexReport rpt)
         {
             bool flag = false;
 
@@ -118,7 +118,7 @@ namespace DataReports
                     {
                         // A section is flagged when any control in it, or inside a nested
                         // subreport, carries a bookmark.
-                        if (SetHasBookmarkFlag_pm(((obtaDexSubReport)control).Report))
+                        if (SetHasBookmarkFlag(((obtaDexSubReport)control).Report))
                         {
                             flag = true;
                             section.hasBookmark = true;
@@ -133,54 +133,54 @@ namespace DataReports
         public void SetBookmark()
         {
             // The tree is built once, after the pages exist. Later calls return at once.
-            if ((bookmarkNode != null) || (_Report_pm == null) || (_Report_pm.bookmarkTemplates == null) || (_Report_pm.bookmarkTemplates.Count == 0)) return;
+            if ((bookmarkNode != null) || (_Report == null) || (_Report.bookmarkTemplates == null) || (_Report.bookmarkTemplates.Count == 0)) return;
 
-            bookmarkNode = new BookmarkNode(0, _Report_pm.bookmarkTitle, 1, new RectangleF(1, 1, 1, 1), null);
+            bookmarkNode = new BookmarkNode(0, _Report.bookmarkTitle, 1, new RectangleF(1, 1, 1, 1), null);
             float top = 0;
-            float left = _mLeft_pm * 96f;
+            float left = _mLeft * 96f;
             // This holds the most recent node for each template level except the deepest, which
             // never has children. With one template there is no nesting, so it is null.
-            _curBookmarkNodes_pm = (_Report_pm.bookmarkTemplates.Count == 1) ? null : new BookmarkNode[_Report_pm.bookmarkTemplates.Count - 1];
-            _bookmarkNodeIdx_pm = 0;
+            _curBookmarkNodes = (_Report.bookmarkTemplates.Count == 1) ? null : new BookmarkNode[_Report.bookmarkTemplates.Count - 1];
+            _bookmarkNodeIdx = 0;
 
-            for (int i = 0; i < _Pages_pm.Count; i++)
+            for (int i = 0; i < _Pages.Count; i++)
             {
-                Page page = _Pages_pm.GetPage(i);
+                Page page = _Pages.GetPage(i);
                 if (page.PageHeaderRow != null)
                 {
-                    SetBookmarkRow_pm(i + 1, page.PageHeaderRow, top, left, true);
+                    SetBookmarkRow(i + 1, page.PageHeaderRow, top, left, true);
                 }
 
                 foreach (PageRow pagerow in page.PageRows)
                 {
-                    SetBookmarkRow_pm(i + 1, pagerow, top, left, true);
+                    SetBookmarkRow(i + 1, pagerow, top, left, true);
                 }
 
                 if (page.PageFooterRow != null)
                 {
-                    SetBookmarkRow_pm(i + 1, page.PageFooterRow, top, left, true);
+                    SetBookmarkRow(i + 1, page.PageFooterRow, top, left, true);
                 }
             }
         }
 
-        private void SetBookmarkRow_pm(int pageIndex, PageRow pagerow_pm, float top_pm, float left_pm, bool scaleXY_pm)
+        private void SetBookmarkRow(int pageIndex, PageRow pagerow, float top, float left, bool scaleXY)
         {
             const float K = 96f;
             float scale = obtaDexGraphics_zm.GetScaleDpi();
             RectangleF bound;
 
-            Section section = pagerow_pm.Info.S;
-            if (!pagerow_pm.Visible || !section.hasBookmark) return;
+            Section section = pagerow.Info.S;
+            if (!pagerow.Visible || !section.hasBookmark) return;
 
             // Positions convert from inches to device pixels at 96 per inch times the display
             // scale. For example, 1.5 inches at scale 1.25 gives 180.
-            RectangleF prrb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1), top_pm * ((scaleXY_pm) ? scale : 1) + pagerow_pm.Top * K * scale, this._ReportWidth_pm * K * scale, pagerow_pm.Height * K * scale);
+            RectangleF prrb = new RectangleF(left * ((scaleXY) ? scale : 1), top * ((scaleXY) ? scale : 1) + pagerow.Top * K * scale, this._ReportWidth * K * scale, pagerow.Height * K * scale);
             List<Bookmark> bookmarks = null;
 
-            if (pagerow_pm.CrossSectionFields != null && pagerow_pm.CrossSectionFields.Count > 0)
+            if (pagerow.CrossSectionFields != null && pagerow.CrossSectionFields.Count > 0)
             {
                 CrossSectionField f = null;
-                foreach (PageField pf in pagerow_pm.CrossSectionFields)
+                foreach (PageField pf in pagerow.CrossSectionFields)
                 {
                     bookmarks = pf.control.bookmarks;
                     if (!pf.visible || bookmarks == null) continue;
@@ -192,15 +192,15 @@ namespace DataReports
                     // bottom of the row.
                     if (vertex == CrossSectionVertex_zm.Top || vertex == CrossSectionVertex_zm.None)
                     {
-                        h = pagerow_pm.Height - f.Y;
+                        h = pagerow.Height - f.Y;
                     }
 
-                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + f.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
-                    AddBookmarkNode_pm(ref bookmarks, pageIndex, f.Value, bound);
+                    bound = new RectangleF(left * ((scaleXY) ? scale : 1) + f.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
+                    AddBookmarkNode(ref bookmarks, pageIndex, f.Value, bound);
                 }
             }
 
-            foreach (PageField pf in pagerow_pm.PFields)
+            foreach (PageField pf in pagerow.PFields)
             {
                 if (!pf.visible) continue;
 
@@ -212,30 +212,30 @@ namespace DataReports
                     PageSRField srf = (PageSRField)pf;
 
                     obtaDexSubReport subreport = srf.FieldSR.SR;
-                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + srf.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + srf.Y) * K * scale, (subreport.Width) * K * scale, srf.Height * K * scale);
+                    bound = new RectangleF(left * ((scaleXY) ? scale : 1) + srf.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + srf.Y) * K * scale, (subreport.Width) * K * scale, srf.Height * K * scale);
                     if (bookmarks != null)
                     {
-                        AddBookmarkNode_pm(ref bookmarks, pageIndex, pf.Value, bound);
+                        AddBookmarkNode(ref bookmarks, pageIndex, pf.Value, bound);
                     }
 
                     foreach (PageRow partPageRow in srf.pageRows)
                     {
                         // The flag is false here, so subreport rows use the already scaled bound
                         // of the field as their origin.
-                        SetBookmarkRow_pm(pageIndex, partPageRow, bound.Top, bound.Left, false);
+                        SetBookmarkRow(pageIndex, partPageRow, bound.Top, bound.Left, false);
                     }
                 }
                 else
                 {
                     if (bookmarks == null) continue;
 
-                    bound = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pf.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pf.Y) * K * scale, pf.Width * K * scale, pf.Height * K * scale);
-                    AddBookmarkNode_pm(ref bookmarks, pageIndex, pf.Value, bound);
+                    bound = new RectangleF(left * ((scaleXY) ? scale : 1) + pf.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + pf.Y) * K * scale, pf.Width * K * scale, pf.Height * K * scale);
+                    AddBookmarkNode(ref bookmarks, pageIndex, pf.Value, bound);
                 }
             }
         }
 
-        private void AddBookmarkNode_pm(ref List<Bookmark> bookmarks, int pageIndex, object value, RectangleF bound)
+        private void AddBookmarkNode(ref List<Bookmark> bookmarks, int pageIndex, object value, RectangleF bound)
         {
             BookmarkNode pn = null;
             BookmarkNode node = null;
@@ -245,24 +245,24 @@ namespace DataReports
                 pn = null;
                 node = null;
 
-                if (_curBookmarkNodes_pm != null)
+                if (_curBookmarkNodes != null)
                 {
-                    int maxLevelIdx = (bm.level < _curBookmarkNodes_pm.Length) ? bm.level : bm.level;
+                    int maxLevelIdx = (bm.level < _curBookmarkNodes.Length) ? bm.level : bm.level;
                     for (int i = 0; i < maxLevelIdx; i++)
                     {
                         // Missing parent levels are created from their template, attached to the
                         // nearest existing ancestor and set on the current page, so every bookmark
                         // has a full parent chain.
-                        node = _curBookmarkNodes_pm[i];
+                        node = _curBookmarkNodes[i];
                         if (node != null)
                         {
                             pn = node;
                         }
                         else
                         {
-                            Bookmark pbm = _Report_pm.BookmarkTemplates[i];
-                            node = new BookmarkNode(_bookmarkNodeIdx_pm++, pbm.Text, pageIndex, RectangleF.Empty, pbm);
-                            _curBookmarkNodes_pm[i] = node;
+                            Bookmark pbm = _Report.BookmarkTemplates[i];
+                            node = new BookmarkNode(_bookmarkNodeIdx++, pbm.Text, pageIndex, RectangleF.Empty, pbm);
+                            _curBookmarkNodes[i] = node;
 
                             if (pn == null)
                             {
@@ -279,7 +279,7 @@ namespace DataReports
                 }
 
                 // A null value gives an empty title.
-                node = new BookmarkNode(_bookmarkNodeIdx_pm++, value != null ? value.ToString() : string.Empty, pageIndex, bound, bm);
+                node = new BookmarkNode(_bookmarkNodeIdx++, value != null ? value.ToString() : string.Empty, pageIndex, bound, bm);
                 if (pn != null)
                 {
                     pn.Nodes.Add(node);
@@ -289,16 +289,16 @@ namespace DataReports
                     bookmarkNode.Nodes.Add(node);
                 }
 
-                if (_curBookmarkNodes_pm != null)
+                if (_curBookmarkNodes != null)
                 {
-                    if (bm.level < _curBookmarkNodes_pm.Length) _curBookmarkNodes_pm[bm.level] = node;
+                    if (bm.level < _curBookmarkNodes.Length) _curBookmarkNodes[bm.level] = node;
 
-                    int curXL = _curBookmarkNodes_pm.Length;
+                    int curXL = _curBookmarkNodes.Length;
                     // A new node at a level resets all deeper levels, so later children attach
                     // under it and not under an older branch.
                     for (int k = bm.level + 1; k < curXL; k++)
                     {
-                        _curBookmarkNodes_pm[k] = null;
+                        _curBookmarkNodes[k] = null;
                     }
                 }
             }
@@ -306,45 +306,45 @@ namespace DataReports
 
         public float TopMargin
         {
-            get { return _Report_pm.PageSetting.Margins.Top; }
+            get { return _Report.PageSetting.Margins.Top; }
         }
         public float BottomMargin
         {
-            get { return _Report_pm.PageSetting.Margins.Bottom; }
+            get { return _Report.PageSetting.Margins.Bottom; }
         }
         public float LeftMargin
         {
-            get { return _Report_pm.PageSetting.Margins.Left; }
+            get { return _Report.PageSetting.Margins.Left; }
         }
         public float RightMargin
         {
-            get { return _Report_pm.PageSetting.Margins.Right; }
+            get { return _Report.PageSetting.Margins.Right; }
         }
         public float ReportWidth
         {
-            get { return _ReportWidth_pm; }
+            get { return _ReportWidth; }
         }
         public  PagesCollection Pages
         {
-            get {  return _Pages_pm; }
+            get {  return _Pages; }
         }
         
         public RectangleF PrintBound
         {
-            get { return _printDocEx_pm.PrintBound; }
+            get { return _printDocEx.PrintBound; }
         }
         public float PageWidth
         {
             // Paper sizes are in hundredths of an inch. For example, 850 gives 8.5 inches.
-            get { return (_printDocEx_pm.PaperWidth / 100f); }
+            get { return (_printDocEx.PaperWidth / 100f); }
         }
         public float PageHeight
         {
-            get { return (_printDocEx_pm.PaperHeight / 100f); }
+            get { return (_printDocEx.PaperHeight / 100f); }
         }
         public long MaxPages
         {
-            get { return _Report_pm.MaxPages; }
+            get { return _Report.MaxPages; }
         }
 
         public Graphics Graphics
@@ -354,24 +354,24 @@ namespace DataReports
         }
         internal String Name
         {
-            get { return _Name_pm; }
-            set { _Name_pm = value; }
+            get { return _Name; }
+            set { _Name = value; }
         }
         internal FieldsCollection Fields
         {
-            get { return _dataManager_pm.Fields; }
+            get { return _dataManager.Fields; }
         }
  
         public obtaDexReport Report
         {
-            get { return _Report_pm; }
+            get { return _Report; }
         }
         public PrinterSettings PrinterSettings
         {
             get 
             {
-                _printDocEx_pm.SetPrinter(false);
-                return _printDocEx_pm.PrinterSettings; 
+                _printDocEx.SetPrinter(false);
+                return _printDocEx.PrinterSettings; 
             }
         }
         public BookmarkNode BookmarkNode
@@ -382,41 +382,41 @@ namespace DataReports
             }
         }
 
-        private void CompileScript_pm()
+        private void CompileScript()
         {
-            _sEngine_pm.Dispose();
-            _sEngine_pm.Source = _Report_pm.Script;
-            _sEngine_pm.ScriptRefAssemblies = _Report_pm.ScriptRefAssemblies;
-            _sEngine_pm.ScriptRefNameSpaces = _Report_pm.ScriptRefNameSpaces;
-            if (_sEngine_pm.IsValid())
+            _sEngine.Dispose();
+            _sEngine.Source = _Report.Script;
+            _sEngine.ScriptRefAssemblies = _Report.ScriptRefAssemblies;
+            _sEngine.ScriptRefNameSpaces = _Report.ScriptRefNameSpaces;
+            if (_sEngine.IsValid())
             {
-                _sEngine_pm.Language = _Report_pm.ScriptLanguage;
-                _sEngine_pm.Compile(true);
+                _sEngine.Language = _Report.ScriptLanguage;
+                _sEngine.Compile(true);
             }            
         }
 
-        private void ReportInitilaize_pm()
+        private void ReportInitilaize()
         {
-            this.Sections = _Report_pm.Sections;
-            this.CompileScript_pm();
+            this.Sections = _Report.Sections;
+            this.CompileScript();
             // The Report Start script runs only if no handler has already taken the call.
-            if (!_Report_pm.CallReportStart())
+            if (!_Report.CallReportStart())
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
-                    Object[] args = { _Report_pm, EventArgs.Empty };
-                    _sEngine_pm.Invoke("Report", Methods.Start, args);
+                    Object[] args = { _Report, EventArgs.Empty };
+                    _sEngine.Invoke("Report", Methods.Start, args);
                 }      
             }
-            DataManager.SetNew(_Report_pm,_sEngine_pm);
-            _dataManager_pm = _Report_pm.DataManager;
+            DataManager.SetNew(_Report,_sEngine);
+            _dataManager = _Report.DataManager;
         }
         internal void Generate()
         {
-            this._Pages_pm.Clear();
+            this._Pages.Clear();
             // The last run ends with the EOF fetch marked as taken; a new run fetches afresh.
-            this._IsFetched_pm = false;
-            this.ReportInitilaize_pm();
+            this._IsFetched = false;
+            this.ReportInitilaize();
 
             int index = 0;
             foreach (Section s in this.Report.Sections)
@@ -430,79 +430,79 @@ namespace DataReports
             // Layout measures in inches. The caller's unit is restored after generation.
             this.g.PageUnit = GraphicsUnit.Inch;
 
-            this._printDocEx_pm.SetPageSettings();
-            if (this._dataManager_pm != null)
+            this._printDocEx.SetPageSettings();
+            if (this._dataManager != null)
             {
-                this._dataManager_pm.Initialize();
+                this._dataManager.Initialize();
                 this.Generate_pm(this.PrintBound);
             }
-            if (this._Pages_pm.MaxPages == 0)
+            if (this._Pages.MaxPages == 0)
             {
-                this.AddDefaultPage_pm();
+                this.AddDefaultPage();
 
-                this._Report_pm.MaxPages = this._Pages_pm.MaxPages;
+                this._Report.MaxPages = this._Pages.MaxPages;
             }
 
             // The print range is reset to all pages each time the report is generated.
-            int total=(int)this._Report_pm.MaxPages;
-            this._printDocEx_pm.PrinterSettings.MaximumPage = total;
-            this._printDocEx_pm.PrinterSettings.MinimumPage = 1;
-            this._printDocEx_pm.PrinterSettings.FromPage = 1;
-            this._printDocEx_pm.PrinterSettings.ToPage = total;
+            int total=(int)this._Report.MaxPages;
+            this._printDocEx.PrinterSettings.MaximumPage = total;
+            this._printDocEx.PrinterSettings.MinimumPage = 1;
+            this._printDocEx.PrinterSettings.FromPage = 1;
+            this._printDocEx.PrinterSettings.ToPage = total;
 
             this.g.PageUnit = gunit;
 
-            if (!_Report_pm.CallReportEnd())
+            if (!_Report.CallReportEnd())
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
-                    Object[] args = { _Report_pm, EventArgs.Empty };   
-                    _sEngine_pm.Invoke("Report", Methods.End, args);
+                    Object[] args = { _Report, EventArgs.Empty };   
+                    _sEngine.Invoke("Report", Methods.End, args);
                 }             
             }
 
             // The measuring Graphics is disposed after generation.
             this.Dispose_pm();
         }
-        private void Generate_pm(RectangleF printBound_pm)
+        private void Generate_pm(RectangleF printBound)
         {
-            float curPos_pm;
-            ProcessText_zm ProcessText_zm = new ProcessText_zm();
-            _Hfx_pm = new DocHelper(ProcessText_zm);
+            float curPos;
+            ProcessText_zm ProcessText = new ProcessText_zm();
+            _Hfx = new DocHelper(ProcessText);
 
-            this._mLeft_pm = printBound_pm.Left;
-            this._mRight_pm = printBound_pm.Right;
-            this._mTop_pm = printBound_pm.Top;
-            this._mBottom_pm = printBound_pm.Bottom;
+            this._mLeft = printBound.Left;
+            this._mRight = printBound.Right;
+            this._mTop = printBound.Top;
+            this._mBottom = printBound.Bottom;
             // ReportWidth is kept in pixels at 96 per inch. For example, 768 becomes 8 inches.
-            this._ReportWidth_pm = this._Report_pm.ReportWidth / 96f;
-            foreach (obtaDexControl c in _Report_pm.CrossSectionControls)
+            this._ReportWidth = this._Report.ReportWidth / 96f;
+            foreach (obtaDexControl c in _Report.CrossSectionControls)
             {
                 c.ConvertToInch_zm();
             }
 
-            this._Hfx_pm.SetPageRows(this, null, false);
+            this._Hfx.SetPageRows(this, null, false);
             if (this.mPageHeader == null)
             {
-                this._PRTop_pm = this._mTop_pm;
-                this._PRBottom_pm = this._mBottom_pm;
+                this._PRTop = this._mTop;
+                this._PRBottom = this._mBottom;
             }
             else
             {
-                this._PRTop_pm = this._mTop_pm + this.mPageHeader.PRow.Height;
+                this._PRTop = this._mTop + this.mPageHeader.PRow.Height;
                 // The code assumes a page footer exists whenever a page header does. Both are
                 // subtracted to get the body area.
-                this._PRBottom_pm = this._mBottom_pm - this.mPageFooter.PRow.Height;
+                this._PRBottom = this._mBottom - this.mPageFooter.PRow.Height;
             }
 
-            this._PRHeight_pm = this._PRBottom_pm - this._PRTop_pm;
-            this._PRWidth_pm = this._mRight_pm - this._mLeft_pm;
+            this._PRHeight = this._PRBottom - this._PRTop;
+            this._PRWidth = this._mRight - this._mLeft;
             // The repeat list gets the body bounds and the minimum cut height, so repeated headers
             // can be checked against them.
-            this.groupRepeatList.SetBound(this._PRTop_pm, this._PRBottom_pm, this.minCutHeight);
+            this.groupRepeatList.SetBound(this._PRTop, this._PRBottom, this.minCutHeight);
 
-            curPos_pm = this._PRTop_pm;
-            Page pg = new Page(this._Pages_pm.MaxPages + 1);
+            curPos = this._PRTop;
+            Page pg = new Page(this._Pages.MaxPages + 1);
 
             if (this.mReportHeader != null)
             {
@@ -514,24 +514,24 @@ namespace DataReports
                 // but gives the same truth value as ||.
                 if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before))
                 {
-                    this._Pages_pm.AddPage(pg);
-                    pg = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
+                    this._Pages.AddPage(pg);
+                    pg = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
                 }
 
                 // A report header printed before the page header starts at the top margin. With no
                 // page header both positions are the same.
-                curPos_pm = (btmp || this.mPageHeader == null) ? this._mTop_pm : this._PRTop_pm;
-                pg = this.RenderReportHeader_pm(ref this.mReportHeader, ref pg, ref curPos_pm);
+                curPos = (btmp || this.mPageHeader == null) ? this._mTop : this._PRTop;
+                pg = this.RenderReportHeader(ref this.mReportHeader, ref pg, ref curPos);
 
                 // The page is closed after the report header only if the header actually added
                 // rows.
                 if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && pg.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(pg);
-                    pg = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
-                    _startIdxPH_pm = (btmp) ? _Pages_pm.Count : 0;
+                    this._Pages.AddPage(pg);
+                    pg = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
+                    _startIdxPH = (btmp) ? _Pages.Count : 0;
                 }
                 else
                 {
@@ -542,47 +542,47 @@ namespace DataReports
                             // The page header is placed inline below the report header only if it
                             // fits above the body bottom. Otherwise the page is closed, and
                             // headers start on the next page.
-                            if (curPos_pm + this.mPageHeader.PRow.Height < this._PRBottom_pm)
+                            if (curPos + this.mPageHeader.PRow.Height < this._PRBottom)
                             {
                                 SectionInfo sinfoph = this.mPageHeader.PRow.Info;
                                 if (!sinfoph.PH.CallInitialize())
                                 {
-                                    if (_sEngine_pm.IsNew)
+                                    if (_sEngine.IsNew)
                                     {
                                         Object[] args = { sinfoph.PH, EventArgs.Empty };
-                                        _sEngine_pm.Invoke(sinfoph.PH.Name, Methods.Initialize, args);
+                                        _sEngine.Invoke(sinfoph.PH.Name, Methods.Initialize, args);
                                     }
                                 }
 
                                 if (sinfoph.PH.Visible)
                                 {
-                                    PageRow pr = this.CreatePageRowPHPF_pm(ref this.mPageHeader);
-                                    pr.Top += curPos_pm;
+                                    PageRow pr = this.CreatePageRowPHPF(ref this.mPageHeader);
+                                    pr.Top += curPos;
                                     pg.SetPageRow(pr);
-                                    curPos_pm += pr.Height;
+                                    curPos += pr.Height;
                                 }
 
                                 // The page holding the inline page header is skipped later, so the
                                 // header does not appear twice.
-                                _startIdxPH_pm = this._Pages_pm.Count + 1;
+                                _startIdxPH = this._Pages.Count + 1;
                             }
                             else
                             {
-                                this._Pages_pm.AddPage(pg);
-                                pg = new Page(this._Pages_pm.MaxPages + 1);
-                                curPos_pm = this._PRTop_pm;
-                                _startIdxPH_pm = this._Pages_pm.Count;
+                                this._Pages.AddPage(pg);
+                                pg = new Page(this._Pages.MaxPages + 1);
+                                curPos = this._PRTop;
+                                _startIdxPH = this._Pages.Count;
                             }
                         }
                         else
                         {
-                            _startIdxPH_pm = 0;
+                            _startIdxPH = 0;
                         }
                     }
                 }
             }
 
-            while (!this._dataManager_pm.EOF)
+            while (!this._dataManager.EOF)
             {
                 for (int J = 0; J < this.mPageRows.Count; J++)
                 {
@@ -592,30 +592,30 @@ namespace DataReports
                     
                     if (pagerow.Type == SectionType.GroupHeader)
                     {
-                        pg = this.RenderGroupHeader_pm(ref mPageRow, ref curPos_pm, ref pg);
+                        pg = this.RenderGroupHeader(ref mPageRow, ref curPos, ref pg);
 
-                        if (this._dataManager_pm.EOF) break;
+                        if (this._dataManager.EOF) break;
                     }
                     else if (pagerow.Type == SectionType.Detail)
                     {
-                        pg = this.RenderDetail_pm(ref mPageRow, ref curPos_pm, ref pg);
+                        pg = this.RenderDetail(ref mPageRow, ref curPos, ref pg);
                     }
                     else if (pagerow.Type == SectionType.GroupFooter)
                     {
-                        pg = this.RenderGroupFooter_pm(ref mPageRow, ref curPos_pm, ref pg);
+                        pg = this.RenderGroupFooter(ref mPageRow, ref curPos, ref pg);
                     }
                 }
             }
         
             // The final page is added only if it has rows and was not already added by a break.
-            if (pg != null && pg.PageIndex == this._Pages_pm.MaxPages + 1 && pg.CountPageRow > 0)
+            if (pg != null && pg.PageIndex == this._Pages.MaxPages + 1 && pg.CountPageRow > 0)
             {
-                this._Pages_pm.AddPage(pg);
+                this._Pages.AddPage(pg);
             }
 
 
             // Group keep together on the last page
-            if (_Pages_pm.MaxPages > 1)
+            if (_Pages.MaxPages > 1)
             {
                 // The loop takes the first (Count - 1) / 2 entries of mPageRows as the group
                 // headers. For example, 5 rows (two headers, a detail and two footers) give 2.
@@ -625,19 +625,19 @@ namespace DataReports
                     PageRow pr = mPageRows[i].PRow;
                     // This re-reads the page on every pass because a previous pass may have
                     // replaced it.
-                    Page oP = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
+                    Page oP = this._Pages.GetPage(this._Pages.MaxPages - 1);
 
                     bool flagKG = false;
                     //处理Group keep all page
-                    oP = this.DoGroupKeepTogether_pm(ref pr.Info.GHInstance, ref oP, ref curPos_pm, out flagKG);
+                    oP = this.DoGroupKeepTogether(ref pr.Info.GHInstance, ref oP, ref curPos, out flagKG);
                     if (oP != null)
                     {
                         if (flagKG)
                         {
                             // The keep-together result replaces the last page, so the page count
                             // stays the same.
-                            this._Pages_pm.Remove(this._Pages_pm.MaxPages - 1);
-                            this._Pages_pm.AddPage(oP);
+                            this._Pages.Remove(this._Pages.MaxPages - 1);
+                            this._Pages.AddPage(oP);
                         }
                     }
                 }
@@ -645,28 +645,28 @@ namespace DataReports
             //ReportFooter
             if (this.mReportFooter != null)
             {
-                this.RenderReportFooter_pm(ref this.mReportFooter);
+                this.RenderReportFooter(ref this.mReportFooter);
             }
 
 
-            this._Report_pm.MaxPages = this._Pages_pm.MaxPages;
+            this._Report.MaxPages = this._Pages.MaxPages;
             if (this.mPageHeader != null)
-                this.RenderPHPF_pm();
+                this.RenderPHPF();
             else
                 this.CallPageInitialize_pm();
 
             //roll paper
             if (this.Report.UseRollPaper)
             {
-                PageSettings ps = this._Report_pm.PageSetting;
+                PageSettings ps = this._Report.PageSetting;
                 float pageWidth = ps.PaperWidth;
                 float height = 0f;
-                if (this._Pages_pm.MaxPages > 0)
+                if (this._Pages.MaxPages > 0)
                 {
-                    Page p = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
+                    Page p = this._Pages.GetPage(this._Pages.MaxPages - 1);
                     if (p.CountPageRow == 0)
                     {
-                        height = _PRTop_pm;
+                        height = _PRTop;
                     }
                     else
                     {
@@ -684,56 +684,56 @@ namespace DataReports
                     // the bottom margin.
                     height += this.BottomMargin;
                 }
-                this._mBottom_pm = height;
+                this._mBottom = height;
 
                 ps.PaperKind = PaperKind.Custom;
                 ps.PaperWidth = pageWidth;
                 // PaperHeight is in hundredths of an inch. For example, 11.25 inches becomes 1125.
                 ps.PaperHeight = height * 100f;
-                this._printDocEx_pm.SetPageSettings();
-                this._printDocEx_pm.SetPrinter(true);
+                this._printDocEx.SetPageSettings();
+                this._printDocEx.SetPrinter(true);
             }
 
-            if (this._Hfx_pm != null)
+            if (this._Hfx != null)
             {
-                this._Hfx_pm.Dispose();
-                this._Hfx_pm = null;
+                this._Hfx.Dispose();
+                this._Hfx = null;
             }
 
-            if (ProcessText_zm != null)
-                ProcessText_zm.Dispose();
+            if (ProcessText != null)
+                ProcessText.Dispose();
         }
-        private void AddDefaultPage_pm()
+        private void AddDefaultPage()
         {
-            this._Pages_pm.AddPage(new Page(this._Pages_pm.MaxPages + 1));
+            this._Pages.AddPage(new Page(this._Pages.MaxPages + 1));
         }
 
         //*****Report Header***********//
-        private Page RenderReportHeader_pm(ref mainPageRow mPageRow_pm, ref Page oPage_pm, ref float curPos_pm)
+        private Page RenderReportHeader(ref mainPageRow mPageRow, ref Page oPage, ref float curPos)
         {
-            Page page = oPage_pm;
-            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            Page page = oPage;
+            SectionInfo sinfo = mPageRow.PRow.Info;
 
             if (!sinfo.RH.CallInitialize())
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
                     Object[] args = { sinfo.RH, EventArgs.Empty };
-                    _sEngine_pm.Invoke(sinfo.RH.Name, Methods.Initialize, args);
+                    _sEngine.Invoke(sinfo.RH.Name, Methods.Initialize, args);
                 }
             }
             if (sinfo.RH.Visible)
             {
                 PageBreaks pg = new PageBreaks();
                 PageRow pagerow = null;
-                pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos_pm, false);
-                if (pg.Count > 0 && !this._Report_pm.UseRollPaper)
+                pagerow = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref pagerow, ref mPageRow, ref pg, curPos, false);
+                if (pg.Count > 0 && !this._Report.UseRollPaper)
                 {
-                    page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, false);
+                    page = this.PageBreak(ref mPageRow, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos, false);
                 }
                 else
                 {
-                    page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                    page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
                 }
             }
 
@@ -741,24 +741,24 @@ namespace DataReports
         }
 
         //*****Group Header***********//
-        private Page RenderGroupHeader_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        private Page RenderGroupHeader(ref mainPageRow mPageRow, ref float curPos, ref Page oPage)
         {
-            Page page = oPage_pm;
-            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            Page page = oPage;
+            SectionInfo sinfo = mPageRow.PRow.Info;
             bool flagKG;
-            bool flagRollPaper = _Report_pm.UseRollPaper;
+            bool flagRollPaper = _Report.UseRollPaper;
 
             // Only the first group header fetches a row. Nested headers reuse that row until the
             // detail consumes it.
-            if (!this._IsFetched_pm)
+            if (!this._IsFetched)
             {
-                this._dataManager_pm.DataFetch();
+                this._dataManager.DataFetch();
                 
-                if (this._dataManager_pm.EOF) return page;
+                if (this._dataManager.EOF) return page;
 
-                this._IsFetched_pm = true;
+                this._IsFetched = true;
             }
-            this._cRowIndex_pm = this._dataManager_pm.RowIndex;
+            this._cRowIndex = this._dataManager.RowIndex;
 
             // The header renders only when the current row starts a new value of this group.
             if (!DocHelper.IsOfGroup(ref sinfo))
@@ -766,18 +766,18 @@ namespace DataReports
                 NewPage ipb = sinfo.GH.NewPage;
                 if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
-                    page = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
+                    this._Pages.AddPage(page);
+                    page = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
                 }
 
                 sinfo.UpdateGroupFields(); 
 
                 // 处理上一Page ,Group 是否需要Keep all
-                page = this.DoGroupKeepTogether_pm(ref sinfo.GHInstance, ref page, ref curPos_pm, out flagKG);
+                page = this.DoGroupKeepTogether(ref sinfo.GHInstance, ref page, ref curPos, out flagKG);
 
 
-                sinfo.StartPoint = curPos_pm;
+                sinfo.StartPoint = curPos;
                 bool isVisible;
                 PageBreaks pg;
                 PageRow WhatIsThis;
@@ -786,10 +786,10 @@ namespace DataReports
 
                 if (!sinfo.GH.CallInitialize())
                 {
-                    if (_sEngine_pm.IsNew)
+                    if (_sEngine.IsNew)
                     {
                         Object[] args = { sinfo.GH, EventArgs.Empty };
-                        _sEngine_pm.Invoke(sinfo.GH.Name, Methods.Initialize, args);
+                        _sEngine.Invoke(sinfo.GH.Name, Methods.Initialize, args);
                     }
                 }
                 isVisible = sinfo.GH.Visible;
@@ -798,13 +798,13 @@ namespace DataReports
 
                 if (isVisible)
                 {
-                    WhatIsThis = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref WhatIsThis, ref mPageRow_pm, ref pg, curPos_pm, true);
+                    WhatIsThis = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref WhatIsThis, ref mPageRow, ref pg, curPos, true);
                 }
 
                 sinfo.GHInstance = WhatIsThis;    
-                // AddPageRow_pm updates this index to the page where the header actually lands,
+                // AddPageRow updates this index to the page where the header actually lands,
                 // which may be a later page.
-                this._AddRowPageIndex_pm = page.PageIndex;
+                this._AddRowPageIndex = page.PageIndex;
                
                 if (isVisible)
                 {
@@ -818,159 +818,159 @@ namespace DataReports
 
                     if (pg.Count > 0 && !flagRollPaper)
                     {
-                        page = PageBreak_pm(ref mPageRow_pm, ref WhatIsThis, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, false);
+                        page = PageBreak(ref mPageRow, ref WhatIsThis, ref pg, ref page, sinfo.KeepTogether, ref curPos, false);
                     }
                     else {
-                        page = AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref WhatIsThis, ref page);
+                        page = AddPageRow(ref mPageRow, ref curPos, ref WhatIsThis, ref page);
                     }
                 }
 
-                sinfo.PageIndex = this._AddRowPageIndex_pm;
-                sinfo.DataRowIndex = this._cRowIndex_pm;
+                sinfo.PageIndex = this._AddRowPageIndex;
+                sinfo.DataRowIndex = this._cRowIndex;
 
                 // No break after the header at the end of the data, since nothing would follow it.
-                if (!flagRollPaper && ipb != NewPage.None && !this._dataManager_pm.EOF && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0 )
+                if (!flagRollPaper && ipb != NewPage.None && !this._dataManager.EOF && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0 )
                 {
-                    this._Pages_pm.AddPage(page);
-                    page = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
+                    this._Pages.AddPage(page);
+                    page = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
                 }
             }
 
             return page;
         }
 
-        private Page DoGroupKeepTogether_pm(ref PageRow PRow_pm, ref Page nPage_pm, ref float curPos_pm, out bool flag_pm)
+        private Page DoGroupKeepTogether(ref PageRow PRow, ref Page nPage, ref float curPos, out bool flag)
         {
-            if (PRow_pm != null)
+            if (PRow != null)
             {
-                SectionInfo sinfo = PRow_pm.Info;
+                SectionInfo sinfo = PRow.Info;
                 // Keep-together applies only for a group header with GroupKeepTogether.All and no
                 // detail or group page breaks or repeated headers. The group must also have
-                // started on the page directly before nPage_pm, and nPage_pm must already hold
+                // started on the page directly before nPage, and nPage must already hold
                 // rows.
                 if (sinfo.GH.GroupKeepTogether == GroupKeepTogether.All && !IsPageBreakDetail && !IsPageBreakGroup && !isGroupRepeatAllPage
-                    && nPage_pm.PageIndex - sinfo.PageIndex == 1 && nPage_pm.CountPageRow > 0)
+                    && nPage.PageIndex - sinfo.PageIndex == 1 && nPage.CountPageRow > 0)
                 {
                     // A group that already starts at the top of the body area gains nothing by
                     // moving, so it is left where it is.
-                    if (sinfo.StartPoint > this._PRTop_pm)
+                    if (sinfo.StartPoint > this._PRTop)
                     {
-                        Page oPage = this._Pages_pm.GetPage(sinfo.PageIndex - 1);
-                        int index = oPage.PageRows.IndexOf(PRow_pm);
+                        Page oPage = this._Pages.GetPage(sinfo.PageIndex - 1);
+                        int index = oPage.PageRows.IndexOf(PRow);
 
                         if (index != -1)
                         {
                             // The group moves only if everything from its header to the end of the
                             // next page fits in one body area. Otherwise moving it would still
                             // split it.
-                            if ((this.MeasureGroupHeight_pm(index, ref oPage, ref nPage_pm)) <= (this._PRBottom_pm - this._PRTop_pm))
+                            if ((this.MeasureGroupHeight(index, ref oPage, ref nPage)) <= (this._PRBottom - this._PRTop))
                             {
-                                Page retPage = this.MoveGroupToNewPage_pm(ref curPos_pm, index, ref oPage, ref nPage_pm);
-                                flag_pm = true;
+                                Page retPage = this.MoveGroupToNewPage(ref curPos, index, ref oPage, ref nPage);
+                                flag = true;
                                 return retPage;
                             }
                         }
                     }
                 }
             }
-            flag_pm = false;
-            return nPage_pm;
+            flag = false;
+            return nPage;
         }
 
-        private Page MoveGroupToNewPage_pm(ref float curPos_pm, int index_pm, ref Page startPage_pm, ref Page finishPage_pm)
+        private Page MoveGroupToNewPage(ref float curPos, int index, ref Page startPage, ref Page finishPage)
         {
             PageRow pr;
             PageRow prePR = null;
-            Page page = startPage_pm;
-            Page newPage = new Page(startPage_pm.PageIndex + 1);
-            curPos_pm = this._PRTop_pm;
+            Page page = startPage;
+            Page newPage = new Page(startPage.PageIndex + 1);
+            curPos = this._PRTop;
             for (int J = 0; J < 2; J++)
             {
                 int count = page.CountPageRow;
-                for (int I = index_pm; I < count; I++)
+                for (int I = index; I < count; I++)
                 {
-                    // The row is always read at index_pm because each moved row is removed from
+                    // The row is always read at index because each moved row is removed from
                     // the page, which shifts the next row into that slot.
-                    pr = page.PageRows.Item(index_pm);
+                    pr = page.PageRows.Item(index);
                     // A split row continues in the next row. The two halves are merged back into
                     // one row, and curPos is corrected by the change in height.
                     if (prePR != null && prePR.IsSplit)
                     {
-                        curPos_pm -= prePR.Height;
-                        this._Hfx_pm.AddSplitPageRow(ref prePR, ref pr);
-                        curPos_pm += prePR.Height;
-                        index_pm += 1;
+                        curPos -= prePR.Height;
+                        this._Hfx.AddSplitPageRow(ref prePR, ref pr);
+                        curPos += prePR.Height;
+                        index += 1;
                     }
                     else
                     {
-                        pr.Top = curPos_pm;
+                        pr.Top = curPos;
                         newPage.SetPageRow(pr);
                         if (pr.Type == SectionType.GroupHeader)
                         {
                             pr.Info.PageIndex = newPage.PageIndex;
-                            pr.Info.StartPoint = curPos_pm;
+                            pr.Info.StartPoint = curPos;
                         }
-                        curPos_pm += pr.Height;
+                        curPos += pr.Height;
                         page.PageRows.Remove(pr);
                     }
                     prePR = pr;
                 }
                 // The second pass takes the next page from its first row.
-                index_pm = 0;
-                page = finishPage_pm;
+                index = 0;
+                page = finishPage;
             }
             return newPage;
         }
 
-        private float MeasureGroupHeight_pm(int index_pm, ref Page startPage_pm, ref Page finishPage_pm)
+        private float MeasureGroupHeight(int index, ref Page startPage, ref Page finishPage)
         {
             float height = 0;
             // Heights are summed from the group header to the end of the start page, then over
             // every row of the finish page.
-            Page[] pages = { startPage_pm, finishPage_pm };
+            Page[] pages = { startPage, finishPage };
             for (int I = 0; I < 2; I++)
             {
                 Page page = pages[I];
-                for (int J = index_pm; J < page.CountPageRow; J++)
+                for (int J = index; J < page.CountPageRow; J++)
                 {
                     PageRow pr = page.PageRows.Item(J);
                     height += pr.Height;
                 }
-                index_pm = 0;
+                index = 0;
             }
             return height;
         }
  
         //*****Detail***********//
-        private Page RenderDetail_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        private Page RenderDetail(ref mainPageRow mPageRow, ref float curPos, ref Page oPage)
         {
             NewPage ipb = NewPage.None;
-            Page page = oPage_pm;
-            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            Page page = oPage;
+            SectionInfo sinfo = mPageRow.PRow.Info;
             Detail detail = sinfo.D;
 
-            mPageRow_pm.IsFirstDetail = true;
+            mPageRow.IsFirstDetail = true;
 
             int rowInPage = 0;
-            int rowPerPage = mPageRow_pm.ColCount;
+            int rowPerPage = mPageRow.ColCount;
             bool isGroupShow = (this.GroupFields != null && this.GroupFields.Length > 0);
 
 
             PageRow pagerow = null;
             bool isRenderDetail = false;
 
-            bool flagRollPaper = _Report_pm.UseRollPaper;
+            bool flagRollPaper = _Report.UseRollPaper;
 
-            while (!this._dataManager_pm.EOF)
+            while (!this._dataManager.EOF)
             {
-                if (!this._IsFetched_pm)
+                if (!this._IsFetched)
                 {
-                    this._dataManager_pm.DataFetch();
+                    this._dataManager.DataFetch();
 
-                    if (this._dataManager_pm.EOF)
+                    if (this._dataManager.EOF)
                     {
-                        this._IsFetched_pm = true;
+                        this._IsFetched = true;
                         break;
                     }
                 }
@@ -978,28 +978,28 @@ namespace DataReports
                 {
                     // A row fetched ahead by a group header is used once. After that, each pass
                     // fetches a new row.
-                    this._IsFetched_pm = false;
+                    this._IsFetched = false;
                 }
 
-                this._cRowIndex_pm = this._dataManager_pm.RowIndex;
+                this._cRowIndex = this._dataManager.RowIndex;
                 // A row from a different group ends this detail run. The fetch is undone with
                 // MoveBack, so the next group header reads the same row again.
                 // The loop is left with break, so a partly filled multi-column row is still placed.
                 if (isGroupShow && !DocHelper.IsDetailOfGroup(ref this.GroupFields))
                 {
-                    this._IsFetched_pm = false;
-                    this._cRowIndex_pm--;
-                    this._dataManager_pm.MoveBack = true;
+                    this._IsFetched = false;
+                    this._cRowIndex--;
+                    this._dataManager.MoveBack = true;
                     break;
                 }
 
-                DocHelper.CalSummaryRunning(ref mPageRow_pm, false);
+                DocHelper.CalSummaryRunning(ref mPageRow, false);
                 if (!detail.CallInitialize())
                 {
-                    if (_sEngine_pm.IsNew)
+                    if (_sEngine.IsNew)
                     {
                         Object[] args = { detail, EventArgs.Empty };
-                        _sEngine_pm.Invoke(detail.Name, Methods.Initialize, args);
+                        _sEngine.Invoke(detail.Name, Methods.Initialize, args);
                     }
                 }
                 ipb = detail.NewPage;
@@ -1007,19 +1007,19 @@ namespace DataReports
                 // only when the page already has content, so no blank page is produced.
                 if (!flagRollPaper && rowInPage == 0 && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
+                    this._Pages.AddPage(page);
                     page = new Page(page.PageIndex + 1);
-                    curPos_pm = this._PRTop_pm;
+                    curPos = this._PRTop;
                 }
 
 
                 PageBreaks PgBreak = new PageBreaks();
                 if (detail.Visible)
                 {
-                    pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, rowInPage, ref pagerow, ref mPageRow_pm, ref PgBreak, curPos_pm, true);
+                    pagerow = this._Hfx.CreatePageRow(this._cRowIndex, rowInPage, ref pagerow, ref mPageRow, ref PgBreak, curPos, true);
                 }
 
-                mPageRow_pm.IsFirstDetail = false;
+                mPageRow.IsFirstDetail = false;
 
                 if (detail.Visible)
                 {
@@ -1044,11 +1044,11 @@ namespace DataReports
                     {
                         if (PgBreak.Count > 0 && !flagRollPaper)
                         {
-                            page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref PgBreak, ref page, detail.KeepTogether, ref curPos_pm, false);
+                            page = this.PageBreak(ref mPageRow, ref pagerow, ref PgBreak, ref page, detail.KeepTogether, ref curPos, false);
                         }
                         else
                         {
-                            page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                            page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
                         }
                         rowInPage = 0;
                         pagerow = null;
@@ -1057,21 +1057,21 @@ namespace DataReports
 
                 if (!flagRollPaper && rowInPage == 0 && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
+                    this._Pages.AddPage(page);
                     page = new Page(page.PageIndex + 1);
-                    curPos_pm = this._PRTop_pm;
+                    curPos = this._PRTop;
                 }
             }
 
             // A partly filled multi-column row left over when the data or the group ends is still placed.
             if (pagerow != null)
             {
-                page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
                 if (!flagRollPaper && ipb != NewPage.None  && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
+                    this._Pages.AddPage(page);
                     page = new Page(page.PageIndex + 1);
-                    curPos_pm = this._PRTop_pm;
+                    curPos = this._PRTop;
                 }
                 rowInPage = 0;
                 pagerow = null;
@@ -1080,33 +1080,33 @@ namespace DataReports
         }
 
         //*****Group Footer***********//
-        private Page RenderGroupFooter_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref Page oPage_pm)
+        private Page RenderGroupFooter(ref mainPageRow mPageRow, ref float curPos, ref Page oPage)
         {
-            Page page = oPage_pm;
-            SectionInfo sinfo = mPageRow_pm.PRow.Info;
+            Page page = oPage;
+            SectionInfo sinfo = mPageRow.PRow.Info;
             SectionInfo sinfo2 = sinfo.ParentGHInfo;
-            bool flagRollPaper = _Report_pm.UseRollPaper;
+            bool flagRollPaper = _Report.UseRollPaper;
             // The footer prints only when the data has ended or the next row belongs to another
             // group.
-            if (sinfo2 != null && (this._dataManager_pm.EOF | !DocHelper.IsOfGroup(ref sinfo2)))
+            if (sinfo2 != null && (this._dataManager.EOF | !DocHelper.IsOfGroup(ref sinfo2)))
             {
                 NewPage ipb = sinfo.GF.NewPage;
                 if (ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
-                    page = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
+                    this._Pages.AddPage(page);
+                    page = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
                 }
 
                 // Group footer aggregates cover the rows from the start of the parent group to the
                 // current row.
-                this._Hfx_pm.RunFx(ref mPageRow_pm.FxTextFields, sinfo2.DataRowIndex, this._cRowIndex_pm);
+                this._Hfx.RunFx(ref mPageRow.FxTextFields, sinfo2.DataRowIndex, this._cRowIndex);
                 if (!sinfo.GF.CallInitialize())
                 {
-                    if (_sEngine_pm.IsNew)
+                    if (_sEngine.IsNew)
                     {
                         Object[] args = { sinfo.GF, EventArgs.Empty };
-                        _sEngine_pm.Invoke(sinfo.GF.Name, Methods.Initialize, args);
+                        _sEngine.Invoke(sinfo.GF.Name, Methods.Initialize, args);
                     }
                 }
 
@@ -1115,10 +1115,10 @@ namespace DataReports
                     PageBreaks pg = new PageBreaks();
                     PageRow pagerow = null;
 
-                    pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos_pm, false);
+                    pagerow = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref pagerow, ref mPageRow, ref pg, curPos, false);
                     if (pg.Count > 0 && !flagRollPaper)
                     {
-                        page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos_pm, sinfo.GF.PrintAtBottom);
+                        page = this.PageBreak(ref mPageRow, ref pagerow, ref pg, ref page, sinfo.KeepTogether, ref curPos, sinfo.GF.PrintAtBottom);
                     }
                     else
                     {
@@ -1126,25 +1126,25 @@ namespace DataReports
                         {
                             // A print-at-bottom footer returns at once, so no page break after it
                             // is applied for this group.
-                            page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page, sinfo.KeepTogether);
+                            page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pagerow, ref page, sinfo.KeepTogether);
                             return page;
                         }
-                        page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow, ref page);
+                        page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
                     }
                 }
 
                 if (!flagRollPaper && ipb != NewPage.None && (ipb == NewPage.BeforeAfter | ipb == NewPage.After) && page.CountPageRow > 0)
                 {
-                    this._Pages_pm.AddPage(page);
-                    page = new Page(this._Pages_pm.MaxPages + 1);
-                    curPos_pm = this._PRTop_pm;
+                    this._Pages.AddPage(page);
+                    page = new Page(this._Pages.MaxPages + 1);
+                    curPos = this._PRTop;
                 }
             }
             return page;
         }
 
         //*****PageHeader PageFooter***********//
-        private void RenderPHPF_pm()
+        private void RenderPHPF()
         {
             PageRow prph = this.mPageHeader.PRow;
             PageRow prpf = this.mPageFooter.PRow;
@@ -1153,12 +1153,12 @@ namespace DataReports
             obtaDexTextBox tbx;
             SummaryRunning sr;
             AggregateType at;
-            int maxPage = this._Pages_pm.MaxPages;
+            int maxPage = this._Pages.MaxPages;
 
             // The page header and footer are positioned once on the template rows. Every page then
             // gets copies at the top margin and flush with the bottom margin.
-            prph.Top += this._mTop_pm;
-            prpf.Top += this._mBottom_pm - prpf.Height;
+            prph.Top += this._mTop;
+            prpf.Top += this._mBottom - prpf.Height;
             FxTextFieldPF[] fxTextPF = this.mPageFooter.fxTextFieldPF;
             SectionInfo sphinfo = prph.Info;
             SectionInfo spfinfo = prpf.Info;
@@ -1170,10 +1170,10 @@ namespace DataReports
 
             if (fxTextPF != null) xl = fxTextPF.Length;
 
-            bool btmp = this._Report_pm.pageInitialize != null;
+            bool btmp = this._Report.pageInitialize != null;
             for (int i = 0; i < maxPage; i++)
             {
-                Page page = this._Pages_pm.GetPage(i);
+                Page page = this._Pages.GetPage(i);
 
                 // The handlers run before the page's header and footer rows are copied, so what
                 // they change shows on this page.
@@ -1182,21 +1182,21 @@ namespace DataReports
                     CallPageInitialize_pm(ref page);
                 }
 
-                // Pages before _startIdxPH_pm get no page header. This covers pages filled by a
+                // Pages before _startIdxPH get no page header. This covers pages filled by a
                 // report header that has no page header, or pages that already received one
                 // inline.
-                if (i >= this._startIdxPH_pm)
+                if (i >= this._startIdxPH)
                 {
                     if (!sphinfo.PH.CallInitialize())
                     {
-                        if (_sEngine_pm.IsNew)
+                        if (_sEngine.IsNew)
                         {
                             Object[] args = { sphinfo.PH, EventArgs.Empty };
-                            _sEngine_pm.Invoke(sphinfo.PH.Name, Methods.Initialize, args);
+                            _sEngine.Invoke(sphinfo.PH.Name, Methods.Initialize, args);
                         }
                     }
 
-                    page.PageHeaderRow = this.CreatePageRowPHPF_pm(ref this.mPageHeader);
+                    page.PageHeaderRow = this.CreatePageRowPHPF(ref this.mPageHeader);
                 }
 
                 for (int K = 0; K < xl; K++)
@@ -1211,11 +1211,11 @@ namespace DataReports
                     // control, then searches backward for the last one. The aggregate covers only
                     // the data rows between them. For example, detail rows 40 to 59 give
                     // Aggregate(40, 59).
-                    int[] tb = GetIndex_pm(ref page, ref fxPF, 0, page.CountPageRow - 1, 1);
+                    int[] tb = GetIndex(ref page, ref fxPF, 0, page.CountPageRow - 1, 1);
                     if (tb[0] != -1)
                     {
                         from = tb[0];
-                        tb = GetIndex_pm(ref page, ref fxPF, page.CountPageRow - 1, tb[1] + 1, -1);
+                        tb = GetIndex(ref page, ref fxPF, page.CountPageRow - 1, tb[1] + 1, -1);
                         end = tb[0];
                         // With a single matching row the backward search may land before the
                         // start, so the range collapses to that one row.
@@ -1276,29 +1276,29 @@ namespace DataReports
 
                 if (!spfinfo.PF.CallInitialize())
                 {
-                    if (_sEngine_pm.IsNew)
+                    if (_sEngine.IsNew)
                     {
                         Object[] args = { spfinfo.PF, EventArgs.Empty };
-                        _sEngine_pm.Invoke(spfinfo.PF.Name, Methods.Initialize, args);
+                        _sEngine.Invoke(spfinfo.PF.Name, Methods.Initialize, args);
                     }
                 }
 
-                page.PageFooterRow = this.CreatePageRowPHPF_pm(ref this.mPageFooter);
+                page.PageFooterRow = this.CreatePageRowPHPF(ref this.mPageFooter);
 
                 isFirst = false;
             }
         }
         private void CallPageInitialize_pm()
         {
-            if (this._Report_pm.pageInitialize == null)
+            if (this._Report.pageInitialize == null)
             {
                 return;
             }
 
             Page page;
-            for (int i = 0; i < this._Pages_pm.MaxPages; i++)
+            for (int i = 0; i < this._Pages.MaxPages; i++)
             {
-                page = this._Pages_pm.GetPage(i);
+                page = this._Pages.GetPage(i);
                 CallPageInitialize_pm(ref page);
             }
         }
@@ -1309,37 +1309,37 @@ namespace DataReports
             if (pageInitializeArgs == null) pageInitializeArgs = new PageInitializeArgs();
 
             pageInitializeArgs.PageNumber = page.PageIndex;
-            if (!this._Report_pm.CallPageInitialize(pageInitializeArgs))
+            if (!this._Report.CallPageInitialize(pageInitializeArgs))
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
-                    Object[] args = { _Report_pm, pageInitializeArgs };
-                    _sEngine_pm.Invoke("Report", Methods.PageInitialize, args);
+                    Object[] args = { _Report, pageInitializeArgs };
+                    _sEngine.Invoke("Report", Methods.PageInitialize, args);
                 }
             }
 
             // The watermark flag is read after the script has run, so a script can turn the
             // watermark on or off per page.
-            page.showWaterMark = _Report_pm.WaterMark.Visible;
+            page.showWaterMark = _Report.WaterMark.Visible;
         }
 
-        private int[] GetIndex_pm(ref Page page_pm, ref FxTextFieldPF FxTextPF_pm, int index_pm, int endIndex_pm, int step_pm)
+        private int[] GetIndex(ref Page page, ref FxTextFieldPF FxTextPF, int index, int endIndex, int step)
         {
             bool goForWard = false;
-            if (step_pm > 0 && index_pm <= endIndex_pm) goForWard = true;
-            if (step_pm < 0 && index_pm >= endIndex_pm) goForWard = true;
+            if (step > 0 && index <= endIndex) goForWard = true;
+            if (step < 0 && index >= endIndex) goForWard = true;
 
             while (goForWard)
             {
 
-                PageRow pagerow = page_pm.PageRows.Item(index_pm);
+                PageRow pagerow = page.PageRows.Item(index);
                 if (pagerow.Type == SectionType.Detail)
                 {
                     // IsSkip stops the first half of a split detail row from being counted again
                     // when its continuation is reached on the following page.
-                    if (FxTextPF_pm.IsSkip)
+                    if (FxTextPF.IsSkip)
                     {
-                        FxTextPF_pm.IsSkip = false;
+                        FxTextPF.IsSkip = false;
                     }
                     else
                     {
@@ -1349,31 +1349,31 @@ namespace DataReports
                         {
                             foreach (PageField pf in pagerow.PFields)
                             {
-                                if (pf.Type == ControlType.TextBox && object.ReferenceEquals(pf.control, FxTextPF_pm.DetailControl))
+                                if (pf.Type == ControlType.TextBox && object.ReferenceEquals(pf.control, FxTextPF.DetailControl))
                                 {
-                                    FxTextPF_pm.IsSkip = true;
-                                    return new int[] { pagerow.RowIndex, index_pm };
+                                    FxTextPF.IsSkip = true;
+                                    return new int[] { pagerow.RowIndex, index };
                                 }
                             }
                         }
                         else
                         {
-                            return new int[] { pagerow.RowIndex, index_pm };
+                            return new int[] { pagerow.RowIndex, index };
                         }
                     }
                 }
-                if (index_pm == endIndex_pm)
+                if (index == endIndex)
                     goForWard = false;
                 else
-                    index_pm += step_pm;
+                    index += step;
             }
             return new int[] { -1, -1 };
         }
-        private PageRow CreatePageRowPHPF_pm(ref mainPageRow mPageRow_pm)
+        private PageRow CreatePageRowPHPF(ref mainPageRow mPageRow)
         {
             ControlType type;
-            PageRow pagerow = mPageRow_pm.PRow;
-            mainPageField[] mpfs = mPageRow_pm.mPageFields;
+            PageRow pagerow = mPageRow.PRow;
+            mainPageField[] mpfs = mPageRow.mPageFields;
             PageRow newPageRow = pagerow.GetNew(pagerow.Top, false);
 
             PageFields fields = newPageRow.PFields;
@@ -1430,7 +1430,7 @@ namespace DataReports
                     fields.Add(field);
                 }
             }
-            mainPageField[] masters = mPageRow_pm.mCrossSectionFields;
+            mainPageField[] masters = mPageRow.mCrossSectionFields;
             if (masters != null && masters.Length > 0)
             {
                 xl = masters.Length;
@@ -1446,32 +1446,32 @@ namespace DataReports
         }
 
         //*****Report Footer***********//
-        private void RenderReportFooter_pm(ref mainPageRow mPageRow_pm)
+        private void RenderReportFooter(ref mainPageRow mPageRow)
         {
             PageRow pagerow = null;
             float curPos;
-            SectionInfo rfinfo = mPageRow_pm.PRow.Info;
+            SectionInfo rfinfo = mPageRow.PRow.Info;
             // With no rows and no report header there is no page yet; the footer starts the first.
-            if (this._Pages_pm.MaxPages == 0) this._Pages_pm.AddPage(new Page(1));
-            Page page = this._Pages_pm.GetPage(this._Pages_pm.MaxPages - 1);
-            bool flagRollPaper = _Report_pm.UseRollPaper;
+            if (this._Pages.MaxPages == 0) this._Pages.AddPage(new Page(1));
+            Page page = this._Pages.GetPage(this._Pages.MaxPages - 1);
+            bool flagRollPaper = _Report.UseRollPaper;
             NewPage ipb = rfinfo.RF.NewPage;
 
             if (ipb != NewPage.None && ((ipb == NewPage.BeforeAfter | ipb == NewPage.Before) && page.CountPageRow > 0))
             {
-                page = new Page(this._Pages_pm.MaxPages + 1);
+                page = new Page(this._Pages.MaxPages + 1);
             }
             else
             {
                 // In the normal case the last page is taken out and re-added at the end of this
                 // method with the footer rows appended. If a new page is forced before the footer,
                 // the old last page stays and the footer starts a fresh one.
-                this._Pages_pm.Remove(this._Pages_pm.MaxPages - 1);
+                this._Pages.Remove(this._Pages.MaxPages - 1);
             }
 
             if (page.CountPageRow == 0)
             {
-                curPos = this._PRTop_pm;
+                curPos = this._PRTop;
             }
             else
             {
@@ -1482,152 +1482,152 @@ namespace DataReports
 
             // The report footer aggregates run from row 0 through the current row, covering the
             // whole data set.
-            this._Hfx_pm.RunFx(ref mPageRow_pm.FxTextFields, 0, this._cRowIndex_pm);
+            this._Hfx.RunFx(ref mPageRow.FxTextFields, 0, this._cRowIndex);
 
             PageBreaks pg ;
             bool isVisible;
 
             if (!rfinfo.RF.CallInitialize())
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
                     Object[] args = { rfinfo.RF, EventArgs.Empty };
-                    _sEngine_pm.Invoke(rfinfo.RF.Name, Methods.Initialize, args);
+                    _sEngine.Invoke(rfinfo.RF.Name, Methods.Initialize, args);
                 }
             }
             pg = new PageBreaks();
             isVisible = rfinfo.RF.Visible;
             if (isVisible)
             {
-                pagerow = this._Hfx_pm.CreatePageRow(this._cRowIndex_pm, 0, ref pagerow, ref mPageRow_pm, ref pg, curPos, false);
+                pagerow = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref pagerow, ref mPageRow, ref pg, curPos, false);
                 if (pg.Count > 0 && !flagRollPaper)
                 {
-                    page = this.PageBreak_pm(ref mPageRow_pm, ref pagerow, ref pg, ref page, rfinfo.KeepTogether, ref curPos,rfinfo.RF.PrintAtBottom);
+                    page = this.PageBreak(ref mPageRow, ref pagerow, ref pg, ref page, rfinfo.KeepTogether, ref curPos,rfinfo.RF.PrintAtBottom);
                 }
                 else
                 {
                     if (rfinfo.RF.PrintAtBottom && !flagRollPaper)
                     {
-                        page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos, ref pagerow, ref page, rfinfo.KeepTogether);
+                        page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pagerow, ref page, rfinfo.KeepTogether);
                     }
                     else
                     {
-                        page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos, ref pagerow, ref page);
+                        page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
                     }
                 }
             }
-            this._Pages_pm.AddPage(page);
+            this._Pages.AddPage(page);
         }
 
         //******Page Break***********//
-        private Page PageBreak_pm(ref mainPageRow mPageRow_pm, ref PageRow pagerow_pm, ref PageBreaks pagebreakTop_pm, ref Page page_pm, bool KeepTogether_pm, ref float curPos_pm, bool IsPrintAtBottom_pm)
+        private Page PageBreak(ref mainPageRow mPageRow, ref PageRow pagerow, ref PageBreaks pagebreakTop, ref Page page_pm, bool KeepTogether, ref float curPos, bool IsPrintAtBottom)
         {
-            float oldTop_pm = 0f;
+            float oldTop = 0f;
             float height;
             Page page = page_pm;
-            PageRow pr = pagerow_pm;
+            PageRow pr = pagerow;
             PageRow pr2 = null;
 
             // Pages after a forced break restart at the top margin for a report header printed
             // before the page header. All other rows restart at the top of the body area.
-            float rowTop_pm = pagerow_pm.Type == SectionType.ReportHeader && pagerow_pm.Info.RH.PrintBeforePageHeader ? this._mTop_pm : this._PRTop_pm;
+            float rowTop = pagerow.Type == SectionType.ReportHeader && pagerow.Info.RH.PrintBeforePageHeader ? this._mTop : this._PRTop;
 
-            foreach (float value in pagebreakTop_pm)
+            foreach (float value in pagebreakTop)
             {
-                height = value - oldTop_pm;
-                oldTop_pm = value;
+                height = value - oldTop;
+                oldTop = value;
                 // Each break value is an offset measured from the row's own top, so the slice
                 // height is the gap to the previous break. Adding the current position turns it
                 // into the absolute page bottom the split is cut against. For example, breaks at
                 // 2.0 and 4.5 give slices of 2.0 and 2.5.
-                this._Hfx_pm.SplitPageRow(ref mPageRow_pm, ref pr, out pr2, rowTop_pm, height + curPos_pm);
-                if (IsPrintAtBottom_pm)
+                this._Hfx.SplitPageRow(ref mPageRow, ref pr, out pr2, rowTop, height + curPos);
+                if (IsPrintAtBottom)
                 {
-                    page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page, KeepTogether_pm);
+                    page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
                 }
                 else
                 {
-                    page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page);
+                    page = this.AddPageRow(ref mPageRow, ref curPos, ref pr, ref page);
                 }
                 pr = pr2;
-                this._Pages_pm.AddPage(page);
+                this._Pages.AddPage(page);
                 page = new Page(page.PageIndex + 1);
-                curPos_pm = rowTop_pm;
+                curPos = rowTop;
             }
 
             // The last slice after all explicit breaks goes on the page opened by the final
             // iteration, starting at rowTop.
-            curPos_pm = rowTop_pm;
-            if (IsPrintAtBottom_pm)
+            curPos = rowTop;
+            if (IsPrintAtBottom)
             {
-                page = this.PrintAtBottom_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page, KeepTogether_pm);
+                page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
             }
             else
             {
-                page = this.AddPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pr, ref page);
+                page = this.AddPageRow(ref mPageRow, ref curPos, ref pr, ref page);
             }
             return page;
         }
-        private Page AddPageRow_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pageRow_pm, ref Page page_pm)
+        private Page AddPageRow(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page page_pm)
         {
             Page page = page_pm;
             if (Report.UseRollPaper)
             {
-                pageRow_pm.Top = curPos_pm;
-                _AddRowPageIndex_pm = page.PageIndex;
-                curPos_pm += pageRow_pm.Height;
-                page.SetPageRow(pageRow_pm);
+                pageRow.Top = curPos;
+                _AddRowPageIndex = page.PageIndex;
+                curPos += pageRow.Height;
+                page.SetPageRow(pageRow);
 
                 return page_pm;
             }
 
-            float gtmp = (isGroupRepeatAllPage && (pageRow_pm.Type == SectionType.Detail|| pageRow_pm.Type == SectionType.GroupFooter))
+            float gtmp = (isGroupRepeatAllPage && (pageRow.Type == SectionType.Detail|| pageRow.Type == SectionType.GroupFooter))
                                    ? groupRepeatList.GetHeight() : 0;
 
             // The repeated group-header height counts only when the row would start at the top of
             // the body area. Further down the page, those headers are already on it, so only the
             // row itself must fit above the body bottom.
-            if (curPos_pm + ((curPos_pm > this._PRTop_pm) ? 0 : gtmp) + pageRow_pm.Height > this._PRBottom_pm)
+            if (curPos + ((curPos > this._PRTop) ? 0 : gtmp) + pageRow.Height > this._PRBottom)
             {
-                if (pageRow_pm.Info.KeepTogether)
+                if (pageRow.Info.KeepTogether)
                 {
-                    if (curPos_pm > this._PRTop_pm)
+                    if (curPos > this._PRTop)
                     {
                         // A keep-together row moves whole to a fresh page only if it fits there
                         // together with any repeated headers. A row taller than the whole body
                         // area is split anyway, since no page could hold it.
-                        if (gtmp + pageRow_pm.Height <= (this._PRBottom_pm - this._PRTop_pm))
+                        if (gtmp + pageRow.Height <= (this._PRBottom - this._PRTop))
                         {
-                            this._Pages_pm.AddPage(page);
+                            this._Pages.AddPage(page);
                             page = new Page(page.PageIndex + 1);
-                            curPos_pm = this._PRTop_pm;
+                            curPos = this._PRTop;
 
                             // The repeated headers are laid out first on the new page, so the
                             // moved row starts below them.
-                            if(gtmp>0) RepeatGroupHeader_pm(ref page, ref curPos_pm);
+                            if(gtmp>0) RepeatGroupHeader(ref page, ref curPos);
 
-                            pageRow_pm.Top = curPos_pm;
-                            page.SetPageRow(pageRow_pm);
-                            curPos_pm += pageRow_pm.Height;
+                            pageRow.Top = curPos;
+                            page.SetPageRow(pageRow);
+                            curPos += pageRow.Height;
 
-                            this._AddRowPageIndex_pm = page.PageIndex;
+                            this._AddRowPageIndex = page.PageIndex;
                         }
                         else
                         {
-                            this._AddRowPageIndex_pm = page.PageIndex;
-                            page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false, gtmp);
+                            this._AddRowPageIndex = page.PageIndex;
+                            page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
                         }
                     }
                     else
                     {
-                        this._AddRowPageIndex_pm = page.PageIndex;
-                        page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false,gtmp);
+                        this._AddRowPageIndex = page.PageIndex;
+                        page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false,gtmp);
                     }
                 }
                 else
                 {
-                    this._AddRowPageIndex_pm = page.PageIndex;
-                    page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pageRow_pm, ref page, false, gtmp);
+                    this._AddRowPageIndex = page.PageIndex;
+                    page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
                 }
             }
             else
@@ -1637,24 +1637,24 @@ namespace DataReports
                 // computed before.
                 if (gtmp > 0)
                 {
-                    RepeatGroupHeader_pm(ref page, ref curPos_pm);
-                    pageRow_pm.Top = curPos_pm;
+                    RepeatGroupHeader(ref page, ref curPos);
+                    pageRow.Top = curPos;
                 }
 
-                this._AddRowPageIndex_pm = page.PageIndex;
-                curPos_pm += pageRow_pm.Height;
-                page.SetPageRow(pageRow_pm);
+                this._AddRowPageIndex = page.PageIndex;
+                curPos += pageRow.Height;
+                page.SetPageRow(pageRow);
             }
 
             return page;
         }
 
-        private void RepeatGroupHeader_pm(ref Page page_pm, ref float curPos_pm)
+        private void RepeatGroupHeader(ref Page page, ref float curPos)
         {
             // Headers are repeated only onto a page with no rows yet. There must also be room for
             // all of them plus minCutHeight, so that at least a minimum slice of body content can
             // follow.
-            if ((page_pm.CountPageRow == 0) && (curPos_pm + groupRepeatList.GetHeight() + minCutHeight <= _PRBottom_pm))
+            if ((page.CountPageRow == 0) && (curPos + groupRepeatList.GetHeight() + minCutHeight <= _PRBottom))
             {
                 PageRow pr;
                 for (int idx = 0; idx < groupRepeatList.Size; idx++)
@@ -1662,47 +1662,47 @@ namespace DataReports
                     pr = groupRepeatList[idx];
                     if (pr != null)
                     {
-                        page_pm.SetPageRow(pr.Clone(curPos_pm));
-                        curPos_pm += pr.Height;
+                        page.SetPageRow(pr.Clone(curPos));
+                        curPos += pr.Height;
                     }
                 }
             }
         }
 
-        private Page SplitPageRow_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pageRow_pm, ref Page page_pm, bool IsPrintAtBottom_pm,float heightRepeatGH_pm)
+        private Page SplitPageRow_pm(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page page, bool IsPrintAtBottom,float heightRepeatGH)
         {
             bool flag = false;
             PageRow newPR = null;
-            PageRow curPR = pageRow_pm;
-            Page nPage = page_pm;
+            PageRow curPR = pageRow;
+            Page nPage = page;
             float rowTop;
             // When headers repeat, every continuation slice starts below them. Otherwise a report
             // header printed before the page header starts at the top margin, and everything else
             // starts at the top of the body area.
-            if (heightRepeatGH_pm > 0)
-                rowTop = _PRTop_pm + heightRepeatGH_pm;
+            if (heightRepeatGH > 0)
+                rowTop = _PRTop + heightRepeatGH;
             else 
-                rowTop = (pageRow_pm.Type == SectionType.ReportHeader && pageRow_pm.Info.RH.PrintBeforePageHeader) ? this._mTop_pm : this._PRTop_pm;
+                rowTop = (pageRow.Type == SectionType.ReportHeader && pageRow.Info.RH.PrintBeforePageHeader) ? this._mTop : this._PRTop;
            
             // This emits one full page per slice until the remainder fits between rowTop and the
             // body bottom. The loop always adds at least one page, because it is entered only
             // after the row failed to fit.
             while (!flag)
             {
-                this._Hfx_pm.SplitPageRow(ref mPageRow_pm, ref curPR, out newPR, rowTop, this._PRBottom_pm);
+                this._Hfx.SplitPageRow(ref mPageRow, ref curPR, out newPR, rowTop, this._PRBottom);
                 
                 nPage.SetPageRow(curPR);
-                this._Pages_pm.AddPage(nPage);
+                this._Pages.AddPage(nPage);
                 nPage = new Page(nPage.PageIndex + 1);
-                if (heightRepeatGH_pm > 0)
+                if (heightRepeatGH > 0)
                 {
-                    float tmp = this._PRTop_pm;
-                    this.RepeatGroupHeader_pm(ref nPage, ref tmp);
+                    float tmp = this._PRTop;
+                    this.RepeatGroupHeader(ref nPage, ref tmp);
                 }
 
                 // This measures the remainder from rowTop, not from the caller's position, because
                 // every remainder begins on a fresh page.
-                if (rowTop + newPR.Height <= this._PRBottom_pm)
+                if (rowTop + newPR.Height <= this._PRBottom)
                 {
                     flag = true;
                 }
@@ -1711,44 +1711,44 @@ namespace DataReports
                     curPR = newPR;
                 }
             }
-            if (IsPrintAtBottom_pm)
+            if (IsPrintAtBottom)
             {
                 // For print-at-bottom, the last slice is pushed down so that its bottom meets the
                 // body bottom. The page is then treated as full.
-                newPR.Top = this._PRBottom_pm - newPR.Height;
-                curPos_pm = this._PRBottom_pm;
+                newPR.Top = this._PRBottom - newPR.Height;
+                curPos = this._PRBottom;
             }
             else
             {
-                curPos_pm = (rowTop + newPR.Height);
+                curPos = (rowTop + newPR.Height);
             }
             nPage.SetPageRow(newPR);
             return nPage;
         }
-        private Page PrintAtBottom_pm(ref mainPageRow mPageRow_pm, ref float curPos_pm, ref PageRow pagerow_pm, ref Page page_pm, bool KeepTogether_pm)
+        private Page PrintAtBottom_pm(ref mainPageRow mPageRow, ref float curPos, ref PageRow pagerow, ref Page page_pm, bool KeepTogether)
         {
             Page page = page_pm;
 
-            if (curPos_pm + pagerow_pm.Height > this._PRBottom_pm)
+            if (curPos + pagerow.Height > this._PRBottom)
             {
-                if (KeepTogether_pm && pagerow_pm.Height <= (this._PRBottom_pm - this._PRTop_pm))
+                if (KeepTogether && pagerow.Height <= (this._PRBottom - this._PRTop))
                 {
-                    this._Pages_pm.AddPage(page);
+                    this._Pages.AddPage(page);
                     page = new Page(page.PageIndex + 1);
-                    pagerow_pm.Top = this._PRBottom_pm - pagerow_pm.Height;
-                    page.SetPageRow(pagerow_pm);
-                    curPos_pm = this._PRBottom_pm;
+                    pagerow.Top = this._PRBottom - pagerow.Height;
+                    page.SetPageRow(pagerow);
+                    curPos = this._PRBottom;
                 }
                 else
                 {
-                    page = this.SplitPageRow_pm(ref mPageRow_pm, ref curPos_pm, ref pagerow_pm, ref page, true,0);
+                    page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pagerow, ref page, true,0);
                 }
             }
             else
             {
-                pagerow_pm.Top = this._PRBottom_pm - pagerow_pm.Height;
-                page.SetPageRow(pagerow_pm);
-                curPos_pm = this._PRBottom_pm;
+                pagerow.Top = this._PRBottom - pagerow.Height;
+                page.SetPageRow(pagerow);
+                curPos = this._PRBottom;
             }
 
             return page;
@@ -1762,21 +1762,21 @@ namespace DataReports
 
         public void Print(PrintDialog dialog)
         {
-            _printDocEx_pm.SetPrinter(false);
+            _printDocEx.SetPrinter(false);
             // Page coordinates include the margins, so printing from the page origin keeps them in
             // place.
-            if (_printDocEx_pm.OriginAtMargins)
+            if (_printDocEx.OriginAtMargins)
             {
-                this._printDocEx_pm.OriginAtMargins = false;
+                this._printDocEx.OriginAtMargins = false;
             }
                
             // Nothing prints with no pages or no installed printer.
-            if (this._Report_pm.MaxPages > 0L && this._printDocEx_pm.Installed)
+            if (this._Report.MaxPages > 0L && this._printDocEx.Installed)
             {
                 if (dialog != null)
                 {
-                    dialog.Document = this._printDocEx_pm;
-                    if (this._Report_pm.MaxPages > 1L)
+                    dialog.Document = this._printDocEx;
+                    if (this._Report.MaxPages > 1L)
                     {
                         dialog.AllowSomePages = true;
                     }
@@ -1784,23 +1784,23 @@ namespace DataReports
                     {
                         // Roll paper needs the custom page size applied again after the dialog has
                         // changed the printer.
-                        if (this._Report_pm.UseRollPaper)
+                        if (this._Report.UseRollPaper)
                         {
-                            this._printDocEx_pm.SetPrinter(true);
+                            this._printDocEx.SetPrinter(true);
                         }
-                        this._printDocEx_pm.Print();
+                        this._printDocEx.Print();
                     }
                 }
                 else
                 {
-                    this._printDocEx_pm.Print();
+                    this._printDocEx.Print();
                 }
             }
         }
         public void PrintPage(Graphics g, int pageIndex, float top)
         {
             RectangleF bound = RectangleF.Empty;
-            float left = this._mLeft_pm;
+            float left = this._mLeft;
 
             WaterMark wm = Report.WaterMark;
 
@@ -1812,9 +1812,9 @@ namespace DataReports
                 const float K = 96f;
                 float scale = obtaDexGraphics_zm.GetScaleDpi();
 
-                float r = _ReportWidth_pm * K * scale;
-                bound = new RectangleF(_mLeft_pm * K * scale, this._mTop_pm * K * scale,
-                    (this._mRight_pm - this._mLeft_pm) * K * scale, (this._mBottom_pm - this._mTop_pm) * K * scale);
+                float r = _ReportWidth * K * scale;
+                bound = new RectangleF(_mLeft * K * scale, this._mTop * K * scale,
+                    (this._mRight - this._mLeft) * K * scale, (this._mBottom - this._mTop) * K * scale);
 
                 // The watermark area is no wider than the report.
                 if (r < bound.Width)
@@ -1823,16 +1823,16 @@ namespace DataReports
                 }
             }
             else {
-                bound = new RectangleF(_mLeft_pm, this._mTop_pm,
-                    this._mRight_pm - this._mLeft_pm, this._mBottom_pm - this._mTop_pm);                 
+                bound = new RectangleF(_mLeft, this._mTop,
+                    this._mRight - this._mLeft, this._mBottom - this._mTop);                 
 
-                if (this._ReportWidth_pm < bound.Width)
+                if (this._ReportWidth < bound.Width)
                 {
-                    bound.Width = this._ReportWidth_pm;
+                    bound.Width = this._ReportWidth;
                 }
             }
 
-            Page page = this._Pages_pm.GetPage(pageIndex);
+            Page page = this._Pages.GetPage(pageIndex);
 
             // A non-overlay watermark is drawn before the content and an overlay one after it, so
             // the overlay sits on top.
@@ -1844,15 +1844,15 @@ namespace DataReports
             if (page.PageHeaderRow != null)
             {
                 float lastRowY = 0;
-                this.PrintRow_pm(g, page.PageHeaderRow, top, left, ref lastRowY, true);
+                this.PrintRow(g, page.PageHeaderRow, top, left, ref lastRowY, true);
             }
 
-            this.PrintPageDataRows_pm(g, page, top);
+            this.PrintPageDataRows(g, page, top);
 
             if (page.PageFooterRow != null)
             {
                 float lastRowY = 0;
-                this.PrintRow_pm(g, page.PageFooterRow, top, left, ref lastRowY, true); 
+                this.PrintRow(g, page.PageFooterRow, top, left, ref lastRowY, true); 
             }
 
             if (page.showWaterMark && wm != null && wm.Visible && wm.IsOverlay)
@@ -1861,38 +1861,38 @@ namespace DataReports
             }
         }
 
-        private void PrintPageDataRows_pm(Graphics g, Page page_pm, float top_pm)
+        private void PrintPageDataRows(Graphics g, Page page, float top)
         {
-            float left = this._mLeft_pm;
+            float left = this._mLeft;
             if (g.PageUnit == GraphicsUnit.Display)
             {
                 left *= 96.0f;
             }
             float lastRowY = 0;
-            foreach (PageRow pagerow in page_pm.PageRows)
+            foreach (PageRow pagerow in page.PageRows)
             {
-                this.PrintRow_pm(g, pagerow, top_pm, left, ref lastRowY, true);
+                this.PrintRow(g, pagerow, top, left, ref lastRowY, true);
             }
         }
 
-        private void PrintSR_pm(ref Graphics g, ref PageSRField SRField_pm, RectangleF bound_pm)
+        private void PrintSR(ref Graphics g, ref PageSRField SRField, RectangleF bound)
         {
 
             // Subreport rows are clipped to the subreport's bounds. The previous clip is restored
             // afterwards.
             Region saveClip = g.Clip;
-            g.IntersectClip(bound_pm);
+            g.IntersectClip(bound);
 
             float lastRowY = 0;
-            foreach (PageRow pagerow in SRField_pm.pageRows)
+            foreach (PageRow pagerow in SRField.pageRows)
             {
-                this.PrintRow_pm(g, pagerow, bound_pm.Top, bound_pm.Left, ref lastRowY, false);
+                this.PrintRow(g, pagerow, bound.Top, bound.Left, ref lastRowY, false);
             }
             g.Clip = saveClip;
             saveClip.Dispose();
         }
 
-        private void PrintRow_pm(Graphics g, PageRow pagerow_pm, float top_pm, float left_pm,ref float lastRowY, bool scaleXY_pm)
+        private void PrintRow(Graphics g, PageRow pagerow, float top, float left,ref float lastRowY, bool scaleXY)
         {
             const float K = 96f;
             float scale = obtaDexGraphics_zm.GetScaleDpi();
@@ -1901,19 +1901,19 @@ namespace DataReports
             RectangleF clipBound;
             Region saveClip = g.Clip;
 
-            Section section = pagerow_pm.Info.S;
-            sc.SetContext(pagerow_pm);
+            Section section = pagerow.Info.S;
+            sc.SetContext(pagerow);
             // The OnPrint script runs before the visibility check, so a script can hide the
             // section or the row for this page.
             if (!section.CallOnPrint(sc))
             {
-                if (_sEngine_pm.IsNew)
+                if (_sEngine.IsNew)
                 {
                     Object[] args = { sc, EventArgs.Empty };
-                    _sEngine_pm.Invoke(section.Name, Methods.OnPrint, args);
+                    _sEngine.Invoke(section.Name, Methods.OnPrint, args);
                 }
             }
-            if (!section.Visible || !pagerow_pm.Visible)
+            if (!section.Visible || !pagerow.Visible)
             {
                 saveClip.Dispose();
                 return;
@@ -1925,36 +1925,36 @@ namespace DataReports
 
             if (g.PageUnit == GraphicsUnit.Display)
             {
-                prrb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1), top_pm * ((scaleXY_pm) ? scale : 1) + pagerow_pm.Top * K * scale, this._ReportWidth_pm * K * scale, pagerow_pm.Height * K * scale);
+                prrb = new RectangleF(left * ((scaleXY) ? scale : 1), top * ((scaleXY) ? scale : 1) + pagerow.Top * K * scale, this._ReportWidth * K * scale, pagerow.Height * K * scale);
                 clipBound = prrb;
                 // The clip is enlarged slightly so that edge strokes are not cut. The enlargement
                 // is 0.25 pixel on screen and 0.01 inch otherwise.
-                InflateRect_pm(ref clipBound, 0.25f);
+                InflateRect(ref clipBound, 0.25f);
             }
             else
             {
-                prrb = new RectangleF(left_pm, top_pm + pagerow_pm.Top, this._ReportWidth_pm, pagerow_pm.Height);
+                prrb = new RectangleF(left, top + pagerow.Top, this._ReportWidth, pagerow.Height);
                 clipBound = prrb;
-                InflateRect_pm(ref clipBound, 0.01f);
+                InflateRect(ref clipBound, 0.01f);
             }
 
             lastRowY = prrb.Bottom;
 
-            if (pagerow_pm.BackColor != Color.Transparent)
+            if (pagerow.BackColor != Color.Transparent)
             {
-                using (SolidBrush brush = new SolidBrush(pagerow_pm.BackColor))
+                using (SolidBrush brush = new SolidBrush(pagerow.BackColor))
                 {
                     g.FillRectangle(brush, prrb);
                 }
             }
 
-            if (pagerow_pm.CrossSectionFields != null && pagerow_pm.CrossSectionFields.Count > 0)
+            if (pagerow.CrossSectionFields != null && pagerow.CrossSectionFields.Count > 0)
             {
                 CrossSectionField f = null;
                 // For print-at-bottom rows with a gap above them, the code takes the
                 // bottom-anchored cross-section fields and lines.
-                bool btm = pagerow_pm.Info.PrintAtBottom && (prrb.Y - lrya > 0f);
-                foreach (PageField pf in pagerow_pm.CrossSectionFields)
+                bool btm = pagerow.Info.PrintAtBottom && (prrb.Y - lrya > 0f);
+                foreach (PageField pf in pagerow.CrossSectionFields)
                 {
                     if (!pf.visible) continue;
 
@@ -1964,16 +1964,16 @@ namespace DataReports
 
                     if (vertex == CrossSectionVertex_zm.Top || vertex== CrossSectionVertex_zm.None)
                     {
-                        h = pagerow_pm.Height - f.Y;
+                        h = pagerow.Height - f.Y;
                     }
 
                     if (g.PageUnit == GraphicsUnit.Display)
                     {
-                        prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + f.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
+                        prb = new RectangleF(left * ((scaleXY) ? scale : 1) + f.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + f.Y) * K * scale, f.Width * K * scale, h * K * scale);
                     }
                     else
                     {
-                        prb = new RectangleF(left_pm + f.X, top_pm + pagerow_pm.Top + f.Y, f.Width, h);
+                        prb = new RectangleF(left + f.X, top + pagerow.Top + f.Y, f.Width, h);
                     }
 
                     if (btm && (vertex == CrossSectionVertex_zm.Bottom || f.Type == ControlType.CrossSectionLine))
@@ -1993,7 +1993,7 @@ namespace DataReports
             // before the clip is set, so they may extend past it.
             g.IntersectClip(clipBound);
 
-            foreach (PageField pagefield in pagerow_pm.PFields)
+            foreach (PageField pagefield in pagerow.PFields)
             {
                 if (pagefield.visible)
                 {
@@ -2005,28 +2005,28 @@ namespace DataReports
                         obtaDexSubReport srctrl = pagesrfield.FieldSR.SR;
                         if (g.PageUnit == GraphicsUnit.Display)
                         {
-                            prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pagesrfield.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pagesrfield.Y) * K * scale, (srctrl.Width) * K * scale, pagesrfield.Height * K * scale);
+                            prb = new RectangleF(left * ((scaleXY) ? scale : 1) + pagesrfield.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + pagesrfield.Y) * K * scale, (srctrl.Width) * K * scale, pagesrfield.Height * K * scale);
                         }
                         else
                         {
-                            prb = new RectangleF(left_pm + pagesrfield.X, top_pm + pagerow_pm.Top + pagesrfield.Y, srctrl.Width, pagesrfield.Height);
+                            prb = new RectangleF(left + pagesrfield.X, top + pagerow.Top + pagesrfield.Y, srctrl.Width, pagesrfield.Height);
                         }
 
                         // The subreport frame is drawn first, and its rows are drawn on top inside
                         // its own clip.
                         srctrl.Render_zm(g, prb);
 
-                        PrintSR_pm(ref g, ref pagesrfield, prb);
+                        PrintSR(ref g, ref pagesrfield, prb);
                     }
                     else
                     {
                         if (g.PageUnit == GraphicsUnit.Display)
                         {
-                            prb = new RectangleF(left_pm * ((scaleXY_pm) ? scale : 1) + pagefield.X * K * scale, top_pm * ((scaleXY_pm) ? scale : 1) + (pagerow_pm.Top + pagefield.Y) * K * scale, pagefield.Width * K * scale, pagefield.Height * K * scale);
+                            prb = new RectangleF(left * ((scaleXY) ? scale : 1) + pagefield.X * K * scale, top * ((scaleXY) ? scale : 1) + (pagerow.Top + pagefield.Y) * K * scale, pagefield.Width * K * scale, pagefield.Height * K * scale);
                         }
                         else
                         {
-                            prb = new RectangleF(left_pm + pagefield.X, top_pm + pagerow_pm.Top + pagefield.Y, pagefield.Width, pagefield.Height);
+                            prb = new RectangleF(left + pagefield.X, top + pagerow.Top + pagefield.Y, pagefield.Width, pagefield.Height);
                         }
 
                         if (type == ControlType.TextBox)
@@ -2039,7 +2039,7 @@ namespace DataReports
                         }
                         else if (type == ControlType.Line)
                         {
-                            LineField.Render(g, (LineField)pagefield, top_pm, left_pm, pagerow_pm.Top, scaleXY_pm);
+                            LineField.Render(g, (LineField)pagefield, top, left, pagerow.Top, scaleXY);
                         }
                         else if (type == ControlType.Picture)
                         {
@@ -2074,14 +2074,14 @@ namespace DataReports
         }
 
 
-        private void InflateRect_pm(ref RectangleF rectF_pm, float del_pm)
+        private void InflateRect(ref RectangleF rectF, float del)
         {
-            rectF_pm.X -= del_pm;
+            rectF.X -= del;
             // The top edge moves up by twice the amount while the height grows by the same twice.
             // For example, with 0.01 the top rises 0.02 and the bottom stays in place.
-            rectF_pm.Y -= 2 * del_pm;
-            rectF_pm.Width += 2 * del_pm;
-            rectF_pm.Height += 2 * del_pm;
+            rectF.Y -= 2 * del;
+            rectF.Width += 2 * del;
+            rectF.Height += 2 * del;
         }
 
         public Boolean Find(String text,ref int pageno)
@@ -2092,9 +2092,9 @@ namespace DataReports
 
             // The page number is a zero-based start page. Search begins there. If nothing is found
             // and the start was not the first page, the search restarts from the first page.
-            if (pageno + 1 <= _Report_pm.MaxPages)
+            if (pageno + 1 <= _Report.MaxPages)
             {
-                findInfo.page = this._Pages_pm.GetPage(pageno);
+                findInfo.page = this._Pages.GetPage(pageno);
                 if (Find(findInfo))
                 {
                     pageno = findInfo.page.PageIndex;
@@ -2103,7 +2103,7 @@ namespace DataReports
 
                 if (pageno != 0)
                 {
-                    findInfo.page = this._Pages_pm.GetPage(0);
+                    findInfo.page = this._Pages.GetPage(0);
                     if (Find(findInfo))
                     {
                         pageno = findInfo.page.PageIndex;
@@ -2114,7 +2114,7 @@ namespace DataReports
                 }
                 return false;
             }
-            findInfo.page = this._Pages_pm.GetPage(0);
+            findInfo.page = this._Pages.GetPage(0);
             if (Find(findInfo))
             {
                 pageno = findInfo.page.PageIndex;
@@ -2124,7 +2124,7 @@ namespace DataReports
         }
         public Boolean Find(FindInfo findInfo)
         {
-            _IsSetFmSR_pm = false;
+            _IsSetFmSR = false;
             int PageIndex = findInfo.page.PageIndex - 1;
             int PageCount = 0;
 
@@ -2142,15 +2142,15 @@ namespace DataReports
 
                     FindSRInfo FSrInfo = (FindSRInfo)findInfo.Field;
 
-                    RectangleF RectF_pm = findInfo.Bound;
+                    RectangleF RectF = findInfo.Bound;
 
                     // For a hit inside a subreport, the search continues within that subreport,
                     // then in each enclosing subreport, before returning to the page.
-                    FindFieldInfo finfos = this.FindSRField_pm(FSrInfo, findInfo, ref RectF_pm, true);
+                    FindFieldInfo finfos = this.FindSRField(FSrInfo, findInfo, ref RectF, true);
 
                     if (finfos != null)
                     {
-                        findInfo.SetBound(RectF_pm);
+                        findInfo.SetBound(RectF);
                         findInfo.Field = finfos;
                         return true;
                     }
@@ -2159,11 +2159,11 @@ namespace DataReports
                     {
                         FSrInfo = FSrInfo.Parent;
 
-                        finfos = this.FindSRField_pm(FSrInfo, findInfo, ref RectF_pm, true);
+                        finfos = this.FindSRField(FSrInfo, findInfo, ref RectF, true);
 
                         if (finfos != null)
                         {
-                            findInfo.SetBound( RectF_pm);
+                            findInfo.SetBound( RectF);
                             findInfo.Field = finfos;
                             return true;
                         }
@@ -2183,7 +2183,7 @@ namespace DataReports
             }
             if (Step == 1)//Forward
             {
-                if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                if (this.FindPage(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
                 {
                     return true;
                 }
@@ -2194,8 +2194,8 @@ namespace DataReports
 
                 for (int index = PageIndex; index < PageCount; index++)
                 {
-                    findInfo.page = this._Pages_pm.GetPage(index);
-                    if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                    findInfo.page = this._Pages.GetPage(index);
+                    if (this.FindPage(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
                     {
                         return true;
                     }
@@ -2203,7 +2203,7 @@ namespace DataReports
             }
             else //Backward
             {
-                if (FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                if (FindPage(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
                 {
                     return true;
                 }
@@ -2214,8 +2214,8 @@ namespace DataReports
 
                 for (int index = PageIndex; index >= 0; index--)
                 {
-                    findInfo.page = this._Pages_pm.GetPage(index);
-                    if (this.FindPage_pm(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
+                    findInfo.page = this._Pages.GetPage(index);
+                    if (this.FindPage(IDX_Field, ref IsSet_IDX_Field, ref findInfo))
                     {
                         return true;
                     }
@@ -2230,27 +2230,27 @@ namespace DataReports
             return false;
         }
 
-        private Boolean FindPage_pm(int From_IDX_Field_pm, ref bool IsSet_IDX_Field_pm, ref FindInfo FM_pm)
+        private Boolean FindPage(int From_IDX_Field, ref bool IsSet_IDX_Field, ref FindInfo FM)
         {
             FindFieldInfo finfos = null;
             PageRow pagerow = null;
             SectionType type;
             int IDX_Row = -1;
-            RectangleF RectF_pm = new RectangleF();
+            RectangleF RectF = new RectangleF();
 
-            float left_pm = this._mLeft_pm * 96f;
+            float left = this._mLeft * 96f;
 
-            int Step = FM_pm.Step;
+            int Step = FM.Step;
 
-            Page page = FM_pm.page;
+            Page page = FM.page;
 
 
-            if (FM_pm.Row.PdRow != null)
+            if (FM.Row.PdRow != null)
             {
-                type = FM_pm.Row.PdRow.Type;
+                type = FM.Row.PdRow.Type;
                 // Only body rows keep a row index. The page header and report footer are found by
                 // their row reference.
-                if (type != SectionType.PageHeader && type != SectionType.ReportFooter) IDX_Row = FM_pm.Row.IDX;
+                if (type != SectionType.PageHeader && type != SectionType.ReportFooter) IDX_Row = FM.Row.IDX;
                 else IDX_Row = -1;
             }
             else
@@ -2264,16 +2264,16 @@ namespace DataReports
 
             if (Step == 1)
             {
-                if (From_IDX_Field_pm == -1) From_IDX_Field_pm = 0;
+                if (From_IDX_Field == -1) From_IDX_Field = 0;
 
                 if (type == SectionType.PageHeader)
                 {
                     if (page.PageHeaderRow != null)
                     {
                         pagerow = page.PageHeaderRow;
-                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                     }
-                    From_IDX_Field_pm = 0;
+                    From_IDX_Field = 0;
                 }
 
                 if (finfos == null && type != SectionType.PageFooter)
@@ -2282,22 +2282,22 @@ namespace DataReports
                     for (int index = IDX_Row; index < page.CountPageRow; index++)
                     {
                         pagerow = page.PageRows.Item(index);
-                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                         if (finfos != null)
                         {
                             IDX_Row = index;
                             break;
                         }
-                        From_IDX_Field_pm = 0;
+                        From_IDX_Field = 0;
                     }
-                    From_IDX_Field_pm = 0;
+                    From_IDX_Field = 0;
                 }
 
 
                 if (finfos == null && page.PageFooterRow != null)
                 {
                     pagerow = page.PageFooterRow;
-                    finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                    finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                 }
             }
             else
@@ -2309,11 +2309,11 @@ namespace DataReports
                         pagerow = page.PageFooterRow;
                         // Going backward with no field position, the search starts from the last
                         // field of the row.
-                        if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = page.PageFooterRow.PFields.Count - 1;
-                        IsSet_IDX_Field_pm = false;
-                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        if (From_IDX_Field == -1 && !IsSet_IDX_Field) From_IDX_Field = page.PageFooterRow.PFields.Count - 1;
+                        IsSet_IDX_Field = false;
+                        finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                     }
-                    From_IDX_Field_pm = -1;
+                    From_IDX_Field = -1;
                 }
 
                 if (finfos == null && type != SectionType.PageHeader)
@@ -2323,52 +2323,52 @@ namespace DataReports
                     for (int index = IDX_Row; index >= 0; index--)
                     {
                         pagerow = page.PageRows.Item(index);
-                        if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = pagerow.PFields.Count - 1;
-                        IsSet_IDX_Field_pm = false;
-                        finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                        if (From_IDX_Field == -1 && !IsSet_IDX_Field) From_IDX_Field = pagerow.PFields.Count - 1;
+                        IsSet_IDX_Field = false;
+                        finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                         if (finfos != null)
                         {
                             IDX_Row = index;
                             break;
                         }
-                        From_IDX_Field_pm = -1;
+                        From_IDX_Field = -1;
                     }
-                    From_IDX_Field_pm = -1;
+                    From_IDX_Field = -1;
                 }
 
                 if (finfos == null && page.PageHeaderRow != null)
                 {
-                    if (From_IDX_Field_pm == -1 && !IsSet_IDX_Field_pm) From_IDX_Field_pm = page.PageHeaderRow.PFields.Count - 1;
-                    IsSet_IDX_Field_pm = false;
+                    if (From_IDX_Field == -1 && !IsSet_IDX_Field) From_IDX_Field = page.PageHeaderRow.PFields.Count - 1;
+                    IsSet_IDX_Field = false;
                     pagerow = page.PageHeaderRow;
-                    finfos = this.FindPdRow_pm(0, left_pm, pagerow, From_IDX_Field_pm, FM_pm, null, ref RectF_pm);
+                    finfos = this.FindPdRow(0, left, pagerow, From_IDX_Field, FM, null, ref RectF);
                 }
             }
 
 
             if (finfos != null)
             {
-                FM_pm.Row.PdRow = pagerow;
+                FM.Row.PdRow = pagerow;
 
                 if (pagerow.Type != SectionType.PageHeader && pagerow.Type != SectionType.ReportFooter)
-                    FM_pm.Row.IDX = IDX_Row;
-                else FM_pm.Row.IDX = -1;
+                    FM.Row.IDX = IDX_Row;
+                else FM.Row.IDX = -1;
 
-                FM_pm.Field = finfos;
-                FM_pm.SetBound( RectF_pm);
+                FM.Field = finfos;
+                FM.SetBound( RectF);
                 return true;
             }
-            FM_pm.Row.PdRow = null;
-            FM_pm.Row.IDX = -1;
-            FM_pm.Field = null;
-            FM_pm.Bound = RectangleF.Empty;
+            FM.Row.PdRow = null;
+            FM.Row.IDX = -1;
+            FM.Field = null;
+            FM.Bound = RectangleF.Empty;
 
             return false;
         }
 
-        private FindFieldInfo FindPdRow_pm(float top_pm, float left_pm,
-                                           PageRow PdRow_pm, int From_IDX_Field_pm,
-                                            FindInfo findInfo_pm, FindSRInfo FSr_pm, ref RectangleF RectF_pm)
+        private FindFieldInfo FindPdRow(float top, float left,
+                                           PageRow PdRow, int From_IDX_Field,
+                                            FindInfo findInfo, FindSRInfo FSr_pm, ref RectangleF RectF)
         {
             String strField;
             BoundData bdata;
@@ -2377,33 +2377,33 @@ namespace DataReports
             int count;
 
             Boolean flag = false;
-            if (findInfo_pm.Step == 1)
+            if (findInfo.Step == 1)
             {
-                count = PdRow_pm.PFields.Count;
-                if (From_IDX_Field_pm < count)
+                count = PdRow.PFields.Count;
+                if (From_IDX_Field < count)
                     flag = true;
             }
             else
             {
                 count = 0;
-                if (From_IDX_Field_pm >= count)
+                if (From_IDX_Field >= count)
                     flag = true;
             }
 
             while (flag)
             {
-                PageField pf = PdRow_pm.PFields[From_IDX_Field_pm];
+                PageField pf = PdRow.PFields[From_IDX_Field];
                 if (pf.Type == ControlType.SubReport)
                 {
                     FindSRInfo FSr = new FindSRInfo(FSr_pm);
                     FSr.PF = pf;
-                    FSr.IDX = From_IDX_Field_pm;
+                    FSr.IDX = From_IDX_Field;
                     // Subreport offsets add up in pixels, so fields in nested subreports get
                     // page-absolute bounds.
-                    FSr.Top = top_pm + (PdRow_pm.Top + pf.Y) * 96f;
-                    FSr.Left = left_pm + pf.X * 96f;
+                    FSr.Top = top + (PdRow.Top + pf.Y) * 96f;
+                    FSr.Left = left + pf.X * 96f;
 
-                    finfos = this.FindSRField_pm(FSr, findInfo_pm, ref RectF_pm, false);
+                    finfos = this.FindSRField(FSr, findInfo, ref RectF, false);
                     if (finfos != null) return finfos;
                 }
                 else if (pf.Type != ControlType.RichTextField)
@@ -2427,21 +2427,21 @@ namespace DataReports
                         strField = "";
                     }
 
-                    if (strField.Length > 0 && this.IsMatch_pm(strField, findInfo_pm))
+                    if (strField.Length > 0 && this.IsMatch_pm(strField, findInfo))
                     {
                         bdata = pf.bounddata;
-                        RectF_pm = new RectangleF(left_pm + bdata.X * 96f, top_pm + (bdata.Y + PdRow_pm.Top) * 96f,
+                        RectF = new RectangleF(left + bdata.X * 96f, top + (bdata.Y + PdRow.Top) * 96f,
                             bdata.Width * 96f, bdata.Height * 96f);
                         finfos = new FindFieldInfo();
-                        finfos.IDX = From_IDX_Field_pm;
+                        finfos.IDX = From_IDX_Field;
                         finfos.PF = pf;
                         return finfos;
                     }
                 }
-                From_IDX_Field_pm += findInfo_pm.Step;
-                if (findInfo_pm.Step == 1)
+                From_IDX_Field += findInfo.Step;
+                if (findInfo.Step == 1)
                 {
-                    if (From_IDX_Field_pm < count)
+                    if (From_IDX_Field < count)
                         flag = true;
                     else
                         flag = false;
@@ -2449,37 +2449,37 @@ namespace DataReports
 
                 else
                 {
-                    if (From_IDX_Field_pm >= count)
+                    if (From_IDX_Field >= count)
                         flag = true;
                     else
                         flag = false;
                 }
             }
-            RectF_pm = Rectangle.Empty;
+            RectF = Rectangle.Empty;
 
             return null;
         }
 
-        private Boolean IsMatch_pm(string strInput_pm, FindInfo findInfo_pm)
+        private Boolean IsMatch_pm(string strInput, FindInfo findInfo)
         {
-            if (findInfo_pm.IsMatchWhole)
+            if (findInfo.IsMatchWhole)
             {
                 // Whole-word mode compares the entire field text, ignoring case unless match-case
                 // is set.
-                if (String.Compare(strInput_pm, findInfo_pm.Text, !findInfo_pm.IsMatchCase) == 0)
+                if (String.Compare(strInput, findInfo.Text, !findInfo.IsMatchCase) == 0)
                     return true;
                 return false;
             }
             RegexOptions options;
-            if (findInfo_pm.IsMatchCase)
+            if (findInfo.IsMatchCase)
                 options = RegexOptions.None;
             else
                 options = RegexOptions.IgnoreCase;
             // The search text is escaped, so it matches literally as a substring.
-            return Regex.IsMatch(strInput_pm, Regex.Escape(findInfo_pm.Text), options);
+            return Regex.IsMatch(strInput, Regex.Escape(findInfo.Text), options);
         }
 
-        private FindFieldInfo FindSRField_pm(FindSRInfo FSr_pm, FindInfo findInfo_pm, ref RectangleF RectF_pm, Boolean IsSet_IDX_Row_pm)
+        private FindFieldInfo FindSRField(FindSRInfo FSr, FindInfo findInfo, ref RectangleF RectF, Boolean IsSet_IDX_Row)
         {
             FindFieldInfo finfos = null;
 
@@ -2488,19 +2488,19 @@ namespace DataReports
             int from = -1;
             Boolean flag = false;
 
-            PageSRField sr = (PageSRField)FSr_pm.PF;
+            PageSRField sr = (PageSRField)FSr.PF;
             PageRow pgRow = null;
-            int Step = findInfo_pm.Step;
+            int Step = findInfo.Step;
 
-            if (IsSet_IDX_Row_pm)
+            if (IsSet_IDX_Row)
             {
                 // When the search resumes inside a subreport, it starts at the stored row and the
                 // field next to the previous hit.
-                row = FSr_pm.Row.IDX;
+                row = FSr.Row.IDX;
             }
             else
             {
-                if (findInfo_pm.Step == 1)
+                if (findInfo.Step == 1)
                 {
                     row = 0;
                 }
@@ -2511,7 +2511,7 @@ namespace DataReports
             }
 
 
-            if (findInfo_pm.Step == 1)
+            if (findInfo.Step == 1)
             {
                 rowCount = sr.pageRows.Count;
 
@@ -2519,8 +2519,8 @@ namespace DataReports
                 {
                     flag = true;
                     pgRow = sr.pageRows.Item(row);
-                    if (FSr_pm.Field != null)
-                        from = FSr_pm.Field.IDX + 1;
+                    if (FSr.Field != null)
+                        from = FSr.Field.IDX + 1;
                     else
                         from = 0;
                 }
@@ -2532,8 +2532,8 @@ namespace DataReports
                 {
                     flag = true;
                     pgRow = sr.pageRows.Item(row);
-                    if (FSr_pm.Field != null)
-                        from = FSr_pm.Field.IDX - 1;
+                    if (FSr.Field != null)
+                        from = FSr.Field.IDX - 1;
                     else
                         from = pgRow.PFields.Count - 1;
                 }
@@ -2541,12 +2541,12 @@ namespace DataReports
 
             while (flag)
             {
-                finfos = this.FindPdRow_pm(FSr_pm.Top, FSr_pm.Left, pgRow, from, findInfo_pm, FSr_pm, ref RectF_pm);
+                finfos = this.FindPdRow(FSr.Top, FSr.Left, pgRow, from, findInfo, FSr, ref RectF);
 
                 if (finfos != null) break;
 
-                row += findInfo_pm.Step;
-                if (findInfo_pm.Step == 1)
+                row += findInfo.Step;
+                if (findInfo.Step == 1)
                 {
                     if (row < rowCount)
                     {
@@ -2579,21 +2579,21 @@ namespace DataReports
                 // The first subreport to report a hit stores the match and returns itself, with
                 // the bound built from its own origin. Enclosing levels then only record the row
                 // and field.
-                if (!_IsSetFmSR_pm)
+                if (!_IsSetFmSR)
                 {
-                    _IsSetFmSR_pm = true;
-                    FSr_pm.Row.PdRow = pgRow;
-                    FSr_pm.Row.IDX = row;
-                    FSr_pm.Field = finfos;
+                    _IsSetFmSR = true;
+                    FSr.Row.PdRow = pgRow;
+                    FSr.Row.IDX = row;
+                    FSr.Field = finfos;
                     BoundData bdata = finfos.PF.bounddata;
-                    RectF_pm = new RectangleF(FSr_pm.Left + bdata.X * 96f, FSr_pm.Top + (bdata.Y + pgRow.Top) * 96f, bdata.Width * 96f, bdata.Height * 96f);
-                    return FSr_pm;
+                    RectF = new RectangleF(FSr.Left + bdata.X * 96f, FSr.Top + (bdata.Y + pgRow.Top) * 96f, bdata.Width * 96f, bdata.Height * 96f);
+                    return FSr;
                 }
                 else
                 {
-                    FSr_pm.Row.PdRow = pgRow;
-                    FSr_pm.Row.IDX = row;
-                    FSr_pm.Field = finfos;
+                    FSr.Row.PdRow = pgRow;
+                    FSr.Row.IDX = row;
+                    FSr.Field = finfos;
                     return finfos;
                 }
             }

@@ -17,8 +17,8 @@ namespace DataReports
 		internal mainPageRow mReportFooter;
 		internal mainPageRow mPageHeader;
 		internal mainPageRow mPageFooter;
-		private DataManager _dataManager_pm;
-		private bool _setPageRows_pm;
+		private DataManager _dataManager;
+		private bool _setPageRows;
 
 		internal FieldSR(ref obtaDexSubReport sr)
 		{
@@ -33,7 +33,7 @@ namespace DataReports
 		{
 			get
 			{
-				return _setPageRows_pm;
+				return _setPageRows;
 			}
 		}
 
@@ -45,7 +45,7 @@ namespace DataReports
 		{
 			get
 			{
-				return _dataManager_pm.EOF;
+				return _dataManager.EOF;
 			}
 		}
 
@@ -53,14 +53,14 @@ namespace DataReports
 		{
 			get
 			{
-				return _dataManager_pm.RowIndex;
+				return _dataManager.RowIndex;
 			}
 		}
 		internal FieldsCollection Fields
 		{
 			get
 			{
-				return _dataManager_pm.Fields;
+				return _dataManager.Fields;
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace DataReports
 		{
 			get
 			{
-				if (_dataManager_pm != null)
+				if (_dataManager != null)
 				{
 					return true;
 				}
@@ -83,7 +83,7 @@ namespace DataReports
 		/// </summary>
 		internal void ReportInitilaize()
 		{
-			_setPageRows_pm = false;
+			_setPageRows = false;
 			if (Report == null || Report != SR.Report)
 			{
 				// A sub-report without a report gets an empty one so later calls have sections to
@@ -92,8 +92,8 @@ namespace DataReports
 				Sections = Report.Sections;
 				mPageRows = new mainPageRows(Sections.Count);
 				sEngine = new ScriptEngine();
-				CompileScript_pm();
-				_setPageRows_pm = true;
+				CompileScript();
+				_setPageRows = true;
 
 				int i = 0;
 				// Section indexes follow collection order and are reassigned on each rebuild.
@@ -119,17 +119,17 @@ namespace DataReports
 			}
 			
 			DataManager.SetNew(Report, sEngine);
-			_dataManager_pm = Report.DataManager;
-			if (_dataManager_pm != null)
+			_dataManager = Report.DataManager;
+			if (_dataManager != null)
 			{
-				_dataManager_pm.Initialize();
+				_dataManager.Initialize();
 			}
 		}
 
 		/// <summary>
 		/// Script with no valid source is not compiled; the language is set before compiling.
 		/// </summary>
-		private void CompileScript_pm()
+		private void CompileScript()
 		{
 			sEngine.Source = Report.Script;
 			if (sEngine.IsValid())
@@ -144,17 +144,17 @@ namespace DataReports
 
 		internal void DataFetch()
 		{
-			_dataManager_pm.DataFetch();
+			_dataManager.DataFetch();
 		}
 
 		internal void MoveBack()
 		{
-			_dataManager_pm.MoveBack = true;
+			_dataManager.MoveBack = true;
 		}
 
 		internal void Reset()
 		{
-			_dataManager_pm.Reset();
+			_dataManager.Reset();
 		}
 	}
 }

@@ -10,18 +10,18 @@ namespace DataReports
 {
 	public class FieldsCollection: IEnumerable
 	{
-		private  ArrayList _al_pm;
+		private  ArrayList _al;
 	
 		public FieldsCollection()
 		{
-			_al_pm = new ArrayList();
+			_al = new ArrayList();
 		}
 
 		public obtaDexField this[int index]
 		{
 			get
 			{
-				return (obtaDexField)_al_pm[index];
+				return (obtaDexField)_al[index];
 			}
 		}
 
@@ -30,7 +30,7 @@ namespace DataReports
 			get
 			{
 				obtaDexField f;
-				foreach(object o in _al_pm)
+				foreach(object o in _al)
 				{
 					f = (obtaDexField) o;
 					if(String.Compare(f.Name, name, true) == 0)
@@ -47,19 +47,19 @@ namespace DataReports
 		{
 			get
 			{
-				return _al_pm.Count;
+				return _al.Count;
 			}
 		}
 
 		public int IndexOf(obtaDexField value)
 		{
-			return _al_pm.IndexOf(value);
+			return _al.IndexOf(value);
 		}
 
 		public int IndexOf(string name)
 		{
 			int index = 0;
-			foreach(object o in _al_pm)
+			foreach(object o in _al)
 			{
 				if(String.Compare(((obtaDexField)o).Name, name, true) == 0)
 				{
@@ -81,7 +81,7 @@ namespace DataReports
 				{
 				  return index;
 				}
-				_al_pm.Add(value);
+				_al.Add(value);
 			}
 			else
 			{
@@ -111,21 +111,21 @@ namespace DataReports
 			return -1;
 		}
 
-  internal int Add(string FieldName_pm, int colindex_pm, TypeCode tc_pm, bool dbvalue_pm)
+  internal int Add(string FieldName, int colindex, TypeCode tc, bool dbvalue)
   {
-   if (!Helper.IsNullString(FieldName_pm)
+   if (!Helper.IsNullString(FieldName)
      )
    {
     // The name is checked the same way as in the public overload; the column index, type code and
     // flag go straight to the obtaDexField constructor.
-    int index = IndexOf(FieldName_pm)
+    int index = IndexOf(FieldName)
      ;
     if (index != -1)
     {
      return
        index;
     }
-    Add(new obtaDexField(FieldName_pm, colindex_pm, tc_pm, dbvalue_pm));
+    Add(new obtaDexField(FieldName, colindex, tc, dbvalue));
    }
    else
    {
@@ -142,7 +142,7 @@ namespace DataReports
 				// A field already in the list is silently skipped.
 				if(IndexOf(value) == -1)
 				{
-					_al_pm.Insert(index, value);
+					_al.Insert(index, value);
 				}
 			}
 			else
@@ -155,19 +155,19 @@ namespace DataReports
 		public void RemoveAt(int index)
 		{
 			// No events are raised here, unlike the control and section collections.
-			_al_pm.RemoveAt(index);
+			_al.RemoveAt(index);
 		}
 
 		public void Remove(obtaDexField  value)
 		{
-			int index = _al_pm.IndexOf(value);
-			_al_pm.RemoveAt(index);
+			int index = _al.IndexOf(value);
+			_al.RemoveAt(index);
 
 		}
 
 		public void Clear()
 		{
-			_al_pm.Clear();
+			_al.Clear();
 		}
 
 
@@ -175,7 +175,7 @@ namespace DataReports
 		
 		public IEnumerator GetEnumerator()
 		{
-			return _al_pm.GetEnumerator();
+			return _al.GetEnumerator();
 		}
 
 		#endregion

@@ -9,75 +9,75 @@ namespace DataReports
 {
     public class FindInfo
     {
-        private string _text_pm;
-        private int _step_pm;
-        private bool _isMatchCase_pm;
-        private bool _isMatchWhole_pm;
-        private FindRowInfo _row_pm;
-        private FindFieldInfo _field_pm;
-        private RectangleF _bound_pm;
+        private string _text;
+        private int _step;
+        private bool _isMatchCase;
+        private bool _isMatchWhole;
+        private FindRowInfo _row;
+        private FindFieldInfo _field;
+        private RectangleF _bound;
 
         /// <summary>Page searched, and after a hit the page it was found on; null when nothing was found.</summary>
         public Page page;
 
         public FindInfo()
         {
-            _text_pm = string.Empty;
-            _step_pm = 1;
-            _row_pm = new FindRowInfo();
-            _row_pm.IDX = -1;
-            _bound_pm = RectangleF.Empty;
+            _text = string.Empty;
+            _step = 1;
+            _row = new FindRowInfo();
+            _row.IDX = -1;
+            _bound = RectangleF.Empty;
         }
 
         public string Text
         {
-            get { return _text_pm; }
-            set { _text_pm = value; }
+            get { return _text; }
+            set { _text = value; }
         }
 
         /// <summary>Search direction: 1 searches forward, -1 backward.</summary>
         public int Step
         {
-            get { return _step_pm; }
-            set { _step_pm = value; }
+            get { return _step; }
+            set { _step = value; }
         }
 
         public bool IsMatchCase
         {
-            get { return _isMatchCase_pm; }
-            set { _isMatchCase_pm = value; }
+            get { return _isMatchCase; }
+            set { _isMatchCase = value; }
         }
 
         /// <summary>When set, the whole text of a field must equal Text.</summary>
         public bool IsMatchWhole
         {
-            get { return _isMatchWhole_pm; }
-            set { _isMatchWhole_pm = value; }
+            get { return _isMatchWhole; }
+            set { _isMatchWhole = value; }
         }
 
         /// <summary>Row of the last hit; its PdRow is null before the first hit.</summary>
         internal FindRowInfo Row
         {
-            get { return _row_pm; }
+            get { return _row; }
         }
 
         /// <summary>Field of the last hit (a FindSRInfo for a hit inside a subreport).</summary>
         internal FindFieldInfo Field
         {
-            get { return _field_pm; }
-            set { _field_pm = value; }
+            get { return _field; }
+            set { _field = value; }
         }
 
         /// <summary>Area of the last hit on its page, in pixels at 96 per inch.</summary>
         public RectangleF Bound
         {
-            get { return _bound_pm; }
-            internal set { _bound_pm = value; }
+            get { return _bound; }
+            internal set { _bound = value; }
         }
 
-        internal void SetBound(RectangleF bound_pm)
+        internal void SetBound(RectangleF bound)
         {
-            _bound_pm = bound_pm;
+            _bound = bound;
         }
     }
 }

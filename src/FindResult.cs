@@ -24,9 +24,9 @@ namespace DataReports
         internal FindFieldInfo Field;
         internal float Top;
         internal float Left;
-        internal FindSRInfo(FindSRInfo parent_pm)
+        internal FindSRInfo(FindSRInfo parent)
         {
-            Parent = parent_pm;
+            Parent = parent;
             Row = new FindRowInfo();
         }
     }

@@ -8,18 +8,18 @@ namespace DataReports
 	internal class GroupField
 	{
 		internal object Value;
-		private obtaDexField _field_pm;
+		private obtaDexField _field;
 
-		internal GroupField(ref obtaDexField field_pm)
+		internal GroupField(ref obtaDexField field)
 		{
-			_field_pm = field_pm;
+			_field = field;
 		}
 
 		internal obtaDexField Field
 		{
 			get
 			{
-				return _field_pm;
+				return _field;
 			}
 		}
 
@@ -31,7 +31,7 @@ namespace DataReports
 		{
 			get
 			{
-				if (string.Compare(Convert.ToString(Value), Convert.ToString(_field_pm.Value), true) == 0)
+				if (string.Compare(Convert.ToString(Value), Convert.ToString(_field.Value), true) == 0)
 				{
 					return true;
 				}
@@ -44,7 +44,7 @@ namespace DataReports
 
 		internal void SetValue()
 		{
-			Value = _field_pm.Value;
+			Value = _field.Value;
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace DataReports
 		/// </summary>
 		internal GroupField Clone()
 		{
-			return new GroupField(ref _field_pm);
+			return new GroupField(ref _field);
 		}
 	}
 }

@@ -9,70 +9,70 @@ namespace DataReports
 	internal class GroupRepeatList
 	{
         /// <summary>
-        /// Runs parallel to _items_pm: slot i of both arrays belongs to the same key, and both
+        /// Runs parallel to _items: slot i of both arrays belongs to the same key, and both
         /// always have the same length.
         /// </summary>
-        private string[] _keys_pm;
-        private PageRow[] _items_pm;
-        private int _size_pm;
-        private float _height_pm;
-        private bool _modified_pm;
-        private float _prTop_pm;
-        private float _prBottom_pm;
-        private float _minCutHeight_pm;
+        private string[] _keys;
+        private PageRow[] _items;
+        private int _size;
+        private float _height;
+        private bool _modified;
+        private float _prTop;
+        private float _prBottom;
+        private float _minCutHeight;
 
         internal GroupRepeatList()
 		{
-            _size_pm = 0;
-            _keys_pm = new string[10];
-            _items_pm = new PageRow[10];
+            _size = 0;
+            _keys = new string[10];
+            _items = new PageRow[10];
 		}
 		
-        internal PageRow this[int index_pm]
+        internal PageRow this[int index]
         {
-            get { return _items_pm[index_pm]; }
+            get { return _items[index]; }
         }
         internal int Size
         {
-            get { return _size_pm; }
+            get { return _size; }
         }
 
-        internal void SetBound(float prTop_pm, float prBottom_pm, float minCutHeight_pm)
+        internal void SetBound(float prTop, float prBottom, float minCutHeight)
         {
-            _prTop_pm = prTop_pm;
-            _prBottom_pm = prBottom_pm;
-            _minCutHeight_pm = minCutHeight_pm;
+            _prTop = prTop;
+            _prBottom = prBottom;
+            _minCutHeight = minCutHeight;
         }
         /// <summary>
         /// Linear search by string equality; a key that Helper.IsNullString rejects is never found.
         /// </summary>
-        private int IndexOf_pm(string key_pm)
+        private int IndexOf(string key)
         {
-            if (Helper.IsNullString(key_pm))
+            if (Helper.IsNullString(key))
                 return -1;
-            for (int i = 0; i < _size_pm; i++)
+            for (int i = 0; i < _size; i++)
             {
-                if (key_pm == _keys_pm[i])
+                if (key == _keys[i])
                     return i;
             }
             return -1;
         }
-        internal void UpdateKey(string key_pm)
+        internal void UpdateKey(string key)
         {
-            if (IndexOf_pm(key_pm) == -1)
+            if (IndexOf(key) == -1)
             {
-                CheckCapacity_pm();
-                _keys_pm[_size_pm] = key_pm;
-                _size_pm++;
+                CheckCapacity();
+                _keys[_size] = key;
+                _size++;
             }
         }
         internal void UpdateItem(string key, PageRow val)
         {
-            int idx_lm = IndexOf_pm(key);
-            if (idx_lm > -1)
+            int idx = IndexOf(key);
+            if (idx > -1)
             {
-                _items_pm[idx_lm] = val;
-                _modified_pm = true;
+                _items[idx] = val;
+                _modified = true;
             }
         }
 
@@ -83,40 +83,40 @@ namespace DataReports
         /// </summary>
         internal float GetHeight()
         {
-            if (_modified_pm)
+            if (_modified)
             {
-                _height_pm = 0;
+                _height = 0;
                 PageRow pr;
-                for (int i = 0; i < _items_pm.Length; i++)
+                for (int i = 0; i < _items.Length; i++)
                 {
-                    pr = _items_pm[i];
-                    _height_pm += pr != null ? pr.Height : 0;
+                    pr = _items[i];
+                    _height += pr != null ? pr.Height : 0;
                 }
-                _modified_pm = false;
-                if (_prTop_pm + _height_pm + _minCutHeight_pm > _prBottom_pm)
-                    _height_pm = 0;
+                _modified = false;
+                if (_prTop + _height + _minCutHeight > _prBottom)
+                    _height = 0;
             }
-            return _height_pm;
+            return _height;
         }
         internal void Clear()
         {
-            _size_pm = 0;
-            _keys_pm = new string[10];
-            _items_pm = new PageRow[10];
-            _modified_pm = true;
+            _size = 0;
+            _keys = new string[10];
+            _items = new PageRow[10];
+            _modified = true;
         }
-        private void CheckCapacity_pm()
+        private void CheckCapacity()
         {
             // Doubles both arrays when they are full, so 10 slots become 20.
-            if (_size_pm >= _items_pm.Length)
+            if (_size >= _items.Length)
             {
-                string[] tmpKeys = new string[2 * _size_pm];
-                System.Array.Copy(_keys_pm, tmpKeys, _size_pm);
-                _keys_pm = tmpKeys;
+                string[] tmpKeys = new string[2 * _size];
+                System.Array.Copy(_keys, tmpKeys, _size);
+                _keys = tmpKeys;
 
-                PageRow[] tmparr = new PageRow[2 * _size_pm];
-                System.Array.Copy(_items_pm, tmparr, _size_pm);
-                _items_pm = tmparr;
+                PageRow[] tmparr = new PageRow[2 * _size];
+                System.Array.Copy(_items, tmparr, _size);
+                _items = tmparr;
             }
         }
 	}

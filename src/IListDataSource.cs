@@ -14,8 +14,8 @@ namespace DataReports
     /// </summary>
     public class IListDataSource
     {
-        private IList _list_pm;
-        private DataFieldSchemaList _dataSchemaList_pm;
+        private IList _list;
+        private DataFieldSchemaList _dataSchemaList;
 
         /// <summary>
         /// Lists one field per public, readable, non-indexed property of the element type: the T
@@ -25,35 +25,35 @@ namespace DataReports
         /// </summary>
         public IListDataSource(IList list)
         {
-            _list_pm = list;
-            _dataSchemaList_pm = new DataFieldSchemaList();
+            _list = list;
+            _dataSchemaList = new DataFieldSchemaList();
 
-            Type elementType_pm = null;
+            Type elementType = null;
             foreach (Type t in list.GetType().GetInterfaces())
             {
                 if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.IList<>))
                 {
-                    elementType_pm = t.GetGenericArguments()[0];
+                    elementType = t.GetGenericArguments()[0];
                     break;
                 }
             }
-            if (elementType_pm == null && list.Count > 0 && list[0] != null)
-                elementType_pm = list[0].GetType();
-            if (elementType_pm == null)
+            if (elementType == null && list.Count > 0 && list[0] != null)
+                elementType = list[0].GetType();
+            if (elementType == null)
                 return;
 
-            foreach (PropertyInfo property in elementType_pm.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            foreach (PropertyInfo property in elementType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (!property.CanRead || property.GetIndexParameters().Length > 0)
                     continue;
-                Type propType_pm = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                _dataSchemaList_pm.Add(new DataFieldSchema(property.Name, Type.GetTypeCode(propType_pm)));
+                Type propType = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                _dataSchemaList.Add(new DataFieldSchema(property.Name, Type.GetTypeCode(propType)));
             }
         }
 
         public DataFieldSchemaList DataFieldSchemaList
         {
-            get { return _dataSchemaList_pm; }
+            get { return _dataSchemaList; }
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace DataReports
         /// </summary>
         public IList List
         {
-            get { return _list_pm; }
+            get { return _list; }
         }
     }
 }

@@ -13,22 +13,22 @@ namespace DataReports
         {
         }
 
-        internal Int16Storage(int capacity_pm)
-            : base(capacity_pm)
+        internal Int16Storage(int capacity)
+            : base(capacity)
         {
         }
 
-        protected override void Insert(int index_pm, object data_pm)
+        protected override void Insert(int index, object data)
         {
             // Null and DBNull are stored as 0, so they take part in Sum, Avg, Min and Max like a
             // real zero.
-            if (data_pm == null || data_pm == DBNull.Value)
+            if (data == null || data == DBNull.Value)
             {
-                _values[index_pm] = 0;
+                _values[index] = 0;
             }
-            else if (data_pm is Int16)
+            else if (data is Int16)
             {
-                this._values.SetValue(data_pm, index_pm);
+                this._values.SetValue(data, index);
             }
             else
             {
@@ -36,20 +36,20 @@ namespace DataReports
                 // rather than stopping the add.
                 try
                 {
-                    if (data_pm is string)
+                    if (data is string)
                     {
-                        Int16 value = Int16.Parse((string)data_pm);
-                        _values[index_pm] = value;
+                        Int16 value = Int16.Parse((string)data);
+                        _values[index] = value;
                     }
                     else
                     {
-                        Int16 value = Convert.ToInt16(data_pm);
-                        _values[index_pm] = value;
+                        Int16 value = Convert.ToInt16(data);
+                        _values[index] = value;
                     }
                 }
                 catch
                 {
-                    _values[index_pm] = 0;
+                    _values[index] = 0;
                 }
             }
         }

@@ -3,7 +3,7 @@ using System;
 namespace DataReports
 {
     /// <summary>
-    /// Column of int values filled in row order; _size_zm is the number of filled slots and
+    /// Column of int values filled in row order; _size is the number of filled slots and
     /// Aggregate works on an inclusive index range.
     /// </summary>
     internal class Int32Storage : DataStorage
@@ -14,72 +14,72 @@ namespace DataReports
             _values = new int[500];
         }
 
-        internal Int32Storage(int capacity_pm)
+        internal Int32Storage(int capacity)
         {
-            _values = new int[capacity_pm];
+            _values = new int[capacity];
         }
 
         /// <summary>
-        /// The capacity check must come first, because Insert writes at _size_zm, which may equal
+        /// The capacity check must come first, because Insert writes at _size, which may equal
         /// the array length.
         /// </summary>
-        internal override void Add(object data_pm)
+        internal override void Add(object data)
         {
             CheckCapacity();
-            this.Insert(_size_zm, data_pm);
-            _size_zm++;
+            this.Insert(_size, data);
+            _size++;
         }
 
         /// <summary>
         /// Overwrites the most recent value; on an empty column it writes slot 0 but leaves the
         /// size at 0.
         /// </summary>
-        internal override void Update(object data_pm)
+        internal override void Update(object data)
         {
             int index_l;
-            if (_size_zm > 0)
+            if (_size > 0)
             {
-                index_l = _size_zm - 1;
+                index_l = _size - 1;
             }
             else
             {
                 index_l = 0;
             }
-            this.Insert(index_l, data_pm);
+            this.Insert(index_l, data);
         }
 
         /// <summary>
         /// Virtual so that the Int16 and UInt16 columns can accept their own types and still store
         /// them as int.
         /// </summary>
-        protected virtual void Insert(int index_pm, object data_pm)
+        protected virtual void Insert(int index, object data)
         {
-            if (data_pm == null || data_pm == DBNull.Value)
+            if (data == null || data == DBNull.Value)
             {
-                _values[index_pm] = 0;
+                _values[index] = 0;
             }
-            else if (data_pm is Int32)
+            else if (data is Int32)
             {
-                this._values.SetValue(data_pm, index_pm);
+                this._values.SetValue(data, index);
             }
             else
             {
                 try
                 {
-                    if (data_pm is string)
+                    if (data is string)
                     {
-                        int value = int.Parse((string)data_pm);
-                        _values[index_pm] = value;
+                        int value = int.Parse((string)data);
+                        _values[index] = value;
                     }
                     else
                     {
-                        int value = System.Convert.ToInt32(data_pm);
-                        _values[index_pm] = value;
+                        int value = System.Convert.ToInt32(data);
+                        _values[index] = value;
                     }
                 }
                 catch
                 {
-                    _values[index_pm] = 0;
+                    _values[index] = 0;
                 }
             }
         }
@@ -89,11 +89,11 @@ namespace DataReports
         /// </summary>
         internal override void CheckCapacity()
         {
-            if (_size_zm < _values.Length)
+            if (_size < _values.Length)
                 return;
 
             int[] array = new int[_values.Length + 1000];
-            System.Array.Copy((System.Array)_values, (System.Array)array, _size_zm);
+            System.Array.Copy((System.Array)_values, (System.Array)array, _size);
             _values = array;
         }
 
@@ -111,52 +111,52 @@ namespace DataReports
         internal override void Reset()
         {
             _values = new int[500];
-            _size_zm = 0;
+            _size = 0;
         }
 
         /// <summary>
         /// The range is inclusive: index 2 to 4 covers 3 rows. Any other aggregate type returns
         /// null.
         /// </summary>
-        internal override object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        internal override object Aggregate(int index, int endIndex, AggregateType summfx)
         {
             object result = null;
-            if (summfx_pm == AggregateType.Sum)
+            if (summfx == AggregateType.Sum)
             {
-                result = SumAvg_pm(this, index_pm, endIndex_pm, false);
+                result = SumAvg(this, index, endIndex, false);
             }
-            else if (summfx_pm == AggregateType.Avg)
+            else if (summfx == AggregateType.Avg)
             {
-                result = SumAvg_pm(this, index_pm, endIndex_pm, true);
+                result = SumAvg(this, index, endIndex, true);
             }
-            else if (summfx_pm == AggregateType.Count)
+            else if (summfx == AggregateType.Count)
             {
                 // Count is the length of the range; zeros stored for null input are counted too.
-                result = endIndex_pm - index_pm + 1;
+                result = endIndex - index + 1;
             }
-            else if (summfx_pm == AggregateType.Max)
+            else if (summfx == AggregateType.Max)
             {
-                result = Max_pm(this, index_pm, endIndex_pm);
+                result = Max_pm(this, index, endIndex);
             }
-            else if (summfx_pm == AggregateType.Min)
+            else if (summfx == AggregateType.Min)
             {
-                result = Min_pm(this, index_pm, endIndex_pm);
+                result = Min_pm(this, index, endIndex);
             }
-            else if (summfx_pm == AggregateType.StdDev)
+            else if (summfx == AggregateType.StdDev)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.StdDevP)
+            else if (summfx == AggregateType.StdDevP)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.Var)
+            else if (summfx == AggregateType.Var)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.VarP)
+            else if (summfx == AggregateType.VarP)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
 
             return result;
@@ -166,22 +166,22 @@ namespace DataReports
         /// Sums in int arithmetic. Avg uses integer division, so 7 over 2 rows gives 3. A range
         /// past the array end returns null.
         /// </summary>
-        private static object SumAvg_pm(Int32Storage int32storage_pm, int index_pm, int endIndex_pm, bool IsAvg_pm)
+        private static object SumAvg(Int32Storage int32storage, int index, int endIndex, bool IsAvg)
         {
             object result;
             try
             {
                 int value = 0;
-                int[] values = int32storage_pm.Values;
-                int count = endIndex_pm;
-                for (int i = index_pm; i <= count; i++)
+                int[] values = int32storage.Values;
+                int count = endIndex;
+                for (int i = index; i <= count; i++)
                 {
                     value += values[i];
                 }
 
-                if (IsAvg_pm)
+                if (IsAvg)
                 {
-                    int range = endIndex_pm - index_pm + 1;
+                    int range = endIndex - index + 1;
                     if (range > 0)
                     {
                         value = value / range;
@@ -202,19 +202,19 @@ namespace DataReports
         /// Returns null when the start is past the end or outside the array, or when the loop reads
         /// past the array.
         /// </summary>
-        private static object Max_pm(Int32Storage int32storage_pm, int index_pm, int endIndex_pm)
+        private static object Max_pm(Int32Storage int32storage, int index, int endIndex)
         {
             try
             {
-                int[] values = int32storage_pm.Values;
+                int[] values = int32storage.Values;
                 if (values != null
                     && values.Length > 0
-                    && index_pm < values.Length
-                    && index_pm <= endIndex_pm)
+                    && index < values.Length
+                    && index <= endIndex)
                 {
-                    int value = values[index_pm];
-                    int count = endIndex_pm;
-                    for (int i = index_pm + 1; i <= count; i++)
+                    int value = values[index];
+                    int count = endIndex;
+                    for (int i = index + 1; i <= count; i++)
                     {
                         value = System.Math.Max(value, values[i]);
                     }
@@ -229,19 +229,19 @@ namespace DataReports
             return null;
         }
 
-        private static object Min_pm(Int32Storage int32storage_pm, int index_pm, int endIndex_pm)
+        private static object Min_pm(Int32Storage int32storage, int index, int endIndex)
         {
             try
             {
-                int[] values = int32storage_pm.Values;
+                int[] values = int32storage.Values;
                 if (values != null
                     && values.Length > 0
-                    && index_pm < values.Length
-                    && index_pm <= endIndex_pm)
+                    && index < values.Length
+                    && index <= endIndex)
                 {
-                    int value = values[index_pm];
-                    int count = endIndex_pm;
-                    for (int i = index_pm + 1; i <= count; i++)
+                    int value = values[index];
+                    int count = endIndex;
+                    for (int i = index + 1; i <= count; i++)
                     {
                         value = System.Math.Min(value, values[i]);
                     }
@@ -261,9 +261,9 @@ namespace DataReports
         /// population forms. For 1, 2 and 3 this gives (3*14-36)/6 = 1. Fewer than 2 rows returns
         /// null.
         /// </summary>
-        private static object Stat_pm(Int32Storage int32storage_pm, int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        private static object Stat(Int32Storage int32storage, int index, int endIndex, AggregateType summfx)
         {
-            int range = endIndex_pm - index_pm + 1; // n
+            int range = endIndex - index + 1; // n
             if (range > 1)
             {
                 try
@@ -273,27 +273,27 @@ namespace DataReports
                     int iXiSum = 0;           // Sum(Xi)
                     int result = 0;
 
-                    int[] values = int32storage_pm.Values;
+                    int[] values = int32storage.Values;
 
-                    int count = endIndex_pm;
-                    for (int i = index_pm; i <= count; i++)
+                    int count = endIndex;
+                    for (int i = index; i <= count; i++)
                     {
                         iXi = values[i];
                         iXiXi += iXi * iXi;
                         iXiSum += iXi;
                     }
 
-                    if (summfx_pm == AggregateType.StdDev)
+                    if (summfx == AggregateType.StdDev)
                     {
                         // The division is integer division before Sqrt, so the result is truncated
                         // twice.
                         result = (int)System.Math.Sqrt((range * iXiXi - iXiSum * iXiSum) / (range * (range - 1)));
                     }
-                    else if (summfx_pm == AggregateType.StdDevP)
+                    else if (summfx == AggregateType.StdDevP)
                     {
                         result = (int)System.Math.Sqrt((range * iXiXi - iXiSum * iXiSum) / (range * range));
                     }
-                    else if (summfx_pm == AggregateType.Var)
+                    else if (summfx == AggregateType.Var)
                     {
                         result = (range * iXiXi - iXiSum * iXiSum) / (range * (range - 1));
                     }

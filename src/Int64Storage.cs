@@ -13,8 +13,8 @@ namespace DataReports
         {
         }
 
-        internal Int64Storage(int capacity_pm)
-            : base(capacity_pm)
+        internal Int64Storage(int capacity)
+            : base(capacity)
         {
         }
     }

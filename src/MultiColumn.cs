@@ -16,9 +16,9 @@ namespace DataReports
 		/// </summary>
 		public MultiColumn()
 		{
-			_colCount_pm = 1;
-			_colSpacing_pm = 0;
-			_isInch_pm = false;
+			_colCount = 1;
+			_colSpacing = 0;
+			_isInch = false;
 		}
 
 		/// <summary>
@@ -27,8 +27,8 @@ namespace DataReports
 		[DefaultValue(1), Description("Get or Set the number of Columns in MultiColumn Report.")]
 		public int ColumnCount
 		{
-			get {return _colCount_pm;}
-			set {_colCount_pm = value;}
+			get {return _colCount;}
+			set {_colCount = value;}
 		}
 
 		/// <summary>
@@ -37,8 +37,8 @@ namespace DataReports
 		[DefaultValue(0f), Description("Get or Set the ColumnSpacing in MultiColumn Report."), TypeConverter(typeof(TypeConverterReportUnit_zm))]
 	    public float ColumnSpacing
 	    { 
-		get {return _colSpacing_pm;} 
-		set {_colSpacing_pm = value;}
+		get {return _colSpacing;} 
+		set {_colSpacing = value;}
 	    }
 
 		/// <summary>
@@ -47,22 +47,22 @@ namespace DataReports
 		/// <returns></returns>
 		public override string ToString()
 		{
-			return (_colCount_pm > 1)?"MultiColumn":"(none)";
+			return (_colCount > 1)?"MultiColumn":"(none)";
 		}
 
 		#region Internal members...
-		internal void ConvertToInch_zm()
+		internal void ConvertToInch()
 		{
-			if (!_isInch_pm) 
+			if (!_isInch) 
 			{
-				_colSpacing_pm /= 96.0f;
-				_isInch_pm = true;
+				_colSpacing /= 96.0f;
+				_isInch = true;
 			}
 		}
 
-		int _colCount_pm;
-		float _colSpacing_pm;
-		bool _isInch_pm;
+		int _colCount;
+		float _colSpacing;
+		bool _isInch;
 		#endregion
 	}
 	#endregion

@@ -7,88 +7,88 @@ namespace DataReports
     /// </summary>
     internal class ObjectStorage : DataStorage
     {
-        private object[] _values_pm;
+        private object[] _values;
         internal ObjectStorage()
         {
-            _values_pm = new object[500];
+            _values = new object[500];
         }
 
-        internal ObjectStorage(int capacity_pm)
+        internal ObjectStorage(int capacity)
         {
-            _values_pm = new object[capacity_pm];
+            _values = new object[capacity];
         }
 
         /// <summary>
-        /// The capacity check must come first, because Insert_pm writes at _size_zm.
+        /// The capacity check must come first, because Insert writes at _size.
         /// </summary>
-        internal override void Add(object data_pm)
+        internal override void Add(object data)
         {
             CheckCapacity();
-            this.Insert_pm(_size_zm, data_pm);
-            _size_zm++;
+            this.Insert(_size, data);
+            _size++;
         }
 
         /// <summary>
         /// Overwrites the most recent value; on an empty column it writes slot 0 but leaves the
         /// size at 0.
         /// </summary>
-        internal override void Update(object data_pm)
+        internal override void Update(object data)
         {
             int index_l;
-            if (_size_zm > 0)
+            if (_size > 0)
             {
-                index_l = _size_zm - 1;
+                index_l = _size - 1;
             }
             else
             {
                 index_l = 0;
             }
-            this.Insert_pm(index_l, data_pm);
+            this.Insert(index_l, data);
         }
 
-        private void Insert_pm(int index_pm, object data_pm)
+        private void Insert(int index, object data)
         {
             // DBNull is stored as null, so Count_pm needs only the null test.
-            if (data_pm == null || data_pm == DBNull.Value)
+            if (data == null || data == DBNull.Value)
             {
-                _values_pm[index_pm] = null;
+                _values[index] = null;
             }
             else
             {
-                _values_pm[index_pm] = data_pm;
+                _values[index] = data;
             }
         }
 
         internal override void CheckCapacity()
         {
-            if (_size_zm < _values_pm.Length)
+            if (_size < _values.Length)
                 return;
 
-            object[] objectStorage_l = new object[_values_pm.Length + 1000];
-            System.Array.Copy((System.Array)_values_pm, (System.Array)objectStorage_l, _size_zm);
-            _values_pm = objectStorage_l;
+            object[] objectStorage_l = new object[_values.Length + 1000];
+            System.Array.Copy((System.Array)_values, (System.Array)objectStorage_l, _size);
+            _values = objectStorage_l;
         }
 
         internal object[] Values
         {
             get
             {
-                return _values_pm;
+                return _values;
             }
         }
 
         internal override void Reset()
         {
-            _values_pm = new object[500];
-            _size_zm = 0;
+            _values = new object[500];
+            _size = 0;
         }
 
-        internal override object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        internal override object Aggregate(int index, int endIndex, AggregateType summfx)
         {
             object result = null;
-            if (summfx_pm == AggregateType.Count)
+            if (summfx == AggregateType.Count)
             {
-                result = Count_pm(this, index_pm, endIndex_pm);
+                result = Count_pm(this, index, endIndex);
             }
 
             return result;
@@ -99,15 +99,15 @@ namespace DataReports
         /// Counts only the non-null values in the inclusive range. An index past the array ends the
         /// loop, and the count so far is returned.
         /// </summary>
-        private static int Count_pm(ObjectStorage objectStorage_pm, int index_pm, int endIndex_pm)
+        private static int Count_pm(ObjectStorage objectStorage, int index, int endIndex)
         {
             int result = 0;
             try
             {
-                object[] values = objectStorage_pm.Values;
+                object[] values = objectStorage.Values;
                 object value;
 
-                for (int i = index_pm; i <= endIndex_pm; i++)
+                for (int i = index; i <= endIndex; i++)
                 {
                     value = values[i];
                     if (value == null || value == DBNull.Value)

@@ -11,36 +11,36 @@ namespace DataReports
 {
     internal class PageBreaks : System.Collections.IEnumerable
     {
-        private float[] _PbTop_pm;
-        private int _size_pm;
+        private float[] _PbTop;
+        private int _size;
         internal PageBreaks()
         {
-            _PbTop_pm = new float[10];
-            _size_pm = 0;
+            _PbTop = new float[10];
+            _size = 0;
         }
-        internal float this[int idx_pm]
+        internal float this[int idx]
         {
-            get { return _PbTop_pm[idx_pm]; }
+            get { return _PbTop[idx]; }
         }
         internal int Count
         {
-            get { return _size_pm; }
+            get { return _size; }
         }
-        internal void Add(float pbtop_pm)
+        internal void Add(float pbtop)
         {
-            CheckCapacity_pm();
-            _PbTop_pm.SetValue(pbtop_pm, _size_pm);
-            _size_pm++;
+            CheckCapacity();
+            _PbTop.SetValue(pbtop, _size);
+            _size++;
         }
 
-        private void CheckCapacity_pm()
+        private void CheckCapacity()
         {
             // Grows by a fixed 10 slots each time rather than doubling: 10, then 20, then 30.
-            if (_size_pm >= _PbTop_pm.Length)
+            if (_size >= _PbTop.Length)
             {
-                float[] tmparr = new float[_PbTop_pm.Length + 10];
-                System.Array.Copy(_PbTop_pm, tmparr, _size_pm);
-                _PbTop_pm = tmparr;
+                float[] tmparr = new float[_PbTop.Length + 10];
+                System.Array.Copy(_PbTop, tmparr, _size);
+                _PbTop = tmparr;
             }
         }
         /// <summary>
@@ -48,7 +48,7 @@ namespace DataReports
         /// </summary>
         public IEnumerator GetEnumerator()
         {
-            return new ArrayEnumerator(_PbTop_pm, _size_pm);
+            return new ArrayEnumerator(_PbTop, _size);
         }
     }
 }

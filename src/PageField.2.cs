@@ -19,12 +19,12 @@ namespace DataReports
         {
         }
 
-        internal PageField(ref obtaDexControl c_pm)
+        internal PageField(ref obtaDexControl c)
         {
-            this.control = c_pm;
-            this.bounddata = new BoundData(c_pm.Left, c_pm.Top, c_pm.Width, c_pm.Height, false);
-            this.border = c_pm.Border;
-            this.visible = c_pm.Visible;
+            this.control = c;
+            this.bounddata = new BoundData(c.Left, c.Top, c.Width, c.Height, false);
+            this.border = c.Border;
+            this.visible = c.Visible;
         }
 
         /// <summary>

@@ -21,9 +21,9 @@ namespace DataReports
     /// </summary>
     public class Page
     {
-        int _pageIndex_pm;
+        int _pageIndex;
 
-        PageRowCollection _pageRows_pm = null;
+        PageRowCollection _pageRows = null;
 
         /// <summary>
         /// Determines whether to show watermarks
@@ -37,34 +37,34 @@ namespace DataReports
         /// <summary>
         /// The index is fixed for the life of the page; rows are added later through SetPageRow.
         /// </summary>
-        internal Page(int index_pm)
+        internal Page(int index)
         {
-            _pageRows_pm = new PageRowCollection();
+            _pageRows = new PageRowCollection();
 
-            _pageIndex_pm = index_pm;
+            _pageIndex = index;
         }
 
         public int PageIndex
         {
-            get { return _pageIndex_pm; }
+            get { return _pageIndex; }
         }
 
         internal PageRowCollection PageRows
         {
-            get { return _pageRows_pm; }
+            get { return _pageRows; }
         }
 
         internal int CountPageRow
         {
             get
             {
-                return _pageRows_pm.Count;
+                return _pageRows.Count;
             }
         }
 
-        internal void SetPageRow(PageRow pageRow_pm)
+        internal void SetPageRow(PageRow pageRow)
         {
-            _pageRows_pm.Add(pageRow_pm);
+            _pageRows.Add(pageRow);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace DataReports
 
         public Int32 SectionCount
         {
-            get { return _pageRows_pm.Count; }
+            get { return _pageRows.Count; }
         }
 
         /// <summary>

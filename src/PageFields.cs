@@ -12,61 +12,61 @@ namespace DataReports
 {
     internal class PageFields : System.Collections.IEnumerable
     {
-        private PageField[] _data_pm;
-        private int _size_pm;
+        private PageField[] _data;
+        private int _size;
 
-        internal PageFields(int capacity_pm)
+        internal PageFields(int capacity)
         {
-            _data_pm = new PageField[capacity_pm];
-            _size_pm = 0;
+            _data = new PageField[capacity];
+            _size = 0;
         }
 
-        internal PageField this[int idx_pm]
+        internal PageField this[int idx]
         {
-            get { return _data_pm[idx_pm]; }
+            get { return _data[idx]; }
         }
         /// <summary>
         /// Returns the first field whose Name matches under a culture-sensitive, case-sensitive
         /// comparison, or null when none does.
         /// </summary>
-        internal PageField Field(string strName_pm)
+        internal PageField Field(string strName)
         {
-            foreach (PageField item in _data_pm)
+            foreach (PageField item in _data)
             {
-                if (item != null && string.Compare(strName_pm, item.Name) == 0)
+                if (item != null && string.Compare(strName, item.Name) == 0)
                     return item;
             }
             return null;
         }
         internal int Count
         {
-            get { return _size_pm; }
+            get { return _size; }
         }
         internal int Capacity
         {
-            get { return _data_pm.Length; }
+            get { return _data.Length; }
         }
-        internal void Add(PageField pagefield_pm)
+        internal void Add(PageField pagefield)
         {
-            if (_size_pm < _data_pm.Length)
+            if (_size < _data.Length)
             {
-                _data_pm.SetValue(pagefield_pm, _size_pm);
-                _size_pm++;
+                _data.SetValue(pagefield, _size);
+                _size++;
             }
             else
                 throw new IndexOutOfRangeException("Exceeds Capacity of fixed sized Array");
         }
         /// <summary>
-        /// Stores the field at slot control.Index + colOffset_pm rather than at the end, so Index 2
+        /// Stores the field at slot control.Index + colOffset rather than at the end, so Index 2
         /// with offset 3 lands in slot 5. Count still grows by one, and the capacity check uses
         /// Count, not that slot.
         /// </summary>
-        internal void AddToIndex(PageField pagefield_pm, int colOffset_pm)
+        internal void AddToIndex(PageField pagefield, int colOffset)
         {
-            if (_size_pm < _data_pm.Length)
+            if (_size < _data.Length)
             {
-                _data_pm[ pagefield_pm.control.Index + colOffset_pm ] = pagefield_pm;
-                _size_pm++;
+                _data[ pagefield.control.Index + colOffset ] = pagefield;
+                _size++;
             }
             else
                 throw new IndexOutOfRangeException("Exceeds Capacity of fixed sized Array");
@@ -76,7 +76,7 @@ namespace DataReports
         /// </summary>
         internal void SortByIndex()
         {
-            Array.Sort(_data_pm, 0, _size_pm, new SortIndex_pm());
+            Array.Sort(_data, 0, _size, new SortIndex());
         }
         /// <summary>
         /// Shrinks the array to Count slots, so Capacity equals Count afterwards and any further
@@ -84,9 +84,9 @@ namespace DataReports
         /// </summary>
         internal void Trim()
         {
-            PageField[] tmp = _data_pm;
-            _data_pm = new PageField[_size_pm];
-            Array.Copy(tmp, _data_pm, _size_pm);
+            PageField[] tmp = _data;
+            _data = new PageField[_size];
+            Array.Copy(tmp, _data, _size);
         }
         /// <summary>
         /// When the array is exactly full, the backing array itself is returned, so changes to it
@@ -94,23 +94,23 @@ namespace DataReports
         /// </summary>
         internal PageField[] GetFields()
         {
-            if (_data_pm.Length == _size_pm)
-                return _data_pm;
-            PageField[] tmpdata = new PageField[_size_pm];
-            Array.Copy(_data_pm, tmpdata, _size_pm);
+            if (_data.Length == _size)
+                return _data;
+            PageField[] tmpdata = new PageField[_size];
+            Array.Copy(_data, tmpdata, _size);
             return tmpdata;
         }
         internal void Reset(int len)
         {
-            _data_pm = new PageField[len];
-            _size_pm = 0;
+            _data = new PageField[len];
+            _size = 0;
         }
         public IEnumerator GetEnumerator()
         {
-            return new ArrayEnumerator(_data_pm, _size_pm);
+            return new ArrayEnumerator(_data, _size);
         }
 
-        private class SortIndex_pm : System.Collections.IComparer
+        private class SortIndex : System.Collections.IComparer
         {
             #region IComparer Members
 

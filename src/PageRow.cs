@@ -19,9 +19,9 @@ namespace DataReports
 		internal PageFields CrossSectionFields;
 		internal SplitInfoPR SplitInfo;
 
-		internal PageRow(int len_pm)
+		internal PageRow(int len)
 		{
-			PFields = new PageFields(len_pm);
+			PFields = new PageFields(len);
 		}
 
 		internal PageRow(ref Section s)
@@ -35,9 +35,9 @@ namespace DataReports
 		/// <summary>
 		/// The clone shares the field list with this row, not a copy of it.
 		/// </summary>
-		internal PageRow Clone(float top_pm)
+		internal PageRow Clone(float top)
 		{
-			PageRow pr = GetNew(top_pm, true);
+			PageRow pr = GetNew(top, true);
 			pr.PFields = this.PFields;
 			return pr;
 		}
@@ -46,15 +46,15 @@ namespace DataReports
 		/// clone true keeps this row's visibility and colour; false takes them again from the
 		/// section design.
 		/// </summary>
-		internal PageRow GetNew(float top_pm, bool clone_pm)
+		internal PageRow GetNew(float top, bool clone)
 		{
 			PageRow pr = new PageRow(PFields.Capacity);
 			pr.RowIndex = RowIndex;
-			pr.Top = top_pm;
+			pr.Top = top;
 			pr.Height = Height;
 			pr.Type = Type;
 			pr.Info = Info;
-			if (clone_pm)
+			if (clone)
 			{
 				pr.Visible = Visible;
 				pr.BackColor = BackColor;
@@ -68,11 +68,11 @@ namespace DataReports
 			return pr;
 		}
 
-		internal PageRow GetNew(int rowIndex_pm, float top_pm)
+		internal PageRow GetNew(int rowIndex, float top)
 		{
 			PageRow pr = new PageRow(PFields.Capacity);
-			pr.RowIndex = rowIndex_pm;
-			pr.Top = top_pm;
+			pr.RowIndex = rowIndex;
+			pr.Top = top;
 			pr.Height = Height;
 			pr.Type = Type;
 			pr.Info = Info;
@@ -82,10 +82,10 @@ namespace DataReports
 			return pr;
 		}
 
-		internal PageRow GetNew(int rowIndex_pm)
+		internal PageRow GetNew(int rowIndex)
 		{
 			PageRow pr = new PageRow(PFields.Capacity);
-			pr.RowIndex = rowIndex_pm;
+			pr.RowIndex = rowIndex;
 			pr.Top = Top;
 			pr.Height = Height;
 			pr.Type = Type;

@@ -13,9 +13,9 @@ namespace DataReports
         internal PageRowCollection()
         {
         }
-        internal PageRow Item(int Index_pm)
+        internal PageRow Item(int Index)
         {
-            return (PageRow)List[Index_pm];
+            return (PageRow)List[Index];
         }
         internal void Add(PageRow value_pm)
         {
@@ -28,17 +28,17 @@ namespace DataReports
         {
             return List.IndexOf(value_pm);
         }
-        internal void Insert(int index_pm, PageRow value_pm)
+        internal void Insert(int index, PageRow value_pm)
         {
-            List.Insert(index_pm, value_pm);
+            List.Insert(index, value_pm);
         }
-        internal void Remove(int Index_pm)
+        internal void Remove(int Index)
         {
-            List.RemoveAt(Index_pm);
+            List.RemoveAt(Index);
         }
-        internal void Remove(PageRow Row_pm)
+        internal void Remove(PageRow Row)
         {
-            List.Remove(Row_pm);
+            List.Remove(Row);
         }
     }
 }

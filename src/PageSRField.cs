@@ -29,7 +29,7 @@ namespace DataReports
 		/// Changed bounds are read again from the sub-report; otherwise a column above 0 uses its
 		/// column bounds when present.
 		/// </summary>
-		internal static PageSRField GetNew(ref mainPageField mPField, int colIdx_pm)
+		internal static PageSRField GetNew(ref mainPageField mPField, int colIdx)
 		{
 			PageSRField field = mPField.srField;
 			PropertiesChanged propertieschanged = mPField.propertieschanged;
@@ -45,7 +45,7 @@ namespace DataReports
 			}
 			else
 			{
-				pField.bounddata = (colIdx_pm > 0 && mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : field.bounddata;
+				pField.bounddata = (colIdx > 0 && mPField.colBoundData != null) ? mPField.colBoundData[colIdx] : field.bounddata;
 			}
 			
 			return pField;
@@ -55,15 +55,15 @@ namespace DataReports
 		/// The copy shares FieldSR with the source, so data position and script state are common to
 		/// both.
 		/// </summary>
-		internal static PageSRField GetNew(ref PageSRField srField_pm)
+		internal static PageSRField GetNew(ref PageSRField srField)
 		{
-			obtaDexSubReport sr = srField_pm.FieldSR.SR;
+			obtaDexSubReport sr = srField.FieldSR.SR;
 			PageSRField pField = new PageSRField();
-			pField.control = srField_pm.control;
+			pField.control = srField.control;
 			pField.visible = sr.Visible;
 			pField.border = sr.Border;
-			pField.FieldSR = srField_pm.FieldSR;
-			pField.bounddata = new BoundData(srField_pm.X, srField_pm.Y, srField_pm.Width, srField_pm.Height, true);
+			pField.FieldSR = srField.FieldSR;
+			pField.bounddata = new BoundData(srField.X, srField.Y, srField.Width, srField.Height, true);
 			
 			return pField;
 		}
@@ -71,14 +71,14 @@ namespace DataReports
 		/// <summary>
 		/// Returns the first stored row of the given section type, or null when there is none.
 		/// </summary>
-		internal PageRow GetPdRow(SectionType sType_pm)
+		internal PageRow GetPdRow(SectionType sType)
 		{
 			PageRow pr;
 			int n = 0;
 			for (; n < pageRows.Count; n++)
 			{
 				pr = pageRows.Item(n);
-				if (sType_pm == pr.Type)
+				if (sType == pr.Type)
 				{
 					return pr;
 				}

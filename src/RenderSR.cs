@@ -6,16 +6,16 @@ namespace DataReports
 {
     internal class RenderSR
     {
-        private ProcessText_zm _processText_pm;
+        private ProcessText_zm _processText;
 
-        internal RenderSR(ProcessText_zm txtProcessor_pm)
+        internal RenderSR(ProcessText_zm txtProcessor)
         {
-            _processText_pm = txtProcessor_pm;
+            _processText = txtProcessor;
         }
 
-        internal void Render(ref PageSRField PSR_pm)
+        internal void Render(ref PageSRField PSR)
         {
-            DocHelper docHelper = new DocHelper(_processText_pm);
+            DocHelper docHelper = new DocHelper(_processText);
             mainPageRow mRow;
             PageRow lastPRow = null;
             SectionInfo info;
@@ -26,13 +26,13 @@ namespace DataReports
             int index, cnt;
             float curTop = 0;
 
-            FieldSR fieldSR = PSR_pm.FieldSR;
+            FieldSR fieldSR = PSR.FieldSR;
             fieldSR.ReportInitilaize();
 
             if (fieldSR.IsValidDataManager)
             {
                 if (fieldSR.SetPageRows)
-                    docHelper.SetPageRows(null, PSR_pm, true);
+                    docHelper.SetPageRows(null, PSR, true);
 
                 GroupField[] groupFields = fieldSR.GroupFields;
 
@@ -59,7 +59,7 @@ namespace DataReports
                         // curTop, the running total of emitted row heights, stacks each row
                         // directly below the previous visible one. Hidden sections add no height.
                         lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b, curTop, false);
-                        PSR_pm.pageRows.Add(lastPRow);
+                        PSR.pageRows.Add(lastPRow);
                         curYPos = curYPos + lastPRow.Height;
                         curTop = curTop + lastPRow.Height;
                         newCount++;
@@ -86,7 +86,7 @@ namespace DataReports
                         // The page header gets index 0 instead of newCount, but it still
                         // increments newCount.
                         lastPRow = docHelper.CreatePageRow(0, 0, ref lastPRow, ref mRow, ref b, curTop, false);
-                        PSR_pm.pageRows.Add(lastPRow);
+                        PSR.pageRows.Add(lastPRow);
                         curYPos = curYPos + lastPRow.Height;
                         curTop = curTop + lastPRow.Height;
                         newCount++;
@@ -144,7 +144,7 @@ namespace DataReports
 
                                     lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b, curTop, false);
                                     newCount++;
-                                    PSR_pm.pageRows.Add(lastPRow);
+                                    PSR.pageRows.Add(lastPRow);
                                     curYPos = curYPos + lastPRow.Height;
                                     curTop = curTop + lastPRow.Height;
                                 }
@@ -212,7 +212,7 @@ namespace DataReports
 
                                     lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b, curTop, true);
                                     newCount++;
-                                    PSR_pm.pageRows.Add(lastPRow);
+                                    PSR.pageRows.Add(lastPRow);
                                     curYPos = curYPos + lastPRow.Height;
                                     curTop = curTop + lastPRow.Height;
                                 }
@@ -245,7 +245,7 @@ namespace DataReports
 
                                     lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b, curTop, false);
                                     newCount++;
-                                    PSR_pm.pageRows.Add(lastPRow);
+                                    PSR.pageRows.Add(lastPRow);
                                     curYPos = curYPos + lastPRow.Height;
                                     curTop = curTop + lastPRow.Height;
                                 }
@@ -277,7 +277,7 @@ namespace DataReports
 
                         lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b, curTop, false);
                         newCount++;
-                        PSR_pm.pageRows.Add(lastPRow);
+                        PSR.pageRows.Add(lastPRow);
                         curYPos = curYPos + lastPRow.Height;
                         curTop = curTop + lastPRow.Height;
                     }
@@ -322,7 +322,7 @@ namespace DataReports
                     {
                         lastPRow = docHelper.CreatePageRow(newCount, 0, ref lastPRow, ref mRow, ref b1, curTop, false);
                         newCount++;
-                        PSR_pm.pageRows.Add(lastPRow);
+                        PSR.pageRows.Add(lastPRow);
                         curYPos = curYPos + lastPRow.Height;
                         curTop = curTop + lastPRow.Height;
                     }
@@ -331,12 +331,12 @@ namespace DataReports
                 // The area grows only when CanGrow is set and shrinks only when CanShrink is set.
                 // Otherwise the laid-out height is kept even if the content overflows or leaves
                 // space.
-                if ((curYPos > PSR_pm.bounddata.Height) && fieldSR.SR.CanGrow)
+                if ((curYPos > PSR.bounddata.Height) && fieldSR.SR.CanGrow)
                 {
-                    BoundData.SetHeight(ref PSR_pm.bounddata, curYPos);
+                    BoundData.SetHeight(ref PSR.bounddata, curYPos);
                 }
-                else if ((curYPos < PSR_pm.bounddata.Height) && fieldSR.SR.CanShrink)
-                    BoundData.SetHeight(ref PSR_pm.bounddata, curYPos);
+                else if ((curYPos < PSR.bounddata.Height) && fieldSR.SR.CanShrink)
+                    BoundData.SetHeight(ref PSR.bounddata, curYPos);
 
             }
 
@@ -351,18 +351,18 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Splits a rendered sub-report at cutPos_pm, measured from its own top. Rows at or below
+        /// Splits a rendered sub-report at cutPos, measured from its own top. Rows at or below
         /// the cut move into a new PageSRField whose rows restart at Top 0, and the new part is
         /// linked back to the original through Parent.
         /// </summary>
-        internal PageSRField SplitSRField(ref PageSRField oPSrField_pm, float cutPos_pm, DocHelper Hfx_pm, float PRHeight_pm)
+        internal PageSRField SplitSRField(ref PageSRField oPSrField, float cutPos, DocHelper Hfx, float PRHeight)
         {
             int SplitRowIndex = - 1;
             float newTop = 0;
             PageRow row = null;
             float curHeight = 0;
-            PageSRField nPSrField = PageSRField.GetNew(ref oPSrField_pm);
-            PageRowCollection pRows = oPSrField_pm.pageRows;
+            PageSRField nPSrField = PageSRField.GetNew(ref oPSrField);
+            PageRowCollection pRows = oPSrField.pageRows;
             int cnt = pRows.Count;
             int iLoop;
             PageRow nRow;
@@ -375,12 +375,12 @@ namespace DataReports
                 row = pRows.Item(iLoop);
                 // Only a row that strictly straddles the cut is split. A row whose top or bottom
                 // lies exactly on the cut goes to the later branch or stays whole on this page.
-                if ((cutPos_pm > row.Top) && (cutPos_pm < row.Top + row.Height))
+                if ((cutPos > row.Top) && (cutPos < row.Top + row.Height))
                 {
                     // A KeepTogether row that fits on a full page moves whole to the new part. A
-                    // row taller than PRHeight_pm is cut anyway, since moving it would never make
+                    // row taller than PRHeight is cut anyway, since moving it would never make
                     // it fit.
-                    if (row.Info.KeepTogether && row.Height <= PRHeight_pm)
+                    if (row.Info.KeepTogether && row.Height <= PRHeight)
                     {
                         SplitRowIndex = iLoop;
                         newTop = 0;
@@ -391,8 +391,8 @@ namespace DataReports
                         // first row of the new part. Moving therefore starts after iLoop, and the
                         // moved rows are stacked below nRow's bottom.
                         SplitRowIndex = iLoop + 1;
-                        mRow = GetMainPageRow_pm(ref oPSrField_pm.FieldSR, row.Type);
-                        Hfx_pm.SplitPageRow(ref mRow, ref row, out nRow, 0, cutPos_pm);
+                        mRow = GetMainPageRow(ref oPSrField.FieldSR, row.Type);
+                        Hfx.SplitPageRow(ref mRow, ref row, out nRow, 0, cutPos);
                         newTop = nRow.Top + nRow.Height;
                         nPSrField.pageRows.Add(nRow);
                         curHeight += nRow.Height;
@@ -400,7 +400,7 @@ namespace DataReports
 
                     break;
                 }
-                else if (cutPos_pm <= row.Top)
+                else if (cutPos <= row.Top)
                 { 
                     SplitRowIndex = iLoop; 
                     newTop = 0; 
@@ -417,7 +417,7 @@ namespace DataReports
             else
             {
                 nPRows = nPSrField.pageRows;
-                rowCnt = oPSrField_pm.pageRows.Count;
+                rowCnt = oPSrField.pageRows.Count;
                 for (iLoop = SplitRowIndex; iLoop < rowCnt; iLoop++)
                 {
                     // SplitRowIndex is not incremented: each Remove shifts the next row down into
@@ -431,10 +431,10 @@ namespace DataReports
                     curHeight += row.Height;
                 }
                 nPSrField.IsSplit = true;
-                nPSrField.Parent = oPSrField_pm;
+                nPSrField.Parent = oPSrField;
                 // The original part is clipped to the cut position, even when a KeepTogether row
                 // moved whole and left a gap above the cut.
-                oPSrField_pm.Height = cutPos_pm;
+                oPSrField.Height = cutPos;
                 nPSrField.Height = curHeight;
                 nPSrField.Y = 0;
             }
@@ -447,20 +447,20 @@ namespace DataReports
         /// that type, so with nested groups a split row maps to the first group header or footer of
         /// its type. Returns null when there is no match.
         /// </summary>
-        private static mainPageRow GetMainPageRow_pm(ref FieldSR fieldSR_pm, SectionType sType_pm)
+        private static mainPageRow GetMainPageRow(ref FieldSR fieldSR, SectionType sType)
         {
-            if (sType_pm == SectionType.PageHeader)
-                return fieldSR_pm.mPageHeader;
-            else if (sType_pm == SectionType.PageFooter)
-                return fieldSR_pm.mPageFooter;
-            else if (sType_pm == SectionType.ReportHeader)
-                return fieldSR_pm.mReportHeader;
-            else if (sType_pm == SectionType.ReportFooter)
-                return fieldSR_pm.mReportFooter;
+            if (sType == SectionType.PageHeader)
+                return fieldSR.mPageHeader;
+            else if (sType == SectionType.PageFooter)
+                return fieldSR.mPageFooter;
+            else if (sType == SectionType.ReportHeader)
+                return fieldSR.mReportHeader;
+            else if (sType == SectionType.ReportFooter)
+                return fieldSR.mReportFooter;
             else
             {
                 mainPageRow mRow;
-                mainPageRows mainPRows = fieldSR_pm.mPageRows;
+                mainPageRows mainPRows = fieldSR.mPageRows;
                 int cnt = mainPRows.Count;
                 int index;
 
@@ -468,7 +468,7 @@ namespace DataReports
                 {
                     mRow = mainPRows[index];
 
-                    if (mRow.PRow.Type == sType_pm)
+                    if (mRow.PRow.Type == sType)
                         return mRow;
                 }
 
@@ -478,20 +478,20 @@ namespace DataReports
 
         /// <summary>
         /// Reverses SplitSRField by moving the rows of a split-off part back onto the end of its
-        /// Parent. nPSrField_pm is left with no rows, and the parent's Height becomes the bottom of
+        /// Parent. nPSrField is left with no rows, and the parent's Height becomes the bottom of
         /// its last row.
         /// </summary>
-        internal void AddSRField(ref PageSRField nPSrField_pm, ref DocHelper Hfx_pm)
+        internal void AddSRField(ref PageSRField nPSrField, ref DocHelper Hfx)
         {
-            if (nPSrField_pm.Parent == null)
+            if (nPSrField.Parent == null)
                 return;
             PageSRField orgPSrField;
             
             // Adding the pageRows of Subordinate Report to the Parent's pageRows
-            orgPSrField = nPSrField_pm.Parent;
+            orgPSrField = nPSrField.Parent;
             PageRowCollection oRows, nRows;
             oRows = orgPSrField.pageRows;
-            nRows = nPSrField_pm.pageRows;
+            nRows = nPSrField.pageRows;
             
             float curTop = 0;
             int index=0;
@@ -504,7 +504,7 @@ namespace DataReports
                 {
                     PageRow nRow = nRows.Item(0);
 
-                    Hfx_pm.AddSplitPageRow(ref oRow, ref nRow);
+                    Hfx.AddSplitPageRow(ref oRow, ref nRow);
                     index = 1;
                 }
                 // This is read after the merge, so it uses the merged row's height when one took

@@ -65,21 +65,21 @@ namespace DataReports
 		/// the rest are fresh clones holding no value. An empty or null list leaves groupFields as
 		/// it was.
 		/// </summary>
-		internal void AddGroupField(System.Collections.ArrayList ghlist_pm, int curIdx_pm)
+		internal void AddGroupField(System.Collections.ArrayList ghlist, int curIdx)
 		{
-			if (ghlist_pm != null && ghlist_pm.Count > 0)
+			if (ghlist != null && ghlist.Count > 0)
 			{
-				groupFields = new GroupField[ghlist_pm.Count];
+				groupFields = new GroupField[ghlist.Count];
 				int n = 0;
-				for (int i = ghlist_pm.Count - 1; i > -1; i--)
+				for (int i = ghlist.Count - 1; i > -1; i--)
 				{
-					if (i > curIdx_pm)
+					if (i > curIdx)
 					{
-						groupFields[n] = (GroupField)ghlist_pm[i];
+						groupFields[n] = (GroupField)ghlist[i];
 					}
 					else
 					{
-						groupFields[n] = ((GroupField)ghlist_pm[i]).Clone();
+						groupFields[n] = ((GroupField)ghlist[i]).Clone();
 					}
 
 					n++;

@@ -13,52 +13,52 @@ namespace DataReports
             _values = new float[500];
         }
 
-        internal SingleStorage(int capacity_pm)
+        internal SingleStorage(int capacity)
         {
-            _values = new float[capacity_pm];
+            _values = new float[capacity];
         }
 
         /// <summary>
-        /// The capacity check must come first, because Insert writes at _size_zm, which may equal
+        /// The capacity check must come first, because Insert writes at _size, which may equal
         /// the array length.
         /// </summary>
-        internal override void Add(object data_pm)
+        internal override void Add(object data)
         {
             CheckCapacity();
-            this.Insert(_size_zm, data_pm);
-            _size_zm++;
+            this.Insert(_size, data);
+            _size++;
         }
 
         /// <summary>
         /// Overwrites the most recent value; on an empty column it writes slot 0 but leaves the
         /// size at 0.
         /// </summary>
-        internal override void Update(object data_pm)
+        internal override void Update(object data)
         {
             int index_l;
-            if (_size_zm > 0)
+            if (_size > 0)
             {
-                index_l = _size_zm - 1;
+                index_l = _size - 1;
             }
             else
             {
                 index_l = 0;
             }
-            this.Insert(index_l, data_pm);
+            this.Insert(index_l, data);
         }
 
         /// <summary>
         /// Virtual so a derived column can parse its own type and still store it as float.
         /// </summary>
-        protected virtual void Insert(int index_pm, object data_pm)
+        protected virtual void Insert(int index, object data)
         {
-            if (data_pm == null || data_pm == DBNull.Value)
+            if (data == null || data == DBNull.Value)
             {
-                _values[index_pm] = 0;
+                _values[index] = 0;
             }
-            else if (data_pm is float)
+            else if (data is float)
             {
-                this._values.SetValue(data_pm, index_pm);
+                this._values.SetValue(data, index);
             }
             else
             {
@@ -66,21 +66,21 @@ namespace DataReports
                 {
                     // float.Parse uses the current culture, so the decimal separator depends on
                     // the machine.
-                    if (data_pm is string)
+                    if (data is string)
                     {
-                        float value = float.Parse((string)data_pm);
-                        _values[index_pm] = value;
+                        float value = float.Parse((string)data);
+                        _values[index] = value;
                     }
                     else
                     {
-                        float value = System.Convert.ToSingle(data_pm);
-                        _values[index_pm] = value;
+                        float value = System.Convert.ToSingle(data);
+                        _values[index] = value;
                     }
 
                 }
                 catch
                 {
-                    _values[index_pm] = 0;
+                    _values[index] = 0;
                 }
             }
         }
@@ -90,11 +90,11 @@ namespace DataReports
         /// </summary>
         internal override void CheckCapacity()
         {
-            if (_size_zm < _values.Length)
+            if (_size < _values.Length)
                 return;
 
             float[] array = new float[_values.Length + 1000];
-            System.Array.Copy((System.Array)_values, (System.Array)array, _size_zm);
+            System.Array.Copy((System.Array)_values, (System.Array)array, _size);
             _values = array;
         }
 
@@ -112,52 +112,52 @@ namespace DataReports
         internal override void Reset()
         {
             _values = new float[500];
-            _size_zm = 0;
+            _size = 0;
         }
 
         /// <summary>
         /// The range is inclusive: index 2 to 4 covers 3 rows. Any other aggregate type returns
         /// null.
         /// </summary>
-        internal override object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        internal override object Aggregate(int index, int endIndex, AggregateType summfx)
         {
             object result = null;
-            if (summfx_pm == AggregateType.Sum)
+            if (summfx == AggregateType.Sum)
             {
-                result = SumAvg_pm(this, index_pm, endIndex_pm, false);
+                result = SumAvg(this, index, endIndex, false);
             }
-            else if (summfx_pm == AggregateType.Avg)
+            else if (summfx == AggregateType.Avg)
             {
-                result = SumAvg_pm(this, index_pm, endIndex_pm, true);
+                result = SumAvg(this, index, endIndex, true);
             }
-            else if (summfx_pm == AggregateType.Count)
+            else if (summfx == AggregateType.Count)
             {
                 // Count is the length of the range; zeros stored for null input are counted too.
-                result = endIndex_pm - index_pm + 1;
+                result = endIndex - index + 1;
             }
-            else if (summfx_pm == AggregateType.Max)
+            else if (summfx == AggregateType.Max)
             {
-                result = Max_pm(this, index_pm, endIndex_pm);
+                result = Max_pm(this, index, endIndex);
             }
-            else if (summfx_pm == AggregateType.Min)
+            else if (summfx == AggregateType.Min)
             {
-                result = Min_pm(this, index_pm, endIndex_pm);
+                result = Min_pm(this, index, endIndex);
             }
-            else if (summfx_pm == AggregateType.StdDev)
+            else if (summfx == AggregateType.StdDev)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.StdDevP)
+            else if (summfx == AggregateType.StdDevP)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.Var)
+            else if (summfx == AggregateType.Var)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
-            else if (summfx_pm == AggregateType.VarP)
+            else if (summfx == AggregateType.VarP)
             {
-                result = Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+                result = Stat(this, index, endIndex, summfx);
             }
 
             return result;
@@ -167,22 +167,22 @@ namespace DataReports
         /// Returns the sum, or the sum divided by the row count for Avg; 1.5 and 2.5 give 2. A
         /// range past the array end returns null.
         /// </summary>
-        private static object SumAvg_pm(SingleStorage singleStorage_pm, int index_pm, int endIndex_pm, bool IsAvg_pm)
+        private static object SumAvg(SingleStorage singleStorage, int index, int endIndex, bool IsAvg)
         {
             object result;
             try
             {
                 float value = 0;
-                float[] values = singleStorage_pm.Values;
-                int count = endIndex_pm;
-                for (int i = index_pm; i <= count; i++)
+                float[] values = singleStorage.Values;
+                int count = endIndex;
+                for (int i = index; i <= count; i++)
                 {
                     value += values[i];
                 }
 
-                if (IsAvg_pm)
+                if (IsAvg)
                 {
-                    float range = endIndex_pm - index_pm + 1;
+                    float range = endIndex - index + 1;
                     if (range > 0)
                     {
                         value = value / range;
@@ -204,18 +204,18 @@ namespace DataReports
         /// Returns null when the start is past the end or outside the array, or when the loop reads
         /// past the array.
         /// </summary>
-        private static object Max_pm(SingleStorage singleStorage_pm, int index_pm, int endIndex_pm)
+        private static object Max_pm(SingleStorage singleStorage, int index, int endIndex)
         {
             try
             {
-                float[] values = singleStorage_pm.Values;
+                float[] values = singleStorage.Values;
                 if (values != null
                     && values.Length > 0
-                    && index_pm < values.Length
-                    && index_pm <= endIndex_pm)
+                    && index < values.Length
+                    && index <= endIndex)
                 {
-                    float value = values[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
+                    float value = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
                     {
                         value = System.Math.Max(value, values[i]);
                     }
@@ -230,18 +230,18 @@ namespace DataReports
             return null;
         }
 
-        private static object Min_pm(SingleStorage singleStorage_pm, int index_pm, int endIndex_pm)
+        private static object Min_pm(SingleStorage singleStorage, int index, int endIndex)
         {
             try
             {
-                float[] values = singleStorage_pm.Values;
+                float[] values = singleStorage.Values;
                 if (values != null
                     && values.Length > 0
-                    && index_pm < values.Length
-                    && index_pm <= endIndex_pm)
+                    && index < values.Length
+                    && index <= endIndex)
                 {
-                    float value = values[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
+                    float value = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
                     {
                         value = System.Math.Min(value, values[i]);
                     }
@@ -261,9 +261,9 @@ namespace DataReports
         /// population forms, in float. For 1, 2 and 3 the sample variance is (3*14-36)/6 = 1. Fewer
         /// than 2 rows returns null.
         /// </summary>
-        private static object Stat_pm(SingleStorage singleStorage_pm, int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        private static object Stat(SingleStorage singleStorage, int index, int endIndex, AggregateType summfx)
         {
-            float range = endIndex_pm - index_pm + 1; // n
+            float range = endIndex - index + 1; // n
             if (range > 1)
             {
                 try
@@ -273,25 +273,25 @@ namespace DataReports
                     float iXiSum = 0;           // Sum(Xi)
                     float result = 0;
 
-                    float[] values = singleStorage_pm.Values;
+                    float[] values = singleStorage.Values;
 
-                    int count = endIndex_pm;
-                    for (int i = index_pm; i <= count; i++)
+                    int count = endIndex;
+                    for (int i = index; i <= count; i++)
                     {
                         iXi = values[i];
                         iXiXi += iXi * iXi;
                         iXiSum += iXi;
                     }
 
-                    if (summfx_pm == AggregateType.StdDev)
+                    if (summfx == AggregateType.StdDev)
                     {
                         result = (float)System.Math.Sqrt((range * iXiXi - iXiSum * iXiSum) / (range * (range - 1)));
                     }
-                    else if (summfx_pm == AggregateType.StdDevP)
+                    else if (summfx == AggregateType.StdDevP)
                     {
                         result = (float)System.Math.Sqrt((range * iXiXi - iXiSum * iXiSum) / (range * range));
                     }
-                    else if (summfx_pm == AggregateType.Var)
+                    else if (summfx == AggregateType.Var)
                     {
                         result = (range * iXiXi - iXiSum * iXiSum) / (range * (range - 1));
                     }

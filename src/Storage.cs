@@ -16,47 +16,47 @@ namespace DataReports
         /// Number of values added so far; the backing arrays are larger, and slots past this count
         /// are unused.
         /// </summary>
-        protected int _size_zm;
+        protected int _size;
         internal DataStorage()
-        { _size_zm = 0; }
+        { _size = 0; }
         internal int Size
         {
-            get { return _size_zm; }
+            get { return _size; }
         }
-        internal static DataStorage GetNew(TypeCode type_pm)
+        internal static DataStorage GetNew(TypeCode type)
         {
-            if (type_pm == TypeCode.Int32)
+            if (type == TypeCode.Int32)
                 return new Int32Storage();
-            else if (type_pm == TypeCode.Single)
+            else if (type == TypeCode.Single)
                 return new SingleStorage();
-            else if (type_pm == TypeCode.Double)
+            else if (type == TypeCode.Double)
                 return new DoubleStorage();
-            else if (type_pm == TypeCode.Decimal)
+            else if (type == TypeCode.Decimal)
                 return new DecimalStorage();
-            else if (type_pm == TypeCode.Int16)
+            else if (type == TypeCode.Int16)
                 return new Int16Storage();
-            else if (type_pm == TypeCode.UInt16)
+            else if (type == TypeCode.UInt16)
                 return new UInt16Storage();
-            else if (type_pm == TypeCode.UInt32)
+            else if (type == TypeCode.UInt32)
                 return new UInt32Storage();
-            else if (type_pm == TypeCode.Int64)
+            else if (type == TypeCode.Int64)
                 return new Int64Storage();
-            else if (type_pm == TypeCode.UInt64)
+            else if (type == TypeCode.UInt64)
                 return new UInt64Storage();
             // Any code not listed above, such as Byte, String or DateTime, ends up here.
             return new ObjectStorage();
         }
         internal abstract void Reset();
-        internal abstract void Add(System.Object data_pm);
+        internal abstract void Add(System.Object data);
         /// <summary>
         /// Replaces the most recently added value instead of appending.
         /// </summary>
-        internal abstract void Update(System.Object data_pm);
+        internal abstract void Update(System.Object data);
         /// <summary>
         /// Both bounds are inclusive positions in the stored values; they are not checked against
         /// Size.
         /// </summary>
-        internal abstract object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm);
+        internal abstract object Aggregate(int index, int endIndex, AggregateType summfx);
         /// <summary>
         /// Makes room for one more value; Add calls it before every write.
         /// </summary>
@@ -65,38 +65,38 @@ namespace DataReports
 
     internal class DecimalStorage : DataStorage
     {
-        private decimal[] _values_pm;
+        private decimal[] _values;
         internal DecimalStorage()
         {
             // Starts with 500 slots; CheckCapacity adds 1000 at a time.
-            _values_pm = new decimal[500];
-            _size_zm = 0;
+            _values = new decimal[500];
+            _size = 0;
         }
-        internal DecimalStorage(int capacity_pm)
+        internal DecimalStorage(int capacity)
         {
-            _values_pm = new decimal[capacity_pm];
-            _size_zm = 0;
+            _values = new decimal[capacity];
+            _size = 0;
         }
-        internal override void Add(object data_pm)
+        internal override void Add(object data)
         {
             // Capacity is checked first so that the slot at the current size exists before the
             // value is written there.
             CheckCapacity();
-            Insert_pm(_size_zm, data_pm);
-            _size_zm++;
+            Insert(_size, data);
+            _size++;
         }
         /// <summary>
         /// Overwrites the last added value, or slot 0 when nothing has been added yet; Size does
         /// not change in either case.
         /// </summary>
-        internal override void Update(object data_pm)
+        internal override void Update(object data)
         {
-            int idx_lm;
-            if (_size_zm > 0)
-                idx_lm = _size_zm - 1;
+            int idx;
+            if (_size > 0)
+                idx = _size - 1;
             else
-                idx_lm = 0;
-            Insert_pm(idx_lm, data_pm);
+                idx = 0;
+            Insert(idx, data);
         }
         /// <summary>
         /// A decimal is stored as it is, a string goes through decimal.Parse with the current
@@ -104,54 +104,54 @@ namespace DataReports
         /// string such as "abc" and a failed conversion all store 0, so a bad value counts as zero
         /// in sums and averages.
         /// </summary>
-        private void Insert_pm(int index_pm, object data_pm)
+        private void Insert(int index, object data)
         {
-            decimal num_lm;
-            if (((data_pm == null) || (data_pm == System.DBNull.Value)))
+            decimal num;
+            if (((data == null) || (data == System.DBNull.Value)))
             {
-                _values_pm[index_pm] = 0;
+                _values[index] = 0;
             }
-            else if (data_pm is decimal)
+            else if (data is decimal)
             {
-                _values_pm.SetValue(data_pm, index_pm);
+                _values.SetValue(data, index);
             }
             else
             {
-                if (data_pm is string)
+                if (data is string)
                 {
                     try
                     {
-                        num_lm = decimal.Parse(((string)(data_pm)));
-                        _values_pm[index_pm] = num_lm;
+                        num = decimal.Parse(((string)(data)));
+                        _values[index] = num;
                     }
                     catch
                     {
-                        _values_pm[index_pm] = 0;
+                        _values[index] = 0;
                     }
                 }
                 else
                 {
                     try
                     {
-                        num_lm = System.Convert.ToDecimal(data_pm);
-                        _values_pm[index_pm] = num_lm;
+                        num = System.Convert.ToDecimal(data);
+                        _values[index] = num;
                     }
                     catch
                     {
-                        _values_pm[index_pm] = 0;
+                        _values[index] = 0;
                     }
                 }
             }
         }
         internal override void CheckCapacity()
         {
-            if (_size_zm < _values_pm.Length)
+            if (_size < _values.Length)
                 return;
             // Grows by 1000 slots, so 500 becomes 1500 and then 2500, copying only the used
             // values.
-            decimal[] tmparr = new decimal[(_values_pm.Length + 1000)];
-            Array.Copy(_values_pm, tmparr, _size_zm);
-            _values_pm = tmparr;
+            decimal[] tmparr = new decimal[(_values.Length + 1000)];
+            Array.Copy(_values, tmparr, _size);
+            _values = tmparr;
         }
         /// <summary>
         /// Exposes the whole backing array, including unused slots beyond Size; the static
@@ -159,64 +159,64 @@ namespace DataReports
         /// </summary>
         internal decimal[] Values
         {
-            get { return _values_pm; }
+            get { return _values; }
         }
         /// <summary>
         /// Drops all values and returns to a fresh 500-slot array.
         /// </summary>
         internal override void Reset()
         {
-            _values_pm = new decimal[500];
-            _size_zm = 0;
+            _values = new decimal[500];
+            _size = 0;
         }
         /// <summary>
         /// Count is worked out from the bounds alone without reading any values: 3 to 7 gives 5,
         /// returned as a boxed int. An aggregate type that is not listed returns null.
         /// </summary>
-        internal override object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        internal override object Aggregate(int index, int endIndex, AggregateType summfx)
         {
-            if (summfx_pm == AggregateType.Sum)
-                return SumAvg_pm(this, index_pm, endIndex_pm, false);
-            else if (summfx_pm == AggregateType.Avg)
-                return SumAvg_pm(this, index_pm, endIndex_pm, true);
-            else if (summfx_pm == AggregateType.Count)
-                return endIndex_pm - index_pm + 1;
-            else if (summfx_pm == AggregateType.Max)
-                return Max_pm(this, index_pm, endIndex_pm);
-            else if (summfx_pm == AggregateType.Min)
-                return Min_pm(this, index_pm, endIndex_pm);
-            else if (summfx_pm == AggregateType.StdDev)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.StdDevP)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.Var)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.VarP)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+            if (summfx == AggregateType.Sum)
+                return SumAvg(this, index, endIndex, false);
+            else if (summfx == AggregateType.Avg)
+                return SumAvg(this, index, endIndex, true);
+            else if (summfx == AggregateType.Count)
+                return endIndex - index + 1;
+            else if (summfx == AggregateType.Max)
+                return Max_pm(this, index, endIndex);
+            else if (summfx == AggregateType.Min)
+                return Min_pm(this, index, endIndex);
+            else if (summfx == AggregateType.StdDev)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.StdDevP)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.Var)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.VarP)
+                return Stat(this, index, endIndex, summfx);
             return null;
         }
         /// <summary>
-        /// Adds the values from index_pm through endIndex_pm; the average then divides by the
+        /// Adds the values from index through endIndex; the average then divides by the
         /// length of the range, so 2, 4 and 9 sum to 15 and average 5. A reversed range skips the
         /// loop and returns 0, while an index out of range or a decimal overflow is caught and
         /// yields null.
         /// </summary>
-        private static object SumAvg_pm(DecimalStorage decimalStorage_pm, int index_pm, int endIndex_pm, bool IsAvg_pm)
+        private static object SumAvg(DecimalStorage decimalStorage, int index, int endIndex, bool IsAvg)
         {
-            decimal rCount_lm;
+            decimal rCount;
             try
             {
-                decimal dret_lm = new decimal();
-                decimal[] values_lm = decimalStorage_pm.Values;
-                for (int i = index_pm; i <= endIndex_pm; i++)
-                    dret_lm += values_lm[i];
-                if (IsAvg_pm)
+                decimal dret = new decimal();
+                decimal[] values = decimalStorage.Values;
+                for (int i = index; i <= endIndex; i++)
+                    dret += values[i];
+                if (IsAvg)
                 {
-                    rCount_lm = endIndex_pm - index_pm + 1;
-                    if (rCount_lm > 0)
-                        dret_lm /= rCount_lm;
+                    rCount = endIndex - index + 1;
+                    if (rCount > 0)
+                        dret /= rCount;
                 }
-                return dret_lm;
+                return dret;
             }
             catch
             {
@@ -228,17 +228,17 @@ namespace DataReports
         /// Otherwise it starts from the first value and keeps the larger of each pair, so 3, 8 and
         /// 5 give 8.
         /// </summary>
-        private static object Max_pm(DecimalStorage decimalStorage_pm, int index_pm, int endIndex_pm)
+        private static object Max_pm(DecimalStorage decimalStorage, int index, int endIndex)
         {
             try
             {
-                decimal[] values_lm = decimalStorage_pm.Values;
-                if (!((values_lm == null) || (values_lm.Length <= 0) || (index_pm >= values_lm.Length) || (index_pm > endIndex_pm)))
+                decimal[] values = decimalStorage.Values;
+                if (!((values == null) || (values.Length <= 0) || (index >= values.Length) || (index > endIndex)))
                 {
-                    decimal dMaxValue_lm = values_lm[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
-                        dMaxValue_lm = System.Math.Max(dMaxValue_lm, values_lm[i]);
-                    return dMaxValue_lm;
+                    decimal dMaxValue = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
+                        dMaxValue = System.Math.Max(dMaxValue, values[i]);
+                    return dMaxValue;
                 }
             }
             catch
@@ -249,17 +249,17 @@ namespace DataReports
         /// <summary>
         /// Mirrors Max_pm but keeps the smaller value, so 3, 8 and 5 give 3.
         /// </summary>
-        private static object Min_pm(DecimalStorage decimalStorage_pm, int index_pm, int endIndex_pm)
+        private static object Min_pm(DecimalStorage decimalStorage, int index, int endIndex)
         {
             try
             {
-                decimal[] values_lm = decimalStorage_pm.Values;
-                if (!((values_lm == null) || (values_lm.Length <= 0) || (index_pm >= values_lm.Length) || (index_pm > endIndex_pm)))
+                decimal[] values = decimalStorage.Values;
+                if (!((values == null) || (values.Length <= 0) || (index >= values.Length) || (index > endIndex)))
                 {
-                    decimal dMinValue_lm = values_lm[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
-                        dMinValue_lm = System.Math.Min(dMinValue_lm, values_lm[i]);
-                    return dMinValue_lm;
+                    decimal dMinValue = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
+                        dMinValue = System.Math.Min(dMinValue, values[i]);
+                    return dMinValue;
                 }
             }
             catch
@@ -273,40 +273,40 @@ namespace DataReports
         /// Var divides by n(n−1) to give 13 and VarP divides by n² to give about 8.67; StdDev and
         /// StdDevP take the square roots, about 3.61 and 2.94.
         /// </summary>
-        private static object Stat_pm(DecimalStorage decimalStorage_pm, int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        private static object Stat(DecimalStorage decimalStorage, int index, int endIndex, AggregateType summfx)
         {
-            decimal rCount_lm = endIndex_pm - index_pm + 1;
+            decimal rCount = endIndex - index + 1;
             decimal value_lm;
-            decimal SumX_lm;
-            decimal SumXsq_lm;
-            decimal dret_lm;
+            decimal SumX;
+            decimal SumXsq;
+            decimal dret;
             // Fewer than two values give null, since the sample forms divide by n(n−1).
-            if (rCount_lm > 1)
+            if (rCount > 1)
             {
                 try
                 {
                     value_lm = 0;
-                    SumX_lm = 0;
-                    SumXsq_lm = 0;
-                    dret_lm = 0;
-                    decimal[] values_lm = decimalStorage_pm.Values;
-                    for (int i = index_pm; i <= endIndex_pm; i++)
+                    SumX = 0;
+                    SumXsq = 0;
+                    dret = 0;
+                    decimal[] values = decimalStorage.Values;
+                    for (int i = index; i <= endIndex; i++)
                     {
-                        value_lm = values_lm[i];
-                        SumXsq_lm += (value_lm * value_lm);
-                        SumX_lm += value_lm;
+                        value_lm = values[i];
+                        SumXsq += (value_lm * value_lm);
+                        SumX += value_lm;
                     }
                     // Square roots are taken in double and converted back to decimal, so those two
                     // results carry only double precision; the final else handles VarP.
-                    if (summfx_pm == AggregateType.StdDev)
-                        dret_lm = (decimal)System.Math.Sqrt((double)((rCount_lm * SumXsq_lm - (SumX_lm * SumX_lm)) / (rCount_lm * (rCount_lm - decimal.One))));
-                    else if (summfx_pm == AggregateType.StdDevP)
-                        dret_lm = (decimal)System.Math.Sqrt((double)((rCount_lm * SumXsq_lm - (SumX_lm * SumX_lm)) / (rCount_lm * rCount_lm)));
-                    else if (summfx_pm == AggregateType.Var)
-                        dret_lm = ((rCount_lm * SumXsq_lm - (SumX_lm * SumX_lm)) / (rCount_lm * (rCount_lm - decimal.One)));
+                    if (summfx == AggregateType.StdDev)
+                        dret = (decimal)System.Math.Sqrt((double)((rCount * SumXsq - (SumX * SumX)) / (rCount * (rCount - decimal.One))));
+                    else if (summfx == AggregateType.StdDevP)
+                        dret = (decimal)System.Math.Sqrt((double)((rCount * SumXsq - (SumX * SumX)) / (rCount * rCount)));
+                    else if (summfx == AggregateType.Var)
+                        dret = ((rCount * SumXsq - (SumX * SumX)) / (rCount * (rCount - decimal.One)));
                     else
-                        dret_lm = (rCount_lm * SumXsq_lm - (SumX_lm * SumX_lm)) / (rCount_lm * rCount_lm);
-                    return dret_lm;
+                        dret = (rCount * SumXsq - (SumX * SumX)) / (rCount * rCount);
+                    return dret;
                 }
                 catch
                 {
@@ -320,70 +320,70 @@ namespace DataReports
     /// </summary>
     internal class DoubleStorage : DataStorage
     {
-        private double[] _values_pm;
+        private double[] _values;
         internal DoubleStorage()
         {
-            _values_pm = new double[500];
-            _size_zm = 0;
+            _values = new double[500];
+            _size = 0;
         }
-        internal DoubleStorage(int capacity_pm)
+        internal DoubleStorage(int capacity)
         {
-            _values_pm = new double[capacity_pm];
-            _size_zm = 0;
+            _values = new double[capacity];
+            _size = 0;
         }
-        internal override void Add(object data_pm)
+        internal override void Add(object data)
         {
             CheckCapacity();
-            Insert_pm(_size_zm, data_pm);
-            _size_zm++;
+            Insert(_size, data);
+            _size++;
         }
         /// <summary>
         /// As in the decimal store, Update rewrites the last slot and never changes Size.
         /// </summary>
-        internal override void Update(object data_pm)
+        internal override void Update(object data)
         {
-            int idx_lm;
-            if (_size_zm > 0)
-                idx_lm = _size_zm - 1;
+            int idx;
+            if (_size > 0)
+                idx = _size - 1;
             else
-                idx_lm = 0;
-            Insert_pm(idx_lm, data_pm);
+                idx = 0;
+            Insert(idx, data);
         }
-        private void Insert_pm(int index_pm, object data_pm)
+        private void Insert(int index, object data)
         {
-            double num_lm;
-            if (((data_pm == null) || (data_pm == System.DBNull.Value)))
+            double num;
+            if (((data == null) || (data == System.DBNull.Value)))
             {
-                _values_pm[index_pm] = 0;
+                _values[index] = 0;
             }
-            else if (data_pm is double)
+            else if (data is double)
             {
-                _values_pm.SetValue(data_pm, index_pm);
+                _values.SetValue(data, index);
             }
             else
             {
-                if (data_pm is string)
+                if (data is string)
                 {
                     try
                     {
-                        num_lm = double.Parse(((string)(data_pm)));
-                        _values_pm[index_pm] = num_lm;
+                        num = double.Parse(((string)(data)));
+                        _values[index] = num;
                     }
                     catch
                     {
-                        _values_pm[index_pm] = 0;
+                        _values[index] = 0;
                     }
                 }
                 else
                 {
                     try
                     {
-                        num_lm = System.Convert.ToDouble(data_pm);
-                        _values_pm[index_pm] = num_lm;
+                        num = System.Convert.ToDouble(data);
+                        _values[index] = num;
                     }
                     catch
                     {
-                        _values_pm[index_pm] = 0;
+                        _values[index] = 0;
                     }
                 }
             }
@@ -394,45 +394,45 @@ namespace DataReports
         /// </summary>
         internal override void CheckCapacity()
         {
-            if (_size_zm < _values_pm.Length)
+            if (_size < _values.Length)
                 return;
-            double[] tmparr = new double[(_values_pm.Length + 1000)];
-            Array.Copy(_values_pm, tmparr, _size_zm);
-            _values_pm = tmparr;
+            double[] tmparr = new double[(_values.Length + 1000)];
+            Array.Copy(_values, tmparr, _size);
+            _values = tmparr;
         }
         internal double[] Values
         {
-            get { return _values_pm; }
+            get { return _values; }
         }
         internal override void Reset()
         {
-            _values_pm = new double[500];
-            _size_zm = 0;
+            _values = new double[500];
+            _size = 0;
         }
         /// <summary>
         /// Dispatches the same way as DecimalStorage; Count again ignores the values and computes
-        /// endIndex_pm − index_pm + 1, so 5 to 3 reports -1.
+        /// endIndex − index + 1, so 5 to 3 reports -1.
         /// </summary>
-        internal override object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        internal override object Aggregate(int index, int endIndex, AggregateType summfx)
         {
-            if (summfx_pm == AggregateType.Sum)
-                return SumAvg_pm(this, index_pm, endIndex_pm, false);
-            else if (summfx_pm == AggregateType.Avg)
-                return SumAvg_pm(this, index_pm, endIndex_pm, true);
-            else if (summfx_pm == AggregateType.Count)
-                return endIndex_pm - index_pm + 1;
-            else if (summfx_pm == AggregateType.Max)
-                return Max_pm(this, index_pm, endIndex_pm);
-            else if (summfx_pm == AggregateType.Min)
-                return Min_pm(this, index_pm, endIndex_pm);
-            else if (summfx_pm == AggregateType.StdDev)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.StdDevP)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.Var)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
-            else if (summfx_pm == AggregateType.VarP)
-                return Stat_pm(this, index_pm, endIndex_pm, summfx_pm);
+            if (summfx == AggregateType.Sum)
+                return SumAvg(this, index, endIndex, false);
+            else if (summfx == AggregateType.Avg)
+                return SumAvg(this, index, endIndex, true);
+            else if (summfx == AggregateType.Count)
+                return endIndex - index + 1;
+            else if (summfx == AggregateType.Max)
+                return Max_pm(this, index, endIndex);
+            else if (summfx == AggregateType.Min)
+                return Min_pm(this, index, endIndex);
+            else if (summfx == AggregateType.StdDev)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.StdDevP)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.Var)
+                return Stat(this, index, endIndex, summfx);
+            else if (summfx == AggregateType.VarP)
+                return Stat(this, index, endIndex, summfx);
             return null;
         }
 
@@ -440,22 +440,22 @@ namespace DataReports
         /// Unlike decimal, double addition does not throw on overflow, so a huge sum comes back as
         /// infinity rather than null; index errors are still caught and give null.
         /// </summary>
-        private static object SumAvg_pm(DoubleStorage doubleStorage_pm, int index_pm, int endIndex_pm, bool IsAvg_pm)
+        private static object SumAvg(DoubleStorage doubleStorage, int index, int endIndex, bool IsAvg)
         {
-            double rCount_lm;
+            double rCount;
             try
             {
-                double dret_lm = 0;
-                double[] values_lm = doubleStorage_pm.Values;
-                for (int i = index_pm; i <= endIndex_pm; i++)
-                    dret_lm += values_lm[i];
-                if (IsAvg_pm)
+                double dret = 0;
+                double[] values = doubleStorage.Values;
+                for (int i = index; i <= endIndex; i++)
+                    dret += values[i];
+                if (IsAvg)
                 {
-                    rCount_lm = (double)(endIndex_pm - index_pm + 1);
-                    if (rCount_lm > 0)
-                        dret_lm /= rCount_lm;
+                    rCount = (double)(endIndex - index + 1);
+                    if (rCount > 0)
+                        dret /= rCount;
                 }
-                return dret_lm;
+                return dret;
             }
             catch
             {
@@ -466,17 +466,17 @@ namespace DataReports
         /// Returns null for the same empty or reversed ranges as the decimal version; Math.Max
         /// returns NaN if any value in the range is NaN.
         /// </summary>
-        private static object Max_pm(DoubleStorage doubleStorage_pm, int index_pm, int endIndex_pm)
+        private static object Max_pm(DoubleStorage doubleStorage, int index, int endIndex)
         {
             try
             {
-                double[] values_lm = doubleStorage_pm.Values;
-                if (!((values_lm == null) || (values_lm.Length <= 0) || (index_pm >= values_lm.Length) || (index_pm > endIndex_pm)))
+                double[] values = doubleStorage.Values;
+                if (!((values == null) || (values.Length <= 0) || (index >= values.Length) || (index > endIndex)))
                 {
-                    double dMaxValue_lm = values_lm[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
-                        dMaxValue_lm = System.Math.Max(dMaxValue_lm, values_lm[i]);
-                    return dMaxValue_lm;
+                    double dMaxValue = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
+                        dMaxValue = System.Math.Max(dMaxValue, values[i]);
+                    return dMaxValue;
                 }
             }
             catch
@@ -487,17 +487,17 @@ namespace DataReports
         /// <summary>
         /// Uses the same guards as Max_pm but keeps the smaller value.
         /// </summary>
-        private static object Min_pm(DoubleStorage doubleStorage_pm, int index_pm, int endIndex_pm)
+        private static object Min_pm(DoubleStorage doubleStorage, int index, int endIndex)
         {
             try
             {
-                double[] values_lm = doubleStorage_pm.Values;
-                if (!((values_lm == null) || (values_lm.Length <= 0) || (index_pm >= values_lm.Length) || (index_pm > endIndex_pm)))
+                double[] values = doubleStorage.Values;
+                if (!((values == null) || (values.Length <= 0) || (index >= values.Length) || (index > endIndex)))
                 {
-                    double dMinValue_lm = values_lm[index_pm];
-                    for (int i = index_pm + 1; i <= endIndex_pm; i++)
-                        dMinValue_lm = System.Math.Min(dMinValue_lm, values_lm[i]);
-                    return dMinValue_lm;
+                    double dMinValue = values[index];
+                    for (int i = index + 1; i <= endIndex; i++)
+                        dMinValue = System.Math.Min(dMinValue, values[i]);
+                    return dMinValue;
                 }
             }
             catch
@@ -510,38 +510,38 @@ namespace DataReports
         /// double. With 1, 2 and 3: n·14 − 6² = 6, so Var is 6/6 = 1 and StdDev is 1, while VarP is
         /// 6/9, about 0.667.
         /// </summary>
-        private static object Stat_pm(DoubleStorage doubleStorage_pm, int index_pm, int endIndex_pm, AggregateType summfx_pm)
+        private static object Stat(DoubleStorage doubleStorage, int index, int endIndex, AggregateType summfx)
         {
-            double rCount_lm = (double)(endIndex_pm - index_pm + 1);
+            double rCount = (double)(endIndex - index + 1);
             double value_lm;
-            double SumX_lm;
-            double SumXsq_lm;
-            double dret_lm;
+            double SumX;
+            double SumXsq;
+            double dret;
             // A single value or a reversed range gives null.
-            if (rCount_lm > 1)
+            if (rCount > 1)
             {
                 try
                 {
                     value_lm = 0;
-                    SumX_lm = 0;
-                    SumXsq_lm = 0;
-                    dret_lm = 0;
-                    double[] values_lm = doubleStorage_pm.Values;
-                    for (int i = index_pm; i <= endIndex_pm; i++)
+                    SumX = 0;
+                    SumXsq = 0;
+                    dret = 0;
+                    double[] values = doubleStorage.Values;
+                    for (int i = index; i <= endIndex; i++)
                     {
-                        value_lm = values_lm[i];
-                        SumXsq_lm += (value_lm * value_lm);
-                        SumX_lm += value_lm;
+                        value_lm = values[i];
+                        SumXsq += (value_lm * value_lm);
+                        SumX += value_lm;
                     }
-                    if (summfx_pm == AggregateType.StdDev)
-                        dret_lm = System.Math.Sqrt(((rCount_lm * SumXsq_lm) - (SumX_lm * SumX_lm)) / (rCount_lm * (rCount_lm - 1)));
-                    else if (summfx_pm == AggregateType.StdDevP)
-                        dret_lm = System.Math.Sqrt(((rCount_lm * SumXsq_lm) - (SumX_lm * SumX_lm)) / (rCount_lm * rCount_lm));
-                    else if (summfx_pm == AggregateType.Var)
-                        dret_lm = ((rCount_lm * SumXsq_lm) - (SumX_lm * SumX_lm)) / (rCount_lm * (rCount_lm - 1));
+                    if (summfx == AggregateType.StdDev)
+                        dret = System.Math.Sqrt(((rCount * SumXsq) - (SumX * SumX)) / (rCount * (rCount - 1)));
+                    else if (summfx == AggregateType.StdDevP)
+                        dret = System.Math.Sqrt(((rCount * SumXsq) - (SumX * SumX)) / (rCount * rCount));
+                    else if (summfx == AggregateType.Var)
+                        dret = ((rCount * SumXsq) - (SumX * SumX)) / (rCount * (rCount - 1));
                     else
-                        dret_lm = ((rCount_lm * SumXsq_lm) - (SumX_lm * SumX_lm)) / (rCount_lm * rCount_lm);
-                    return dret_lm;
+                        dret = ((rCount * SumXsq) - (SumX * SumX)) / (rCount * rCount);
+                    return dret;
                 }
                 catch
                 {

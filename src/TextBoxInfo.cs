@@ -18,10 +18,10 @@ namespace DataReports
         internal obtaDexTextBox TextBox;
         internal TextBoxField template;
         /// <summary>
-        /// Inner padding in points on each side; every measurement subtracts 2 * pad_pm from the
+        /// Inner padding in points on each side; every measurement subtracts 2 * pad from the
         /// width and adds it back to the height.
         /// </summary>
-        private static int pad_pm = 2;
+        private static int pad = 2;
 
         internal TextBoxInfo()
         {
@@ -31,59 +31,59 @@ namespace DataReports
         /// Computes MaxText, MaxLine and LineSpace at once, so the control's font, width, height
         /// and WordWrap must already be set.
         /// </summary>
-        internal TextBoxInfo(ref obtaDexTextBox tb_pm)
+        internal TextBoxInfo(ref obtaDexTextBox tb)
         {
-            this.TextBox = tb_pm;
+            this.TextBox = tb;
             TextBoxInfo txtbxinfo = this;
-            SetTextLimit_pm(ref txtbxinfo);
+            SetTextLimit(ref txtbxinfo);
         }
 
         /// <summary>
         /// Grows or shrinks the field's height to fit its value and returns its new bottom edge (Y
         /// + Height). A null value leaves the bounds unchanged.
         /// </summary>
-        internal static float sizeField(ref TextBoxField tbxField_pm, ref BoundData obound_pm)
+        internal static float sizeField(ref TextBoxField tbxField, ref BoundData obound)
         {
-            if (tbxField_pm.Value != null)
+            if (tbxField.Value != null)
             {
                 float height;
-                BoundData old = tbxField_pm.bounddata;
-                TextBoxInfo info = tbxField_pm.Info;
+                BoundData old = tbxField.bounddata;
+                TextBoxInfo info = tbxField.Info;
                 obtaDexTextBox textBox = info.TextBox;
                 if (textBox.CanGrow)
                 {
-                    string text = GetString(tbxField_pm.Value, info.OutputFormat);
+                    string text = GetString(tbxField.Value, info.OutputFormat);
                     if (textBox.MultiLine)
                     {
-                        StringFormat stringFormat = tbxField_pm.textdata.StringFormat;
+                        StringFormat stringFormat = tbxField.textdata.StringFormat;
                         // Multiline text is always measured; half a line space is taken off the
                         // measured height.
-                        height = obtaDexGraphics_zm.GetCharRangeHeight(ref stringFormat, ref tbxField_pm.textdata.Font, ref text, old.Width, pad_pm) - (info.LineSpace / 2F);
-                        if (height < tbxField_pm.bounddata.Height)
+                        height = obtaDexGraphics_zm.GetCharRangeHeight(ref stringFormat, ref tbxField.textdata.Font, ref text, old.Width, pad) - (info.LineSpace / 2F);
+                        if (height < tbxField.bounddata.Height)
                         {
                             if (textBox.CanShrink)
                             {
-                                BoundData.SetHeight(ref tbxField_pm.bounddata, height);
+                                BoundData.SetHeight(ref tbxField.bounddata, height);
                             }
                         }
                         else
                         {
-                            BoundData.SetHeight(ref tbxField_pm.bounddata, height);
+                            BoundData.SetHeight(ref tbxField.bounddata, height);
                         }
                     }
-                    else if ((obound_pm.Width < old.Width) || (obound_pm.Height < old.Height) || (text.Length > (info.MaxText * info.MaxLine)) || (info.LineSpace > tbxField_pm.bounddata.Height))
+                    else if ((obound.Width < old.Width) || (obound.Height < old.Height) || (text.Length > (info.MaxText * info.MaxLine)) || (info.LineSpace > tbxField.bounddata.Height))
                     {
-                        height = GetHeight_pm(ref tbxField_pm.textdata, old.Width, ref text);
-                        if (height < tbxField_pm.bounddata.Height)
+                        height = GetHeight(ref tbxField.textdata, old.Width, ref text);
+                        if (height < tbxField.bounddata.Height)
                         {
                             if (textBox.CanShrink)
                             {
-                                BoundData.SetHeight(ref tbxField_pm.bounddata, height);
+                                BoundData.SetHeight(ref tbxField.bounddata, height);
                             }
                         }
                         else
                         {
-                            BoundData.SetHeight(ref tbxField_pm.bounddata, height);
+                            BoundData.SetHeight(ref tbxField.bounddata, height);
                         }
                     }
                     else if (textBox.CanShrink)
@@ -92,32 +92,32 @@ namespace DataReports
                         // so the box can shrink toward a single line.
                         if ((text.Length <= info.MaxText) && (info.MaxLine > 1))
                         {
-                            height = GetHeight_pm(ref tbxField_pm.textdata, old.Width, ref text);
-                            if (height < tbxField_pm.bounddata.Height)
+                            height = GetHeight(ref tbxField.textdata, old.Width, ref text);
+                            if (height < tbxField.bounddata.Height)
                             {
-                                BoundData.SetHeight(ref tbxField_pm.bounddata, height);
+                                BoundData.SetHeight(ref tbxField.bounddata, height);
                             }
                         }
                     }
                 }
             }
-            return (tbxField_pm.bounddata.Y + tbxField_pm.bounddata.Height);
+            return (tbxField.bounddata.Y + tbxField.bounddata.Height);
         }
 
         /// <summary>
         /// Measures in points and returns inches: a width of 2 in gives 144 - 4 = 140 pt of layout
         /// width, and a 30 pt result gives (30 + 4) / 72 = 0.47 in.
         /// </summary>
-        private static float GetHeight_pm(ref TextData txtdata_pm, float width_pm, ref string txt_pm)
+        private static float GetHeight(ref TextData txtdata, float width, ref string txt)
         {
             Graphics graphics = obtaDexGraphics_zm.GetGraphics_zm();
             GraphicsUnit pageUnit = graphics.PageUnit;
             float height = 0f;
             try
             {
-                int num = 2 * pad_pm;
+                int num = 2 * pad;
                 graphics.PageUnit = GraphicsUnit.Point;
-                height = (graphics.MeasureString(txt_pm, txtdata_pm.Font, ((int)(width_pm * 72F)) - num, txtdata_pm.StringFormat).Height + num) / 72F;
+                height = (graphics.MeasureString(txt, txtdata.Font, ((int)(width * 72F)) - num, txtdata.StringFormat).Height + num) / 72F;
             }
             finally
             {
@@ -128,31 +128,31 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Width is taken in points (inches * 72) and height in inches; pad_pm / 72 is integer
+        /// Width is taken in points (inches * 72) and height in inches; pad / 72 is integer
         /// division and is 0 for a pad of 2.
         /// </summary>
-        private static void SetTextLimit_pm(ref TextBoxInfo txtInfo_pm)
+        private static void SetTextLimit(ref TextBoxInfo txtInfo)
         {
-            Font textFont = txtInfo_pm.TextBox.TextFont;
-            bool wordWrap = txtInfo_pm.TextBox.WordWrap;
-            float width = (txtInfo_pm.TextBox.Width * 72F) - (2 * pad_pm);
-            float height = txtInfo_pm.TextBox.Height - (2F * (pad_pm / 72F));
+            Font textFont = txtInfo.TextBox.TextFont;
+            bool wordWrap = txtInfo.TextBox.WordWrap;
+            float width = (txtInfo.TextBox.Width * 72F) - (2 * pad);
+            float height = txtInfo.TextBox.Height - (2F * (pad / 72F));
             FontFamily fontFamily = textFont.FontFamily;
             float sizeInPoints = textFont.SizeInPoints;
             // Line spacing in inches: design-unit spacing over em height, scaled by point size.
             // For 12 pt Arial this is about 2355 * 12 / (2048 * 72), roughly 0.19 in.
-            txtInfo_pm.LineSpace = (fontFamily.GetLineSpacing(textFont.Style) * sizeInPoints) / (fontFamily.GetEmHeight(textFont.Style) * 72);
+            txtInfo.LineSpace = (fontFamily.GetLineSpacing(textFont.Style) * sizeInPoints) / (fontFamily.GetEmHeight(textFont.Style) * 72);
             // Counts characters that fit across, assuming each is as wide as the point size: 140
             // pt at 10 pt gives 14.
-            txtInfo_pm.MaxText = (int) Math.Floor((double) (width / sizeInPoints));
+            txtInfo.MaxText = (int) Math.Floor((double) (width / sizeInPoints));
             if (wordWrap)
             {
-                txtInfo_pm.MaxLine = (int) Math.Floor((double) (height / txtInfo_pm.LineSpace));
+                txtInfo.MaxLine = (int) Math.Floor((double) (height / txtInfo.LineSpace));
             }
             else
             {
                 // Without word wrap the text never takes more than one line.
-                txtInfo_pm.MaxLine = 1;
+                txtInfo.MaxLine = 1;
             }
         }
 
@@ -184,15 +184,15 @@ namespace DataReports
         /// Returns an empty string for null and DBNull. Strings are returned as they are, and any
         /// other value goes through the output format.
         /// </summary>
-        internal static string GetString(object val_pm, string format_pm)
+        internal static string GetString(object val, string format)
         {
-            if ((val_pm != null) && (val_pm != System.DBNull.Value))
+            if ((val != null) && (val != System.DBNull.Value))
             {
-                if (val_pm is string)
+                if (val is string)
                 {
-                    return Convert.ToString(val_pm);
+                    return Convert.ToString(val);
                 }
-                return DocHelper.FormatValue(ref val_pm, ref format_pm);
+                return DocHelper.FormatValue(ref val, ref format);
             }
             return string.Empty;
         }

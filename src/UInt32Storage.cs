@@ -12,8 +12,8 @@ namespace DataReports
         {
         }
 
-        internal UInt32Storage(int capacity_pm)
-            : base(capacity_pm)
+        internal UInt32Storage(int capacity)
+            : base(capacity)
         {
         }
     }

@@ -12,8 +12,8 @@ namespace DataReports
         {
         }
 
-        internal UInt64Storage(int capacity_pm)
-            : base(capacity_pm)
+        internal UInt64Storage(int capacity)
+            : base(capacity)
         {
         }
     }

@@ -15,12 +15,12 @@ namespace DataReports
     /// </summary>
     public class XmlDataSource
     {
-        private string _fileName_pm;
-        private XmlDocument _document_pm;
-        private string _recordsXPath_pm;
-        private XmlNodeList _nodes_pm;
-        private XmlNode _currentNode_pm;
-        private DataFieldSchemaList _dataSchemaList_pm;
+        private string _fileName;
+        private XmlDocument _document;
+        private string _recordsXPath;
+        private XmlNodeList _nodes;
+        private XmlNode _currentNode;
+        private DataFieldSchemaList _dataSchemaList;
 
         /// <summary>
         /// The file is read by Initialize, so each report run sees its current content.
@@ -28,16 +28,16 @@ namespace DataReports
         /// </summary>
         public XmlDataSource(string fileName, string recordsXPath)
         {
-            _fileName_pm = fileName;
-            _recordsXPath_pm = recordsXPath;
-            _dataSchemaList_pm = new DataFieldSchemaList();
+            _fileName = fileName;
+            _recordsXPath = recordsXPath;
+            _dataSchemaList = new DataFieldSchemaList();
         }
 
         public XmlDataSource(XmlDocument document, string recordsXPath)
         {
-            _document_pm = document;
-            _recordsXPath_pm = recordsXPath;
-            _dataSchemaList_pm = new DataFieldSchemaList();
+            _document = document;
+            _recordsXPath = recordsXPath;
+            _dataSchemaList = new DataFieldSchemaList();
         }
 
         /// <summary>
@@ -49,9 +49,9 @@ namespace DataReports
         {
             get
             {
-                if (_nodes_pm == null)
+                if (_nodes == null)
                     Initialize();
-                return _dataSchemaList_pm;
+                return _dataSchemaList;
             }
         }
 
@@ -61,25 +61,25 @@ namespace DataReports
         /// </summary>
         public void Initialize()
         {
-            if (_fileName_pm != null)
+            if (_fileName != null)
             {
-                _document_pm = new XmlDocument();
-                _document_pm.Load(_fileName_pm);
+                _document = new XmlDocument();
+                _document.Load(_fileName);
             }
-            _nodes_pm = _document_pm.SelectNodes(_recordsXPath_pm);
-            _currentNode_pm = null;
-            _dataSchemaList_pm.Clear();
-            foreach (XmlNode record in _nodes_pm)
+            _nodes = _document.SelectNodes(_recordsXPath);
+            _currentNode = null;
+            _dataSchemaList.Clear();
+            foreach (XmlNode record in _nodes)
             {
                 if (record.Attributes != null)
                 {
                     foreach (XmlAttribute attribute in record.Attributes)
-                        _dataSchemaList_pm.Add(new DataFieldSchema(attribute.Name, TypeCode.String));
+                        _dataSchemaList.Add(new DataFieldSchema(attribute.Name, TypeCode.String));
                 }
                 foreach (XmlNode child in record.ChildNodes)
                 {
                     if (child.NodeType == XmlNodeType.Element)
-                        _dataSchemaList_pm.Add(new DataFieldSchema(child.Name, TypeCode.String));
+                        _dataSchemaList.Add(new DataFieldSchema(child.Name, TypeCode.String));
                 }
             }
         }
@@ -89,9 +89,9 @@ namespace DataReports
         /// </summary>
         public bool SetCurrentNode(int index)
         {
-            if (_nodes_pm == null || index < 0 || index >= _nodes_pm.Count)
+            if (_nodes == null || index < 0 || index >= _nodes.Count)
                 return false;
-            _currentNode_pm = _nodes_pm[index];
+            _currentNode = _nodes[index];
             return true;
         }
 
@@ -101,15 +101,15 @@ namespace DataReports
         /// </summary>
         public object GetNodeValue(string fieldName)
         {
-            if (_currentNode_pm == null)
+            if (_currentNode == null)
                 return DBNull.Value;
-            if (_currentNode_pm.Attributes != null)
+            if (_currentNode.Attributes != null)
             {
-                XmlAttribute attribute = _currentNode_pm.Attributes[fieldName];
+                XmlAttribute attribute = _currentNode.Attributes[fieldName];
                 if (attribute != null)
                     return attribute.Value;
             }
-            foreach (XmlNode child in _currentNode_pm.ChildNodes)
+            foreach (XmlNode child in _currentNode.ChildNodes)
             {
                 if (child.NodeType == XmlNodeType.Element && child.Name == fieldName)
                     return child.InnerText;

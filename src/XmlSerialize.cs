@@ -668,7 +668,7 @@ namespace DataReports
 
 					connString = Helper.IsNullString(key_pm) ? Helper.FromBase64String_zm(attrib2.Value) : Helper.AESDecryptString(key_pm, attrib2.Value);
 
-					report_pm.DataAdapter = DataManager.GetDataAdapter_zm(adaptorType, commandText, connString);
+					report_pm.DataAdapter = DataManager.GetDataAdapter(adaptorType, commandText, connString);
 
 				}
 			}

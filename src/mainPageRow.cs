@@ -23,13 +23,13 @@ namespace DataReports
     internal Int32 ColCount;
     internal mainPageField[] mCrossSectionFields;
 
-    internal mainPageRow(ref Section s, Int32 len_pm)
+    internal mainPageRow(ref Section s, Int32 len)
     {
       PRow = new PageRow(ref s);
-      PRow.PFields = new PageFields(len_pm);
+      PRow.PFields = new PageFields(len);
 
-      mPageFields = new mainPageField[len_pm];
-      FxTextFields = new TextBoxField[len_pm];
+      mPageFields = new mainPageField[len];
+      FxTextFields = new TextBoxField[len];
 
       IsFirstDetail = false;
       // Stays -1 unless SetMutliColFields finds a multi-column detail section.
@@ -39,24 +39,24 @@ namespace DataReports
     /// <summary>
     /// PageFields is rebuilt at the new size rather than copied.
     /// </summary>
-    internal void Trim(Int32 len_pm)
+    internal void Trim(Int32 len)
     {
-      PRow.PFields = new PageFields(len_pm);
-      TrimPageField_pm(len_pm);
+      PRow.PFields = new PageFields(len);
+      TrimPageField(len);
     }
 
-    internal void TrimFxTextField(Int32 len_pm)
+    internal void TrimFxTextField(Int32 len)
     {
-      if (len_pm == 0)
+      if (len == 0)
       {
         FxTextFields = new TextBoxField[0];
         return; //this can happen if there are no textboxes w/functions
       }
       TextBoxField[] tempPFtext = FxTextFields;
 
-      // len_pm must not exceed the current length, or Array.Copy throws.
-      FxTextFields = new TextBoxField[len_pm];
-      Array.Copy(tempPFtext, FxTextFields, len_pm);
+      // len must not exceed the current length, or Array.Copy throws.
+      FxTextFields = new TextBoxField[len];
+      Array.Copy(tempPFtext, FxTextFields, len);
     }
 
     //for Multi-column
@@ -82,59 +82,59 @@ namespace DataReports
       }
     }
 
-    private void TrimPageField_pm(Int32 len_pm)
+    private void TrimPageField(Int32 len)
     {
       mainPageField[] temp_checkpm = mPageFields;
 
-      mPageFields = new mainPageField[len_pm];
-      Array.Copy(temp_checkpm, mPageFields, len_pm);
+      mPageFields = new mainPageField[len];
+      Array.Copy(temp_checkpm, mPageFields, len);
     }
   }
 
   internal class mainPageRows : IEnumerable
   {
-    private mainPageRow[] _mPRows_pm;
-    private Int32 _len_pm;
+    private mainPageRow[] _mPRows;
+    private Int32 _len;
 
-    internal mainPageRows(Int32 len_pm)
+    internal mainPageRows(Int32 len)
     {
-      _mPRows_pm = new mainPageRow[len_pm];
-      _len_pm = 0;
+      _mPRows = new mainPageRow[len];
+      _len = 0;
     }
 
-    internal mainPageRow this[Int32 index_pm]
+    internal mainPageRow this[Int32 index]
     {
       get
       {
-        return _mPRows_pm[index_pm];
+        return _mPRows[index];
       }
     }
 
     /// <summary>
     /// Never grows the array, so the constructor's capacity must cover every row added.
     /// </summary>
-    internal void Add(mainPageRow mPRow_pm)
+    internal void Add(mainPageRow mPRow)
     {
-      _mPRows_pm[_len_pm] = mPRow_pm;
-      _len_pm++;
+      _mPRows[_len] = mPRow;
+      _len++;
     }
 
     internal Int32 Count
     {
-      get { return _len_pm; }
+      get { return _len; }
     }
 
     internal void Trim()
     {
-      mainPageRow[] temp_checkpm = _mPRows_pm;
+      mainPageRow[] temp_checkpm = _mPRows;
       // Slots past Count are dropped.
-      _mPRows_pm = new mainPageRow[_len_pm];
-      Array.Copy(temp_checkpm, _mPRows_pm, _len_pm);
+      _mPRows = new mainPageRow[_len];
+      Array.Copy(temp_checkpm, _mPRows, _len);
     }
 
     public IEnumerator GetEnumerator()
     {
-      return _mPRows_pm.GetEnumerator();
+      return _mPRows.GetEnumerator();
     }
 
   }
