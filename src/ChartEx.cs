@@ -12,7 +12,7 @@ namespace DataReports
     [DefaultProperty("Series")]
     public class ChartEx : Chart
     {
-        private obtaDexChart _parent_pm;
+        private obtaDexChart _parent;
 
          /// <summary>
          /// Layout properties below stay usable from code but are hidden from the property grid.
@@ -57,8 +57,8 @@ namespace DataReports
          [Browsable(false)]
          public obtaDexChart Parent
          {
-             get { return _parent_pm; }
-             set { _parent_pm = value; }
+             get { return _parent; }
+             set { _parent = value; }
          }
 
     }

@@ -25,7 +25,7 @@ namespace DataReports
             obtaDexCheckBox checkBox = (obtaDexCheckBox) c;
             this.colordata = new ColorData(checkBox.ForeColor, checkBox.BackColor);
             this.textdata = new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0);
-            this.checkdata = new CheckData(checkBox.CheckLayout_zm, checkBox.StringLayout_zm, checkBox.Text);
+            this.checkdata = new CheckData(checkBox.CheckLayout, checkBox.StringLayout, checkBox.Text);
             this.Info = new CheckBoxInfo(ref checkBox);
             this.Info.template = this;
         }
@@ -50,7 +50,7 @@ namespace DataReports
             obtaDexCheckBox checkBox = cbxField.Info.CheckBox;
             // For bounds the order is: a changed control, then column 0 or below using the
             // template, then the per-column bounds when there are any.
-            return new CheckBoxField { colIdx = colIdx_pm, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx_pm <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout_zm, checkBox.StringLayout_zm, checkBox.Text) : cbxField.checkdata };
+            return new CheckBoxField { colIdx = colIdx_pm, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx_pm <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout, checkBox.StringLayout, checkBox.Text) : cbxField.checkdata };
         }
 
         internal static void Render(Graphics g, CheckBoxField checkField_pm, RectangleF bound_pm)

@@ -14,56 +14,56 @@ namespace DataReports
 	/// </summary>
 	public class ControlContext
 	{
-		private BoundData _bounddata_pm;
-		private TextData _textdata_pm;
-		private CheckData _checkdata_pm;
-		private LineData _linedata_pm;
-		private LineBaseData _linebasedata_pm;
-		private ImageData _imagedata_pm;
-		private ShapeData _shapedata_pm;
-		private ColorData _colordata_pm;
-		private CrossSectionData _crossSectionData_pm;
-		private CrossSectionVertex_zm _vertex;
-		private PageField _pagefield_pm;
-		private Color _forecolor_pm;
-		private Color _backcolor_pm;
-		private Object _value_pm;
-		private Color _linecolor_pm;
-		private LineStyle _linestyle_pm;
-		private float _lineweight_pm;
-		private Image _image_pm;
-		private string _imageFile_pm;
-		private PageRowCollection _srPageRows_pm;
-		private string _text_pm;
-		private float _lineSpace_pm;
-		private BarBaseData _barBaseData_pm;
-		private bool _isCrossSectionControl_pm;
+		private BoundData _bounddata;
+		private TextData _textdata;
+		private CheckData _checkdata;
+		private LineData _linedata;
+		private LineBaseData _linebasedata;
+		private ImageData _imagedata;
+		private ShapeData _shapedata;
+		private ColorData _colordata;
+		private CrossSectionData _crossSectionData;
+		private CrossSectionVertex _vertex;
+		private PageField _pagefield;
+		private Color _forecolor;
+		private Color _backcolor;
+		private Object _value;
+		private Color _linecolor;
+		private LineStyle _linestyle;
+		private float _lineweight;
+		private Image _image;
+		private string _imageFile;
+		private PageRowCollection _srPageRows;
+		private string _text;
+		private float _lineSpace;
+		private BarBaseData _barBaseData;
+		private bool _isCrossSectionControl;
 
 		public ControlContext()
 		{
 			// -1 marks "no line height"; only the text box overload stores a real value.
-			_lineSpace_pm = -1;
+			_lineSpace = -1;
 		}
 
 		/// <summary>
 		/// These four require a prior SetContext call; on a fresh instance the bound data is null
 		/// and they throw.
 		/// </summary>
-		public virtual float X { get { return _bounddata_pm.X; } }
-		public virtual float Y { get { return _bounddata_pm.Y; } }
-		public virtual float Width { get { return _bounddata_pm.Width; } }
-		public virtual float Height { get { return _bounddata_pm.Height; } }
+		public virtual float X { get { return _bounddata.X; } }
+		public virtual float Y { get { return _bounddata.Y; } }
+		public virtual float Width { get { return _bounddata.Width; } }
+		public virtual float Height { get { return _bounddata.Height; } }
 
 		public virtual bool Visible
 		{
-			get { return _pagefield_pm.visible; }
-			set { _pagefield_pm.visible = value; }
+			get { return _pagefield.visible; }
+			set { _pagefield.visible = value; }
 		}
 
 		public virtual Border Border
 		{
-			get { return _pagefield_pm.border; }
-			set { _pagefield_pm.border = value; }
+			get { return _pagefield.border; }
+			set { _pagefield.border = value; }
 		}
 
 		/// <summary>
@@ -72,12 +72,12 @@ namespace DataReports
 		/// </summary>
 		public virtual Color ForeColor
 		{
-			get { return _forecolor_pm; }
+			get { return _forecolor; }
 			set
 			{
-				if (_colordata_pm != null)
+				if (_colordata != null)
 				{
-					_colordata_pm.ForeColor = value;
+					_colordata.ForeColor = value;
 				}
 			}
 		}
@@ -88,20 +88,20 @@ namespace DataReports
 		/// </summary>
 		public virtual Color BackColor
 		{
-			get { return _backcolor_pm; }
+			get { return _backcolor; }
 			set
 			{
-				if (_colordata_pm != null)
+				if (_colordata != null)
 				{
-					_colordata_pm.BackColor = value;
+					_colordata.BackColor = value;
 				}
-				else if (_imagedata_pm != null)
+				else if (_imagedata != null)
 				{
-					_imagedata_pm.BackColor = value;
+					_imagedata.BackColor = value;
 				}
-				else if (_crossSectionData_pm != null)
+				else if (_crossSectionData != null)
 				{
-					_crossSectionData_pm.BackColor = value;
+					_crossSectionData.BackColor = value;
 				}
 			}
 		}
@@ -110,18 +110,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.Font;
+					return _textdata.Font;
 				}
 				else
 					return null;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.Font = value;
+					_textdata.Font = value;
 				}
 			}
 		}
@@ -135,24 +135,24 @@ namespace DataReports
 		/// In points: the field's line spacing times 72, which turns inches into points, e.g. 0.25
 		/// becomes 18. It is -1 for every kind except a text box.
 		/// </summary>
-		public float LineHeight { get { return _lineSpace_pm; } }
+		public float LineHeight { get { return _lineSpace; } }
 
 		public string OutputFormat
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.OutputFormat;
+					return _textdata.OutputFormat;
 				}
 				else
 					return null;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.OutputFormat = value;
+					_textdata.OutputFormat = value;
 				}
 			}
 		}
@@ -161,18 +161,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.TextAlign;
+					return _textdata.TextAlign;
 				}
 				else
 					return ContentAlignment.TopLeft;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.TextAlign = value;
+					_textdata.TextAlign = value;
 				}
 			}
 		}
@@ -181,18 +181,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.WordWrap;
+					return _textdata.WordWrap;
 				}
 				else
 					return false;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.WordWrap = value;
+					_textdata.WordWrap = value;
 				}
 			}
 		}
@@ -201,18 +201,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.RightToLeft;
+					return _textdata.RightToLeft;
 				}
 				else
 					return false;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.RightToLeft = value;
+					_textdata.RightToLeft = value;
 				}
 			}
 		}
@@ -221,18 +221,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					return _textdata_pm.Angle;
+					return _textdata.Angle;
 				}
 				else
 					return Angle.Angle0;
 			}
 			set
 			{
-				if (_textdata_pm != null)
+				if (_textdata != null)
 				{
-					_textdata_pm.Angle = value;
+					_textdata.Angle = value;
 				}
 			}
 		}
@@ -244,9 +244,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_checkdata_pm != null)
+				if (_checkdata != null)
 				{
-					return _checkdata_pm.CheckBound;
+					return _checkdata.CheckBound;
 				}
 				else
 					return RectangleF.Empty;
@@ -257,9 +257,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_checkdata_pm != null)
+				if (_checkdata != null)
 				{
-					return _checkdata_pm.StringBound;
+					return _checkdata.StringBound;
 				}
 				else
 					return RectangleF.Empty;
@@ -268,7 +268,7 @@ namespace DataReports
 
 		public virtual string Text
 		{
-			get { return _text_pm; }
+			get { return _text; }
 			// Goes through Value, so the new text is kept only for text boxes and labels; for any
 			// other kind it is ignored.
 			set { Value = value; }
@@ -278,18 +278,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_pagefield_pm.Type == ControlType.CheckBox)
+				if (_pagefield.Type == ControlType.CheckBox)
 				{
-					return ((CheckBoxField)_pagefield_pm).Checked;
+					return ((CheckBoxField)_pagefield).Checked;
 				}
 				else
 					return false;
 			}
 			set
 			{
-				if (_pagefield_pm.Type == ControlType.CheckBox)
+				if (_pagefield.Type == ControlType.CheckBox)
 				{
-					((CheckBoxField)_pagefield_pm).Checked = value;
+					((CheckBoxField)_pagefield).Checked = value;
 				}
 			}
 		}
@@ -300,7 +300,7 @@ namespace DataReports
 		/// </summary>
 		public Object Value
 		{
-			get { return _value_pm; }
+			get { return _value; }
 			set
 			{
 				switch (ControlType)
@@ -309,10 +309,10 @@ namespace DataReports
 					case ControlType.Label:
 						// Laid-out lines are dropped so the new value is shown rather than the old
 						// split text.
-						_pagefield_pm.TextLines = null;
-						_pagefield_pm.Value = value;
-						_value_pm = value;
-						_text_pm = (value != null) ? (string)value : string.Empty;
+						_pagefield.TextLines = null;
+						_pagefield.Value = value;
+						_value = value;
+						_text = (value != null) ? (string)value : string.Empty;
 						break;
 				}
 			}
@@ -324,60 +324,60 @@ namespace DataReports
 		/// </summary>
 		public Color LineColor
 		{
-			get { return _linecolor_pm; }
+			get { return _linecolor; }
 			set
 			{
-				if (_linedata_pm != null)
+				if (_linedata != null)
 				{
-					_linedata_pm.LineColor = value;
+					_linedata.LineColor = value;
 				}
-				else if (_shapedata_pm != null)
+				else if (_shapedata != null)
 				{
-					_shapedata_pm.LineColor = value;
+					_shapedata.LineColor = value;
 				}
-				else if (_crossSectionData_pm != null)
+				else if (_crossSectionData != null)
 				{
-					_crossSectionData_pm.LineColor = value;
+					_crossSectionData.LineColor = value;
 				}
 			}
 		}
 
 		public LineStyle LineStyle
 		{
-			get { return _linestyle_pm; }
+			get { return _linestyle; }
 			set
 			{
-				if (_linedata_pm != null)
+				if (_linedata != null)
 				{
-					_linedata_pm.LineStyle = value;
+					_linedata.LineStyle = value;
 				}
-				else if (_shapedata_pm != null)
+				else if (_shapedata != null)
 				{
-					_shapedata_pm.LineStyle = value;
+					_shapedata.LineStyle = value;
 				}
-				else if (_crossSectionData_pm != null)
+				else if (_crossSectionData != null)
 				{
-					_crossSectionData_pm.LineStyle = value;
+					_crossSectionData.LineStyle = value;
 				}
 			}
 		}
 
 		public float LineWeight
 		{
-			get { return _lineweight_pm; }
+			get { return _lineweight; }
 			set
 			{
-				if (_linedata_pm != null)
+				if (_linedata != null)
 				{
-					_linedata_pm.LineWeight = value;
+					_linedata.LineWeight = value;
 				}
-				else if (_shapedata_pm != null)
+				else if (_shapedata != null)
 				{
-					_shapedata_pm.LineWeight = value;
+					_shapedata.LineWeight = value;
 				}
-				else if (_crossSectionData_pm != null)
+				else if (_crossSectionData != null)
 				{
-					_crossSectionData_pm.LineWeight = value;
+					_crossSectionData.LineWeight = value;
 				}
 			}
 		}
@@ -389,9 +389,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_linebasedata_pm != null)
+				if (_linebasedata != null)
 				{
-					return _linebasedata_pm.X1;
+					return _linebasedata.X1;
 				}
 				else
 					return 0;
@@ -402,9 +402,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_linebasedata_pm != null)
+				if (_linebasedata != null)
 				{
-					return _linebasedata_pm.X2;
+					return _linebasedata.X2;
 				}
 				else
 					return 0;
@@ -415,9 +415,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_linebasedata_pm != null)
+				if (_linebasedata != null)
 				{
-					return _linebasedata_pm.Y1;
+					return _linebasedata.Y1;
 				}
 				else
 					return 0;
@@ -428,9 +428,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_linebasedata_pm != null)
+				if (_linebasedata != null)
 				{
-					return _linebasedata_pm.Y2;
+					return _linebasedata.Y2;
 				}
 				else
 					return 0;
@@ -441,18 +441,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_imagedata_pm != null)
+				if (_imagedata != null)
 				{
-					return _imagedata_pm.PictureAlignment;
+					return _imagedata.PictureAlignment;
 				}
 				else
 					return PictureAlignment.TopLeft;
 			}
 			set
 			{
-				if (_imagedata_pm != null)
+				if (_imagedata != null)
 				{
-					_imagedata_pm.PictureAlignment = value;
+					_imagedata.PictureAlignment = value;
 				}
 			}
 		}
@@ -461,39 +461,39 @@ namespace DataReports
 		{
 			get
 			{
-				if (_imagedata_pm != null)
+				if (_imagedata != null)
 				{
-					return _imagedata_pm.SizeMode;
+					return _imagedata.SizeMode;
 				}
 				else
 					return SizeMode.Clip;
 			}
 			set
 			{
-				if (_imagedata_pm != null)
+				if (_imagedata != null)
 				{
-					_imagedata_pm.SizeMode = value;
+					_imagedata.SizeMode = value;
 				}
 			}
 		}
 
 		public virtual Image Image
 		{
-			get { return _image_pm; }
+			get { return _image; }
 			set
 			{
 				if (ControlType == ControlType.Picture)
-					((PictureField)_pagefield_pm).image = value;
+					((PictureField)_pagefield).image = value;
 			}
 		}
 
 		public string ImageFilePath
 		{
-			get { return _imageFile_pm; }
+			get { return _imageFile; }
 			set
 			{
 				if (ControlType == ControlType.Picture)
-					((PictureField)_pagefield_pm).imageFile = value;
+					((PictureField)_pagefield).imageFile = value;
 			}
 		}
 
@@ -501,23 +501,23 @@ namespace DataReports
 		{
 			get
 			{
-				if (_shapedata_pm != null)
+				if (_shapedata != null)
 				{
-					return _shapedata_pm.ShapeStyle;
+					return _shapedata.ShapeStyle;
 				}
 				else
 					return ShapeStyle.Rectangle;
 			}
 			set
 			{
-				if (_shapedata_pm != null)
+				if (_shapedata != null)
 				{
-					_shapedata_pm.ShapeStyle = value;
+					_shapedata.ShapeStyle = value;
 				}
 			}
 		}
 
-		public virtual ControlType ControlType { get { return _pagefield_pm.Type; } }
+		public virtual ControlType ControlType { get { return _pagefield.Type; } }
 
 		/// <summary>
 		/// 96 dpi and auto size are the defaults when no barcode was rendered.
@@ -526,9 +526,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_barBaseData_pm != null)
+				if (_barBaseData != null)
 				{
-					return _barBaseData_pm.DpiX;
+					return _barBaseData.DpiX;
 				}
 				else
 					return 96;
@@ -538,9 +538,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_barBaseData_pm != null)
+				if (_barBaseData != null)
 				{
-					return _barBaseData_pm.DpiY;
+					return _barBaseData.DpiY;
 				}
 				else
 					return 96;
@@ -550,9 +550,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (_barBaseData_pm != null)
+				if (_barBaseData != null)
 				{
-					return _barBaseData_pm.AutoSize;
+					return _barBaseData.AutoSize;
 				}
 				else
 					return true;
@@ -563,18 +563,18 @@ namespace DataReports
 		{
 			get
 			{
-				if (_barBaseData_pm != null)
+				if (_barBaseData != null)
 				{
-					return _barBaseData_pm.Orientation;
+					return _barBaseData.Orientation;
 				}
 				else
 					return Orientation.Angle0;
 			}
 		}
 
-		public CrossSectionVertex_zm Vertex_zm { get { return _vertex; } }
+		public CrossSectionVertex Vertex_zm { get { return _vertex; } }
 
-		public bool IsCrossSectionControl { get { return _isCrossSectionControl_pm; } }
+		public bool IsCrossSectionControl { get { return _isCrossSectionControl; } }
 
 		/// <summary>
 		/// Returns -1, not 0, when this is not a sub-report, so callers can tell "no children" from
@@ -584,9 +584,9 @@ namespace DataReports
 		{
 			get
 			{
-				if (ControlType == ControlType.SubReport && _srPageRows_pm != null)
+				if (ControlType == ControlType.SubReport && _srPageRows != null)
 				{
-					return _srPageRows_pm.Count;
+					return _srPageRows.Count;
 				}
 				else
 					return -1;
@@ -601,227 +601,227 @@ namespace DataReports
 		{
 			if (ChildSectionCount != -1 && index > -1 && index < ChildSectionCount)
 			{
-				context.SetContext(_srPageRows_pm.Item(index));
+				context.SetContext(_srPageRows.Item(index));
 				return true;
 			}
 			else
 				return false;
 		}
 
-		internal void SetContext(CheckBoxField field_pm)
+		internal void SetContext(CheckBoxField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = field_pm.textdata;
-			_checkdata_pm = field_pm.checkdata;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = field_pm.colordata;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = field.textdata;
+			_checkdata = field.checkdata;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = field.colordata;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
 			// The color data must be present; a null here throws.
-			_forecolor_pm = field_pm.colordata.ForeColor;
-			_backcolor_pm = field_pm.colordata.BackColor;
-			_value_pm = null;
+			_forecolor = field.colordata.ForeColor;
+			_backcolor = field.colordata.BackColor;
+			_value = null;
 			// Check box text comes from the check data, never from the value.
-			_text_pm = _checkdata_pm.Text;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_text = _checkdata.Text;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(LineField field_pm)
+		internal void SetContext(LineField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_linedata_pm = field_pm.linedata;
-			_linebasedata_pm = field_pm.linebasedata;
-			_checkdata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = null;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = Color.Transparent;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = _linedata_pm.LineColor;
-			_linestyle_pm = _linedata_pm.LineStyle;
-			_lineweight_pm = _linedata_pm.LineWeight;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_linedata = field.linedata;
+			_linebasedata = field.linebasedata;
+			_checkdata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = null;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = Color.Transparent;
+			_backcolor = Color.Transparent;
+			_value = null;
+			_text = null;
+			_linecolor = _linedata.LineColor;
+			_linestyle = _linedata.LineStyle;
+			_lineweight = _linedata.LineWeight;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(PictureField field_pm)
+		internal void SetContext(PictureField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = field_pm.imagedata;
-			_shapedata_pm = null;
-			_colordata_pm = null;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = _imagedata_pm.BackColor;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = field_pm.image;
-			_imageFile_pm = field_pm.imageFile;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = field.imagedata;
+			_shapedata = null;
+			_colordata = null;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = Color.Transparent;
+			_backcolor = _imagedata.BackColor;
+			_value = null;
+			_text = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = field.image;
+			_imageFile = field.imageFile;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(RichTextField field_pm, bool useMetafile)
+		internal void SetContext(RichTextField field, bool useMetafile)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = field_pm.colordata;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = field_pm.colordata.ForeColor;
-			_backcolor_pm = field_pm.colordata.BackColor;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = field.colordata;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = field.colordata.ForeColor;
+			_backcolor = field.colordata.BackColor;
+			_value = null;
+			_text = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
 			// The rich text is rendered into an image at once, so every context switch to a rich
 			// text field pays for a render.
-			_image_pm = obtaDexGraphics_zm.RenderRTF(ref field_pm, useMetafile);
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_image = obtaDexGraphics_zm.RenderRTF(ref field, useMetafile);
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(ShapeField field_pm)
+		internal void SetContext(ShapeField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = field_pm.shapedata;
-			_colordata_pm = null;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = _shapedata_pm.BackColor;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = _shapedata_pm.LineColor;
-			_linestyle_pm = _shapedata_pm.LineStyle;
-			_lineweight_pm = _shapedata_pm.LineWeight;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = field.shapedata;
+			_colordata = null;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = Color.Transparent;
+			_backcolor = _shapedata.BackColor;
+			_value = null;
+			_text = null;
+			_linecolor = _shapedata.LineColor;
+			_linestyle = _shapedata.LineStyle;
+			_lineweight = _shapedata.LineWeight;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(CrossSectionField field_pm)
+		internal void SetContext(CrossSectionField field)
 		{
-			_isCrossSectionControl_pm = true;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = null;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = field_pm.crossSectionData;
-			_vertex = field_pm.Info.Vertex;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = _crossSectionData_pm.BackColor;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = _crossSectionData_pm.LineColor;
-			_linestyle_pm = _crossSectionData_pm.LineStyle;
-			_lineweight_pm = _crossSectionData_pm.LineWeight;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = true;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = null;
+			_srPageRows = null;
+			_crossSectionData = field.crossSectionData;
+			_vertex = field.Info.Vertex;
+			_forecolor = Color.Transparent;
+			_backcolor = _crossSectionData.BackColor;
+			_value = null;
+			_text = null;
+			_linecolor = _crossSectionData.LineColor;
+			_linestyle = _crossSectionData.LineStyle;
+			_lineweight = _crossSectionData.LineWeight;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(LabelField field_pm)
+		internal void SetContext(LabelField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = field_pm.textdata;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = field_pm.colordata;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = field_pm.colordata.ForeColor;
-			_backcolor_pm = field_pm.colordata.BackColor;
-			TextLineBase[] lines_pm = field_pm.TextLines;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = field.textdata;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = field.colordata;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = field.colordata.ForeColor;
+			_backcolor = field.colordata.BackColor;
+			TextLineBase[] lines = field.TextLines;
 
 			// Laid-out lines win over the raw value; only when there are none is the value
 			// formatted.
-			if (!ProcessLines_pm(ref lines_pm, ref _text_pm, ref _value_pm))
+			if (!ProcessLines(ref lines, ref _text, ref _value))
 			{
-				_value_pm = field_pm.Value;
+				_value = field.Value;
 				// DBNull is treated as empty, the same as null.
-				if (_value_pm != null && (_value_pm != DBNull.Value))
+				if (_value != null && (_value != DBNull.Value))
 				{
-					_text_pm = _value_pm.ToString();
+					_text = _value.ToString();
 				}
 				else
 				{
-					_text_pm = String.Empty;
+					_text = String.Empty;
 				}
 			}
 
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
 		/// <summary>
@@ -830,24 +830,24 @@ namespace DataReports
 		/// last line's source string. The ref text argument is unused; the field is written
 		/// directly.
 		/// </summary>
-		private bool ProcessLines_pm(ref TextLineBase[] lines_pm, ref string text_pm, ref Object value_pm)
+		private bool ProcessLines(ref TextLineBase[] lines, ref string text, ref Object value_pm)
 		{
-			if (lines_pm != null && lines_pm.Length != 0)
+			if (lines != null && lines.Length != 0)
 			{
 				value_pm = "";
 
-				text_pm = "";
+				text = "";
 				// Only the last line's Data is read, on the premise that all lines share one
 				// source string.
-				TextLineBase tlb = lines_pm[lines_pm.Length - 1];
+				TextLineBase tlb = lines[lines.Length - 1];
 				if (tlb.Data != null)
 				{
 					string baseStr = tlb.Data;
-					int firstIndex = lines_pm[0].StartIndex;
+					int firstIndex = lines[0].StartIndex;
 					int secondIndex = tlb.StartIndex + tlb.Length;
 					// E.g. first start 5, last start 20 with length 8: the span is Substring(5,
 					// 23).
-					_text_pm = baseStr.Substring(firstIndex, secondIndex - firstIndex);
+					_text = baseStr.Substring(firstIndex, secondIndex - firstIndex);
 				}
 
 				return true;
@@ -856,154 +856,154 @@ namespace DataReports
 				return false;
 		}
 
-		internal void SetContext(TextBoxField field_pm)
+		internal void SetContext(TextBoxField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = field_pm.textdata;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = field_pm.colordata;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = field_pm.colordata.ForeColor;
-			_backcolor_pm = field_pm.colordata.BackColor;
-			TextLineBase[] lines_pm = field_pm.TextLines;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = field.textdata;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = field.colordata;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = field.colordata.ForeColor;
+			_backcolor = field.colordata.BackColor;
+			TextLineBase[] lines = field.TextLines;
 
-			if (!ProcessLines_pm(ref lines_pm, ref _text_pm, ref _value_pm))
+			if (!ProcessLines(ref lines, ref _text, ref _value))
 			{
-				_value_pm = field_pm.Value;
+				_value = field.Value;
 
 				// A text box applies its output format, whereas a label uses plain ToString.
-				_text_pm = TextBoxInfo.GetString(_value_pm, _textdata_pm.OutputFormat);
+				_text = TextBoxInfo.GetString(_value, _textdata.OutputFormat);
 			}
 
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = field_pm.Info.LineSpace * 72f;
-			_barBaseData_pm = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = field.Info.LineSpace * 72f;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(PageSRField field_pm)
+		internal void SetContext(PageSRField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = null;
-			_srPageRows_pm = field_pm.pageRows;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = Color.Transparent;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = null;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = null;
+			_srPageRows = field.pageRows;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = Color.Transparent;
+			_backcolor = Color.Transparent;
+			_value = null;
+			_text = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = null;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 
-		internal void SetContext(BarcodeField field_pm)
+		internal void SetContext(BarcodeField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = field_pm.colorData;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = field_pm.colorData.ForeColor;
-			_backcolor_pm = field_pm.colorData.BackColor;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = field.colorData;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = field.colorData.ForeColor;
+			_backcolor = field.colorData.BackColor;
+			_value = null;
+			_text = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
 			// Stays null when no barcode renderer is available, so the barcode getters then fall
 			// back to their defaults.
-			_barBaseData_pm = null;
+			_barBaseData = null;
 
-			BarcodeGraphics bg = BarcodeField.GetBarcodeGraphics(field_pm);
+			BarcodeGraphics bg = BarcodeField.GetBarcodeGraphics(field);
 
 			if (bg != null)
 			{
 
-				_barBaseData_pm = field_pm.barBaseData;
+				_barBaseData = field.barBaseData;
 
-				float dpiX = _barBaseData_pm.DpiX;
-				float dpiY = _barBaseData_pm.DpiY;
+				float dpiX = _barBaseData.DpiX;
+				float dpiY = _barBaseData.DpiY;
 
-				_image_pm = bg.SaveAsBitmap(field_pm.codeText, dpiX, dpiY);
+				_image = bg.SaveAsBitmap(field.codeText, dpiX, dpiY);
 
-				if (_image_pm != null && _barBaseData_pm.AutoSize)
+				if (_image != null && _barBaseData.AutoSize)
 				{
 					// With auto size the field's stored bounds are overwritten to the bitmap size:
 					// pixels divided by dpi give inches, which are then scaled, e.g. 300 px at 300
 					// dpi is 1 inch.
-					_bounddata_pm.Width = obtaDexGraphics_zm.ScaleToDpi_zm(_image_pm.Width / dpiX);
-					_bounddata_pm.Height = obtaDexGraphics_zm.ScaleToDpi_zm(_image_pm.Height / dpiY);
+					_bounddata.Width = obtaDexGraphics_zm.ScaleToDpi_zm(_image.Width / dpiX);
+					_bounddata.Height = obtaDexGraphics_zm.ScaleToDpi_zm(_image.Height / dpiY);
 				}
 
 			}
 			else
 			{
-				_image_pm = null;
+				_image = null;
 			}
 
 
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
+			_imageFile = null;
+			_lineSpace = -1;
 		}
 
-		internal void SetContext(ChartField field_pm)
+		internal void SetContext(ChartField field)
 		{
-			_isCrossSectionControl_pm = false;
-			_pagefield_pm = field_pm;
-			_bounddata_pm = field_pm.bounddata;
-			_textdata_pm = null;
-			_checkdata_pm = null;
-			_linedata_pm = null;
-			_linebasedata_pm = null;
-			_imagedata_pm = null;
-			_shapedata_pm = null;
-			_colordata_pm = null;
-			_srPageRows_pm = null;
-			_crossSectionData_pm = null;
-			_vertex = CrossSectionVertex_zm.None;
-			_forecolor_pm = Color.Transparent;
-			_backcolor_pm = Color.Transparent;
-			_value_pm = null;
-			_text_pm = null;
-			_linecolor_pm = Color.Transparent;
-			_linestyle_pm = LineStyle.Solid;
-			_lineweight_pm = 0.0f;
-			_image_pm = field_pm.ChartImage;
-			_imageFile_pm = null;
-			_lineSpace_pm = -1;
-			_barBaseData_pm = null;
+			_isCrossSectionControl = false;
+			_pagefield = field;
+			_bounddata = field.bounddata;
+			_textdata = null;
+			_checkdata = null;
+			_linedata = null;
+			_linebasedata = null;
+			_imagedata = null;
+			_shapedata = null;
+			_colordata = null;
+			_srPageRows = null;
+			_crossSectionData = null;
+			_vertex = CrossSectionVertex.None;
+			_forecolor = Color.Transparent;
+			_backcolor = Color.Transparent;
+			_value = null;
+			_text = null;
+			_linecolor = Color.Transparent;
+			_linestyle = LineStyle.Solid;
+			_lineweight = 0.0f;
+			_image = field.ChartImage;
+			_imageFile = null;
+			_lineSpace = -1;
+			_barBaseData = null;
 		}
 	}
 }

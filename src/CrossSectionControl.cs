@@ -16,31 +16,31 @@ namespace DataReports
     public abstract class CrossSectionControl : obtaDexControl
     {
         #region Private Member Variables
-        private Color _BackColor_pm;
-        private Color _LineColor_pm;
-        private LineStyle _LineStyle_pm;
-        private float _LineWeight_pm;
+        private Color _BackColor;
+        private Color _LineColor;
+        private LineStyle _LineStyle;
+        private float _LineWeight;
 
-        private Section _startSection_pm;
-        private float _startPointX_pm;
-        private float _startPointY_pm;
+        private Section _startSection;
+        private float _startPointX;
+        private float _startPointY;
 
-        private Section _endSection_pm;
-        private float _endPointX_pm;
-        private float _endPointY_pm;
+        private Section _endSection;
+        private float _endPointX;
+        private float _endPointY;
         #endregion
 
         #region Constructors
         public CrossSectionControl()
             : base()
         {
-            InitializeComponent_pm();
+            InitializeComponent();
         }
         public CrossSectionControl(string name)
             : base()
         {
-            _Name_zm = name;
-            InitializeComponent_pm();
+            _Name = name;
+            InitializeComponent();
         }
         #endregion
 
@@ -49,32 +49,32 @@ namespace DataReports
         /// These defaults must match the ShouldSerialize checks and the LineWeight DefaultValue, or
         /// defaults would be saved or dropped wrongly.
         /// </summary>
-        private void InitializeComponent_pm()
+        private void InitializeComponent()
         {
-            _BackColor_pm = Color.Transparent;
-            _LineColor_pm = Color.Black;
-            _LineStyle_pm = LineStyle.Solid;
-            _LineWeight_pm = 1;
+            _BackColor = Color.Transparent;
+            _LineColor = Color.Black;
+            _LineStyle = LineStyle.Solid;
+            _LineWeight = 1;
         }
         #endregion
 
         #region Public Properties
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {
-            get { return _BackColor_pm; }
+            get { return _BackColor; }
             // Equal values return early, so no change record or notification is raised for a no-op
             // assignment.
             set
             {
-                if (_BackColor_pm != value)
+                if (_BackColor != value)
                 {
                     // The old value is recorded before the field is overwritten, so the change
                     // entry holds both old and new.
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Shape, _BackColor_pm, value);
-                    _BackColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Shape, _BackColor, value);
+                    _BackColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -84,21 +84,21 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeBackColor()
         {
-            return _BackColor_pm != Color.Transparent ? true : false;
+            return _BackColor != Color.Transparent ? true : false;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color used to paint the control border")]
         public Color LineColor
         {
-            get { return _LineColor_pm; }
+            get { return _LineColor; }
             set
             {
-                if (_LineColor_pm != value)
+                if (_LineColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineColor_zm, PropertyChangeType.CrossSection, _LineColor_pm, value);
-                    _LineColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineColor, PropertyChangeType.CrossSection, _LineColor, value);
+                    _LineColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -108,21 +108,21 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeLineColor()
         {
-            return _LineColor_pm != Color.Black ? true : false;
+            return _LineColor != Color.Black ? true : false;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen style used to paint the control border")]
         public LineStyle LineStyle
         {
-            get { return _LineStyle_pm; }
+            get { return _LineStyle; }
             set
             {
-                if (_LineStyle_pm != value)
+                if (_LineStyle != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineStyle_zm, PropertyChangeType.CrossSection, _LineStyle_pm, value);
-                    _LineStyle_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineStyle, PropertyChangeType.CrossSection, _LineStyle, value);
+                    _LineStyle = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -132,25 +132,25 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeLineStyle()
         {
-            return _LineStyle_pm != LineStyle.Solid ? true : false;
+            return _LineStyle != LineStyle.Solid ? true : false;
         }
 
         /// <summary>
         /// DefaultValue 1.0f plays the role of a ShouldSerialize method for this property.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen width of the line in pixels used to paint the control border")]
         [DefaultValue(1.0f)]
         public float LineWeight
         {
-            get { return _LineWeight_pm; }
+            get { return _LineWeight; }
             set
             {
-                if (_LineWeight_pm != value)
+                if (_LineWeight != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineWeight_zm, PropertyChangeType.CrossSection, _LineWeight_pm, value);
-                    _LineWeight_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineWeight, PropertyChangeType.CrossSection, _LineWeight, value);
+                    _LineWeight = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -158,60 +158,60 @@ namespace DataReports
         /// <summary>
         /// Sections are not written to the report file; only the end point coordinates are.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [Category("Layout"), Description("Indicates the Start Section of CrossSection Control.")]
         public Section StartSection
         {
-            get { return _startSection_pm; }
-            set { _startSection_pm = value; }
+            get { return _startSection; }
+            set { _startSection = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [Category("Layout"), Description("Indicates the End Section of CrossSection Control.")]
         public Section EndSection
         {
-            get { return _endSection_pm; }
-            set { _endSection_pm = value; }
+            get { return _endSection; }
+            set { _endSection = value; }
         }
 
         /// <summary>
         /// Unlike the appearance setters, the point setters record no change and raise no
         /// notification.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's Start Point.")]
         public float StartPointX
         {
-            get { return _startPointX_pm; }
-            set { _startPointX_pm = value; }
+            get { return _startPointX; }
+            set { _startPointX = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's Start Point.")]
         public float StartPointY
         {
-            get { return _startPointY_pm; }
-            set { _startPointY_pm = value; }
+            get { return _startPointY; }
+            set { _startPointY = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's End Point.")]
         public float EndPointX
         {
-            get { return _endPointX_pm; }
-            set { _endPointX_pm = value; }
+            get { return _endPointX; }
+            set { _endPointX = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's End Point.")]
         public float EndPointY
         {
-            get { return _endPointY_pm; }
-            set { _endPointY_pm = value; }
+            get { return _endPointY; }
+            set { _endPointY = value; }
         }
 
         [Browsable(false)]
@@ -226,7 +226,7 @@ namespace DataReports
         /// Borders do not apply to this control: getters return fixed empty values and setters
         /// discard input.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Border Border
         {
@@ -234,7 +234,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderTopColor
         {
@@ -242,7 +242,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderTopStyle
         {
@@ -250,7 +250,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderBottomColor
         {
@@ -258,7 +258,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderBottomStyle
         {
@@ -266,7 +266,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderLeftColor
         {
@@ -274,7 +274,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderLeftStyle
         {
@@ -282,7 +282,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderRightColor
         {
@@ -290,7 +290,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderRightStyle
         {
@@ -301,7 +301,7 @@ namespace DataReports
         /// <summary>
         /// Always null, so this control is never bound to a data field.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override string DataField
         {
@@ -313,19 +313,19 @@ namespace DataReports
         /// Top and Left follow the start point; assignments are ignored, so move the control
         /// through StartPointX and StartPointY.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Top
         {
-            get { return _startPointY_pm; }
+            get { return _startPointY; }
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Left
         {
-            get { return _startPointX_pm; }
+            get { return _startPointX; }
             set { }
         }
         #endregion
@@ -335,20 +335,20 @@ namespace DataReports
         /// Divides the stored points by 96, treating them as pixels at 96 per inch; for example 192
         /// becomes 2 inches. Calling it twice divides again.
         /// </summary>
-        public override void ConvertToInch_zm()
+        public override void ConvertToInch()
         {
-            base.ConvertToInch_zm();
+            base.ConvertToInch();
 
-            _startPointX_pm = _startPointX_pm / 96f;
-            _startPointY_pm = _startPointY_pm / 96f;
-            _endPointX_pm = _endPointX_pm / 96f;
-            _endPointY_pm = _endPointY_pm / 96f;
+            _startPointX = _startPointX / 96f;
+            _startPointY = _startPointY / 96f;
+            _endPointX = _endPointX / 96f;
+            _endPointY = _endPointY / 96f;
         }
 
         /// <summary>
         /// Left empty, so this class draws nothing itself.
         /// </summary>
-        public override void OnPaint_zm(object sender, PaintEventArgs e)
+        public override void OnPaint(object sender, PaintEventArgs e)
         {
         }
         #endregion

@@ -8,16 +8,16 @@ namespace DataReports
 {
     public class CrossSectionControlCollection : IEnumerable
     {
-        private ArrayList _al_pm = new ArrayList();
+        private ArrayList _al = new ArrayList();
 
         public int Count
         {
-            get { return _al_pm.Count; }
+            get { return _al.Count; }
         }
 
         public CrossSectionControl this[int index]
         {
-            get { return (CrossSectionControl)_al_pm[index]; }
+            get { return (CrossSectionControl)_al[index]; }
         }
 
         /// <summary>
@@ -25,17 +25,17 @@ namespace DataReports
         /// </summary>
         public int Add(CrossSectionControl value)
         {
-            return _al_pm.Add(value);
+            return _al.Add(value);
         }
 
         public void Clear()
         {
-            _al_pm.Clear();
+            _al.Clear();
         }
 
         public IEnumerator GetEnumerator()
         {
-            return _al_pm.GetEnumerator();
+            return _al.GetEnumerator();
         }
     }
 }

@@ -17,12 +17,12 @@ namespace DataReports
         public CrossSectionLine()
             : base()
         {
-            _Type_zm = ControlType.CrossSectionLine;
+            _Type = ControlType.CrossSectionLine;
         }
         public CrossSectionLine(string name)
             : base(name)
         {
-            _Type_zm = ControlType.CrossSectionLine;
+            _Type = ControlType.CrossSectionLine;
         }
         #endregion
 
@@ -31,7 +31,7 @@ namespace DataReports
         /// Height and Width are always 0 and ignore assignments, since the end points define the
         /// line.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Height
         {
@@ -39,7 +39,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Width
         {

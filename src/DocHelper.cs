@@ -777,7 +777,7 @@ namespace DataReports
 			mainPageField mfield = null;
 			int index = 0;
 			float Y1 = 0, Y2 = 0;
-			CrossSectionVertex_zm bVertex = CrossSectionVertex_zm.None;
+			CrossSectionVertex bVertex = CrossSectionVertex.None;
 			CrossSectionControlCollection controls = rpt.CrossSectionControls;
 			if(controls == null || controls.Count == 0) return;
 			int size = controls.Count;
@@ -787,24 +787,24 @@ namespace DataReports
 				obtaDexControl ctrl = controls[i];	
 				Y1 = 0;
 				Y2 = 0;
-				bVertex = CrossSectionVertex_zm.None;
+				bVertex = CrossSectionVertex.None;
 				CrossSectionControl control = ctrl as CrossSectionControl;
 				if(control.StartSection == null || control.EndSection == null)
 					continue;
 				// Controls starting in a later section are skipped. Sections between the start and
 				// end get a full-height piece from 0 to the section height.
-				if(control.StartSection.index_zm > section.index_zm)
+				if(control.StartSection.index > section.index)
 					continue;
-				else if(control.StartSection.index_zm < section.index_zm)
+				else if(control.StartSection.index < section.index)
 					Y1 = 0;
 				//attention: ==..
 				else if(control.StartSection == section)
 				{
-					bVertex = CrossSectionVertex_zm.Top;
+					bVertex = CrossSectionVertex.Top;
 					Y1 = control.StartPointY;
 				}
 				else continue;
-				if(control.EndSection.index_zm > section.index_zm)
+				if(control.EndSection.index > section.index)
 				{
 					Y2 = section.Height;
 				}
@@ -813,8 +813,8 @@ namespace DataReports
 				{
 					// Vertex tells which ends of the control fall in this section: Top, Bottom,
 					// Both or None for a middle section.
-					bVertex = bVertex == CrossSectionVertex_zm.None ?
-						CrossSectionVertex_zm.Bottom : CrossSectionVertex_zm.Both;
+					bVertex = bVertex == CrossSectionVertex.None ?
+						CrossSectionVertex.Bottom : CrossSectionVertex.Both;
 					Y2 = control.EndPointY;
 				}
 				else continue;
@@ -873,7 +873,7 @@ namespace DataReports
 			{
 				Section section = sections[secidx];
 				//convert section DW to inch measurement
-				section.ConvertToInch_zm();
+				section.ConvertToInch();
 				int cCount = section.Controls.Count;
 				SectionType secType = section.Type;
 				if(secType == SectionType.PageHeader || secType == SectionType.PageFooter)
@@ -890,7 +890,7 @@ namespace DataReports
 					{
 						obtaDexControl ctrl = curControls[cIdx];
 						//convert the control'
-						ctrl.ConvertToInch_zm();
+						ctrl.ConvertToInch();
 						if(ctrl.Type == ControlType.TextBox)
 						{
 							mainPageField.SetMainTextField(ref mfield, ref ctrl);
@@ -986,7 +986,7 @@ namespace DataReports
 					{
 						obtaDexControl ctrl = curControls[cIdx];
 						//convert the control'
-						ctrl.ConvertToInch_zm();
+						ctrl.ConvertToInch();
 						if(MC)
 						{
  							if(ctrl.Type == ControlType.Line)

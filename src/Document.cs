@@ -187,10 +187,10 @@ namespace DataReports
 
                     f = pf as CrossSectionField;
                     float h = f.Height;
-                    CrossSectionVertex_zm vertex = f.Info.Vertex;
+                    CrossSectionVertex vertex = f.Info.Vertex;
                     // Cross-section fields anchored at the top or at neither end run down to the
                     // bottom of the row.
-                    if (vertex == CrossSectionVertex_zm.Top || vertex == CrossSectionVertex_zm.None)
+                    if (vertex == CrossSectionVertex.Top || vertex == CrossSectionVertex.None)
                     {
                         h = pagerow.Height - f.Y;
                     }
@@ -421,7 +421,7 @@ namespace DataReports
             int index = 0;
             foreach (Section s in this.Report.Sections)
             {
-                s.index_zm = index++;
+                s.index = index++;
             }
 
             if (this.g == null) this.g = Helper.CreateGraphics();
@@ -478,7 +478,7 @@ namespace DataReports
             this._ReportWidth = this._Report.ReportWidth / 96f;
             foreach (obtaDexControl c in _Report.CrossSectionControls)
             {
-                c.ConvertToInch_zm();
+                c.ConvertToInch();
             }
 
             this._Hfx.SetPageRows(this, null, false);
@@ -1960,9 +1960,9 @@ namespace DataReports
 
                     f = pf as CrossSectionField;
                     float h = f.Height;
-                    CrossSectionVertex_zm vertex = f.Info.Vertex;
+                    CrossSectionVertex vertex = f.Info.Vertex;
 
-                    if (vertex == CrossSectionVertex_zm.Top || vertex== CrossSectionVertex_zm.None)
+                    if (vertex == CrossSectionVertex.Top || vertex== CrossSectionVertex.None)
                     {
                         h = pagerow.Height - f.Y;
                     }
@@ -1976,7 +1976,7 @@ namespace DataReports
                         prb = new RectangleF(left + f.X, top + pagerow.Top + f.Y, f.Width, h);
                     }
 
-                    if (btm && (vertex == CrossSectionVertex_zm.Bottom || f.Type == ControlType.CrossSectionLine))
+                    if (btm && (vertex == CrossSectionVertex.Bottom || f.Type == ControlType.CrossSectionLine))
                     {
                         // Those fields are stretched upward to the bottom of the previous row, so
                         // they span the gap.

@@ -98,7 +98,7 @@ namespace DataReports
         Zoom,
     }
 
-    public enum CrossSectionVertex_zm
+    public enum CrossSectionVertex
     {
         None,
         Top,
@@ -123,10 +123,10 @@ namespace DataReports
         Png,
     }
 
-    public enum XmlSerializationVisibility_zm
+    public enum XmlSerializationVisibility
     {
-        Hidden_zm,
-        Visible_zm,
+        Hidden,
+        Visible,
     }
 
     public enum PageOrientation
@@ -182,21 +182,21 @@ namespace DataReports
 
     public delegate void PageInitializeHandler(object sender, PageInitializeArgs e);
 
-    public delegate string XamlImageSource_zm(System.Drawing.Image img);
+    public delegate string XamlImageSource(System.Drawing.Image img);
 
     internal delegate void PropertyChanged(object sender, PropertyChangedArgs e);
 
     public class PageInitializeArgs : EventArgs
     {
-        private int _pageNumber_pm;
+        private int _pageNumber;
 
         /// <summary>
         /// The page being started, counted from 1.
         /// </summary>
         public int PageNumber
         {
-            get { return _pageNumber_pm; }
-            set { _pageNumber_pm = value; }
+            get { return _pageNumber; }
+            set { _pageNumber = value; }
         }
     }
 
@@ -227,16 +227,16 @@ namespace DataReports
         Margin,
     }
 
-    internal enum Properties_zm
+    internal enum Properties
     {
-        AutoSize_zm, BackColor_zm, BarcodeType_zm, Bottom_zm, CaptionAlignment_zm, CaptionFont_zm,
-        CaptionSpace_zm, CaptionType_zm, Code11CheckSumType_zm, CodeTextAlignment_zm,
-        CodeTextAsSymbol_zm, CodeTextFont_zm, CodeTextSpace_zm, CodeTextVisible_zm, DpiX_zm, DpiY_zm,
-        EnableCheckSum_zm, FNC1Substitute_zm, ForeColor_zm, Height_zm, Left_zm, LineColor_zm,
-        LineStyle_zm, LineWeight_zm, Location_zm, MSICheckSumType_zm, Module_zm, Orientation_zm,
-        OutputFormat_zm, PictureAlignment_zm, RightToLeft_zm, Right_zm, ShapeStyle_zm, SizeMode_zm,
-        Size_zm, StartStopPair_zm, TextAlign_zm, TextFont_zm, Text_zm, Top_zm, UPCLeftPad_zm,
-        UPCText_zm, Unit_zm, WideNarrowRatio_zm, Width_zm, WordWrap_zm, X1_zm, X2_zm, Y1_zm, Y2_zm,
+        AutoSize, BackColor, BarcodeType, Bottom, CaptionAlignment, CaptionFont,
+        CaptionSpace, CaptionType, Code11CheckSumType, CodeTextAlignment,
+        CodeTextAsSymbol, CodeTextFont, CodeTextSpace, CodeTextVisible, DpiX, DpiY,
+        EnableCheckSum, FNC1Substitute, ForeColor, Height, Left, LineColor,
+        LineStyle, LineWeight, Location, MSICheckSumType, Module, Orientation,
+        OutputFormat, PictureAlignment, RightToLeft, Right, ShapeStyle, SizeMode,
+        Size, StartStopPair, TextAlign, TextFont, Text, Top, UPCLeftPad,
+        UPCText, Unit, WideNarrowRatio, Width, WordWrap, X1, X2, Y1, Y2,
     }
 
     internal enum TextChanged

@@ -99,12 +99,12 @@ namespace DataReports
 				// Section indexes follow collection order and are reassigned on each rebuild.
 				foreach (Section s in Report.Sections)
 				{
-					s.index_zm = i++;
+					s.index = i++;
 				}
 
 				foreach (obtaDexControl ctl in Report.CrossSectionControls)
 				{
-					ctl.ConvertToInch_zm();
+					ctl.ConvertToInch();
 				}
 			}
 

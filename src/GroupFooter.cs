@@ -14,7 +14,7 @@ namespace DataReports
     {
         public GroupFooter()
         {
-            _Type_zm = SectionType.GroupFooter;
+            _Type = SectionType.GroupFooter;
         }
 
         /// <summary>
@@ -22,32 +22,32 @@ namespace DataReports
         /// </summary>
         public GroupFooter(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.GroupFooter;
+            _Name = name;
+            _Type = SectionType.GroupFooter;
         }
 
         /// <summary>
         /// Determines whether the section should be printed on a single page
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
         {
-            // Reads and writes the inherited _KeepTogether_zm field directly.
-            get { return _KeepTogether_zm; }
-            set { _KeepTogether_zm = value; }
+            // Reads and writes the inherited _KeepTogether field directly.
+            get { return _KeepTogether; }
+            set { _KeepTogether = value; }
         }
 
         /// <summary>
         /// Determines whether a new page should be inserted before and/or after printing the section
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         public NewPage NewPage
         {
-            get { return _NewPage_zm; }
-            set { _NewPage_zm = value; }
+            get { return _NewPage; }
+            set { _NewPage = value; }
         }
         /// <summary>
         /// Designer serialization writes NewPage only when it differs from None.
@@ -60,13 +60,13 @@ namespace DataReports
         /// <summary>
         /// Determines whether the section should be printed at the bottom of the page immediately before any page footer section
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed at the bottom of the page immediately before any page footer section")]
         [DefaultValue(false)]
         public bool PrintAtBottom
         {
-            get { return _PrintAtBottom_zm; }
-            set { _PrintAtBottom_zm = value; }
+            get { return _PrintAtBottom; }
+            set { _PrintAtBottom = value; }
         }
     }
 }

@@ -8,10 +8,10 @@ namespace DataReports
     [System.ComponentModel.TypeConverter( typeof(System.ComponentModel.ExpandableObjectConverter) )]
     public class Margins
     {
-        float _Left_pm;
-        float _Top_pm;
-        float _Right_pm;
-        float _Bottom_pm;
+        float _Left;
+        float _Top;
+        float _Right;
+        float _Bottom;
 
         /// <summary>
         /// Every margin defaults to 1.0, the value the ShouldSerialize methods and ToString treat
@@ -19,25 +19,25 @@ namespace DataReports
         /// </summary>
         public Margins()
         {
-            _Left_pm = 1.0F;
-            _Top_pm = 1.0F;
-            _Right_pm = 1.0F;
-            _Bottom_pm = 1.0F;
+            _Left = 1.0F;
+            _Top = 1.0F;
+            _Right = 1.0F;
+            _Bottom = 1.0F;
         }
 
         public Margins(float left, float top, float right, float bottom)
         {
-            _Left_pm = left;
-            _Top_pm = top;
-            _Right_pm = right;
-            _Bottom_pm = bottom;
+            _Left = left;
+            _Top = top;
+            _Right = right;
+            _Bottom = bottom;
         }
 
         [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
         public float Bottom
         {
-            get { return _Bottom_pm; }
-            set { _Bottom_pm = value; }
+            get { return _Bottom; }
+            set { _Bottom = value; }
         }
         /// <summary>
         /// The designer consults this to skip saving Bottom while it equals the 1.0 default, so
@@ -51,8 +51,8 @@ namespace DataReports
         [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
         public float Left
         {
-            get { return _Left_pm; }
-            set { _Left_pm = value; }
+            get { return _Left; }
+            set { _Left = value; }
         }
         public bool ShouldSerializeLeft()
         {
@@ -62,8 +62,8 @@ namespace DataReports
         [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
         public float Right
         {
-            get { return _Right_pm; }
-            set { _Right_pm = value; }
+            get { return _Right; }
+            set { _Right = value; }
         }
         public bool ShouldSerializeRight()
         {
@@ -73,8 +73,8 @@ namespace DataReports
         [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
         public float Top
         {
-            get { return _Top_pm; }
-            set { _Top_pm = value; }
+            get { return _Top; }
+            set { _Top = value; }
         }
         public bool ShouldSerializeTop()
         {
@@ -87,8 +87,8 @@ namespace DataReports
         /// </summary>
         public override string ToString()
         {
-            return (_Top_pm == 1.0F && _Right_pm == 1.0F &&
-                _Bottom_pm == 1.0F && _Left_pm == 1.0F) ? "(none)" : "(Margins)";
+            return (_Top == 1.0F && _Right == 1.0F &&
+                _Bottom == 1.0F && _Left == 1.0F) ? "(none)" : "(Margins)";
         }
     }
 }

@@ -10,32 +10,32 @@ namespace DataReports
 {
     public class PageSettings
     {
-        private Margins _margins_pm = new Margins();
-        private PageOrientation _orientation_pm = PageOrientation.Portrait;
-        private PaperKind _paperKind_pm = PaperKind.A4;
-        private float _paperWidth_pm = 827f;
-        private float _paperHeight_pm = 1169f;
-        private PrinterCollate _collate_pm = PrinterCollate.DefaultCollate;
-        private PrinterDuplex _duplex_pm = PrinterDuplex.Default;
-        private bool _defaultPaperSize_pm = true;
-        private bool _defaultPaperSource_pm = true;
-        private PaperSourceKind _paperSource_pm = PaperSourceKind.AutomaticFeed;
+        private Margins _margins = new Margins();
+        private PageOrientation _orientation = PageOrientation.Portrait;
+        private PaperKind _paperKind = PaperKind.A4;
+        private float _paperWidth = 827f;
+        private float _paperHeight = 1169f;
+        private PrinterCollate _collate = PrinterCollate.DefaultCollate;
+        private PrinterDuplex _duplex = PrinterDuplex.Default;
+        private bool _defaultPaperSize = true;
+        private bool _defaultPaperSource = true;
+        private PaperSourceKind _paperSource = PaperSourceKind.AutomaticFeed;
 
         public Margins Margins
         {
-            get { return _margins_pm; }
-            set { _margins_pm = value; }
+            get { return _margins; }
+            set { _margins = value; }
         }
         public bool ShouldSerializeMargins()
         {
-            return !(_margins_pm.Top == 1 && _margins_pm.Right == 1 && _margins_pm.Bottom == 1 && _margins_pm.Left == 1);
+            return !(_margins.Top == 1 && _margins.Right == 1 && _margins.Bottom == 1 && _margins.Left == 1);
         }
 
         [DefaultValue(PageOrientation.Portrait)]
         public PageOrientation Orientation
         {
-            get { return _orientation_pm; }
-            set { _orientation_pm = value; }
+            get { return _orientation; }
+            set { _orientation = value; }
         }
 
         /// <summary>
@@ -44,19 +44,19 @@ namespace DataReports
         [DefaultValue(PaperKind.A4)]
         public PaperKind PaperKind
         {
-            get { return _paperKind_pm; }
+            get { return _paperKind; }
             set
             {
-                _paperKind_pm = value;
+                _paperKind = value;
                 switch (value)
                 {
-                    case PaperKind.A3: SetSize_pm(1169f, 1654f); break;
-                    case PaperKind.A4: SetSize_pm(827f, 1169f); break;
-                    case PaperKind.A5: SetSize_pm(583f, 827f); break;
-                    case PaperKind.B5: SetSize_pm(717f, 1012f); break;
-                    case PaperKind.Letter: SetSize_pm(850f, 1100f); break;
-                    case PaperKind.Legal: SetSize_pm(850f, 1400f); break;
-                    case PaperKind.Executive: SetSize_pm(725f, 1050f); break;
+                    case PaperKind.A3: SetSize(1169f, 1654f); break;
+                    case PaperKind.A4: SetSize(827f, 1169f); break;
+                    case PaperKind.A5: SetSize(583f, 827f); break;
+                    case PaperKind.B5: SetSize(717f, 1012f); break;
+                    case PaperKind.Letter: SetSize(850f, 1100f); break;
+                    case PaperKind.Legal: SetSize(850f, 1400f); break;
+                    case PaperKind.Executive: SetSize(725f, 1050f); break;
                 }
             }
         }
@@ -64,44 +64,44 @@ namespace DataReports
         [TypeConverter(typeof(TypeConverterPaperSize_zm))]
         public float PaperWidth
         {
-            get { return _paperWidth_pm; }
-            set { _paperWidth_pm = value; }
+            get { return _paperWidth; }
+            set { _paperWidth = value; }
         }
         public bool ShouldSerializePaperWidth()
         {
-            return _paperKind_pm == PaperKind.Custom;
+            return _paperKind == PaperKind.Custom;
         }
 
         [TypeConverter(typeof(TypeConverterPaperSize_zm))]
         public float PaperHeight
         {
-            get { return _paperHeight_pm; }
-            set { _paperHeight_pm = value; }
+            get { return _paperHeight; }
+            set { _paperHeight = value; }
         }
         public bool ShouldSerializePaperHeight()
         {
-            return _paperKind_pm == PaperKind.Custom;
+            return _paperKind == PaperKind.Custom;
         }
 
         [DefaultValue(PrinterCollate.DefaultCollate)]
         public PrinterCollate Collate
         {
-            get { return _collate_pm; }
-            set { _collate_pm = value; }
+            get { return _collate; }
+            set { _collate = value; }
         }
 
         [DefaultValue(PrinterDuplex.Default)]
         public PrinterDuplex Duplex
         {
-            get { return _duplex_pm; }
-            set { _duplex_pm = value; }
+            get { return _duplex; }
+            set { _duplex = value; }
         }
 
         [DefaultValue(true)]
         public bool DefaultPaperSize
         {
-            get { return _defaultPaperSize_pm; }
-            set { _defaultPaperSize_pm = value; }
+            get { return _defaultPaperSize; }
+            set { _defaultPaperSize = value; }
         }
 
         /// <summary>
@@ -110,15 +110,15 @@ namespace DataReports
         [DefaultValue(true)]
         public bool DefaultPaperSource
         {
-            get { return _defaultPaperSource_pm; }
-            set { _defaultPaperSource_pm = value; }
+            get { return _defaultPaperSource; }
+            set { _defaultPaperSource = value; }
         }
 
         [DefaultValue(PaperSourceKind.AutomaticFeed)]
         public PaperSourceKind PaperSource
         {
-            get { return _paperSource_pm; }
-            set { _paperSource_pm = value; }
+            get { return _paperSource; }
+            set { _paperSource = value; }
         }
 
         /// <summary>
@@ -126,14 +126,14 @@ namespace DataReports
         /// </summary>
         public float GetReportWidth()
         {
-            float width = (_orientation_pm == PageOrientation.Landscape) ? _paperHeight_pm : _paperWidth_pm;
-            return (width / 100f - _margins_pm.Left - _margins_pm.Right) * 96f;
+            float width = (_orientation == PageOrientation.Landscape) ? _paperHeight : _paperWidth;
+            return (width / 100f - _margins.Left - _margins.Right) * 96f;
         }
 
-        private void SetSize_pm(float width_pm, float height_pm)
+        private void SetSize(float width, float height)
         {
-            _paperWidth_pm = width_pm;
-            _paperHeight_pm = height_pm;
+            _paperWidth = width;
+            _paperHeight = height;
         }
     }
 }

@@ -7,16 +7,16 @@ namespace DataReports
 {
     public class PaperInfo
     {
-        private PaperKind _kind_pm;
+        private PaperKind _kind;
 
-        internal PaperInfo(PaperKind kind_pm)
+        internal PaperInfo(PaperKind kind)
         {
-            _kind_pm = kind_pm;
+            _kind = kind;
         }
 
         public PaperKind Kind
         {
-            get { return _kind_pm; }
+            get { return _kind; }
         }
     }
 }

@@ -10,22 +10,22 @@ namespace DataReports
 {
 	public class PaperInfos
 	{
-		private PaperInfo[] _items_pm;
-		private int _size_pm;
+		private PaperInfo[] _items;
+		private int _size;
 
 		internal PaperInfos()
 		{
-      // Starting capacity. CheckCapacity_pm doubles it when full, so the 121st Add grows the array
+      // Starting capacity. CheckCapacity doubles it when full, so the 121st Add grows the array
       // to 240 slots.
-      _items_pm = new PaperInfo[120];
+      _items = new PaperInfo[120];
 		}
 
 		public PaperInfo this[int index]
 		{
 			get
 			{
-				if(index >-1 && index < _size_pm)
-					return _items_pm[index];
+				if(index >-1 && index < _size)
+					return _items[index];
         else return null;
 			}
 		}
@@ -36,9 +36,9 @@ namespace DataReports
 			{
         PaperInfo pi;
 				// Only filled slots are scanned, and the first entry with a matching Kind wins.
-				for(int i = 0;i<_size_pm;i++)
+				for(int i = 0;i<_size;i++)
 				{
-					pi = _items_pm[i];
+					pi = _items[i];
 					if( paperkind == pi.Kind)
 					{
 						return pi;
@@ -52,26 +52,26 @@ namespace DataReports
 		{
 			get
 			{
-				return _size_pm;
+				return _size;
 			}
 		}
 
-		internal void Add(PaperInfo paperInfo_pm)
+		internal void Add(PaperInfo paperInfo)
 		{
-			CheckCapacity_pm();
-			_items_pm[_size_pm] = paperInfo_pm;
-			_size_pm++;
+			CheckCapacity();
+			_items[_size] = paperInfo;
+			_size++;
 		}
 
-		private void CheckCapacity_pm()
+		private void CheckCapacity()
 		{
-			if(_size_pm < _items_pm.Length)
+			if(_size < _items.Length)
 			{
 				return;
 			}
-			PaperInfo[] newitems_pm = new PaperInfo[ 2 * _items_pm.Length];
-			Array.Copy(_items_pm, newitems_pm, _size_pm);
-			_items_pm = newitems_pm;
+			PaperInfo[] newitems = new PaperInfo[ 2 * _items.Length];
+			Array.Copy(_items, newitems, _size);
+			_items = newitems;
 		}
 	}
 }

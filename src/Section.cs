@@ -1,6 +1,6 @@
 /*
  * A report section (band) and its kinds. A section holds its controls and a height in pixels at 96
- * per inch until ConvertToInch_zm turns it into inches once, before the report is laid out. The
+ * per inch until ConvertToInch turns it into inches once, before the report is laid out. The
  * kinds keep their layout flags in the protected fields of Section, as GroupFooter.cs does. The
  * Initialize event is raised before a section is laid out and the OnPrint event before a row of it
  * is drawn; the Call* methods tell whether a handler ran, so the report's script runs otherwise.
@@ -14,24 +14,24 @@ namespace DataReports
     [ToolboxItem(false)]
     public abstract class Section : Component
     {
-        protected string _Name_zm;
-        protected SectionType _Type_zm;
-        protected bool _KeepTogether_zm = false;
-        protected NewPage _NewPage_zm = NewPage.None;
-        protected bool _PrintAtBottom_zm = false;
-        internal int index_zm;
+        protected string _Name;
+        protected SectionType _Type;
+        protected bool _KeepTogether = false;
+        protected NewPage _NewPage = NewPage.None;
+        protected bool _PrintAtBottom = false;
+        internal int index;
         internal bool hasBookmark;
         internal float measuredHeight;
 
-        private obtaDexControlCollection _controls_pm = new obtaDexControlCollection();
-        private float _height_pm = 24f;
-        private Color _backColor_pm = Color.Transparent;
-        private bool _visible_pm = true;
-        private bool _canGrow_pm = true;
-        private bool _canShrink_pm = false;
-        private bool _isInch_pm = false;
-        private EventHandler _initialize_pm;
-        private EventHandler _onPrint_pm;
+        private obtaDexControlCollection _controls = new obtaDexControlCollection();
+        private float _height = 24f;
+        private Color _backColor = Color.Transparent;
+        private bool _visible = true;
+        private bool _canGrow = true;
+        private bool _canShrink = false;
+        private bool _isInch = false;
+        private EventHandler _initialize;
+        private EventHandler _onPrint;
 
         /// <summary>
         /// A section sited in a designer takes the site's name.
@@ -39,67 +39,67 @@ namespace DataReports
         [Browsable(false)]
         public string Name
         {
-            get { return (Site != null) ? Site.Name : _Name_zm; }
+            get { return (Site != null) ? Site.Name : _Name; }
         }
 
         [Browsable(false)]
         public SectionType Type
         {
-            get { return _Type_zm; }
+            get { return _Type; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content), Browsable(false)]
         public obtaDexControlCollection Controls
         {
-            get { return _controls_pm; }
+            get { return _controls; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the height of the section")]
         public float Height
         {
-            get { return _height_pm; }
-            set { _height_pm = value; }
+            get { return _height; }
+            set { _height = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the section")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
-            set { _backColor_pm = value; }
+            get { return _backColor; }
+            set { _backColor = value; }
         }
         public bool ShouldSerializeBackColor()
         {
-            return _backColor_pm != Color.Transparent;
+            return _backColor != Color.Transparent;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section is printed")]
         [DefaultValue(true)]
         public bool Visible
         {
-            get { return _visible_pm; }
-            set { _visible_pm = value; }
+            get { return _visible; }
+            set { _visible = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section grows to fit its controls")]
         [DefaultValue(true)]
         public bool CanGrow
         {
-            get { return _canGrow_pm; }
-            set { _canGrow_pm = value; }
+            get { return _canGrow; }
+            set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section shrinks to fit its controls")]
         [DefaultValue(false)]
         public bool CanShrink
         {
-            get { return _canShrink_pm; }
-            set { _canShrink_pm = value; }
+            get { return _canShrink; }
+            set { _canShrink = value; }
         }
 
         /// <summary>
@@ -108,8 +108,8 @@ namespace DataReports
         [Category("Events")]
         public event EventHandler Initialize
         {
-            add { _initialize_pm += value; }
-            remove { _initialize_pm -= value; }
+            add { _initialize += value; }
+            remove { _initialize -= value; }
         }
 
         /// <summary>
@@ -119,15 +119,15 @@ namespace DataReports
         [Category("Events")]
         public event EventHandler OnPrint
         {
-            add { _onPrint_pm += value; }
-            remove { _onPrint_pm -= value; }
+            add { _onPrint += value; }
+            remove { _onPrint -= value; }
         }
 
         internal bool CallInitialize()
         {
-            if (_initialize_pm != null)
+            if (_initialize != null)
             {
-                _initialize_pm(this, EventArgs.Empty);
+                _initialize(this, EventArgs.Empty);
                 return true;
             }
             return false;
@@ -135,9 +135,9 @@ namespace DataReports
 
         internal bool CallOnPrint(SectionContext context)
         {
-            if (_onPrint_pm != null)
+            if (_onPrint != null)
             {
-                _onPrint_pm(context, EventArgs.Empty);
+                _onPrint(context, EventArgs.Empty);
                 return true;
             }
             return false;
@@ -146,12 +146,12 @@ namespace DataReports
         /// <summary>
         /// Turns the height from pixels into inches; a second call changes nothing.
         /// </summary>
-        internal void ConvertToInch_zm()
+        internal void ConvertToInch()
         {
-            if (!_isInch_pm)
+            if (!_isInch)
             {
-                _height_pm /= 96f;
-                _isInch_pm = true;
+                _height /= 96f;
+                _isInch = true;
             }
         }
     }
@@ -159,35 +159,35 @@ namespace DataReports
     [ToolboxItem(false)]
     public class ReportHeader : Section
     {
-        private bool _printBeforePageHeader_pm = false;
+        private bool _printBeforePageHeader = false;
 
         public ReportHeader()
         {
-            _Type_zm = SectionType.ReportHeader;
+            _Type = SectionType.ReportHeader;
         }
 
         public ReportHeader(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.ReportHeader;
+            _Name = name;
+            _Type = SectionType.ReportHeader;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
         {
-            get { return _NewPage_zm; }
-            set { _NewPage_zm = value; }
+            get { return _NewPage; }
+            set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the report header is printed above the page header of the first page")]
         [DefaultValue(false)]
         public bool PrintBeforePageHeader
         {
-            get { return _printBeforePageHeader_pm; }
-            set { _printBeforePageHeader_pm = value; }
+            get { return _printBeforePageHeader; }
+            set { _printBeforePageHeader = value; }
         }
     }
 
@@ -196,40 +196,40 @@ namespace DataReports
     {
         public ReportFooter()
         {
-            _Type_zm = SectionType.ReportFooter;
+            _Type = SectionType.ReportFooter;
         }
 
         public ReportFooter(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.ReportFooter;
+            _Name = name;
+            _Type = SectionType.ReportFooter;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
         {
-            get { return _KeepTogether_zm; }
-            set { _KeepTogether_zm = value; }
+            get { return _KeepTogether; }
+            set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
         {
-            get { return _NewPage_zm; }
-            set { _NewPage_zm = value; }
+            get { return _NewPage; }
+            set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed at the bottom of the page immediately before any page footer section")]
         [DefaultValue(false)]
         public bool PrintAtBottom
         {
-            get { return _PrintAtBottom_zm; }
-            set { _PrintAtBottom_zm = value; }
+            get { return _PrintAtBottom; }
+            set { _PrintAtBottom = value; }
         }
     }
 
@@ -238,13 +238,13 @@ namespace DataReports
     {
         public PageHeader()
         {
-            _Type_zm = SectionType.PageHeader;
+            _Type = SectionType.PageHeader;
         }
 
         public PageHeader(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.PageHeader;
+            _Name = name;
+            _Type = SectionType.PageHeader;
         }
     }
 
@@ -253,32 +253,32 @@ namespace DataReports
     {
         public PageFooter()
         {
-            _Type_zm = SectionType.PageFooter;
+            _Type = SectionType.PageFooter;
         }
 
         public PageFooter(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.PageFooter;
+            _Name = name;
+            _Type = SectionType.PageFooter;
         }
     }
 
     [ToolboxItem(false)]
     public class GroupHeader : Section
     {
-        private string[] _groupFields_pm;
-        private GroupKeepTogether _groupKeepTogether_pm = GroupKeepTogether.None;
-        private bool _repeatAllPages_pm = false;
+        private string[] _groupFields;
+        private GroupKeepTogether _groupKeepTogether = GroupKeepTogether.None;
+        private bool _repeatAllPages = false;
 
         public GroupHeader()
         {
-            _Type_zm = SectionType.GroupHeader;
+            _Type = SectionType.GroupHeader;
         }
 
         public GroupHeader(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.GroupHeader;
+            _Name = name;
+            _Type = SectionType.GroupHeader;
         }
 
         /// <summary>
@@ -288,86 +288,86 @@ namespace DataReports
         [Category("Data"), Description("Indicates the fields whose change starts a new group")]
         public string[] GroupFields
         {
-            get { return _groupFields_pm; }
-            set { _groupFields_pm = value; }
+            get { return _groupFields; }
+            set { _groupFields = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the whole group should be printed on a single page")]
         [DefaultValue(GroupKeepTogether.None)]
         public GroupKeepTogether GroupKeepTogether
         {
-            get { return _groupKeepTogether_pm; }
-            set { _groupKeepTogether_pm = value; }
+            get { return _groupKeepTogether; }
+            set { _groupKeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
         {
-            get { return _KeepTogether_zm; }
-            set { _KeepTogether_zm = value; }
+            get { return _KeepTogether; }
+            set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
         {
-            get { return _NewPage_zm; }
-            set { _NewPage_zm = value; }
+            get { return _NewPage; }
+            set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the group header is printed again on each page the group spans")]
         [DefaultValue(false)]
         public bool RepeatAllPages
         {
-            get { return _repeatAllPages_pm; }
-            set { _repeatAllPages_pm = value; }
+            get { return _repeatAllPages; }
+            set { _repeatAllPages = value; }
         }
     }
 
     [ToolboxItem(false)]
     public class Detail : Section
     {
-        private MultiColumn _multiColumn_pm = new MultiColumn();
+        private MultiColumn _multiColumn = new MultiColumn();
 
         public Detail()
         {
-            _Type_zm = SectionType.Detail;
+            _Type = SectionType.Detail;
         }
 
         public Detail(string name)
         {
-            _Name_zm = name;
-            _Type_zm = SectionType.Detail;
+            _Name = name;
+            _Type = SectionType.Detail;
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [Category("Layout"), Description("Indicates how records are placed in columns")]
         public MultiColumn MultiColumn
         {
-            get { return _multiColumn_pm; }
+            get { return _multiColumn; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
         {
-            get { return _KeepTogether_zm; }
-            set { _KeepTogether_zm = value; }
+            get { return _KeepTogether; }
+            set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
         {
-            get { return _NewPage_zm; }
-            set { _NewPage_zm = value; }
+            get { return _NewPage; }
+            set { _NewPage = value; }
         }
     }
 }

@@ -11,11 +11,11 @@ namespace DataReports
 {
 	public class SectionCollection: IList
   {
-    private ArrayList _al_pm;
+    private ArrayList _al;
 
     public SectionCollection()
     {
-      _al_pm = new ArrayList();
+      _al = new ArrayList();
     }
 		
     public event CollectionChange Inserted;
@@ -26,12 +26,12 @@ namespace DataReports
     {
       get
       {
-        return (Section)_al_pm[index];
+        return (Section)_al[index];
       }
       set
       {
         // Replacing a slot raises no event.
-        _al_pm[index] = value;
+        _al[index] = value;
       }
     }
 
@@ -40,7 +40,7 @@ namespace DataReports
       get
       {
         Section s;
-        foreach (object o in _al_pm)
+        foreach (object o in _al)
         {
           s = (Section)o;
           if (String.Compare(s.Name, name, true) == 0)
@@ -59,7 +59,7 @@ namespace DataReports
     public Section GetItem(SectionType sType)
     {
       Section s;
-      foreach (object o in _al_pm)
+      foreach (object o in _al)
       {
         s = (Section)o;
         if ( sType == s.Type)
@@ -72,13 +72,13 @@ namespace DataReports
 
     public int IndexOf(Section value)
     {
-      return _al_pm.IndexOf(value);
+      return _al.IndexOf(value);
     }
 
     public int IndexOf(string name)
     {
       int index = 0;
-      foreach (object o in _al_pm)
+      foreach (object o in _al)
       {
         if (String.Compare(((Section)o).Name, name, true) == 0)
         {
@@ -93,7 +93,7 @@ namespace DataReports
     {
       int index = 0;
       Section s;
-      foreach (object o in _al_pm)
+      foreach (object o in _al)
       {
         s = (Section)o;
         // The position of the first section with that type is returned; none gives -1.
@@ -109,9 +109,9 @@ namespace DataReports
     public int Add(Section value)
     {
       // The new position is the count before appending, so the first section gets 0.
-      int index = _al_pm.Count;
+      int index = _al.Count;
 
-      _al_pm.Add(value);
+      _al.Add(value);
       if(Inserted != null)
       {
         Inserted(index,value);
@@ -124,7 +124,7 @@ namespace DataReports
     {
       // ArrayList.Insert accepts 0 through Count, so unlike the control collection this can append
       // at the end. Other indexes throw ArgumentOutOfRangeException.
-      _al_pm.Insert(index, value);
+      _al.Insert(index, value);
       if(Inserted != null)
       {
         Inserted(index,value);
@@ -133,8 +133,8 @@ namespace DataReports
 
     public void RemoveAt(int index)
     {
-      Section value = (Section)_al_pm[index];
-      _al_pm.RemoveAt(index);
+      Section value = (Section)_al[index];
+      _al.RemoveAt(index);
       if(Removed != null)
       {
         Removed(index,value);
@@ -143,12 +143,12 @@ namespace DataReports
 
     public void Remove(Section value)
     {
-      int index = _al_pm.IndexOf(value);
+      int index = _al.IndexOf(value);
       if (index < 0)
       {
         return;
       }
-      _al_pm.RemoveAt(index);
+      _al.RemoveAt(index);
       if (Removed != null)
       {
         Removed(index, value);
@@ -158,19 +158,19 @@ namespace DataReports
     {
       // The whole array is appended at once with no Inserted events, so listeners do not see these
       // sections.
-      _al_pm.AddRange(s);
+      _al.AddRange(s);
     }
     public void Clear()
     {
       // Empties the list without raising Removed.
-      _al_pm.Clear();
+      _al.Clear();
     }
 
     #region IEnumerable Members
 
     public IEnumerator GetEnumerator()
     {
-      return _al_pm.GetEnumerator();
+      return _al.GetEnumerator();
     }
 
     #endregion
@@ -207,17 +207,17 @@ namespace DataReports
       {
         throw new ArgumentException("value");
       }
-      return _al_pm.Contains(value);
+      return _al.Contains(value);
     }
 
     void IList.Clear()
     {
-      _al_pm.Clear();
+      _al.Clear();
     }
 
     int IList.IndexOf(object value)
     {
-      return _al_pm.IndexOf(value);
+      return _al.IndexOf(value);
     }
 
     int IList.Add(object value)
@@ -241,7 +241,7 @@ namespace DataReports
     {
       get
       {
-        return _al_pm[index];
+        return _al[index];
       }
       set
       {
@@ -251,7 +251,7 @@ namespace DataReports
         {
           throw new ArgumentException("value");
         }
-        _al_pm[index] = value;
+        _al[index] = value;
       }
     }
 
@@ -265,7 +265,7 @@ namespace DataReports
 
     public void CopyTo(Array array, int index)
     {
-      _al_pm.CopyTo(array, index);
+      _al.CopyTo(array, index);
     }
 
     bool System.Collections.ICollection.IsSynchronized
@@ -280,7 +280,7 @@ namespace DataReports
     {
       get
       {
-        return _al_pm.Count;
+        return _al.Count;
       }
     }
 

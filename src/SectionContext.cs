@@ -11,46 +11,46 @@ namespace DataReports
 	/// </summary>
 	public class SectionContext
 	{
-		private PageRow _pagerow_pm;
-		private PageFields _pagefields_pm;
-		private PageFields _crossSectionFields_pm;
+		private PageRow _pagerow;
+		private PageFields _pagefields;
+		private PageFields _crossSectionFields;
 
 		public SectionContext()
 		{
 		}
 
-		public float Top { get { return _pagerow_pm.Top; } }
-		public float Height { get { return _pagerow_pm.Height; } }
-		public SectionType SectionType { get { return _pagerow_pm.Type; } }
+		public float Top { get { return _pagerow.Top; } }
+		public float Height { get { return _pagerow.Height; } }
+		public SectionType SectionType { get { return _pagerow.Type; } }
 
 		public Color BackColor
 		{
-			get { return _pagerow_pm.BackColor; }
-			set { _pagerow_pm.BackColor = value; }
+			get { return _pagerow.BackColor; }
+			set { _pagerow.BackColor = value; }
 		}
 
 		public bool Visible
 		{
-			get { return _pagerow_pm.Visible; }
-			set { _pagerow_pm.Visible = value; }
+			get { return _pagerow.Visible; }
+			set { _pagerow.Visible = value; }
 		}
 
-		public bool IsSplit { get { return _pagerow_pm.IsSplit; } }
+		public bool IsSplit { get { return _pagerow.IsSplit; } }
 
-		public int Count { get { return _pagefields_pm.Count; } }
-		internal bool PrintAtBottom { get { return _pagerow_pm.Info.PrintAtBottom; } }
+		public int Count { get { return _pagefields.Count; } }
+		internal bool PrintAtBottom { get { return _pagerow.Info.PrintAtBottom; } }
 
 		public int CrossSectionControlCount
 		{
 			get
 			{
 				// Rows without cross-section fields report 0 instead of failing.
-				if (_crossSectionFields_pm == null)
+				if (_crossSectionFields == null)
 				{
 					return 0;
 				}
 				else
-					return _crossSectionFields_pm.Count;
+					return _crossSectionFields.Count;
 			}
 		}
 
@@ -60,16 +60,16 @@ namespace DataReports
 		/// </summary>
 		public bool GetControlContext(ref ControlContext context, string name, bool useMetafile)
 		{
-			int c = _pagefields_pm.Count;
-			PageField field_pm;
+			int c = _pagefields.Count;
+			PageField field;
 
 			for (int i = 0; i < c; ++i)
 			{
-				field_pm = (PageField)_pagefields_pm[i];
+				field = (PageField)_pagefields[i];
 
-				if (field_pm != null && Helper.strCompare(field_pm.Name, name, true))
+				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
-					return GetControlContext_pm(ref context, ref field_pm, useMetafile);
+					return GetControlContext_pm(ref context, ref field, useMetafile);
 				}
 			}
 
@@ -80,8 +80,8 @@ namespace DataReports
 		{
 			if (index > -1 && index < Count)
 			{
-				PageField field_pm = _pagefields_pm[index];
-				return GetControlContext_pm(ref context, ref field_pm, useMetafile);
+				PageField field = _pagefields[index];
+				return GetControlContext_pm(ref context, ref field, useMetafile);
 			}
 
 			return false;
@@ -92,21 +92,21 @@ namespace DataReports
 		/// </summary>
 		public bool GetCrossSectionControlContext(ref ControlContext context, string name)
 		{
-			if (_crossSectionFields_pm == null)
+			if (_crossSectionFields == null)
 			{
 				return false;
 			}
 
-			int c = _crossSectionFields_pm.Count;
-			PageField field_pm;
+			int c = _crossSectionFields.Count;
+			PageField field;
 
 			for (int i = 0; i < c; ++i)
 			{
-				field_pm = (PageField)_crossSectionFields_pm[i];
+				field = (PageField)_crossSectionFields[i];
 
-				if (field_pm != null && Helper.strCompare(field_pm.Name, name, true))
+				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
-					return GetControlContext_pm(ref context, ref field_pm, false);
+					return GetControlContext_pm(ref context, ref field, false);
 				}
 			}
 
@@ -117,8 +117,8 @@ namespace DataReports
 		{
 			if (index > -1 && index < CrossSectionControlCount)
 			{
-				PageField field_pm = _crossSectionFields_pm[index];
-				return GetControlContext_pm(ref context, ref field_pm, false);
+				PageField field = _crossSectionFields[index];
+				return GetControlContext_pm(ref context, ref field, false);
 			}
 
 			return false;
@@ -128,73 +128,73 @@ namespace DataReports
 		/// The context must already exist; it is refilled, not created. Returns false for a kind
 		/// not listed, and then the context keeps its previous field.
 		/// </summary>
-		private bool GetControlContext_pm(ref ControlContext context, ref PageField field_pm, bool useMetafile)
+		private bool GetControlContext_pm(ref ControlContext context, ref PageField field, bool useMetafile)
 		{
-			if (field_pm.Type == ControlType.TextBox)
+			if (field.Type == ControlType.TextBox)
 			{
-				context.SetContext((TextBoxField)field_pm);
+				context.SetContext((TextBoxField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Label)
+			else if (field.Type == ControlType.Label)
 			{
-				context.SetContext((LabelField)field_pm);
+				context.SetContext((LabelField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Picture)
+			else if (field.Type == ControlType.Picture)
 			{
-				context.SetContext((PictureField)field_pm);
+				context.SetContext((PictureField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Line)
+			else if (field.Type == ControlType.Line)
 			{
-				context.SetContext((LineField)field_pm);
+				context.SetContext((LineField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.RichTextField)
+			else if (field.Type == ControlType.RichTextField)
 			{
-				context.SetContext((RichTextField)field_pm, useMetafile);
+				context.SetContext((RichTextField)field, useMetafile);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.CheckBox)
+			else if (field.Type == ControlType.CheckBox)
 			{
-				context.SetContext((CheckBoxField)field_pm);
+				context.SetContext((CheckBoxField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Shape)
+			else if (field.Type == ControlType.Shape)
 			{
-				context.SetContext((ShapeField)field_pm);
+				context.SetContext((ShapeField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.SubReport)
+			else if (field.Type == ControlType.SubReport)
 			{
-				context.SetContext((PageSRField)field_pm);
+				context.SetContext((PageSRField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Barcode)
+			else if (field.Type == ControlType.Barcode)
 			{
-				context.SetContext((BarcodeField)field_pm);
+				context.SetContext((BarcodeField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.Chart)
+			else if (field.Type == ControlType.Chart)
 			{
-				context.SetContext((ChartField)field_pm);
+				context.SetContext((ChartField)field);
 				return true;
 			}
-			else if (field_pm.Type == ControlType.CrossSectionBox || field_pm.Type == ControlType.CrossSectionLine)
+			else if (field.Type == ControlType.CrossSectionBox || field.Type == ControlType.CrossSectionLine)
 			{
-				context.SetContext((CrossSectionField)field_pm);
+				context.SetContext((CrossSectionField)field);
 				return true;
 			}
 
 			return false;
 		}
 
-		internal void SetContext(PageRow row_pm)
+		internal void SetContext(PageRow row)
 		{
-			_pagerow_pm = row_pm;
+			_pagerow = row;
 
-			_pagefields_pm = row_pm.PFields;
-			_crossSectionFields_pm = row_pm.CrossSectionFields;
+			_pagefields = row.PFields;
+			_crossSectionFields = row.CrossSectionFields;
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace DataReports
         /// </summary>
         public static string tagError_zm = "%ERROR%";
 
-        public static string GetPage_zm(Document doc, int pageNo_pm, XamlImageSource_zm imgSource_pm, bool isWpf_pm, bool addPageInfo_pm)
+        public static string GetPage_zm(Document doc, int pageNo_pm, XamlImageSource imgSource_pm, bool isWpf_pm, bool addPageInfo_pm)
         {
             // XAML numbers must use '.' as the decimal separator, so formatting runs under the
             // invariant culture. The caller's culture is put back in the finally block.
@@ -159,7 +159,7 @@ namespace DataReports
         /// The watermark image and text are written independently, so a watermark can emit both,
         /// one, or neither.
         /// </summary>
-        private static void DrawWaterMark_pm(ref StringBuilder sb, WaterMark wm_pm, float pageWidth_pm, float pageHeight_pm, RectangleF clipBound_pm, XamlImageSource_zm imgSource_pm)
+        private static void DrawWaterMark_pm(ref StringBuilder sb, WaterMark wm_pm, float pageWidth_pm, float pageHeight_pm, RectangleF clipBound_pm, XamlImageSource imgSource_pm)
         {
             if (wm_pm.Image != null)
             {
@@ -222,7 +222,7 @@ namespace DataReports
         /// Every section becomes its own clipped Canvas, so controls are positioned relative to the
         /// section and cannot draw outside it.
         /// </summary>
-        private static void RenderSection_pm(float left_pm, float top_pm, float width_pm, SectionContext section_pm, ref StringBuilder sb, XamlImageSource_zm imgSource_pm)
+        private static void RenderSection_pm(float left_pm, float top_pm, float width_pm, SectionContext section_pm, ref StringBuilder sb, XamlImageSource imgSource_pm)
         {
             if (!section_pm.Visible)
                 return;
@@ -324,7 +324,7 @@ namespace DataReports
             {
                 // When both vertices are present, the box is closed and drawn as a single
                 // Rectangle that carries the fill.
-                if (context_pm.Vertex_zm == CrossSectionVertex_zm.Both)
+                if (context_pm.Vertex_zm == CrossSectionVertex.Both)
                 {
                     sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6}{7} IsHitTestVisible=\"False\" />",
                         x, y, width, height, lineColor, context_pm.LineWeight, lineStyle, (context_pm.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", backColor) : ""));
@@ -335,13 +335,13 @@ namespace DataReports
 
                     // A Top vertex gives an open-bottom outline: up the left side, across the top,
                     // and down the right side.
-                    if (context_pm.Vertex_zm == CrossSectionVertex_zm.Top)
+                    if (context_pm.Vertex_zm == CrossSectionVertex.Top)
                     {
                         status = new PointF[]{
                              new PointF(x, maxY), new PointF(x, y), new PointF(maxX, y), new PointF(maxX, maxY)
                         };
                     }
-                    else if (context_pm.Vertex_zm == CrossSectionVertex_zm.Bottom)
+                    else if (context_pm.Vertex_zm == CrossSectionVertex.Bottom)
                     {
                         status = new PointF[]{
                              new PointF(x, y), new PointF(x, maxY), new PointF(maxX, maxY), new PointF(maxX, y)
@@ -496,7 +496,7 @@ namespace DataReports
         /// This writes nothing if there is no image source callback or no image can be obtained. No
         /// Border is started in that case either.
         /// </summary>
-        private static void DrawImageBox_pm(ref StringBuilder sb, ControlContext context_pm, XamlImageSource_zm imgSource_pm)
+        private static void DrawImageBox_pm(ref StringBuilder sb, ControlContext context_pm, XamlImageSource imgSource_pm)
         {
             bool imageDispose = false;
             Image img = null;
@@ -1214,7 +1214,7 @@ namespace DataReports
         /// The subreport gets its own clipped canvas. Its child sections start at 0,0 and take the
         /// subreport's width, so their Top values are relative to the subreport.
         /// </summary>
-        private static void RenderSR_pm(ref StringBuilder sb, ControlContext control_pm, XamlImageSource_zm imgSource_pm)
+        private static void RenderSR_pm(ref StringBuilder sb, ControlContext control_pm, XamlImageSource imgSource_pm)
         {
             SectionContext srSectionContext = new SectionContext();
             float left = control_pm.X * 96;

@@ -8,14 +8,14 @@ namespace DataReports
     [AttributeUsage(AttributeTargets.Property)]
     public class XmlSerializeAttribute_zm : Attribute
     {
-        private XmlSerializationVisibility_zm visibility_pm;
+        private XmlSerializationVisibility visibility_pm;
 
-        public XmlSerializeAttribute_zm(XmlSerializationVisibility_zm visibility_pm)
+        public XmlSerializeAttribute_zm(XmlSerializationVisibility visibility_pm)
         {
             this.visibility_pm = visibility_pm;
         }
 
-        public XmlSerializationVisibility_zm Visibility_zm
+        public XmlSerializationVisibility Visibility_zm
         {
             get { return visibility_pm; }
         }
@@ -34,8 +34,8 @@ namespace DataReports
 
         static XmlSerializeAttribute_zm()
         {
-            Visible_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm);
-            Hidden_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm);
+            Visible_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible);
+            Hidden_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden);
         }
     }
 }

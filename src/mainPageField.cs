@@ -424,7 +424,7 @@ namespace DataReports
                 {
                     // A resize can shift where the check mark and its text are drawn, so both
                     // layout flags are recomputed against the control's current rectangles.
-                    SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout_zm, cbx_lm.StringLayout_zm);
+                    SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout, cbx_lm.StringLayout);
                 }
             }
             else if (e.Type == PropertyChangeType.Color)
@@ -435,7 +435,7 @@ namespace DataReports
             {
                 // The layout is recomputed on every check event, whatever the property. After
                 // that, only a Text property also updates the text flag.
-                SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout_zm, cbx_lm.StringLayout_zm);
+                SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout, cbx_lm.StringLayout);
                 SetCheckTextChanged_pm(ref this.propertieschanged.Check, e, this.cbxField.checkdata);
             }
         }
@@ -517,7 +517,7 @@ namespace DataReports
             // Despite its name, this becomes true when either the width or the height differs.
             bool isWidthDifferent_lm = false;
 
-            if (e.Property == Properties_zm.Top_zm)
+            if (e.Property == Properties.Top)
             {
                 // Floats are compared exactly, so a value that differs only by rounding still
                 // counts as changed.
@@ -535,7 +535,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Left_zm)
+            else if (e.Property == Properties.Left)
             {
                 if ((bounddata.X != (float)e.NewValue))
                 {
@@ -549,7 +549,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Width_zm)
+            else if (e.Property == Properties.Width)
             {
                 if ((bounddata.Width != (float)e.NewValue))
                 {
@@ -564,7 +564,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Height_zm)
+            else if (e.Property == Properties.Height)
             {
                 if ((bounddata.Height != (float)e.NewValue))
                 {
@@ -579,7 +579,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Location_zm)
+            else if (e.Property == Properties.Location)
             {
                 // A location event carries both coordinates, so Left and Top are each set or
                 // cleared independently from one PointF.
@@ -608,7 +608,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Size_zm)
+            else if (e.Property == Properties.Size)
             {
                 // A size event updates Width and Height separately. Either one differing makes the
                 // method return true.
@@ -646,7 +646,7 @@ namespace DataReports
         /// </summary>
         private static bool SetTextChanged_pm(ref TextChanged textchanged_pm, PropertyChangedArgs e, TextData textdata_pm)
         {
-            if (e.Property == Properties_zm.TextFont_zm)
+            if (e.Property == Properties.TextFont)
             {
                 // The fonts are compared with the != operator.
                 if ((textdata_pm.Font != (Font)e.NewValue))
@@ -661,7 +661,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.OutputFormat_zm)
+            else if (e.Property == Properties.OutputFormat)
             {
                 // String comparison is by value. A null and an empty string count as different.
                 if ((textdata_pm.OutputFormat != (string)e.NewValue))
@@ -676,7 +676,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.TextAlign_zm)
+            else if (e.Property == Properties.TextAlign)
             {
                 if ((textdata_pm.TextAlign != (ContentAlignment)e.NewValue))
                 {
@@ -690,7 +690,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.WordWrap_zm)
+            else if (e.Property == Properties.WordWrap)
             {
                 if ((textdata_pm.WordWrap != (bool)e.NewValue))
                 {
@@ -704,7 +704,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.RightToLeft_zm)
+            else if (e.Property == Properties.RightToLeft)
             {
                 if ((textdata_pm.RightToLeft != (bool)e.NewValue))
                 {
@@ -727,7 +727,7 @@ namespace DataReports
         /// </summary>
         private static void SetColorChanged_pm(ref ColorChanged colorchanged_pm, PropertyChangedArgs e, ColorData colordata_pm)
         {
-            if (e.Property == Properties_zm.BackColor_zm)
+            if (e.Property == Properties.BackColor)
             {
                 // Color equality compares both the ARGB value and how the colour was created. A
                 // named colour and an equal ARGB-built colour can therefore count as different.
@@ -743,7 +743,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.ForeColor_zm)
+            else if (e.Property == Properties.ForeColor)
             {
                 if ((colordata_pm.ForeColor != (Color)e.NewValue))
                 {
@@ -765,7 +765,7 @@ namespace DataReports
         /// </summary>
         private static void SetLineChanged_pm(ref LineChanged linechanged_pm, PropertyChangedArgs e, LineData linedata_pm)
         {
-            if (e.Property == Properties_zm.LineStyle_zm)
+            if (e.Property == Properties.LineStyle)
             {
                 if ((linedata_pm.LineStyle != (LineStyle)e.NewValue))
                 {
@@ -779,7 +779,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineColor_zm)
+            else if (e.Property == Properties.LineColor)
             {
                 if ((linedata_pm.LineColor != (Color)e.NewValue))
                 {
@@ -793,7 +793,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineWeight_zm)
+            else if (e.Property == Properties.LineWeight)
             {
                 if ((linedata_pm.LineWeight != (float)e.NewValue))
                 {
@@ -815,7 +815,7 @@ namespace DataReports
         /// </summary>
         private static void SetLineBaseChanged_pm(ref LineBaseChanged linebasechanged_pm, PropertyChangedArgs e, LineBaseData linebasedata_pm)
         {
-            if (e.Property == Properties_zm.X1_zm)
+            if (e.Property == Properties.X1)
             {
                 if ((linebasedata_pm.X1 != (float)e.NewValue))
                 {
@@ -829,7 +829,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Y1_zm)
+            else if (e.Property == Properties.Y1)
             {
                 if ((linebasedata_pm.Y1 != (float)e.NewValue))
                 {
@@ -843,7 +843,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.X2_zm)
+            else if (e.Property == Properties.X2)
             {
                 if ((linebasedata_pm.X2 != (float)e.NewValue))
                 {
@@ -857,7 +857,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Y2_zm)
+            else if (e.Property == Properties.Y2)
             {
                 if ((linebasedata_pm.Y2 != (float)e.NewValue))
                 {
@@ -879,7 +879,7 @@ namespace DataReports
         /// </summary>
         private static void SetImageChanged_pm(ref ImageChanged imagechanged_pm, PropertyChangedArgs e, ImageData imagedata_pm)
         {
-            if (e.Property == Properties_zm.BackColor_zm)
+            if (e.Property == Properties.BackColor)
             {
                 if ((imagedata_pm.BackColor != (Color)e.NewValue))
                 {
@@ -893,7 +893,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.PictureAlignment_zm)
+            else if (e.Property == Properties.PictureAlignment)
             {
                 if ((imagedata_pm.PictureAlignment != (PictureAlignment)e.NewValue))
                 {
@@ -907,7 +907,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.SizeMode_zm)
+            else if (e.Property == Properties.SizeMode)
             {
                 if ((imagedata_pm.SizeMode != (SizeMode)e.NewValue))
                 {
@@ -929,7 +929,7 @@ namespace DataReports
         /// </summary>
         private static void SetShapeChanged_pm(ref ShapeChanged shapechanged_pm, PropertyChangedArgs e, ShapeData shapedata_pm)
         {
-            if (e.Property == Properties_zm.LineStyle_zm)
+            if (e.Property == Properties.LineStyle)
             {
                 if ((shapedata_pm.LineStyle != (LineStyle)e.NewValue))
                 {
@@ -943,7 +943,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineColor_zm)
+            else if (e.Property == Properties.LineColor)
             {
                 if ((shapedata_pm.LineColor != (Color)e.NewValue))
                 {
@@ -957,7 +957,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineWeight_zm)
+            else if (e.Property == Properties.LineWeight)
             {
                 if ((shapedata_pm.LineWeight != (float)e.NewValue))
                 {
@@ -971,7 +971,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.ShapeStyle_zm)
+            else if (e.Property == Properties.ShapeStyle)
             {
                 if ((shapedata_pm.ShapeStyle != (ShapeStyle)e.NewValue))
                 {
@@ -989,7 +989,7 @@ namespace DataReports
 
         private static void SetCrossSectionChanged_pm(ref CrossSectionChanged csChanged_pm, PropertyChangedArgs e, CrossSectionData csData_pm)
         {
-            if (e.Property == Properties_zm.LineStyle_zm)
+            if (e.Property == Properties.LineStyle)
             {
                 if ((csData_pm.LineStyle != (LineStyle)e.NewValue))
                 {
@@ -1003,7 +1003,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineColor_zm)
+            else if (e.Property == Properties.LineColor)
             {
                 if ((csData_pm.LineColor != (Color)e.NewValue))
                 {
@@ -1017,7 +1017,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.LineWeight_zm)
+            else if (e.Property == Properties.LineWeight)
             {
                 if ((csData_pm.LineWeight != (float)e.NewValue))
                 {
@@ -1073,7 +1073,7 @@ namespace DataReports
         /// </summary>
         private static void SetCheckTextChanged_pm(ref CheckChanged checkchanged_pm, PropertyChangedArgs e, CheckData checkdata_pm)
         {
-            if (e.Property == Properties_zm.Text_zm)
+            if (e.Property == Properties.Text)
             {
                 if ((checkdata_pm.Text != (string)e.NewValue))
                 {
@@ -1099,7 +1099,7 @@ namespace DataReports
         /// </summary>
         private static void SetBarBaseChanged_pm(ref BarBaseChanged barBaseChanged_pm, PropertyChangedArgs e, BarBaseData barBaseData_pm)
         {
-            if (e.Property == Properties_zm.AutoSize_zm)
+            if (e.Property == Properties.AutoSize)
             {
                 if ((barBaseData_pm.AutoSize != (bool)e.NewValue))
                 {
@@ -1113,7 +1113,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.BarcodeType_zm)
+            else if (e.Property == Properties.BarcodeType)
             {
                 if ((barBaseData_pm.BarcodeType != (DataReports.Barcodes.BarCodeType)e.NewValue))
                 {
@@ -1127,7 +1127,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Orientation_zm)
+            else if (e.Property == Properties.Orientation)
             {
                 if ((barBaseData_pm.Orientation != (DataReports.Barcodes.Orientation)e.NewValue))
                 {
@@ -1141,7 +1141,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Unit_zm)
+            else if (e.Property == Properties.Unit)
             {
                 // Unit is a System.Drawing GraphicsUnit, so the comparison is an enum value match.
                 if ((barBaseData_pm.Unit != (GraphicsUnit)e.NewValue))
@@ -1156,7 +1156,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.DpiX_zm)
+            else if (e.Property == Properties.DpiX)
             {
                 if ((barBaseData_pm.DpiX != (float)e.NewValue))
                 {
@@ -1170,7 +1170,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.DpiY_zm)
+            else if (e.Property == Properties.DpiY)
             {
                 if ((barBaseData_pm.DpiY != (float)e.NewValue))
                 {
@@ -1188,7 +1188,7 @@ namespace DataReports
 
         private static void SetBarCapChanged_pm(ref BarCapChanged barCapChanged_pm, PropertyChangedArgs e, BarCapData barCapData_pm)
         {
-            if (e.Property == Properties_zm.CaptionAlignment_zm)
+            if (e.Property == Properties.CaptionAlignment)
             {
                 if ((barCapData_pm.CaptionAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
                 {
@@ -1202,7 +1202,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CaptionFont_zm)
+            else if (e.Property == Properties.CaptionFont)
             {
                 if ((barCapData_pm.CaptionFont != (Font)e.NewValue))
                 {
@@ -1216,7 +1216,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CaptionSpace_zm)
+            else if (e.Property == Properties.CaptionSpace)
             {
                 if ((barCapData_pm.CaptionSpace != (float)e.NewValue))
                 {
@@ -1230,7 +1230,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CaptionType_zm)
+            else if (e.Property == Properties.CaptionType)
             {
                 if ((barCapData_pm.CaptionType != (DataReports.Barcodes.CaptionType)e.NewValue))
                 {
@@ -1252,7 +1252,7 @@ namespace DataReports
         /// </summary>
         private static void SetBarChanged_pm(ref BarChanged barChanged_pm, PropertyChangedArgs e, BarData barData_pm)
         {
-            if (e.Property == Properties_zm.CaptionAlignment_zm)
+            if (e.Property == Properties.CaptionAlignment)
             {
                 // obtaDexBarcode.BarHeight announces its change under the CaptionAlignment key with
                 // the Bar type (there is no BarHeight key); a CaptionAlignment change comes with the
@@ -1269,7 +1269,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Code11CheckSumType_zm)
+            else if (e.Property == Properties.Code11CheckSumType)
             {
                 if ((barData_pm.Code11CheckSumType != (DataReports.Barcodes.Code11CheckSum)e.NewValue))
                 {
@@ -1283,7 +1283,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.EnableCheckSum_zm)
+            else if (e.Property == Properties.EnableCheckSum)
             {
                 if ((barData_pm.EnableCheckSum != (bool)e.NewValue))
                 {
@@ -1297,7 +1297,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.FNC1Substitute_zm)
+            else if (e.Property == Properties.FNC1Substitute)
             {
                 if ((barData_pm.FNC1Substitute != (string)e.NewValue))
                 {
@@ -1311,7 +1311,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Module_zm)
+            else if (e.Property == Properties.Module)
             {
                 if ((barData_pm.Module != (float)e.NewValue))
                 {
@@ -1325,7 +1325,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.MSICheckSumType_zm)
+            else if (e.Property == Properties.MSICheckSumType)
             {
                 if ((barData_pm.MSICheckSumType != (DataReports.Barcodes.MSICheckSum)e.NewValue))
                 {
@@ -1339,7 +1339,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.StartStopPair_zm)
+            else if (e.Property == Properties.StartStopPair)
             {
                 if ((barData_pm.StartStopPair != (DataReports.Barcodes.CodaBarStartStopPair)e.NewValue))
                 {
@@ -1353,7 +1353,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.WideNarrowRatio_zm)
+            else if (e.Property == Properties.WideNarrowRatio)
             {
                 if ((barData_pm.WideNarrowRatio != (float)e.NewValue))
                 {
@@ -1375,7 +1375,7 @@ namespace DataReports
         /// </summary>
         private static void SetBarTextChanged_pm(ref BarTextChanged barTextChanged_pm, PropertyChangedArgs e, BarTextData barTextData_pm)
         {
-            if (e.Property == Properties_zm.CodeTextAlignment_zm)
+            if (e.Property == Properties.CodeTextAlignment)
             {
                 if ((barTextData_pm.CodeTextAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
                 {
@@ -1389,7 +1389,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CodeTextAsSymbol_zm)
+            else if (e.Property == Properties.CodeTextAsSymbol)
             {
                 if ((barTextData_pm.CodeTextAsSymbol != (bool)e.NewValue))
                 {
@@ -1403,7 +1403,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CodeTextFont_zm)
+            else if (e.Property == Properties.CodeTextFont)
             {
                 if ((barTextData_pm.CodeTextFont != (Font)e.NewValue))
                 {
@@ -1417,7 +1417,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CodeTextSpace_zm)
+            else if (e.Property == Properties.CodeTextSpace)
             {
                 if ((barTextData_pm.CodeTextSpace != (float)e.NewValue))
                 {
@@ -1431,7 +1431,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.CodeTextVisible_zm)
+            else if (e.Property == Properties.CodeTextVisible)
             {
                 if ((barTextData_pm.CodeTextVisible != (bool)e.NewValue))
                 {
@@ -1452,7 +1452,7 @@ namespace DataReports
             // obtaDexBarcode.UPCSupplement announces its change under the CodeTextAlignment key
             // with the BarUPC type (there is no UPCSupplement key); a CodeTextAlignment change comes
             // with the BarText type and never reaches here.
-            if (e.Property == Properties_zm.CodeTextAlignment_zm)
+            if (e.Property == Properties.CodeTextAlignment)
             {
                 if ((barUPCData_pm.UPC != (DataReports.Barcodes.UPCSupplement)e.NewValue))
                 {
@@ -1466,7 +1466,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.UPCText_zm)
+            else if (e.Property == Properties.UPCText)
             {
                 if ((barUPCData_pm.UPCText != (string)e.NewValue))
                 {
@@ -1480,7 +1480,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.UPCLeftPad_zm)
+            else if (e.Property == Properties.UPCLeftPad)
             {
                 if ((barUPCData_pm.UPCLeftPad != (float)e.NewValue))
                 {
@@ -1502,7 +1502,7 @@ namespace DataReports
         /// </summary>
         private static void SetMarginChanged_pm(ref MarginChanged marginChanged_pm, PropertyChangedArgs e, MarginData marginData_pm)
         {
-            if (e.Property == Properties_zm.Top_zm)
+            if (e.Property == Properties.Top)
             {
                 if ((marginData_pm.Top != (float)e.NewValue))
                 {
@@ -1516,7 +1516,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Bottom_zm)
+            else if (e.Property == Properties.Bottom)
             {
                 if ((marginData_pm.Bottom != (float)e.NewValue))
                 {
@@ -1530,7 +1530,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Right_zm)
+            else if (e.Property == Properties.Right)
             {
                 if ((marginData_pm.Right != (float)e.NewValue))
                 {
@@ -1544,7 +1544,7 @@ namespace DataReports
                     }
                 }
             }
-            else if (e.Property == Properties_zm.Left_zm)
+            else if (e.Property == Properties.Left)
             {
                 if ((marginData_pm.Left != (float)e.NewValue))
                 {

@@ -18,11 +18,11 @@ namespace DataReports
     {
         public obtaDexChart()
         {
-            _chartImage_pm = null;
+            _chartImage = null;
             // Png here is the default that ShouldSerializeImageFormat compares against, so the two
             // must change together.
-            _imagFormat_pm = ImageFormat.Png;
-            _Type_zm = ControlType.Chart;
+            _imagFormat = ImageFormat.Png;
+            _Type = ControlType.Chart;
         }
 
         /// <summary>
@@ -32,13 +32,13 @@ namespace DataReports
         public obtaDexChart(string name)
             : this()
         {
-            this._Name_zm = name;
+            this._Name = name;
         }
 
-        Image _chartImage_pm = null;
-        ImageFormat _imagFormat_pm = null;
-        ChartEx _chart_pm = null;
-        obtaDexField _Field_pm = null;
+        Image _chartImage = null;
+        ImageFormat _imagFormat = null;
+        ChartEx _chart = null;
+        obtaDexField _Field = null;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [EditorBrowsableAttribute(EditorBrowsableState.Never)]
@@ -47,7 +47,7 @@ namespace DataReports
         {
             set
             {
-                _Field_pm = value;
+                _Field = value;
             }
         }
 
@@ -57,26 +57,26 @@ namespace DataReports
         {
             get
             {
-                return _chart_pm;
+                return _chart;
             }
             set
             {
-                _chart_pm = value;
+                _chart = value;
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Chart-Design")]
         [Description("Sets or Gets the Chart ImageFromat")]
         public ImageFormat ImageFormat
         {
             get
             {
-                return _imagFormat_pm;
+                return _imagFormat;
             }
             set
             {
-                _imagFormat_pm = value;
+                _imagFormat = value;
             }
         }
 
@@ -92,14 +92,14 @@ namespace DataReports
         {
             get
             {
-                return _chartImage_pm;
+                return _chartImage;
             }
         }
 
-        public override void OnPaint_zm(object sender, PaintEventArgs e)
+        public override void OnPaint(object sender, PaintEventArgs e)
         {
             // Without a chart nothing is painted, not even the base element or its border.
-            if (_chart_pm == null) return;
+            if (_chart == null) return;
 
             Graphics g = e.Graphics;
             Region oldClip = g.Clip;
@@ -111,12 +111,12 @@ namespace DataReports
                 // The chart is resized on every paint. A 200 by 100 element at Left 10, Top 20
                 // yields a 200 by 100 image drawn with its corner at (10, 20) and clipped to that
                 // rectangle.
-                _chart_pm.Top = 0;
-                _chart_pm.Left = 0;
-                _chart_pm.Width = (int)this.Width;
-                _chart_pm.Height = (int)this.Height;
+                _chart.Top = 0;
+                _chart.Left = 0;
+                _chart.Width = (int)this.Width;
+                _chart.Height = (int)this.Height;
                 stream = new MemoryStream();
-                _chart_pm.SaveImage(stream, _imagFormat_pm);
+                _chart.SaveImage(stream, _imagFormat);
 
                 currentImage = Image.FromStream(stream);
                 g.Clip = new Region(new Rectangle((int)this.Left, (int)this.Top, (int)this.Width, (int)this.Height));
@@ -137,8 +137,8 @@ namespace DataReports
                     stream.Dispose();
                 }
             }
-            base.OnPaint_zm(sender, e);
-            _Border_zm.Render(g, this.Bounds);
+            base.OnPaint(sender, e);
+            _Border.Render(g, this.Bounds);
         }
         /// <summary>
         /// Any failure, including a null chart, leaves ChartImage null instead of throwing.
@@ -150,22 +150,22 @@ namespace DataReports
                     {
                         using (Graphics graphics = Helper.CreateGraphics ())
                         {
-                               _chart_pm.Top = 0;
-                               _chart_pm.Left = 0;
+                               _chart.Top = 0;
+                               _chart.Left = 0;
                                // With isInch true, a width of 2 becomes 192 pixels; otherwise the
                                // value is used as pixels unchanged.
-                               _chart_pm.Width = (int)(this.Width * (isInch?96.0f:1.0f));
-                               _chart_pm.Height = (int)(this.Height*(isInch ? 96.0f : 1.0f));
+                               _chart.Width = (int)(this.Width * (isInch?96.0f:1.0f));
+                               _chart.Height = (int)(this.Height*(isInch ? 96.0f : 1.0f));
                                 strem = new MemoryStream();
-                               _chart_pm.SaveImage(strem, _imagFormat_pm);
+                               _chart.SaveImage(strem, _imagFormat);
                                // The stream stays open on success because an Image from
                                // Image.FromStream needs its stream for its lifetime.
-                               _chartImage_pm= Image.FromStream(strem);
+                               _chartImage= Image.FromStream(strem);
                         }
                     }
                     catch
                     {
-                        _chartImage_pm = null;
+                        _chartImage = null;
                         if (strem != null)
                         {
                             strem.Dispose();

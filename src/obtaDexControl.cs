@@ -1,6 +1,6 @@
 /*
  * Base of every report control. Positions and sizes are kept in pixels at 96 per inch while a
- * layout is designed; ConvertToInch_zm turns them into inches once, before the report is laid out.
+ * layout is designed; ConvertToInch turns them into inches once, before the report is laid out.
  * Setters of the bound properties record a change notice (PropertyChangedEvent.SetValue) and raise
  * OnPropertyChanged, so a change made while the report runs reaches the generated page fields.
  */
@@ -15,23 +15,23 @@ namespace DataReports
     [ToolboxItem(false)]
     public abstract class obtaDexControl : Component
     {
-        protected string _Name_zm;
-        protected ControlType _Type_zm;
-        protected Border _Border_zm = new Border();
+        protected string _Name;
+        protected ControlType _Type;
+        protected Border _Border = new Border();
         protected bool isInch = false;
         internal List<Bookmark> bookmarks;
         internal event PropertyChanged OnPropertyChanged;
 
-        private int _index_pm;
-        private Section _parent_pm;
-        private bool _visible_pm = true;
-        private string _dataField_pm;
-        private float _left_pm;
-        private float _top_pm;
-        private float _width_pm = 100f;
-        private float _height_pm = 20f;
+        private int _index;
+        private Section _parent;
+        private bool _visible = true;
+        private string _dataField;
+        private float _left;
+        private float _top;
+        private float _width = 100f;
+        private float _height = 20f;
 
-        protected internal void RaiseOnPropertyChanged_zm(object sender)
+        protected internal void RaiseOnPropertyChanged(object sender)
         {
             PropertyChangedEvent.Invoke(sender, OnPropertyChanged);
         }
@@ -39,8 +39,8 @@ namespace DataReports
         [Browsable(false)]
         public int Index
         {
-            get { return _index_pm; }
-            set { _index_pm = value; }
+            get { return _index; }
+            set { _index = value; }
         }
 
         /// <summary>
@@ -49,29 +49,29 @@ namespace DataReports
         [Browsable(false)]
         public string Name
         {
-            get { return (Site != null) ? Site.Name : _Name_zm; }
+            get { return (Site != null) ? Site.Name : _Name; }
         }
 
         [Browsable(false)]
         public ControlType Type
         {
-            get { return _Type_zm; }
+            get { return _Type; }
         }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public Section Parent
         {
-            get { return _parent_pm; }
-            set { _parent_pm = value; }
+            get { return _parent; }
+            set { _parent = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control is printed")]
         [DefaultValue(true)]
         public bool Visible
         {
-            get { return _visible_pm; }
-            set { _visible_pm = value; }
+            get { return _visible; }
+            set { _visible = value; }
         }
 
         [Browsable(false)]
@@ -86,163 +86,163 @@ namespace DataReports
             get { return false; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Hidden_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public virtual Border Border
         {
-            get { return _Border_zm; }
-            set { _Border_zm = value; }
+            get { return _Border; }
+            set { _Border = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the top border")]
         public virtual Color BorderTopColor
         {
-            get { return _Border_zm.BorderTopColor; }
-            set { _Border_zm.BorderTopColor = value; }
+            get { return _Border.BorderTopColor; }
+            set { _Border.BorderTopColor = value; }
         }
         public bool ShouldSerializeBorderTopColor() { return BorderTopColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the top border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderTopStyle
         {
-            get { return _Border_zm.BorderTopStyle; }
-            set { _Border_zm.BorderTopStyle = value; }
+            get { return _Border.BorderTopStyle; }
+            set { _Border.BorderTopStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the bottom border")]
         public virtual Color BorderBottomColor
         {
-            get { return _Border_zm.BorderBottomColor; }
-            set { _Border_zm.BorderBottomColor = value; }
+            get { return _Border.BorderBottomColor; }
+            set { _Border.BorderBottomColor = value; }
         }
         public bool ShouldSerializeBorderBottomColor() { return BorderBottomColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the bottom border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderBottomStyle
         {
-            get { return _Border_zm.BorderBottomStyle; }
-            set { _Border_zm.BorderBottomStyle = value; }
+            get { return _Border.BorderBottomStyle; }
+            set { _Border.BorderBottomStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the left border")]
         public virtual Color BorderLeftColor
         {
-            get { return _Border_zm.BorderLeftColor; }
-            set { _Border_zm.BorderLeftColor = value; }
+            get { return _Border.BorderLeftColor; }
+            set { _Border.BorderLeftColor = value; }
         }
         public bool ShouldSerializeBorderLeftColor() { return BorderLeftColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the left border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderLeftStyle
         {
-            get { return _Border_zm.BorderLeftStyle; }
-            set { _Border_zm.BorderLeftStyle = value; }
+            get { return _Border.BorderLeftStyle; }
+            set { _Border.BorderLeftStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the right border")]
         public virtual Color BorderRightColor
         {
-            get { return _Border_zm.BorderRightColor; }
-            set { _Border_zm.BorderRightColor = value; }
+            get { return _Border.BorderRightColor; }
+            set { _Border.BorderRightColor = value; }
         }
         public bool ShouldSerializeBorderRightColor() { return BorderRightColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the right border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderRightStyle
         {
-            get { return _Border_zm.BorderRightStyle; }
-            set { _Border_zm.BorderRightStyle = value; }
+            get { return _Border.BorderRightStyle; }
+            set { _Border.BorderRightStyle = value; }
         }
 
         /// <summary>
         /// The name of the data column or field whose value the control shows.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates the data field bound to the control")]
         [Editor(typeof(UITypeEditorDataField_zm), typeof(UITypeEditor))]
         [DefaultValue(null)]
         public virtual string DataField
         {
-            get { return _dataField_pm; }
-            set { _dataField_pm = value; }
+            get { return _dataField; }
+            set { _dataField = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the top of the control")]
         public virtual float Top
         {
-            get { return _top_pm; }
+            get { return _top; }
             set
             {
-                if (_top_pm != value)
+                if (_top != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.Top_zm, PropertyChangeType.Bound, _top_pm, value);
-                    _top_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.Top, PropertyChangeType.Bound, _top, value);
+                    _top = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the left of the control")]
         public virtual float Left
         {
-            get { return _left_pm; }
+            get { return _left; }
             set
             {
-                if (_left_pm != value)
+                if (_left != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.Left_zm, PropertyChangeType.Bound, _left_pm, value);
-                    _left_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.Left, PropertyChangeType.Bound, _left, value);
+                    _left = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the width of the control")]
         public virtual float Width
         {
-            get { return _width_pm; }
+            get { return _width; }
             set
             {
-                if (_width_pm != value)
+                if (_width != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.Width_zm, PropertyChangeType.Bound, _width_pm, value);
-                    _width_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.Width, PropertyChangeType.Bound, _width, value);
+                    _width = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit_zm))]
         [Category("Layout"), Description("Indicates the height of the control")]
         public virtual float Height
         {
-            get { return _height_pm; }
+            get { return _height; }
             set
             {
-                if (_height_pm != value)
+                if (_height != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.Height_zm, PropertyChangeType.Bound, _height_pm, value);
-                    _height_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.Height, PropertyChangeType.Bound, _height, value);
+                    _height = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -250,14 +250,14 @@ namespace DataReports
         /// <summary>
         /// Turns the pixel bounds into inches; a second call changes nothing.
         /// </summary>
-        public virtual void ConvertToInch_zm()
+        public virtual void ConvertToInch()
         {
             if (!isInch)
             {
-                _left_pm /= 96f;
-                _top_pm /= 96f;
-                _width_pm /= 96f;
-                _height_pm /= 96f;
+                _left /= 96f;
+                _top /= 96f;
+                _width /= 96f;
+                _height /= 96f;
                 isInch = true;
             }
         }
@@ -266,7 +266,7 @@ namespace DataReports
         /// Designer paint hook: the base has nothing of its own to draw; a control that draws its
         /// content at design time overrides it.
         /// </summary>
-        public virtual void OnPaint_zm(object sender, PaintEventArgs e)
+        public virtual void OnPaint(object sender, PaintEventArgs e)
         {
         }
     }

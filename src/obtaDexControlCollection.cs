@@ -13,14 +13,14 @@ namespace DataReports
   public class obtaDexControlCollection: IList
   {
     /// <summary>
-    /// Backing store whose order is the numbering that UpdateIndex_pm restores after each insert or
+    /// Backing store whose order is the numbering that UpdateIndex restores after each insert or
     /// removal.
     /// </summary>
-    private ArrayList _al_pm;
+    private ArrayList _al;
 
     public obtaDexControlCollection()
     {
-      _al_pm = new ArrayList();
+      _al = new ArrayList();
     }
     
     public event CollectionChange Inserted;
@@ -31,13 +31,13 @@ namespace DataReports
     {
       get
       {
-        return (obtaDexControl)_al_pm[index];
+        return (obtaDexControl)_al[index];
       }
       set
       {
         // Replacing a slot stamps the new control with that position but raises no event, and the
         // replaced control keeps its old Index.
-        _al_pm[index] = value;
+        _al[index] = value;
         value.Index = index;
       }
     }
@@ -47,7 +47,7 @@ namespace DataReports
       get
       {
         obtaDexControl u;
-        foreach (object o in _al_pm)
+        foreach (object o in _al)
         {
           u = (obtaDexControl)o;
           // Matching ignores case and the first match wins; no match gives null.
@@ -62,13 +62,13 @@ namespace DataReports
 
     public int IndexOf(obtaDexControl value)
     {
-      return _al_pm.IndexOf(value);
+      return _al.IndexOf(value);
     }
 
     public int IndexOf(string name)
     {
       int index = 0;
-      foreach (object o in _al_pm)
+      foreach (object o in _al)
       {
         if (String.Compare(((obtaDexControl)o).Name, name, true) == 0)
         {
@@ -87,9 +87,9 @@ namespace DataReports
       {
         return  -1;
       }
-      int index = _al_pm.Count;
+      int index = _al.Count;
       value.Index = index;
-      _al_pm.Add(value);
+      _al.Add(value);
       if(Inserted != null)
       {
         Inserted(index,value);
@@ -115,15 +115,15 @@ namespace DataReports
     {
       // An index equal to Count is rejected, so appending must go through Add. Invalid input
       // returns with no change and no event.
-      if ((value == null) || value.IsCrossSectionControl || index <0 || index >=_al_pm.Count)
+      if ((value == null) || value.IsCrossSectionControl || index <0 || index >=_al.Count)
       {
         return;
       }
 
       value.Index = index;
-      _al_pm.Insert(index, value);
+      _al.Insert(index, value);
       // Renumbers the shifted tail: inserting X at 1 into A,B,C gives A,X,B,C with Index 0,1,2,3.
-      UpdateIndex_pm(index);
+      UpdateIndex(index);
       if(Inserted != null)
       {
         Inserted(index,value);
@@ -132,10 +132,10 @@ namespace DataReports
 
     public void RemoveAt(int index)
     {
-      obtaDexControl value = (obtaDexControl)_al_pm[index];
-      _al_pm.RemoveAt(index);
+      obtaDexControl value = (obtaDexControl)_al[index];
+      _al.RemoveAt(index);
       // Closes the gap, so each later control's Index drops by one.
-      UpdateIndex_pm(index);
+      UpdateIndex(index);
       if(Removed != null)
       {
         Removed(index,value);
@@ -144,38 +144,38 @@ namespace DataReports
 
     public void Remove(obtaDexControl value)
     {
-      int index = _al_pm.IndexOf(value);
+      int index = _al.IndexOf(value);
       if (index < 0)
       {
         return;
       }
-      _al_pm.RemoveAt(index);
-      UpdateIndex_pm(index);
+      _al.RemoveAt(index);
+      UpdateIndex(index);
       if (Removed != null)
       {
         Removed(index, value);
       }
     }
     /// <summary>
-    /// Only positions from index_pm to the end are rewritten; earlier ones already match.
+    /// Only positions from index to the end are rewritten; earlier ones already match.
     /// </summary>
-    private void UpdateIndex_pm(int index_pm)
+    private void UpdateIndex(int index)
     {
-      for (int i = index_pm; i < _al_pm.Count; i++)
+      for (int i = index; i < _al.Count; i++)
       {
-        ((obtaDexControl)_al_pm[i]).Index = i;
+        ((obtaDexControl)_al[i]).Index = i;
       }
     }
 
     public IEnumerator GetEnumerator()
     {
-      return _al_pm.GetEnumerator();
+      return _al.GetEnumerator();
     }
 
     public void Clear()
     {
       // Empties the list without raising Removed.
-      _al_pm.Clear();
+      _al.Clear();
     }
 
     #region  IList Members
@@ -205,7 +205,7 @@ namespace DataReports
 
     bool IList.Contains(object value)
     {
-      return _al_pm.Contains(value);
+      return _al.Contains(value);
     }
 
     void IList.Clear()
@@ -215,7 +215,7 @@ namespace DataReports
 
     int IList.IndexOf(object value)
     {
-      return _al_pm.IndexOf(value);
+      return _al.IndexOf(value);
     }
 
     int IList.Add(object value)
@@ -241,7 +241,7 @@ namespace DataReports
     {
       get
       {
-        return _al_pm[index];
+        return _al[index];
       }
       set
       {
@@ -250,7 +250,7 @@ namespace DataReports
           throw new ArgumentException("value");
         }
         
-        _al_pm[index] = value;
+        _al[index] = value;
         ((obtaDexControl)value).Index = index;
       }
     }
@@ -265,7 +265,7 @@ namespace DataReports
 
     public void CopyTo(Array array, int index)
     {
-      _al_pm.CopyTo(array, index);
+      _al.CopyTo(array, index);
     }
 
     bool System.Collections.ICollection.IsSynchronized
@@ -280,7 +280,7 @@ namespace DataReports
     {
       get
       {
-        return _al_pm.Count;
+        return _al.Count;
       }
     }
 
@@ -297,7 +297,7 @@ namespace DataReports
 
     public void SortByIndex()
     {
-      _al_pm.Sort(new SortIndex_pm());
+      _al.Sort(new SortIndex_pm());
     }
 
     /// <summary>
@@ -309,10 +309,10 @@ namespace DataReports
       obtaDexControl ctrl;
       int Index = 0;
 
-      int size = _al_pm.Count;
+      int size = _al.Count;
       for (int i = 0; i < size; i++)
       {
-        ctrl = (obtaDexControl)_al_pm[i];
+        ctrl = (obtaDexControl)_al[i];
         if (ctrl.Type == ControlType.PageBreak)
 			  {
 				  continue;
@@ -331,13 +331,13 @@ namespace DataReports
     /// </summary>
     internal void SortByTop(out obtaDexControl[] controlList)
     {
-      controlList = new obtaDexControl[_al_pm.Count];
-      int size = _al_pm.Count;
+      controlList = new obtaDexControl[_al.Count];
+      int size = _al.Count;
       int Index = 0;
       obtaDexControl crtl;
       for (int i = 0; i < size; i++)
       {
-        crtl = (obtaDexControl)_al_pm[i];
+        crtl = (obtaDexControl)_al[i];
         controlList[i] = crtl;
         if(crtl.Type == ControlType.PageBreak || crtl.IsCrossSectionControl)
         {
@@ -348,9 +348,9 @@ namespace DataReports
         Index++;
       }
 
-      Array.Sort(controlList, new SortTop_pm());
+      Array.Sort(controlList, new SortTop());
     }
-    private class SortTop_pm: IComparer
+    private class SortTop: IComparer
     {
       #region IComparer Members
 

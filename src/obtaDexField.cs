@@ -16,16 +16,16 @@ namespace DataReports{
 	//------------------------------------------------------------------------
 	public class obtaDexField{
 
-		private string			_name_pm			= null;
-		private object			_value_pm			= null;		
-		private int				_index_pm;
-		private TypeCode		_tc_pm;
-		private bool			_stored_pm			= false;
-		private DataStorage		_datastorage_pm		= null;
-		private object			_curDBValue_pm		= null;
-		private object			_preDBValue_pm		= null;
-		private bool			_movenext_pm		= false;
-		private bool			_isDBValue_pm;
+		private string			_name			= null;
+		private object			_value			= null;		
+		private int				_index;
+		private TypeCode		_tc;
+		private bool			_stored			= false;
+		private DataStorage		_datastorage		= null;
+		private object			_curDBValue		= null;
+		private object			_preDBValue		= null;
+		private bool			_movenext		= false;
+		private bool			_isDBValue;
 
 		/// <summary>
 		/// The source field whose CurrentDBValue is pulled in by Update; it stays null for fields
@@ -45,19 +45,19 @@ namespace DataReports{
 		/// Copies the column index, type code and database flag from the source field but not its
 		/// value; the value arrives only when Update runs.
 		/// </summary>
-		internal obtaDexField(string name_pm, obtaDexField dbField_pm):this(name_pm, dbField_pm._index_pm, dbField_pm._tc_pm, dbField_pm._isDBValue_pm){
+		internal obtaDexField(string name, obtaDexField dbField_pm):this(name, dbField_pm._index, dbField_pm._tc, dbField_pm._isDBValue){
 			this.dbField = dbField_pm;				
 		}
 
-		internal obtaDexField(string name_pm, int colIndex_pm, TypeCode typecode_pm, bool dbValue_pm){
+		internal obtaDexField(string name, int colIndex, TypeCode typecode, bool dbValue){
 			
-			this._name_pm		 = name_pm;
-			this._index_pm		 = colIndex_pm;
-			this._tc_pm			 = typecode_pm;
-			this._curDBValue_pm	 = null;
-			this._preDBValue_pm	 = null;
-			this._movenext_pm	 = false;
-			this._isDBValue_pm	 = dbValue_pm;
+			this._name		 = name;
+			this._index		 = colIndex;
+			this._tc			 = typecode;
+			this._curDBValue	 = null;
+			this._preDBValue	 = null;
+			this._movenext	 = false;
+			this._isDBValue	 = dbValue;
 		}
 
 		// PUBLIC PROPERTIES
@@ -65,14 +65,14 @@ namespace DataReports{
 		// Name
 		//--------------------------------------------------------------
 		public string Name{
-			get { return this._name_pm; }
+			get { return this._name; }
 		}
 
 		//--------------------------------------------------------------
 		// ColIndex
 		//--------------------------------------------------------------
 		public int ColIndex{
-			get { return this._index_pm; }
+			get { return this._index; }
 		}
 
 		//--------------------------------------------------------------
@@ -80,40 +80,40 @@ namespace DataReports{
 		//--------------------------------------------------------------
 		public object Value{
 
-			get { return this._value_pm; }
+			get { return this._value; }
 			
 			set {
-				this._value_pm=value;
+				this._value=value;
 
 				// Example: after MoveNext, setting 5 adds 5 to the storage, and setting 7 before
 				// the next MoveNext goes to Update instead, so the history keeps one entry per
 				// record.
-				if(this._stored_pm == true){
+				if(this._stored == true){
 					
-					if(this._movenext_pm == true){
-						this._datastorage_pm.Add(this._value_pm);
+					if(this._movenext == true){
+						this._datastorage.Add(this._value);
 					}
 					else{
-						this._datastorage_pm.Update(this._value_pm);
+						this._datastorage.Update(this._value);
 					}
 				}
 
 				// For computed fields the assigned value also counts as the database value, so
 				// MoveNext later moves it into PreviousDBValue.
-				if(this._isDBValue_pm == false){
-					this._curDBValue_pm = value;
+				if(this._isDBValue == false){
+					this._curDBValue = value;
 				}					
 				
 				// Clearing the flag routes any further assignment in the same record to Update
 				// instead of Add.
-				this._movenext_pm = false;
+				this._movenext = false;
 			}
 		}
 		//--------------------------------------------------------------
 		// Typecode
 		//--------------------------------------------------------------
 		public TypeCode Typecode{
-			get { return this._tc_pm; }
+			get { return this._tc; }
 		}
 		
 		// INTERNAL PROPERTIES				
@@ -122,14 +122,14 @@ namespace DataReports{
 		// Stored
 		//--------------------------------------------------------------
 		internal bool Stored{
-			get { return this._stored_pm; }
+			get { return this._stored; }
 			set {
-				this._stored_pm=value;
+				this._stored=value;
 
 				// The storage is created once with the field's type code; switching Stored off
 				// keeps it and its entries, and switching it back on reuses them.
-				if(this._stored_pm == true && this._datastorage_pm == null){
-					this._datastorage_pm = DataStorage.GetNew(this._tc_pm);
+				if(this._stored == true && this._datastorage == null){
+					this._datastorage = DataStorage.GetNew(this._tc);
 				}
 			}
 		}
@@ -139,9 +139,9 @@ namespace DataReports{
 		//--------------------------------------------------------------
 		internal object CurrentDBValue{
 
-			get { return this._curDBValue_pm; }
+			get { return this._curDBValue; }
 			set {
-				this._curDBValue_pm=value;
+				this._curDBValue=value;
 				// Runs the Value setter, so storing and MoveNext handling apply to database values
 				// too.
 				this.Value = value;				
@@ -152,27 +152,27 @@ namespace DataReports{
 		// PreviousDBValue
 		//--------------------------------------------------------------
 		internal object PreviousDBValue{
-			get { return this._preDBValue_pm; }			
+			get { return this._preDBValue; }			
 		}
 
 		//--------------------------------------------------------------
 		// IsDBValue
 		//--------------------------------------------------------------
 		internal bool IsDBValue{
-			get { return this._isDBValue_pm; }			
+			get { return this._isDBValue; }			
 		}
 
 		//------------------------------------------------------------------------
 		///	<summary>
 		///	used to set the prefix movenext mode
-		/// only way to set the postfix mode in call .Add method of _datastorage_pm
+		/// only way to set the postfix mode in call .Add method of _datastorage
 		///	</summary>
 		//------------------------------------------------------------------------
 		internal void MoveNext(){
 			// Example: MoveNext, set 10, MoveNext, set 20 gives PreviousDBValue 10, two stored
 			// entries, and a full Aggregate over indexes 0 to 1.
-			this._movenext_pm = true;
-			this._preDBValue_pm = this._curDBValue_pm;
+			this._movenext = true;
+			this._preDBValue = this._curDBValue;
 		}
 
 		//------------------------------------------------------------------------
@@ -180,10 +180,10 @@ namespace DataReports{
 		///	internal method to retrieve aggredate values...used in the udf class			
 		///	</summary>
 		//------------------------------------------------------------------------
-		internal object Aggregate(AggregateType summfx_pm){
-			if(this._stored_pm == true){
+		internal object Aggregate(AggregateType summfx){
+			if(this._stored == true){
 				// Covers every stored entry from 0 to Size - 1; returns null when storing is off.
-				return this._datastorage_pm.Aggregate(0, (this._datastorage_pm.Size - 1), summfx_pm);
+				return this._datastorage.Aggregate(0, (this._datastorage.Size - 1), summfx);
 			} else return null;
 		}
 
@@ -192,10 +192,10 @@ namespace DataReports{
 		///	internal method to retrieve aggregate values over a range of stored values
 		///	</summary>
 		//------------------------------------------------------------------------
-		internal object Aggregate(int index_pm, int endIndex_pm, AggregateType summfx_pm){
-			if(this._stored_pm == true){
+		internal object Aggregate(int index, int endIndex, AggregateType summfx){
+			if(this._stored == true){
 				// The indexes are passed to the storage without checks.
-				return this._datastorage_pm.Aggregate(index_pm, endIndex_pm, summfx_pm);
+				return this._datastorage.Aggregate(index, endIndex, summfx);
 			} else return null;
 		}
 		
@@ -220,13 +220,13 @@ namespace DataReports{
 		internal void Reset(){
 			// Only the value and the MoveNext flag are cleared; the current and previous database
 			// values are kept.
-			this._value_pm		= null;
-			this._movenext_pm	= false;
+			this._value		= null;
+			this._movenext	= false;
 			
 			//the data storage object
-			if(this._stored_pm == true){
+			if(this._stored == true){
 				// Storage that is kept while Stored is off is not reset here.
-				this._datastorage_pm.Reset();
+				this._datastorage.Reset();
 			}
 		}
 	}

@@ -737,7 +737,7 @@ namespace DataReports
         /// whose horizontal edges depend on vertex_pm: Both draws the full box, Top or Bottom draws
         /// only that edge plus the sides, and any other value draws only the two sides.
         /// </summary>
-        public static void RenderCrossSectionControl_zm(ref Graphics g_pm, ControlType cType_pm, RectangleF bound_pm, Color backcolor_pm, Color linecolor_pm, LineStyle linestyle_pm, float lineweight_pm, CrossSectionVertex_zm vertex_pm)
+        public static void RenderCrossSectionControl_zm(ref Graphics g_pm, ControlType cType_pm, RectangleF bound_pm, Color backcolor_pm, Color linecolor_pm, LineStyle linestyle_pm, float lineweight_pm, CrossSectionVertex vertex_pm)
         {
             using (Pen p = new Pen(linecolor_pm, GetLineWidth_pm(ref g_pm, lineweight_pm)))
             {
@@ -757,16 +757,16 @@ namespace DataReports
                         }
                     }
 
-                    if (vertex_pm == CrossSectionVertex_zm.Both)
+                    if (vertex_pm == CrossSectionVertex.Both)
                     {
                         g_pm.DrawRectangle(p, bound_pm.X, bound_pm.Y, bound_pm.Width, bound_pm.Height);
                     }
-                    else if (vertex_pm == CrossSectionVertex_zm.Top)
+                    else if (vertex_pm == CrossSectionVertex.Top)
                     {
                         PointF[] pts = { new PointF(bound_pm.X, bound_pm.Bottom), new PointF(bound_pm.X, bound_pm.Y), new PointF(bound_pm.Right, bound_pm.Y), new PointF(bound_pm.Right, bound_pm.Bottom) };
                         g_pm.DrawLines(p, pts);
                     }
-                    else if (vertex_pm == CrossSectionVertex_zm.Bottom)
+                    else if (vertex_pm == CrossSectionVertex.Bottom)
                     {
                         PointF[] pts = { new PointF(bound_pm.X, bound_pm.Y), new PointF(bound_pm.X, bound_pm.Bottom), new PointF(bound_pm.Right, bound_pm.Bottom), new PointF(bound_pm.Right, bound_pm.Y) };
                         g_pm.DrawLines(p, pts);

@@ -11,48 +11,48 @@ namespace DataReports
     [ToolboxItemFilter("DataReports", ToolboxItemFilterType.Require)]
     public class obtaDexLabel : obtaDexControl
     {
-        private string _text_pm = string.Empty;
-        private Font _textFont_pm = new Font("Arial", 10f);
-        private Color _foreColor_pm = Color.Black;
-        private Color _backColor_pm = Color.Transparent;
-        private ContentAlignment _textAlign_pm = ContentAlignment.TopLeft;
-        private bool _wordWrap_pm = true;
-        private bool _rightToLeft_pm = false;
-        private Angle _angle_pm = Angle.Angle0;
+        private string _text = string.Empty;
+        private Font _textFont = new Font("Arial", 10f);
+        private Color _foreColor = Color.Black;
+        private Color _backColor = Color.Transparent;
+        private ContentAlignment _textAlign = ContentAlignment.TopLeft;
+        private bool _wordWrap = true;
+        private bool _rightToLeft = false;
+        private Angle _angle = Angle.Angle0;
 
         public obtaDexLabel()
             : base()
         {
-            _Type_zm = ControlType.Label;
+            _Type = ControlType.Label;
         }
 
         public obtaDexLabel(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the text shown by the label")]
         [DefaultValue("")]
         public string Text
         {
-            get { return _text_pm; }
-            set { _text_pm = value; }
+            get { return _text; }
+            set { _text = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the font of the text")]
         public Font TextFont
         {
-            get { return _textFont_pm; }
+            get { return _textFont; }
             set
             {
-                if (_textFont_pm != value)
+                if (_textFont != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.TextFont_zm, PropertyChangeType.TextFormat, _textFont_pm, value);
-                    _textFont_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.TextFont, PropertyChangeType.TextFormat, _textFont, value);
+                    _textFont = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -62,101 +62,101 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeTextFont()
         {
-            return !(_textFont_pm.Name == "Arial" && _textFont_pm.Size == 10f && _textFont_pm.Style == FontStyle.Regular && _textFont_pm.Unit == GraphicsUnit.Point);
+            return !(_textFont.Name == "Arial" && _textFont.Size == 10f && _textFont.Style == FontStyle.Regular && _textFont.Unit == GraphicsUnit.Point);
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
-            get { return _foreColor_pm; }
+            get { return _foreColor; }
             set
             {
-                if (_foreColor_pm != value)
+                if (_foreColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.ForeColor_zm, PropertyChangeType.Color, _foreColor_pm, value);
-                    _foreColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.ForeColor, PropertyChangeType.Color, _foreColor, value);
+                    _foreColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeForeColor() { return _foreColor_pm != Color.Black; }
+        public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
+            get { return _backColor; }
             set
             {
-                if (_backColor_pm != value)
+                if (_backColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Color, _backColor_pm, value);
-                    _backColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Color, _backColor, value);
+                    _backColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.Transparent; }
+        public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the alignment of the text in the control")]
         [DefaultValue(ContentAlignment.TopLeft)]
         public ContentAlignment TextAlign
         {
-            get { return _textAlign_pm; }
+            get { return _textAlign; }
             set
             {
-                if (_textAlign_pm != value)
+                if (_textAlign != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.TextAlign_zm, PropertyChangeType.TextFormat, _textAlign_pm, value);
-                    _textAlign_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.TextAlign, PropertyChangeType.TextFormat, _textAlign, value);
+                    _textAlign = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text wraps at the right edge of the control")]
         [DefaultValue(true)]
         public bool WordWrap
         {
-            get { return _wordWrap_pm; }
+            get { return _wordWrap; }
             set
             {
-                if (_wordWrap_pm != value)
+                if (_wordWrap != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.WordWrap_zm, PropertyChangeType.TextFormat, _wordWrap_pm, value);
-                    _wordWrap_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.WordWrap, PropertyChangeType.TextFormat, _wordWrap, value);
+                    _wordWrap = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is written from right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
         {
-            get { return _rightToLeft_pm; }
+            get { return _rightToLeft; }
             set
             {
-                if (_rightToLeft_pm != value)
+                if (_rightToLeft != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.RightToLeft_zm, PropertyChangeType.TextFormat, _rightToLeft_pm, value);
-                    _rightToLeft_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.RightToLeft, PropertyChangeType.TextFormat, _rightToLeft, value);
+                    _rightToLeft = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rotation of the text")]
         [DefaultValue(Angle.Angle0)]
         public Angle Angle
         {
-            get { return _angle_pm; }
-            set { _angle_pm = value; }
+            get { return _angle; }
+            set { _angle = value; }
         }
     }
 }

@@ -8,30 +8,30 @@ namespace DataReports
 {
     public class obtaDexPageBreak : obtaDexControl
     {
-        private bool _enabled_pm = true;
+        private bool _enabled = true;
 
         public obtaDexPageBreak()
             : base()
         {
-            _Type_zm = ControlType.PageBreak;
+            _Type = ControlType.PageBreak;
         }
 
         public obtaDexPageBreak(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
         /// <summary>
         /// When false the control is laid out like any other and no page is started at its top.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether a new page starts at the top of the control")]
         [DefaultValue(true)]
         public bool Enabled
         {
-            get { return _enabled_pm; }
-            set { _enabled_pm = value; }
+            get { return _enabled; }
+            set { _enabled = value; }
         }
     }
 }

@@ -14,23 +14,23 @@ namespace DataReports
     [ToolboxItemFilter("DataReports", ToolboxItemFilterType.Require)]
     public class obtaDexPicture : obtaDexControl
     {
-        private Image _image_pm = null;
-        private string _imageFile_pm = null;
-        private PictureAlignment _pictureAlignment_pm = PictureAlignment.TopLeft;
-        private SizeMode _sizeMode_pm = SizeMode.Clip;
-        private Color _backColor_pm = Color.Transparent;
-        private obtaDexField _field_pm = null;
+        private Image _image = null;
+        private string _imageFile = null;
+        private PictureAlignment _pictureAlignment = PictureAlignment.TopLeft;
+        private SizeMode _sizeMode = SizeMode.Clip;
+        private Color _backColor = Color.Transparent;
+        private obtaDexField _field = null;
 
         public obtaDexPicture()
             : base()
         {
-            _Type_zm = ControlType.Picture;
+            _Type = ControlType.Picture;
         }
 
         public obtaDexPicture(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
         /// <summary>
@@ -40,98 +40,98 @@ namespace DataReports
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public obtaDexField Field
         {
-            get { return _field_pm; }
-            set { _field_pm = value; }
+            get { return _field; }
+            set { _field = value; }
         }
 
         /// <summary>
         /// While bound, the picture decoded from the field's current value (a byte[] or an Image;
         /// null when the value is neither or cannot be decoded); otherwise the image set here.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterImage_zm))]
         [Category("Appearance"), Description("Indicates the image shown by the control")]
         public Image Image
         {
             get
             {
-                if (_field_pm != null)
+                if (_field != null)
                 {
-                    object value = _field_pm.Value;
+                    object value = _field.Value;
                     if (value is byte[])
                     {
                         return obtaDexGraphics_zm.ImageFromBytes_zm((byte[])value);
                     }
                     return value as Image;
                 }
-                return _image_pm;
+                return _image;
             }
-            set { _image_pm = value; }
+            set { _image = value; }
         }
-        public bool ShouldSerializeImage() { return _image_pm != null; }
+        public bool ShouldSerializeImage() { return _image != null; }
 
         /// <summary>
         /// Path of an image file drawn when the control has no image of its own.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the file the image is loaded from when no image is set")]
         [DefaultValue(null)]
         public string ImageFile
         {
-            get { return _imageFile_pm; }
-            set { _imageFile_pm = value; }
+            get { return _imageFile; }
+            set { _imageFile = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates where a clipped image is placed in the control")]
         [DefaultValue(PictureAlignment.TopLeft)]
         public PictureAlignment PictureAlignment
         {
-            get { return _pictureAlignment_pm; }
+            get { return _pictureAlignment; }
             set
             {
-                if (_pictureAlignment_pm != value)
+                if (_pictureAlignment != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.PictureAlignment_zm, PropertyChangeType.Image, _pictureAlignment_pm, value);
-                    _pictureAlignment_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.PictureAlignment, PropertyChangeType.Image, _pictureAlignment, value);
+                    _pictureAlignment = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the image is clipped, stretched or zoomed to the control")]
         [DefaultValue(SizeMode.Clip)]
         public SizeMode SizeMode
         {
-            get { return _sizeMode_pm; }
+            get { return _sizeMode; }
             set
             {
-                if (_sizeMode_pm != value)
+                if (_sizeMode != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.SizeMode_zm, PropertyChangeType.Image, _sizeMode_pm, value);
-                    _sizeMode_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.SizeMode, PropertyChangeType.Image, _sizeMode, value);
+                    _sizeMode = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
+            get { return _backColor; }
             set
             {
-                if (_backColor_pm != value)
+                if (_backColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Image, _backColor_pm, value);
-                    _backColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Image, _backColor, value);
+                    _backColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.Transparent; }
+        public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
         /// <summary>
         /// Draws one picture field in bound (page units of g): fills backColor, loads image from
@@ -155,9 +155,9 @@ namespace DataReports
                 obtaDexGraphics_zm.DrawImageBox(g, bound, ref image, pictureAlignment, sizeMode);
             }
 
-            if (_Border_zm != null)
+            if (_Border != null)
             {
-                _Border_zm.Render(g, bound);
+                _Border.Render(g, bound);
             }
         }
     }

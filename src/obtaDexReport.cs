@@ -70,52 +70,52 @@ namespace DataReports
         /// Created once here. The WaterMark property has no setter and is marked for content
         /// serialization, so the designer persists the settings inside this same instance.
         /// </summary>
-        private WaterMark _waterMark_pm = new WaterMark();
-        private string _Version_pm;
-        private float _ReportWidth_pm;
-        private bool _IsDirty_pm;
-        private long _MaxPages_pm;
-        private obtaDexReport _ParentReport_pm;
+        private WaterMark _waterMark = new WaterMark();
+        private string _Version;
+        private float _ReportWidth;
+        private bool _IsDirty;
+        private long _MaxPages;
+        private obtaDexReport _ParentReport;
         /// <summary>
         /// Left null until the Sections or CrossSectionControls getter first runs. The
-        /// embedded-resource LoadLayout overload replaces _Sections_pm with an empty collection
+        /// embedded-resource LoadLayout overload replaces _Sections with an empty collection
         /// before it deserializes.
         /// </summary>
-        private SectionCollection _Sections_pm;
-        private CrossSectionControlCollection _CrossSectionControls_pm;
-        private string _Script_pm;
-        private ScriptLanguage _Lang_pm;
-        private FieldsCollection _Fields_pm;
-        private DataAdapter _dataadapter_pm;
-        private object _datasource_pm;
-        private bool _EOF_pm;
+        private SectionCollection _Sections;
+        private CrossSectionControlCollection _CrossSectionControls;
+        private string _Script;
+        private ScriptLanguage _Lang;
+        private FieldsCollection _Fields;
+        private DataAdapter _dataadapter;
+        private object _datasource;
+        private bool _EOF;
         /// <summary>
-        /// _document_pm is built on demand by the Document property. _generated_pm records whether
+        /// _document is built on demand by the Document property. _generated records whether
         /// Document.Generate has run since the last load or save.
         /// </summary>
-        private Document _document_pm;
-        private bool _generated_pm;
+        private Document _document;
+        private bool _generated;
         /// <summary>
         /// Set only through the internal DataManager property. While it is null, both
         /// GetCurrentDBValue overloads return DBNull.Value.
         /// </summary>
-        private DataManager _dataManager_pm;
-        private object _tag_pm;
-        private string[] _scriptRefAssemblies_pm;
-        private string[] _scriptRefNameSpaces_pm;
+        private DataManager _dataManager;
+        private object _tag;
+        private string[] _scriptRefAssemblies;
+        private string[] _scriptRefNameSpaces;
         /// <summary>
         /// Margins, Orientation, PaperKind, PaperWidth, PaperHeight and ReportWidth all read and
         /// write through this object. Replacing it via PageSetting changes what every one of them
         /// reports.
         /// </summary>
-        protected DataReports.PageSettings pagesetting_zm;
+        protected DataReports.PageSettings pagesetting;
         internal FieldsCollection boundFields;
-        private string _clientDirectory_pm;
-        private bool _rightToLeftLayout_pm;
-        private ReportUnits _rptUnits_pm;
-        private bool _showGrid_pm;
-        private bool _showMargin_pm;
-        private bool _useRollPaper_pm ;
+        private string _clientDirectory;
+        private bool _rightToLeftLayout;
+        private ReportUnits _rptUnits;
+        private bool _showGrid;
+        private bool _showMargin;
+        private bool _useRollPaper ;
         /// <summary>
         /// Backing state for BookmarkTitle and BookmarkTemplates. The list is created once in the
         /// constructor and the property hands out that same instance, so callers add templates to
@@ -132,19 +132,19 @@ namespace DataReports
         /// </summary>
         public obtaDexReport()
         {
-            _Version_pm = "7.5.0.0";
-            pagesetting_zm = new DataReports.PageSettings();
-            _Lang_pm = DataReports.ScriptLanguage.CSharp;
-            _Fields_pm = new FieldsCollection();
+            _Version = "7.5.0.0";
+            pagesetting = new DataReports.PageSettings();
+            _Lang = DataReports.ScriptLanguage.CSharp;
+            _Fields = new FieldsCollection();
             boundFields = new FieldsCollection();
-            _EOF_pm = false;
-            _MaxPages_pm = 0;
-            _generated_pm = false;
-            _rightToLeftLayout_pm = false;
-            _rptUnits_pm = ReportUnits.Inch;
-            _showGrid_pm = true;
-            _showMargin_pm = false;
-            _useRollPaper_pm = false;
+            _EOF = false;
+            _MaxPages = 0;
+            _generated = false;
+            _rightToLeftLayout = false;
+            _rptUnits = ReportUnits.Inch;
+            _showGrid = true;
+            _showMargin = false;
+            _useRollPaper = false;
             bookmarkTitle = string.Empty;
             bookmarkTemplates = new List<Bookmark>();
             bookmarkIntialized = false;
@@ -523,9 +523,9 @@ namespace DataReports
             // be 0.
             get
             {
-                if (_document_pm != null)
+                if (_document != null)
                 {
-                    return _document_pm.Pages.Count;
+                    return _document.Pages.Count;
                 }
                 else
                 {
@@ -584,7 +584,7 @@ namespace DataReports
         [Category("Design"), Description("Indicates Version of Report")]
         public string Version
         {
-            get { return _Version_pm; }
+            get { return _Version; }
         }
 
         /// <summary>
@@ -593,8 +593,8 @@ namespace DataReports
         [Category("Design"), Description("Indicates Script Language Used by End-User-Designer Based Reports.")]
         public DataReports.ScriptLanguage ScriptLanguage
         {
-            get { return _Lang_pm; }
-            set { _Lang_pm = value; }
+            get { return _Lang; }
+            set { _Lang = value; }
         }
 
         /// <summary>
@@ -605,8 +605,8 @@ namespace DataReports
         Editor(typeof(DataReports.UITypeEditorList), typeof(UITypeEditor))]
         public string[] ScriptRefAssemblies
         {
-            get { return _scriptRefAssemblies_pm; }
-            set { _scriptRefAssemblies_pm = value; }
+            get { return _scriptRefAssemblies; }
+            set { _scriptRefAssemblies = value; }
         }
 
         /// <summary>
@@ -617,8 +617,8 @@ namespace DataReports
         Editor(typeof(DataReports.UITypeEditorList), typeof(UITypeEditor))]
         public string[] ScriptRefNameSpaces
         {
-            get { return _scriptRefNameSpaces_pm; }
-            set { _scriptRefNameSpaces_pm = value; }
+            get { return _scriptRefNameSpaces; }
+            set { _scriptRefNameSpaces = value; }
         }
 
         /// <summary>
@@ -630,11 +630,11 @@ namespace DataReports
         {
             get
             {
-                return _showGrid_pm;
+                return _showGrid;
             }
             set
             {
-                _showGrid_pm = value;
+                _showGrid = value;
             }
         }
 
@@ -648,11 +648,11 @@ namespace DataReports
         {
             get
             {
-                return _showMargin_pm;
+                return _showMargin;
             }
             set
             {
-                _showMargin_pm = value;
+                _showMargin = value;
             }
         }
 
@@ -664,11 +664,11 @@ namespace DataReports
         {
             get
             {
-                return _rptUnits_pm;
+                return _rptUnits;
             }
             set
             {
-                _rptUnits_pm = value;
+                _rptUnits = value;
             }
         }
         /// <summary>
@@ -685,11 +685,11 @@ namespace DataReports
         {
             get
             {
-                return _Script_pm;
+                return _Script;
             }
             set
             {
-                _Script_pm = value;
+                _Script = value;
             }
         }
 
@@ -726,7 +726,7 @@ namespace DataReports
             // so it is never persisted with the layout.
             get
             {
-                return pagesetting_zm.GetReportWidth();
+                return pagesetting.GetReportWidth();
             }
             set
             { }
@@ -734,21 +734,21 @@ namespace DataReports
         [Browsable(false)]
         public bool IsDirty
         {
-            get { return _IsDirty_pm; }
-            set { _IsDirty_pm = value; }
+            get { return _IsDirty; }
+            set { _IsDirty = value; }
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
         public bool EOF
         {
-            get { return _EOF_pm; }
-            set { _EOF_pm = value; }
+            get { return _EOF; }
+            set { _EOF = value; }
         }
         [Browsable(false)]
         public long MaxPages
         {
-            get { return _MaxPages_pm; }
-            set { _MaxPages_pm = value; }
+            get { return _MaxPages; }
+            set { _MaxPages = value; }
         }
 
         /// <summary>
@@ -760,14 +760,14 @@ namespace DataReports
         [Browsable(false)]
         public DataReports.PageSettings PageSetting
         {
-            get { return pagesetting_zm; }
-            set { pagesetting_zm = value; }
+            get { return pagesetting; }
+            set { pagesetting = value; }
         }
         [Browsable(false)]
         public obtaDexReport ParentReport
         {
-            get { return _ParentReport_pm; }
-            set { _ParentReport_pm = value; }
+            get { return _ParentReport; }
+            set { _ParentReport = value; }
         }
 
 
@@ -782,12 +782,12 @@ namespace DataReports
         {
             get
             {
-                if (_Sections_pm == null)
+                if (_Sections == null)
                 {
-                    _Sections_pm = new SectionCollection();
+                    _Sections = new SectionCollection();
                 }
 
-                return _Sections_pm;
+                return _Sections;
             }
         }
 
@@ -797,12 +797,12 @@ namespace DataReports
         {
             get
             {
-                if (_CrossSectionControls_pm == null)
+                if (_CrossSectionControls == null)
                 {
-                    _CrossSectionControls_pm = new CrossSectionControlCollection();
+                    _CrossSectionControls = new CrossSectionControlCollection();
                 }
 
-                return _CrossSectionControls_pm;
+                return _CrossSectionControls;
             }
         }
 
@@ -811,7 +811,7 @@ namespace DataReports
         [Browsable(false)]
         public FieldsCollection Fields
         {
-            get { return _Fields_pm; }
+            get { return _Fields; }
         }
 
         /// <summary>
@@ -823,16 +823,16 @@ namespace DataReports
         Description("")]
         public DataAdapter DataAdapter
         {
-            get { return _dataadapter_pm; }
+            get { return _dataadapter; }
             set
             {
-                if (_dataadapter_pm != value)
+                if (_dataadapter != value)
                 {
-                    _dataadapter_pm = value;
+                    _dataadapter = value;
 
                     if (dataSourceChanged != null)
                     {
-                        dataSourceChanged(this._dataadapter_pm, EventArgs.Empty);
+                        dataSourceChanged(this._dataadapter, EventArgs.Empty);
                     }
                 }
             }
@@ -848,16 +848,16 @@ namespace DataReports
         Description("")]
         public object DataSource
         {
-            get { return _datasource_pm; }
+            get { return _datasource; }
             set
             {
-                if (_datasource_pm != value)
+                if (_datasource != value)
                 {
-                    _datasource_pm = value;
+                    _datasource = value;
 
                     if (dataSourceChanged != null)
                     {
-                        dataSourceChanged(_datasource_pm, EventArgs.Empty);
+                        dataSourceChanged(_datasource, EventArgs.Empty);
                     }
                 }
             }
@@ -872,12 +872,12 @@ namespace DataReports
             // never replace it; they only clear the generated flag.
             get
             {
-                if (_document_pm == null)
+                if (_document == null)
                 {
-                    _document_pm = new Document(this);
+                    _document = new Document(this);
                 }
 
-                return _document_pm;
+                return _document;
             }
         }
 
@@ -886,11 +886,11 @@ namespace DataReports
         {
             get
             {
-                return _tag_pm;
+                return _tag;
             }
             set
             {
-                _tag_pm = value;
+                _tag = value;
             }
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -899,19 +899,19 @@ namespace DataReports
         {
             get
             {
-                return _clientDirectory_pm;
+                return _clientDirectory;
             }
             set
             {
-                _clientDirectory_pm = value;
+                _clientDirectory = value;
             }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         internal DataManager DataManager
         {
-            get { return _dataManager_pm; }
-            set { _dataManager_pm = value; }
+            get { return _dataManager; }
+            set { _dataManager = value; }
         }
 
         /// <summary>
@@ -921,7 +921,7 @@ namespace DataReports
         [Category("Appearance"), Description("")]
         public WaterMark WaterMark
         {
-            get { return _waterMark_pm; }
+            get { return _waterMark; }
         }
 
         /// <summary>
@@ -933,11 +933,11 @@ namespace DataReports
         {
             get
             {
-                return _rightToLeftLayout_pm;
+                return _rightToLeftLayout;
             }
             set
             {
-                _rightToLeftLayout_pm = value;
+                _rightToLeftLayout = value;
             }
         }
 
@@ -950,11 +950,11 @@ namespace DataReports
             // Both get and set go straight to the page settings object.
             get
             {
-                return pagesetting_zm.Margins;
+                return pagesetting.Margins;
             }
             set
             {
-                pagesetting_zm.Margins = value;
+                pagesetting.Margins = value;
             }
         }
 
@@ -975,11 +975,11 @@ namespace DataReports
         {
             get
             {
-                return pagesetting_zm.Orientation;
+                return pagesetting.Orientation;
             }
             set
             {
-                pagesetting_zm.Orientation = value;
+                pagesetting.Orientation = value;
             }
         }
 
@@ -997,11 +997,11 @@ namespace DataReports
         {
             get
             {
-                return pagesetting_zm.PaperHeight;
+                return pagesetting.PaperHeight;
             }
             set
             {
-                pagesetting_zm.PaperHeight = value;
+                pagesetting.PaperHeight = value;
             }
         }
 
@@ -1011,7 +1011,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializePaperHeight()
         {
-            return pagesetting_zm.PaperKind == PaperKind.Custom;
+            return pagesetting.PaperKind == PaperKind.Custom;
         }
 
         [Category("PageSettings"),
@@ -1021,11 +1021,11 @@ namespace DataReports
         {
             get
             {
-                return pagesetting_zm.PaperWidth;
+                return pagesetting.PaperWidth;
             }
             set
             {
-                pagesetting_zm.PaperWidth = value;
+                pagesetting.PaperWidth = value;
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializePaperWidth()
         {
-            return pagesetting_zm.PaperKind == PaperKind.Custom;
+            return pagesetting.PaperKind == PaperKind.Custom;
         }
 
         /// <summary>
@@ -1050,15 +1050,15 @@ namespace DataReports
         {
             get
             {
-                return pagesetting_zm.PaperKind;
+                return pagesetting.PaperKind;
             }
             set
             {
                 // Only a different kind is passed on, so reassigning the current kind never
                 // reaches the page settings setter.
-                if (!(pagesetting_zm.PaperKind == value))
+                if (!(pagesetting.PaperKind == value))
                 {
-                    pagesetting_zm.PaperKind = value;
+                    pagesetting.PaperKind = value;
                 }
             }
         }
@@ -1068,7 +1068,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializePaperKind()
         {
-            return (pagesetting_zm.PaperKind != PaperKind.A4);
+            return (pagesetting.PaperKind != PaperKind.A4);
         }
 
         /// <summary>
@@ -1080,11 +1080,11 @@ namespace DataReports
         {
             get
             {
-                return _useRollPaper_pm;
+                return _useRollPaper;
             }
             set
             {
-                _useRollPaper_pm = value;
+                _useRollPaper = value;
             }
         }
 
@@ -1094,12 +1094,12 @@ namespace DataReports
         public void Generate()
         {
             // Runs Document.Generate at most once until a LoadLayout or SaveLayout overload clears
-            // _generated_pm, so a second call in between does nothing. The flag is set only after
+            // _generated, so a second call in between does nothing. The flag is set only after
             // Generate returns, so an exception leaves it false and the next call tries again.
-            if (!_generated_pm)
+            if (!_generated)
             {
                 this.Document.Generate();
-                _generated_pm = true;
+                _generated = true;
             }
         }
 
@@ -1109,9 +1109,9 @@ namespace DataReports
         /// </summary>
         public object GetCurrentDBValue(string columnname)
         {
-            if (this._dataManager_pm != null)
+            if (this._dataManager != null)
             {
-                return this._dataManager_pm.GetCurrentDBValue(columnname);
+                return this._dataManager.GetCurrentDBValue(columnname);
             }
             else
                 return DBNull.Value;
@@ -1123,9 +1123,9 @@ namespace DataReports
         /// </summary>
         public object GetCurrentDBValue(int columnindex)
         {
-            if (this._dataManager_pm != null)
+            if (this._dataManager != null)
             {
-                return this._dataManager_pm.GetCurrentDBValue(columnindex);
+                return this._dataManager.GetCurrentDBValue(columnindex);
             }
             else
                 return DBNull.Value;
@@ -1144,9 +1144,9 @@ namespace DataReports
             // passes a null password.
             Assembly asmb = Assembly.GetAssembly(type);
             Stream stream = asmb.GetManifestResourceStream(Resource);
-            _Sections_pm = new SectionCollection();
+            _Sections = new SectionCollection();
             XmlSerialize.DeSerialize(stream, this, (string)null);
-            _generated_pm = false;
+            _generated = false;
         }
 
         /// <summary>
@@ -1171,7 +1171,7 @@ namespace DataReports
             // The flag is cleared only after DeSerialize returns. If loading throws, the old
             // generated state remains.
             XmlSerialize.DeSerialize(fileName, this, password);
-            _generated_pm = false;
+            _generated = false;
         }
 
         /// <summary>
@@ -1192,7 +1192,7 @@ namespace DataReports
         public void LoadLayout(ref Stream stream, string password)
         {
             XmlSerialize.DeSerialize(stream, this, password);
-            _generated_pm = false;
+            _generated = false;
         }
 
         /// <summary>
@@ -1215,7 +1215,7 @@ namespace DataReports
         public void LoadLayout(string fileName, IDesignerHost host, string password)
         {
             XmlSerialize.DeSerialize(fileName, this, host, password);
-            _generated_pm = false;
+            _generated = false;
         }
 
         /// <summary>
@@ -1239,7 +1239,7 @@ namespace DataReports
             // The host and password both go to XmlSerialize. Generate must be called again
             // afterwards to rebuild the document.
             XmlSerialize.DeSerialize(stream, this, host, password);
-            _generated_pm = false;
+            _generated = false;
 
         }
 
@@ -1261,10 +1261,10 @@ namespace DataReports
         public void SaveLayout(ref Stream stream, string password)
         {
             // The stream is passed by ref, so whatever Serialize leaves in the variable is what
-            // the caller gets back. Saving also clears _generated_pm, so the next Generate
+            // the caller gets back. Saving also clears _generated, so the next Generate
             // rebuilds the document.
             XmlSerialize.Serialize(ref stream, this, password);
-            _generated_pm = false;
+            _generated = false;
 
         }
 
@@ -1287,7 +1287,7 @@ namespace DataReports
             // Writes the layout to the named file, then clears the generated flag just as a load
             // does.
             XmlSerialize.Serialize(fileName, this, password);
-            _generated_pm = false;
+            _generated = false;
         }
 
         /// <summary>
@@ -1295,7 +1295,7 @@ namespace DataReports
         /// DataAdapter and DataSource setters raise.
         /// </summary>
         [Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
-        public event EventHandler DataSourceChanged_zm
+        public event EventHandler DataSourceChanged
         {
             add
             {

@@ -13,98 +13,98 @@ namespace DataReports
 {
     public class obtaDexRichText : obtaDexControl
     {
-        private string _rtf_pm = string.Empty;
-        private bool _dataBound_pm = false;
-        private bool _canGrow_pm = true;
-        private bool _canShrink_pm = false;
-        private bool _rightToLeft_pm = false;
-        private Color _foreColor_pm = Color.Black;
-        private Color _backColor_pm = Color.White;
-        private obtaDexField _field_pm;
+        private string _rtf = string.Empty;
+        private bool _dataBound = false;
+        private bool _canGrow = true;
+        private bool _canShrink = false;
+        private bool _rightToLeft = false;
+        private Color _foreColor = Color.Black;
+        private Color _backColor = Color.White;
+        private obtaDexField _field;
 
         public obtaDexRichText()
             : base()
         {
-            _Type_zm = ControlType.RichTextField;
+            _Type = ControlType.RichTextField;
         }
 
         public obtaDexRichText(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
         /// <summary>
         /// The rich text. While the control is bound (DataField) and its field holds a value, that
         /// value is the text.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rich text (RTF) shown by the control")]
         [DefaultValue("")]
         public string RTF
         {
             get
             {
-                if (_field_pm != null && _field_pm.Value != null && !(_field_pm.Value is System.DBNull))
+                if (_field != null && _field.Value != null && !(_field.Value is System.DBNull))
                 {
-                    return _field_pm.Value.ToString();
+                    return _field.Value.ToString();
                 }
-                return _rtf_pm;
+                return _rtf;
             }
-            set { _rtf_pm = value; }
+            set { _rtf = value; }
         }
 
         /// <summary>
         /// When true, "[!Name]" placeholders in the text are filled from the report fields.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates whether [!FieldName] placeholders are replaced by field values")]
         [DefaultValue(false)]
         public bool DataBound
         {
-            get { return _dataBound_pm; }
-            set { _dataBound_pm = value; }
+            get { return _dataBound; }
+            set { _dataBound = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to fit its text")]
         [DefaultValue(true)]
         public bool CanGrow
         {
-            get { return _canGrow_pm; }
-            set { _canGrow_pm = value; }
+            get { return _canGrow; }
+            set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to fit its text")]
         [DefaultValue(false)]
         public bool CanShrink
         {
-            get { return _canShrink_pm; }
-            set { _canShrink_pm = value; }
+            get { return _canShrink; }
+            set { _canShrink = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is drawn right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
         {
-            get { return _rightToLeft_pm; }
-            set { _rightToLeft_pm = value; }
+            get { return _rightToLeft; }
+            set { _rightToLeft = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
-            get { return _foreColor_pm; }
+            get { return _foreColor; }
             set
             {
-                if (_foreColor_pm != value)
+                if (_foreColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.ForeColor_zm, PropertyChangeType.Color, _foreColor_pm, value);
-                    _foreColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.ForeColor, PropertyChangeType.Color, _foreColor, value);
+                    _foreColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -114,24 +114,24 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeForeColor()
         {
-            return _foreColor_pm != Color.Black;
+            return _foreColor != Color.Black;
         }
 
         /// <summary>
         /// The page fields hand it to a RichTextBox, which takes no transparent colour.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
+            get { return _backColor; }
             set
             {
-                if (_backColor_pm != value)
+                if (_backColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Color, _backColor_pm, value);
-                    _backColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Color, _backColor, value);
+                    _backColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeBackColor()
         {
-            return _backColor_pm != Color.White;
+            return _backColor != Color.White;
         }
 
         /// <summary>
@@ -151,8 +151,8 @@ namespace DataReports
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public obtaDexField Field
         {
-            get { return _field_pm; }
-            set { _field_pm = value; }
+            get { return _field; }
+            set { _field = value; }
         }
 
         /// <summary>

@@ -11,105 +11,105 @@ namespace DataReports
     [ToolboxItemFilter("DataReports", ToolboxItemFilterType.Require)]
     public class obtaDexShape : obtaDexControl
     {
-        private ShapeStyle _style_pm = ShapeStyle.Rectangle;
-        private Color _backColor_pm = Color.Transparent;
-        private Color _lineColor_pm = Color.Black;
-        private LineStyle _lineStyle_pm = LineStyle.Solid;
-        private float _lineWeight_pm = 1f;
+        private ShapeStyle _style = ShapeStyle.Rectangle;
+        private Color _backColor = Color.Transparent;
+        private Color _lineColor = Color.Black;
+        private LineStyle _lineStyle = LineStyle.Solid;
+        private float _lineWeight = 1f;
 
         public obtaDexShape()
             : base()
         {
-            _Type_zm = ControlType.Shape;
+            _Type = ControlType.Shape;
         }
 
         public obtaDexShape(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the kind of shape drawn")]
         [DefaultValue(ShapeStyle.Rectangle)]
         public ShapeStyle Style
         {
-            get { return _style_pm; }
+            get { return _style; }
             set
             {
-                if (_style_pm != value)
+                if (_style != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.ShapeStyle_zm, PropertyChangeType.Shape, _style_pm, value);
-                    _style_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.ShapeStyle, PropertyChangeType.Shape, _style, value);
+                    _style = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color that fills the shape")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
+            get { return _backColor; }
             set
             {
-                if (_backColor_pm != value)
+                if (_backColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Shape, _backColor_pm, value);
-                    _backColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Shape, _backColor, value);
+                    _backColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.Transparent; }
+        public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the shape's outline")]
         public Color LineColor
         {
-            get { return _lineColor_pm; }
+            get { return _lineColor; }
             set
             {
-                if (_lineColor_pm != value)
+                if (_lineColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineColor_zm, PropertyChangeType.Shape, _lineColor_pm, value);
-                    _lineColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineColor, PropertyChangeType.Shape, _lineColor, value);
+                    _lineColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeLineColor() { return _lineColor_pm != Color.Black; }
+        public bool ShouldSerializeLineColor() { return _lineColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen style of the shape's outline")]
         [DefaultValue(LineStyle.Solid)]
         public LineStyle LineStyle
         {
-            get { return _lineStyle_pm; }
+            get { return _lineStyle; }
             set
             {
-                if (_lineStyle_pm != value)
+                if (_lineStyle != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineStyle_zm, PropertyChangeType.Shape, _lineStyle_pm, value);
-                    _lineStyle_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineStyle, PropertyChangeType.Shape, _lineStyle, value);
+                    _lineStyle = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen width of the shape's outline")]
         [DefaultValue(1f)]
         public float LineWeight
         {
-            get { return _lineWeight_pm; }
+            get { return _lineWeight; }
             set
             {
-                if (_lineWeight_pm != value)
+                if (_lineWeight != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.LineWeight_zm, PropertyChangeType.Shape, _lineWeight_pm, value);
-                    _lineWeight_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.LineWeight, PropertyChangeType.Shape, _lineWeight, value);
+                    _lineWeight = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }

@@ -11,21 +11,21 @@ namespace DataReports
 {
     public class obtaDexSubReport : obtaDexControl
     {
-        private obtaDexReport _report_pm;
-        private bool _canGrow_pm = true;
-        private bool _canShrink_pm = false;
-        private Color _backColor_pm = Color.Transparent;
+        private obtaDexReport _report;
+        private bool _canGrow = true;
+        private bool _canShrink = false;
+        private Color _backColor = Color.Transparent;
 
         public obtaDexSubReport()
             : base()
         {
-            _Type_zm = ControlType.SubReport;
+            _Type = ControlType.SubReport;
         }
 
         public obtaDexSubReport(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
         /// <summary>
@@ -36,34 +36,34 @@ namespace DataReports
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public obtaDexReport Report
         {
-            get { return _report_pm; }
-            set { _report_pm = value; }
+            get { return _report; }
+            set { _report = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to hold all rows of the sub-report")]
         [DefaultValue(true)]
         public bool CanGrow
         {
-            get { return _canGrow_pm; }
-            set { _canGrow_pm = value; }
+            get { return _canGrow; }
+            set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to the rows of the sub-report")]
         [DefaultValue(false)]
         public bool CanShrink
         {
-            get { return _canShrink_pm; }
-            set { _canShrink_pm = value; }
+            get { return _canShrink; }
+            set { _canShrink = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
-            set { _backColor_pm = value; }
+            get { return _backColor; }
+            set { _backColor = value; }
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeBackColor()
         {
-            return _backColor_pm != Color.Transparent;
+            return _backColor != Color.Transparent;
         }
 
         /// <summary>
@@ -80,14 +80,14 @@ namespace DataReports
         /// </summary>
         public void Render_zm(Graphics g, RectangleF bound)
         {
-            if (_backColor_pm != Color.Transparent)
+            if (_backColor != Color.Transparent)
             {
-                using (Brush b = new SolidBrush(_backColor_pm))
+                using (Brush b = new SolidBrush(_backColor))
                 {
                     g.FillRectangle(b, bound);
                 }
             }
-            _Border_zm.Render(g, bound);
+            _Border.Render(g, bound);
         }
     }
 }

@@ -12,33 +12,33 @@ namespace DataReports
     [ToolboxItemFilter("DataReports", ToolboxItemFilterType.Require)]
     public class obtaDexTextBox : obtaDexControl
     {
-        private Font _textFont_pm = new Font("Arial", 10f);
-        private Color _foreColor_pm = Color.Black;
-        private Color _backColor_pm = Color.Transparent;
-        private ContentAlignment _textAlign_pm = ContentAlignment.TopLeft;
-        private bool _wordWrap_pm = true;
-        private bool _multiLine_pm = false;
-        private bool _rightToLeft_pm = false;
-        private Angle _angle_pm = Angle.Angle0;
-        private string _outputFormat_pm = null;
-        private bool _canGrow_pm = true;
-        private bool _canShrink_pm = false;
-        private AggregateType _summaryFunc_pm = AggregateType.None;
-        private SummaryRunning _summaryRunning_pm = SummaryRunning.None;
-        private bool _ignoreNullValue_pm = false;
-        private object _value_pm = null;
-        private obtaDexField _field_pm = null;
+        private Font _textFont = new Font("Arial", 10f);
+        private Color _foreColor = Color.Black;
+        private Color _backColor = Color.Transparent;
+        private ContentAlignment _textAlign = ContentAlignment.TopLeft;
+        private bool _wordWrap = true;
+        private bool _multiLine = false;
+        private bool _rightToLeft = false;
+        private Angle _angle = Angle.Angle0;
+        private string _outputFormat = null;
+        private bool _canGrow = true;
+        private bool _canShrink = false;
+        private AggregateType _summaryFunc = AggregateType.None;
+        private SummaryRunning _summaryRunning = SummaryRunning.None;
+        private bool _ignoreNullValue = false;
+        private object _value = null;
+        private obtaDexField _field = null;
 
         public obtaDexTextBox()
             : base()
         {
-            _Type_zm = ControlType.TextBox;
+            _Type = ControlType.TextBox;
         }
 
         public obtaDexTextBox(string name)
             : this()
         {
-            _Name_zm = name;
+            _Name = name;
         }
 
         /// <summary>
@@ -48,8 +48,8 @@ namespace DataReports
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public obtaDexField Field
         {
-            get { return _field_pm; }
-            set { _field_pm = value; }
+            get { return _field; }
+            set { _field = value; }
         }
 
         /// <summary>
@@ -60,29 +60,29 @@ namespace DataReports
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public object Value
         {
-            get { return (_field_pm != null) ? _field_pm.Value : _value_pm; }
+            get { return (_field != null) ? _field.Value : _value; }
             set
             {
-                _value_pm = value;
-                if (_field_pm != null)
+                _value = value;
+                if (_field != null)
                 {
-                    _field_pm.Value = value;
+                    _field.Value = value;
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the font of the text")]
         public Font TextFont
         {
-            get { return _textFont_pm; }
+            get { return _textFont; }
             set
             {
-                if (_textFont_pm != value)
+                if (_textFont != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.TextFont_zm, PropertyChangeType.TextFormat, _textFont_pm, value);
-                    _textFont_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.TextFont, PropertyChangeType.TextFormat, _textFont, value);
+                    _textFont = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -92,73 +92,73 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeTextFont()
         {
-            return !(_textFont_pm.Name == "Arial" && _textFont_pm.Size == 10f && _textFont_pm.Style == FontStyle.Regular && _textFont_pm.Unit == GraphicsUnit.Point);
+            return !(_textFont.Name == "Arial" && _textFont.Size == 10f && _textFont.Style == FontStyle.Regular && _textFont.Unit == GraphicsUnit.Point);
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
-            get { return _foreColor_pm; }
+            get { return _foreColor; }
             set
             {
-                if (_foreColor_pm != value)
+                if (_foreColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.ForeColor_zm, PropertyChangeType.Color, _foreColor_pm, value);
-                    _foreColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.ForeColor, PropertyChangeType.Color, _foreColor, value);
+                    _foreColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeForeColor() { return _foreColor_pm != Color.Black; }
+        public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
+            get { return _backColor; }
             set
             {
-                if (_backColor_pm != value)
+                if (_backColor != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.BackColor_zm, PropertyChangeType.Color, _backColor_pm, value);
-                    _backColor_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.BackColor, PropertyChangeType.Color, _backColor, value);
+                    _backColor = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
-        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.Transparent; }
+        public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the alignment of the text in the control")]
         [DefaultValue(ContentAlignment.TopLeft)]
         public ContentAlignment TextAlign
         {
-            get { return _textAlign_pm; }
+            get { return _textAlign; }
             set
             {
-                if (_textAlign_pm != value)
+                if (_textAlign != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.TextAlign_zm, PropertyChangeType.TextFormat, _textAlign_pm, value);
-                    _textAlign_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.TextAlign, PropertyChangeType.TextFormat, _textAlign, value);
+                    _textAlign = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text wraps at the right edge of the control")]
         [DefaultValue(true)]
         public bool WordWrap
         {
-            get { return _wordWrap_pm; }
+            get { return _wordWrap; }
             set
             {
-                if (_wordWrap_pm != value)
+                if (_wordWrap != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.WordWrap_zm, PropertyChangeType.TextFormat, _wordWrap_pm, value);
-                    _wordWrap_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.WordWrap, PropertyChangeType.TextFormat, _wordWrap, value);
+                    _wordWrap = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
@@ -166,112 +166,112 @@ namespace DataReports
         /// <summary>
         /// When set, a growing text box always measures its whole text to find its height.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text may take several lines")]
         [DefaultValue(false)]
         public bool MultiLine
         {
-            get { return _multiLine_pm; }
-            set { _multiLine_pm = value; }
+            get { return _multiLine; }
+            set { _multiLine = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is written from right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
         {
-            get { return _rightToLeft_pm; }
+            get { return _rightToLeft; }
             set
             {
-                if (_rightToLeft_pm != value)
+                if (_rightToLeft != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.RightToLeft_zm, PropertyChangeType.TextFormat, _rightToLeft_pm, value);
-                    _rightToLeft_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.RightToLeft, PropertyChangeType.TextFormat, _rightToLeft, value);
+                    _rightToLeft = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rotation of the text")]
         [DefaultValue(Angle.Angle0)]
         public Angle Angle
         {
-            get { return _angle_pm; }
-            set { _angle_pm = value; }
+            get { return _angle; }
+            set { _angle = value; }
         }
 
         /// <summary>
         /// A .NET format string such as "N2" or "d"; null or empty shows the value unformatted.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates the format string used to show the value")]
         [Editor(typeof(UITypeEditorOutputFormat), typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue(null)]
         public string OutputFormat
         {
-            get { return _outputFormat_pm; }
+            get { return _outputFormat; }
             set
             {
-                if (_outputFormat_pm != value)
+                if (_outputFormat != value)
                 {
-                    PropertyChangedEvent.SetValue(Properties_zm.OutputFormat_zm, PropertyChangeType.TextFormat, _outputFormat_pm, value);
-                    _outputFormat_pm = value;
-                    RaiseOnPropertyChanged_zm(this);
+                    PropertyChangedEvent.SetValue(Properties.OutputFormat, PropertyChangeType.TextFormat, _outputFormat, value);
+                    _outputFormat = value;
+                    RaiseOnPropertyChanged(this);
                 }
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to fit its text")]
         [DefaultValue(true)]
         public bool CanGrow
         {
-            get { return _canGrow_pm; }
-            set { _canGrow_pm = value; }
+            get { return _canGrow; }
+            set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to fit its text")]
         [DefaultValue(false)]
         public bool CanShrink
         {
-            get { return _canShrink_pm; }
-            set { _canShrink_pm = value; }
+            get { return _canShrink; }
+            set { _canShrink = value; }
         }
 
         /// <summary>
         /// The aggregate a group or report footer text box shows over the bound field's values.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates the aggregate function of a summary text box")]
         [DefaultValue(AggregateType.None)]
         public AggregateType SummaryFunc
         {
-            get { return _summaryFunc_pm; }
-            set { _summaryFunc_pm = value; }
+            get { return _summaryFunc; }
+            set { _summaryFunc = value; }
         }
 
         /// <summary>
         /// Group or All makes a detail text box show a running Sum or Count, restarted at each
         /// group or carried over the whole report.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates whether and over what range the summary runs")]
         [DefaultValue(SummaryRunning.None)]
         public SummaryRunning SummaryRunning
         {
-            get { return _summaryRunning_pm; }
-            set { _summaryRunning_pm = value; }
+            get { return _summaryRunning; }
+            set { _summaryRunning = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility_zm.Visible_zm)]
+        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates whether a running count skips null values")]
         [DefaultValue(false)]
         public bool IgnoreNullValue
         {
-            get { return _ignoreNullValue_pm; }
-            set { _ignoreNullValue_pm = value; }
+            get { return _ignoreNullValue; }
+            set { _ignoreNullValue = value; }
         }
     }
 }

@@ -62,7 +62,7 @@ namespace DataReports
     {
         internal CrossSectionControl CrossSectionControl;
 
-        internal CrossSectionVertex_zm Vertex = CrossSectionVertex_zm.None;
+        internal CrossSectionVertex Vertex = CrossSectionVertex.None;
 
 
         internal CrossSectionField template = null;

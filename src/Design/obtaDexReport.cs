@@ -18,27 +18,27 @@ namespace DataReports.Design {
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), 
 		EditorBrowsable(EditorBrowsableState.Never)]
 		public float MarginBottom { 
-			get {return pagesetting_zm.Margins.Bottom;}
-			set {pagesetting_zm.Margins.Bottom = value;}
+			get {return pagesetting.Margins.Bottom;}
+			set {pagesetting.Margins.Bottom = value;}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), 
 		EditorBrowsable(EditorBrowsableState.Never)]
 		public float MarginLeft { 
-			get {return pagesetting_zm.Margins.Left;}
-			set {pagesetting_zm.Margins.Left = value;}
+			get {return pagesetting.Margins.Left;}
+			set {pagesetting.Margins.Left = value;}
 		}
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), 
 		EditorBrowsable(EditorBrowsableState.Never)]
 		public float MarginRight { 
-			get {return pagesetting_zm.Margins.Right;}
-			set {pagesetting_zm.Margins.Right = value;}
+			get {return pagesetting.Margins.Right;}
+			set {pagesetting.Margins.Right = value;}
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), 
 		EditorBrowsable(EditorBrowsableState.Never)]
 		public float MarginTop { 
-			get {return pagesetting_zm.Margins.Top;}
-			set {pagesetting_zm.Margins.Top = value;}
+			get {return pagesetting.Margins.Top;}
+			set {pagesetting.Margins.Top = value;}
 		}
 
 		#region "Printer Settings"
@@ -46,8 +46,8 @@ namespace DataReports.Design {
 		/// <returns>A member of the <see cref="T:DataReports.PrinterCollate" /> enumeration representing the collation ordering.</returns>
 		[Browsable(false)]
 		public PrinterCollate Collate { 
-			get { return pagesetting_zm.Collate; }
-			set { pagesetting_zm.Collate = value; }
+			get { return pagesetting.Collate; }
+			set { pagesetting.Collate = value; }
 		}
 		public bool ShouldSerializeCollate() {
 			return Collate != PrinterCollate.DefaultCollate;
@@ -55,21 +55,21 @@ namespace DataReports.Design {
 
 		[DefaultValue(true), Browsable(false)]
 		public bool DefaultPaperSize {
-			get {return pagesetting_zm.DefaultPaperSize;}
-			set {pagesetting_zm.DefaultPaperSize = value;}
+			get {return pagesetting.DefaultPaperSize;}
+			set {pagesetting.DefaultPaperSize = value;}
 		}
 
 		[DefaultValue(true), Browsable(false)]
 		public bool DefaultPaperSource {
-			get {return pagesetting_zm.DefaultPaperSource;}
-			set {pagesetting_zm.DefaultPaperSource = value;}
+			get {return pagesetting.DefaultPaperSource;}
+			set {pagesetting.DefaultPaperSource = value;}
 		}
 		/// <summary>Gets or sets a value that specifies the printer's duplex setting.</summary>
 		/// <returns>One of the <see cref="T:DataReports.PrinterDuplex" /> values.</returns>
 		[Browsable(false)]
 		public PrinterDuplex Duplex {
-			get { return pagesetting_zm.Duplex; }
-			set { pagesetting_zm.Duplex = value; }
+			get { return pagesetting.Duplex; }
+			set { pagesetting.Duplex = value; }
 		}
 		public bool ShouldSerializeDuplex() {
 			return Duplex != PrinterDuplex.Default;
@@ -77,11 +77,11 @@ namespace DataReports.Design {
 
 		[Browsable(false)]
 		public PaperSourceKind PaperSource {
-			get { return pagesetting_zm.PaperSource; }
-			set { pagesetting_zm.PaperSource = value; }
+			get { return pagesetting.PaperSource; }
+			set { pagesetting.PaperSource = value; }
 		}
 		public bool ShouldSerializePaperSource() {
-			return !pagesetting_zm.DefaultPaperSource;
+			return !pagesetting.DefaultPaperSource;
 		}
 		#endregion
 
