@@ -179,7 +179,7 @@ namespace DataReports
         /// notification.
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's Start Point.")]
         public float StartPointX
         {
@@ -188,7 +188,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's Start Point.")]
         public float StartPointY
         {
@@ -197,7 +197,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's End Point.")]
         public float EndPointX
         {
@@ -206,7 +206,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's End Point.")]
         public float EndPointY
         {

@@ -11,9 +11,9 @@ namespace DataReports
 	/// <summary>
 	/// Summary description for DataSourceUITypeEditorHelper.
 	/// </summary>
-	public class UITypeEditorDataField_zm : UITypeEditor
+	public class UITypeEditorDataField : UITypeEditor
 	{
-		private IWindowsFormsEditorService _wfes_pm; 
+		private IWindowsFormsEditorService _wfes; 
 		
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context) 
 		{ 
@@ -30,25 +30,25 @@ namespace DataReports
 			obtaDexControl control = (obtaDexControl) context.Instance;
 		
 			ListBox listBox = new ListBox();
-			listBox.MouseDown += new MouseEventHandler(listBox_MouseDown_pm);
+			listBox.MouseDown += new MouseEventHandler(listBox_MouseDown);
 			listBox.BorderStyle = BorderStyle.None;
 
 			try
 			{
-				_wfes_pm = (IWindowsFormsEditorService) provider.GetService(typeof(IWindowsFormsEditorService));
+				_wfes = (IWindowsFormsEditorService) provider.GetService(typeof(IWindowsFormsEditorService));
 
-				IDesignerHost designerHost_pm = (IDesignerHost)control.Site.GetService(typeof(IDesignerHost));
-				if ((_wfes_pm == null) || (designerHost_pm == null)) return value;
+				IDesignerHost designerHost = (IDesignerHost)control.Site.GetService(typeof(IDesignerHost));
+				if ((_wfes == null) || (designerHost == null)) return value;
 
-				obtaDexReport report_pm = (obtaDexReport) designerHost_pm.RootComponent;
-				if (report_pm == null) return value;
+				obtaDexReport report = (obtaDexReport) designerHost.RootComponent;
+				if (report == null) return value;
 
-				string[] columns_pm = UpdateDataColumnName_pm(report_pm);
-				if (columns_pm == null) return value;
+				string[] columns = UpdateDataColumnName(report);
+				if (columns == null) return value;
 
-				FillListBox_pm(listBox, columns_pm);
+				FillListBox(listBox, columns);
 				listBox.SelectedItem = value;
-				_wfes_pm.DropDownControl(listBox);
+				_wfes.DropDownControl(listBox);
 				if(listBox.SelectedItem != null)
 					return listBox.SelectedItem;
 				return value;
@@ -57,71 +57,71 @@ namespace DataReports
 			{
 				listBox.Dispose();
 				listBox = null;
-				_wfes_pm = null;
+				_wfes = null;
 			}
 		}
 
-		private void listBox_MouseDown_pm(object sender_pm, MouseEventArgs e_pm)
+		private void listBox_MouseDown(object sender, MouseEventArgs e)
 		{
-			if (_wfes_pm != null) _wfes_pm.CloseDropDown();
+			if (_wfes != null) _wfes.CloseDropDown();
 		}
 
-		private void FillListBox_pm(ListBox lb_pm, string[] columns_pm)
+		private void FillListBox(ListBox lb, string[] columns)
 		{
-			if ((columns_pm == null) || (columns_pm.Length == 0)) return;
+			if ((columns == null) || (columns.Length == 0)) return;
 
-			lb_pm.Items.Clear();
-			foreach (string column_pm in columns_pm)
+			lb.Items.Clear();
+			foreach (string column in columns)
 			{
-				lb_pm.Items.Add(column_pm);
+				lb.Items.Add(column);
 			}
 		}
 
-		private string[] UpdateDataColumnName_pm(obtaDexReport report_pm)
+		private string[] UpdateDataColumnName(obtaDexReport report)
 		{
 			// this routine is capable of fetching field(s) from any datasource
 
 			try
 			{
-				if(report_pm.DataSource != null)		// fetch through reports datasource property
+				if(report.DataSource != null)		// fetch through reports datasource property
 				{
-					if (report_pm.DataSource is System.Data.DataSet) 
+					if (report.DataSource is System.Data.DataSet) 
 					{
-						System.Data.DataSet dataset = (System.Data.DataSet)report_pm.DataSource;
-						if (dataset.Tables.Count > 0) return UpdateDataField_pm(dataset.Tables[0].Columns);
+						System.Data.DataSet dataset = (System.Data.DataSet)report.DataSource;
+						if (dataset.Tables.Count > 0) return UpdateDataField(dataset.Tables[0].Columns);
 					}
-					else if (report_pm.DataSource is System.Data.DataTable) 
+					else if (report.DataSource is System.Data.DataTable) 
 					{
-						return UpdateDataField_pm(((System.Data.DataTable)report_pm.DataSource).Columns);
+						return UpdateDataField(((System.Data.DataTable)report.DataSource).Columns);
 					}
-					else if (report_pm.DataSource is System.Data.DataView) 
+					else if (report.DataSource is System.Data.DataView) 
 					{
-						System.Data.DataView dv = (System.Data.DataView)report_pm.DataSource;
-						return UpdateDataField_pm(dv.Table.Columns);
+						System.Data.DataView dv = (System.Data.DataView)report.DataSource;
+						return UpdateDataField(dv.Table.Columns);
 					}
-					else if (report_pm.DataSource is System.Data.IDataReader)
+					else if (report.DataSource is System.Data.IDataReader)
 					{
-						return UpdateDataField_pm((System.Data.IDataReader)report_pm.DataSource);
+						return UpdateDataField((System.Data.IDataReader)report.DataSource);
 					}
-					else if (report_pm.DataSource is IListDataSource)
+					else if (report.DataSource is IListDataSource)
 					{
-						return UpdateDataField_pm(((IListDataSource)report_pm.DataSource).DataFieldSchemaList);
+						return UpdateDataField(((IListDataSource)report.DataSource).DataFieldSchemaList);
 					}
-					else if (report_pm.DataSource is XmlDataSource)
+					else if (report.DataSource is XmlDataSource)
 					{
-						return UpdateDataField_pm(((XmlDataSource)report_pm.DataSource).DataFieldSchemaList);
+						return UpdateDataField(((XmlDataSource)report.DataSource).DataFieldSchemaList);
 					}
-					else if (report_pm.DataSource is ExternalDataSource)
+					else if (report.DataSource is ExternalDataSource)
 					{
-						return UpdateDataField_pm(((ExternalDataSource)report_pm.DataSource).DataFieldSchemaList);
+						return UpdateDataField(((ExternalDataSource)report.DataSource).DataFieldSchemaList);
 					}
 				}
-				else if(report_pm.DataAdapter != null)	// dataadapter property must be provided
+				else if(report.DataAdapter != null)	// dataadapter property must be provided
 				{
-					System.Data.IDataAdapter dataAdapter = report_pm.DataAdapter;
+					System.Data.IDataAdapter dataAdapter = report.DataAdapter;
 					System.Data.DataSet dataset = new System.Data.DataSet();
 					dataAdapter.FillSchema(dataset, System.Data.SchemaType.Mapped);
-					if (dataset.Tables.Count > 0) return UpdateDataField_pm(dataset.Tables[0].Columns);
+					if (dataset.Tables.Count > 0) return UpdateDataField(dataset.Tables[0].Columns);
 				}
 				else
 				{
@@ -134,7 +134,7 @@ namespace DataReports
 			return null;
 		}
 
-		private string[] UpdateDataField_pm(System.Data.DataColumnCollection columns)
+		private string[] UpdateDataField(System.Data.DataColumnCollection columns)
 		{
 			if ((columns == null) || (columns.Count <= 0)) return null;
 			int columnCount = columns.Count;
@@ -146,7 +146,7 @@ namespace DataReports
 			return Columns;
 		}
 		
-		private string[] UpdateDataField_pm(DataFieldSchemaList fieldlist)
+		private string[] UpdateDataField(DataFieldSchemaList fieldlist)
 		{
 			if ((fieldlist == null) || (fieldlist.Count <= 0)) return null;
 			int columnCount = fieldlist.Count;
@@ -158,7 +158,7 @@ namespace DataReports
 			return Columns;
 		}
 
-		private string[] UpdateDataField_pm(System.Data.IDataReader reader)
+		private string[] UpdateDataField(System.Data.IDataReader reader)
 		{
 			if ((reader == null) || (reader.FieldCount <= 0)) return null;
 			int columnCount = reader.FieldCount;

@@ -16,8 +16,8 @@ using System.Xml.Serialization;
     /// </summary>
     public class ExcelExportSettings
     {
-        private string _title_pm;
-        private string _subject_pm;
+        private string _title;
+        private string _subject;
         
         /// <summary>
         /// Creates a new ExcelExportSettings
@@ -34,15 +34,15 @@ using System.Xml.Serialization;
         {
             // Subject is not touched here, so calling Reset after setting Subject keeps that
             // subject value.
-            _title_pm = string.Empty;
+            _title = string.Empty;
         }
 
         [Category("General Settings")]
         [LocalizedDescription("x1", "Title of the Excel Document.")]
         public string Title
         {
-            get { return _title_pm; }
-            set { _title_pm = value; }
+            get { return _title; }
+            set { _title = value; }
         }
         /// <summary>
         /// The constructor leaves Title as an empty string rather than null, so this is true for a
@@ -50,19 +50,19 @@ using System.Xml.Serialization;
         /// </summary>
         public bool ShouldSerializeTitle()
         {
-            return _title_pm != null;
+            return _title != null;
         }
 
         [Category("General Settings")]
         [LocalizedDescription("x2", "Subject of the Excel Document.")]
         public string Subject
         {
-            get { return _subject_pm; }
-            set { _subject_pm = value; }
+            get { return _subject; }
+            set { _subject = value; }
         }
         public bool ShouldSerializeSubject()
         {
-            return _subject_pm != null;
+            return _subject != null;
         }
     }
     #endregion

@@ -12,7 +12,7 @@ namespace DataReports
     public class ImgExportSettings
     {
         #region Members
-        private ImageType _format_pm;
+        private ImageType _format;
         #endregion
 
         public ImgExportSettings()
@@ -25,7 +25,7 @@ namespace DataReports
         /// </summary>
         public void Reset()
         {
-            _format_pm = ImageType.Png;
+            _format = ImageType.Png;
         }
 
         [Category("General Settings"),
@@ -34,11 +34,11 @@ namespace DataReports
         {
             get
             {
-                return _format_pm;
+                return _format;
             }
             set
             {
-                _format_pm = value;
+                _format = value;
             }
         }
 
@@ -48,7 +48,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeFormat()
         {
-            return !(_format_pm == ImageType.Png);
+            return !(_format == ImageType.Png);
         }
 
         /// <summary>

@@ -11,8 +11,8 @@ namespace DataReports
     [AttributeUsage(AttributeTargets.All)]
     public class LocalizedDescription : DescriptionAttribute
     {
-        public LocalizedDescription(string resourceKey_pm, string defaultText_pm)
-            : base(defaultText_pm)
+        public LocalizedDescription(string resourceKey, string defaultText)
+            : base(defaultText)
         {
         }
     }

@@ -33,7 +33,7 @@ namespace DataReports
             _Bottom = bottom;
         }
 
-        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
+        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin))]
         public float Bottom
         {
             get { return _Bottom; }
@@ -48,7 +48,7 @@ namespace DataReports
             return (Bottom != 1.0);
         }
 
-        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
+        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin))]
         public float Left
         {
             get { return _Left; }
@@ -59,7 +59,7 @@ namespace DataReports
             return (Left != 1.0); 
         }
 
-        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
+        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin))]
         public float Right
         {
             get { return _Right; }
@@ -70,7 +70,7 @@ namespace DataReports
             return (Right != 1.0); 
         }
 
-        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin_zm))]
+        [System.ComponentModel.TypeConverter(typeof(TypeConverterMargin))]
         public float Top
         {
             get { return _Top; }

@@ -34,7 +34,7 @@ namespace DataReports
 		/// <summary>
 		/// Get or Set the ColumnSpacing in MultiColumn Report.
 		/// </summary>
-		[DefaultValue(0f), Description("Get or Set the ColumnSpacing in MultiColumn Report."), TypeConverter(typeof(TypeConverterReportUnit_zm))]
+		[DefaultValue(0f), Description("Get or Set the ColumnSpacing in MultiColumn Report."), TypeConverter(typeof(TypeConverterReportUnit))]
 	    public float ColumnSpacing
 	    { 
 		get {return _colSpacing;} 

@@ -61,7 +61,7 @@ namespace DataReports
             }
         }
 
-        [TypeConverter(typeof(TypeConverterPaperSize_zm))]
+        [TypeConverter(typeof(TypeConverterPaperSize))]
         public float PaperWidth
         {
             get { return _paperWidth; }
@@ -72,7 +72,7 @@ namespace DataReports
             return _paperKind == PaperKind.Custom;
         }
 
-        [TypeConverter(typeof(TypeConverterPaperSize_zm))]
+        [TypeConverter(typeof(TypeConverterPaperSize))]
         public float PaperHeight
         {
             get { return _paperHeight; }

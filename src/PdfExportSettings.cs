@@ -16,15 +16,15 @@ namespace DataReports
         /// Backing fields for the properties below. No setter checks its input, so any string,
         /// including null, can be stored.
         /// </summary>
-        private string _title_pm;
-        private bool _compress_pm;
-        private bool _embedfont_pm;
-        private string _ownerpwd_pm;
-        private string _userpwd_pm;
-        private bool _allowCopy_pm;
-        private bool _allowEdit_pm;
-        private bool _allowPrint_pm;
-        private bool _allowFormFilling_pm;
+        private string _title;
+        private bool _compress;
+        private bool _embedfont;
+        private string _ownerpwd;
+        private string _userpwd;
+        private bool _allowCopy;
+        private bool _allowEdit;
+        private bool _allowPrint;
+        private bool _allowFormFilling;
         #endregion
 
         public PdfExportSettings()
@@ -39,15 +39,15 @@ namespace DataReports
         /// </summary>
         public void Reset()
         {
-            _title_pm = string.Empty;
-            _compress_pm = true;
-            _embedfont_pm = true;
-            _ownerpwd_pm = string.Empty;
-            _userpwd_pm = string.Empty;
-            _allowCopy_pm = false;
-            _allowEdit_pm = false;
-            _allowPrint_pm = false;
-            _allowFormFilling_pm = false;
+            _title = string.Empty;
+            _compress = true;
+            _embedfont = true;
+            _ownerpwd = string.Empty;
+            _userpwd = string.Empty;
+            _allowCopy = false;
+            _allowEdit = false;
+            _allowPrint = false;
+            _allowFormFilling = false;
         }
 
         [Category("General Settings"),
@@ -56,11 +56,11 @@ namespace DataReports
         {
             get
             {
-                return _title_pm;
+                return _title;
             }
             set
             {
-                _title_pm = value;
+                _title = value;
             }
         }
 
@@ -70,7 +70,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeTitle()
         {
-            return _title_pm != null;
+            return _title != null;
         }
 
         /// <summary>
@@ -84,11 +84,11 @@ namespace DataReports
         {
             get
             {
-                return _compress_pm;
+                return _compress;
             }
             set
             {
-                _compress_pm = value;
+                _compress = value;
             }
         }
 
@@ -99,11 +99,11 @@ namespace DataReports
         {
             get
             {
-                return _embedfont_pm;
+                return _embedfont;
             }
             set
             {
-                _embedfont_pm = value;
+                _embedfont = value;
             }
         }
 
@@ -113,11 +113,11 @@ namespace DataReports
         {
             get
             {
-                return _userpwd_pm;
+                return _userpwd;
             }
             set
             {
-                _userpwd_pm = value;
+                _userpwd = value;
             }
         }
 
@@ -127,7 +127,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeUserPassword()
         {
-            return _userpwd_pm != null;
+            return _userpwd != null;
         }
 
         [Category("Owner Security Settings"),
@@ -136,11 +136,11 @@ namespace DataReports
         {
             get
             {
-                return _ownerpwd_pm;
+                return _ownerpwd;
             }
             set
             {
-                _ownerpwd_pm = value;
+                _ownerpwd = value;
             }
         }
 
@@ -150,7 +150,7 @@ namespace DataReports
         /// </summary>
         public bool ShouldSerializeOwnerPassword()
         {
-            return _ownerpwd_pm != null;
+            return _ownerpwd != null;
         }
 
         /// <summary>
@@ -164,11 +164,11 @@ namespace DataReports
         {
             get
             {
-                return _allowCopy_pm;
+                return _allowCopy;
             }
             set
             {
-                _allowCopy_pm = value;
+                _allowCopy = value;
             }
         }
 
@@ -179,11 +179,11 @@ namespace DataReports
         {
             get
             {
-                return _allowEdit_pm;
+                return _allowEdit;
             }
             set
             {
-                _allowEdit_pm = value;
+                _allowEdit = value;
             }
         }
 
@@ -194,11 +194,11 @@ namespace DataReports
         {
             get
             {
-                return _allowPrint_pm;
+                return _allowPrint;
             }
             set
             {
-                _allowPrint_pm = value;
+                _allowPrint = value;
             }
         }
 
@@ -209,11 +209,11 @@ namespace DataReports
         {
             get
             {
-                return _allowFormFilling_pm;
+                return _allowFormFilling;
             }
             set
             {
-                _allowFormFilling_pm = value;
+                _allowFormFilling = value;
             }
         }
     }

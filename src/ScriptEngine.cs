@@ -47,33 +47,33 @@ namespace DataReports
     /// </summary>
     internal class ScriptEngine : IDisposable
     {
-        private const string ClassName_pm = "DataReportsScript";
-        private static readonly string[] DefaultNameSpaces_pm =
+        private const string ClassName = "DataReportsScript";
+        private static readonly string[] DefaultNameSpaces =
             { "System", "System.Data", "System.Drawing", "System.Windows.Forms", "DataReports" };
-        private static readonly string[] DefaultAssemblies_pm =
+        private static readonly string[] DefaultAssemblies =
             { "System.dll", "System.Data.dll", "System.Drawing.dll", "System.Windows.Forms.dll" };
 
-        private string _source_pm;
-        private ScriptLanguage _language_pm = ScriptLanguage.CSharp;
-        private string[] _refAssemblies_pm;
-        private string[] _refNameSpaces_pm;
-        private CompilerErrorCollection _errors_pm = new CompilerErrorCollection();
-        private int _codeStartIdx_pm;
-        private object _instance_pm;
+        private string _source;
+        private ScriptLanguage _language = ScriptLanguage.CSharp;
+        private string[] _refAssemblies;
+        private string[] _refNameSpaces;
+        private CompilerErrorCollection _errors = new CompilerErrorCollection();
+        private int _codeStartIdx;
+        private object _instance;
 
         /// <summary>
         /// The user's script: the body of the script class.
         /// </summary>
         public string Source
         {
-            get { return _source_pm; }
-            set { _source_pm = value; }
+            get { return _source; }
+            set { _source = value; }
         }
 
         public ScriptLanguage Language
         {
-            get { return _language_pm; }
-            set { _language_pm = value; }
+            get { return _language; }
+            set { _language = value; }
         }
 
         /// <summary>
@@ -82,8 +82,8 @@ namespace DataReports
         /// </summary>
         public string[] ScriptRefAssemblies
         {
-            get { return _refAssemblies_pm; }
-            set { _refAssemblies_pm = value; }
+            get { return _refAssemblies; }
+            set { _refAssemblies = value; }
         }
 
         /// <summary>
@@ -91,8 +91,8 @@ namespace DataReports
         /// </summary>
         public string[] ScriptRefNameSpaces
         {
-            get { return _refNameSpaces_pm; }
-            set { _refNameSpaces_pm = value; }
+            get { return _refNameSpaces; }
+            set { _refNameSpaces = value; }
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace DataReports
         /// </summary>
         public CompilerErrorCollection Errors
         {
-            get { return _errors_pm; }
+            get { return _errors; }
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace DataReports
         /// </summary>
         public int CodeStartIdx
         {
-            get { return _codeStartIdx_pm; }
+            get { return _codeStartIdx; }
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace DataReports
         /// </summary>
         public bool IsNew
         {
-            get { return _instance_pm != null; }
+            get { return _instance != null; }
         }
 
         /// <summary>
@@ -124,53 +124,53 @@ namespace DataReports
         /// </summary>
         public bool IsValid()
         {
-            return _source_pm != null && _source_pm.Trim().Length > 0;
+            return _source != null && _source.Trim().Length > 0;
         }
 
         /// <summary>
-        /// Compiles the script. With <paramref name="run_pm"/> the assembly is loaded and a script
+        /// Compiles the script. With <paramref name="run"/> the assembly is loaded and a script
         /// object made for Invoke; without, the script is only checked. Returns false when there
         /// are errors (see Errors).
         /// </summary>
-        public bool Compile(bool run_pm)
+        public bool Compile(bool run)
         {
             Dispose();
-            string code_pm = BuildSource_pm();
-            List<string> refs_pm = new List<string>(DefaultAssemblies_pm);
-            refs_pm.Add(typeof(ScriptEngine).Assembly.Location);
-            if (_refAssemblies_pm != null)
-                refs_pm.AddRange(_refAssemblies_pm);
+            string code = BuildSource();
+            List<string> refs = new List<string>(DefaultAssemblies);
+            refs.Add(typeof(ScriptEngine).Assembly.Location);
+            if (_refAssemblies != null)
+                refs.AddRange(_refAssemblies);
 
-            Assembly asm_pm = _language_pm == ScriptLanguage.VB
-                ? CompileVB_pm(code_pm, refs_pm, run_pm)
-                : CompileCSharp_pm(code_pm, refs_pm, run_pm);
-            if (_errors_pm.Count > 0)
+            Assembly asm = _language == ScriptLanguage.VB
+                ? CompileVB(code, refs, run)
+                : CompileCSharp(code, refs, run);
+            if (_errors.Count > 0)
                 return false;
-            if (run_pm)
-                _instance_pm = asm_pm.CreateInstance(ClassName_pm);
+            if (run)
+                _instance = asm.CreateInstance(ClassName);
             return true;
         }
 
         /// <summary>
-        /// Calls the script's method objectName_method with <paramref name="args_pm"/>; does
+        /// Calls the script's method objectName_method with <paramref name="args"/>; does
         /// nothing when the script has no such method. An exception thrown by the script reaches
         /// the caller as a TargetInvocationException.
         /// </summary>
-        public void Invoke(string objectName, Methods method, object[] args_pm)
+        public void Invoke(string objectName, Methods method, object[] args)
         {
-            if (_instance_pm == null)
+            if (_instance == null)
                 return;
-            if (args_pm.Length > 0 && args_pm[0] is obtaDexReport)
-                _instance_pm.GetType().GetField("rpt").SetValue(_instance_pm, args_pm[0]);
+            if (args.Length > 0 && args[0] is obtaDexReport)
+                _instance.GetType().GetField("rpt").SetValue(_instance, args[0]);
 
             string name_pm = objectName + "_" + method.ToString();
-            foreach (MethodInfo mi in _instance_pm.GetType().GetMethods(
+            foreach (MethodInfo mi in _instance.GetType().GetMethods(
                 BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
             {
                 if (string.Equals(mi.Name, name_pm, StringComparison.OrdinalIgnoreCase)
-                    && mi.GetParameters().Length == args_pm.Length)
+                    && mi.GetParameters().Length == args.Length)
                 {
-                    mi.Invoke(_instance_pm, args_pm);
+                    mi.Invoke(_instance, args);
                     return;
                 }
             }
@@ -181,116 +181,116 @@ namespace DataReports
         /// </summary>
         public void Dispose()
         {
-            _instance_pm = null;
-            _errors_pm.Clear();
+            _instance = null;
+            _errors.Clear();
         }
 
         /// <summary>
         /// Wraps the script in the imports and the script class, and sets CodeStartIdx.
         /// </summary>
-        private string BuildSource_pm()
+        private string BuildSource()
         {
-            bool vb_pm = _language_pm == ScriptLanguage.VB;
-            List<string> head_pm = new List<string>();
-            List<string> nss_pm = new List<string>(DefaultNameSpaces_pm);
-            if (vb_pm)
-                nss_pm.Add("Microsoft.VisualBasic");
-            if (_refNameSpaces_pm != null)
-                nss_pm.AddRange(_refNameSpaces_pm);
-            foreach (string ns in nss_pm)
+            bool vb = _language == ScriptLanguage.VB;
+            List<string> head = new List<string>();
+            List<string> nss = new List<string>(DefaultNameSpaces);
+            if (vb)
+                nss.Add("Microsoft.VisualBasic");
+            if (_refNameSpaces != null)
+                nss.AddRange(_refNameSpaces);
+            foreach (string ns in nss)
             {
                 if (ns != null && ns.Trim().Length > 0)
-                    head_pm.Add(vb_pm ? "Imports " + ns.Trim() : "using " + ns.Trim() + ";");
+                    head.Add(vb ? "Imports " + ns.Trim() : "using " + ns.Trim() + ";");
             }
-            if (vb_pm)
+            if (vb)
             {
-                head_pm.Add("Public Class " + ClassName_pm);
-                head_pm.Add("Public rpt As obtaDexReport");
+                head.Add("Public Class " + ClassName);
+                head.Add("Public rpt As obtaDexReport");
             }
             else
             {
-                head_pm.Add("public class " + ClassName_pm + " {");
-                head_pm.Add("public obtaDexReport rpt;");
+                head.Add("public class " + ClassName + " {");
+                head.Add("public obtaDexReport rpt;");
             }
-            _codeStartIdx_pm = head_pm.Count;
+            _codeStartIdx = head.Count;
 
-            StringBuilder sb_pm = new StringBuilder();
-            foreach (string line in head_pm)
-                sb_pm.Append(line).Append('\n');
-            sb_pm.Append(_source_pm).Append('\n');
-            sb_pm.Append(vb_pm ? "End Class\n" : "}\n");
-            return sb_pm.ToString();
+            StringBuilder sb = new StringBuilder();
+            foreach (string line in head)
+                sb.Append(line).Append('\n');
+            sb.Append(_source).Append('\n');
+            sb.Append(vb ? "End Class\n" : "}\n");
+            return sb.ToString();
         }
 
-        private Assembly CompileCSharp_pm(string code_pm, List<string> refs_pm, bool run_pm)
+        private Assembly CompileCSharp(string code, List<string> refs, bool run)
         {
-            using (Microsoft.CSharp.CSharpCodeProvider provider_pm = new Microsoft.CSharp.CSharpCodeProvider())
+            using (Microsoft.CSharp.CSharpCodeProvider provider = new Microsoft.CSharp.CSharpCodeProvider())
             {
-                CompilerParameters options_pm = new CompilerParameters();
-                foreach (string r in refs_pm)
-                    options_pm.ReferencedAssemblies.Add(ResolveReference_pm(r));
-                options_pm.GenerateExecutable = false;
-                options_pm.GenerateInMemory = run_pm;
-                CompilerResults results_pm = provider_pm.CompileAssemblyFromSource(options_pm, code_pm);
-                foreach (CompilerError error_pm in results_pm.Errors)
+                CompilerParameters options = new CompilerParameters();
+                foreach (string r in refs)
+                    options.ReferencedAssemblies.Add(ResolveReference(r));
+                options.GenerateExecutable = false;
+                options.GenerateInMemory = run;
+                CompilerResults results = provider.CompileAssemblyFromSource(options, code);
+                foreach (CompilerError error in results.Errors)
                 {
-                    if (!error_pm.IsWarning)
-                        _errors_pm.Add(error_pm);
+                    if (!error.IsWarning)
+                        _errors.Add(error);
                 }
-                return (_errors_pm.Count == 0 && run_pm) ? results_pm.CompiledAssembly : null;
+                return (_errors.Count == 0 && run) ? results.CompiledAssembly : null;
             }
         }
 
-        private Assembly CompileVB_pm(string code_pm, List<string> refs_pm, bool run_pm)
+        private Assembly CompileVB(string code, List<string> refs, bool run)
         {
-            List<Microsoft.CodeAnalysis.MetadataReference> mrefs_pm = new List<Microsoft.CodeAnalysis.MetadataReference>();
-            refs_pm.Insert(0, typeof(object).Assembly.Location);
-            refs_pm.Add("Microsoft.VisualBasic.dll");
-            foreach (string r in refs_pm)
+            List<Microsoft.CodeAnalysis.MetadataReference> mrefs = new List<Microsoft.CodeAnalysis.MetadataReference>();
+            refs.Insert(0, typeof(object).Assembly.Location);
+            refs.Add("Microsoft.VisualBasic.dll");
+            foreach (string r in refs)
             {
-                string path_pm = ResolveReference_pm(r);
-                if (File.Exists(path_pm))
-                    mrefs_pm.Add(Microsoft.CodeAnalysis.MetadataReference.CreateFromFile(path_pm));
+                string path = ResolveReference(r);
+                if (File.Exists(path))
+                    mrefs.Add(Microsoft.CodeAnalysis.MetadataReference.CreateFromFile(path));
                 else
-                    _errors_pm.Add(new CompilerError(string.Empty, 0, 0, "BC2017", "could not find library '" + r + "'"));
+                    _errors.Add(new CompilerError(string.Empty, 0, 0, "BC2017", "could not find library '" + r + "'"));
             }
 
-            Microsoft.CodeAnalysis.SyntaxTree tree_pm =
-                Microsoft.CodeAnalysis.VisualBasic.VisualBasicSyntaxTree.ParseText(code_pm);
-            Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilation comp_pm =
+            Microsoft.CodeAnalysis.SyntaxTree tree =
+                Microsoft.CodeAnalysis.VisualBasic.VisualBasicSyntaxTree.ParseText(code);
+            Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilation comp =
                 Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilation.Create(
                     "DataReportsScript" + Guid.NewGuid().ToString("N"),
-                    new Microsoft.CodeAnalysis.SyntaxTree[] { tree_pm },
-                    mrefs_pm,
+                    new Microsoft.CodeAnalysis.SyntaxTree[] { tree },
+                    mrefs,
                     new Microsoft.CodeAnalysis.VisualBasic.VisualBasicCompilationOptions(
                         Microsoft.CodeAnalysis.OutputKind.DynamicallyLinkedLibrary));
-            using (MemoryStream ms_pm = new MemoryStream())
+            using (MemoryStream ms = new MemoryStream())
             {
-                Microsoft.CodeAnalysis.Emit.EmitResult result_pm = comp_pm.Emit(ms_pm);
-                foreach (Microsoft.CodeAnalysis.Diagnostic d in result_pm.Diagnostics)
+                Microsoft.CodeAnalysis.Emit.EmitResult result = comp.Emit(ms);
+                foreach (Microsoft.CodeAnalysis.Diagnostic d in result.Diagnostics)
                 {
                     if (d.Severity != Microsoft.CodeAnalysis.DiagnosticSeverity.Error)
                         continue;
-                    Microsoft.CodeAnalysis.Text.LinePosition pos_pm = d.Location.GetLineSpan().StartLinePosition;
-                    _errors_pm.Add(new CompilerError(string.Empty, pos_pm.Line + 1, pos_pm.Character + 1,
+                    Microsoft.CodeAnalysis.Text.LinePosition pos = d.Location.GetLineSpan().StartLinePosition;
+                    _errors.Add(new CompilerError(string.Empty, pos.Line + 1, pos.Character + 1,
                         d.Id, d.GetMessage()));
                 }
-                return (result_pm.Success && run_pm) ? Assembly.Load(ms_pm.ToArray()) : null;
+                return (result.Success && run) ? Assembly.Load(ms.ToArray()) : null;
             }
         }
 
         /// <summary>
         /// A reference that is not an existing file is taken from the framework's directory.
         /// </summary>
-        private static string ResolveReference_pm(string ref_pm)
+        private static string ResolveReference(string ref_pm)
         {
             if (File.Exists(ref_pm))
                 return ref_pm;
-            string name_pm = ref_pm;
-            if (!name_pm.EndsWith(".dll", StringComparison.OrdinalIgnoreCase)
-                && !name_pm.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
-                name_pm += ".dll";
-            return Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), name_pm);
+            string name = ref_pm;
+            if (!name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase)
+                && !name.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
+                name += ".dll";
+            return Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), name);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the height of the section")]
         public float Height
         {

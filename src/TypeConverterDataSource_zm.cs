@@ -14,15 +14,15 @@ namespace DataReports
     /// Custom type converter that extends the ReferenceConvertor to provide a 
     /// drop down list of DataSet and DataTable objects.
     /// </summary>
-    public class TypeConverterDataSource_zm : ReferenceConverter
+    public class TypeConverterDataSource : ReferenceConverter
     {
-        private ReferenceConverter _listConverter_pm;
+        private ReferenceConverter _listConverter;
 
-        public TypeConverterDataSource_zm() : base(typeof(IListSource))
+        public TypeConverterDataSource() : base(typeof(IListSource))
         {
             // Create an instance of a native IList ReferenceConverter that can be used
             // to provide the standard IList collection
-            _listConverter_pm = new ReferenceConverter(typeof(IList));
+            _listConverter = new ReferenceConverter(typeof(IList));
         }
 
         /// <summary>
@@ -45,13 +45,13 @@ namespace DataReports
             TypeConverter.StandardValuesCollection baseStandardValues = base.GetStandardValues(context);
 
             // Get the IList objects using the instance we created above
-            TypeConverter.StandardValuesCollection listStandardValues = _listConverter_pm.GetStandardValues(context);
+            TypeConverter.StandardValuesCollection listStandardValues = _listConverter.GetStandardValues(context);
 
             // Keep only the DataSet and DataTable objects
-            ArrayList items = GetRealSources_pm(baseStandardValues);
+            ArrayList items = GetRealSources(baseStandardValues);
             // Results from both converters are concatenated without removing duplicates, so an
             // object returned by both would appear twice.
-            items.AddRange(GetRealSources_pm(listStandardValues));
+            items.AddRange(GetRealSources(listStandardValues));
             // The null item lets the user clear the data source.
             items.Add(null);
 
@@ -59,20 +59,20 @@ namespace DataReports
             return new TypeConverter.StandardValuesCollection(items);
         }
 
-        private ArrayList GetRealSources_pm(ICollection lists_pm)
+        private ArrayList GetRealSources(ICollection lists)
         {
-            ArrayList result_pm = new ArrayList();
-            foreach (object o_pm in lists_pm)
+            ArrayList result = new ArrayList();
+            foreach (object o in lists)
             {
                 // Null entries from the converters are skipped here, so the appended null is the
                 // only empty choice.
-                if (o_pm != null)
+                if (o != null)
                 {
-                    if (o_pm is DataSet || o_pm is DataTable)
-                        result_pm.Add(o_pm);
+                    if (o is DataSet || o is DataTable)
+                        result.Add(o);
                 }
             }
-            return result_pm;
+            return result;
         }
     }
 }

@@ -11,7 +11,7 @@ using System.IO;
 
 namespace DataReports
 {
-    public class TypeConverterImage_zm : TypeConverter
+    public class TypeConverterImage : TypeConverter
     {
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
         {
@@ -25,24 +25,24 @@ namespace DataReports
 
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
-            string text_pm = value as string;
-            if (text_pm == null) return base.ConvertFrom(context, culture, value);
-            if (text_pm.Length == 0) return null;
+            string text = value as string;
+            if (text == null) return base.ConvertFrom(context, culture, value);
+            if (text.Length == 0) return null;
 
             // The stream stays open: GDI+ reads from it for as long as the image lives.
-            return Image.FromStream(new MemoryStream(Convert.FromBase64String(text_pm)));
+            return Image.FromStream(new MemoryStream(Convert.FromBase64String(text)));
         }
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
             if (destinationType != typeof(string)) return base.ConvertTo(context, culture, value, destinationType);
-            Image image_pm = value as Image;
-            if (image_pm == null) return string.Empty;
+            Image image = value as Image;
+            if (image == null) return string.Empty;
 
-            using (MemoryStream ms_pm = new MemoryStream())
+            using (MemoryStream ms = new MemoryStream())
             {
-                image_pm.Save(ms_pm, ImageFormat.Png);
-                return Convert.ToBase64String(ms_pm.ToArray());
+                image.Save(ms, ImageFormat.Png);
+                return Convert.ToBase64String(ms.ToArray());
             }
         }
     }

@@ -8,7 +8,7 @@ using System.Globalization;
 
 namespace DataReports
 {
-    public class TypeConverterMargin_zm : TypeConverterReportUnit_zm
+    public class TypeConverterMargin : TypeConverterReportUnit
     {
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {

@@ -9,7 +9,7 @@ using System.Globalization;
 
 namespace DataReports
 {
-    public class TypeConverterPaperSize_zm : TypeConverterReportUnit_zm
+    public class TypeConverterPaperSize : TypeConverterReportUnit
     {
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {

@@ -7,9 +7,9 @@ namespace DataReports
 {
 
 	/// <summary>
-	/// Summary description for TypeConverterReportUnit_zm.
+	/// Summary description for TypeConverterReportUnit.
 	/// </summary>
-	public class TypeConverterReportUnit_zm : TypeConverter
+	public class TypeConverterReportUnit : TypeConverter
 	{
 		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) 
 		{

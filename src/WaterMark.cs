@@ -204,7 +204,7 @@ namespace DataReports
 
 
         [Description("Get or Set the watermark image.")]
-        [TypeConverter(typeof(TypeConverterImage_zm))]
+        [TypeConverter(typeof(TypeConverterImage))]
         public Image Image
         {
             get { return this._image_pm; }

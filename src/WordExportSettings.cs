@@ -16,8 +16,8 @@ using System.Xml.Serialization;
     /// </summary>
     public class WordExportSettings
     {
-        private string _title_pm;
-        private string _subject_pm;
+        private string _title;
+        private string _subject;
 
         /// <summary>
         /// Creates a new WordExportSettings
@@ -34,27 +34,27 @@ using System.Xml.Serialization;
         /// </summary>
         public void Reset()
         {
-            _title_pm = string.Empty;
+            _title = string.Empty;
         }
 
         [Category("General Settings")]
         [LocalizedDescription("y1", "Title of the Word Document.")]
         public string Title
         {
-            get { return _title_pm; }
-            set { _title_pm = value; }
+            get { return _title; }
+            set { _title = value; }
         }
         public bool ShouldSerializeTitle()
         {
-            return _title_pm != null;
+            return _title != null;
         }
 
         [Category("General Settings")]
         [LocalizedDescription("y2", "Subject of the Word Document.")]
         public string Subject
         {
-            get { return _subject_pm; }
-            set { _subject_pm = value; }
+            get { return _subject; }
+            set { _subject = value; }
         }
         /// <summary>
         /// Subject stays null until it is set, so this returns false for a new instance, while
@@ -62,7 +62,7 @@ using System.Xml.Serialization;
         /// </summary>
         public bool ShouldSerializeSubject()
         {
-            return _subject_pm != null;
+            return _subject != null;
         }
     }
     #endregion

@@ -23,7 +23,7 @@ namespace DataReports
         /// <summary>
         /// The listed formats: format string, what it shows, and whether it formats a date.
         /// </summary>
-        private static readonly object[][] formats_pm = new object[][]
+        private static readonly object[][] formats = new object[][]
         {
             new object[] { "N2", "Number, 2 decimals", false },
             new object[] { "N0", "Number, no decimals", false },
@@ -40,19 +40,19 @@ namespace DataReports
             new object[] { "yyyy-MM-dd HH:mm", "ISO date and time", true },
         };
 
-        private static readonly double sampleNumber_pm = 1234.5678;
-        private static readonly DateTime sampleDate_pm = new DateTime(2024, 3, 15, 14, 30, 45);
+        private static readonly double sampleNumber = 1234.5678;
+        private static readonly DateTime sampleDate = new DateTime(2024, 3, 15, 14, 30, 45);
 
         /// <summary>
         /// A typed format counts as numeric when it is a standard numeric one (a letter and
         /// digits) or uses digit placeholders; otherwise it is taken as a date format.
         /// </summary>
-        private static readonly Regex rexNumeric_pm = new Regex(@"^[CcEeFfGgNnPpRr]\d*$|[0#]");
+        private static readonly Regex rexNumeric = new Regex(@"^[CcEeFfGgNnPpRr]\d*$|[0#]");
 
         public frmOutputFormat()
         {
             InitializeComponent();
-            foreach (object[] f in formats_pm)
+            foreach (object[] f in formats)
             {
                 lbFormats.Items.Add(string.Format("{0}  -  {1}", f[0], f[1]));
             }
@@ -60,7 +60,7 @@ namespace DataReports
 
         private void InitializeComponent()
         {
-            Font font_pm = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            Font font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             this.label1 = new Label();
             this.lbFormats = new ListBox();
             this.label2 = new Label();
@@ -69,37 +69,37 @@ namespace DataReports
             this.cbOK = new Button();
             this.cbCancel = new Button();
             this.SuspendLayout();
-            this.label1.Font = font_pm;
+            this.label1.Font = font;
             this.label1.Location = new Point(16, 12);
             this.label1.Size = new Size(300, 20);
             this.label1.Text = "Formats:";
-            this.lbFormats.Font = font_pm;
+            this.lbFormats.Font = font;
             this.lbFormats.Location = new Point(16, 34);
             this.lbFormats.Name = "lbFormats";
             this.lbFormats.Size = new Size(328, 196);
-            this.lbFormats.SelectedIndexChanged += new EventHandler(this.lbFormats_SelectedIndexChanged_pm);
-            this.lbFormats.DoubleClick += new EventHandler(this.lbFormats_DoubleClick_pm);
-            this.label2.Font = font_pm;
+            this.lbFormats.SelectedIndexChanged += new EventHandler(this.lbFormats_SelectedIndexChanged);
+            this.lbFormats.DoubleClick += new EventHandler(this.lbFormats_DoubleClick);
+            this.label2.Font = font;
             this.label2.Location = new Point(16, 238);
             this.label2.Size = new Size(300, 20);
             this.label2.Text = "Format string:";
             this.tbxFormat.BorderStyle = BorderStyle.FixedSingle;
-            this.tbxFormat.Font = font_pm;
+            this.tbxFormat.Font = font;
             this.tbxFormat.Location = new Point(16, 260);
             this.tbxFormat.Name = "tbxFormat";
             this.tbxFormat.Size = new Size(328, 23);
-            this.tbxFormat.TextChanged += new EventHandler(this.tbxFormat_TextChanged_pm);
-            this.lblSample.Font = font_pm;
+            this.tbxFormat.TextChanged += new EventHandler(this.tbxFormat_TextChanged);
+            this.lblSample.Font = font;
             this.lblSample.Location = new Point(16, 292);
             this.lblSample.Name = "lblSample";
             this.lblSample.Size = new Size(328, 20);
             this.cbOK.DialogResult = DialogResult.OK;
-            this.cbOK.Font = font_pm;
+            this.cbOK.Font = font;
             this.cbOK.Location = new Point(184, 324);
             this.cbOK.Size = new Size(72, 24);
             this.cbOK.Text = "OK";
             this.cbCancel.DialogResult = DialogResult.Cancel;
-            this.cbCancel.Font = font_pm;
+            this.cbCancel.Font = font;
             this.cbCancel.Location = new Point(272, 324);
             this.cbCancel.Size = new Size(72, 24);
             this.cbCancel.Text = "Cancel";
@@ -122,15 +122,15 @@ namespace DataReports
             this.ResumeLayout(false);
         }
 
-        private void lbFormats_SelectedIndexChanged_pm(object sender, EventArgs e)
+        private void lbFormats_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (lbFormats.SelectedIndex >= 0)
             {
-                tbxFormat.Text = (string)formats_pm[lbFormats.SelectedIndex][0];
+                tbxFormat.Text = (string)formats[lbFormats.SelectedIndex][0];
             }
         }
 
-        private void lbFormats_DoubleClick_pm(object sender, EventArgs e)
+        private void lbFormats_DoubleClick(object sender, EventArgs e)
         {
             if (lbFormats.SelectedIndex >= 0)
             {
@@ -138,20 +138,20 @@ namespace DataReports
             }
         }
 
-        private void tbxFormat_TextChanged_pm(object sender, EventArgs e)
+        private void tbxFormat_TextChanged(object sender, EventArgs e)
         {
-            string format_pm = tbxFormat.Text;
-            object sample_pm = IsDateFormat_pm(format_pm) ? (object)sampleDate_pm : (object)sampleNumber_pm;
-            lblSample.Text = "Sample: " + DocHelper.FormatValue(ref sample_pm, ref format_pm);
+            string format = tbxFormat.Text;
+            object sample = IsDateFormat(format) ? (object)sampleDate : (object)sampleNumber;
+            lblSample.Text = "Sample: " + DocHelper.FormatValue(ref sample, ref format);
         }
 
-        private static bool IsDateFormat_pm(string format_pm)
+        private static bool IsDateFormat(string format)
         {
-            foreach (object[] f in formats_pm)
+            foreach (object[] f in formats)
             {
-                if ((string)f[0] == format_pm) return (bool)f[2];
+                if ((string)f[0] == format) return (bool)f[2];
             }
-            return format_pm.Length > 0 && !rexNumeric_pm.IsMatch(format_pm);
+            return format.Length > 0 && !rexNumeric.IsMatch(format);
         }
 
         #region IOutputFormatDialog Members

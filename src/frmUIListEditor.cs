@@ -28,17 +28,17 @@ namespace DataReports
 		/// <summary>
 		/// Holds the edited strings in display order; ListData reads and replaces it.
 		/// </summary>
-		private ArrayList _listItems_pm;
+		private ArrayList _listItems;
 
 		private TextBox tbxNewItem;
 
 		public bool OK_zm;
 
-		private DoubleBufferListBox listBox_pm;
+		private DoubleBufferListBox listBox;
 
-		private int _dragIndex_pm;
+		private int _dragIndex;
 
-		private int _dropIndex_pm;
+		private int _dropIndex;
 
 		/// <summary>
 		/// List box with double buffering so the owner-drawn rows do not flicker during rebuilds
@@ -56,12 +56,12 @@ namespace DataReports
 
 		public frmUIListEditor()
 		{
-			_listItems_pm = new ArrayList();
+			_listItems = new ArrayList();
 
 			InitializeComponent();
 			// The list box is created in code here, after the designer controls, so it is added to
 			// the form last.
-			InitializeListBox_pm();
+			InitializeListBox();
 
 			this.Load+=new EventHandler(frmUIListEditor_Load);
 		}
@@ -128,14 +128,14 @@ namespace DataReports
 		    this.cbMoveDown.Name = "cbMoveDown";
 		    this.cbMoveDown.Size = new System.Drawing.Size(24, 32);
 		    this.cbMoveDown.TabIndex = 25;
-		    this.cbMoveDown.Click += new System.EventHandler(this.cbMoveDownClick_pm);
+		    this.cbMoveDown.Click += new System.EventHandler(this.cbMoveDownClick);
 		    this.cbMoveUp.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		    this.cbMoveUp.Image = ((System.Drawing.Image)(resources.GetObject("cbMoveUp.Image")));
 		    this.cbMoveUp.Location = new System.Drawing.Point(440, 40);
 		    this.cbMoveUp.Name = "cbMoveUp";
 		    this.cbMoveUp.Size = new System.Drawing.Size(24, 32);
 		    this.cbMoveUp.TabIndex = 24;
-		    this.cbMoveUp.Click += new System.EventHandler(this.cbMoveUpClick_pm);
+		    this.cbMoveUp.Click += new System.EventHandler(this.cbMoveUpClick);
 		    this.label1.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		    this.label1.Location = new System.Drawing.Point(16, 16);
 		    this.label1.Name = "label1";
@@ -179,56 +179,56 @@ namespace DataReports
 
 		void frmUIListEditor_Load(object sender,EventArgs e)
 		{
-			ResetListView_pm();
+			ResetListView();
 		}
 
-		private void InitializeListBox_pm()
+		private void InitializeListBox()
 		{
-			listBox_pm = new DoubleBufferListBox();
-			listBox_pm.Font = new System.Drawing.Font("Segoe UI", 9F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			listBox_pm.DisplayMember = "Name";
-			listBox_pm.AllowDrop = true;
-			listBox_pm.DrawMode = DrawMode.OwnerDrawFixed;
-			listBox_pm.ItemHeight = 22;
-			listBox_pm.Location = new System.Drawing.Point(16,40);
-			listBox_pm.Name = "lbGroupOrder";
-			listBox_pm.Size = new System.Drawing.Size(408,232);
-			listBox_pm.DrawItem+=new DrawItemEventHandler(lbGroupOrderDrawItem_pm);
-			listBox_pm.MouseDown+=new MouseEventHandler(lbGroupOrderMouseDown_pm);
-			listBox_pm.DragEnter+=new DragEventHandler(lbGroupOrderDragEnter_pm);
-			listBox_pm.DragDrop+=new DragEventHandler(lbGroupOrderDragDrop_pm);
-			this.Controls.Add(listBox_pm);
+			listBox = new DoubleBufferListBox();
+			listBox.Font = new System.Drawing.Font("Segoe UI", 9F,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			listBox.DisplayMember = "Name";
+			listBox.AllowDrop = true;
+			listBox.DrawMode = DrawMode.OwnerDrawFixed;
+			listBox.ItemHeight = 22;
+			listBox.Location = new System.Drawing.Point(16,40);
+			listBox.Name = "lbGroupOrder";
+			listBox.Size = new System.Drawing.Size(408,232);
+			listBox.DrawItem+=new DrawItemEventHandler(lbGroupOrderDrawItem);
+			listBox.MouseDown+=new MouseEventHandler(lbGroupOrderMouseDown);
+			listBox.DragEnter+=new DragEventHandler(lbGroupOrderDragEnter);
+			listBox.DragDrop+=new DragEventHandler(lbGroupOrderDragDrop);
+			this.Controls.Add(listBox);
 		}
 
-		private string[] GetListData_pm()
+		private string[] GetListData()
 		{
-			string[] __ret = new string[_listItems_pm.Count];
+			string[] __ret = new string[_listItems.Count];
 		
-			for(int i=0;i<_listItems_pm.Count;++i)
+			for(int i=0;i<_listItems.Count;++i)
 			{
-				__ret[i]=(string)_listItems_pm[i];
+				__ret[i]=(string)_listItems[i];
 			}
 
 			return __ret;
 		}
 		
 		/// <summary>
-		/// Rebuilds the list box from _listItems_pm, which is the only source of truth; every edit
+		/// Rebuilds the list box from _listItems, which is the only source of truth; every edit
 		/// changes the ArrayList first and then calls this.
 		/// </summary>
-		private void ResetListView_pm()
+		private void ResetListView()
 		{
-			listBox_pm.BeginUpdate(); 
-			listBox_pm.Items.Clear();
-			listBox_pm.Items.AddRange(_listItems_pm.ToArray());
-			listBox_pm.EndUpdate();
+			listBox.BeginUpdate(); 
+			listBox.Items.Clear();
+			listBox.Items.AddRange(_listItems.ToArray());
+			listBox.EndUpdate();
 		}
        
-		private void lbGroupOrderDrawItem_pm(object sender,DrawItemEventArgs e)
+		private void lbGroupOrderDrawItem(object sender,DrawItemEventArgs e)
 		{
 			// Owner-draw may be called with index -1 for an empty list or focus-only repaint;
 			// indexing Items then would throw.
-			if(e==null || e.Index<0 || listBox_pm.Items.Count==0) return;
+			if(e==null || e.Index<0 || listBox.Items.Count==0) return;
 			Rectangle bounds=e.Bounds;
 			Rectangle textBounds=new Rectangle(e.Bounds.X+20,e.Bounds.Y,e.Bounds.Width-20,e.Bounds.Height);
 			Rectangle numBounds=new Rectangle(e.Bounds.X,e.Bounds.Y,20,e.Bounds.Height);
@@ -255,53 +255,53 @@ namespace DataReports
 			// The row number is the zero-based index, centred in the 20-pixel gutter by
 			// subtracting half its measured width from 10.
 			e.Graphics.DrawString(e.Index.ToString(),e.Font,SystemBrushes.ControlText,10-e.Graphics.MeasureString(e.Index.ToString(),e.Font,20).Width/2,bounds.Y+4);
-			e.Graphics.DrawString(listBox_pm.Items[e.Index].ToString(),e.Font,fontBrush,bounds.X+25,bounds.Y+4);  
+			e.Graphics.DrawString(listBox.Items[e.Index].ToString(),e.Font,fontBrush,bounds.X+25,bounds.Y+4);  
 		}
 
-		private void cbMoveUpClick_pm(object sender,EventArgs e)
+		private void cbMoveUpClick(object sender,EventArgs e)
 		{
-			int sel=listBox_pm.SelectedIndex;
+			int sel=listBox.SelectedIndex;
 			if(sel>0)
 			{
-				object tmp=_listItems_pm[sel];
-				_listItems_pm[sel]=_listItems_pm[sel-1];
-				_listItems_pm[sel-1]=tmp;
+				object tmp=_listItems[sel];
+				_listItems[sel]=_listItems[sel-1];
+				_listItems[sel-1]=tmp;
 				// Rebuilding clears the selection, so it is restored afterwards to follow the
 				// moved item.
-				ResetListView_pm();
-				listBox_pm.SelectedIndex=sel-1;
+				ResetListView();
+				listBox.SelectedIndex=sel-1;
 			}	
 		}
 
-		private void cbMoveDownClick_pm(object sender,EventArgs e)
+		private void cbMoveDownClick(object sender,EventArgs e)
 		{
-			int sel=listBox_pm.SelectedIndex;
+			int sel=listBox.SelectedIndex;
 			// The last item cannot move down and -1 means nothing is selected.
-			if(sel>=0 && sel<_listItems_pm.Count-1)
+			if(sel>=0 && sel<_listItems.Count-1)
 			{
-				object tmp=_listItems_pm[sel];
-				_listItems_pm[sel]=_listItems_pm[sel+1];
-				_listItems_pm[sel+1]=tmp;
-				ResetListView_pm();
-				listBox_pm.SelectedIndex=sel+1;
+				object tmp=_listItems[sel];
+				_listItems[sel]=_listItems[sel+1];
+				_listItems[sel+1]=tmp;
+				ResetListView();
+				listBox.SelectedIndex=sel+1;
 			} 
 		}
 
-		private void lbGroupOrderMouseDown_pm( object sender, MouseEventArgs e )
+		private void lbGroupOrderMouseDown( object sender, MouseEventArgs e )
 		{
 			Point point = new Point(e.X,e.Y);
 			ListBox lb=(ListBox)sender;
-			// Set on every mouse down and read later by OrderGroup_pm; a click on empty space
+			// Set on every mouse down and read later by OrderGroup; a click on empty space
 			// gives -1 and starts no drag.
-			_dragIndex_pm=lb.IndexFromPoint(point);
-			if(_dragIndex_pm<0) return;
+			_dragIndex=lb.IndexFromPoint(point);
+			if(_dragIndex<0) return;
 			// The prefix marks the drag as coming from this list; the drop handler reads only the
 			// part before the first '.', so item text containing dots still works.
-			string text="dragGroup."+lb.Items[_dragIndex_pm].ToString();
+			string text="dragGroup."+lb.Items[_dragIndex].ToString();
 			lb.DoDragDrop(text,DragDropEffects.Move);
 		}
 
-		private void lbGroupOrderDragEnter_pm( object sender, DragEventArgs e )
+		private void lbGroupOrderDragEnter( object sender, DragEventArgs e )
 		{
 			string __data=e.Data.GetData(DataFormats.Text) as string;
 			if(__data!=null && __data.Split('.')[0].Equals("dragGroup"))
@@ -315,7 +315,7 @@ namespace DataReports
 		
 		}
 
-		private void lbGroupOrderDragDrop_pm( object sender, DragEventArgs e )
+		private void lbGroupOrderDragDrop( object sender, DragEventArgs e )
 		{
 			ListBox lb=(ListBox)sender;
 
@@ -324,15 +324,15 @@ namespace DataReports
 			string[] __ar_text=((String)e.Data.GetData(DataFormats.Text)).Split('.');
 
 			Point point = lb.PointToClient(new Point(e.X, e.Y));
-			_dropIndex_pm = lb.IndexFromPoint(point);
+			_dropIndex = lb.IndexFromPoint(point);
 
 			// A drop below the last row gives -1 and is ignored, so items cannot be dropped past
 			// the end.
-			if(_dropIndex_pm>=0 && __ar_text[0].Equals("dragGroup"))
+			if(_dropIndex>=0 && __ar_text[0].Equals("dragGroup"))
 			{
-				OrderGroup_pm();
-				ResetListView_pm();
-				listBox_pm.SelectedIndex = _dropIndex_pm;
+				OrderGroup();
+				ResetListView();
+				listBox.SelectedIndex = _dropIndex;
 			}
 		}
 
@@ -341,35 +341,35 @@ namespace DataReports
 		/// keeping the rest in order. For example, drag 4 onto 1 in [a,b,c,d,e] gives [a,e,b,c,d].
 		/// Both indices must already be valid; equal indices change nothing.
 		/// </summary>
-		private void OrderGroup_pm()
+		private void OrderGroup()
 		{
 			object tmp1,tmp2;
 
-			if(_dropIndex_pm < _dragIndex_pm)
+			if(_dropIndex < _dragIndex)
 			{
-				tmp1=_listItems_pm[_dropIndex_pm]; 
-				_listItems_pm[_dropIndex_pm] = _listItems_pm[_dragIndex_pm];
+				tmp1=_listItems[_dropIndex]; 
+				_listItems[_dropIndex] = _listItems[_dragIndex];
 
 				// Ripples each displaced item one slot down, ending at the drag slot, which drops
 				// out because it now holds a copy.
-				for(int i=_dropIndex_pm+1;i<=_dragIndex_pm;i++)
+				for(int i=_dropIndex+1;i<=_dragIndex;i++)
 				{
-					tmp2=_listItems_pm[i];
-					_listItems_pm[i]=tmp1;
+					tmp2=_listItems[i];
+					_listItems[i]=tmp1;
 					tmp1=tmp2;
 				}
 			}
-			else if(_dropIndex_pm > _dragIndex_pm)
+			else if(_dropIndex > _dragIndex)
 			{
-				tmp1=_listItems_pm[_dropIndex_pm]; 
-				_listItems_pm[_dropIndex_pm] = _listItems_pm[_dragIndex_pm];
+				tmp1=_listItems[_dropIndex]; 
+				_listItems[_dropIndex] = _listItems[_dragIndex];
 
 				// Mirror of the upward case: ripples displaced items one slot up, back to the drag
 				// slot.
-				for(int i=_dropIndex_pm-1;i>=_dragIndex_pm;i--)
+				for(int i=_dropIndex-1;i>=_dragIndex;i--)
 				{
-					tmp2=_listItems_pm[i];
-					_listItems_pm[i]=tmp1;
+					tmp2=_listItems[i];
+					_listItems[i]=tmp1;
 					tmp1=tmp2;
 				}
 			}
@@ -381,23 +381,23 @@ namespace DataReports
 			
 			if(Helper.IsNullString(text)) return;
 
-			_listItems_pm.Add(text);
-			ResetListView_pm();
+			_listItems.Add(text);
+			ResetListView();
 			tbxNewItem.Text=string.Empty;
 		}
 
 		private void cbDelete_Click(object sender, System.EventArgs e)
 		{
-			int index = listBox_pm.SelectedIndex; 
+			int index = listBox.SelectedIndex; 
        
-			if(index<0 || index>=_listItems_pm.Count)
+			if(index<0 || index>=_listItems.Count)
 			{
 				MessageBox.Show("Select Item to Delete","Delete Item",MessageBoxButtons.OK,MessageBoxIcon.Warning);
 				return;
 			}
 
-			_listItems_pm.RemoveAt(index);
-			ResetListView_pm();
+			_listItems.RemoveAt(index);
+			ResetListView();
 		}
       
 		private void cbOK_Click(object sender, System.EventArgs e)
@@ -416,20 +416,20 @@ namespace DataReports
 		{
 			get
 			{
-				return GetListData_pm();
+				return GetListData();
 			}
 
 			set
 			{
-				_listItems_pm.Clear();
+				_listItems.Clear();
 
 				if(value!=null && value.Length>0)
 				{
 					// A null or empty array leaves the list empty rather than throwing.
-					_listItems_pm.AddRange(value);
+					_listItems.AddRange(value);
 				}
 	
-				ResetListView_pm();
+				ResetListView();
 			}
 		}
 

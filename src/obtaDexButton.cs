@@ -9,39 +9,39 @@ namespace DataReports
     [ToolboxItem(false)]
     public class obtaDexButton : Control
     {
-        private bool _IsPressed_pm;
-        private Color _ColorSelected_pm;
-        private Color _ColorClick_pm;
-        private Color _borderColorSelected_pm;
-        private Color _borderColorClick_pm;
+        private bool _IsPressed;
+        private Color _ColorSelected;
+        private Color _ColorClick;
+        private Color _borderColorSelected;
+        private Color _borderColorClick;
         private UIColorTable _colorTable;
-        private MouseState_pm _MouseState_pm;
-        private FlatStyle _FlatStyle_pm;
-        private Image _Image_pm;
-        private Point _ImgPoint_pm;
-        private PointF _TextPoint_pm;
-        private String _txtToolTip_pm;
-        private ToolTip _ToolTip_pm;
-        private bool _HasImage_pm;
-        private bool _HasText_pm;
+        private MouseState _MouseState;
+        private FlatStyle _FlatStyle;
+        private Image _Image;
+        private Point _ImgPoint;
+        private PointF _TextPoint;
+        private String _txtToolTip;
+        private ToolTip _ToolTip;
+        private bool _HasImage;
+        private bool _HasText;
 
-        bool resize_pm=false;
+        bool resize=false;
 
-        private enum MouseState_pm
+        private enum MouseState
         {
-            None_pm = 0,
-            Over_pm = 1,
-            Down_pm = 2,
-            Up_pm = 3
+            None = 0,
+            Over = 1,
+            Down = 2,
+            Up = 3
         }
 
         public obtaDexButton(String name, String strToolTip, Size sz)
         {
             this.Name = name;
             this.Size = sz;
-            // Initialize_pm must run before ToolTipText is assigned, because the setter uses the
+            // Initialize must run before ToolTipText is assigned, because the setter uses the
             // ToolTip it creates.
-            Initialize_pm();
+            Initialize();
             this.ToolTipText = strToolTip;
         }
 
@@ -49,8 +49,8 @@ namespace DataReports
         {
             this.Name = name;
             this.Size = new Size(24, 24);
-            // Initialize_pm sets BackColor to Transparent, so the colour given is set after it.
-            Initialize_pm();
+            // Initialize sets BackColor to Transparent, so the colour given is set after it.
+            Initialize();
             this.BackColor = backColor;
             this.ToolTipText = strToolTip;
         }
@@ -58,7 +58,7 @@ namespace DataReports
 
   
 
-        private void Initialize_pm()
+        private void Initialize()
         {
             // Double buffering with all painting in WM_PAINT stops the flicker the Invalidate on
             // every mouse move would cause.
@@ -66,18 +66,18 @@ namespace DataReports
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.DoubleBuffer, true);
             this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-            _ToolTip_pm = new ToolTip();
+            _ToolTip = new ToolTip();
             // AutomaticDelay of 250 ms sets the related delays in proportion: initial 250, reshow
             // 50, autopop 2500.
-            _ToolTip_pm.AutomaticDelay = 250;
-            _ColorSelected_pm = Color.FromArgb(181, 190, 214);
-            _ColorClick_pm = Color.FromArgb(130, 145, 185);
-            _MouseState_pm = MouseState_pm.None_pm;
-            _FlatStyle_pm = FlatStyle.Popup;
-            _ImgPoint_pm = new Point();
-            _TextPoint_pm = new PointF();
-            _HasImage_pm = false;
-            _IsPressed_pm = false;
+            _ToolTip.AutomaticDelay = 250;
+            _ColorSelected = Color.FromArgb(181, 190, 214);
+            _ColorClick = Color.FromArgb(130, 145, 185);
+            _MouseState = MouseState.None;
+            _FlatStyle = FlatStyle.Popup;
+            _ImgPoint = new Point();
+            _TextPoint = new PointF();
+            _HasImage = false;
+            _IsPressed = false;
             this.BackColor = Color.Transparent;
 
         }
@@ -87,17 +87,17 @@ namespace DataReports
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && _ToolTip_pm != null)
+            if (disposing && _ToolTip != null)
             {
-                _ToolTip_pm.Dispose();
+                _ToolTip.Dispose();
             }
             base.Dispose(disposing);
         }
 
-        public bool IsPressed_zm
+        public bool IsPressed
         {
-            get { return _IsPressed_pm; }
-            set { _IsPressed_pm = value; }
+            get { return _IsPressed; }
+            set { _IsPressed = value; }
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace DataReports
         /// </summary>
         public FlatStyle ControlStyle
         {
-            set { _FlatStyle_pm = value; }
+            set { _FlatStyle = value; }
         }
 
         public UIColorTable ColorTable
@@ -117,28 +117,28 @@ namespace DataReports
 
         public Color ColorSelected
         {
-            set { _ColorSelected_pm = value; }
-            get { return _ColorSelected_pm; }
+            set { _ColorSelected = value; }
+            get { return _ColorSelected; }
         }
 
         public Color ColorClick
         {
-            set { _ColorClick_pm = value; }
-            get { return _ColorClick_pm; }
+            set { _ColorClick = value; }
+            get { return _ColorClick; }
         }
         public Image Image
         {
             set
             {
                 // Null clears the image flag, so no draw call ever gets a null image.
-                _Image_pm = value;
-                if (_Image_pm != null)
+                _Image = value;
+                if (_Image != null)
                 {
-                    _HasImage_pm = true;
+                    _HasImage = true;
                 }
                 else
                 {
-                    _HasImage_pm = false;
+                    _HasImage = false;
                 }
             }
 
@@ -153,11 +153,11 @@ namespace DataReports
                 // empty value.
                 if (this.Text != string.Empty || this.Text != "")
                 {
-                    _HasText_pm = true;
+                    _HasText = true;
                 }
                 else
                 {
-                    _HasText_pm = false;
+                    _HasText = false;
 
                 }
             }
@@ -168,27 +168,27 @@ namespace DataReports
         {
             set
             {
-                _txtToolTip_pm = value;
+                _txtToolTip = value;
                 // An empty tooltip is skipped, not passed to SetToolTip, so a tooltip set earlier
                 // stays in place.
-                if (_txtToolTip_pm != String.Empty && _txtToolTip_pm != "")
+                if (_txtToolTip != String.Empty && _txtToolTip != "")
                 {
-                    _ToolTip_pm.SetToolTip(this, _txtToolTip_pm);
+                    _ToolTip.SetToolTip(this, _txtToolTip);
                 }
             }
-            get { return _txtToolTip_pm; }
+            get { return _txtToolTip; }
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            _MouseState_pm = MouseState_pm.Down_pm;
+            _MouseState = MouseState.Down;
             this.Invalidate();
             base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            _MouseState_pm = MouseState_pm.Up_pm;
+            _MouseState = MouseState.Up;
             this.Invalidate();
             base.OnMouseUp(e);
         }
@@ -197,9 +197,9 @@ namespace DataReports
         {
             // While the button is held down, moving the mouse keeps the Down state and does not
             // fall back to Over. Only leaving the control resets it.
-            if (_MouseState_pm != MouseState_pm.Down_pm)
+            if (_MouseState != MouseState.Down)
             {
-                _MouseState_pm = MouseState_pm.Over_pm;
+                _MouseState = MouseState.Over;
             }
             this.Invalidate();
             base.OnMouseMove(e);
@@ -207,7 +207,7 @@ namespace DataReports
 
         protected override void OnMouseLeave(EventArgs e)
         {
-            _MouseState_pm = MouseState_pm.None_pm;
+            _MouseState = MouseState.None;
             this.Invalidate();
             base.OnMouseLeave(e);
         }
@@ -216,16 +216,16 @@ namespace DataReports
         {
             // Image and text positions are computed once, on the first paint, and never again: a
             // later change to Size, Image or Text leaves the old positions in place.
-            if (!this.resize_pm)
+            if (!this.resize)
             {
-                this.resize_pm =true;
-                SetImageTextLocation_pm();
+                this.resize =true;
+                SetImageTextLocation();
             }
 
-            Graphics graphicsObj_pm = e.Graphics;
-            if (_FlatStyle_pm == FlatStyle.Standard)
+            Graphics graphicsObj = e.Graphics;
+            if (_FlatStyle == FlatStyle.Standard)
             {
-                if (_MouseState_pm == MouseState_pm.Over_pm)
+                if (_MouseState == MouseState.Over)
                 {
                     // A colour table replaces the flat colours only when its relevant entry is
                     // set. Color.Empty means "not set", so a partial table falls back entry by
@@ -241,16 +241,16 @@ namespace DataReports
                     }
                     else
                     {
-                        using (Brush bgHot = new SolidBrush(_ColorSelected_pm))
+                        using (Brush bgHot = new SolidBrush(_ColorSelected))
                         {
-                            graphicsObj_pm.FillRectangle(bgHot, ClientRectangle);
+                            graphicsObj.FillRectangle(bgHot, ClientRectangle);
                         }
                     }
 
-                    ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle,
+                    ControlPaint.DrawBorder(graphicsObj, ClientRectangle,
                         (_colorTable != null && _colorTable.m_ItemHotBorder != Color.Empty) ? _colorTable.m_ItemHotBorder : SystemColors.Highlight, ButtonBorderStyle.Solid);
                 }
-                else if (_MouseState_pm == MouseState_pm.Down_pm)
+                else if (_MouseState == MouseState.Down)
                 {
                     if (_colorTable != null && _colorTable.m_ItemPressedBackground != Color.Empty)
                     {
@@ -261,28 +261,28 @@ namespace DataReports
                     }
                     else
                     {
-                        using (Brush bgSelected = new SolidBrush(_ColorClick_pm))
+                        using (Brush bgSelected = new SolidBrush(_ColorClick))
                         {
-                            graphicsObj_pm.FillRectangle(bgSelected, ClientRectangle);
+                            graphicsObj.FillRectangle(bgSelected, ClientRectangle);
                         }
                     }
 
-                    ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle,
+                    ControlPaint.DrawBorder(graphicsObj, ClientRectangle,
                         (_colorTable != null && _colorTable.m_ItemPressedBorder != Color.Empty) ? _colorTable.m_ItemPressedBorder : SystemColors.ControlDarkDark, ButtonBorderStyle.Solid);
                 }
                 else
                 {
-                    ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
+                    ControlPaint.DrawBorder(graphicsObj, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
                 }
 
-                if (_HasImage_pm)
+                if (_HasImage)
                 {
-                    graphicsObj_pm.DrawImage(_Image_pm, _ImgPoint_pm);
+                    graphicsObj.DrawImage(_Image, _ImgPoint);
                 }
             }
-            else if (_FlatStyle_pm == FlatStyle.Flat)
+            else if (_FlatStyle == FlatStyle.Flat)
             {
-                if (_MouseState_pm == MouseState_pm.Over_pm)
+                if (_MouseState == MouseState.Over)
                 {
                     if (_colorTable != null && _colorTable.m_ItemHotBackground != Color.Empty)
                     {
@@ -293,24 +293,24 @@ namespace DataReports
                     }
                     else
                     {
-                        using (Brush bgSelected = new SolidBrush(_ColorSelected_pm))
+                        using (Brush bgSelected = new SolidBrush(_ColorSelected))
                         {
-                            graphicsObj_pm.FillRectangle(bgSelected, ClientRectangle);
+                            graphicsObj.FillRectangle(bgSelected, ClientRectangle);
                         }
                     }
 
-                    if (_HasImage_pm)
+                    if (_HasImage)
                     {
                         // On hover the image is lifted: a 30% black shadow at +1,+1, then the
                         // image at -1,-1, a 2 px offset in all.
-                        DrawShadow_pm(graphicsObj_pm, _Image_pm, _ImgPoint_pm.X + 1, _ImgPoint_pm.Y + 1);
-                        graphicsObj_pm.DrawImage(_Image_pm, _ImgPoint_pm.X - 1, _ImgPoint_pm.Y - 1);
+                        DrawShadow(graphicsObj, _Image, _ImgPoint.X + 1, _ImgPoint.Y + 1);
+                        graphicsObj.DrawImage(_Image, _ImgPoint.X - 1, _ImgPoint.Y - 1);
                     }
 
-                    ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle,
+                    ControlPaint.DrawBorder(graphicsObj, ClientRectangle,
                         (_colorTable != null && _colorTable.m_ItemHotBorder != Color.Empty) ? _colorTable.m_ItemHotBorder : SystemColors.Highlight, ButtonBorderStyle.Solid);
                 }
-                else if (_MouseState_pm == MouseState_pm.Down_pm)
+                else if (_MouseState == MouseState.Down)
                 {
                     if (_colorTable != null && _colorTable.m_ItemPressedBackground != Color.Empty)
                     {
@@ -321,26 +321,26 @@ namespace DataReports
                     }
                     else
                     {
-                        using (Brush bgSelected = new SolidBrush(_ColorClick_pm))
+                        using (Brush bgSelected = new SolidBrush(_ColorClick))
                         {
-                            graphicsObj_pm.FillRectangle(bgSelected, ClientRectangle);
+                            graphicsObj.FillRectangle(bgSelected, ClientRectangle);
                         }
                     }
 
-                    if (_HasImage_pm)
+                    if (_HasImage)
                     {
-                        graphicsObj_pm.DrawImage(_Image_pm, _ImgPoint_pm);
+                        graphicsObj.DrawImage(_Image, _ImgPoint);
                     }
 
-                    ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle,
+                    ControlPaint.DrawBorder(graphicsObj, ClientRectangle,
                         (_colorTable != null && _colorTable.m_ItemPressedBorder != Color.Empty) ? _colorTable.m_ItemPressedBorder : SystemColors.ControlDark, ButtonBorderStyle.Solid);
                 }
                 else
                 {
-                    // The checked look (IsPressed_zm) is drawn only in Flat style when the mouse
+                    // The checked look (IsPressed) is drawn only in Flat style when the mouse
                     // is neither over nor down. In Standard and Popup it has no effect, and in
                     // System it shows as a sunken border.
-                    if (_IsPressed_pm)
+                    if (_IsPressed)
                     {
                         if (_colorTable != null && _colorTable.m_ItemCheckedBackground != Color.Empty)
                         {
@@ -351,72 +351,72 @@ namespace DataReports
                         }
                         else
                         {
-                            using (Brush bgChecked = new SolidBrush(_ColorSelected_pm))
+                            using (Brush bgChecked = new SolidBrush(_ColorSelected))
                             {
-                                graphicsObj_pm.FillRectangle(bgChecked, ClientRectangle);
+                                graphicsObj.FillRectangle(bgChecked, ClientRectangle);
                             }
                         }
 
                         ControlPaint.DrawBorder(
-                            graphicsObj_pm,
+                            graphicsObj,
                             ClientRectangle,
                            (_colorTable != null && _colorTable.m_ItemCheckedBorder != Color.Empty) ? _colorTable.m_ItemCheckedBorder : SystemColors.Highlight,
                             ButtonBorderStyle.Solid);
                     }
 
-                    if (_HasImage_pm)
+                    if (_HasImage)
                     {
-                        graphicsObj_pm.DrawImage(_Image_pm, _ImgPoint_pm);
+                        graphicsObj.DrawImage(_Image, _ImgPoint);
                     }
 
-                    // _FlatStyle_pm is Flat inside this branch, so this test never holds.
-                    if (_FlatStyle_pm == FlatStyle.Standard)
+                    // _FlatStyle is Flat inside this branch, so this test never holds.
+                    if (_FlatStyle == FlatStyle.Standard)
                     {
-                        ControlPaint.DrawBorder(graphicsObj_pm, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
+                        ControlPaint.DrawBorder(graphicsObj, ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
                     }
                 }
             }
-            else if (_FlatStyle_pm == FlatStyle.Popup)
+            else if (_FlatStyle == FlatStyle.Popup)
             {
                 // Popup and System draw no background fill, so the parent's back colour shows
                 // through.
-                if (_MouseState_pm == MouseState_pm.Over_pm)
+                if (_MouseState == MouseState.Over)
                 {
-                    ControlPaint.DrawBorder(graphicsObj_pm, this.ClientRectangle, SystemColors.ControlLightLight,
+                    ControlPaint.DrawBorder(graphicsObj, this.ClientRectangle, SystemColors.ControlLightLight,
                                                 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlDark, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlDark, 1, ButtonBorderStyle.Solid);
                 }
-                else if (_MouseState_pm == MouseState_pm.Down_pm)
+                else if (_MouseState == MouseState.Down)
                 {
-                    ControlPaint.DrawBorder(graphicsObj_pm, this.ClientRectangle, SystemColors.ControlDark,
+                    ControlPaint.DrawBorder(graphicsObj, this.ClientRectangle, SystemColors.ControlDark,
                                                 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlDark, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid);
                 }
 
-                if (_HasImage_pm)
+                if (_HasImage)
                 {
-                    graphicsObj_pm.DrawImage(_Image_pm, this._ImgPoint_pm);
+                    graphicsObj.DrawImage(_Image, this._ImgPoint);
                 }
             }
-            else if (_FlatStyle_pm == FlatStyle.System)
+            else if (_FlatStyle == FlatStyle.System)
             {
-                if (!_IsPressed_pm)
+                if (!_IsPressed)
                 {
-                    if (_MouseState_pm == MouseState_pm.Over_pm)
+                    if (_MouseState == MouseState.Over)
                     {
-                        ControlPaint.DrawBorder(graphicsObj_pm, this.ClientRectangle, SystemColors.ControlLightLight,
+                        ControlPaint.DrawBorder(graphicsObj, this.ClientRectangle, SystemColors.ControlLightLight,
                                                     1, ButtonBorderStyle.Solid,
                                                     SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid,
                                                     SystemColors.ControlDark, 1, ButtonBorderStyle.Solid,
                                                     SystemColors.ControlDark, 1, ButtonBorderStyle.Solid);
                     }
-                    else if (_MouseState_pm == MouseState_pm.Down_pm)
+                    else if (_MouseState == MouseState.Down)
                     {
-                        ControlPaint.DrawBorder(graphicsObj_pm, this.ClientRectangle, SystemColors.ControlDark,
+                        ControlPaint.DrawBorder(graphicsObj, this.ClientRectangle, SystemColors.ControlDark,
                                                     1, ButtonBorderStyle.Solid,
                                                     SystemColors.ControlDark, 1, ButtonBorderStyle.Solid,
                                                     SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid,
@@ -425,104 +425,104 @@ namespace DataReports
                 }
                 else
                 {
-                    ControlPaint.DrawBorder(graphicsObj_pm, this.ClientRectangle, SystemColors.ControlDark,
+                    ControlPaint.DrawBorder(graphicsObj, this.ClientRectangle, SystemColors.ControlDark,
                                                 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlDark, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid,
                                                 SystemColors.ControlLightLight, 1, ButtonBorderStyle.Solid);
                 }
 
-                if (_HasImage_pm)
+                if (_HasImage)
                 {
-                    graphicsObj_pm.DrawImage(_Image_pm, this._ImgPoint_pm);
+                    graphicsObj.DrawImage(_Image, this._ImgPoint);
                 }
             }
 
             // The caption is drawn last in every style, so it sits above fills, borders and the
             // image.
-            if (_HasText_pm)
+            if (_HasText)
             {
-                graphicsObj_pm.DrawString(this.Text, this.Font, SystemBrushes.ControlText, _TextPoint_pm.X, this._TextPoint_pm.Y);
+                graphicsObj.DrawString(this.Text, this.Font, SystemBrushes.ControlText, _TextPoint.X, this._TextPoint.Y);
             }
         }
 
-        private static void DrawShadow_pm(Graphics g_pm, Image Img_pm, float x_pm, float y_pm)
+        private static void DrawShadow(Graphics g, Image Img, float x, float y)
         {
             // This matrix zeroes the R, G and B scales, so each pixel becomes black, keeping 0.3
             // of its alpha. Fully transparent pixels stay transparent, so the shadow keeps the
             // image's outline.
-            System.Drawing.Imaging.ImageAttributes obj_pm = new System.Drawing.Imaging.ImageAttributes();
+            System.Drawing.Imaging.ImageAttributes obj = new System.Drawing.Imaging.ImageAttributes();
             System.Drawing.Imaging.ColorMatrix matrix = new System.Drawing.Imaging.ColorMatrix();
             matrix.Matrix00 = 0;        //red from red
             matrix.Matrix11 = 0;        //green from green
             matrix.Matrix22 = 0;        //blue from blue
             matrix.Matrix33 = 0.3F;     //alpha
-            obj_pm.SetColorMatrix(matrix);
+            obj.SetColorMatrix(matrix);
 
             // The shadow is drawn at the image's own pixel size with no scaling. The fractional
             // parts of x and y are cut off.
-            g_pm.DrawImage(Img_pm,
-                new Rectangle((int)x_pm, (int)y_pm, Img_pm.Width, Img_pm.Height),
-                0, 0, Img_pm.Width, Img_pm.Height,
-                GraphicsUnit.Pixel, obj_pm);
-            obj_pm.Dispose();
+            g.DrawImage(Img,
+                new Rectangle((int)x, (int)y, Img.Width, Img.Height),
+                0, 0, Img.Width, Img.Height,
+                GraphicsUnit.Pixel, obj);
+            obj.Dispose();
         }
 
-        private void SetImageTextLocation_pm()
+        private void SetImageTextLocation()
         {
             // With both image and text, the layout is fixed: image at (5,5), text 2 px to its
             // right at y 8. A 16 px image puts the text at x 23.
-            if (_HasText_pm && _HasImage_pm)
+            if (_HasText && _HasImage)
             {
-                _ImgPoint_pm.X = 5;
-                _ImgPoint_pm.Y = 5;
+                _ImgPoint.X = 5;
+                _ImgPoint.Y = 5;
 
-                _TextPoint_pm.X = _ImgPoint_pm.X + _Image_pm.Width + 2;
-                _TextPoint_pm.Y = 8;
+                _TextPoint.X = _ImgPoint.X + _Image.Width + 2;
+                _TextPoint.Y = 8;
             }
-            else if (!_HasText_pm && _HasImage_pm)
+            else if (!_HasText && _HasImage)
             {
-                if (_Image_pm.Width <= this.Width)
+                if (_Image.Width <= this.Width)
                 {
                     // Centres the image with integer division. Example: a 24 px button and a 16 px
                     // image give (24-16)/2 = 4.
-                    _ImgPoint_pm.X = (this.Width - _Image_pm.Width) / 2;
+                    _ImgPoint.X = (this.Width - _Image.Width) / 2;
                 }
                 else
                 {
                     // An image larger than the button is pinned to the left or top edge and
                     // clipped, never given a negative offset.
-                    _ImgPoint_pm.X = 0;
+                    _ImgPoint.X = 0;
                 }
 
-                if (_Image_pm.Height <= this.Height)
+                if (_Image.Height <= this.Height)
                 {
-                    _ImgPoint_pm.Y = (this.Height - _Image_pm.Height) / 2;
+                    _ImgPoint.Y = (this.Height - _Image.Height) / 2;
                 }
                 else
                 {
-                    _ImgPoint_pm.Y = 0;
+                    _ImgPoint.Y = 0;
                 }
             }
-            else if (_HasText_pm)
+            else if (_HasText)
             {
                 // The cloned typographic format is disposed on its own, so the shared
                 // GenericTypographic instance is left untouched.
-                using (StringFormat stringFormatObj_pm = (StringFormat)StringFormat.GenericTypographic.Clone())
+                using (StringFormat stringFormatObj = (StringFormat)StringFormat.GenericTypographic.Clone())
                 {
-                    stringFormatObj_pm.Alignment = StringAlignment.Near;
-                    stringFormatObj_pm.LineAlignment = StringAlignment.Near;
+                    stringFormatObj.Alignment = StringAlignment.Near;
+                    stringFormatObj.LineAlignment = StringAlignment.Near;
 
-                    using (Graphics graphicsObj_pm = Helper.CreateGraphics())
+                    using (Graphics graphicsObj = Helper.CreateGraphics())
                     {
                         // The measurement wraps at the control width, so a long caption measures
                         // as several lines and the vertical centring allows for them.
-                        SizeF sizeObj_pm = graphicsObj_pm.MeasureString(this.Text, this.Font, this.Width, stringFormatObj_pm);
+                        SizeF sizeObj = graphicsObj.MeasureString(this.Text, this.Font, this.Width, stringFormatObj);
 
                         // Text alone is centred from its measured size and then moved 3 px left.
                         // Example: width 60 and measured width 30 give (60-30)/2-3 = 12.
-                        _TextPoint_pm.X = (this.Width - sizeObj_pm.Width) / (float)2.0 - 3;
-                        _TextPoint_pm.Y = (this.Height - sizeObj_pm.Height) / (float)2.0;
+                        _TextPoint.X = (this.Width - sizeObj.Width) / (float)2.0 - 3;
+                        _TextPoint.Y = (this.Height - sizeObj.Height) / (float)2.0;
                     }
                 }
             }

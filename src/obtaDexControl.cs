@@ -171,7 +171,7 @@ namespace DataReports
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates the data field bound to the control")]
-        [Editor(typeof(UITypeEditorDataField_zm), typeof(UITypeEditor))]
+        [Editor(typeof(UITypeEditorDataField), typeof(UITypeEditor))]
         [DefaultValue(null)]
         public virtual string DataField
         {
@@ -180,7 +180,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the top of the control")]
         public virtual float Top
         {
@@ -197,7 +197,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the left of the control")]
         public virtual float Left
         {
@@ -214,7 +214,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the width of the control")]
         public virtual float Width
         {
@@ -231,7 +231,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the height of the control")]
         public virtual float Height
         {

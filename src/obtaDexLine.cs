@@ -35,7 +35,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X coordinate of the line's start point")]
         [DefaultValue(0f)]
         public float X1
@@ -53,7 +53,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y coordinate of the line's start point")]
         [DefaultValue(0f)]
         public float Y1
@@ -71,7 +71,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X coordinate of the line's end point")]
         [DefaultValue(100f)]
         public float X2
@@ -89,7 +89,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterReportUnit_zm))]
+        [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y coordinate of the line's end point")]
         [DefaultValue(0f)]
         public float Y2

@@ -49,7 +49,7 @@ namespace DataReports
         /// null when the value is neither or cannot be decoded); otherwise the image set here.
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [TypeConverter(typeof(TypeConverterImage_zm))]
+        [TypeConverter(typeof(TypeConverterImage))]
         [Category("Appearance"), Description("Indicates the image shown by the control")]
         public Image Image
         {

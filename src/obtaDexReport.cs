@@ -843,7 +843,7 @@ namespace DataReports
         /// and the new value is the sender. Handlers shared by both properties cannot tell from the
         /// arguments which one changed.
         /// </summary>
-        [TypeConverter(typeof(TypeConverterDataSource_zm)),
+        [TypeConverter(typeof(TypeConverterDataSource)),
         Category("Data"),
         Description("")]
         public object DataSource
@@ -992,7 +992,7 @@ namespace DataReports
         }
 
         [Category("PageSettings"), Description("")]
-        [TypeConverter(typeof(TypeConverterPaperSize_zm))]
+        [TypeConverter(typeof(TypeConverterPaperSize))]
         public float PaperHeight
         {
             get
@@ -1016,7 +1016,7 @@ namespace DataReports
 
         [Category("PageSettings"),
         Description("")]
-        [TypeConverter(typeof(TypeConverterPaperSize_zm))]
+        [TypeConverter(typeof(TypeConverterPaperSize))]
         public float PaperWidth
         {
             get

@@ -182,9 +182,9 @@ public class DesignTests
     }
 
     [Theory]
-    [InlineData(typeof(TypeConverterPaperSize_zm), 100f)]
-    [InlineData(typeof(TypeConverterMargin_zm), 1f)]
-    [InlineData(typeof(TypeConverterReportUnit_zm), 96f)]
+    [InlineData(typeof(TypeConverterPaperSize), 100f)]
+    [InlineData(typeof(TypeConverterMargin), 1f)]
+    [InlineData(typeof(TypeConverterReportUnit), 96f)]
     public void UnitConvertersReadCentimetresAndInchesAlike(Type converter, float perInch)
     {
         TypeConverter conv = (TypeConverter)Activator.CreateInstance(converter);
@@ -287,7 +287,7 @@ public class DesignTests
             b.Down();
             Color pressed = centre();
             b.Leave();
-            b.IsPressed_zm = true;
+            b.IsPressed = true;
             Color check = centre();
 
             Assert.Equal(Color.LightGray.ToArgb(), plain.ToArgb());
