@@ -266,8 +266,8 @@ namespace DataReports
                         // Converts bitmap pixels to inches using the barcode's DPI, then to pixels
                         // at 96 per inch when the page unit is Display. For example, 300 px at 300
                         // dpi is 1 in, or 96 display units.
-                        float num3 = obtaDexGraphics_zm.ScaleToDpi_zm((image.Width / dpiX) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
-                        float num4 = obtaDexGraphics_zm.ScaleToDpi_zm((image.Height / dpiY) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
+                        float num3 = obtaDexGraphics.ScaleToDpi((image.Width / dpiX) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
+                        float num4 = obtaDexGraphics.ScaleToDpi((image.Height / dpiY) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
                         // Auto-size draws the bitmap at its natural size, and the border follows
                         // that size.
                         if (bcField_pm.barBaseData.AutoSize)

@@ -12,30 +12,30 @@ namespace DataReports
 		internal float Height;
 		internal bool IsNew;
 
-		internal BoundData(float x_pm, float y_pm, float width_pm, float height_pm, bool isnew_pm)
+		internal BoundData(float x, float y, float width, float height, bool isnew)
 		{
-			X = x_pm;
-			Y = y_pm;
-			Width = width_pm;
-			Height = height_pm;
-			IsNew = isnew_pm;
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+			IsNew = isnew;
 		}
 
 		/// <summary>
 		/// Copy-on-write: a shared instance (IsNew false) is replaced by a fresh owned copy, so
 		/// other holders keep the old Y.
 		/// </summary>
-		internal static void SetY(ref BoundData bounddata_pm, float y_pm)
+		internal static void SetY(ref BoundData bounddata, float y)
 		{
-			if (bounddata_pm.Y != y_pm)
+			if (bounddata.Y != y)
 			{
-				if (!bounddata_pm.IsNew)
+				if (!bounddata.IsNew)
 				{
-					bounddata_pm = new BoundData(bounddata_pm.X, y_pm, bounddata_pm.Width, bounddata_pm.Height, true);
+					bounddata = new BoundData(bounddata.X, y, bounddata.Width, bounddata.Height, true);
 				}
 				else
 				{
-					bounddata_pm.Y = y_pm;
+					bounddata.Y = y;
 				}
 			}
 		}
@@ -43,17 +43,17 @@ namespace DataReports
 		/// <summary>
 		/// Same copy-on-write rule as SetY; an unchanged height leaves the reference untouched.
 		/// </summary>
-		internal static void SetHeight(ref BoundData bounddata_pm, float height_pm)
+		internal static void SetHeight(ref BoundData bounddata, float height)
 		{
-			if (bounddata_pm.Height != height_pm)
+			if (bounddata.Height != height)
 			{
-				if (!bounddata_pm.IsNew)
+				if (!bounddata.IsNew)
 				{
-					bounddata_pm = new BoundData(bounddata_pm.X, bounddata_pm.Y, bounddata_pm.Width, height_pm, true);
+					bounddata = new BoundData(bounddata.X, bounddata.Y, bounddata.Width, height, true);
 				}
 				else
 				{
-					bounddata_pm.Height = height_pm;
+					bounddata.Height = height;
 				}
 			}
 		}
@@ -61,32 +61,32 @@ namespace DataReports
 		/// <summary>
 		/// Same copy-on-write rule as SetY, applied to Width.
 		/// </summary>
-		internal static void SetWidth(ref BoundData bounddata_pm, float width_pm)
+		internal static void SetWidth(ref BoundData bounddata, float width)
 		{
-			if (bounddata_pm.Width != width_pm)
+			if (bounddata.Width != width)
 			{
-				if (!bounddata_pm.IsNew)
+				if (!bounddata.IsNew)
 				{
-					bounddata_pm = new BoundData(bounddata_pm.X, bounddata_pm.Y, width_pm, bounddata_pm.Height, true);
+					bounddata = new BoundData(bounddata.X, bounddata.Y, width, bounddata.Height, true);
 				}
 				else
 				{
-					bounddata_pm.Width = width_pm;
+					bounddata.Width = width;
 				}
 			}
 		}
 
-		internal static BoundData Clone(ref BoundData bounddata_pm)
+		internal static BoundData Clone(ref BoundData bounddata)
 		{
-			return new BoundData(bounddata_pm.X, bounddata_pm.Y, bounddata_pm.Width, bounddata_pm.Height, true);
+			return new BoundData(bounddata.X, bounddata.Y, bounddata.Width, bounddata.Height, true);
 		}
 
 		/// <summary>
 		/// Shifts only X by delX, e.g. X 1.0 with delX 2.5 gives 3.5; Y and size stay.
 		/// </summary>
-		internal static BoundData Clone(ref BoundData bounddata_pm, float delX_pm, bool isNew_pm)
+		internal static BoundData Clone(ref BoundData bounddata, float delX, bool isNew)
 		{
-			return new BoundData(bounddata_pm.X + delX_pm, bounddata_pm.Y, bounddata_pm.Width, bounddata_pm.Height, isNew_pm);
+			return new BoundData(bounddata.X + delX, bounddata.Y, bounddata.Width, bounddata.Height, isNew);
 		}
 	}
 }

@@ -34,9 +34,9 @@ namespace DataReports
         /// Only the bounds are copied. Style data, Info and SplitInfo stay shared with the source,
         /// and visible and border are read from the control again.
         /// </summary>
-        internal static CheckBoxField Clone(ref CheckBoxField cbxField_pm)
+        internal static CheckBoxField Clone(ref CheckBoxField cbxField)
         {
-            return new CheckBoxField { colIdx = cbxField_pm.colIdx, control = cbxField_pm.control, bounddata = BoundData.Clone(ref cbxField_pm.bounddata), colordata = cbxField_pm.colordata, textdata = cbxField_pm.textdata, checkdata = cbxField_pm.checkdata, visible = cbxField_pm.control.Visible, border = cbxField_pm.control.Border, Checked = cbxField_pm.Checked, Info = cbxField_pm.Info, SplitInfo = cbxField_pm.SplitInfo };
+            return new CheckBoxField { colIdx = cbxField.colIdx, control = cbxField.control, bounddata = BoundData.Clone(ref cbxField.bounddata), colordata = cbxField.colordata, textdata = cbxField.textdata, checkdata = cbxField.checkdata, visible = cbxField.control.Visible, border = cbxField.control.Border, Checked = cbxField.Checked, Info = cbxField.Info, SplitInfo = cbxField.SplitInfo };
         }
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace DataReports
             return new CheckBoxField { colIdx = colIdx_pm, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx_pm <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout, checkBox.StringLayout, checkBox.Text) : cbxField.checkdata };
         }
 
-        internal static void Render(Graphics g, CheckBoxField checkField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, CheckBoxField checkField, RectangleF bound)
         {
-            obtaDexGraphics_zm.RenderCheckBox_zm(ref g, bound_pm, ref checkField_pm.textdata.Font, checkField_pm.textdata.StringFormat, checkField_pm.colordata.BackColor, checkField_pm.colordata.ForeColor, checkField_pm.checkdata.Text, checkField_pm.Checked, checkField_pm.checkdata.StringBound, checkField_pm.checkdata.CheckBound, ref checkField_pm.border, false);
+            obtaDexGraphics.RenderCheckBox(ref g, bound, ref checkField.textdata.Font, checkField.textdata.StringFormat, checkField.colordata.BackColor, checkField.colordata.ForeColor, checkField.checkdata.Text, checkField.Checked, checkField.checkdata.StringBound, checkField.checkdata.CheckBound, ref checkField.border, false);
         }
     }
 }

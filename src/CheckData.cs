@@ -11,11 +11,11 @@ namespace DataReports
 		internal RectangleF StringBound;
 		internal string Text;
 
-		internal CheckData(RectangleF checkbound_pm, RectangleF stringbound_pm, string text_pm)
+		internal CheckData(RectangleF checkbound, RectangleF stringbound, string text)
 		{
-			CheckBound = checkbound_pm;
-			StringBound = stringbound_pm;
-			Text = text_pm;
+			CheckBound = checkbound;
+			StringBound = stringbound;
+			Text = text;
 		}
 	}
 }

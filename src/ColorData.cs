@@ -7,10 +7,10 @@ namespace DataReports
 		internal Color BackColor;
 		internal Color ForeColor;
 
-		internal ColorData(Color forecolor_pm, Color backcolor_pm)
+		internal ColorData(Color forecolor, Color backcolor)
 		{
-			BackColor = backcolor_pm;
-			ForeColor = forecolor_pm;
+			BackColor = backcolor;
+			ForeColor = forecolor;
 		}
 
 		/// <summary>

@@ -718,7 +718,7 @@ namespace DataReports
 			_lineweight = 0.0f;
 			// The rich text is rendered into an image at once, so every context switch to a rich
 			// text field pays for a render.
-			_image = obtaDexGraphics_zm.RenderRTF(ref field, useMetafile);
+			_image = obtaDexGraphics.RenderRTF(ref field, useMetafile);
 			_imageFile = null;
 			_lineSpace = -1;
 			_barBaseData = null;
@@ -963,8 +963,8 @@ namespace DataReports
 					// With auto size the field's stored bounds are overwritten to the bitmap size:
 					// pixels divided by dpi give inches, which are then scaled, e.g. 300 px at 300
 					// dpi is 1 inch.
-					_bounddata.Width = obtaDexGraphics_zm.ScaleToDpi_zm(_image.Width / dpiX);
-					_bounddata.Height = obtaDexGraphics_zm.ScaleToDpi_zm(_image.Height / dpiY);
+					_bounddata.Width = obtaDexGraphics.ScaleToDpi(_image.Width / dpiX);
+					_bounddata.Height = obtaDexGraphics.ScaleToDpi(_image.Height / dpiY);
 				}
 
 			}

@@ -166,7 +166,7 @@ namespace DataReports
         private void SetBookmarkRow(int pageIndex, PageRow pagerow, float top, float left, bool scaleXY)
         {
             const float K = 96f;
-            float scale = obtaDexGraphics_zm.GetScaleDpi();
+            float scale = obtaDexGraphics.GetScaleDpi();
             RectangleF bound;
 
             Section section = pagerow.Info.S;
@@ -1810,7 +1810,7 @@ namespace DataReports
             {
                 left *= 96.0f;
                 const float K = 96f;
-                float scale = obtaDexGraphics_zm.GetScaleDpi();
+                float scale = obtaDexGraphics.GetScaleDpi();
 
                 float r = _ReportWidth * K * scale;
                 bound = new RectangleF(_mLeft * K * scale, this._mTop * K * scale,
@@ -1895,7 +1895,7 @@ namespace DataReports
         private void PrintRow(Graphics g, PageRow pagerow, float top, float left,ref float lastRowY, bool scaleXY)
         {
             const float K = 96f;
-            float scale = obtaDexGraphics_zm.GetScaleDpi();
+            float scale = obtaDexGraphics.GetScaleDpi();
             RectangleF prrb;
             RectangleF prb;
             RectangleF clipBound;

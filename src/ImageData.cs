@@ -6,11 +6,11 @@ namespace DataReports
 		internal SizeMode SizeMode;
 		internal System.Drawing.Color BackColor;
 
-		internal ImageData(PictureAlignment picturealignment_pm, SizeMode sizemode_pm, System.Drawing.Color backcolor_pm)
+		internal ImageData(PictureAlignment picturealignment, SizeMode sizemode, System.Drawing.Color backcolor)
 		{
-			this.PictureAlignment = picturealignment_pm;
-			this.SizeMode = sizemode_pm;
-			this.BackColor = backcolor_pm;
+			this.PictureAlignment = picturealignment;
+			this.SizeMode = sizemode;
+			this.BackColor = backcolor;
 		}
 
 		/// <summary>

@@ -13,8 +13,8 @@ namespace DataReports
         internal TextData textdata;
         internal ColorData colordata;
         internal LabelInfo Info;
-        private object _value_pm;
-        private TextLineBase[] _lines_pm;
+        private object _value;
+        private TextLineBase[] _lines;
 
         internal LabelField()
         {
@@ -30,10 +30,10 @@ namespace DataReports
             this.Info.template = this;
         }
 
-        internal static LabelField Clone(ref LabelField lblField_pm)
+        internal static LabelField Clone(ref LabelField lblField)
         {
             // Marked IsClone so RestoreSplitInfo treats it as the continued part of a split label.
-            return new LabelField { colIdx = lblField_pm.colIdx, control = lblField_pm.control, bounddata = BoundData.Clone(ref lblField_pm.bounddata), textdata = lblField_pm.textdata, colordata = lblField_pm.colordata, visible = lblField_pm.visible, border = lblField_pm.border, IsClone = true, Info = lblField_pm.Info, Value = lblField_pm.Value, SplitInfo = lblField_pm.SplitInfo };
+            return new LabelField { colIdx = lblField.colIdx, control = lblField.control, bounddata = BoundData.Clone(ref lblField.bounddata), textdata = lblField.textdata, colordata = lblField.colordata, visible = lblField.visible, border = lblField.border, IsClone = true, Info = lblField.Info, Value = lblField.Value, SplitInfo = lblField.SplitInfo };
         }
 
         internal static LabelField GetNew(ref mainPageField mPField, int colIdx_pm)
@@ -63,33 +63,33 @@ namespace DataReports
             return f;
         }
 
-        internal static void Render(Graphics g, LabelField lblField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, LabelField lblField, RectangleF bound)
         {
-            TextData textdata = lblField_pm.textdata;
+            TextData textdata = lblField.textdata;
             string text = string.Empty;
             // Split lines take priority: when they are set, the text is passed as null and only
             // the lines are drawn.
-            TextLineBase[] textLines = lblField_pm.TextLines;
+            TextLineBase[] textLines = lblField.TextLines;
             if ((textLines != null) && (textLines.Length != 0))
             {
                 text = null;
             }
             else
             {
-                text = Convert.ToString(lblField_pm.Value);
+                text = Convert.ToString(lblField.Value);
             }
-            obtaDexGraphics_zm.RenderTextBox(ref g, bound_pm, lblField_pm.colordata.BackColor, text, textLines, lblField_pm.colordata.ForeColor, ref lblField_pm.textdata.Font, lblField_pm.textdata.StringFormat, textdata.Angle, ref lblField_pm.border);
+            obtaDexGraphics.RenderTextBox(ref g, bound, lblField.colordata.BackColor, text, textLines, lblField.colordata.ForeColor, ref lblField.textdata.Font, lblField.textdata.StringFormat, textdata.Angle, ref lblField.border);
         }
 
         internal override TextLineBase[] TextLines
         {
             get
             {
-                return this._lines_pm;
+                return this._lines;
             }
             set
             {
-                this._lines_pm = value;
+                this._lines = value;
             }
         }
 
@@ -97,11 +97,11 @@ namespace DataReports
         {
             get
             {
-                return this._value_pm;
+                return this._value;
             }
             set
             {
-                this._value_pm = value;
+                this._value = value;
             }
         }
     }

@@ -11,65 +11,65 @@ namespace DataReports
 		internal float Y2;
 		internal bool IsNew;
 
-		internal LineBaseData(float x1_pm, float y1_pm, float x2_pm, float y2_pm, bool isnew_pm)
+		internal LineBaseData(float x1, float y1, float x2, float y2, bool isnew)
 		{
-			X1 = x1_pm;
-			Y1 = y1_pm;
-			X2 = x2_pm;
-			Y2 = y2_pm;
-			IsNew = isnew_pm;
+			X1 = x1;
+			Y1 = y1;
+			X2 = x2;
+			Y2 = y2;
+			IsNew = isnew;
 		}
 
 		/// <summary>
 		/// Copy moved vertically by dY, e.g. Y1 1 and Y2 3 with dY 0.5 give 1.5 and 3.5.
 		/// </summary>
-		internal LineBaseData(ref LineBaseData e, float dY_pm, bool isnew_pm)
+		internal LineBaseData(ref LineBaseData e, float dY, bool isnew)
 		{
 			X1 = e.X1;
-			Y1 = e.Y1 + dY_pm;
+			Y1 = e.Y1 + dY;
 			X2 = e.X2;
-			Y2 = e.Y2 + dY_pm;
-			IsNew = isnew_pm;
+			Y2 = e.Y2 + dY;
+			IsNew = isnew;
 		}
 
-		internal LineBaseData(ref obtaDexLine e, bool isnew_pm)
+		internal LineBaseData(ref obtaDexLine e, bool isnew)
 		{
 			X1 = e.X1;
 			Y1 = e.Y1;
 			X2 = e.X2;
 			Y2 = e.Y2;
-			IsNew = isnew_pm;
+			IsNew = isnew;
 		}
 
 		/// <summary>
 		/// dy is an offset added to both ends, not an absolute Y; a shared instance is replaced
 		/// rather than changed.
 		/// </summary>
-		internal static void SetY(ref LineBaseData e, float dy_pm)
+		internal static void SetY(ref LineBaseData e, float dy)
 		{
 			if (e.IsNew == false)
 			{
-				e = new LineBaseData(ref e, dy_pm, true);
+				e = new LineBaseData(ref e, dy, true);
 				return;
 			}
 			else
 			{
-				e.Y1 += dy_pm;
-				e.Y2 += dy_pm;
+				e.Y1 += dy;
+				e.Y2 += dy;
 			}
 		}
 
-		internal static LineBaseData Clone(ref LineBaseData linebasedata_pm)
+		internal static LineBaseData Clone(ref LineBaseData linebasedata)
 		{
-			return new LineBaseData(linebasedata_pm.X1, linebasedata_pm.Y1, linebasedata_pm.X2, linebasedata_pm.Y2, true);
+			return new LineBaseData(linebasedata.X1, linebasedata.Y1, linebasedata.X2, linebasedata.Y2, true);
 		}
 
 		/// <summary>
 		/// Moves both X ends by delX so the line keeps its length and slope.
 		/// </summary>
-		internal static LineBaseData Clone(ref LineBaseData linebasedata_pm, float delX_pm, bool isNew_pm)
+		internal static LineBaseData Clone(ref LineBaseData linebasedata, float delX, bool isNew)
 		{
-			return new LineBaseData(linebasedata_pm.X1 + delX_pm, linebasedata_pm.Y1, linebasedata_pm.X2 + delX_pm, linebasedata_pm.Y2, isNew_pm);
+			return new LineBaseData(linebasedata.X1 + delX, linebasedata.Y1, linebasedata.X2 + delX, linebasedata.Y2, isNew);
 		}
 	}
 }

@@ -15,12 +15,12 @@ namespace DataReports
         public float X2;
         public float Y2;
 
-        public LineF(PointF p1_pm, PointF p2_pm)
+        public LineF(PointF p1, PointF p2)
         {
-            X1 = p1_pm.X;
-            Y1 = p1_pm.Y;
-            X2 = p2_pm.X;
-            Y2 = p2_pm.Y;
+            X1 = p1.X;
+            Y1 = p1.Y;
+            X2 = p2.X;
+            Y2 = p2.Y;
         }
 
         /// <summary>
@@ -28,14 +28,14 @@ namespace DataReports
         /// towards (X2, Y2). A crossing at a corner counts once; edges parallel to the segment
         /// give no point.
         /// </summary>
-        public static List<PointF> Intersection(ref LineF line_pm, RectangleF bound_pm)
+        public static List<PointF> Intersection(ref LineF line, RectangleF bound)
         {
             PointF[] corners = {
-                new PointF(bound_pm.Left, bound_pm.Top), new PointF(bound_pm.Right, bound_pm.Top),
-                new PointF(bound_pm.Right, bound_pm.Bottom), new PointF(bound_pm.Left, bound_pm.Bottom) };
+                new PointF(bound.Left, bound.Top), new PointF(bound.Right, bound.Top),
+                new PointF(bound.Right, bound.Bottom), new PointF(bound.Left, bound.Bottom) };
             const float eps = 1e-5f;
-            float dx = line_pm.X2 - line_pm.X1;
-            float dy = line_pm.Y2 - line_pm.Y1;
+            float dx = line.X2 - line.X1;
+            float dy = line.Y2 - line.Y1;
             List<float> ts = new List<float>();
 
             for (int i = 0; i < 4; i++)
@@ -47,8 +47,8 @@ namespace DataReports
                 float denom = dx * ey - dy * ex;
                 if (denom == 0) continue;
 
-                float wx = q1.X - line_pm.X1;
-                float wy = q1.Y - line_pm.Y1;
+                float wx = q1.X - line.X1;
+                float wy = q1.Y - line.Y1;
                 // t runs along the segment, u along the edge; both must lie in 0..1.
                 float t = (wx * ey - wy * ex) / denom;
                 float u = (wx * dy - wy * dx) / denom;
@@ -66,7 +66,7 @@ namespace DataReports
             List<PointF> pts = new List<PointF>(ts.Count);
             foreach (float t in ts)
             {
-                pts.Add(new PointF(line_pm.X1 + t * dx, line_pm.Y1 + t * dy));
+                pts.Add(new PointF(line.X1 + t * dx, line.Y1 + t * dy));
             }
             return pts;
         }

@@ -25,9 +25,9 @@ namespace DataReports
             this.Info.template = this;
         }
 
-        internal static LineField Clone(ref LineField linField_pm)
+        internal static LineField Clone(ref LineField linField)
         {
-            return new LineField { colIdx = linField_pm.colIdx, control = linField_pm.control, linedata = linField_pm.linedata, linebasedata = LineBaseData.Clone(ref linField_pm.linebasedata), visible = linField_pm.visible, IsClone = true, Info = linField_pm.Info, SplitInfo = linField_pm.SplitInfo };
+            return new LineField { colIdx = linField.colIdx, control = linField.control, linedata = linField.linedata, linebasedata = LineBaseData.Clone(ref linField.linebasedata), visible = linField.visible, IsClone = true, Info = linField.Info, SplitInfo = linField.SplitInfo };
         }
 
         internal static LineField GetNew(ref mainPageField mPField, int colIdx_pm)
@@ -39,47 +39,47 @@ namespace DataReports
             return new LineField { colIdx = colIdx_pm, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx_pm <= 0) ? linField.linebasedata : ((mPField.colLineBaseData != null) ? mPField.colLineBaseData[colIdx_pm] : linField.linebasedata)) };
         }
 
-        private static float GetTop_pm(ref LineBaseData linebase_pm)
+        private static float GetTop(ref LineBaseData linebase)
         {
-            if (linebase_pm.Y1 > linebase_pm.Y2)
+            if (linebase.Y1 > linebase.Y2)
             {
-                return linebase_pm.Y2;
+                return linebase.Y2;
             }
-            return linebase_pm.Y1;
+            return linebase.Y1;
         }
 
         /// <summary>
         /// Endpoints are in inches. In Display units they are scaled to 96 per inch times the DPI
-        /// scale; page offsets are scaled only when scaleXY_pm is set. Any other unit adds the
+        /// scale; page offsets are scaled only when scaleXY is set. Any other unit adds the
         /// offsets without scaling.
         /// </summary>
-        internal static void Render(Graphics g, LineField lineField_pm, float pagetop_pm, float pageleft_pm, float pagerowtop_pm, bool scaleXY_pm)
+        internal static void Render(Graphics g, LineField lineField, float pagetop, float pageleft, float pagerowtop, bool scaleXY)
         {
             float num2;
             float num3;
             float num4;
             float num5;
             float num6;
-            LineData linedata = lineField_pm.linedata;
-            LineBaseData linebase = lineField_pm.linebasedata;
+            LineData linedata = lineField.linedata;
+            LineBaseData linebase = lineField.linebasedata;
             if (g.PageUnit == GraphicsUnit.Display)
             {
-                float scaleDpi = obtaDexGraphics_zm.GetScaleDpi();
-                num6 = (pagetop_pm * (scaleXY_pm ? scaleDpi : 1f)) + ((pagerowtop_pm * 96f) * scaleDpi);
-                num2 = ((linebase.X1 * 96f) * scaleDpi) + (pageleft_pm * (scaleXY_pm ? scaleDpi : 1f));
+                float scaleDpi = obtaDexGraphics.GetScaleDpi();
+                num6 = (pagetop * (scaleXY ? scaleDpi : 1f)) + ((pagerowtop * 96f) * scaleDpi);
+                num2 = ((linebase.X1 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
                 num3 = ((linebase.Y1 * 96f) * scaleDpi) + num6;
-                num4 = ((linebase.X2 * 96f) * scaleDpi) + (pageleft_pm * (scaleXY_pm ? scaleDpi : 1f));
+                num4 = ((linebase.X2 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
                 num5 = ((linebase.Y2 * 96f) * scaleDpi) + num6;
             }
             else
             {
-                num6 = pagetop_pm + pagerowtop_pm;
-                num2 = linebase.X1 + pageleft_pm;
+                num6 = pagetop + pagerowtop;
+                num2 = linebase.X1 + pageleft;
                 num3 = linebase.Y1 + num6;
-                num4 = linebase.X2 + pageleft_pm;
+                num4 = linebase.X2 + pageleft;
                 num5 = linebase.Y2 + num6;
             }
-            obtaDexGraphics_zm.RenderLine_zm(ref g, num2, num3, num4, num5, linedata.LineColor, linedata.LineStyle, linedata.LineWeight);
+            obtaDexGraphics.RenderLine(ref g, num2, num3, num4, num5, linedata.LineColor, linedata.LineStyle, linedata.LineWeight);
         }
 
         /// <summary>
@@ -126,12 +126,12 @@ namespace DataReports
         {
             get
             {
-                return GetTop_pm(ref this.linebasedata);
+                return GetTop(ref this.linebasedata);
             }
             set
             {
                 // Moves both endpoints by the change in the top edge, keeping the line's shape.
-                LineBaseData.SetY(ref this.linebasedata, value - GetTop_pm(ref this.linebasedata));
+                LineBaseData.SetY(ref this.linebasedata, value - GetTop(ref this.linebasedata));
             }
         }
     }

@@ -72,20 +72,20 @@ namespace DataReports
         /// <summary>
         /// Only bounds are copied; image settings and the image itself stay shared with the source.
         /// </summary>
-        internal static PictureField Clone(ref PictureField picField_pm)
+        internal static PictureField Clone(ref PictureField picField)
         {
             PictureField newPage = new PictureField();
-            newPage.colIdx = picField_pm.colIdx;
-            newPage.control = picField_pm.control;
-            newPage.bounddata = BoundData.Clone(ref picField_pm.bounddata);
-            newPage.imagedata = picField_pm.imagedata;
-            newPage.visible = picField_pm.visible;
-            newPage.border = picField_pm.border;
+            newPage.colIdx = picField.colIdx;
+            newPage.control = picField.control;
+            newPage.bounddata = BoundData.Clone(ref picField.bounddata);
+            newPage.imagedata = picField.imagedata;
+            newPage.visible = picField.visible;
+            newPage.border = picField.border;
             newPage.IsClone = true;
-            newPage.Info = picField_pm.Info;
-            newPage.image = picField_pm.image;
-            newPage.imageFile = picField_pm.imageFile;
-            newPage.SplitInfo = picField_pm.SplitInfo;
+            newPage.Info = picField.Info;
+            newPage.image = picField.image;
+            newPage.imageFile = picField.imageFile;
+            newPage.SplitInfo = picField.SplitInfo;
             return newPage;
         }
 
@@ -93,10 +93,10 @@ namespace DataReports
         /// The image is passed by reference so the render call may replace it, e.g. after loading
         /// from the file.
         /// </summary>
-        internal static void Render(Graphics g, PictureField picField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, PictureField picField, RectangleF bound)
         {
-            ImageData imgData = picField_pm.imagedata;
-            picField_pm.Info.Picture.Render_zm(g, bound_pm, ref picField_pm.image, picField_pm.imageFile,
+            ImageData imgData = picField.imagedata;
+            picField.Info.Picture.Render_zm(g, bound, ref picField.image, picField.imageFile,
                 imgData.PictureAlignment, imgData.SizeMode, imgData.BackColor);
         }
     }

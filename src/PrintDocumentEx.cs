@@ -10,16 +10,16 @@ namespace DataReports
 {
     internal class PrintDocumentEx : PrintDocument
     {
-        private Document _owner_pm;
-        private float _paperWidth_pm;
-        private float _paperHeight_pm;
-        private RectangleF _printBound_pm;
-        private int _pageIndex_pm;
-        private int _lastPage_pm;
+        private Document _owner;
+        private float _paperWidth;
+        private float _paperHeight;
+        private RectangleF _printBound;
+        private int _pageIndex;
+        private int _lastPage;
 
         internal PrintDocumentEx(Document owner)
         {
-            _owner_pm = owner;
+            _owner = owner;
             SetPageSettings();
         }
 
@@ -36,12 +36,12 @@ namespace DataReports
         /// </summary>
         internal float PaperWidth
         {
-            get { return _paperWidth_pm; }
+            get { return _paperWidth; }
         }
 
         internal float PaperHeight
         {
-            get { return _paperHeight_pm; }
+            get { return _paperHeight; }
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace DataReports
         /// </summary>
         internal RectangleF PrintBound
         {
-            get { return _printBound_pm; }
+            get { return _printBound; }
         }
 
         /// <summary>
@@ -57,12 +57,12 @@ namespace DataReports
         /// </summary>
         internal void SetPageSettings()
         {
-            PageSettings ps = _owner_pm.Report.PageSetting;
+            PageSettings ps = _owner.Report.PageSetting;
             bool landscape = ps.Orientation == PageOrientation.Landscape;
-            _paperWidth_pm = landscape ? ps.PaperHeight : ps.PaperWidth;
-            _paperHeight_pm = landscape ? ps.PaperWidth : ps.PaperHeight;
+            _paperWidth = landscape ? ps.PaperHeight : ps.PaperWidth;
+            _paperHeight = landscape ? ps.PaperWidth : ps.PaperHeight;
             Margins m = ps.Margins;
-            _printBound_pm = RectangleF.FromLTRB(m.Left, m.Top, _paperWidth_pm / 100f - m.Right, _paperHeight_pm / 100f - m.Bottom);
+            _printBound = RectangleF.FromLTRB(m.Left, m.Top, _paperWidth / 100f - m.Right, _paperHeight / 100f - m.Bottom);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace DataReports
         internal void SetPrinter(bool applyPaper)
         {
             if (!Installed) return;
-            PageSettings ps = _owner_pm.Report.PageSetting;
+            PageSettings ps = _owner.Report.PageSetting;
             System.Drawing.Printing.PageSettings dps = DefaultPageSettings;
             dps.Landscape = ps.Orientation == PageOrientation.Landscape;
             dps.Margins = new System.Drawing.Printing.Margins((int)(ps.Margins.Left * 100), (int)(ps.Margins.Right * 100),
@@ -106,13 +106,13 @@ namespace DataReports
         protected override void OnBeginPrint(PrintEventArgs e)
         {
             base.OnBeginPrint(e);
-            int count = _owner_pm.Pages.MaxPages;
-            _pageIndex_pm = 0;
-            _lastPage_pm = count - 1;
+            int count = _owner.Pages.MaxPages;
+            _pageIndex = 0;
+            _lastPage = count - 1;
             if (PrinterSettings.PrintRange == PrintRange.SomePages)
             {
-                _pageIndex_pm = System.Math.Max(PrinterSettings.FromPage, 1) - 1;
-                _lastPage_pm = System.Math.Min(PrinterSettings.ToPage, count) - 1;
+                _pageIndex = System.Math.Max(PrinterSettings.FromPage, 1) - 1;
+                _lastPage = System.Math.Min(PrinterSettings.ToPage, count) - 1;
             }
         }
 
@@ -122,9 +122,9 @@ namespace DataReports
             // Inches: on a printer the Display unit is 1/100 inch, not the 96 per inch that
             // Document.PrintPage assumes for Display.
             e.Graphics.PageUnit = GraphicsUnit.Inch;
-            _owner_pm.PrintPage(e.Graphics, _pageIndex_pm, 0);
-            _pageIndex_pm++;
-            e.HasMorePages = _pageIndex_pm <= _lastPage_pm;
+            _owner.PrintPage(e.Graphics, _pageIndex, 0);
+            _pageIndex++;
+            e.HasMorePages = _pageIndex <= _lastPage;
         }
     }
 }

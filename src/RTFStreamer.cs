@@ -10,7 +10,7 @@ namespace DataReports
     [Serializable]
     public class RTFStreamer : ISerializable
     {
-        private string _rtf_pm;
+        private string _rtf;
 
         public RTFStreamer() { }
         public RTFStreamer(SerializationInfo info, StreamingContext context)
@@ -23,21 +23,21 @@ namespace DataReports
                 // there is none, the text stays null.
                 if (entry.Name == "RTF" && entry.Value is string)
                 {
-                    _rtf_pm = (string)entry.Value;
+                    _rtf = (string)entry.Value;
                     break;
                 }
             }
         }
         internal string RTF
         {
-            get { return _rtf_pm; }
-            set { _rtf_pm = value; }
+            get { return _rtf; }
+            set { _rtf = value; }
 
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            info.AddValue("RTF", _rtf_pm);
+            info.AddValue("RTF", _rtf);
         }
     }
 }

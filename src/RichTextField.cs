@@ -45,12 +45,12 @@ namespace DataReports
             Info.template = this;
         }
 
-        internal RichTextField(ref obtaDexControl c, ref FieldsCollection fields_pm)
+        internal RichTextField(ref obtaDexControl c, ref FieldsCollection fields)
             : base(ref c)
         {
             obtaDexRichText rt = (obtaDexRichText)c;
             colordata = new ColorData(rt.ForeColor, rt.BackColor);
-            Info = new RichTextInfo(ref rt, ref fields_pm);
+            Info = new RichTextInfo(ref rt, ref fields);
             Values = null;
             charFrom = 0;
             charTo = -1;
@@ -125,65 +125,65 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Cuts the field at splitHeight_pm: this field keeps text up to the break, and the
+        /// Cuts the field at splitHeight: this field keeps text up to the break, and the
         /// returned piece holds the rest from its top.
         /// </summary>
-        internal static RichTextField Split(ref RichTextField richField_pm, float splitHeight_pm)
+        internal static RichTextField Split(ref RichTextField richField, float splitHeight)
         {
             RichTextField newRichField = new RichTextField();
-            newRichField.colIdx = richField_pm.colIdx;
-            newRichField.control = richField_pm.control;
-            newRichField.bounddata = BoundData.Clone(ref richField_pm.bounddata);
-            newRichField.colordata = richField_pm.colordata;
-            newRichField.visible = richField_pm.visible;
-            newRichField.border = richField_pm.border;
+            newRichField.colIdx = richField.colIdx;
+            newRichField.control = richField.control;
+            newRichField.bounddata = BoundData.Clone(ref richField.bounddata);
+            newRichField.colordata = richField.colordata;
+            newRichField.visible = richField.visible;
+            newRichField.border = richField.border;
             newRichField.IsClone = true;
-            newRichField.Info = richField_pm.Info;
-            newRichField.Values = richField_pm.Values;
-            newRichField.rightToLeft = richField_pm.rightToLeft;
-            newRichField.RTF = richField_pm.RTF;
+            newRichField.Info = richField.Info;
+            newRichField.Values = richField.Values;
+            newRichField.rightToLeft = richField.rightToLeft;
+            newRichField.RTF = richField.RTF;
 
             RichTextBox box = RichTextField.GetRichTextBox();
-            box.Rtf = richField_pm.RTF;
-            box.ForeColor = richField_pm.colordata.ForeColor;
-            box.BackColor = richField_pm.colordata.BackColor;
+            box.Rtf = richField.RTF;
+            box.ForeColor = richField.colordata.ForeColor;
+            box.BackColor = richField.colordata.BackColor;
 
-            int from_zm = richField_pm.charFrom;
-            float height_zm = 0, usedheight_zm = 0;
-            obtaDexGraphics_zm.SplitRTF(box.Handle, box.TextLength,
-                newRichField.bounddata.Width, newRichField.bounddata.Height, splitHeight_pm,
-                ref from_zm, out height_zm, out usedheight_zm);
+            int from = richField.charFrom;
+            float height = 0, usedheight = 0;
+            obtaDexGraphics.SplitRTF(box.Handle, box.TextLength,
+                newRichField.bounddata.Width, newRichField.bounddata.Height, splitHeight,
+                ref from, out height, out usedheight);
 
             // A negative start means no break point was found, so the end of the original is left
             // as it was.
-            if (from_zm > -1)
+            if (from > -1)
             {
-                richField_pm.charTo = from_zm - 1;
+                richField.charTo = from - 1;
             }
 
-            richField_pm.Height = splitHeight_pm;
+            richField.Height = splitHeight;
 
-            newRichField.charFrom = from_zm;
+            newRichField.charFrom = from;
             // The new piece runs to the end of the text, unlike the -1 end marker a new field
             // gets.
             newRichField.charTo = box.TextLength;
             box.Dispose();
             newRichField.Y = 0;
-            newRichField.Height = height_zm;
-            newRichField.SplitInfo = richField_pm.SplitInfo;
+            newRichField.Height = height;
+            newRichField.SplitInfo = richField.SplitInfo;
             return newRichField;
         }
 
-        internal static Image Render(Graphics g, RichTextField richField_pm, RectangleF bound_pm,
-            bool useMetafile_pm, bool drawToInputGraphics)
+        internal static Image Render(Graphics g, RichTextField richField, RectangleF bound,
+            bool useMetafile, bool drawToInputGraphics)
         {
-            obtaDexRichText richText = richField_pm.Info.RichText;
-            obtaDexField[] fields = richField_pm.Info.Fields;
+            obtaDexRichText richText = richField.Info.RichText;
+            obtaDexField[] fields = richField.Info.Fields;
 
             RichTextBox box = RichTextField.GetRichTextBox();
-            box.Rtf = richField_pm.RTF;
-            box.ForeColor = richField_pm.colordata.ForeColor;
-            box.BackColor = richField_pm.colordata.BackColor;
+            box.Rtf = richField.RTF;
+            box.ForeColor = richField.colordata.ForeColor;
+            box.BackColor = richField.colordata.BackColor;
 
             if (fields != null)
             {
@@ -202,7 +202,7 @@ namespace DataReports
                     {
                         // Values are indexed by field position, so an absent field's value is
                         // skipped.
-                        value = richField_pm.Values[i];
+                        value = richField.Values[i];
                     }
                     i++;
 
@@ -226,9 +226,9 @@ namespace DataReports
             }
 
             // An end of -1 means the whole text.
-            int charTo_pm = richField_pm.charTo == -1 ? box.TextLength : richField_pm.charTo;
-            Image res = obtaDexGraphics_zm.RenderRTF(g, box.Handle, box.BackColor, richField_pm.border, bound_pm,
-                false, richField_pm.rightToLeft, richField_pm.charFrom, charTo_pm, useMetafile_pm, drawToInputGraphics);
+            int charTo_pm = richField.charTo == -1 ? box.TextLength : richField.charTo;
+            Image res = obtaDexGraphics.RenderRTF(g, box.Handle, box.BackColor, richField.border, bound,
+                false, richField.rightToLeft, richField.charFrom, charTo_pm, useMetafile, drawToInputGraphics);
             box.Dispose();
             return res;
         }

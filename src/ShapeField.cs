@@ -64,24 +64,24 @@ namespace DataReports
         /// Visibility and border are read from the control here, not from the source field, so
         /// changes made on the source field are not carried over.
         /// </summary>
-        internal static ShapeField Clone(ref ShapeField shField_pm)
+        internal static ShapeField Clone(ref ShapeField shField)
         {
             ShapeField newPage = new ShapeField();
-            newPage.colIdx = shField_pm.colIdx;
-            newPage.control = shField_pm.control;
-            newPage.bounddata = BoundData.Clone(ref shField_pm.bounddata);
-            newPage.shapedata = shField_pm.shapedata;
-            newPage.visible = shField_pm.control.Visible;
-            newPage.border = shField_pm.control.Border;
-            newPage.Info = shField_pm.Info;
-            newPage.SplitInfo = shField_pm.SplitInfo;
+            newPage.colIdx = shField.colIdx;
+            newPage.control = shField.control;
+            newPage.bounddata = BoundData.Clone(ref shField.bounddata);
+            newPage.shapedata = shField.shapedata;
+            newPage.visible = shField.control.Visible;
+            newPage.border = shField.control.Border;
+            newPage.Info = shField.Info;
+            newPage.SplitInfo = shField.SplitInfo;
             return newPage;
         }
 
-        internal static void Render(Graphics g, ShapeField shapeField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, ShapeField shapeField, RectangleF bound)
         {
-            ShapeData shapeData = shapeField_pm.shapedata;
-            obtaDexGraphics_zm.RenderShape_zm(ref g, bound_pm, shapeData.ShapeStyle, shapeData.BackColor,
+            ShapeData shapeData = shapeField.shapedata;
+            obtaDexGraphics.RenderShape(ref g, bound, shapeData.ShapeStyle, shapeData.BackColor,
                 shapeData.LineColor, shapeData.LineStyle, shapeData.LineWeight);
         }
     }

@@ -13,9 +13,9 @@ namespace DataReports
     {
         internal TextData textdata;
         internal ColorData colordata;
-        private Object _value_pm;
+        private Object _value;
         internal TextBoxInfo Info;
-        private TextLineBase[] _lines_pm;
+        private TextLineBase[] _lines;
 
         internal TextBoxField() { }
 
@@ -32,14 +32,14 @@ namespace DataReports
 
         internal override TextLineBase[] TextLines
         {
-            get { return _lines_pm; }
-            set { _lines_pm = value; }
+            get { return _lines; }
+            set { _lines = value; }
         }
 
         internal override object Value
         {
-            get { return _value_pm; }
-            set { _value_pm = value; }
+            get { return _value; }
+            set { _value = value; }
         }
 
         /// <summary>
@@ -99,72 +99,72 @@ namespace DataReports
         /// Bounds are copied so a split piece can move without altering the original; text and
         /// color data stay shared.
         /// </summary>
-        internal static TextBoxField Clone(ref TextBoxField tbxField_pm)
+        internal static TextBoxField Clone(ref TextBoxField tbxField)
         {
             TextBoxField newPage = new TextBoxField();
-            newPage.colIdx = tbxField_pm.colIdx;
-            newPage.control = tbxField_pm.control;
-            newPage.bounddata = BoundData.Clone(ref tbxField_pm.bounddata);
-            newPage.textdata = tbxField_pm.textdata;
-            newPage.colordata = tbxField_pm.colordata;
-            newPage.visible = tbxField_pm.visible;
-            newPage.border = tbxField_pm.border;
+            newPage.colIdx = tbxField.colIdx;
+            newPage.control = tbxField.control;
+            newPage.bounddata = BoundData.Clone(ref tbxField.bounddata);
+            newPage.textdata = tbxField.textdata;
+            newPage.colordata = tbxField.colordata;
+            newPage.visible = tbxField.visible;
+            newPage.border = tbxField.border;
             newPage.IsClone = true;
-            newPage.Info = tbxField_pm.Info;
-            newPage.Value = tbxField_pm.Value;
-            newPage.SplitInfo = tbxField_pm.SplitInfo;
+            newPage.Info = tbxField.Info;
+            newPage.Value = tbxField.Value;
+            newPage.SplitInfo = tbxField.SplitInfo;
             return newPage;
         }
 
-        internal static void Render(Graphics g, TextBoxField txtField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, TextBoxField txtField, RectangleF bound)
         {
-            TextData txtData = txtField_pm.textdata;
-            string txt_zm = string.Empty;
-            TextLineBase[] lines_zm = txtField_pm.TextLines;
+            TextData txtData = txtField.textdata;
+            string txt = string.Empty;
+            TextLineBase[] lines = txtField.TextLines;
             // Lines already laid out take priority; only when there are none is the raw value
             // formatted and passed as a string.
-            if (lines_zm != null && lines_zm.Length > 0)
+            if (lines != null && lines.Length > 0)
             {
-                txt_zm = null;
+                txt = null;
             }
             else
             {
-                txt_zm = TextBoxInfo.GetString(txtField_pm.Value, txtData.OutputFormat);
-                lines_zm = null;
+                txt = TextBoxInfo.GetString(txtField.Value, txtData.OutputFormat);
+                lines = null;
             }
-            obtaDexGraphics_zm.RenderTextBox(ref g, bound_pm, txtField_pm.colordata.BackColor,
-                txt_zm, lines_zm, txtField_pm.colordata.ForeColor,
-                ref txtData.Font, txtData.StringFormat, txtData.Angle, ref txtField_pm.border);
+            obtaDexGraphics.RenderTextBox(ref g, bound, txtField.colordata.BackColor,
+                txt, lines, txtField.colordata.ForeColor,
+                ref txtData.Font, txtData.StringFormat, txtData.Angle, ref txtField.border);
         }
     }
 
     public class ProcessText_zm
     {
-        private String _txtInput_pm;
-        private int _txtLen_pm;
-        private Font _font_pm;
-        private float _boundWidth_pm;
-        private SizeF _spaceSize_pm;
-        private bool _rightToLeft_pm;
-        private bool _hasArabicTxt_pm;
-        private ComplexFont _ttfMetric_pm;
-        private Dictionary<String, ComplexFont> _ttfMetricList_pm;
-        static private String space_pm;
-        static private String dummyLine_pm;
-        static private StringFormatFlags defaultFlags_pm;
-        private bool _IsPartialTrust_pm;
+        private String _txtInput;
+        private int _txtLen;
+        private Font _font;
+        private float _boundWidth;
+        private SizeF _spaceSize;
+        private bool _rightToLeft;
+        private bool _hasArabicTxt;
+        private ComplexFont _ttfMetric;
+        private Dictionary<String, ComplexFont> _ttfMetricList;
+        static private String space;
+        static private String dummyLine;
+        static private StringFormatFlags defaultFlags;
+        private bool _IsPartialTrust;
         internal static StringFormat sf;
         internal static TextLine[] DummyLines;
 
         static ProcessText_zm()
         {
-            space_pm = " ";
-            dummyLine_pm = "\n\n";
+            space = " ";
+            dummyLine = "\n\n";
             // A clone of the typographic format is used so trailing spaces can be measured without
             // altering the shared generic instance.
             sf = (StringFormat)StringFormat.GenericTypographic.Clone();
             sf.FormatFlags |= StringFormatFlags.MeasureTrailingSpaces;
-            defaultFlags_pm = sf.FormatFlags;
+            defaultFlags = sf.FormatFlags;
 
             TextLine line = new TextLine();
 
@@ -174,295 +174,295 @@ namespace DataReports
 
         public ProcessText_zm()
         {
-            _IsPartialTrust_pm = Helper.IsPartialTrust();
+            _IsPartialTrust = Helper.IsPartialTrust();
         }
 
         /// <summary>
-        /// Breaks text into lines no wider than boundWidth_pm, in inches, returning null for a null
+        /// Breaks text into lines no wider than boundWidth, in inches, returning null for a null
         /// or empty string or when no line was made.
         /// </summary>
-        internal TextLineBase[] Process(ref Font f, ref String txt, float boundWidth_pm, bool rightToLeft)
+        internal TextLineBase[] Process(ref Font f, ref String txt, float boundWidth, bool rightToLeft)
         {
             if (Helper.IsNullString(txt))
             {
                 return null;
             }
 
-            _font_pm = f;
-            _txtInput_pm = txt;
-            _txtLen_pm = txt.Length;
-            _boundWidth_pm = boundWidth_pm;
-            _rightToLeft_pm = rightToLeft;
-            _hasArabicTxt_pm = false;
-            _ttfMetric_pm = null;
-            _spaceSize_pm = GetCharRangeHeight_pm(ref space_pm, 0, 1, boundWidth_pm, rightToLeft);
+            _font = f;
+            _txtInput = txt;
+            _txtLen = txt.Length;
+            _boundWidth = boundWidth;
+            _rightToLeft = rightToLeft;
+            _hasArabicTxt = false;
+            _ttfMetric = null;
+            _spaceSize = GetCharRangeHeight(ref space, 0, 1, boundWidth, rightToLeft);
 
-            TextLines textLines_pm = new TextLines();
-            int len_pm = txt.Length;
-            int i = 0, nextWordIndex_pm = 0, start_pm = 0;
-            float widthAcc_pm = 0;
-            float currentLineH_pm = 0;
-           SizeF wordSize_pm = SizeF.Empty;
-            int wordLen_pm;
-            bool isSpace_pm;
-            bool isNewLine_pm = false;
-            bool isArabicWord_pm = false;
+            TextLines textLines = new TextLines();
+            int len = txt.Length;
+            int i = 0, nextWordIndex = 0, start_pm = 0;
+            float widthAcc = 0;
+            float currentLineH = 0;
+           SizeF wordSize = SizeF.Empty;
+            int wordLen;
+            bool isSpace;
+            bool isNewLine = false;
+            bool isArabicWord = false;
 
             try
             {
-                Char c_pm;
+                Char c;
                 // Height per line is measured from two line breaks and halved, giving a height for
                 // empty lines and lines holding only a break.
-                float lineH_pm = this.GetCharRangeHeight_pm(ref dummyLine_pm, 0, dummyLine_pm.Length, _boundWidth_pm, rightToLeft).Height / dummyLine_pm.Length;
-                bool tooWider_zm = false;
-                bool isEndOf2Chars_pm = false;
-                while (i < _txtLen_pm)
+                float lineH = this.GetCharRangeHeight(ref dummyLine, 0, dummyLine.Length, _boundWidth, rightToLeft).Height / dummyLine.Length;
+                bool tooWider = false;
+                bool isEndOf2Chars = false;
+                while (i < _txtLen)
                 {
-                    isNewLine_pm = false;
-                    c_pm = _txtInput_pm[i];
+                    isNewLine = false;
+                    c = _txtInput[i];
 
-                    if (c_pm == '\r')
+                    if (c == '\r')
                     {
-                        if ((i + 1) < _txtLen_pm && _txtInput_pm[i + 1] == '\n')
+                        if ((i + 1) < _txtLen && _txtInput[i + 1] == '\n')
                         {
-                            isNewLine_pm = true;
-                            isEndOf2Chars_pm = true;
+                            isNewLine = true;
+                            isEndOf2Chars = true;
                         }
                         else
                         {
-                            isNewLine_pm = true;
-                            isEndOf2Chars_pm = false;
+                            isNewLine = true;
+                            isEndOf2Chars = false;
                         }
                     }
-                    else if (c_pm == '\n')
+                    else if (c == '\n')
                     {
-                        isNewLine_pm = true;
-                        isEndOf2Chars_pm = false;
+                        isNewLine = true;
+                        isEndOf2Chars = false;
                     }
 
-                    if (isNewLine_pm)
+                    if (isNewLine)
                     {
-                        if (currentLineH_pm == 0)
+                        if (currentLineH == 0)
                         {
-                            currentLineH_pm = lineH_pm;
+                            currentLineH = lineH;
                         }
                         // A break with no text before it becomes a NewLine entry so blank lines
                         // keep their height.
                         if (i > start_pm)
                         {
-                            textLines_pm.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH_pm));
+                            textLines.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH));
                         }
                         else
                         {
-                            textLines_pm.Add(new NewLine(currentLineH_pm));
+                            textLines.Add(new NewLine(currentLineH));
                         }
                         // A CR LF pair counts as one break and is consumed together, so it does
                         // not yield an extra empty line.
-                        i += isEndOf2Chars_pm ? 2 : 1;
+                        i += isEndOf2Chars ? 2 : 1;
                         start_pm = i;
-                        widthAcc_pm = 0;
-                        currentLineH_pm = 0;
+                        widthAcc = 0;
+                        currentLineH = 0;
                     }
                     else
                     {
-                        isSpace_pm = false;
-                        isNewLine_pm = false;
-                        wordSize_pm.Width = 0;
-                        wordSize_pm.Height = 0;
-                        wordLen_pm = 0;
-                        isArabicWord_pm = false;
+                        isSpace = false;
+                        isNewLine = false;
+                        wordSize.Width = 0;
+                        wordSize.Height = 0;
+                        wordLen = 0;
+                        isArabicWord = false;
 
-                        nextWordIndex_pm = i;
-                        ProcessWord_pm(i, out wordLen_pm, out wordSize_pm, out isSpace_pm,
-                            out isNewLine_pm, out isArabicWord_pm);
+                        nextWordIndex = i;
+                        ProcessWord(i, out wordLen, out wordSize, out isSpace,
+                            out isNewLine, out isArabicWord);
 
                         // The first Arabic word switches the shared format to right-to-left for
                         // all later measurements in this call.
-                        if (_rightToLeft_pm && !_hasArabicTxt_pm && isArabicWord_pm)
+                        if (_rightToLeft && !_hasArabicTxt && isArabicWord)
                         {
-                            _hasArabicTxt_pm = true;
+                            _hasArabicTxt = true;
                             sf.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
                         }
 
                         // A zero-length newline result only happens when the scan lands on a line
                         // break; skipping here avoids an infinite loop, since i is not advanced,
                         // and the outer newline branch then handles the break on the next pass.
-                        if (isNewLine_pm && wordLen_pm == 0)
+                        if (isNewLine && wordLen == 0)
                         {
                             continue;
                         }
 
-                        i += wordLen_pm;
+                        i += wordLen;
 
-                        if (widthAcc_pm + wordSize_pm.Width > boundWidth_pm)
+                        if (widthAcc + wordSize.Width > boundWidth)
                         {
                             // The word width is spread evenly over its characters, e.g. a 2.4 wide
                             // word of 6 characters gives 0.4 per character, so breaking is by
                             // average width rather than by real glyph widths.
-                            float charSize_zm = wordSize_pm.Width / wordLen_pm;
-                            if (nextWordIndex_pm > start_pm)
+                            float charSize = wordSize.Width / wordLen;
+                            if (nextWordIndex > start_pm)
                             {
                                 // A run of spaces that overflows is partly kept on the current
                                 // line: with 1.0 left and 0.25 per space, 4 spaces stay and the
                                 // rest start the next line.
-                                if (isSpace_pm && boundWidth_pm - widthAcc_pm >= charSize_zm)
+                                if (isSpace && boundWidth - widthAcc >= charSize)
                                 {
-                                    int divi = (int)Math.Floor((boundWidth_pm - widthAcc_pm) / charSize_zm);
+                                    int divi = (int)Math.Floor((boundWidth - widthAcc) / charSize);
                                     if (divi > 0)
                                     {
-                                        wordSize_pm.Width -= divi * charSize_zm;
-                                        wordLen_pm -= divi;
-                                        nextWordIndex_pm += divi;
+                                        wordSize.Width -= divi * charSize;
+                                        wordLen -= divi;
+                                        nextWordIndex += divi;
                                     }
                                 }
-                                textLines_pm.Add(new TextLine(ref txt, start_pm,
-                                    nextWordIndex_pm - start_pm, currentLineH_pm));
-                                start_pm = nextWordIndex_pm;
-                                widthAcc_pm = 0;
-                                currentLineH_pm = 0;
+                                textLines.Add(new TextLine(ref txt, start_pm,
+                                    nextWordIndex - start_pm, currentLineH));
+                                start_pm = nextWordIndex;
+                                widthAcc = 0;
+                                currentLineH = 0;
                             }
 
-                            currentLineH_pm = wordSize_pm.Height;
-                            if (wordSize_pm.Width > boundWidth_pm)
+                            currentLineH = wordSize.Height;
+                            if (wordSize.Width > boundWidth)
                             {
-                                int start_zm = 0, ext_zm = 0;
-                                float tempAcc_zm = 0;
+                                int start_zm = 0, ext = 0;
+                                float tempAcc = 0;
                                 // One average character wider than the bound cannot be placed on
                                 // any line, so layout stops and the trailing text is not added as
                                 // a line.
-                                if (charSize_zm > boundWidth_pm)
+                                if (charSize > boundWidth)
                                 {
-                                    tooWider_zm = true;
+                                    tooWider = true;
                                     break;
                                 }
                                 // Slices an overlong word into pieces that each fit the bound,
                                 // adding a line whenever the next character would overflow.
-                                while (ext_zm < wordLen_pm)
+                                while (ext < wordLen)
                                 {
-                                    if (tempAcc_zm + charSize_zm > boundWidth_pm)
+                                    if (tempAcc + charSize > boundWidth)
                                     {
-                                        textLines_pm.Add(new TextLine(ref txt, start_pm, ext_zm - start_zm, currentLineH_pm));
-                                        start_pm += ext_zm - start_zm;
-                                        start_zm = ext_zm;
-                                        widthAcc_pm = charSize_zm;
-                                        tempAcc_zm = charSize_zm;
+                                        textLines.Add(new TextLine(ref txt, start_pm, ext - start_zm, currentLineH));
+                                        start_pm += ext - start_zm;
+                                        start_zm = ext;
+                                        widthAcc = charSize;
+                                        tempAcc = charSize;
                                     }
                                     else
                                     {
-                                        widthAcc_pm += charSize_zm;
-                                        tempAcc_zm += charSize_zm;
+                                        widthAcc += charSize;
+                                        tempAcc += charSize;
                                     }
-                                    ext_zm++;
+                                    ext++;
                                 }
-                                if (tooWider_zm)
+                                if (tooWider)
                                 {
                                     break;
                                 }
-                                if (ext_zm > start_zm)
+                                if (ext > start_zm)
                                 {
-                                    textLines_pm.Add(new TextLine(ref txt, start_pm, ext_zm - start_zm, currentLineH_pm));
-                                    start_pm += ext_zm - start_zm;
-                                    widthAcc_pm = 0;
+                                    textLines.Add(new TextLine(ref txt, start_pm, ext - start_zm, currentLineH));
+                                    start_pm += ext - start_zm;
+                                    widthAcc = 0;
                                 }
                             }
                             else
                             {
                                 // The word fits a fresh line on its own, so it becomes the start
                                 // of the new line and its width seeds the accumulator.
-                                start_pm = i - wordLen_pm;
-                                widthAcc_pm = wordSize_pm.Width;
-                                currentLineH_pm = wordSize_pm.Height;
+                                start_pm = i - wordLen;
+                                widthAcc = wordSize.Width;
+                                currentLineH = wordSize.Height;
                             }
                         }
                         else
                         {
-                            widthAcc_pm += wordSize_pm.Width;
-                            if (wordSize_pm.Height > currentLineH_pm)
+                            widthAcc += wordSize.Width;
+                            if (wordSize.Height > currentLineH)
                             {
-                                currentLineH_pm = wordSize_pm.Height;
+                                currentLineH = wordSize.Height;
                             }
                         }
                     }
                 }
                 // Text after the last break or wrap is added here; it is skipped when layout
                 // stopped on a too-wide character.
-                if (!tooWider_zm && i > start_pm)
+                if (!tooWider && i > start_pm)
                 {
-                    textLines_pm.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH_pm));
-                    widthAcc_pm = 0;
+                    textLines.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH));
+                    widthAcc = 0;
                 }
             }
             finally
             {
                 // The format is static and shared, so the right-to-left flag set during layout
                 // must be cleared even when measuring throws.
-                sf.FormatFlags = defaultFlags_pm;
+                sf.FormatFlags = defaultFlags;
             }
 
-            return textLines_pm.GetLines();
+            return textLines.GetLines();
         }
 
         /// <summary>
-        /// Reads one token from sIdx_pm: a word up to the next white space or break, a run of white
+        /// Reads one token from sIdx: a word up to the next white space or break, a run of white
         /// space, or nothing when it starts on a line break.
         /// </summary>
-        private void ProcessWord_pm(int sIdx_pm, out int len_pm, out SizeF wordSize_pm,
-            out bool isSpace_pm, out bool isNewLine_pm, out bool isArabicWord_pm)
+        private void ProcessWord(int sIdx, out int len, out SizeF wordSize,
+            out bool isSpace, out bool isNewLine, out bool isArabicWord)
         {
-            len_pm = 0;
-            wordSize_pm = SizeF.Empty;
-            isSpace_pm = false;
-            isNewLine_pm = false;
-            isArabicWord_pm = false;
+            len = 0;
+            wordSize = SizeF.Empty;
+            isSpace = false;
+            isNewLine = false;
+            isArabicWord = false;
 
-            char c_pm;
-            int i = sIdx_pm;
-            int delimiter_pm = -1; // 0 - normal space, 1 - other white space
-            for (; i < _txtLen_pm; i++)
+            char c;
+            int i = sIdx;
+            int delimiter = -1; // 0 - normal space, 1 - other white space
+            for (; i < _txtLen; i++)
             {
-                c_pm = _txtInput_pm[i];
-                bool isEndOfLine_pm = (c_pm == '\n' || c_pm == '\r');
-                bool isWhiteSpace_pm = !isEndOfLine_pm && char.IsWhiteSpace(c_pm);
+                c = _txtInput[i];
+                bool isEndOfLine = (c == '\n' || c == '\r');
+                bool isWhiteSpace = !isEndOfLine && char.IsWhiteSpace(c);
 
-                if (isEndOfLine_pm || isWhiteSpace_pm)
+                if (isEndOfLine || isWhiteSpace)
                 {
-                    if (i > sIdx_pm) // Not first character
+                    if (i > sIdx) // Not first character
                     {
-                        wordSize_pm = GetCharRangeHeight_pm(ref _txtInput_pm, sIdx_pm, len_pm,
-                            _boundWidth_pm, isArabicWord_pm);
-                        isSpace_pm = false;
+                        wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                            _boundWidth, isArabicWord);
+                        isSpace = false;
                         return;
                     }
                     else
                     {
                         // This is first character
-                        if (isEndOfLine_pm)
+                        if (isEndOfLine)
                         {
-                            isNewLine_pm = isEndOfLine_pm;
+                            isNewLine = isEndOfLine;
                             return;
                         }
                         else
                         {
-                            isSpace_pm = true;
+                            isSpace = true;
                             // A leading non-space white-space character marks the run as other
                             // white space, so it is measured rather than sized as spaces.
-                            delimiter_pm = c_pm == ' ' ? 0 : 1;
-                            len_pm = i - sIdx_pm + 1;
+                            delimiter = c == ' ' ? 0 : 1;
+                            len = i - sIdx + 1;
                             i++;
 
-                            while (i < _txtLen_pm)
+                            while (i < _txtLen)
                             {
-                                c_pm = _txtInput_pm[i];
+                                c = _txtInput[i];
 
-                                if (delimiter_pm != 1 && c_pm == ' ')
+                                if (delimiter != 1 && c == ' ')
                                 {
-                                    delimiter_pm = 0; // Space
-                                    len_pm++;
+                                    delimiter = 0; // Space
+                                    len++;
                                 }
-                                else if (char.IsWhiteSpace(c_pm) && c_pm != '\n' && c_pm != '\r')
+                                else if (char.IsWhiteSpace(c) && c != '\n' && c != '\r')
                                 {
-                                    delimiter_pm = 1; // Other white space
-                                    len_pm++;
+                                    delimiter = 1; // Other white space
+                                    len++;
                                 }
                                 else
                                 {
@@ -473,15 +473,15 @@ namespace DataReports
                             }
                             // Plain space runs are sized by multiplying the cached single-space
                             // width, e.g. 3 spaces of 0.05 give 0.15.
-                            if (delimiter_pm == 0)
+                            if (delimiter == 0)
                             {
-                                wordSize_pm.Width = _spaceSize_pm.Width * len_pm;
-                                wordSize_pm.Height = _spaceSize_pm.Height;
+                                wordSize.Width = _spaceSize.Width * len;
+                                wordSize.Height = _spaceSize.Height;
                             }
                             else // Tab or other white space
                             {
-                                wordSize_pm = GetCharRangeHeight_pm(ref _txtInput_pm, sIdx_pm, len_pm,
-                                    _boundWidth_pm, isArabicWord_pm);
+                                wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                                    _boundWidth, isArabicWord);
                             }
 
                             return;
@@ -489,27 +489,27 @@ namespace DataReports
                     }
                 }
 
-                len_pm++;
+                len++;
 
                 // Characters in U+0600 to U+06FF mark the word as Arabic only when right-to-left
                 // is on.
-                if (_rightToLeft_pm && !isArabicWord_pm && c_pm >= 1536 && c_pm <= 1791)
+                if (_rightToLeft && !isArabicWord && c >= 1536 && c <= 1791)
                 {
                     // Arabic range 1536(U+0600) ~ 1791(U+06FF)
-                    isArabicWord_pm = true;
+                    isArabicWord = true;
 
-                    if (!_hasArabicTxt_pm)
+                    if (!_hasArabicTxt)
                     {
-                        _hasArabicTxt_pm = true;
+                        _hasArabicTxt = true;
                         sf.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
                     }
                 }
 
             }
-            if (len_pm > 0)
+            if (len > 0)
             {
-                wordSize_pm = GetCharRangeHeight_pm(ref _txtInput_pm, sIdx_pm, len_pm,
-                            _boundWidth_pm, isArabicWord_pm);
+                wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                            _boundWidth, isArabicWord);
             }
         }
 
@@ -517,24 +517,24 @@ namespace DataReports
         /// Font metrics are cached per font name and style across calls, and are not loaded under
         /// partial trust, leaving measurement to GDI+.
         /// </summary>
-        private void SetComplexFont_pm()
+        private void SetComplexFont()
         {
-            if (_ttfMetric_pm == null && !_IsPartialTrust_pm)
+            if (_ttfMetric == null && !_IsPartialTrust)
             {
-                String fmtName_zm = String.Format("{0}_{1}", _font_pm.Name, _font_pm.Style);
-                if (_ttfMetricList_pm == null)
+                String fmtName = String.Format("{0}_{1}", _font.Name, _font.Style);
+                if (_ttfMetricList == null)
                 {
-                    _ttfMetricList_pm = new Dictionary<String, ComplexFont>();
+                    _ttfMetricList = new Dictionary<String, ComplexFont>();
                 }
 
-                if (_ttfMetricList_pm.Count > 0 && _ttfMetricList_pm.ContainsKey(fmtName_zm))
+                if (_ttfMetricList.Count > 0 && _ttfMetricList.ContainsKey(fmtName))
                 {
-                    _ttfMetric_pm = _ttfMetricList_pm[fmtName_zm];
+                    _ttfMetric = _ttfMetricList[fmtName];
                 }
                 else
                 {
-                    _ttfMetric_pm = new ComplexFont(_font_pm);
-                    _ttfMetricList_pm.Add(fmtName_zm, _ttfMetric_pm);
+                    _ttfMetric = new ComplexFont(_font);
+                    _ttfMetricList.Add(fmtName, _ttfMetric);
                 }
             }
         }
@@ -543,51 +543,51 @@ namespace DataReports
         /// Shaping failures, whether reported or thrown, leave the text unshaped rather than
         /// stopping layout.
         /// </summary>
-        private static String DoArabicShaping_pm(ref String text_pm)
+        private static String DoArabicShaping(ref String text)
         {
             try
             {
                 ArabicShaping shaper = new ArabicShaping(8);
-                String shaped = shaper.shape(text_pm);
+                String shaped = shaper.shape(text);
                 if (!shaper.Error)
                 {
-                    text_pm = shaped;
+                    text = shaped;
                 }
             }
             catch
             {
             }
 
-            return text_pm;
+            return text;
         }
 
         /// <summary>
         /// Returns the size of a character range in inches; both paths measure in points and divide
         /// by 72, e.g. 36 points give 0.5.
         /// </summary>
-        private SizeF GetCharRangeHeight_pm(ref String txt_pm, int rangeSIdx_pm, int rangeLength_pm,
-            float boundWidth_pm, bool isArabicWord_pm)
+        private SizeF GetCharRangeHeight(ref String txt_pm, int rangeSIdx, int rangeLength,
+            float boundWidth, bool isArabicWord)
         {
-            if (_hasArabicTxt_pm)
+            if (_hasArabicTxt)
             {
-                SetComplexFont_pm();
+                SetComplexFont();
             }
 
-            if (_ttfMetric_pm != null && !_ttfMetric_pm.IsError)
+            if (_ttfMetric != null && !_ttfMetric.IsError)
             {
-                String txt_zm = txt_pm.Substring(rangeSIdx_pm, rangeLength_pm);
-                if (isArabicWord_pm)
+                String txt_zm = txt_pm.Substring(rangeSIdx, rangeLength);
+                if (isArabicWord)
                 {
-                    txt_zm = ProcessText_zm.DoArabicShaping_pm(ref txt_zm);
+                    txt_zm = ProcessText_zm.DoArabicShaping(ref txt_zm);
                 }
-                float fsize_zm = _font_pm.SizeInPoints;
-                return new SizeF(_ttfMetric_pm.GetTextWidth(txt_zm, fsize_zm) / 72.0F,
-                    (Math.Abs(_ttfMetric_pm.GetAscent(fsize_zm)) + Math.Abs(_ttfMetric_pm.GetDescent(fsize_zm))) / 72.0F);
+                float fsize = _font.SizeInPoints;
+                return new SizeF(_ttfMetric.GetTextWidth(txt_zm, fsize) / 72.0F,
+                    (Math.Abs(_ttfMetric.GetAscent(fsize)) + Math.Abs(_ttfMetric.GetDescent(fsize))) / 72.0F);
             }
             else
             {
-                boundWidth_pm = boundWidth_pm * 72F;
-                Graphics g = obtaDexGraphics_zm.GetGraphics_zm();
+                boundWidth = boundWidth * 72F;
+                Graphics g = obtaDexGraphics.GetGraphics();
                 // The shared Graphics page unit is restored afterwards so other users of it keep
                 // their unit.
                 GraphicsUnit oldUnit = g.PageUnit;
@@ -596,30 +596,30 @@ namespace DataReports
                 RectangleF rect = RectangleF.Empty;
                 try
                 {
-                    String str_pm;
+                    String str;
                     // For a non-Arabic range under right-to-left, only the substring is measured
                     // so the surrounding text's direction does not move its bounds.
-                    if (_rightToLeft_pm && !isArabicWord_pm)
+                    if (_rightToLeft && !isArabicWord)
                     {
-                        str_pm = txt_pm.Substring(rangeSIdx_pm, rangeLength_pm);
-                        rangeSIdx_pm = 0;
+                        str = txt_pm.Substring(rangeSIdx, rangeLength);
+                        rangeSIdx = 0;
                     }
                     else
                     {
-                        str_pm = txt_pm;
+                        str = txt_pm;
                     }
 
-                    CharacterRange[] ranges = { new CharacterRange(rangeSIdx_pm, rangeLength_pm) };
+                    CharacterRange[] ranges = { new CharacterRange(rangeSIdx, rangeLength) };
                     // The large height lets the range be measured without vertical clipping; only
                     // the width constrains wrapping.
-                    RectangleF rectagle = new RectangleF(0, 0, (int)boundWidth_pm, 999999);
+                    RectangleF rectagle = new RectangleF(0, 0, (int)boundWidth, 999999);
                     sf.SetMeasurableCharacterRanges(ranges);
-                    Region[] regions = g.MeasureCharacterRanges(str_pm,
-                        _font_pm, rectagle, sf);
+                    Region[] regions = g.MeasureCharacterRanges(str,
+                        _font, rectagle, sf);
 
-                    using (Region region_pm = regions[0])
+                    using (Region region = regions[0])
                     {
-                        rect = region_pm.GetBounds(g);
+                        rect = region.GetBounds(g);
                     }
                 }
                 finally
@@ -636,12 +636,12 @@ namespace DataReports
 
         internal void Dispose()
         {
-            _txtInput_pm = null;
-            _ttfMetric_pm = null;
-            if (_ttfMetricList_pm != null)
+            _txtInput = null;
+            _ttfMetric = null;
+            if (_ttfMetricList != null)
             {
-                _ttfMetricList_pm.Clear();
-                _ttfMetricList_pm = null;
+                _ttfMetricList.Clear();
+                _ttfMetricList = null;
             }
         }
 
@@ -653,8 +653,8 @@ namespace DataReports
     internal class NewLine : TextLineBase
     {
 
-        internal NewLine(float height_pm)
-            : base(height_pm)
+        internal NewLine(float height)
+            : base(height)
         {
         }
 
@@ -685,57 +685,57 @@ namespace DataReports
     /// </summary>
     internal class TextLines
     {
-        private TextLineBase[] _items_pm;
-        private int _size_pm;
+        private TextLineBase[] _items;
+        private int _size;
 
         internal TextLines()
             : this(10)
         {
         }
 
-        internal TextLines(int capacity_pm)
+        internal TextLines(int capacity)
         {
-            if (capacity_pm <= 0)
+            if (capacity <= 0)
             {
-                capacity_pm = 10;
+                capacity = 10;
             }
-            _items_pm = new TextLineBase[capacity_pm];
+            _items = new TextLineBase[capacity];
         }
 
-        internal TextLineBase this[int index_pm]
+        internal TextLineBase this[int index]
         {
-            get { return _items_pm[index_pm]; }
+            get { return _items[index]; }
         }
 
         internal int Size
         {
-            get { return _size_pm; }
+            get { return _size; }
         }
 
-        internal void Add(TextLineBase line_pm)
+        internal void Add(TextLineBase line)
         {
-            CheckCapacity_pm();
-            _items_pm[_size_pm] = line_pm;
-            _size_pm++;
+            CheckCapacity();
+            _items[_size] = line;
+            _size++;
         }
 
-        private void CheckCapacity_pm()
+        private void CheckCapacity()
         {
-            if (_size_pm >= _items_pm.Length)
+            if (_size >= _items.Length)
             {
-                TextLineBase[] copy = new TextLineBase[2 * _items_pm.Length];
-                Array.Copy(_items_pm, copy, _size_pm);
-                _items_pm = copy;
+                TextLineBase[] copy = new TextLineBase[2 * _items.Length];
+                Array.Copy(_items, copy, _size);
+                _items = copy;
             }
         }
 
         internal void Clear()
         {
-            for (int i = 0; i < _size_pm; i++)
+            for (int i = 0; i < _size; i++)
             {
-                _items_pm[i] = null;
+                _items[i] = null;
             }
-            _size_pm = 0;
+            _size = 0;
         }
 
         /// <summary>
@@ -744,10 +744,10 @@ namespace DataReports
         internal TextLineBase[] GetLines()
         {
             TextLineBase[] lines = null;
-            if (_size_pm > 0)
+            if (_size > 0)
             {
-                lines = new TextLineBase[_size_pm];
-                Array.Copy(_items_pm, lines, _size_pm);
+                lines = new TextLineBase[_size];
+                Array.Copy(_items, lines, _size);
             }
             return lines;
         }

@@ -58,7 +58,7 @@ namespace DataReports
                         StringFormat stringFormat = tbxField.textdata.StringFormat;
                         // Multiline text is always measured; half a line space is taken off the
                         // measured height.
-                        height = obtaDexGraphics_zm.GetCharRangeHeight(ref stringFormat, ref tbxField.textdata.Font, ref text, old.Width, pad) - (info.LineSpace / 2F);
+                        height = obtaDexGraphics.GetCharRangeHeight(ref stringFormat, ref tbxField.textdata.Font, ref text, old.Width, pad) - (info.LineSpace / 2F);
                         if (height < tbxField.bounddata.Height)
                         {
                             if (textBox.CanShrink)
@@ -110,7 +110,7 @@ namespace DataReports
         /// </summary>
         private static float GetHeight(ref TextData txtdata, float width, ref string txt)
         {
-            Graphics graphics = obtaDexGraphics_zm.GetGraphics_zm();
+            Graphics graphics = obtaDexGraphics.GetGraphics();
             GraphicsUnit pageUnit = graphics.PageUnit;
             float height = 0f;
             try

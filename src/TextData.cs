@@ -14,55 +14,55 @@ namespace DataReports
 		internal bool RightToLeft;
 		internal Angle Angle;
 
-		internal TextData(Font font_pm, ContentAlignment textalign_pm, bool wordwrap_pm, string outputformat_pm, bool rightToLeft_pm, Angle angle_pm)
+		internal TextData(Font font, ContentAlignment textalign, bool wordwrap, string outputformat, bool rightToLeft, Angle angle)
 		{
-			Font = font_pm;
-			TextAlign = textalign_pm;
-			WordWrap = wordwrap_pm;
-			OutputFormat = outputformat_pm;
-			RightToLeft = rightToLeft_pm;
-			Angle = angle_pm;
+			Font = font;
+			TextAlign = textalign;
+			WordWrap = wordwrap;
+			OutputFormat = outputformat;
+			RightToLeft = rightToLeft;
+			Angle = angle;
 		}
 
-		internal TextData(Font font_pm, ContentAlignment textalign_pm, bool wordwrap_pm, bool rightToLeft_pm, Angle angle_pm)
+		internal TextData(Font font, ContentAlignment textalign, bool wordwrap, bool rightToLeft, Angle angle)
 		{
-			Font = font_pm;
-			TextAlign = textalign_pm;
-			WordWrap = wordwrap_pm;
-			RightToLeft = rightToLeft_pm;
-			Angle = angle_pm;
+			Font = font;
+			TextAlign = textalign;
+			WordWrap = wordwrap;
+			RightToLeft = rightToLeft;
+			Angle = angle;
 		}
 
 		/// <summary>
 		/// One StringFormat shared by every TextData, so the getter rewrites it each call and a
 		/// caller must use it before the next read.
 		/// </summary>
-		private static StringFormat _stringFormat_pm;
+		private static StringFormat _stringFormat;
 		static TextData()
 		{
-			_stringFormat_pm = (StringFormat)StringFormat.GenericTypographic.Clone();
+			_stringFormat = (StringFormat)StringFormat.GenericTypographic.Clone();
 		}
 		internal StringFormat StringFormat
 		{
 			get
 			{
-				obtaDexGraphics_zm.SetTextAlignment(TextAlign, Angle, ref _stringFormat_pm);
+				obtaDexGraphics.SetTextAlignment(TextAlign, Angle, ref _stringFormat);
 				if (WordWrap)
 				{
 					// Assigning replaces all earlier flags; the right-to-left flag is added only
 					// afterwards.
-					_stringFormat_pm.FormatFlags = StringFormatFlags.LineLimit;
+					_stringFormat.FormatFlags = StringFormatFlags.LineLimit;
 				}
 				else
 				{
-					_stringFormat_pm.FormatFlags = StringFormatFlags.NoWrap;
+					_stringFormat.FormatFlags = StringFormatFlags.NoWrap;
 				}
 				if (RightToLeft)
 				{
-					_stringFormat_pm.FormatFlags = _stringFormat_pm.FormatFlags | StringFormatFlags.DirectionRightToLeft;
+					_stringFormat.FormatFlags = _stringFormat.FormatFlags | StringFormatFlags.DirectionRightToLeft;
 				}
 
-				return _stringFormat_pm;
+				return _stringFormat;
 			}
 		}
 

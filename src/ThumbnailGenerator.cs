@@ -8,18 +8,18 @@ namespace DataReports {
 	/// A class implementing the functionality to obtain the thumbnail of a document
 	/// </summary>
 	public class ThumbnailGenerator {
-		private Document _document_pm;
-		private int _imageWidth_pm;
-		private int _imageHeight_pm;
-		private float scale_pm;
+		private Document _document;
+		private int _imageWidth;
+		private int _imageHeight;
+		private float scale;
 
 
 		/// <summary>
 		/// A constructor to create an instance of <c>ThumbnailGenerator</c> class
 		/// </summary>
 		public ThumbnailGenerator() {
-			_imageWidth_pm = 76;
-			_imageHeight_pm = 106;
+			_imageWidth = 76;
+			_imageHeight = 106;
 		}
 
 		/// <summary>
@@ -35,10 +35,10 @@ namespace DataReports {
 		/// </remarks>
 		public Document Document {
 			set {
-				_document_pm = value;
+				_document = value;
 				// set scale - assuming report width & height will set for report, 
 				// because we are assigning thro report class
-				SetScale_pm();			
+				SetScale();			
 			}
 		}
 
@@ -47,13 +47,13 @@ namespace DataReports {
 		/// </summary>
 		public int ImageWidth {
 			get {
-				return _imageWidth_pm;
+				return _imageWidth;
 			}
 			set {
-				_imageWidth_pm = value;	
+				_imageWidth = value;	
 				// set scale - assuming report width & height will set for report, 
 				// because we are assigning thro report class
-				SetScale_pm();
+				SetScale();
 			}
 		}
 		/// <summary>
@@ -61,41 +61,41 @@ namespace DataReports {
 		/// </summary>
 		public int ImageHeight {
 			get {
-				return _imageHeight_pm;
+				return _imageHeight;
 			}
 			set {
-				_imageHeight_pm = value;
+				_imageHeight = value;
 				// set scale - assuming report width & height will set for report, 
 				// because we are assigning thro report class
-				SetScale_pm();
+				SetScale();
 			}
 		}
 		
 		/// <summary>
 		/// Scales the width and height according to the page width and height
 		/// </summary>
-		private void SetScale_pm(){
-			if (_document_pm == null) {
+		private void SetScale(){
+			if (_document == null) {
 				return;
 			}
 
 			// Calculate the screen resolution based scale in proportion
-			float docWidth_lm = obtaDexGraphics_zm.ScaleToDpi_zm(_document_pm.PageWidth * 96);
-			float docHeight_lm = obtaDexGraphics_zm.ScaleToDpi_zm(_document_pm.PageHeight * 96);
+			float docWidth = obtaDexGraphics.ScaleToDpi(_document.PageWidth * 96);
+			float docHeight = obtaDexGraphics.ScaleToDpi(_document.PageHeight * 96);
 			
-			if (docHeight_lm > docWidth_lm) {
-				scale_pm = (float)_imageHeight_pm / docHeight_lm;
-				_imageWidth_pm = (int) ( scale_pm * docWidth_lm );
+			if (docHeight > docWidth) {
+				scale = (float)_imageHeight / docHeight;
+				_imageWidth = (int) ( scale * docWidth );
 			} else {
-				scale_pm = (float)_imageWidth_pm / docWidth_lm;
-				_imageHeight_pm = (int) ( scale_pm * docHeight_lm );
+				scale = (float)_imageWidth / docWidth;
+				_imageHeight = (int) ( scale * docHeight );
 			}
 		}
 
 		/// <summary>
 		/// Abort method callback to create thumbnail image
 		/// </summary>
-		private bool ThumbnailCallback_pm() {
+		private bool ThumbnailCallback() {
 			return false;
 		}
 
@@ -111,34 +111,34 @@ namespace DataReports {
 		/// </remarks>
 		public Image GetThumbnail(int pageNo) {	
 
-			if (_document_pm == null || pageNo < 1 || pageNo > _document_pm.MaxPages ) {
+			if (_document == null || pageNo < 1 || pageNo > _document.MaxPages ) {
 				return null;
 			}
 
-			Image thumbnailImg_lm = null;
-			using (Bitmap img_lm = new Bitmap(_imageWidth_pm, _imageHeight_pm))
+			Image thumbnailImg = null;
+			using (Bitmap img = new Bitmap(_imageWidth, _imageHeight))
 			{
-				using (Graphics g_lm = Graphics.FromImage(img_lm))
+				using (Graphics g = Graphics.FromImage(img))
 				{
-					g_lm.FillRectangle( SystemBrushes.Window, 0, 0, _imageWidth_pm, _imageHeight_pm);
+					g.FillRectangle( SystemBrushes.Window, 0, 0, _imageWidth, _imageHeight);
 
 					// set scale graphics to which page will be printed
-					g_lm.ScaleTransform(scale_pm, scale_pm);
+					g.ScaleTransform(scale, scale);
 
 					// print the document page
-					_document_pm.PrintPage(g_lm, pageNo-1, 0);
+					_document.PrintPage(g, pageNo-1, 0);
 				}
 
 				// create a thumbnail image with callback to abort if it should be so
-				Image.GetThumbnailImageAbort callback_lm = 
-					new Image.GetThumbnailImageAbort(ThumbnailCallback_pm);
+				Image.GetThumbnailImageAbort callback = 
+					new Image.GetThumbnailImageAbort(ThumbnailCallback);
 
 				// return the thumbnail image
-				thumbnailImg_lm = img_lm.GetThumbnailImage( img_lm.Width, 
-					img_lm.Height, callback_lm, System.IntPtr.Zero);
+				thumbnailImg = img.GetThumbnailImage( img.Width, 
+					img.Height, callback, System.IntPtr.Zero);
 			}
 
-			return thumbnailImg_lm;
+			return thumbnailImg;
 		}
 	}
 }

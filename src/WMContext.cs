@@ -9,29 +9,29 @@ namespace DataReports
 	/// </summary>
 	public class WMContext : ControlContext
 	{
-		private RectangleF _printBound_pm;
-		private WaterMark _wMark_pm;
+		private RectangleF _printBound;
+		private WaterMark _wMark;
 
-		public WMContext(WaterMark wMark_pm, RectangleF printBound)
+		public WMContext(WaterMark wMark, RectangleF printBound)
 		{
-			_wMark_pm = wMark_pm;
-			_printBound_pm = printBound;
+			_wMark = wMark;
+			_printBound = printBound;
 		}
 
 		/// <summary>
 		/// Bounds come from the print area passed in, not from any field.
 		/// </summary>
-		public override float X { get { return _printBound_pm.X; } }
-		public override float Y { get { return _printBound_pm.Y; } }
-		public override float Width { get { return _printBound_pm.Width; } }
-		public override float Height { get { return _printBound_pm.Height; } }
+		public override float X { get { return _printBound.X; } }
+		public override float Y { get { return _printBound.Y; } }
+		public override float Width { get { return _printBound.Width; } }
+		public override float Height { get { return _printBound.Height; } }
 
 		/// <summary>
 		/// Setters here are no-ops: the watermark is read-only through this view.
 		/// </summary>
 		public override bool Visible
 		{
-			get { return _wMark_pm.Visible; }
+			get { return _wMark.Visible; }
 			set { }
 		}
 
@@ -43,7 +43,7 @@ namespace DataReports
 
 		public override Color ForeColor
 		{
-			get { return _wMark_pm.ForeColor; }
+			get { return _wMark.ForeColor; }
 			set { }
 		}
 
@@ -55,52 +55,52 @@ namespace DataReports
 
 		public override Font Font
 		{
-			get { return _wMark_pm.Font; }
+			get { return _wMark.Font; }
 			set { }
 		}
 
-		public override int TextTransparency { get { return _wMark_pm.TextTransparency; } }
-		public override int ImageTransparency { get { return _wMark_pm.ImageTransparency; } }
+		public override int TextTransparency { get { return _wMark.TextTransparency; } }
+		public override int ImageTransparency { get { return _wMark.ImageTransparency; } }
 
 		public override ContentAlignment TextAlign
 		{
-			get { return _wMark_pm.TextAlign; }
+			get { return _wMark.TextAlign; }
 			set { }
 		}
 
 		public override bool RightToLeft
 		{
-			get { return _wMark_pm.RightToLeft; }
+			get { return _wMark.RightToLeft; }
 			set { }
 		}
 
 		public override Angle TextAngle
 		{
-			get { return _wMark_pm.StdTxtAngle_zm; }
+			get { return _wMark.StdTxtAngle; }
 			set { }
 		}
 
 		public override string Text
 		{
-			get { return _wMark_pm.Text; }
+			get { return _wMark.Text; }
 			set { }
 		}
 
 		public override PictureAlignment PictureAlignment
 		{
-			get { return _wMark_pm.ImageAlignment; }
+			get { return _wMark.ImageAlignment; }
 			set { }
 		}
 
 		public override SizeMode SizeMode
 		{
-			get { return _wMark_pm.ImageSizeMode; }
+			get { return _wMark.ImageSizeMode; }
 			set { }
 		}
 
 		public override Image Image
 		{
-			get { return _wMark_pm.Image; }
+			get { return _wMark.Image; }
 			set { }
 		}
 

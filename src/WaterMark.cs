@@ -13,64 +13,64 @@ namespace DataReports
     {
         #region "Fields"
 
-        private string _text_pm;
-        private int _txtAngle_pm;
-        private Color _foreColor_pm;
-        private Font _font_pm;
-        private ContentAlignment _txtAlign_pm;
-        private int _txtTransparency_pm;
-        private bool _rightToLeft_pm;
+        private string _text;
+        private int _txtAngle;
+        private Color _foreColor;
+        private Font _font;
+        private ContentAlignment _txtAlign;
+        private int _txtTransparency;
+        private bool _rightToLeft;
 
-        private Image _image_pm;
-        private PictureAlignment _picAlignment_pm;
-        private SizeMode _imgSizeMode_pm;
-        private int _imgTransparency_pm;
-        private bool _isOverlay_pm;
-        private StringFormat _stringFormat_pm;
-        private RectangleF _txtBound_pm;
+        private Image _image;
+        private PictureAlignment _picAlignment;
+        private SizeMode _imgSizeMode;
+        private int _imgTransparency;
+        private bool _isOverlay;
+        private StringFormat _stringFormat;
+        private RectangleF _txtBound;
 
-        private bool _isStdAngle_pm;
-        private Angle _stdTxtAngle_pm;
+        private bool _isStdAngle;
+        private Angle _stdTxtAngle;
 
         /// <summary>
-        /// Set to -1 by every layout-affecting setter; Intialize_zm then rebuilds the layout and
+        /// Set to -1 by every layout-affecting setter; Intialize then rebuilds the layout and
         /// increments it.
         /// </summary>
-        private int _stateId_pm; //If this number change,then the Watermark has been changed.
-        private bool _visible_pm;
+        private int _stateId; //If this number change,then the Watermark has been changed.
+        private bool _visible;
         #endregion
 
         #region "Constructors"
         static WaterMark()
         {
-            defaultFont_pm = new Font("Verdana", 36, FontStyle.Regular);
+            defaultFont = new Font("Verdana", 36, FontStyle.Regular);
         }
-        private static Font defaultFont_pm;
+        private static Font defaultFont;
         #endregion
 
         public WaterMark()
         {
-            this._text_pm = String.Empty;
+            this._text = String.Empty;
 
-            this._txtAngle_pm = 45;
-            this._foreColor_pm = Color.Red;
+            this._txtAngle = 45;
+            this._foreColor = Color.Red;
 
             // Shares the static default font instance; ShouldSerializeFont compares by reference,
             // so only this exact instance counts as the default.
-            this._font_pm = defaultFont_pm;
-            this._txtAlign_pm = ContentAlignment.MiddleCenter;
-            this._txtTransparency_pm = 0;
-            this._image_pm = null;
-            this._picAlignment_pm = PictureAlignment.Center;
-            this._imgSizeMode_pm = SizeMode.Clip;
-            this._imgTransparency_pm = 0;
+            this._font = defaultFont;
+            this._txtAlign = ContentAlignment.MiddleCenter;
+            this._txtTransparency = 0;
+            this._image = null;
+            this._picAlignment = PictureAlignment.Center;
+            this._imgSizeMode = SizeMode.Clip;
+            this._imgTransparency = 0;
 
-            this._isOverlay_pm = false;
-            this._stringFormat_pm = obtaDexGraphics_zm.CreateStringFormat(ControlType.Label);
+            this._isOverlay = false;
+            this._stringFormat = obtaDexGraphics.CreateStringFormat(ControlType.Label);
 
-            this._isStdAngle_pm = false;
-            this._stateId_pm = -1;
-            this._visible_pm = true;
+            this._isStdAngle = false;
+            this._stateId = -1;
+            this._visible = true;
         }
 
         #region "Private Fields"
@@ -88,11 +88,11 @@ namespace DataReports
         [Description("Get or Set the watermark text.")]
         public string Text
         {
-            get { return this._text_pm; }
+            get { return this._text; }
             set
             {
-                this._text_pm = value;
-                this._stateId_pm = -1;
+                this._text = value;
+                this._stateId = -1;
             }
         }
 
@@ -105,11 +105,11 @@ namespace DataReports
         [Description("Get or Set the angle of watermark text.")]
         public int TextAngle
         {
-            get { return this._txtAngle_pm; }
+            get { return this._txtAngle; }
             set
             {
-                this._txtAngle_pm = value;
-                this._stateId_pm = -1; 
+                this._txtAngle = value;
+                this._stateId = -1; 
             }
         }
 
@@ -117,21 +117,21 @@ namespace DataReports
         [Description("Determines whether the watermark is visible or hidden.")]
         public bool Visible
         {
-            get { return this._visible_pm; }
+            get { return this._visible; }
             // Visible, IsOverlay and RightToLeft do not reset the state id because none of them
             // changes the layout computed here.
-            set { this._visible_pm = value; }
+            set { this._visible = value; }
         }
 
 
         [Description("Get or Set the forecolor used to display watermark text.")]
         public Color ForeColor
         {
-            get { return this._foreColor_pm; }
+            get { return this._foreColor; }
             set
             {
-                this._foreColor_pm = value;
-                this._stateId_pm = -1; 
+                this._foreColor = value;
+                this._stateId = -1; 
             }
         }
 
@@ -143,28 +143,28 @@ namespace DataReports
         [Description("Get or Set the Font used to display watermark text.")]
         public Font Font
         {
-            get { return this._font_pm; }
+            get { return this._font; }
             set
             {
-                this._font_pm = value;
-                this._stateId_pm = -1;
+                this._font = value;
+                this._stateId = -1;
             }
         }
 
         public bool ShouldSerializeFont()
         {
-            return (!object.ReferenceEquals(this.Font, defaultFont_pm));
+            return (!object.ReferenceEquals(this.Font, defaultFont));
         }
 
         [DefaultValue(ContentAlignment.MiddleCenter)]
         [Description("Get or Set the Alignment of the watermark text.")]
         public ContentAlignment TextAlign
         {
-            get { return this._txtAlign_pm; }
+            get { return this._txtAlign; }
             set
             {
-                this._txtAlign_pm = value;
-                this._stateId_pm = -1;
+                this._txtAlign = value;
+                this._stateId = -1;
             }
         }
 
@@ -172,23 +172,23 @@ namespace DataReports
         [Description("Get or Set the Transparency of the watermark text.")]
         public int TextTransparency
         {
-            get { return this._txtTransparency_pm; }
+            get { return this._txtTransparency; }
             set
             {
                 // Values are clamped to 0..100 rather than rejected.
                 if (value < 0)
                 {
-                    this._txtTransparency_pm = 0;
+                    this._txtTransparency = 0;
                 }
                 else if (value > 100)
                 {
-                    this._txtTransparency_pm = 100;
+                    this._txtTransparency = 100;
                 }
                 else
                 {
-                    this._txtTransparency_pm = value;
+                    this._txtTransparency = value;
                 }
-                this._stateId_pm = -1;
+                this._stateId = -1;
             }
         }
 
@@ -197,8 +197,8 @@ namespace DataReports
         [DefaultValue(false)]
         public bool RightToLeft
         {
-            get { return this._rightToLeft_pm; }
-            set { this._rightToLeft_pm = value; }
+            get { return this._rightToLeft; }
+            set { this._rightToLeft = value; }
         }
 
 
@@ -207,13 +207,13 @@ namespace DataReports
         [TypeConverter(typeof(TypeConverterImage))]
         public Image Image
         {
-            get { return this._image_pm; }
+            get { return this._image; }
             set
             {
-                this._image_pm = value;
+                this._image = value;
                 // Drops the cached faded copy so the new image is faded again on the next render.
                 this._transImg = null;
-                this._stateId_pm = -1;
+                this._stateId = -1;
             }
         }
 
@@ -227,11 +227,11 @@ namespace DataReports
         [Description("Get or Set the Alignment of the watermark image.")]
         public PictureAlignment ImageAlignment
         {
-            get { return this._picAlignment_pm; }
+            get { return this._picAlignment; }
             set
             {
-                this._picAlignment_pm = value;
-                this._stateId_pm = -1;
+                this._picAlignment = value;
+                this._stateId = -1;
             }
         }
 
@@ -239,11 +239,11 @@ namespace DataReports
         [Description("Get or Set the SizeMode used to render watermark image.")]
         public SizeMode ImageSizeMode
         {
-            get { return this._imgSizeMode_pm; }
+            get { return this._imgSizeMode; }
             set
             {
-                this._imgSizeMode_pm = value;
-                this._stateId_pm = -1;
+                this._imgSizeMode = value;
+                this._stateId = -1;
             }
         }
 
@@ -251,23 +251,23 @@ namespace DataReports
         [Description("Get or Set the Transparency of the watermark image.")]
         public int ImageTransparency
         {
-            get { return this._imgTransparency_pm; }
+            get { return this._imgTransparency; }
             set
             {
                 if (value < 0)
                 {
-                    this._imgTransparency_pm = 0;
+                    this._imgTransparency = 0;
                 }
                 else if (value > 100)
                 {
-                    this._imgTransparency_pm = 100;
+                    this._imgTransparency = 100;
                 }
                 else
                 {
-                    this._imgTransparency_pm = value;
+                    this._imgTransparency = value;
                 }
                 this._transImg = null;
-                this._stateId_pm = -1;
+                this._stateId = -1;
             }
         }
 
@@ -276,61 +276,61 @@ namespace DataReports
         [Description("Get or Set the value indicating whether watermark should be rendered behind or in front of page content.")]
         public bool IsOverlay
         {
-            get { return this._isOverlay_pm; }
-            set { this._isOverlay_pm = value; }
+            get { return this._isOverlay; }
+            set { this._isOverlay = value; }
         }
         #endregion
 
         #region "Public Methods"
         public override string ToString()
         {
-            return (Helper.IsNullString(this._text_pm) && this._image_pm == null) ? "(none)" : "WaterMark";
+            return (Helper.IsNullString(this._text) && this._image == null) ? "(none)" : "WaterMark";
         }
 
         #region "Private/Hidden Properties"
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public RectangleF TextBound_zm
+        public RectangleF TextBound
         {
-            get { return this._txtBound_pm; }
+            get { return this._txtBound; }
         }
 
        
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public int StateId_zm
+        public int StateId
         {
-            get { return this._stateId_pm; }
+            get { return this._stateId; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public bool IsStdAngle_zm
+        public bool IsStdAngle
         {
-            get { return this._isStdAngle_pm; }
+            get { return this._isStdAngle; }
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public Angle StdTxtAngle_zm
+        public Angle StdTxtAngle
         {
-            get { return this._stdTxtAngle_pm; }
+            get { return this._stdTxtAngle; }
         }
         #endregion
         #region "Internal/Hidden Methods"
 
-        internal void Render(Graphics g_pm, RectangleF pageBound_pm)
+        internal void Render(Graphics g, RectangleF pageBound)
         {
-            if (this._image_pm != null)
+            if (this._image != null)
             {
                 Image img = null;
 
                 // An image is drawn before the text, so text always lies over the image.
-                if (this._imgTransparency_pm > 0)
+                if (this._imgTransparency > 0)
                 {
                     if (this._transImg == null)
                     {
@@ -339,12 +339,12 @@ namespace DataReports
                             // The faded copy is cached in _transImg until Image or
                             // ImageTransparency is set again; if fading throws, the plain image is
                             // cached instead, so the failure is not retried on each render.
-                            this._transImg = obtaDexGraphics_zm.SetImageOpacity(ref this._image_pm, this._imgTransparency_pm / 100.0f);
+                            this._transImg = obtaDexGraphics.SetImageOpacity(ref this._image, this._imgTransparency / 100.0f);
                             img = this._transImg;
                         }
                         catch
                         {
-                            img = this._image_pm;
+                            img = this._image;
                             this._transImg = img;
                         }
                     }
@@ -352,44 +352,44 @@ namespace DataReports
                 }
                 else
                 {
-                    img = this._image_pm;
+                    img = this._image;
                 }
 
-                obtaDexGraphics_zm.DrawImageBox(g_pm, pageBound_pm, ref img, this._picAlignment_pm, this._imgSizeMode_pm);
+                obtaDexGraphics.DrawImageBox(g, pageBound, ref img, this._picAlignment, this._imgSizeMode);
             }
 
-            if (!Helper.IsNullString(this._text_pm))
+            if (!Helper.IsNullString(this._text))
             {
 
-                this.Intialize_zm(ref g_pm, pageBound_pm);
+                this.Intialize(ref g, pageBound);
 
                 // Text transparency maps 0..100 to alpha 255..0, for example 25 gives 255 * 75 /
                 // 100 = 191 with integer division; at 0 the colour is used as is, keeping its own
                 // alpha.
-                Color c = (this._txtTransparency_pm > 0) ? Color.FromArgb(255 * (100 - this._txtTransparency_pm) / 100, this._foreColor_pm) : this._foreColor_pm;
+                Color c = (this._txtTransparency > 0) ? Color.FromArgb(255 * (100 - this._txtTransparency) / 100, this._foreColor) : this._foreColor;
 
-                GraphicsState state = g_pm.Save();
-                Region orginalClip = g_pm.Clip;
+                GraphicsState state = g.Save();
+                Region orginalClip = g.Clip;
                 // Text is clipped to the page bound; the saved state brings the caller's clip back
                 // afterwards.
-                g_pm.SetClip(pageBound_pm);
+                g.SetClip(pageBound);
 
-                if (this._isStdAngle_pm)
+                if (this._isStdAngle)
                 {
                     Border border = null;
 
-                    obtaDexGraphics_zm.RenderTextBox(ref g_pm, pageBound_pm, Color.Transparent, this._text_pm, null, c, ref this._font_pm, this._stringFormat_pm, this._stdTxtAngle_pm, ref border);
+                    obtaDexGraphics.RenderTextBox(ref g, pageBound, Color.Transparent, this._text, null, c, ref this._font, this._stringFormat, this._stdTxtAngle, ref border);
                 }
                 else
                 {
-                    // _txtBound_pm is stored in page units; under GraphicsUnit.Display it is
-                    // scaled back to device units the same way GetTextBound_pm scaled it while
+                    // _txtBound is stored in page units; under GraphicsUnit.Display it is
+                    // scaled back to device units the same way GetTextBound scaled it while
                     // measuring.
-                    RectangleF rotatedBound = this._txtBound_pm;
+                    RectangleF rotatedBound = this._txtBound;
 
-                    if (g_pm.PageUnit == GraphicsUnit.Display)
+                    if (g.PageUnit == GraphicsUnit.Display)
                     {
-                        float scaleDpi = obtaDexGraphics_zm.GetScaleDpi() * 96;
+                        float scaleDpi = obtaDexGraphics.GetScaleDpi() * 96;
 
                         rotatedBound.X *= scaleDpi;
                         rotatedBound.Y *= scaleDpi;
@@ -397,92 +397,92 @@ namespace DataReports
                         rotatedBound.Height *= scaleDpi;
                     }
 
-                    PointF centerPoint = new PointF(pageBound_pm.X + pageBound_pm.Width / 2, pageBound_pm.Y + pageBound_pm.Height / 2);
+                    PointF centerPoint = new PointF(pageBound.X + pageBound.Width / 2, pageBound.Y + pageBound.Height / 2);
                     using (Matrix ddxf = new Matrix())
                     {
                         // Rotating by 360 minus the angle makes a positive TextAngle turn the text
                         // counter-clockwise on screen, about the page centre, and the page
                         // transform is appended after it.
-                        ddxf.RotateAt(360 - this._txtAngle_pm, centerPoint);
-                        using (Matrix pageTransform = g_pm.Transform)
+                        ddxf.RotateAt(360 - this._txtAngle, centerPoint);
+                        using (Matrix pageTransform = g.Transform)
                         {
                             ddxf.Multiply(pageTransform, MatrixOrder.Append);
                         }
-                        g_pm.Transform = ddxf;
+                        g.Transform = ddxf;
                         using (SolidBrush brush = new SolidBrush(c))
                         {
-                            g_pm.DrawString(this._text_pm, this._font_pm, brush, rotatedBound, this._stringFormat_pm);
+                            g.DrawString(this._text, this._font, brush, rotatedBound, this._stringFormat);
                         }
                         // ResetTransform drops the caller's transform here, but the Restore below
                         // brings back the state saved before drawing.
-                        g_pm.ResetTransform();
+                        g.ResetTransform();
                     }
                 }
 
-                g_pm.Restore(state);
+                g.Restore(state);
                 orginalClip.Dispose();
             }
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void Intialize_zm(ref Graphics g_pm, RectangleF pageBound_pm)
+        public void Intialize(ref Graphics g, RectangleF pageBound)
         {
             // Layout is recomputed only after a setter has reset the state id to -1; otherwise the
-            // id is just advanced, so StateId_zm changes on every render.
-            if (this._stateId_pm > -1 || Helper.IsNullString(this._text_pm))
+            // id is just advanced, so StateId changes on every render.
+            if (this._stateId > -1 || Helper.IsNullString(this._text))
             {
-                this._stateId_pm++;
+                this._stateId++;
                 return;
             }
 
             // test Standard angle.
-            this._isStdAngle_pm = false;
-            this._stdTxtAngle_pm = Angle.Angle0;
+            this._isStdAngle = false;
+            this._stdTxtAngle = Angle.Angle0;
 
             // Only exactly 0, 90, 180 and 270 take the standard path, which honours TextAlign; any
             // other angle is drawn centred in a fitted box and ignores TextAlign.
-            if (this._txtAngle_pm == 0)
+            if (this._txtAngle == 0)
             {
-                this._isStdAngle_pm = true;
-                this._stdTxtAngle_pm = Angle.Angle0;
+                this._isStdAngle = true;
+                this._stdTxtAngle = Angle.Angle0;
             }
-            else if (this._txtAngle_pm == 90)
+            else if (this._txtAngle == 90)
             {
-                this._isStdAngle_pm = true;
-                this._stdTxtAngle_pm = Angle.Angle90;
+                this._isStdAngle = true;
+                this._stdTxtAngle = Angle.Angle90;
             }
-            else if (this._txtAngle_pm == 180)
+            else if (this._txtAngle == 180)
             {
-                this._isStdAngle_pm = true;
-                this._stdTxtAngle_pm = Angle.Angle180;
+                this._isStdAngle = true;
+                this._stdTxtAngle = Angle.Angle180;
             }
-            else if (this._txtAngle_pm == 270)
+            else if (this._txtAngle == 270)
             {
-                this._isStdAngle_pm = true;
-                this._stdTxtAngle_pm = Angle.Angle270;
+                this._isStdAngle = true;
+                this._stdTxtAngle = Angle.Angle270;
             }
 
 
-            if (this._isStdAngle_pm)
+            if (this._isStdAngle)
             {
-                obtaDexGraphics_zm.SetTextAlignment(this._txtAlign_pm, this._stdTxtAngle_pm, ref this._stringFormat_pm);
+                obtaDexGraphics.SetTextAlignment(this._txtAlign, this._stdTxtAngle, ref this._stringFormat);
             }
             else
             {
                 //calculate TxtBound_zm;
 
                 //center point of Page bound.
-                PointF centerPoint = new PointF(pageBound_pm.X + pageBound_pm.Width / 2, pageBound_pm.Y + pageBound_pm.Height / 2);
+                PointF centerPoint = new PointF(pageBound.X + pageBound.Width / 2, pageBound.Y + pageBound.Height / 2);
 
                 // Rotated text is always laid out MiddleCenter, since the fitted box is centred on
                 // the page.
-                obtaDexGraphics_zm.SetTextAlignment(ContentAlignment.MiddleCenter, Angle.Angle0, ref this._stringFormat_pm);
+                obtaDexGraphics.SetTextAlignment(ContentAlignment.MiddleCenter, Angle.Angle0, ref this._stringFormat);
 
-                this._txtBound_pm = DataReports.WaterMark.GetTextBound_pm(g_pm, _text_pm, _txtAngle_pm, pageBound_pm, centerPoint, ref _font_pm, ref _stringFormat_pm);
+                this._txtBound = DataReports.WaterMark.GetTextBound(g, _text, _txtAngle, pageBound, centerPoint, ref _font, ref _stringFormat);
             }
 
-            this._stateId_pm++;
+            this._stateId++;
         }
 
         #endregion
@@ -511,14 +511,14 @@ namespace DataReports
         /// <summary> 
         /// Calculate RotateTextRectangle by Iterative
         /// </summary>
-        private static RectangleF GetTextBound_pm(Graphics g, string text_pm, float angle_pm, RectangleF bound_pm, PointF centerPoint_pm, ref Font font, ref StringFormat sf)
+        private static RectangleF GetTextBound(Graphics g, string text, float angle, RectangleF bound, PointF centerPoint, ref Font font, ref StringFormat sf)
         {
             float unitScale = 1;
             float textPadding = 2;
 
             if (g.PageUnit == GraphicsUnit.Display)
             {
-                unitScale = obtaDexGraphics_zm.GetScaleDpi() * 96;
+                unitScale = obtaDexGraphics.GetScaleDpi() * 96;
             }
             else
             {
@@ -533,26 +533,26 @@ namespace DataReports
             float fAdjust = (fmFamily.GetLineSpacing(font.Style) * fSize) / ((fmFamily.GetEmHeight(font.Style) * 72));
 
             //Initialize
-            float width = (float)Math.Sqrt(bound_pm.Width * bound_pm.Width + bound_pm.Height * bound_pm.Height);
+            float width = (float)Math.Sqrt(bound.Width * bound.Width + bound.Height * bound.Height);
             // Starts as one line high plus padding on both sides, with a width equal to the page
             // diagonal so the rotated box always crosses the page edges before trimming.
             float height = fAdjust * unitScale + 2 * textPadding;
-            RectangleF txtBox = new RectangleF(centerPoint_pm.X - width / 2, centerPoint_pm.Y - height / 2, width, height);
+            RectangleF txtBox = new RectangleF(centerPoint.X - width / 2, centerPoint.Y - height / 2, width, height);
 
             // At most three passes; each later pass adds one line height to the box, and the loop
             // stops early once the measured text height fits, so after the third pass the text may
             // still overflow.
             for (int i = 1; i <= 3; i++, txtBox.Height += fAdjust * unitScale)
             {
-                LineF line1 = new LineF(RotatePoint(new PointF(txtBox.X, txtBox.Y), centerPoint_pm, angle_pm), RotatePoint(new PointF(txtBox.X + txtBox.Width, txtBox.Y), centerPoint_pm, angle_pm));
-                LineF line2 = new LineF(RotatePoint(new PointF(txtBox.X, txtBox.Y + txtBox.Height), centerPoint_pm, angle_pm), RotatePoint(new PointF(txtBox.X + txtBox.Width, txtBox.Y + txtBox.Height), centerPoint_pm, angle_pm));
+                LineF line1 = new LineF(RotatePoint(new PointF(txtBox.X, txtBox.Y), centerPoint, angle), RotatePoint(new PointF(txtBox.X + txtBox.Width, txtBox.Y), centerPoint, angle));
+                LineF line2 = new LineF(RotatePoint(new PointF(txtBox.X, txtBox.Y + txtBox.Height), centerPoint, angle), RotatePoint(new PointF(txtBox.X + txtBox.Width, txtBox.Y + txtBox.Height), centerPoint, angle));
 
                
-                List<PointF> pts1 = LineF.Intersection(ref line1,bound_pm);
+                List<PointF> pts1 = LineF.Intersection(ref line1,bound);
                
-                List<PointF> pts2 = LineF.Intersection(ref line2,bound_pm);
-                float d1 = TrimLineF_pm(ref pts1, ref line1);
-                float d2 = TrimLineF_pm(ref pts2, ref line2);
+                List<PointF> pts2 = LineF.Intersection(ref line2,bound);
+                float d1 = TrimLineF(ref pts1, ref line1);
+                float d2 = TrimLineF(ref pts2, ref line2);
 
                 float x1, y1, x2, y2;
 
@@ -597,13 +597,13 @@ namespace DataReports
 
               
                 txtBox.Width = d1;
-                txtBox.X = centerPoint_pm.X - txtBox.Width / 2;
+                txtBox.X = centerPoint.X - txtBox.Width / 2;
 
-                txtBox.Y = centerPoint_pm.Y - txtBox.Height / 2;
+                txtBox.Y = centerPoint.Y - txtBox.Height / 2;
 
                // Measured height less one line, scaled to device units, is compared with the box
                // height; the box height already holds one line plus padding.
-               float actHeight = (obtaDexGraphics_zm.GetCharRangeHeight(ref sf, ref font, ref text_pm, txtBox.Width / unitScale, textPadding) - fAdjust) * unitScale;
+               float actHeight = (obtaDexGraphics.GetCharRangeHeight(ref sf, ref font, ref text, txtBox.Width / unitScale, textPadding) - fAdjust) * unitScale;
 
                 if (actHeight <= txtBox.Height || i == 3)
                 {
@@ -631,7 +631,7 @@ namespace DataReports
         /// remains: two points replace both ends, one point replaces the nearer end and keeps the
         /// far one, and any other count leaves the line whole.
         /// </summary>
-        private static float TrimLineF_pm(ref List<PointF> pts1, ref LineF line)
+        private static float TrimLineF(ref List<PointF> pts1, ref LineF line)
         {
             float a, b, c;
             if (pts1.Count == 2)

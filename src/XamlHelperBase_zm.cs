@@ -9,14 +9,14 @@ namespace DataReports
     /// <summary>
     /// Represents the helper to export pages to WPF XAML format.
     /// </summary>
-    public class XamlHelperBase_zm
+    public class XamlHelperBase
     {
         /// <summary>
         /// This string will be given to developer in the xaml if the render procedure is failed due to some reason.
         /// </summary>
-        public static string tagError_zm = "%ERROR%";
+        public static string tagError = "%ERROR%";
 
-        public static string GetPage_zm(Document doc, int pageNo_pm, XamlImageSource imgSource_pm, bool isWpf_pm, bool addPageInfo_pm)
+        public static string GetPage_zm(Document doc, int pageNo, XamlImageSource imgSource, bool isWpf, bool addPageInfo)
         {
             // XAML numbers must use '.' as the decimal separator, so formatting runs under the
             // invariant culture. The caller's culture is put back in the finally block.
@@ -25,23 +25,23 @@ namespace DataReports
             try
             {
                 StringBuilder sb = new StringBuilder();
-                // pageNo_pm is 1-based. Zero, a negative value, or a page past MaxPages gives an
+                // pageNo is 1-based. Zero, a negative value, or a page past MaxPages gives an
                 // empty string rather than markup.
-                if ((doc == null) || (pageNo_pm <= 0) || (pageNo_pm > doc.MaxPages))
+                if ((doc == null) || (pageNo <= 0) || (pageNo > doc.MaxPages))
                     return string.Empty;
 
                 // Pages.GetPage takes a 0-based index. For example, page 1 becomes index 0.
-                pageNo_pm--;
-                Page page = doc.Pages.GetPage(pageNo_pm);
+                pageNo--;
+                Page page = doc.Pages.GetPage(pageNo);
                 if (page == null)
                     return string.Empty;
 
                 // The page-info marker goes before the opening Canvas tag, so any consumer must
                 // strip it before parsing the XAML. For example, page 3 of 10 gives
                 // "%PISTART%3|10%PIEND%".
-                if (addPageInfo_pm)
+                if (addPageInfo)
                 {
-                    sb.Append(string.Format("%PISTART%{0}|{1}%PIEND%", pageNo_pm + 1, doc.Pages.Count));
+                    sb.Append(string.Format("%PISTART%{0}|{1}%PIEND%", pageNo + 1, doc.Pages.Count));
                 }
 
                 // Report measures are in inches and WPF units are 1/96 inch, so every measure is
@@ -63,7 +63,7 @@ namespace DataReports
                 string xmlns_Loader = string.Empty;
                 string localResource = string.Empty;
 
-                if (isWpf_pm)
+                if (isWpf)
                 {
                     // The local namespace and ImageSourceLoader resource are only emitted for WPF
                     // output. Markup without them must not reference the loader.
@@ -86,13 +86,13 @@ namespace DataReports
                                 (float)(pageWidth / 96f),
                                 (float)(doc.PageHeight - (doc.TopMargin + doc.BottomMargin)));
 
-                // A StateId_zm of -1 marks a watermark that has not been laid out yet. It is
+                // A StateId of -1 marks a watermark that has not been laid out yet. It is
                 // initialized once here with the margin box scaled to the graphics DPI, so later
                 // pages reuse that layout.
-                if (wm != null && wm.StateId_zm == -1)
+                if (wm != null && wm.StateId == -1)
                 {
-                    Graphics g = obtaDexGraphics_zm.GetGraphics_zm();
-                    float scaleDpi = obtaDexGraphics_zm.GetScaleDpi();
+                    Graphics g = obtaDexGraphics.GetGraphics();
+                    float scaleDpi = obtaDexGraphics.GetScaleDpi();
                     RectangleF r = MarginBounds;
 
                     // The margin box is scaled by 96 and by the graphics DPI factor, so the
@@ -102,34 +102,34 @@ namespace DataReports
                     r.Width = r.Width * 96 * scaleDpi;
                     r.Height = r.Height * 96 * scaleDpi;
 
-                    wm.Intialize_zm(ref g, r);
+                    wm.Intialize(ref g, r);
                 }
                 #region Draw Watermark
                 // A non-overlay watermark is written before any section. In a Canvas, later
                 // children draw on top, so this watermark stays behind the report content.
                 if (page.showWaterMark && wm != null && wm.Visible && !wm.IsOverlay)
                 {
-                    DrawWaterMark_pm(ref sb, wm, doc.PageWidth, doc.PageHeight, MarginBounds, imgSource_pm);
+                    DrawWaterMark(ref sb, wm, doc.PageWidth, doc.PageHeight, MarginBounds, imgSource);
                 }
                 #endregion
 
                 // The header, the footer and then the body sections are each passed a top of 0.
-                // Every section is placed by its own Top inside RenderSection_pm.
+                // Every section is placed by its own Top inside RenderSection.
                 if (page.PageHeaderContext(ref section) && section.Visible)
                 {
-                    RenderSection_pm(left, 0, pageWidth, section, ref sb, imgSource_pm);
+                    RenderSection(left, 0, pageWidth, section, ref sb, imgSource);
                 }
 
                 if (page.PageFooterContext(ref section) && section.Visible)
                 {
-                    RenderSection_pm(left, 0, pageWidth, section, ref sb, imgSource_pm);
+                    RenderSection(left, 0, pageWidth, section, ref sb, imgSource);
                 }
 
                 for (int i = 0; i < page.SectionCount; i++)
                 {
                     if (page.SectionContext(ref section, i) && section.Visible)
                     {
-                        RenderSection_pm(left, 0, pageWidth, section, ref sb, imgSource_pm);
+                        RenderSection(left, 0, pageWidth, section, ref sb, imgSource);
                     }
                 }
 
@@ -138,7 +138,7 @@ namespace DataReports
                 // content.
                 if (page.showWaterMark && wm != null && wm.Visible && wm.IsOverlay)
                 {
-                    DrawWaterMark_pm(ref sb, wm, doc.PageWidth, doc.PageHeight, MarginBounds, imgSource_pm);
+                    DrawWaterMark(ref sb, wm, doc.PageWidth, doc.PageHeight, MarginBounds, imgSource);
                 }
                 #endregion
 
@@ -152,66 +152,66 @@ namespace DataReports
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
-            return tagError_zm;
+            return tagError;
         }
 
         /// <summary>
         /// The watermark image and text are written independently, so a watermark can emit both,
         /// one, or neither.
         /// </summary>
-        private static void DrawWaterMark_pm(ref StringBuilder sb, WaterMark wm_pm, float pageWidth_pm, float pageHeight_pm, RectangleF clipBound_pm, XamlImageSource imgSource_pm)
+        private static void DrawWaterMark(ref StringBuilder sb, WaterMark wm, float pageWidth, float pageHeight, RectangleF clipBound, XamlImageSource imgSource)
         {
-            if (wm_pm.Image != null)
+            if (wm.Image != null)
             {
-                WMContext context = new WMContext(wm_pm, clipBound_pm);
+                WMContext context = new WMContext(wm, clipBound);
 
-                DrawImageBox_pm(ref sb, context, imgSource_pm);
+                DrawImageBox(ref sb, context, imgSource);
             }
 
 
-            if (!Helper.IsNullString(wm_pm.Text))
+            if (!Helper.IsNullString(wm.Text))
             {
                 // Standard angles reuse the normal text box path through WMContext. Any other
                 // angle gets its own rotated Border below.
-                if (wm_pm.IsStdAngle_zm)
+                if (wm.IsStdAngle)
                 {
-                    WMContext context = new WMContext(wm_pm, clipBound_pm);
+                    WMContext context = new WMContext(wm, clipBound);
 
-                    DrawTextBox_pm(ref sb, context);
+                    DrawTextBox(ref sb, context);
                 }
                 else
                 {
-                    // TextBound_zm is in inches. Its origin becomes the Border's Canvas position.
-                    float left = wm_pm.TextBound_zm.X * 96;
-                    float top = wm_pm.TextBound_zm.Y * 96;
-                    float width = wm_pm.TextBound_zm.Width * 96;
-                    float height = wm_pm.TextBound_zm.Height * 96;
+                    // TextBound is in inches. Its origin becomes the Border's Canvas position.
+                    float left = wm.TextBound.X * 96;
+                    float top = wm.TextBound.Y * 96;
+                    float width = wm.TextBound.Width * 96;
+                    float height = wm.TextBound.Height * 96;
                     // WPF's RotateTransform turns clockwise for positive angles, so the watermark
                     // angle is converted as 360 minus its value. For example, 45 becomes 315.
-                    float angle = (float)360 - wm_pm.TextAngle;
+                    float angle = (float)360 - wm.TextAngle;
 
                     // RotateTransform centres are relative to the Border's own top-left corner.
                     // Subtracting the Border's position makes the text rotate about the page
                     // centre. For example, an 8.5 inch page with left = 100 gives cx = 408 - 100 =
                     // 308.
-                    float cx = pageWidth_pm * 96 / 2 - left;
-                    float cy = pageHeight_pm * 96 / 2 - top;
+                    float cx = pageWidth * 96 / 2 - left;
+                    float cy = pageHeight * 96 / 2 - top;
 
         
 
                     // Only values from 1 to 100 produce an Opacity, scaled to 0.01 to 1. Zero or
                     // anything out of range leaves the attribute off.
-                    float transparency = (wm_pm.TextTransparency > 0 && wm_pm.TextTransparency <= 100) ? (wm_pm.TextTransparency / 100f) : 0;
+                    float transparency = (wm.TextTransparency > 0 && wm.TextTransparency <= 100) ? (wm.TextTransparency / 100f) : 0;
 
                     sb.Append(string.Format("<Border IsHitTestVisible=\"False\" Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\">", left, top, width, height));
                     sb.Append(string.Format("<Border.RenderTransform><RotateTransform CenterX=\"{0}\" CenterY=\"{1}\" Angle=\"{2}\"/></Border.RenderTransform>", cx, cy, angle));
 
                     sb.Append(string.Format("<TextBlock Text=\"{0}\"{1}{2}{3}{4} TextWrapping=\"Wrap\" HorizontalAlignment=\"Center\" VerticalAlignment=\"Center\" TextAlignment=\"Center\" IsHitTestVisible=\"False\" />",
-                        Helper.XmlEncode(wm_pm.Text),
-                        (wm_pm.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
-                        GetFont_pm(wm_pm.Font, true),
+                        Helper.XmlEncode(wm.Text),
+                        (wm.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
+                        GetFont(wm.Font, true),
                         (transparency > 0) ? string.Format(" Opacity=\"{0}\"", transparency) : "",
-                        (wm_pm.ForeColor != Color.Black) ? " Foreground=\"" + HexColor_pm(wm_pm.ForeColor) + "\"" : ""));
+                        (wm.ForeColor != Color.Black) ? " Foreground=\"" + HexColor(wm.ForeColor) + "\"" : ""));
 
                     sb.Append("</Border>");
                 }
@@ -222,32 +222,32 @@ namespace DataReports
         /// Every section becomes its own clipped Canvas, so controls are positioned relative to the
         /// section and cannot draw outside it.
         /// </summary>
-        private static void RenderSection_pm(float left_pm, float top_pm, float width_pm, SectionContext section_pm, ref StringBuilder sb, XamlImageSource imgSource_pm)
+        private static void RenderSection(float left, float top, float width, SectionContext section, ref StringBuilder sb, XamlImageSource imgSource)
         {
-            if (!section_pm.Visible)
+            if (!section.Visible)
                 return;
 
             // One ControlContext is reused for every control, and each Get call refills it.
             ControlContext control = new ControlContext();
 
             // The section's Top is added to the caller's offset. For example, a section at 2.5
-            // inches with top_pm of 0 lands at 240.
-            top_pm += (section_pm.Top * 96);
-            float height = section_pm.Height * 96;
+            // inches with top of 0 lands at 240.
+            top += (section.Top * 96);
+            float height = section.Height * 96;
 
             // A transparent back color emits no Background, so whatever is beneath the section
             // shows through.
             sb.Append(string.Format("<Canvas Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\"{4} IsHitTestVisible=\"False\" ><Canvas.Clip><RectangleGeometry Rect=\"0, 0, {2}, {3}\" /></Canvas.Clip>",
-                        left_pm, top_pm, width_pm, height, (section_pm.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor_pm(section_pm.BackColor)) : ""));
+                        left, top, width, height, (section.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor(section.BackColor)) : ""));
 
             #region Draw CrossSections
             // Cross-section controls are written before ordinary controls, so ordinary controls
             // draw over them.
-            for (int i = 0; i < section_pm.CrossSectionControlCount; i++)
+            for (int i = 0; i < section.CrossSectionControlCount; i++)
             {
-                if (section_pm.GetCrossSectionControlContext(ref control, i) && control.Visible)
+                if (section.GetCrossSectionControlContext(ref control, i) && control.Visible)
                 {
-                    RenderCrossSectionControl_pm(ref sb, control);
+                    RenderCrossSectionControl(ref sb, control);
                 }
             }
             #endregion
@@ -255,21 +255,21 @@ namespace DataReports
             #region Draw Controls
 
             // The control type decides the renderer. Types not listed here produce no markup.
-            for (int i = 0; i < section_pm.Count; i++)
+            for (int i = 0; i < section.Count; i++)
             {
-                if (section_pm.GetControlContext(ref control, i, false) && control.Visible)
+                if (section.GetControlContext(ref control, i, false) && control.Visible)
                 {
                     if ((control.ControlType == ControlType.TextBox) || (control.ControlType == ControlType.Label))
                     {
-                        DrawTextBox_pm(ref sb, control);
+                        DrawTextBox(ref sb, control);
                     }
                     else if (control.ControlType == ControlType.Line)
                     {
-                        DrawLine_pm(ref sb, control);
+                        DrawLine(ref sb, control);
                     }
                     else if (control.ControlType == ControlType.Shape)
                     {
-                        DrawShape_pm(ref sb, control);
+                        DrawShape(ref sb, control);
                     }
                     else if (control.ControlType == ControlType.Picture ||
                         control.ControlType == ControlType.Barcode ||
@@ -277,17 +277,17 @@ namespace DataReports
                         control.ControlType == ControlType.Chart
                         )
                     {
-                        DrawImageBox_pm(ref sb, control, imgSource_pm);
+                        DrawImageBox(ref sb, control, imgSource);
                     }
                     else if (control.ControlType == ControlType.CheckBox)
                     {
-                        DrawCheckBox_pm(ref sb, control);
+                        DrawCheckBox(ref sb, control);
                     }
                     else if (control.ControlType == ControlType.SubReport)
                     {
                         // Subreports render their own child sections inside a nested clipped
                         // canvas.
-                        RenderSR_pm(ref sb, control, imgSource_pm);
+                        RenderSR_pm(ref sb, control, imgSource);
                     }
                 }
             }
@@ -300,34 +300,34 @@ namespace DataReports
         /// Cross-section coordinates are already relative to the section canvas they are written
         /// into.
         /// </summary>
-        private static void RenderCrossSectionControl_pm(ref StringBuilder sb, ControlContext context_pm)
+        private static void RenderCrossSectionControl(ref StringBuilder sb, ControlContext context)
         {
-            float x = context_pm.X * 96;
-            float y = context_pm.Y * 96;
-            float width = context_pm.Width * 96;
-            float height = context_pm.Height * 96;
+            float x = context.X * 96;
+            float y = context.Y * 96;
+            float width = context.Width * 96;
+            float height = context.Height * 96;
 
             float maxY = y + height;
             float maxX = x + width;
 
-            string lineColor = HexColor_pm(context_pm.LineColor);
-            string lineStyle = GetLineStyle_pm(context_pm.LineStyle);
-            string backColor = (context_pm.BackColor != Color.Transparent) ? HexColor_pm(context_pm.BackColor) : string.Empty;
+            string lineColor = HexColor(context.LineColor);
+            string lineStyle = GetLineStyle(context.LineStyle);
+            string backColor = (context.BackColor != Color.Transparent) ? HexColor(context.BackColor) : string.Empty;
 
-            if (context_pm.ControlType == ControlType.CrossSectionLine)
+            if (context.ControlType == ControlType.CrossSectionLine)
             {
                 // A cross-section line is always vertical, at x, spanning the full control height.
                 // Its width is not used.
-                sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", x, y, x, y + height, lineColor, context_pm.LineWeight, lineStyle));
+                sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", x, y, x, y + height, lineColor, context.LineWeight, lineStyle));
             }
             else
             {
                 // When both vertices are present, the box is closed and drawn as a single
                 // Rectangle that carries the fill.
-                if (context_pm.Vertex_zm == CrossSectionVertex.Both)
+                if (context.Vertex_zm == CrossSectionVertex.Both)
                 {
                     sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6}{7} IsHitTestVisible=\"False\" />",
-                        x, y, width, height, lineColor, context_pm.LineWeight, lineStyle, (context_pm.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", backColor) : ""));
+                        x, y, width, height, lineColor, context.LineWeight, lineStyle, (context.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", backColor) : ""));
                 }
                 else
                 {
@@ -335,13 +335,13 @@ namespace DataReports
 
                     // A Top vertex gives an open-bottom outline: up the left side, across the top,
                     // and down the right side.
-                    if (context_pm.Vertex_zm == CrossSectionVertex.Top)
+                    if (context.Vertex_zm == CrossSectionVertex.Top)
                     {
                         status = new PointF[]{
                              new PointF(x, maxY), new PointF(x, y), new PointF(maxX, y), new PointF(maxX, maxY)
                         };
                     }
-                    else if (context_pm.Vertex_zm == CrossSectionVertex.Bottom)
+                    else if (context.Vertex_zm == CrossSectionVertex.Bottom)
                     {
                         status = new PointF[]{
                              new PointF(x, y), new PointF(x, maxY), new PointF(maxX, maxY), new PointF(maxX, y)
@@ -350,7 +350,7 @@ namespace DataReports
 
                     // The fill is written before the outline, so the outline stays visible on top
                     // of it.
-                    if (context_pm.BackColor != Color.Transparent)
+                    if (context.BackColor != Color.Transparent)
                     {
                         sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\"{4} IsHitTestVisible=\"False\" />",
                         x, y, width, height, string.Format(" Fill=\"{0}\"", backColor)));
@@ -358,7 +358,7 @@ namespace DataReports
 
                     if (status != null)
                     {
-                        sb.Append(string.Format("<Polyline Stroke=\"{0}\" StrokeThickness=\"{1}\"{2} Points=\"", lineColor, context_pm.LineWeight, lineStyle));
+                        sb.Append(string.Format("<Polyline Stroke=\"{0}\" StrokeThickness=\"{1}\"{2} Points=\"", lineColor, context.LineWeight, lineStyle));
 
                         for (int i = 0; i < status.Length; i++)
                         {
@@ -373,9 +373,9 @@ namespace DataReports
                     else
                     {
                         // Left Line
-                        sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", x, y, x, maxY, lineColor, context_pm.LineWeight, lineStyle));
+                        sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", x, y, x, maxY, lineColor, context.LineWeight, lineStyle));
                         // Right Line
-                        sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", maxX, y, maxX, maxY, lineColor, context_pm.LineWeight, lineStyle));
+                        sb.Append(string.Format("<Line X1=\"{0}\" Y1=\"{1}\" X2=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", maxX, y, maxX, maxY, lineColor, context.LineWeight, lineStyle));
 
                     }
                 }
@@ -387,31 +387,31 @@ namespace DataReports
         /// Border closes, as a separate rotated Border over the same rectangle, so the frame itself
         /// never rotates.
         /// </summary>
-        private static void DrawTextBox_pm(ref StringBuilder sb, ControlContext context_pm)
+        private static void DrawTextBox(ref StringBuilder sb, ControlContext context)
         {
-            float x = context_pm.X * 96;
-            float y = context_pm.Y * 96;
-            float width = context_pm.Width * 96;
-            float height = context_pm.Height * 96;
-            float transparency = (context_pm.TextTransparency > 0 && context_pm.TextTransparency <= 100) ? (context_pm.TextTransparency / 100f) : 0;
+            float x = context.X * 96;
+            float y = context.Y * 96;
+            float width = context.Width * 96;
+            float height = context.Height * 96;
+            float transparency = (context.TextTransparency > 0 && context.TextTransparency <= 100) ? (context.TextTransparency / 100f) : 0;
 
-            Border b = context_pm.Border;
+            Border b = context.Border;
             // A symmetric border can often be drawn by the WPF Border itself. Otherwise it is
             // drawn with separate shapes after the Border closes.
-            bool IsSymBorder_pm = IsSymmetricBorder_pm(b);
-            bool isSetBorder = StartBorder_pm(ref sb, x, y, width, height, IsSymBorder_pm, context_pm);
-            Angle angle = context_pm.TextAngle;
+            bool IsSymBorder = IsSymmetricBorder(b);
+            bool isSetBorder = StartBorder(ref sb, x, y, width, height, IsSymBorder, context);
+            Angle angle = context.TextAngle;
 
             // The TextBlock markup is built once and placed either inside the frame or inside the
             // rotated container, depending on the angle.
             string text = string.Format("<TextBlock Text=\"{0}\"{1}{2}{3}{4}{5}{6} Padding=\"2\" IsHitTestVisible=\"False\" />",
-                (Helper.IsNullString(context_pm.Text)) ? "" : Helper.XmlEncode(context_pm.Text),
-                GetContentAlignment_pm(context_pm.TextAlign, context_pm.RightToLeft, context_pm.TextAngle),
-                (context_pm.WordWrap) ? " TextWrapping=\"Wrap\"" : "",
-                (context_pm.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
-                GetFont_pm(context_pm.Font, true),
+                (Helper.IsNullString(context.Text)) ? "" : Helper.XmlEncode(context.Text),
+                GetContentAlignment(context.TextAlign, context.RightToLeft, context.TextAngle),
+                (context.WordWrap) ? " TextWrapping=\"Wrap\"" : "",
+                (context.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
+                GetFont(context.Font, true),
                 (transparency > 0) ? string.Format(" Opacity=\"{0}\"", transparency) : "",
-                (context_pm.ForeColor != Color.Black) ? " Foreground=\"" + HexColor_pm(context_pm.ForeColor) + "\"" : "");
+                (context.ForeColor != Color.Black) ? " Foreground=\"" + HexColor(context.ForeColor) + "\"" : "");
 
             if (angle == Angle.Angle0)
             {
@@ -420,7 +420,7 @@ namespace DataReports
 
             // This must close the frame Border before the rotated text is appended, because the
             // rotated text is a sibling element and not a child of the frame.
-            EndBorder_pm(ref sb, x, y, width, height, IsSymBorder_pm, isSetBorder, b);
+            EndBorder(ref sb, x, y, width, height, IsSymBorder, isSetBorder, b);
 
             if (angle != Angle.Angle0)
             {
@@ -481,40 +481,40 @@ namespace DataReports
         /// The line endpoints are already relative to the section canvas, and only the scale to 96
         /// per inch is applied.
         /// </summary>
-        private static void DrawLine_pm(ref StringBuilder sb, ControlContext context_pm)
+        private static void DrawLine(ref StringBuilder sb, ControlContext context)
         {
-            float x1 = context_pm.X1 * 96;
-            float x2 = context_pm.X2 * 96;
-            float y1 = context_pm.Y1 * 96;
-            float y2 = context_pm.Y2 * 96;
+            float x1 = context.X1 * 96;
+            float x2 = context.X2 * 96;
+            float y1 = context.Y1 * 96;
+            float y2 = context.Y2 * 96;
 
             sb.Append(string.Format("<Line X1=\"{0}\" X2=\"{1}\" Y1=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ",
-                x1, x2, y1, y2, HexColor_pm(context_pm.LineColor), context_pm.LineWeight, GetLineStyle_pm(context_pm.LineStyle)));
+                x1, x2, y1, y2, HexColor(context.LineColor), context.LineWeight, GetLineStyle(context.LineStyle)));
         }
 
         /// <summary>
         /// This writes nothing if there is no image source callback or no image can be obtained. No
         /// Border is started in that case either.
         /// </summary>
-        private static void DrawImageBox_pm(ref StringBuilder sb, ControlContext context_pm, XamlImageSource imgSource_pm)
+        private static void DrawImageBox(ref StringBuilder sb, ControlContext context, XamlImageSource imgSource)
         {
             bool imageDispose = false;
             Image img = null;
 
-            if (imgSource_pm == null)
+            if (imgSource == null)
                 return;
 
             // An in-memory image belongs to the control and is never disposed here. An image
             // loaded from a file path is owned by this method.
-            if (context_pm.Image != null)
+            if (context.Image != null)
             {
                 imageDispose = false;
-                img = context_pm.Image;
+                img = context.Image;
             }
-            else if (!Helper.IsNullString(context_pm.ImageFilePath))
+            else if (!Helper.IsNullString(context.ImageFilePath))
             {
                 imageDispose = true;
-                img = Helper.GetImage(context_pm.ImageFilePath);
+                img = Helper.GetImage(context.ImageFilePath);
             }
 
             if (img == null)
@@ -523,7 +523,7 @@ namespace DataReports
 
 
             // The callback turns the image into the string placed in Source.
-            string path = imgSource_pm(img);
+            string path = imgSource(img);
 
             string tag = string.Empty;
 
@@ -537,17 +537,17 @@ namespace DataReports
             }
             #endregion
 
-            float left = context_pm.X * 96;
-            float top = context_pm.Y * 96;
-            float width = context_pm.Width * 96;
-            float height = context_pm.Height * 96;
+            float left = context.X * 96;
+            float top = context.Y * 96;
+            float width = context.Width * 96;
+            float height = context.Height * 96;
             // Image transparency follows the same rule as text: 1 to 100 maps to an Opacity of
             // 0.01 to 1, and other values add nothing.
-            float transparency = (context_pm.ImageTransparency > 0 && context_pm.ImageTransparency <= 100) ? (context_pm.ImageTransparency / 100f) : 0;
+            float transparency = (context.ImageTransparency > 0 && context.ImageTransparency <= 100) ? (context.ImageTransparency / 100f) : 0;
 
-            Border b = context_pm.Border;
-            bool IsSymBorder_pm = IsSymmetricBorder_pm(b);
-            bool isSetBorder = StartBorder_pm(ref sb, left, top, width, height, IsSymBorder_pm, context_pm);
+            Border b = context.Border;
+            bool IsSymBorder = IsSymmetricBorder(b);
+            bool isSetBorder = StartBorder(ref sb, left, top, width, height, IsSymBorder, context);
 
 
             #region CalculateSizeMode
@@ -555,10 +555,10 @@ namespace DataReports
             // rely on Stretch.
             float widthTemp = width, heightTemp = height;
 
-            PictureAlignment style = context_pm.PictureAlignment;
+            PictureAlignment style = context.PictureAlignment;
             string alignment = " HorizontalAlignment=\"Center\" VerticalAlignment=\"Center\"";
 
-            if (context_pm.SizeMode == SizeMode.Clip)
+            if (context.SizeMode == SizeMode.Clip)
             {
                 // In Clip mode an image smaller than the box keeps its own size. The comparison is
                 // between image pixels and units of 96 per inch.
@@ -604,56 +604,56 @@ namespace DataReports
             // attribute.
             sb.Append(string.Format("<Image Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Source=\"{4}\"{5}{6}{7}{8} IsHitTestVisible=\"False\" />",
                 left, top, widthTemp, heightTemp, path,
-                (context_pm.SizeMode == SizeMode.Zoom) ? " Stretch=\"Uniform\"" : ((context_pm.SizeMode == SizeMode.Stretch) ? " Stretch=\"Fill\"" : ""),
+                (context.SizeMode == SizeMode.Zoom) ? " Stretch=\"Uniform\"" : ((context.SizeMode == SizeMode.Stretch) ? " Stretch=\"Fill\"" : ""),
                 (tag.Length > 0) ? " Tag=\"" + tag + "\"" : "",
                 (transparency > 0) ? string.Format(" Opacity=\"{0}\"", transparency) : "",
                 alignment
                 ));
 
-            EndBorder_pm(ref sb, left, top, width, height, IsSymBorder_pm, isSetBorder, b);
+            EndBorder(ref sb, left, top, width, height, IsSymBorder, isSetBorder, b);
         }
 
         /// <summary>
-        /// Check boxes use GetFont_pm with underline disabled.
+        /// Check boxes use GetFont with underline disabled.
         /// </summary>
-        private static void DrawCheckBox_pm(ref StringBuilder sb, ControlContext context_pm)
+        private static void DrawCheckBox(ref StringBuilder sb, ControlContext context)
         {
-            float x = context_pm.X * 96;
-            float y = context_pm.Y * 96;
-            float width = context_pm.Width * 96;
-            float height = context_pm.Height * 96;
+            float x = context.X * 96;
+            float y = context.Y * 96;
+            float width = context.Width * 96;
+            float height = context.Height * 96;
 
-            Border b = context_pm.Border;
-            bool IsSymBorder_pm = IsSymmetricBorder_pm(b);
-            bool isSetBorder = StartBorder_pm(ref sb, x, y, width, height, IsSymBorder_pm, context_pm);
+            Border b = context.Border;
+            bool IsSymBorder = IsSymmetricBorder(b);
+            bool isSetBorder = StartBorder(ref sb, x, y, width, height, IsSymBorder, context);
 
             sb.Append(string.Format("<CheckBox Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Content=\"CheckBox\" IsChecked=\"{4}\"{5}{6}{7}{8} HorizontalAlignment=\"Center\" VerticalAlignment=\"Center\" IsHitTestVisible=\"False\" />",
                         x, y, width, height,
-                        (context_pm.Checked) ? "True" : "False",
-                        (context_pm.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
-                        (context_pm.ForeColor != Color.Black) ? " Foreground=\"" + HexColor_pm(context_pm.ForeColor) + "\"" : "",
-                        GetFont_pm(context_pm.Font, false),
-                        (context_pm.SizeMode == SizeMode.Zoom) ? " Stretch=\"Uniform\"" : ((context_pm.SizeMode == SizeMode.Stretch) ? " Stretch=\"Fill\"" : "")
+                        (context.Checked) ? "True" : "False",
+                        (context.RightToLeft) ? " FlowDirection=\"RightToLeft\"" : "",
+                        (context.ForeColor != Color.Black) ? " Foreground=\"" + HexColor(context.ForeColor) + "\"" : "",
+                        GetFont(context.Font, false),
+                        (context.SizeMode == SizeMode.Zoom) ? " Stretch=\"Uniform\"" : ((context.SizeMode == SizeMode.Stretch) ? " Stretch=\"Fill\"" : "")
                         ));
-            EndBorder_pm(ref sb, x, y, width, height, IsSymBorder_pm, isSetBorder, b);
+            EndBorder(ref sb, x, y, width, height, IsSymBorder, isSetBorder, b);
         }
 
         /// <summary>
         /// Only rectangles and ellipses are rendered. Other shape styles produce no markup.
         /// </summary>
-        private static void DrawShape_pm(ref StringBuilder sb, ControlContext context_pm)
+        private static void DrawShape(ref StringBuilder sb, ControlContext context)
         {
-            if (context_pm.ShapeStyle == ShapeStyle.Rectangle || context_pm.ShapeStyle == ShapeStyle.Ellipse)
+            if (context.ShapeStyle == ShapeStyle.Rectangle || context.ShapeStyle == ShapeStyle.Ellipse)
             {
-                float left = context_pm.X * 96;
-                float top = context_pm.Y * 96;
-                float width = context_pm.Width * 96;
-                float height = context_pm.Height * 96;
+                float left = context.X * 96;
+                float top = context.Y * 96;
+                float width = context.Width * 96;
+                float height = context.Height * 96;
 
                 sb.Append(string.Format("<{0} Canvas.Left=\"{1}\" Canvas.Top=\"{2}\" Width=\"{3}\" Height=\"{4}\" Stroke=\"{5}\" StrokeThickness=\"{6}\"{7}{8} IsHitTestVisible=\"False\" />",
-                    (context_pm.ShapeStyle == ShapeStyle.Rectangle) ? "Rectangle" : "Ellipse", left, top, width, height,
-                    HexColor_pm(context_pm.LineColor), context_pm.LineWeight, GetLineStyle_pm(context_pm.LineStyle),
-                    (context_pm.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", HexColor_pm(context_pm.BackColor)) : ""));
+                    (context.ShapeStyle == ShapeStyle.Rectangle) ? "Rectangle" : "Ellipse", left, top, width, height,
+                    HexColor(context.LineColor), context.LineWeight, GetLineStyle(context.LineStyle),
+                    (context.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", HexColor(context.BackColor)) : ""));
             }
         }
 
@@ -662,24 +662,24 @@ namespace DataReports
         /// more is needed after the Border closes: when there is no border object, when a symmetric
         /// solid style is drawn by BorderThickness, or when a symmetric border is None.
         /// </summary>
-        private static bool StartBorder_pm(ref StringBuilder sb, float left_pm, float top_pm, float width_pm, float height_pm, bool IsSymBorder_pm, ControlContext context_pm)
+        private static bool StartBorder(ref StringBuilder sb, float left, float top, float width, float height, bool IsSymBorder, ControlContext context)
         {
             bool isSetBorder = false;
-            Border b = context_pm.Border;
+            Border b = context.Border;
             sb.Append(string.Format("<Border Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\"{4}",
-                        left_pm, top_pm, width_pm, height_pm,
-                        (context_pm.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor_pm(context_pm.BackColor)) : ""
+                        left, top, width, height,
+                        (context.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor(context.BackColor)) : ""
                         ));
 
-            // With no border object, this reports the border as already set, so EndBorder_pm draws
+            // With no border object, this reports the border as already set, so EndBorder draws
             // nothing extra.
             if (b == null)
             {
                 isSetBorder = true;
             }
-            else if (IsSymBorder_pm)
+            else if (IsSymBorder)
             {
-                isSetBorder = SetBorderType1_pm(ref sb, b);
+                isSetBorder = SetBorderType1(ref sb, b);
                 if (!isSetBorder && b.BorderTopStyle == BorderLineStyle.None)
                     isSetBorder = true;
             }
@@ -693,20 +693,20 @@ namespace DataReports
         /// Any border still not drawn is written after &lt;/Border&gt;, so it lies above the
         /// control's content.
         /// </summary>
-        private static void EndBorder_pm(ref StringBuilder sb, float left_pm, float top_pm, float width_pm, float height_pm, bool IsSymBorder_pm, bool isSetBorder_pm, Border b)
+        private static void EndBorder(ref StringBuilder sb, float left, float top, float width, float height, bool IsSymBorder, bool isSetBorder, Border b)
         {
             sb.Append("</Border>");
-            if (!isSetBorder_pm)
+            if (!isSetBorder)
             {
                 // Symmetric borders that are not Double become one stroked Rectangle. Double
                 // borders and asymmetric borders are drawn side by side as separate lines.
-                if (IsSymBorder_pm && (b.BorderTopStyle != BorderLineStyle.Double))
+                if (IsSymBorder && (b.BorderTopStyle != BorderLineStyle.Double))
                 {
-                    SetBorderType2_pm(ref sb, left_pm, top_pm, width_pm, height_pm, b);
+                    SetBorderType2(ref sb, left, top, width, height, b);
                 }
                 else
                 {
-                    SetBorderType3_pm(ref sb, left_pm, top_pm, width_pm, height_pm, b);
+                    SetBorderType3(ref sb, left, top, width, height, b);
                 }
             }
         }
@@ -715,7 +715,7 @@ namespace DataReports
         /// Only the plain solid styles can be drawn by the Border itself: 1, 2 or 3 units for
         /// Solid, ThickSolid and ExtraThickSolid. Dashed and double styles return false here.
         /// </summary>
-        private static bool SetBorderType1_pm(ref StringBuilder sb, Border b)
+        private static bool SetBorderType1(ref StringBuilder sb, Border b)
         {
             bool isSet = false;
             if (b.BorderTopStyle == BorderLineStyle.Solid)
@@ -736,13 +736,13 @@ namespace DataReports
 
             if (isSet)
             {
-                sb.Append(string.Format(" BorderBrush=\"{0}\"", HexColor_pm(b.BorderTopColor)));
+                sb.Append(string.Format(" BorderBrush=\"{0}\"", HexColor(b.BorderTopColor)));
             }
 
             return isSet;
         }
 
-        private static void SetBorderType2_pm(ref StringBuilder sb, float left_pm, float top_pm, float width_pm, float height_pm, Border b)
+        private static void SetBorderType2(ref StringBuilder sb, float left, float top, float width, float height, Border b)
         {
             BorderLineStyle style = b.BorderTopStyle;
 
@@ -754,7 +754,7 @@ namespace DataReports
                 // 2, and anything else gives 1.
                 float thickness = sTemp.StartsWith("ExtraThick") ? 3 : (sTemp.StartsWith("Thick") ? 2 : 1);
 
-                sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} />", left_pm, top_pm, width_pm, height_pm, HexColor_pm(b.BorderTopColor), thickness, GetBorderLineStyle_pm(b.BorderTopStyle)));
+                sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} />", left, top, width, height, HexColor(b.BorderTopColor), thickness, GetBorderLineStyle(b.BorderTopStyle)));
 
             }
 
@@ -764,81 +764,81 @@ namespace DataReports
         /// The sides are drawn in the order top, left, bottom, right, and each is skipped when it
         /// is None or transparent.
         /// </summary>
-        private static void SetBorderType3_pm(ref StringBuilder sb, float left_pm, float top_pm, float width_pm, float height_pm, Border b)
+        private static void SetBorderType3(ref StringBuilder sb, float left, float top, float width, float height, Border b)
         {
             // Top
-            RenderBorderType3_pm(ref sb, 1, left_pm, top_pm, width_pm, height_pm, b.BorderTopStyle, b.BorderTopColor);
+            RenderBorderType3(ref sb, 1, left, top, width, height, b.BorderTopStyle, b.BorderTopColor);
             // Left
-            RenderBorderType3_pm(ref sb, 2, left_pm, top_pm, width_pm, height_pm, b.BorderLeftStyle, b.BorderLeftColor);
+            RenderBorderType3(ref sb, 2, left, top, width, height, b.BorderLeftStyle, b.BorderLeftColor);
             // Bottom
-            RenderBorderType3_pm(ref sb, 3, left_pm, top_pm, width_pm, height_pm, b.BorderBottomStyle, b.BorderBottomColor);
+            RenderBorderType3(ref sb, 3, left, top, width, height, b.BorderBottomStyle, b.BorderBottomColor);
             // Right
-            RenderBorderType3_pm(ref sb, 4, left_pm, top_pm, width_pm, height_pm, b.BorderRightStyle, b.BorderRightColor);
+            RenderBorderType3(ref sb, 4, left, top, width, height, b.BorderRightStyle, b.BorderRightColor);
         }
 
         /// <summary>
-        /// index_pm selects the side: 1 is top, 2 is left, 3 is bottom, and any other value is
+        /// index selects the side: 1 is top, 2 is left, 3 is bottom, and any other value is
         /// right.
         /// </summary>
-        private static void RenderBorderType3_pm(ref StringBuilder sb, int index_pm, float x_pm, float y_pm, float width_pm, float height_pm, BorderLineStyle linestyle_pm, Color linecolor_pm)
+        private static void RenderBorderType3(ref StringBuilder sb, int index, float x, float y, float width, float height, BorderLineStyle linestyle, Color linecolor)
         {
             PointF pt1 = PointF.Empty;
             PointF pt2 = PointF.Empty;
 
-            if (linestyle_pm != BorderLineStyle.None && linecolor_pm != Color.Transparent)
+            if (linestyle != BorderLineStyle.None && linecolor != Color.Transparent)
             {
-                if (index_pm == 1)
+                if (index == 1)
                 {
                     // TopBorder
-                    pt1.X = x_pm;
-                    pt1.Y = y_pm;
+                    pt1.X = x;
+                    pt1.Y = y;
 
-                    pt2.X = x_pm + width_pm;
-                    pt2.Y = y_pm;
+                    pt2.X = x + width;
+                    pt2.Y = y;
                 }
-                else if (index_pm == 2)
+                else if (index == 2)
                 {
                     // LeftBorder
-                    pt1.X = x_pm;
-                    pt1.Y = y_pm;
+                    pt1.X = x;
+                    pt1.Y = y;
 
-                    pt2.X = x_pm;
-                    pt2.Y = y_pm + height_pm;
+                    pt2.X = x;
+                    pt2.Y = y + height;
                 }
-                else if (index_pm == 3)
+                else if (index == 3)
                 {
                     // Bottom Border
-                    pt1.X = x_pm;
-                    pt1.Y = y_pm + height_pm;
+                    pt1.X = x;
+                    pt1.Y = y + height;
 
-                    pt2.X = x_pm + width_pm;
-                    pt2.Y = y_pm + height_pm;
+                    pt2.X = x + width;
+                    pt2.Y = y + height;
                 }
                 else
                 {
                     // Right Border
-                    pt1.X = x_pm + width_pm;
-                    pt1.Y = y_pm + height_pm;
+                    pt1.X = x + width;
+                    pt1.Y = y + height;
 
-                    pt2.X = x_pm + width_pm;
-                    pt2.Y = y_pm;
+                    pt2.X = x + width;
+                    pt2.Y = y;
                 }
 
                 // A double border is drawn as two parallel lines. The second line is pushed
                 // outward by twice the thickness and extended the same amount at both ends. For
                 // example, a thickness of 1 on a top edge at y = 50 gives a second line at y = 48,
                 // running from x - 2 to x + width + 2.
-                if (linestyle_pm == BorderLineStyle.Double || linestyle_pm == BorderLineStyle.ThickDouble)
+                if (linestyle == BorderLineStyle.Double || linestyle == BorderLineStyle.ThickDouble)
                 {
-                    string sTemp = linestyle_pm.ToString();
+                    string sTemp = linestyle.ToString();
                     float thickness = (sTemp.StartsWith("Thick")) ? 2 : 1;
-                    string color = HexColor_pm(linecolor_pm);
-                    sTemp = GetBorderLineStyle_pm(linestyle_pm);
+                    string color = HexColor(linecolor);
+                    sTemp = GetBorderLineStyle(linestyle);
                     sb.Append(string.Format("<Line X1=\"{0}\" X2=\"{1}\" Y1=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ",
                         pt1.X, pt2.X, pt1.Y, pt2.Y, color, thickness, sTemp));
 
                     float mul = 2 * thickness;
-                    if (index_pm == 1)
+                    if (index == 1)
                     {
                         // Top Border
                         pt1.X = pt1.X - mul;
@@ -846,7 +846,7 @@ namespace DataReports
                         pt2.X = pt2.X + mul;
                         pt2.Y = pt2.Y - mul;
                     }
-                    else if (index_pm == 2)
+                    else if (index == 2)
                     {
                         // Left Border
                         pt1.X = pt1.X - mul;
@@ -854,7 +854,7 @@ namespace DataReports
                         pt2.X = pt2.X - mul;
                         pt2.Y = pt2.Y + mul;
                     }
-                    else if (index_pm == 3)
+                    else if (index == 3)
                     {
                         // Bottom Border
                         pt1.X = pt1.X - mul;
@@ -862,7 +862,7 @@ namespace DataReports
                         pt2.X = pt2.X + mul;
                         pt2.Y = pt2.Y + mul;
                     }
-                    else if (index_pm == 4)
+                    else if (index == 4)
                     {
                         // Right Border
                         pt1.X = pt1.X + mul;
@@ -876,12 +876,12 @@ namespace DataReports
                 }
                 else
                 {
-                    string sTemp = linestyle_pm.ToString();
+                    string sTemp = linestyle.ToString();
 
                     // Thickness follows the same name-prefix rule as the symmetric rectangle: 3, 2
                     // or 1.
                     int thickness = (sTemp.StartsWith("ExtraThick")) ? 3 : (sTemp.StartsWith("Thick")) ? 2 : 1;
-                    sb.Append(string.Format("<Line X1=\"{0}\" X2=\"{1}\" Y1=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", pt1.X, pt2.X, pt1.Y, pt2.Y, HexColor_pm(linecolor_pm), thickness, GetBorderLineStyle_pm(linestyle_pm)));
+                    sb.Append(string.Format("<Line X1=\"{0}\" X2=\"{1}\" Y1=\"{2}\" Y2=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6} IsHitTestVisible=\"False\" /> ", pt1.X, pt2.X, pt1.Y, pt2.Y, HexColor(linecolor), thickness, GetBorderLineStyle(linestyle)));
                 }
             }
         }
@@ -890,7 +890,7 @@ namespace DataReports
         /// Dash lengths in StrokeDashArray are multiples of the stroke thickness. For example,
         /// "4,1" with a thickness of 2 gives 8-unit dashes and 2-unit gaps.
         /// </summary>
-        private static string GetLineStyle_pm(LineStyle ls)
+        private static string GetLineStyle(LineStyle ls)
         {
             string style = " StrokeDashArray=";
             if (ls == LineStyle.Dash)
@@ -920,7 +920,7 @@ namespace DataReports
         /// The Thick variants share the dash pattern of their thin forms. Solid and double styles
         /// return no dash array.
         /// </summary>
-        private static string GetBorderLineStyle_pm(BorderLineStyle ls)
+        private static string GetBorderLineStyle(BorderLineStyle ls)
         {
             string style = " StrokeDashArray=";
 
@@ -948,7 +948,7 @@ namespace DataReports
             return style;
         }
 
-        private static string HexColor_pm(Color c)
+        private static string HexColor(Color c)
         {
             // LightGray is emitted by name instead of going through ColorTranslator.ToHtml.
             if (c == Color.LightGray)
@@ -957,7 +957,7 @@ namespace DataReports
             return ColorTranslator.ToHtml(c);
         }
 
-        private static string GetTextAlignment_pm(ContentAlignment ca)
+        private static string GetTextAlignment(ContentAlignment ca)
         {
             if (ca == ContentAlignment.TopLeft || ca == ContentAlignment.MiddleLeft || ca == ContentAlignment.BottomLeft)
                 return "TextAlignment=\"Left\" ";
@@ -967,11 +967,11 @@ namespace DataReports
             return "TextAlignment=\"Right\" ";
         }
 
-        private static string GetContentAlignment_pm(ContentAlignment ca, bool isRightToLeft_pm, Angle angle_pm)
+        private static string GetContentAlignment(ContentAlignment ca, bool isRightToLeft, Angle angle)
         {
-            if (angle_pm == Angle.Angle0)
+            if (angle == Angle.Angle0)
             {
-                if (isRightToLeft_pm)
+                if (isRightToLeft)
                 {
                     #region R2L
                     if (ca == ContentAlignment.TopLeft)
@@ -1002,7 +1002,7 @@ namespace DataReports
                     #endregion
                 }
             }
-            else if (angle_pm == Angle.Angle90)
+            else if (angle == Angle.Angle90)
             {
                 #region 90 AnCellB
                 if (ca == ContentAlignment.BottomLeft)
@@ -1043,7 +1043,7 @@ namespace DataReports
                 }
                 #endregion
             }
-            else if (angle_pm == Angle.Angle180)
+            else if (angle == Angle.Angle180)
             {
                 #region 180 AnCellB
                 if (ca == ContentAlignment.BottomRight)
@@ -1084,7 +1084,7 @@ namespace DataReports
                 }
                 #endregion
             }
-            else if (angle_pm == Angle.Angle270)
+            else if (angle == Angle.Angle270)
             {
                 #region 270 AnCellB
                 if (ca == ContentAlignment.TopRight)
@@ -1168,39 +1168,39 @@ namespace DataReports
         /// <summary>
         /// This converts point sizes to units of 96 per inch. For example, 12 pt becomes 16.
         /// </summary>
-        private static float fontFactor_pm = (float)(96f / 72f);
+        private static float fontFactor = (float)(96f / 72f);
 
         /// <summary>
-        /// textDecorations_pm controls whether underline is written. The bold attribute relies on
+        /// textDecorations controls whether underline is written. The bold attribute relies on
         /// the space already emitted after FontSize.
         /// </summary>
-        private static string GetFont_pm(Font font_pm, bool textDecorations_pm)
+        private static string GetFont(Font font, bool textDecorations)
         {
-            if (font_pm == null)
+            if (font == null)
                 return string.Empty;
 
-            return string.Format(" FontFamily=\"{0}\" FontSize=\"{1}\" {2}{3}{4}", font_pm.FontFamily.Name, font_pm.SizeInPoints * fontFactor_pm, 
-                ((font_pm.Style & FontStyle.Bold) == FontStyle.Bold) ? "FontWeight=\"Bold\"" : "", 
-                ((font_pm.Style & FontStyle.Italic) == FontStyle.Italic) ? " FontStyle=\"Italic\"" : "",
-                (textDecorations_pm && (font_pm.Style & FontStyle.Underline) == FontStyle.Underline) ? " TextDecorations=\"Underline\"" : "");
+            return string.Format(" FontFamily=\"{0}\" FontSize=\"{1}\" {2}{3}{4}", font.FontFamily.Name, font.SizeInPoints * fontFactor, 
+                ((font.Style & FontStyle.Bold) == FontStyle.Bold) ? "FontWeight=\"Bold\"" : "", 
+                ((font.Style & FontStyle.Italic) == FontStyle.Italic) ? " FontStyle=\"Italic\"" : "",
+                (textDecorations && (font.Style & FontStyle.Underline) == FontStyle.Underline) ? " TextDecorations=\"Underline\"" : "");
         }
 
         /// <summary>
         /// A border is symmetric only when all four sides share both the top side's style and its
         /// color. A null border is never symmetric.
         /// </summary>
-        private static bool IsSymmetricBorder_pm(Border border_pm)
+        private static bool IsSymmetricBorder(Border border)
         {
-            if (border_pm == null)
+            if (border == null)
                 return false;
 
-            if (border_pm.BorderTopStyle == border_pm.BorderLeftStyle && 
-                border_pm.BorderTopStyle == border_pm.BorderBottomStyle && 
-                border_pm.BorderTopStyle == border_pm.BorderRightStyle)
+            if (border.BorderTopStyle == border.BorderLeftStyle && 
+                border.BorderTopStyle == border.BorderBottomStyle && 
+                border.BorderTopStyle == border.BorderRightStyle)
             {
-                if (border_pm.BorderTopColor == border_pm.BorderLeftColor && 
-                    border_pm.BorderTopColor == border_pm.BorderBottomColor && 
-                    border_pm.BorderTopColor == border_pm.BorderRightColor)
+                if (border.BorderTopColor == border.BorderLeftColor && 
+                    border.BorderTopColor == border.BorderBottomColor && 
+                    border.BorderTopColor == border.BorderRightColor)
                 {
                     return true;
                 }
@@ -1214,26 +1214,26 @@ namespace DataReports
         /// The subreport gets its own clipped canvas. Its child sections start at 0,0 and take the
         /// subreport's width, so their Top values are relative to the subreport.
         /// </summary>
-        private static void RenderSR_pm(ref StringBuilder sb, ControlContext control_pm, XamlImageSource imgSource_pm)
+        private static void RenderSR_pm(ref StringBuilder sb, ControlContext control, XamlImageSource imgSource)
         {
             SectionContext srSectionContext = new SectionContext();
-            float left = control_pm.X * 96;
-            float top = control_pm.Y * 96;
-            float width = control_pm.Width * 96;
-            float height = control_pm.Height * 96;
+            float left = control.X * 96;
+            float top = control.Y * 96;
+            float width = control.Width * 96;
+            float height = control.Height * 96;
 
             sb.Append(string.Format("<Canvas Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\"{4} IsHitTestVisible=\"False\" ><Canvas.Clip><RectangleGeometry Rect=\"0, 0, {2}, {3}\" /></Canvas.Clip>",
                 left, top, width, height,
-                (control_pm.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor_pm(control_pm.BackColor)) : ""
+                (control.BackColor != Color.Transparent) ? string.Format(" Background=\"{0}\"", HexColor(control.BackColor)) : ""
                 ));
 
-            for (int i = 0; i < control_pm.ChildSectionCount; i++)
+            for (int i = 0; i < control.ChildSectionCount; i++)
             {
                 // Unlike the page sections, srSectionContext is passed without ref. It is still
                 // reused for each child section.
-                if (control_pm.ChildSectionContext(srSectionContext, i) && srSectionContext.Visible)
+                if (control.ChildSectionContext(srSectionContext, i) && srSectionContext.Visible)
                 {
-                    RenderSection_pm(0, 0, width, srSectionContext, ref sb, imgSource_pm);
+                    RenderSection(0, 0, width, srSectionContext, ref sb, imgSource);
                 }
             }
 

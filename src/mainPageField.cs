@@ -129,16 +129,16 @@ namespace DataReports
         /// Column 0 reuses the saved instance itself, and each later column gets a clone moved by
         /// delX times its index. For example, delX = 2.5 with 3 columns gives offsets 0, 2.5 and 5.
         /// </summary>
-        internal void SetMutliColBounds(int colCount_pm, float delX)
+        internal void SetMutliColBounds(int colCount, float delX)
         {
             // Lines are placed by their end points rather than a rectangle, so they fill
             // colLineBaseData. Every other type fills colBoundData.
             if (cType == ControlType.Line)
             {
-                this.colLineBaseData = new LineBaseData[colCount_pm];
+                this.colLineBaseData = new LineBaseData[colCount];
                 // Requires SetMainLine to have run first, because linField is only assigned there.
                 LineBaseData tempLBD = this.linField.linebasedata;
-                for (int i = 0; i < colCount_pm; i++)
+                for (int i = 0; i < colCount; i++)
                 {
                     // Index 0 holds the same object as linField.linebasedata, not a copy. Anything
                     // that later changes that entry also changes the field's saved data.
@@ -147,11 +147,11 @@ namespace DataReports
             }
             else
             {
-                this.colBoundData = new BoundData[colCount_pm];
+                this.colBoundData = new BoundData[colCount];
                 // PF is assigned by every SetMain* factory. Calling this before a factory has run
                 // throws.
                 BoundData tempBD = this.PF.bounddata;
-                for (int i = 0; i < colCount_pm; i++)
+                for (int i = 0; i < colCount; i++)
                 {
                     // As with lines, column 0 shares the saved BoundData instance, and only
                     // columns 1 and up are clones.
@@ -169,145 +169,145 @@ namespace DataReports
         /// typed field to PF, records the control type and, for most types, subscribes to the
         /// control's property events.
         /// </summary>
-        internal static void SetMainTextField(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainTextField(ref mainPageField mPF, ref obtaDexControl c)
         {
             // A new object is always created, so any earlier instance the caller held keeps
             // whatever event subscription it already had.
-            mPF_pm = new mainPageField();
-            mPF_pm.tbxField = new TextBoxField(ref c);
+            mPF = new mainPageField();
+            mPF.tbxField = new TextBoxField(ref c);
             // PF and the typed field refer to the same object. Code that works through PF sees the
             // same bounds that the typed handlers compare against.
-            mPF_pm.PF = mPF_pm.tbxField;
-            mPF_pm.cType = ControlType.TextBox;
+            mPF.PF = mPF.tbxField;
+            mPF.cType = ControlType.TextBox;
 
             // The control's event holds a reference to this instance, so the instance stays
             // reachable for as long as the control is.
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnTextBoxFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnTextBoxFieldChanged);
         }
 
-        internal static void SetMainLabel(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainLabel(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.lblField = new LabelField(ref c);
-            mPF_pm.PF = mPF_pm.lblField;
-            mPF_pm.cType = ControlType.Label;
+            mPF = new mainPageField();
+            mPF.lblField = new LabelField(ref c);
+            mPF.PF = mPF.lblField;
+            mPF.cType = ControlType.Label;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnLabelFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnLabelFieldChanged);
         }
 
-        internal static void SetMainLine(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainLine(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.linField = new LineField(ref c);
-            mPF_pm.PF = mPF_pm.linField;
-            mPF_pm.cType = ControlType.Line;
+            mPF = new mainPageField();
+            mPF.linField = new LineField(ref c);
+            mPF.PF = mPF.linField;
+            mPF.cType = ControlType.Line;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnLineFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnLineFieldChanged);
         }
 
-        internal static void SetMainPicture(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainPicture(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.picField = new PictureField(ref c);
-            mPF_pm.PF = mPF_pm.picField;
-            mPF_pm.cType = ControlType.Picture;
+            mPF = new mainPageField();
+            mPF.picField = new PictureField(ref c);
+            mPF.PF = mPF.picField;
+            mPF.cType = ControlType.Picture;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnPictureFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnPictureFieldChanged);
         }
 
-        internal static void SetMainCheck(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainCheck(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.cbxField = new CheckBoxField(ref c);
-            mPF_pm.PF = mPF_pm.cbxField;
-            mPF_pm.cType = ControlType.CheckBox;
+            mPF = new mainPageField();
+            mPF.cbxField = new CheckBoxField(ref c);
+            mPF.PF = mPF.cbxField;
+            mPF.cType = ControlType.CheckBox;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnCheckBoxFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnCheckBoxFieldChanged);
         }
 
-        internal static void SetMainShape(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainShape(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.shpField = new ShapeField(ref c);
-            mPF_pm.PF = mPF_pm.shpField;
-            mPF_pm.cType = ControlType.Shape;
+            mPF = new mainPageField();
+            mPF.shpField = new ShapeField(ref c);
+            mPF.PF = mPF.shpField;
+            mPF.cType = ControlType.Shape;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnShapeFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnShapeFieldChanged);
         }
 
         /// <summary>
         /// Unlike the other factories, the type is read from the control rather than fixed. This
         /// lets one cross-section field stand for whichever cross-section type the control reports.
         /// </summary>
-        internal static void SetMainCrossSectionControl(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainCrossSectionControl(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.crossSectionField = new CrossSectionField(ref c);
-            mPF_pm.PF = mPF_pm.crossSectionField;
+            mPF = new mainPageField();
+            mPF.crossSectionField = new CrossSectionField(ref c);
+            mPF.PF = mPF.crossSectionField;
             // The type is copied once here and is not updated if the control's type changes later.
-            mPF_pm.cType = c.Type;
+            mPF.cType = c.Type;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnCrossSectionFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnCrossSectionFieldChanged);
         }
 
         /// <summary>
         /// No property event is subscribed, so the change flags of a page break are never updated
         /// here.
         /// </summary>
-        internal static void SetMainPageBreak(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainPageBreak(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.pbField = new PageField(ref c);
-            mPF_pm.PF = mPF_pm.pbField;
-            mPF_pm.cType = ControlType.PageBreak;
+            mPF = new mainPageField();
+            mPF.pbField = new PageField(ref c);
+            mPF.PF = mPF.pbField;
+            mPF.cType = ControlType.PageBreak;
         }
 
         /// <summary>
         /// Rich text and subreport fields arrive already built, so the factory wraps the given
         /// object instead of constructing one from a control.
         /// </summary>
-        internal static void SetMainRichText(ref mainPageField mPF_pm, ref RichTextField rtf_pm)
+        internal static void SetMainRichText(ref mainPageField mPF, ref RichTextField rtf)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.rtfField = rtf_pm;
-            mPF_pm.PF = mPF_pm.rtfField;
-            mPF_pm.cType = ControlType.RichTextField;
+            mPF = new mainPageField();
+            mPF.rtfField = rtf;
+            mPF.PF = mPF.rtfField;
+            mPF.cType = ControlType.RichTextField;
 
-            // The handler is attached to the control owned by the given field, so rtf_pm.control
+            // The handler is attached to the control owned by the given field, so rtf.control
             // must be set beforehand.
-            rtf_pm.control.OnPropertyChanged += new PropertyChanged(mPF_pm.OnRTFChanged);
+            rtf.control.OnPropertyChanged += new PropertyChanged(mPF.OnRTFChanged);
         }
 
-        internal static void SetMainSubReport(ref mainPageField mPF_pm, ref PageSRField psr_pm)
+        internal static void SetMainSubReport(ref mainPageField mPF, ref PageSRField psr)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.srField = psr_pm;
-            mPF_pm.PF = mPF_pm.srField;
-            mPF_pm.cType = ControlType.SubReport;
+            mPF = new mainPageField();
+            mPF.srField = psr;
+            mPF.PF = mPF.srField;
+            mPF.cType = ControlType.SubReport;
 
             // OnSRChanged has an empty body, so subreport property events leave every flag
             // untouched.
-            psr_pm.control.OnPropertyChanged += new PropertyChanged(mPF_pm.OnSRChanged);
+            psr.control.OnPropertyChanged += new PropertyChanged(mPF.OnSRChanged);
         }
 
-        internal static void SetMainBarcode(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainBarcode(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.barField = new BarcodeField(ref c);
-            mPF_pm.PF = mPF_pm.barField;
-            mPF_pm.cType = ControlType.Barcode;
+            mPF = new mainPageField();
+            mPF.barField = new BarcodeField(ref c);
+            mPF.PF = mPF.barField;
+            mPF.cType = ControlType.Barcode;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnBarcodeFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnBarcodeFieldChanged);
         }
 
-        internal static void SetMainChart(ref mainPageField mPF_pm, ref obtaDexControl c)
+        internal static void SetMainChart(ref mainPageField mPF, ref obtaDexControl c)
         {
-            mPF_pm = new mainPageField();
-            mPF_pm.chartField = new ChartField(ref c);
-            mPF_pm.PF = mPF_pm.chartField;
-            mPF_pm.cType = ControlType.Chart;
+            mPF = new mainPageField();
+            mPF.chartField = new ChartField(ref c);
+            mPF.PF = mPF.chartField;
+            mPF.cType = ControlType.Chart;
 
-            c.OnPropertyChanged += new PropertyChanged(mPF_pm.OnChartFieldChanged);
+            c.OnPropertyChanged += new PropertyChanged(mPF.OnChartFieldChanged);
         }
         #endregion Internal Static Methods
 
@@ -317,79 +317,79 @@ namespace DataReports
         /// Each handler routes an event by its change type to the matching comparer. Change types
         /// not listed for a field are ignored.
         /// </summary>
-        internal void OnTextBoxFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnTextBoxFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
                 // Compares the incoming value with the saved design bounds, not with the previous
                 // live value. Moving a field away and back therefore clears the flag again.
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.tbxField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.tbxField.bounddata);
             }
             else if (e.Type == PropertyChangeType.TextFormat)
             {
-                SetTextChanged_pm(ref this.propertieschanged.Text, e, this.tbxField.textdata);
+                SetTextChanged(ref this.propertieschanged.Text, e, this.tbxField.textdata);
             }
             else if (e.Type == PropertyChangeType.Color)
             {
-                SetColorChanged_pm(ref this.propertieschanged.Color, e, this.tbxField.colordata);
+                SetColorChanged(ref this.propertieschanged.Color, e, this.tbxField.colordata);
             }
         }
 
-        internal void OnLabelFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnLabelFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.lblField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.lblField.bounddata);
             }
             else if (e.Type == PropertyChangeType.TextFormat)
             {
-                SetTextChanged_pm(ref this.propertieschanged.Text, e, this.lblField.textdata);
+                SetTextChanged(ref this.propertieschanged.Text, e, this.lblField.textdata);
             }
             else if (e.Type == PropertyChangeType.Color)
             {
-                SetColorChanged_pm(ref this.propertieschanged.Color, e, this.lblField.colordata);
+                SetColorChanged(ref this.propertieschanged.Color, e, this.lblField.colordata);
             }
         }
 
-        internal void OnLineFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnLineFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.linField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.linField.bounddata);
             }
 
             else if (e.Type == PropertyChangeType.Line)
             {
-                SetLineChanged_pm(ref this.propertieschanged.Line, e, this.linField.linedata);
+                SetLineChanged(ref this.propertieschanged.Line, e, this.linField.linedata);
             }
 
             else if (e.Type == PropertyChangeType.LineBase)
             {
-                SetLineBaseChanged_pm(ref this.propertieschanged.LineBase, e, this.linField.linebasedata);
+                SetLineBaseChanged(ref this.propertieschanged.LineBase, e, this.linField.linebasedata);
             }
         }
 
-        internal void OnPictureFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnPictureFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.picField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.picField.bounddata);
             }
             else if (e.Type == PropertyChangeType.Image)
             {
-                SetImageChanged_pm(ref this.propertieschanged.Image, e, this.picField.imagedata);
+                SetImageChanged(ref this.propertieschanged.Image, e, this.picField.imagedata);
             }
         }
 
-        internal void OnShapeFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnShapeFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.shpField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.shpField.bounddata);
             }
             else if (e.Type == PropertyChangeType.Shape)
             {
-                SetShapeChanged_pm(ref this.propertieschanged.Shape, e, this.shpField.shapedata);
+                SetShapeChanged(ref this.propertieschanged.Shape, e, this.shpField.shapedata);
             }
         }
 
@@ -397,11 +397,11 @@ namespace DataReports
         /// Only line style, colour and weight events are tracked for cross sections. Bound events
         /// are ignored.
         /// </summary>
-        internal void OnCrossSectionFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnCrossSectionFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.CrossSection)
             {
-                SetCrossSectionChanged_pm(ref this.propertieschanged.CrossSection, e, this.crossSectionField.crossSectionData);
+                SetCrossSectionChanged(ref this.propertieschanged.CrossSection, e, this.crossSectionField.crossSectionData);
             }
         }
 
@@ -409,97 +409,97 @@ namespace DataReports
         /// A check box has extra layout rectangles that depend on its size, so a size change may
         /// also change the check layout flags.
         /// </summary>
-        internal void OnCheckBoxFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnCheckBoxFieldChanged(object sender, PropertyChangedArgs e)
         {
             // The live check and string rectangles are read from the control's own check box. They
             // are compared with the saved check data, not with the event's value.
-            obtaDexCheckBox cbx_lm = this.cbxField.Info.CheckBox;
+            obtaDexCheckBox cbx = this.cbxField.Info.CheckBox;
 
             if (e.Type == PropertyChangeType.Bound)
             {
                 // The result is true only when width or height differs from the saved design. A
                 // pure move does not re-evaluate the check layout.
-                bool isWithDiff_lm = SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.cbxField.bounddata);
-                if (isWithDiff_lm)
+                bool isWithDiff = SetBoundChanged(ref this.propertieschanged.Bound, e, this.cbxField.bounddata);
+                if (isWithDiff)
                 {
                     // A resize can shift where the check mark and its text are drawn, so both
                     // layout flags are recomputed against the control's current rectangles.
-                    SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout, cbx_lm.StringLayout);
+                    SetCheckLayoutChanged(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx.CheckLayout, cbx.StringLayout);
                 }
             }
             else if (e.Type == PropertyChangeType.Color)
             {
-                SetColorChanged_pm(ref this.propertieschanged.Color, e, this.cbxField.colordata);
+                SetColorChanged(ref this.propertieschanged.Color, e, this.cbxField.colordata);
             }
             else if (e.Type == PropertyChangeType.Check)
             {
                 // The layout is recomputed on every check event, whatever the property. After
                 // that, only a Text property also updates the text flag.
-                SetCheckLayoutChanged_pm(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx_lm.CheckLayout, cbx_lm.StringLayout);
-                SetCheckTextChanged_pm(ref this.propertieschanged.Check, e, this.cbxField.checkdata);
+                SetCheckLayoutChanged(ref this.propertieschanged.Check, this.cbxField.checkdata, cbx.CheckLayout, cbx.StringLayout);
+                SetCheckTextChanged(ref this.propertieschanged.Check, e, this.cbxField.checkdata);
             }
         }
 
-        internal void OnRTFChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnRTFChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.rtfField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.rtfField.bounddata);
             }
             else if (e.Type == PropertyChangeType.Color)
             {
-                SetColorChanged_pm(ref this.propertieschanged.Color, e, this.rtfField.colordata);
+                SetColorChanged(ref this.propertieschanged.Color, e, this.rtfField.colordata);
             }
         }
 
-        internal void OnSRChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnSRChanged(object sender, PropertyChangedArgs e)
         {
         }
 
-        internal void OnBarcodeFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnBarcodeFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.barField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.barField.bounddata);
             }
             else if (e.Type == PropertyChangeType.Color)
             {
-                SetColorChanged_pm(ref this.propertieschanged.Color, e, this.barField.colorData);
+                SetColorChanged(ref this.propertieschanged.Color, e, this.barField.colorData);
             }
             else if (e.Type == PropertyChangeType.Bar)
             {
-                SetBarChanged_pm(ref this.propertieschanged.Bar, e, this.barField.barData);
+                SetBarChanged(ref this.propertieschanged.Bar, e, this.barField.barData);
             }
             else if (e.Type == PropertyChangeType.BarBase)
             {
-                SetBarBaseChanged_pm(ref this.propertieschanged.BarBase, e, this.barField.barBaseData);
+                SetBarBaseChanged(ref this.propertieschanged.BarBase, e, this.barField.barBaseData);
             }
             else if (e.Type == PropertyChangeType.BarCap)
             {
-                SetBarCapChanged_pm(ref this.propertieschanged.BarCap, e, this.barField.barCapData);
+                SetBarCapChanged(ref this.propertieschanged.BarCap, e, this.barField.barCapData);
             }
             else if (e.Type == PropertyChangeType.BarText)
             {
-                SetBarTextChanged_pm(ref this.propertieschanged.BarText, e, this.barField.barTextData);
+                SetBarTextChanged(ref this.propertieschanged.BarText, e, this.barField.barTextData);
             }
             else if (e.Type == PropertyChangeType.BarUPC)
             {
-                SetBarUPCChanged_pm(ref this.propertieschanged.BarUPC, e, this.barField.barUPCData);
+                SetBarUPCChanged(ref this.propertieschanged.BarUPC, e, this.barField.barUPCData);
             }
             else if (e.Type == PropertyChangeType.Margin)
             {
-                SetMarginChanged_pm(ref this.propertieschanged.Margin, e, this.barField.marginData);
+                SetMarginChanged(ref this.propertieschanged.Margin, e, this.barField.marginData);
             }
         }
 
         /// <summary>
         /// Only bounds are tracked for charts. Other chart change types are ignored.
         /// </summary>
-        internal void OnChartFieldChanged(object sender_pm, PropertyChangedArgs e)
+        internal void OnChartFieldChanged(object sender, PropertyChangedArgs e)
         {
             if (e.Type == PropertyChangeType.Bound)
             {
-                SetBoundChanged_pm(ref this.propertieschanged.Bound, e, this.chartField.bounddata);
+                SetBoundChanged(ref this.propertieschanged.Bound, e, this.chartField.bounddata);
             }            
         }
 
@@ -512,10 +512,10 @@ namespace DataReports
         /// when the new value differs from the saved design value, and cleared when the two are
         /// equal again.
         /// </summary>
-        static bool SetBoundChanged_pm(ref BoundChanged boundchanged, PropertyChangedArgs e, BoundData bounddata)
+        static bool SetBoundChanged(ref BoundChanged boundchanged, PropertyChangedArgs e, BoundData bounddata)
         {
             // Despite its name, this becomes true when either the width or the height differs.
-            bool isWidthDifferent_lm = false;
+            bool isWidthDifferent = false;
 
             if (e.Property == Properties.Top)
             {
@@ -554,7 +554,7 @@ namespace DataReports
                 if ((bounddata.Width != (float)e.NewValue))
                 {
                     boundchanged |= BoundChanged.Width;
-                    isWidthDifferent_lm = true;
+                    isWidthDifferent = true;
                 }
                 else
                 {
@@ -569,7 +569,7 @@ namespace DataReports
                 if ((bounddata.Height != (float)e.NewValue))
                 {
                     boundchanged |= BoundChanged.Height;
-                    isWidthDifferent_lm = true;
+                    isWidthDifferent = true;
                 }
                 else
                 {
@@ -583,8 +583,8 @@ namespace DataReports
             {
                 // A location event carries both coordinates, so Left and Top are each set or
                 // cleared independently from one PointF.
-                PointF location_lm = (PointF)e.NewValue;
-                if ((bounddata.X != location_lm.X))
+                PointF location = (PointF)e.NewValue;
+                if ((bounddata.X != location.X))
                 {
                     boundchanged |= BoundChanged.Left;
                 }
@@ -596,7 +596,7 @@ namespace DataReports
                     }
                 }
 
-                if ((bounddata.Y != location_lm.Y))
+                if ((bounddata.Y != location.Y))
                 {
                     boundchanged |= BoundChanged.Top;
                 }
@@ -612,11 +612,11 @@ namespace DataReports
             {
                 // A size event updates Width and Height separately. Either one differing makes the
                 // method return true.
-                SizeF size_lm = (SizeF)e.NewValue;
-                if ((bounddata.Width != size_lm.Width))
+                SizeF size = (SizeF)e.NewValue;
+                if ((bounddata.Width != size.Width))
                 {
                     boundchanged |= BoundChanged.Width;
-                    isWidthDifferent_lm = true;
+                    isWidthDifferent = true;
                 }
                 else
                 {
@@ -625,10 +625,10 @@ namespace DataReports
                         boundchanged ^= BoundChanged.Width;
                     }
                 }
-                if ((bounddata.Height != size_lm.Height))
+                if ((bounddata.Height != size.Height))
                 {
                     boundchanged |= BoundChanged.Height;
-                    isWidthDifferent_lm = true;
+                    isWidthDifferent = true;
                 }
                 else
                 {
@@ -638,83 +638,83 @@ namespace DataReports
                     }
                 }
             }
-            return isWidthDifferent_lm;
+            return isWidthDifferent;
         }
 
         /// <summary>
         /// This method always returns false, whatever was compared.
         /// </summary>
-        private static bool SetTextChanged_pm(ref TextChanged textchanged_pm, PropertyChangedArgs e, TextData textdata_pm)
+        private static bool SetTextChanged(ref TextChanged textchanged, PropertyChangedArgs e, TextData textdata)
         {
             if (e.Property == Properties.TextFont)
             {
                 // The fonts are compared with the != operator.
-                if ((textdata_pm.Font != (Font)e.NewValue))
+                if ((textdata.Font != (Font)e.NewValue))
                 {
-                    textchanged_pm |= TextChanged.Font;
+                    textchanged |= TextChanged.Font;
                 }
                 else
                 {
-                    if ((textchanged_pm & TextChanged.Font) == TextChanged.Font)
+                    if ((textchanged & TextChanged.Font) == TextChanged.Font)
                     {
-                        textchanged_pm ^= TextChanged.Font;
+                        textchanged ^= TextChanged.Font;
                     }
                 }
             }
             else if (e.Property == Properties.OutputFormat)
             {
                 // String comparison is by value. A null and an empty string count as different.
-                if ((textdata_pm.OutputFormat != (string)e.NewValue))
+                if ((textdata.OutputFormat != (string)e.NewValue))
                 {
-                    textchanged_pm |= TextChanged.OutputFormat;
+                    textchanged |= TextChanged.OutputFormat;
                 }
                 else
                 {
-                    if ((textchanged_pm & TextChanged.OutputFormat) == TextChanged.OutputFormat)
+                    if ((textchanged & TextChanged.OutputFormat) == TextChanged.OutputFormat)
                     {
-                        textchanged_pm ^= TextChanged.OutputFormat;
+                        textchanged ^= TextChanged.OutputFormat;
                     }
                 }
             }
             else if (e.Property == Properties.TextAlign)
             {
-                if ((textdata_pm.TextAlign != (ContentAlignment)e.NewValue))
+                if ((textdata.TextAlign != (ContentAlignment)e.NewValue))
                 {
-                    textchanged_pm |= TextChanged.TextAlign;
+                    textchanged |= TextChanged.TextAlign;
                 }
                 else
                 {
-                    if ((textchanged_pm & TextChanged.TextAlign) == TextChanged.TextAlign)
+                    if ((textchanged & TextChanged.TextAlign) == TextChanged.TextAlign)
                     {
-                        textchanged_pm ^= TextChanged.TextAlign;
+                        textchanged ^= TextChanged.TextAlign;
                     }
                 }
             }
             else if (e.Property == Properties.WordWrap)
             {
-                if ((textdata_pm.WordWrap != (bool)e.NewValue))
+                if ((textdata.WordWrap != (bool)e.NewValue))
                 {
-                    textchanged_pm |= TextChanged.WordWrap;
+                    textchanged |= TextChanged.WordWrap;
                 }
                 else
                 {
-                    if ((textchanged_pm & TextChanged.WordWrap) == TextChanged.WordWrap)
+                    if ((textchanged & TextChanged.WordWrap) == TextChanged.WordWrap)
                     {
-                        textchanged_pm ^= TextChanged.WordWrap;
+                        textchanged ^= TextChanged.WordWrap;
                     }
                 }
             }
             else if (e.Property == Properties.RightToLeft)
             {
-                if ((textdata_pm.RightToLeft != (bool)e.NewValue))
+                if ((textdata.RightToLeft != (bool)e.NewValue))
                 {
-                    textchanged_pm |= TextChanged.RightToLeft;
+                    textchanged |= TextChanged.RightToLeft;
                 }
                 else
                 {
-                    if ((textchanged_pm & TextChanged.RightToLeft) == TextChanged.RightToLeft)
+                    if ((textchanged & TextChanged.RightToLeft) == TextChanged.RightToLeft)
                     {
-                        textchanged_pm ^= TextChanged.RightToLeft;
+                        textchanged ^= TextChanged.RightToLeft;
                     }
                 }
             }
@@ -725,35 +725,35 @@ namespace DataReports
         /// Only back colour and fore colour are tracked. Other colour properties fall through
         /// without changing any flag.
         /// </summary>
-        private static void SetColorChanged_pm(ref ColorChanged colorchanged_pm, PropertyChangedArgs e, ColorData colordata_pm)
+        private static void SetColorChanged(ref ColorChanged colorchanged, PropertyChangedArgs e, ColorData colordata)
         {
             if (e.Property == Properties.BackColor)
             {
                 // Color equality compares both the ARGB value and how the colour was created. A
                 // named colour and an equal ARGB-built colour can therefore count as different.
-                if ((colordata_pm.BackColor != (Color)e.NewValue))
+                if ((colordata.BackColor != (Color)e.NewValue))
                 {
-                    colorchanged_pm |= ColorChanged.BackColor;
+                    colorchanged |= ColorChanged.BackColor;
                 }
                 else
                 {
-                    if ((colorchanged_pm & ColorChanged.BackColor) == ColorChanged.BackColor)
+                    if ((colorchanged & ColorChanged.BackColor) == ColorChanged.BackColor)
                     {
-                        colorchanged_pm ^= ColorChanged.BackColor;
+                        colorchanged ^= ColorChanged.BackColor;
                     }
                 }
             }
             else if (e.Property == Properties.ForeColor)
             {
-                if ((colordata_pm.ForeColor != (Color)e.NewValue))
+                if ((colordata.ForeColor != (Color)e.NewValue))
                 {
-                    colorchanged_pm |= ColorChanged.ForeColor;
+                    colorchanged |= ColorChanged.ForeColor;
                 }
                 else
                 {
-                    if ((colorchanged_pm & ColorChanged.ForeColor) == ColorChanged.ForeColor)
+                    if ((colorchanged & ColorChanged.ForeColor) == ColorChanged.ForeColor)
                     {
-                        colorchanged_pm ^= ColorChanged.ForeColor;
+                        colorchanged ^= ColorChanged.ForeColor;
                     }
                 }
             }
@@ -763,47 +763,47 @@ namespace DataReports
         /// Line style, colour and weight are compared separately, so each can be reset on its own
         /// when it returns to the saved value.
         /// </summary>
-        private static void SetLineChanged_pm(ref LineChanged linechanged_pm, PropertyChangedArgs e, LineData linedata_pm)
+        private static void SetLineChanged(ref LineChanged linechanged, PropertyChangedArgs e, LineData linedata)
         {
             if (e.Property == Properties.LineStyle)
             {
-                if ((linedata_pm.LineStyle != (LineStyle)e.NewValue))
+                if ((linedata.LineStyle != (LineStyle)e.NewValue))
                 {
-                    linechanged_pm |= LineChanged.LineStyle;
+                    linechanged |= LineChanged.LineStyle;
                 }
                 else
                 {
-                    if ((linechanged_pm & LineChanged.LineStyle) == LineChanged.LineStyle)
+                    if ((linechanged & LineChanged.LineStyle) == LineChanged.LineStyle)
                     {
-                        linechanged_pm ^= LineChanged.LineStyle;
+                        linechanged ^= LineChanged.LineStyle;
                     }
                 }
             }
             else if (e.Property == Properties.LineColor)
             {
-                if ((linedata_pm.LineColor != (Color)e.NewValue))
+                if ((linedata.LineColor != (Color)e.NewValue))
                 {
-                    linechanged_pm |= LineChanged.LineColor;
+                    linechanged |= LineChanged.LineColor;
                 }
                 else
                 {
-                    if ((linechanged_pm & LineChanged.LineColor) == LineChanged.LineColor)
+                    if ((linechanged & LineChanged.LineColor) == LineChanged.LineColor)
                     {
-                        linechanged_pm ^= LineChanged.LineColor;
+                        linechanged ^= LineChanged.LineColor;
                     }
                 }
             }
             else if (e.Property == Properties.LineWeight)
             {
-                if ((linedata_pm.LineWeight != (float)e.NewValue))
+                if ((linedata.LineWeight != (float)e.NewValue))
                 {
-                    linechanged_pm |= LineChanged.LineWeight;
+                    linechanged |= LineChanged.LineWeight;
                 }
                 else
                 {
-                    if ((linechanged_pm & LineChanged.LineWeight) == LineChanged.LineWeight)
+                    if ((linechanged & LineChanged.LineWeight) == LineChanged.LineWeight)
                     {
-                        linechanged_pm ^= LineChanged.LineWeight;
+                        linechanged ^= LineChanged.LineWeight;
                     }
                 }
             }
@@ -813,61 +813,61 @@ namespace DataReports
         /// The line end points are tracked one coordinate at a time. Moving one end sets only the
         /// flags for that end.
         /// </summary>
-        private static void SetLineBaseChanged_pm(ref LineBaseChanged linebasechanged_pm, PropertyChangedArgs e, LineBaseData linebasedata_pm)
+        private static void SetLineBaseChanged(ref LineBaseChanged linebasechanged, PropertyChangedArgs e, LineBaseData linebasedata)
         {
             if (e.Property == Properties.X1)
             {
-                if ((linebasedata_pm.X1 != (float)e.NewValue))
+                if ((linebasedata.X1 != (float)e.NewValue))
                 {
-                    linebasechanged_pm |= LineBaseChanged.X1;
+                    linebasechanged |= LineBaseChanged.X1;
                 }
                 else
                 {
-                    if ((linebasechanged_pm & LineBaseChanged.X1) == LineBaseChanged.X1)
+                    if ((linebasechanged & LineBaseChanged.X1) == LineBaseChanged.X1)
                     {
-                        linebasechanged_pm ^= LineBaseChanged.X1;
+                        linebasechanged ^= LineBaseChanged.X1;
                     }
                 }
             }
             else if (e.Property == Properties.Y1)
             {
-                if ((linebasedata_pm.Y1 != (float)e.NewValue))
+                if ((linebasedata.Y1 != (float)e.NewValue))
                 {
-                    linebasechanged_pm |= LineBaseChanged.Y1;
+                    linebasechanged |= LineBaseChanged.Y1;
                 }
                 else
                 {
-                    if ((linebasechanged_pm & LineBaseChanged.Y1) == LineBaseChanged.Y1)
+                    if ((linebasechanged & LineBaseChanged.Y1) == LineBaseChanged.Y1)
                     {
-                        linebasechanged_pm ^= LineBaseChanged.Y1;
+                        linebasechanged ^= LineBaseChanged.Y1;
                     }
                 }
             }
             else if (e.Property == Properties.X2)
             {
-                if ((linebasedata_pm.X2 != (float)e.NewValue))
+                if ((linebasedata.X2 != (float)e.NewValue))
                 {
-                    linebasechanged_pm |= LineBaseChanged.X2;
+                    linebasechanged |= LineBaseChanged.X2;
                 }
                 else
                 {
-                    if ((linebasechanged_pm & LineBaseChanged.X2) == LineBaseChanged.X2)
+                    if ((linebasechanged & LineBaseChanged.X2) == LineBaseChanged.X2)
                     {
-                        linebasechanged_pm ^= LineBaseChanged.X2;
+                        linebasechanged ^= LineBaseChanged.X2;
                     }
                 }
             }
             else if (e.Property == Properties.Y2)
             {
-                if ((linebasedata_pm.Y2 != (float)e.NewValue))
+                if ((linebasedata.Y2 != (float)e.NewValue))
                 {
-                    linebasechanged_pm |= LineBaseChanged.Y2;
+                    linebasechanged |= LineBaseChanged.Y2;
                 }
                 else
                 {
-                    if ((linebasechanged_pm & LineBaseChanged.Y2) == LineBaseChanged.Y2)
+                    if ((linebasechanged & LineBaseChanged.Y2) == LineBaseChanged.Y2)
                     {
-                        linebasechanged_pm ^= LineBaseChanged.Y2;
+                        linebasechanged ^= LineBaseChanged.Y2;
                     }
                 }
             }
@@ -875,49 +875,49 @@ namespace DataReports
 
         /// <summary>
         /// A picture's back colour is kept in its image data, so it is tracked here rather than by
-        /// SetColorChanged_pm.
+        /// SetColorChanged.
         /// </summary>
-        private static void SetImageChanged_pm(ref ImageChanged imagechanged_pm, PropertyChangedArgs e, ImageData imagedata_pm)
+        private static void SetImageChanged(ref ImageChanged imagechanged, PropertyChangedArgs e, ImageData imagedata)
         {
             if (e.Property == Properties.BackColor)
             {
-                if ((imagedata_pm.BackColor != (Color)e.NewValue))
+                if ((imagedata.BackColor != (Color)e.NewValue))
                 {
-                    imagechanged_pm |= ImageChanged.BackColor;
+                    imagechanged |= ImageChanged.BackColor;
                 }
                 else
                 {
-                    if ((imagechanged_pm & ImageChanged.BackColor) == ImageChanged.BackColor)
+                    if ((imagechanged & ImageChanged.BackColor) == ImageChanged.BackColor)
                     {
-                        imagechanged_pm ^= ImageChanged.BackColor;
+                        imagechanged ^= ImageChanged.BackColor;
                     }
                 }
             }
             else if (e.Property == Properties.PictureAlignment)
             {
-                if ((imagedata_pm.PictureAlignment != (PictureAlignment)e.NewValue))
+                if ((imagedata.PictureAlignment != (PictureAlignment)e.NewValue))
                 {
-                    imagechanged_pm |= ImageChanged.PictureAlignment;
+                    imagechanged |= ImageChanged.PictureAlignment;
                 }
                 else
                 {
-                    if ((imagechanged_pm & ImageChanged.PictureAlignment) == ImageChanged.PictureAlignment)
+                    if ((imagechanged & ImageChanged.PictureAlignment) == ImageChanged.PictureAlignment)
                     {
-                        imagechanged_pm ^= ImageChanged.PictureAlignment;
+                        imagechanged ^= ImageChanged.PictureAlignment;
                     }
                 }
             }
             else if (e.Property == Properties.SizeMode)
             {
-                if ((imagedata_pm.SizeMode != (SizeMode)e.NewValue))
+                if ((imagedata.SizeMode != (SizeMode)e.NewValue))
                 {
-                    imagechanged_pm |= ImageChanged.SizeMode;
+                    imagechanged |= ImageChanged.SizeMode;
                 }
                 else
                 {
-                    if ((imagechanged_pm & ImageChanged.SizeMode) == ImageChanged.SizeMode)
+                    if ((imagechanged & ImageChanged.SizeMode) == ImageChanged.SizeMode)
                     {
-                        imagechanged_pm ^= ImageChanged.SizeMode;
+                        imagechanged ^= ImageChanged.SizeMode;
                     }
                 }
             }
@@ -927,107 +927,107 @@ namespace DataReports
         /// Shapes share the line style, colour and weight properties with lines, and add
         /// ShapeStyle. The flags are stored in a separate ShapeChanged set.
         /// </summary>
-        private static void SetShapeChanged_pm(ref ShapeChanged shapechanged_pm, PropertyChangedArgs e, ShapeData shapedata_pm)
+        private static void SetShapeChanged(ref ShapeChanged shapechanged, PropertyChangedArgs e, ShapeData shapedata)
         {
             if (e.Property == Properties.LineStyle)
             {
-                if ((shapedata_pm.LineStyle != (LineStyle)e.NewValue))
+                if ((shapedata.LineStyle != (LineStyle)e.NewValue))
                 {
-                    shapechanged_pm |= ShapeChanged.LineStyle;
+                    shapechanged |= ShapeChanged.LineStyle;
                 }
                 else
                 {
-                    if ((shapechanged_pm & ShapeChanged.LineStyle) == ShapeChanged.LineStyle)
+                    if ((shapechanged & ShapeChanged.LineStyle) == ShapeChanged.LineStyle)
                     {
-                        shapechanged_pm ^= ShapeChanged.LineStyle;
+                        shapechanged ^= ShapeChanged.LineStyle;
                     }
                 }
             }
             else if (e.Property == Properties.LineColor)
             {
-                if ((shapedata_pm.LineColor != (Color)e.NewValue))
+                if ((shapedata.LineColor != (Color)e.NewValue))
                 {
-                    shapechanged_pm |= ShapeChanged.LineColor;
+                    shapechanged |= ShapeChanged.LineColor;
                 }
                 else
                 {
-                    if ((shapechanged_pm & ShapeChanged.LineColor) == ShapeChanged.LineColor)
+                    if ((shapechanged & ShapeChanged.LineColor) == ShapeChanged.LineColor)
                     {
-                        shapechanged_pm ^= ShapeChanged.LineColor;
+                        shapechanged ^= ShapeChanged.LineColor;
                     }
                 }
             }
             else if (e.Property == Properties.LineWeight)
             {
-                if ((shapedata_pm.LineWeight != (float)e.NewValue))
+                if ((shapedata.LineWeight != (float)e.NewValue))
                 {
-                    shapechanged_pm |= ShapeChanged.LineWeight;
+                    shapechanged |= ShapeChanged.LineWeight;
                 }
                 else
                 {
-                    if ((shapechanged_pm & ShapeChanged.LineWeight) == ShapeChanged.LineWeight)
+                    if ((shapechanged & ShapeChanged.LineWeight) == ShapeChanged.LineWeight)
                     {
-                        shapechanged_pm ^= ShapeChanged.LineWeight;
+                        shapechanged ^= ShapeChanged.LineWeight;
                     }
                 }
             }
             else if (e.Property == Properties.ShapeStyle)
             {
-                if ((shapedata_pm.ShapeStyle != (ShapeStyle)e.NewValue))
+                if ((shapedata.ShapeStyle != (ShapeStyle)e.NewValue))
                 {
-                    shapechanged_pm |= ShapeChanged.ShapeStyle;
+                    shapechanged |= ShapeChanged.ShapeStyle;
                 }
                 else
                 {
-                    if ((shapechanged_pm & ShapeChanged.ShapeStyle) == ShapeChanged.ShapeStyle)
+                    if ((shapechanged & ShapeChanged.ShapeStyle) == ShapeChanged.ShapeStyle)
                     {
-                        shapechanged_pm ^= ShapeChanged.ShapeStyle;
+                        shapechanged ^= ShapeChanged.ShapeStyle;
                     }
                 }
             }
         }
 
-        private static void SetCrossSectionChanged_pm(ref CrossSectionChanged csChanged_pm, PropertyChangedArgs e, CrossSectionData csData_pm)
+        private static void SetCrossSectionChanged(ref CrossSectionChanged csChanged, PropertyChangedArgs e, CrossSectionData csData)
         {
             if (e.Property == Properties.LineStyle)
             {
-                if ((csData_pm.LineStyle != (LineStyle)e.NewValue))
+                if ((csData.LineStyle != (LineStyle)e.NewValue))
                 {
-                    csChanged_pm |= CrossSectionChanged.LineStyle;
+                    csChanged |= CrossSectionChanged.LineStyle;
                 }
                 else
                 {
-                    if ((csChanged_pm & CrossSectionChanged.LineStyle) == CrossSectionChanged.LineStyle)
+                    if ((csChanged & CrossSectionChanged.LineStyle) == CrossSectionChanged.LineStyle)
                     {
-                        csChanged_pm ^= CrossSectionChanged.LineStyle;
+                        csChanged ^= CrossSectionChanged.LineStyle;
                     }
                 }
             }
             else if (e.Property == Properties.LineColor)
             {
-                if ((csData_pm.LineColor != (Color)e.NewValue))
+                if ((csData.LineColor != (Color)e.NewValue))
                 {
-                    csChanged_pm |= CrossSectionChanged.LineColor;
+                    csChanged |= CrossSectionChanged.LineColor;
                 }
                 else
                 {
-                    if ((csChanged_pm & CrossSectionChanged.LineColor) == CrossSectionChanged.LineColor)
+                    if ((csChanged & CrossSectionChanged.LineColor) == CrossSectionChanged.LineColor)
                     {
-                        csChanged_pm ^= CrossSectionChanged.LineColor;
+                        csChanged ^= CrossSectionChanged.LineColor;
                     }
                 }
             }
             else if (e.Property == Properties.LineWeight)
             {
-                if ((csData_pm.LineWeight != (float)e.NewValue))
+                if ((csData.LineWeight != (float)e.NewValue))
                 {
-                    csChanged_pm |= CrossSectionChanged.LineWeight;
+                    csChanged |= CrossSectionChanged.LineWeight;
                 }
                 else
                 {
-                    if ((csChanged_pm & CrossSectionChanged.LineWeight) == CrossSectionChanged.LineWeight)
+                    if ((csChanged & CrossSectionChanged.LineWeight) == CrossSectionChanged.LineWeight)
                     {
-                        csChanged_pm ^= CrossSectionChanged.LineWeight;
+                        csChanged ^= CrossSectionChanged.LineWeight;
                     }
                 }
             }
@@ -1039,30 +1039,30 @@ namespace DataReports
         /// Unlike the other comparers, this does not read an event value. Both rectangles are
         /// compared directly, so it can be called after any event that may have moved them.
         /// </summary>
-        private static void SetCheckLayoutChanged_pm(ref CheckChanged checkchanged_pm, CheckData checkdata_pm, RectangleF checkbound_pm, RectangleF stringbound_pm)
+        private static void SetCheckLayoutChanged(ref CheckChanged checkchanged, CheckData checkdata, RectangleF checkbound, RectangleF stringbound)
         {
             // RectangleF equality compares the location and size exactly as floats.
-            if (checkdata_pm.CheckBound != checkbound_pm)
+            if (checkdata.CheckBound != checkbound)
             {
-                checkchanged_pm |= CheckChanged.CheckBound;
+                checkchanged |= CheckChanged.CheckBound;
             }
             else
             {
-                if ((checkchanged_pm & CheckChanged.CheckBound) == CheckChanged.CheckBound)
+                if ((checkchanged & CheckChanged.CheckBound) == CheckChanged.CheckBound)
                 {
-                    checkchanged_pm ^= CheckChanged.CheckBound;
+                    checkchanged ^= CheckChanged.CheckBound;
                 }
             }
 
-            if (checkdata_pm.StringBound != stringbound_pm)
+            if (checkdata.StringBound != stringbound)
             {
-                checkchanged_pm |= CheckChanged.StringBound;
+                checkchanged |= CheckChanged.StringBound;
             }
             else
             {
-                if ((checkchanged_pm & CheckChanged.StringBound) == CheckChanged.StringBound)
+                if ((checkchanged & CheckChanged.StringBound) == CheckChanged.StringBound)
                 {
-                    checkchanged_pm ^= CheckChanged.StringBound;
+                    checkchanged ^= CheckChanged.StringBound;
                 }
             }
         }
@@ -1071,19 +1071,19 @@ namespace DataReports
         /// Only the Text property is tracked. Other check events change only the layout flags set
         /// by the caller.
         /// </summary>
-        private static void SetCheckTextChanged_pm(ref CheckChanged checkchanged_pm, PropertyChangedArgs e, CheckData checkdata_pm)
+        private static void SetCheckTextChanged(ref CheckChanged checkchanged, PropertyChangedArgs e, CheckData checkdata)
         {
             if (e.Property == Properties.Text)
             {
-                if ((checkdata_pm.Text != (string)e.NewValue))
+                if ((checkdata.Text != (string)e.NewValue))
                 {
-                    checkchanged_pm |= CheckChanged.Text;
+                    checkchanged |= CheckChanged.Text;
                 }
                 else
                 {
-                    if ((checkchanged_pm & CheckChanged.Text) == CheckChanged.Text)
+                    if ((checkchanged & CheckChanged.Text) == CheckChanged.Text)
                     {
-                        checkchanged_pm ^= CheckChanged.Text;
+                        checkchanged ^= CheckChanged.Text;
                     }
                 }
             }
@@ -1097,150 +1097,150 @@ namespace DataReports
         /// The barcode settings are split across several data objects. Each has its own flag set,
         /// and each is chosen by the change type in OnBarcodeFieldChanged.
         /// </summary>
-        private static void SetBarBaseChanged_pm(ref BarBaseChanged barBaseChanged_pm, PropertyChangedArgs e, BarBaseData barBaseData_pm)
+        private static void SetBarBaseChanged(ref BarBaseChanged barBaseChanged, PropertyChangedArgs e, BarBaseData barBaseData)
         {
             if (e.Property == Properties.AutoSize)
             {
-                if ((barBaseData_pm.AutoSize != (bool)e.NewValue))
+                if ((barBaseData.AutoSize != (bool)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.AutoSize;
+                    barBaseChanged |= BarBaseChanged.AutoSize;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.AutoSize) == BarBaseChanged.AutoSize)
+                    if ((barBaseChanged & BarBaseChanged.AutoSize) == BarBaseChanged.AutoSize)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.AutoSize;
+                        barBaseChanged ^= BarBaseChanged.AutoSize;
                     }
                 }
             }
             else if (e.Property == Properties.BarcodeType)
             {
-                if ((barBaseData_pm.BarcodeType != (DataReports.Barcodes.BarCodeType)e.NewValue))
+                if ((barBaseData.BarcodeType != (DataReports.Barcodes.BarCodeType)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.BarcodeType;
+                    barBaseChanged |= BarBaseChanged.BarcodeType;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.BarcodeType) == BarBaseChanged.BarcodeType)
+                    if ((barBaseChanged & BarBaseChanged.BarcodeType) == BarBaseChanged.BarcodeType)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.BarcodeType;
+                        barBaseChanged ^= BarBaseChanged.BarcodeType;
                     }
                 }
             }
             else if (e.Property == Properties.Orientation)
             {
-                if ((barBaseData_pm.Orientation != (DataReports.Barcodes.Orientation)e.NewValue))
+                if ((barBaseData.Orientation != (DataReports.Barcodes.Orientation)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.Orientation;
+                    barBaseChanged |= BarBaseChanged.Orientation;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.Orientation) == BarBaseChanged.Orientation)
+                    if ((barBaseChanged & BarBaseChanged.Orientation) == BarBaseChanged.Orientation)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.Orientation;
+                        barBaseChanged ^= BarBaseChanged.Orientation;
                     }
                 }
             }
             else if (e.Property == Properties.Unit)
             {
                 // Unit is a System.Drawing GraphicsUnit, so the comparison is an enum value match.
-                if ((barBaseData_pm.Unit != (GraphicsUnit)e.NewValue))
+                if ((barBaseData.Unit != (GraphicsUnit)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.Unit;
+                    barBaseChanged |= BarBaseChanged.Unit;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.Unit) == BarBaseChanged.Unit)
+                    if ((barBaseChanged & BarBaseChanged.Unit) == BarBaseChanged.Unit)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.Unit;
+                        barBaseChanged ^= BarBaseChanged.Unit;
                     }
                 }
             }
             else if (e.Property == Properties.DpiX)
             {
-                if ((barBaseData_pm.DpiX != (float)e.NewValue))
+                if ((barBaseData.DpiX != (float)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.DpiX;
+                    barBaseChanged |= BarBaseChanged.DpiX;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.DpiX) == BarBaseChanged.DpiX)
+                    if ((barBaseChanged & BarBaseChanged.DpiX) == BarBaseChanged.DpiX)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.DpiX;
+                        barBaseChanged ^= BarBaseChanged.DpiX;
                     }
                 }
             }
             else if (e.Property == Properties.DpiY)
             {
-                if ((barBaseData_pm.DpiY != (float)e.NewValue))
+                if ((barBaseData.DpiY != (float)e.NewValue))
                 {
-                    barBaseChanged_pm |= BarBaseChanged.DpiY;
+                    barBaseChanged |= BarBaseChanged.DpiY;
                 }
                 else
                 {
-                    if ((barBaseChanged_pm & BarBaseChanged.DpiY) == BarBaseChanged.DpiY)
+                    if ((barBaseChanged & BarBaseChanged.DpiY) == BarBaseChanged.DpiY)
                     {
-                        barBaseChanged_pm ^= BarBaseChanged.DpiY;
+                        barBaseChanged ^= BarBaseChanged.DpiY;
                     }
                 }
             }
         }
 
-        private static void SetBarCapChanged_pm(ref BarCapChanged barCapChanged_pm, PropertyChangedArgs e, BarCapData barCapData_pm)
+        private static void SetBarCapChanged(ref BarCapChanged barCapChanged, PropertyChangedArgs e, BarCapData barCapData)
         {
             if (e.Property == Properties.CaptionAlignment)
             {
-                if ((barCapData_pm.CaptionAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
+                if ((barCapData.CaptionAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
                 {
-                    barCapChanged_pm |= BarCapChanged.CaptionAlignment;
+                    barCapChanged |= BarCapChanged.CaptionAlignment;
                 }
                 else
                 {
-                    if ((barCapChanged_pm & BarCapChanged.CaptionAlignment) == BarCapChanged.CaptionAlignment)
+                    if ((barCapChanged & BarCapChanged.CaptionAlignment) == BarCapChanged.CaptionAlignment)
                     {
-                        barCapChanged_pm ^= BarCapChanged.CaptionAlignment;
+                        barCapChanged ^= BarCapChanged.CaptionAlignment;
                     }
                 }
             }
             else if (e.Property == Properties.CaptionFont)
             {
-                if ((barCapData_pm.CaptionFont != (Font)e.NewValue))
+                if ((barCapData.CaptionFont != (Font)e.NewValue))
                 {
-                    barCapChanged_pm |= BarCapChanged.CaptionFont;
+                    barCapChanged |= BarCapChanged.CaptionFont;
                 }
                 else
                 {
-                    if ((barCapChanged_pm & BarCapChanged.CaptionFont) == BarCapChanged.CaptionFont)
+                    if ((barCapChanged & BarCapChanged.CaptionFont) == BarCapChanged.CaptionFont)
                     {
-                        barCapChanged_pm ^= BarCapChanged.CaptionFont;
+                        barCapChanged ^= BarCapChanged.CaptionFont;
                     }
                 }
             }
             else if (e.Property == Properties.CaptionSpace)
             {
-                if ((barCapData_pm.CaptionSpace != (float)e.NewValue))
+                if ((barCapData.CaptionSpace != (float)e.NewValue))
                 {
-                    barCapChanged_pm |= BarCapChanged.CaptionSpace;
+                    barCapChanged |= BarCapChanged.CaptionSpace;
                 }
                 else
                 {
-                    if ((barCapChanged_pm & BarCapChanged.CaptionSpace) == BarCapChanged.CaptionSpace)
+                    if ((barCapChanged & BarCapChanged.CaptionSpace) == BarCapChanged.CaptionSpace)
                     {
-                        barCapChanged_pm ^= BarCapChanged.CaptionSpace;
+                        barCapChanged ^= BarCapChanged.CaptionSpace;
                     }
                 }
             }
             else if (e.Property == Properties.CaptionType)
             {
-                if ((barCapData_pm.CaptionType != (DataReports.Barcodes.CaptionType)e.NewValue))
+                if ((barCapData.CaptionType != (DataReports.Barcodes.CaptionType)e.NewValue))
                 {
-                    barCapChanged_pm |= BarCapChanged.CaptionType;
+                    barCapChanged |= BarCapChanged.CaptionType;
                 }
                 else
                 {
-                    if ((barCapChanged_pm & BarCapChanged.CaptionType) == BarCapChanged.CaptionType)
+                    if ((barCapChanged & BarCapChanged.CaptionType) == BarCapChanged.CaptionType)
                     {
-                        barCapChanged_pm ^= BarCapChanged.CaptionType;
+                        barCapChanged ^= BarCapChanged.CaptionType;
                     }
                 }
             }
@@ -1250,120 +1250,120 @@ namespace DataReports
         /// The property key decides which field is compared, and the cast must match that field's
         /// type.
         /// </summary>
-        private static void SetBarChanged_pm(ref BarChanged barChanged_pm, PropertyChangedArgs e, BarData barData_pm)
+        private static void SetBarChanged(ref BarChanged barChanged, PropertyChangedArgs e, BarData barData)
         {
             if (e.Property == Properties.CaptionAlignment)
             {
                 // obtaDexBarcode.BarHeight announces its change under the CaptionAlignment key with
                 // the Bar type (there is no BarHeight key); a CaptionAlignment change comes with the
                 // BarCap type and never reaches here, so the new value is always a float.
-                if ((barData_pm.BarHeight != (float)e.NewValue))
+                if ((barData.BarHeight != (float)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.BarHeight;
+                    barChanged |= BarChanged.BarHeight;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.BarHeight) == BarChanged.BarHeight)
+                    if ((barChanged & BarChanged.BarHeight) == BarChanged.BarHeight)
                     {
-                        barChanged_pm ^= BarChanged.BarHeight;
+                        barChanged ^= BarChanged.BarHeight;
                     }
                 }
             }
             else if (e.Property == Properties.Code11CheckSumType)
             {
-                if ((barData_pm.Code11CheckSumType != (DataReports.Barcodes.Code11CheckSum)e.NewValue))
+                if ((barData.Code11CheckSumType != (DataReports.Barcodes.Code11CheckSum)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.Code11CheckSumType;
+                    barChanged |= BarChanged.Code11CheckSumType;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.Code11CheckSumType) == BarChanged.Code11CheckSumType)
+                    if ((barChanged & BarChanged.Code11CheckSumType) == BarChanged.Code11CheckSumType)
                     {
-                        barChanged_pm ^= BarChanged.Code11CheckSumType;
+                        barChanged ^= BarChanged.Code11CheckSumType;
                     }
                 }
             }
             else if (e.Property == Properties.EnableCheckSum)
             {
-                if ((barData_pm.EnableCheckSum != (bool)e.NewValue))
+                if ((barData.EnableCheckSum != (bool)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.EnableCheckSum;
+                    barChanged |= BarChanged.EnableCheckSum;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.EnableCheckSum) == BarChanged.EnableCheckSum)
+                    if ((barChanged & BarChanged.EnableCheckSum) == BarChanged.EnableCheckSum)
                     {
-                        barChanged_pm ^= BarChanged.EnableCheckSum;
+                        barChanged ^= BarChanged.EnableCheckSum;
                     }
                 }
             }
             else if (e.Property == Properties.FNC1Substitute)
             {
-                if ((barData_pm.FNC1Substitute != (string)e.NewValue))
+                if ((barData.FNC1Substitute != (string)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.FNC1Substitute;
+                    barChanged |= BarChanged.FNC1Substitute;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.FNC1Substitute) == BarChanged.FNC1Substitute)
+                    if ((barChanged & BarChanged.FNC1Substitute) == BarChanged.FNC1Substitute)
                     {
-                        barChanged_pm ^= BarChanged.FNC1Substitute;
+                        barChanged ^= BarChanged.FNC1Substitute;
                     }
                 }
             }
             else if (e.Property == Properties.Module)
             {
-                if ((barData_pm.Module != (float)e.NewValue))
+                if ((barData.Module != (float)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.Module;
+                    barChanged |= BarChanged.Module;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.Module) == BarChanged.Module)
+                    if ((barChanged & BarChanged.Module) == BarChanged.Module)
                     {
-                        barChanged_pm ^= BarChanged.Module;
+                        barChanged ^= BarChanged.Module;
                     }
                 }
             }
             else if (e.Property == Properties.MSICheckSumType)
             {
-                if ((barData_pm.MSICheckSumType != (DataReports.Barcodes.MSICheckSum)e.NewValue))
+                if ((barData.MSICheckSumType != (DataReports.Barcodes.MSICheckSum)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.MSICheckSumType;
+                    barChanged |= BarChanged.MSICheckSumType;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.MSICheckSumType) == BarChanged.MSICheckSumType)
+                    if ((barChanged & BarChanged.MSICheckSumType) == BarChanged.MSICheckSumType)
                     {
-                        barChanged_pm ^= BarChanged.MSICheckSumType;
+                        barChanged ^= BarChanged.MSICheckSumType;
                     }
                 }
             }
             else if (e.Property == Properties.StartStopPair)
             {
-                if ((barData_pm.StartStopPair != (DataReports.Barcodes.CodaBarStartStopPair)e.NewValue))
+                if ((barData.StartStopPair != (DataReports.Barcodes.CodaBarStartStopPair)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.StartStopPair;
+                    barChanged |= BarChanged.StartStopPair;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.StartStopPair) == BarChanged.StartStopPair)
+                    if ((barChanged & BarChanged.StartStopPair) == BarChanged.StartStopPair)
                     {
-                        barChanged_pm ^= BarChanged.StartStopPair;
+                        barChanged ^= BarChanged.StartStopPair;
                     }
                 }
             }
             else if (e.Property == Properties.WideNarrowRatio)
             {
-                if ((barData_pm.WideNarrowRatio != (float)e.NewValue))
+                if ((barData.WideNarrowRatio != (float)e.NewValue))
                 {
-                    barChanged_pm |= BarChanged.WideNarrowRatio;
+                    barChanged |= BarChanged.WideNarrowRatio;
                 }
                 else
                 {
-                    if ((barChanged_pm & BarChanged.WideNarrowRatio) == BarChanged.WideNarrowRatio)
+                    if ((barChanged & BarChanged.WideNarrowRatio) == BarChanged.WideNarrowRatio)
                     {
-                        barChanged_pm ^= BarChanged.WideNarrowRatio;
+                        barChanged ^= BarChanged.WideNarrowRatio;
                     }
                 }
             }
@@ -1373,124 +1373,124 @@ namespace DataReports
         /// The code text flags are kept apart from the caption flags, although both groups have
         /// alignment and font properties.
         /// </summary>
-        private static void SetBarTextChanged_pm(ref BarTextChanged barTextChanged_pm, PropertyChangedArgs e, BarTextData barTextData_pm)
+        private static void SetBarTextChanged(ref BarTextChanged barTextChanged, PropertyChangedArgs e, BarTextData barTextData)
         {
             if (e.Property == Properties.CodeTextAlignment)
             {
-                if ((barTextData_pm.CodeTextAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
+                if ((barTextData.CodeTextAlignment != (DataReports.Barcodes.TextAlignment)e.NewValue))
                 {
-                    barTextChanged_pm |= BarTextChanged.CodeTextAlignment;
+                    barTextChanged |= BarTextChanged.CodeTextAlignment;
                 }
                 else
                 {
-                    if ((barTextChanged_pm & BarTextChanged.CodeTextAlignment) == BarTextChanged.CodeTextAlignment)
+                    if ((barTextChanged & BarTextChanged.CodeTextAlignment) == BarTextChanged.CodeTextAlignment)
                     {
-                        barTextChanged_pm ^= BarTextChanged.CodeTextAlignment;
+                        barTextChanged ^= BarTextChanged.CodeTextAlignment;
                     }
                 }
             }
             else if (e.Property == Properties.CodeTextAsSymbol)
             {
-                if ((barTextData_pm.CodeTextAsSymbol != (bool)e.NewValue))
+                if ((barTextData.CodeTextAsSymbol != (bool)e.NewValue))
                 {
-                    barTextChanged_pm |= BarTextChanged.CodeTextAsSymbol;
+                    barTextChanged |= BarTextChanged.CodeTextAsSymbol;
                 }
                 else
                 {
-                    if ((barTextChanged_pm & BarTextChanged.CodeTextAsSymbol) == BarTextChanged.CodeTextAsSymbol)
+                    if ((barTextChanged & BarTextChanged.CodeTextAsSymbol) == BarTextChanged.CodeTextAsSymbol)
                     {
-                        barTextChanged_pm ^= BarTextChanged.CodeTextAsSymbol;
+                        barTextChanged ^= BarTextChanged.CodeTextAsSymbol;
                     }
                 }
             }
             else if (e.Property == Properties.CodeTextFont)
             {
-                if ((barTextData_pm.CodeTextFont != (Font)e.NewValue))
+                if ((barTextData.CodeTextFont != (Font)e.NewValue))
                 {
-                    barTextChanged_pm |= BarTextChanged.CodeTextFont;
+                    barTextChanged |= BarTextChanged.CodeTextFont;
                 }
                 else
                 {
-                    if ((barTextChanged_pm & BarTextChanged.CodeTextFont) == BarTextChanged.CodeTextFont)
+                    if ((barTextChanged & BarTextChanged.CodeTextFont) == BarTextChanged.CodeTextFont)
                     {
-                        barTextChanged_pm ^= BarTextChanged.CodeTextFont;
+                        barTextChanged ^= BarTextChanged.CodeTextFont;
                     }
                 }
             }
             else if (e.Property == Properties.CodeTextSpace)
             {
-                if ((barTextData_pm.CodeTextSpace != (float)e.NewValue))
+                if ((barTextData.CodeTextSpace != (float)e.NewValue))
                 {
-                    barTextChanged_pm |= BarTextChanged.CodeTextSpace;
+                    barTextChanged |= BarTextChanged.CodeTextSpace;
                 }
                 else
                 {
-                    if ((barTextChanged_pm & BarTextChanged.CodeTextSpace) == BarTextChanged.CodeTextSpace)
+                    if ((barTextChanged & BarTextChanged.CodeTextSpace) == BarTextChanged.CodeTextSpace)
                     {
-                        barTextChanged_pm ^= BarTextChanged.CodeTextSpace;
+                        barTextChanged ^= BarTextChanged.CodeTextSpace;
                     }
                 }
             }
             else if (e.Property == Properties.CodeTextVisible)
             {
-                if ((barTextData_pm.CodeTextVisible != (bool)e.NewValue))
+                if ((barTextData.CodeTextVisible != (bool)e.NewValue))
                 {
-                    barTextChanged_pm |= BarTextChanged.CodeTextVisible;
+                    barTextChanged |= BarTextChanged.CodeTextVisible;
                 }
                 else
                 {
-                    if ((barTextChanged_pm & BarTextChanged.CodeTextVisible) == BarTextChanged.CodeTextVisible)
+                    if ((barTextChanged & BarTextChanged.CodeTextVisible) == BarTextChanged.CodeTextVisible)
                     {
-                        barTextChanged_pm ^= BarTextChanged.CodeTextVisible;
+                        barTextChanged ^= BarTextChanged.CodeTextVisible;
                     }
                 }
             }
         }
 
-        private static void SetBarUPCChanged_pm(ref BarUPCChanged barUPCChanged_pm, PropertyChangedArgs e, BarUPCData barUPCData_pm)
+        private static void SetBarUPCChanged(ref BarUPCChanged barUPCChanged, PropertyChangedArgs e, BarUPCData barUPCData)
         {
             // obtaDexBarcode.UPCSupplement announces its change under the CodeTextAlignment key
             // with the BarUPC type (there is no UPCSupplement key); a CodeTextAlignment change comes
             // with the BarText type and never reaches here.
             if (e.Property == Properties.CodeTextAlignment)
             {
-                if ((barUPCData_pm.UPC != (DataReports.Barcodes.UPCSupplement)e.NewValue))
+                if ((barUPCData.UPC != (DataReports.Barcodes.UPCSupplement)e.NewValue))
                 {
-                    barUPCChanged_pm |= BarUPCChanged.UPC;
+                    barUPCChanged |= BarUPCChanged.UPC;
                 }
                 else
                 {
-                    if ((barUPCChanged_pm & BarUPCChanged.UPC) == BarUPCChanged.UPC)
+                    if ((barUPCChanged & BarUPCChanged.UPC) == BarUPCChanged.UPC)
                     {
-                        barUPCChanged_pm ^= BarUPCChanged.UPC;
+                        barUPCChanged ^= BarUPCChanged.UPC;
                     }
                 }
             }
             else if (e.Property == Properties.UPCText)
             {
-                if ((barUPCData_pm.UPCText != (string)e.NewValue))
+                if ((barUPCData.UPCText != (string)e.NewValue))
                 {
-                    barUPCChanged_pm |= BarUPCChanged.UPCText;
+                    barUPCChanged |= BarUPCChanged.UPCText;
                 }
                 else
                 {
-                    if ((barUPCChanged_pm & BarUPCChanged.UPCText) == BarUPCChanged.UPCText)
+                    if ((barUPCChanged & BarUPCChanged.UPCText) == BarUPCChanged.UPCText)
                     {
-                        barUPCChanged_pm ^= BarUPCChanged.UPCText;
+                        barUPCChanged ^= BarUPCChanged.UPCText;
                     }
                 }
             }
             else if (e.Property == Properties.UPCLeftPad)
             {
-                if ((barUPCData_pm.UPCLeftPad != (float)e.NewValue))
+                if ((barUPCData.UPCLeftPad != (float)e.NewValue))
                 {
-                    barUPCChanged_pm |= BarUPCChanged.UPCLeftPad;
+                    barUPCChanged |= BarUPCChanged.UPCLeftPad;
                 }
                 else
                 {
-                    if ((barUPCChanged_pm & BarUPCChanged.UPCLeftPad) == BarUPCChanged.UPCLeftPad)
+                    if ((barUPCChanged & BarUPCChanged.UPCLeftPad) == BarUPCChanged.UPCLeftPad)
                     {
-                        barUPCChanged_pm ^= BarUPCChanged.UPCLeftPad;
+                        barUPCChanged ^= BarUPCChanged.UPCLeftPad;
                     }
                 }
             }
@@ -1500,61 +1500,61 @@ namespace DataReports
         /// The barcode margins use the same Top and Left keys as bounds. They are only routed here
         /// when the change type is Margin, which keeps them apart from field bounds.
         /// </summary>
-        private static void SetMarginChanged_pm(ref MarginChanged marginChanged_pm, PropertyChangedArgs e, MarginData marginData_pm)
+        private static void SetMarginChanged(ref MarginChanged marginChanged, PropertyChangedArgs e, MarginData marginData)
         {
             if (e.Property == Properties.Top)
             {
-                if ((marginData_pm.Top != (float)e.NewValue))
+                if ((marginData.Top != (float)e.NewValue))
                 {
-                    marginChanged_pm |= MarginChanged.Top;
+                    marginChanged |= MarginChanged.Top;
                 }
                 else
                 {
-                    if ((marginChanged_pm & MarginChanged.Top) == MarginChanged.Top)
+                    if ((marginChanged & MarginChanged.Top) == MarginChanged.Top)
                     {
-                        marginChanged_pm ^= MarginChanged.Top;
+                        marginChanged ^= MarginChanged.Top;
                     }
                 }
             }
             else if (e.Property == Properties.Bottom)
             {
-                if ((marginData_pm.Bottom != (float)e.NewValue))
+                if ((marginData.Bottom != (float)e.NewValue))
                 {
-                    marginChanged_pm |= MarginChanged.Bottom;
+                    marginChanged |= MarginChanged.Bottom;
                 }
                 else
                 {
-                    if ((marginChanged_pm & MarginChanged.Bottom) == MarginChanged.Bottom)
+                    if ((marginChanged & MarginChanged.Bottom) == MarginChanged.Bottom)
                     {
-                        marginChanged_pm ^= MarginChanged.Bottom;
+                        marginChanged ^= MarginChanged.Bottom;
                     }
                 }
             }
             else if (e.Property == Properties.Right)
             {
-                if ((marginData_pm.Right != (float)e.NewValue))
+                if ((marginData.Right != (float)e.NewValue))
                 {
-                    marginChanged_pm |= MarginChanged.Right;
+                    marginChanged |= MarginChanged.Right;
                 }
                 else
                 {
-                    if ((marginChanged_pm & MarginChanged.Right) == MarginChanged.Right)
+                    if ((marginChanged & MarginChanged.Right) == MarginChanged.Right)
                     {
-                        marginChanged_pm ^= MarginChanged.Right;
+                        marginChanged ^= MarginChanged.Right;
                     }
                 }
             }
             else if (e.Property == Properties.Left)
             {
-                if ((marginData_pm.Left != (float)e.NewValue))
+                if ((marginData.Left != (float)e.NewValue))
                 {
-                    marginChanged_pm |= MarginChanged.Left;
+                    marginChanged |= MarginChanged.Left;
                 }
                 else
                 {
-                    if ((marginChanged_pm & MarginChanged.Left) == MarginChanged.Left)
+                    if ((marginChanged & MarginChanged.Left) == MarginChanged.Left)
                     {
-                        marginChanged_pm ^= MarginChanged.Left;
+                        marginChanged ^= MarginChanged.Left;
                     }
                 }
             }

@@ -60,7 +60,7 @@ namespace DataReports
                     object value = _field.Value;
                     if (value is byte[])
                     {
-                        return obtaDexGraphics_zm.ImageFromBytes_zm((byte[])value);
+                        return obtaDexGraphics.ImageFromBytes_zm((byte[])value);
                     }
                     return value as Image;
                 }
@@ -152,7 +152,7 @@ namespace DataReports
 
             if (image != null)
             {
-                obtaDexGraphics_zm.DrawImageBox(g, bound, ref image, pictureAlignment, sizeMode);
+                obtaDexGraphics.DrawImageBox(g, bound, ref image, pictureAlignment, sizeMode);
             }
 
             if (_Border != null)

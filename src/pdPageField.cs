@@ -29,9 +29,9 @@ namespace DataReports
 
         internal BarcodeField template = null;
 
-        internal BarcodeInfo(ref obtaDexBarcode barCode_pm)
+        internal BarcodeInfo(ref obtaDexBarcode barCode)
         {
-            this.Barcode = barCode_pm;
+            this.Barcode = barCode;
         }
     }
 
@@ -47,10 +47,10 @@ namespace DataReports
 
         internal ChartField template = null;
 
-        internal ChartInfo(ref obtaDexChart chart_pm)
+        internal ChartInfo(ref obtaDexChart chart)
         {
             IsUpdated = false;
-            Chart = chart_pm;
+            Chart = chart;
         }
     }
 
@@ -88,9 +88,9 @@ namespace DataReports
         /// </summary>
         internal ChartField(ref obtaDexControl c) : base(ref c)
         {
-            obtaDexChart chart_pm = (obtaDexChart)c;
-            ChartImage = chart_pm.ChartImage;
-            Info = new ChartInfo(ref chart_pm);
+            obtaDexChart chart = (obtaDexChart)c;
+            ChartImage = chart.ChartImage;
+            Info = new ChartInfo(ref chart);
             Info.template = this;
         }
 
@@ -147,21 +147,21 @@ namespace DataReports
         /// Bounds are copied so moving the clone leaves the source in place; Info, image and split
         /// data stay shared.
         /// </summary>
-        internal static ChartField Clone(ref ChartField chartField_pm)
+        internal static ChartField Clone(ref ChartField chartField)
         {
             ChartField cField = new ChartField();
 
-            cField.colIdx = chartField_pm.colIdx;
-            cField.control = chartField_pm.control;
-            cField.bounddata = BoundData.Clone(ref chartField_pm.bounddata);
-            cField.visible = chartField_pm.visible;
-            cField.border = chartField_pm.border;
+            cField.colIdx = chartField.colIdx;
+            cField.control = chartField.control;
+            cField.bounddata = BoundData.Clone(ref chartField.bounddata);
+            cField.visible = chartField.visible;
+            cField.border = chartField.border;
 
             cField.IsClone = true;
 
-            cField.Info = chartField_pm.Info;
-            cField.ChartImage = chartField_pm.ChartImage;
-            cField.SplitInfo = chartField_pm.SplitInfo;
+            cField.Info = chartField.Info;
+            cField.ChartImage = chartField.ChartImage;
+            cField.SplitInfo = chartField.SplitInfo;
 
             return cField;
         }
@@ -170,22 +170,22 @@ namespace DataReports
         /// The clip keeps a larger image inside the field bounds, and the old clip is put back
         /// before the border is drawn.
         /// </summary>
-        internal static void Render(Graphics g, ChartField chartField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, ChartField chartField, RectangleF bound)
         {
-            if (chartField_pm.ChartImage != null)
+            if (chartField.ChartImage != null)
             {
                 using (Region clip = g.Clip)
-                using (Region boundClip = new Region(bound_pm))
+                using (Region boundClip = new Region(bound))
                 {
                     g.Clip = boundClip;
-                    g.DrawImage(chartField_pm.ChartImage, bound_pm.X, bound_pm.Y);
+                    g.DrawImage(chartField.ChartImage, bound.X, bound.Y);
                     g.Clip = clip;
                 }
             }
 
-            if (chartField_pm.border != null)
+            if (chartField.border != null)
             {
-                chartField_pm.border.Render(g, bound_pm);
+                chartField.border.Render(g, bound);
             }
         }
     }
@@ -205,10 +205,10 @@ namespace DataReports
         /// </summary>
         internal CrossSectionField(ref obtaDexControl c) : base(ref c)
         {
-            CrossSectionControl crossSectionControl_pm = c as CrossSectionControl;
-            crossSectionData = new CrossSectionData(ref crossSectionControl_pm);
+            CrossSectionControl crossSectionControl = c as CrossSectionControl;
+            crossSectionData = new CrossSectionData(ref crossSectionControl);
 
-            Info = new CrossSectionInfo(ref crossSectionControl_pm);
+            Info = new CrossSectionInfo(ref crossSectionControl);
             Info.template = this;
         }
 
@@ -247,37 +247,37 @@ namespace DataReports
         /// <summary>
         /// Unlike the chart clone, visibility and border are read again from the control.
         /// </summary>
-        internal static CrossSectionField Clone(ref CrossSectionField csbField_pm)
+        internal static CrossSectionField Clone(ref CrossSectionField csbField)
         {
             CrossSectionField cField = new CrossSectionField();
 
-            cField.control = csbField_pm.control;
-            cField.bounddata = BoundData.Clone(ref csbField_pm.bounddata);
-            cField.crossSectionData = csbField_pm.crossSectionData;
+            cField.control = csbField.control;
+            cField.bounddata = BoundData.Clone(ref csbField.bounddata);
+            cField.crossSectionData = csbField.crossSectionData;
 
-            cField.visible = csbField_pm.control.Visible;
-            cField.border = csbField_pm.control.Border;
+            cField.visible = csbField.control.Visible;
+            cField.border = csbField.control.Border;
 
-            cField.Info = csbField_pm.Info;
+            cField.Info = csbField.Info;
 
-            cField.SplitInfo = csbField_pm.SplitInfo;
+            cField.SplitInfo = csbField.SplitInfo;
 
             cField.IsClone = true;
 
             return cField;
         }
 
-        internal static void Render(Graphics g, CrossSectionField crossSectionField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, CrossSectionField crossSectionField, RectangleF bound)
         {
-            CrossSectionData data = crossSectionField_pm.crossSectionData;
-            obtaDexGraphics_zm.RenderCrossSectionControl_zm(ref g,
-                crossSectionField_pm.Type,
-                bound_pm,
+            CrossSectionData data = crossSectionField.crossSectionData;
+            obtaDexGraphics.RenderCrossSectionControl(ref g,
+                crossSectionField.Type,
+                bound,
                 data.BackColor,
                 data.LineColor,
                 data.LineStyle,
                 data.LineWeight,
-                crossSectionField_pm.Info.Vertex
+                crossSectionField.Info.Vertex
                 );
         }
 
@@ -288,9 +288,9 @@ namespace DataReports
     /// </summary>
     internal class TextLine : TextLineBase
     {
-        private int _startIndex_pm;
-        private int _length_pm;
-        private string _data_pm;
+        private int _startIndex;
+        private int _length;
+        private string _data;
 
         internal TextLine() : base(0)
         {
@@ -299,33 +299,33 @@ namespace DataReports
         /// <summary>
         /// The string is kept by reference; StartIndex and Length point into it.
         /// </summary>
-        internal TextLine(ref string data_pm,
-            int startIndex_pm, int length_pm, float height_pm) : base(height_pm)
+        internal TextLine(ref string data,
+            int startIndex, int length, float height) : base(height)
         {
-            _data_pm = data_pm;
-            _startIndex_pm = startIndex_pm;
-            _length_pm = length_pm;
+            _data = data;
+            _startIndex = startIndex;
+            _length = length;
         }
 
         internal override int StartIndex
         {
             get
             {
-                return _startIndex_pm;
+                return _startIndex;
             }
         }
         internal override int Length
         {
             get
             {
-                return _length_pm;
+                return _length;
             }
         }
         internal override string Data
         {
             get
             {
-                return _data_pm;
+                return _data;
             }
         }
 
@@ -337,7 +337,7 @@ namespace DataReports
 
     internal abstract class TextLineBase
     {
-        private float _height_pm;
+        private float _height;
 
         internal abstract int StartIndex
         {
@@ -356,15 +356,15 @@ namespace DataReports
             get;
         }
 
-        internal TextLineBase(float height_pm)
+        internal TextLineBase(float height)
         {
-            _height_pm = height_pm;
+            _height = height;
         }
         internal float Height
         {
             get
             {
-                return _height_pm;
+                return _height;
             }
         }
 
@@ -419,10 +419,10 @@ namespace DataReports
         /// <summary>
         /// Copies the height when called, so later changes to the row do not show here.
         /// </summary>
-        internal void UpdateParent(ref PageRow pagerow_pm)
+        internal void UpdateParent(ref PageRow pagerow)
         {
-            Parent = pagerow_pm;
-            this.Height = pagerow_pm.Height;
+            Parent = pagerow;
+            this.Height = pagerow.Height;
         }
 
     }
@@ -446,11 +446,11 @@ namespace DataReports
         /// <summary>
         /// Copies Y and height when called, so later moves of the field do not show here.
         /// </summary>
-        internal void UpdateParent(ref PageField pageField_pm)
+        internal void UpdateParent(ref PageField pageField)
         {
-            this.Parent = pageField_pm;
-            this.Y = pageField_pm.Y;
-            this.Height = pageField_pm.Height;
+            this.Parent = pageField;
+            this.Y = pageField.Y;
+            this.Height = pageField.Height;
         }
 
     }
@@ -462,9 +462,9 @@ namespace DataReports
 
         internal LabelField template = null;
 
-        internal LabelInfo(ref obtaDexLabel label_pm)
+        internal LabelInfo(ref obtaDexLabel label)
         {
-            this.Label = label_pm;
+            this.Label = label;
         }
     }
 
@@ -474,9 +474,9 @@ namespace DataReports
 
         internal LineField template = null;
 
-        internal LineInfo(ref obtaDexLine line_pm)
+        internal LineInfo(ref obtaDexLine line)
         {
-            this.Line = line_pm;
+            this.Line = line;
         }
     }
 
@@ -487,9 +487,9 @@ namespace DataReports
 
         internal PictureField template = null;
 
-        internal PictureInfo(ref obtaDexPicture Pic_pm)
+        internal PictureInfo(ref obtaDexPicture Pic)
         {
-            this.Picture = Pic_pm;
+            this.Picture = Pic;
         }
     }
 
@@ -501,29 +501,29 @@ namespace DataReports
 
         internal RichTextField template = null;
 
-        internal RichTextInfo(ref obtaDexRichText richtext_pm)
+        internal RichTextInfo(ref obtaDexRichText richtext)
         {
-            this.RichText = richtext_pm;
+            this.RichText = richtext;
         }
 
-        internal RichTextInfo(ref obtaDexRichText richtext_pm, ref FieldsCollection fields_pm)
+        internal RichTextInfo(ref obtaDexRichText richtext, ref FieldsCollection fields)
         {
-            this.RichText = richtext_pm;
-            SetFields_pm(ref fields_pm);
+            this.RichText = richtext;
+            SetFields(ref fields);
         }
 
         /// <summary>
         /// Keeps the fields whose "[!name]" tag appears in the bound RTF. Fields stays null when
         /// none match, never an empty array.
         /// </summary>
-        private void SetFields_pm(ref FieldsCollection fields_pm)
+        private void SetFields(ref FieldsCollection fields)
         {
             ArrayList al = new ArrayList();
 
             if (this.RichText.DataBound
                 && !Helper.IsNullString(this.RichText.RTF))
             {
-                foreach (obtaDexField field in fields_pm)
+                foreach (obtaDexField field in fields)
                 {
                     string name_l = string.Format("[!{0}]", field.Name);
 
@@ -546,26 +546,26 @@ namespace DataReports
         /// <summary>
         /// Resize element height if Canshrink = true, CanGrow = true
         /// </summary>
-        internal static float sizeField(ref RichTextField richField_pm, ref BoundData obound_pm)
+        internal static float sizeField(ref RichTextField richField, ref BoundData obound)
         {
             // With empty RTF the height is not touched and only the current bottom is returned.
-            if (!Helper.IsNullString(richField_pm.RTF))
+            if (!Helper.IsNullString(richField.RTF))
             {
-                BoundData bound = richField_pm.bounddata;
+                BoundData bound = richField.bounddata;
 
-                RichTextInfo info = richField_pm.Info;
+                RichTextInfo info = richField.Info;
                 obtaDexRichText richText = info.RichText;
 
                 if (richText.CanGrow || richText.CanShrink)
                 {
-                    Graphics g = obtaDexGraphics_zm.GetGraphics_zm();
+                    Graphics g = obtaDexGraphics.GetGraphics();
 
                     System.Windows.Forms.RichTextBox rtbxTemp
                         = RichTextField.GetRichTextBox();
 
-                    rtbxTemp.Rtf = richField_pm.RTF;
+                    rtbxTemp.Rtf = richField.RTF;
 
-                    float height = (float)obtaDexGraphics_zm.MeasureRTF_zm(null,
+                    float height = (float)obtaDexGraphics.MeasureRTF(null,
                         rtbxTemp.Handle,
                         rtbxTemp.TextLength, bound.Width, bound.Height);
                     rtbxTemp.Dispose();
@@ -574,18 +574,18 @@ namespace DataReports
                     // with CanShrink, and a larger or equal height only with CanGrow.
                     if (height > 0)
                     {
-                        if (height < richField_pm.bounddata.Height)
+                        if (height < richField.bounddata.Height)
                         {
                             if (richText.CanShrink)
                             {
-                                BoundData.SetHeight(ref richField_pm.bounddata, height);
+                                BoundData.SetHeight(ref richField.bounddata, height);
                             }
                         }
                         else
                         {
                             if (richText.CanGrow)
                             {
-                                BoundData.SetHeight(ref richField_pm.bounddata, height);
+                                BoundData.SetHeight(ref richField.bounddata, height);
                             }
                         }
 
@@ -594,7 +594,7 @@ namespace DataReports
             }
 
             // Returns the bottom edge Y + Height: a field at 10 with height 20 gives 30.
-            return (richField_pm.bounddata.Y + richField_pm.bounddata.Height);
+            return (richField.bounddata.Y + richField.bounddata.Height);
         }
     }
 

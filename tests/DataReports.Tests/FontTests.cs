@@ -42,7 +42,7 @@ public class FontTests
     /// </summary>
     static float SpaceWidth(Font font)
     {
-        Graphics g = obtaDexGraphics_zm.GetGraphics_zm();
+        Graphics g = obtaDexGraphics.GetGraphics();
         GraphicsUnit unit = g.PageUnit;
         g.PageUnit = GraphicsUnit.Point;
         ProcessText_zm.sf.SetMeasurableCharacterRanges(new[] { new CharacterRange(0, 1) });
