@@ -18,13 +18,13 @@ namespace DataReports
         /// The one option value supported: shape letters into presentation forms, text in logical
         /// order, a lam-alef pair becoming one ligature character so the text may get shorter.
         /// </summary>
-        private const int LettersShape_pm = 8;
+        private const int LettersShape = 8;
 
         /// <summary>
         /// Joining class of U+0620..U+06FF, one letter per code point: D dual-joining, R right-joining,
         /// C join-causing, T transparent, U non-joining.
         /// </summary>
-        private const string JoiningClasses_pm =
+        private const string JoiningClasses =
             "DURRRRDRDRDDDDDR" + // 0620
             "RRRDDDDDDDDDDDDD" + // 0630
             "CDDDDDDDRDDTTTTT" + // 0640
@@ -43,7 +43,7 @@ namespace DataReports
         /// <summary>
         /// Letter, then its isolated, final, initial and medial forms (0 where Unicode has none).
         /// </summary>
-        private static readonly ushort[,] FormRows_pm = {
+        private static readonly ushort[,] FormRows = {
             {0x0621, 0xFE80, 0, 0, 0}, {0x0622, 0xFE81, 0xFE82, 0, 0},
             {0x0623, 0xFE83, 0xFE84, 0, 0}, {0x0624, 0xFE85, 0xFE86, 0, 0},
             {0x0625, 0xFE87, 0xFE88, 0, 0}, {0x0626, 0xFE89, 0xFE8A, 0xFE8B, 0xFE8C},
@@ -88,30 +88,30 @@ namespace DataReports
         /// Forms of U+0620..U+06FF by form index (0 isolated, 1 final, 2 initial, 3 medial); '\0' for
         /// characters without presentation forms.
         /// </summary>
-        private static readonly char[,] Forms_pm = new char[JoiningClasses_pm.Length, 4];
+        private static readonly char[,] Forms = new char[JoiningClasses.Length, 4];
 
-        private int _options_pm;
-        private bool _error_pm;
+        private int _options;
+        private bool _error;
         #endregion
 
         #region Constructors
         static ArabicShaping()
         {
-            for (int row_lm = 0; row_lm < FormRows_pm.GetLength(0); row_lm++)
+            for (int row = 0; row < FormRows.GetLength(0); row++)
             {
-                for (int form_lm = 0; form_lm < 4; form_lm++)
+                for (int form = 0; form < 4; form++)
                 {
-                    Forms_pm[FormRows_pm[row_lm, 0] - 0x0620, form_lm] = (char)FormRows_pm[row_lm, form_lm + 1];
+                    Forms[FormRows[row, 0] - 0x0620, form] = (char)FormRows[row, form + 1];
                 }
             }
         }
 
         /// <summary>
-        /// options_pm: 8 shapes letters (see LettersShape_pm); shape() reports other values as an error.
+        /// options: 8 shapes letters (see LettersShape); shape() reports other values as an error.
         /// </summary>
-        internal ArabicShaping(int options_pm)
+        internal ArabicShaping(int options)
         {
-            _options_pm = options_pm;
+            _options = options;
         }
         #endregion
 
@@ -121,91 +121,91 @@ namespace DataReports
         /// </summary>
         internal bool Error
         {
-            get { return _error_pm; }
+            get { return _error; }
         }
         #endregion
 
         #region Public Methods
         /// <summary>
-        /// Returns text_pm with each Arabic letter in the form its neighbours call for: a dual- or
+        /// Returns text with each Arabic letter in the form its neighbours call for: a dual- or
         /// right-joining letter joins the one before it when that one is dual-joining or join-causing,
         /// and a dual-joining letter joins the one after it when that one is dual-, right-joining or
         /// join-causing; transparent marks are skipped when looking for neighbours. A lam followed by an alef with
         /// madda, hamza above, hamza below or a plain alef becomes one lam-alef ligature.
         /// </summary>
-        internal string shape(string text_pm)
+        internal string shape(string text)
         {
-            _error_pm = _options_pm != LettersShape_pm;
-            if (_error_pm)
+            _error = _options != LettersShape;
+            if (_error)
             {
-                return text_pm;
+                return text;
             }
 
-            StringBuilder result_lm = new StringBuilder(text_pm.Length);
-            int ligatedAlef_lm = -1;
-            for (int i_lm = 0; i_lm < text_pm.Length; i_lm++)
+            StringBuilder result = new StringBuilder(text.Length);
+            int ligatedAlef = -1;
+            for (int i = 0; i < text.Length; i++)
             {
-                if (i_lm == ligatedAlef_lm)
+                if (i == ligatedAlef)
                 {
                     continue;
                 }
-                char ch_lm = text_pm[i_lm];
-                char class_lm = JoiningClass_pm(ch_lm);
-                int prev_lm = Neighbour_pm(text_pm, i_lm, -1);
-                int next_lm = Neighbour_pm(text_pm, i_lm, 1);
-                bool joinsPrev_lm = (class_lm == 'D' || class_lm == 'R') && prev_lm >= 0
-                    && "DC".IndexOf(JoiningClass_pm(text_pm[prev_lm])) >= 0;
-                bool joinsNext_lm = class_lm == 'D' && next_lm >= 0
-                    && "DRC".IndexOf(JoiningClass_pm(text_pm[next_lm])) >= 0;
+                char ch = text[i];
+                char class_lm = JoiningClass(ch);
+                int prev = Neighbour(text, i, -1);
+                int next = Neighbour(text, i, 1);
+                bool joinsPrev = (class_lm == 'D' || class_lm == 'R') && prev >= 0
+                    && "DC".IndexOf(JoiningClass(text[prev])) >= 0;
+                bool joinsNext = class_lm == 'D' && next >= 0
+                    && "DRC".IndexOf(JoiningClass(text[next])) >= 0;
 
-                int lamAlef_lm = ch_lm == '\u0644' && next_lm >= 0 ? LamAlef_pm(text_pm[next_lm]) : 0;
-                if (lamAlef_lm != 0)
+                int lamAlef = ch == '\u0644' && next >= 0 ? LamAlef(text[next]) : 0;
+                if (lamAlef != 0)
                 {
-                    result_lm.Append((char)(joinsPrev_lm ? lamAlef_lm + 1 : lamAlef_lm));
-                    ligatedAlef_lm = next_lm;
+                    result.Append((char)(joinsPrev ? lamAlef + 1 : lamAlef));
+                    ligatedAlef = next;
                     continue;
                 }
 
-                int index_lm = ch_lm - 0x0620;
-                if (index_lm < 0 || index_lm >= JoiningClasses_pm.Length || Forms_pm[index_lm, 0] == '\0')
+                int index = ch - 0x0620;
+                if (index < 0 || index >= JoiningClasses.Length || Forms[index, 0] == '\0')
                 {
-                    result_lm.Append(ch_lm);
+                    result.Append(ch);
                     continue;
                 }
-                int form_lm = joinsPrev_lm ? (joinsNext_lm ? 3 : 1) : (joinsNext_lm ? 2 : 0);
+                int form = joinsPrev ? (joinsNext ? 3 : 1) : (joinsNext ? 2 : 0);
                 // A form Unicode does not encode (the final of U+0677) falls back to the isolated one.
-                char shaped_lm = Forms_pm[index_lm, form_lm];
-                result_lm.Append(shaped_lm != '\0' ? shaped_lm : Forms_pm[index_lm, 0]);
+                char shaped = Forms[index, form];
+                result.Append(shaped != '\0' ? shaped : Forms[index, 0]);
             }
-            return result_lm.ToString();
+            return result.ToString();
         }
         #endregion
 
         #region Private Methods
-        private static char JoiningClass_pm(char ch_pm)
+        private static char JoiningClass(char ch)
         {
-            if (ch_pm >= '\u0620' && ch_pm <= '\u06FF')
+            if (ch >= '\u0620' && ch <= '\u06FF')
             {
-                return JoiningClasses_pm[ch_pm - 0x0620];
+                return JoiningClasses[ch - 0x0620];
             }
-            if (ch_pm == '\u200D') // zero width joiner
+            if (ch == '\u200D') // zero width joiner
             {
                 return 'C';
             }
-            UnicodeCategory category_lm = char.GetUnicodeCategory(ch_pm);
-            return category_lm == UnicodeCategory.NonSpacingMark || category_lm == UnicodeCategory.EnclosingMark ? 'T' : 'U';
+            UnicodeCategory category = char.GetUnicodeCategory(ch);
+            return category == UnicodeCategory.NonSpacingMark || category == UnicodeCategory.EnclosingMark ? 'T' : 'U';
         }
 
         /// <summary>
-        /// Index of the nearest non-transparent character before (step_pm -1) or after (+1) index_pm, or -1.
+        /// Index of the nearest non-transparent character before (step -1) or after (+1) index, or -1.
         /// </summary>
-        private static int Neighbour_pm(string text_pm, int index_pm, int step_pm)
+        private static int Neighbour(string text, int index, int step)
         {
-            for (int i_lm = index_pm + step_pm; i_lm >= 0 && i_lm < text_pm.Length; i_lm += step_pm)
+            for (int i = index + step; i >= 0 && i < text.Length; i += step)
             {
-                if (JoiningClass_pm(text_pm[i_lm]) != 'T')
+                if (JoiningClass(text[i]) != 'T')
                 {
-                    return i_lm;
+                    return i;
                 }
             }
             return -1;
@@ -214,9 +214,9 @@ namespace DataReports
         /// <summary>
         /// Isolated lam-alef ligature for an alef that follows lam (its final form is the next code), or 0.
         /// </summary>
-        private static int LamAlef_pm(char alef_pm)
+        private static int LamAlef(char alef)
         {
-            switch (alef_pm)
+            switch (alef)
             {
                 case '\u0622': return 0xFEF5;
                 case '\u0623': return 0xFEF7;

@@ -6,47 +6,47 @@ namespace DataReports
     
     internal class CMap: Table
     {
-        internal CMap(TTFFile ttffile_pm): base(ttffile_pm)
+        internal CMap(TTFFile ttffile): base(ttffile)
         {
-            _map_pm= new ushort[65536];
+            _map= new ushort[65536];
         }
 
         internal Int32 Count
         {
-            get {return _map_pm.Length;}
+            get {return _map.Length;}
         }
 
         internal Encoding Encoding
         {
-            get {return _encoding_pm;}
-            set {_encoding_pm= value;}
+            get {return _encoding;}
+            set {_encoding= value;}
         }
 
         internal UInt16 Format
         {
-            get {return _format_pm;}
+            get {return _format;}
         }
 
-        internal UInt16 this[UInt16 code_pm]		// Retrieves the value of the specified Key
+        internal UInt16 this[UInt16 code]		// Retrieves the value of the specified Key
         {
             get 
             {
-                UInt16 actualCode_pm= 0;
-                if (_format_pm == 4) 
+                UInt16 actualCode= 0;
+                if (_format == 4) 
                 {
                     // As defined in the OpenType specification, the Unicode
                     // cmap is based on the Windows 3.1 format 4 cmap
-                    actualCode_pm= (_platSpecId_pm == 0)?(UInt16)(code_pm + 0xF000):code_pm;	// index = platSpecId == 0 ? code + 0xF000 : code;
+                    actualCode= (_platSpecId == 0)?(UInt16)(code + 0xF000):code;	// index = platSpecId == 0 ? code + 0xF000 : code;
                 } 
-                else if (_format_pm == 2 && _encoding_pm != null) 
+                else if (_format == 2 && _encoding != null) 
                 {
                     // Format 2 maps multi-byte character codes; re-encode the
                     // unicode character into the font's code page to look up its glyph
-                    byte[] tmpBA_pm= Encoding.Convert(Encoding.Unicode, _encoding_pm, Encoding.Unicode.GetBytes(new char[]{(char)code_pm}));
-                    actualCode_pm= (tmpBA_pm.Length > 1)?(UInt16)((tmpBA_pm[0] << 8) + tmpBA_pm[1]):tmpBA_pm[0];
+                    byte[] tmpBA= Encoding.Convert(Encoding.Unicode, _encoding, Encoding.Unicode.GetBytes(new char[]{(char)code}));
+                    actualCode= (tmpBA.Length > 1)?(UInt16)((tmpBA[0] << 8) + tmpBA[1]):tmpBA[0];
                 }
 				
-                return _map_pm[actualCode_pm];
+                return _map[actualCode];
             }
         }
 
@@ -54,12 +54,12 @@ namespace DataReports
         {
             get 
             {
-                int contentLength= (14 + 2 * _segCountX2_pm) + 2 + (6 * _segCountX2_pm);
-                for (int i= 0; i < _segCountX2_pm; i++) 
+                int contentLength= (14 + 2 * _segCountX2) + 2 + (6 * _segCountX2);
+                for (int i= 0; i < _segCountX2; i++) 
                 {
-                    if (_idRangeOffset_pm[i] != 0) 						// character codes offset
+                    if (_idRangeOffset[i] != 0) 						// character codes offset
                     {
-                        contentLength+= (_endCount_pm[i] - _startCount_pm[i] + 1) * 2;
+                        contentLength+= (_endCount[i] - _startCount[i] + 1) * 2;
                     }
                 }
 				
@@ -72,50 +72,50 @@ namespace DataReports
             get {return "cmap";}
         }
 
-        protected override void ReadTable(InputBuffer stream_pm)
+        protected override void ReadTable(InputBuffer stream)
         {
-            Int32 startPos_pm= stream_pm.Position;
-            _versionNumber_pm= stream_pm.ReadUShort();
-            Int32 numEncodingTables_pm= Convert.ToInt32(stream_pm.ReadUShort());
+            Int32 startPos= stream.Position;
+            _versionNumber= stream.ReadUShort();
+            Int32 numEncodingTables= Convert.ToInt32(stream.ReadUShort());
 
-            Int32 subTableOffset_pm= -1;
-            for (int loopIndex_pm= 0; loopIndex_pm < numEncodingTables_pm; loopIndex_pm++) 
+            Int32 subTableOffset= -1;
+            for (int loopIndex= 0; loopIndex < numEncodingTables; loopIndex++) 
             {  // find Unicode CMap encoding table
-                UInt16 platformId_pm= stream_pm.ReadUShort();
-                _platSpecId_pm= stream_pm.ReadUShort();
+                UInt16 platformId= stream.ReadUShort();
+                _platSpecId= stream.ReadUShort();
                 // look for a Windows unicode or symbol cmap
-                if ((platformId_pm == 3 && _platSpecId_pm == 1)
-                    || (platformId_pm == 3 && _platSpecId_pm == 0)
-                    || (platformId_pm == 3 && _platSpecId_pm == 3)) 
+                if ((platformId == 3 && _platSpecId == 1)
+                    || (platformId == 3 && _platSpecId == 0)
+                    || (platformId == 3 && _platSpecId == 3)) 
                 {
-                    subTableOffset_pm= Convert.ToInt32(stream_pm.ReadULong());
+                    subTableOffset= Convert.ToInt32(stream.ReadULong());
                     break;	// exit loop on found table
                 }
-                stream_pm.Move(4);
+                stream.Move(4);
             }
 
-            if (subTableOffset_pm == -1)
+            if (subTableOffset == -1)
             {
                 throw new Exception("Unicode CMap not found in font file");
             }
 
-            stream_pm.Seek(startPos_pm);
-            stream_pm.Move(subTableOffset_pm);		// set to start of cmap subtable
+            stream.Seek(startPos);
+            stream.Move(subTableOffset);		// set to start of cmap subtable
             // read the subtable
-            ReadUnicodeTable_pm(stream_pm);
+            ReadUnicodeTable(stream);
         }
 
-        private void ReadUnicodeTable_pm(InputBuffer stream_pm)
+        private void ReadUnicodeTable(InputBuffer stream)
         {
-            _startPosition_pm= stream_pm.Position;			
-            _format_pm= stream_pm.ReadUShort();
-            if (_format_pm == 2) 
+            _startPosition= stream.Position;			
+            _format= stream.ReadUShort();
+            if (_format == 2) 
             {
-                LoadFormat2Map_pm(stream_pm);
+                LoadFormat2Map(stream);
             } 
-            else if (_format_pm == 4) 
+            else if (_format == 4) 
             {
-                LoadFormat4Map_pm(stream_pm);
+                LoadFormat4Map(stream);
             } 
             else 
             {
@@ -124,158 +124,158 @@ namespace DataReports
         }
 
 
-        private void LoadFormat2Map_pm(InputBuffer stream_pm)
+        private void LoadFormat2Map(InputBuffer stream)
         {
-            UInt16 byteLength_pm= stream_pm.ReadUShort();
-            _unicodeVersion_pm= stream_pm.ReadUShort();
+            UInt16 byteLength= stream.ReadUShort();
+            _unicodeVersion= stream.ReadUShort();
 
             // read subHeaderKey: for each of 256 possible single byte char codes, it will have a index to the subHeader
-            UInt16[] subHeaderKeys_pm= new UInt16[256];
+            UInt16[] subHeaderKeys= new UInt16[256];
             // a list containing all different indices
-            ArrayList indices_pm= new ArrayList();
-            for (int i= 0; i < subHeaderKeys_pm.Length; i++) 
+            ArrayList indices= new ArrayList();
+            for (int i= 0; i < subHeaderKeys.Length; i++) 
             {
-                subHeaderKeys_pm[i]= (UInt16)(stream_pm.ReadUShort() / 8);
-                if (! indices_pm.Contains(subHeaderKeys_pm[i])) 
+                subHeaderKeys[i]= (UInt16)(stream.ReadUShort() / 8);
+                if (! indices.Contains(subHeaderKeys[i])) 
                 {
-                    indices_pm.Add(subHeaderKeys_pm[i]);
+                    indices.Add(subHeaderKeys[i]);
                 }
             }
 
             // read subHeaders: for each subHeader (max 256 + 1 ), get the first char code, last char code, delta and the offset of its corresponding glyphIndex array
-            SubHeader[] subHeaders_pm= new SubHeader[indices_pm.Count];
-            Int32 headerLength_pm= stream_pm.Position + (indices_pm.Count * 8);
-            for (int i= 0; i < indices_pm.Count; i++) 
+            SubHeader[] subHeaders= new SubHeader[indices.Count];
+            Int32 headerLength= stream.Position + (indices.Count * 8);
+            for (int i= 0; i < indices.Count; i++) 
             {
-                UInt16 first_pm= stream_pm.ReadUShort();
-                UInt16 count_pm= stream_pm.ReadUShort();
-                Int16 delta_pm= stream_pm.ReadShort();
-                Int32 pos_pm= stream_pm.Position;
-                UInt16 offset_pm= stream_pm.ReadUShort();
-                subHeaders_pm[i]= new SubHeader(first_pm, count_pm, delta_pm, (offset_pm - (headerLength_pm - pos_pm)) / 2);
+                UInt16 first= stream.ReadUShort();
+                UInt16 count= stream.ReadUShort();
+                Int16 delta= stream.ReadShort();
+                Int32 pos= stream.Position;
+                UInt16 offset= stream.ReadUShort();
+                subHeaders[i]= new SubHeader(first, count, delta, (offset - (headerLength - pos)) / 2);
             }
 
             // read glyphIndexArray: contains glyph indices mapping to char code
-            Int32 remainingLength_pm= byteLength_pm - (stream_pm.Position - _startPosition_pm);
-            UInt16[] glyphIndexArray_pm= new UInt16[Math.Max(0, remainingLength_pm) / 2];
-            for (int i= 0; i < glyphIndexArray_pm.Length; i++) 
+            Int32 remainingLength= byteLength - (stream.Position - _startPosition);
+            UInt16[] glyphIndexArray= new UInt16[Math.Max(0, remainingLength) / 2];
+            for (int i= 0; i < glyphIndexArray.Length; i++) 
             {
-                glyphIndexArray_pm[i]= stream_pm.ReadUShort();
+                glyphIndexArray[i]= stream.ReadUShort();
             }
 
             // mapping char code to glyphindex
             for (int i= 0; i < 256; i++) 
             {
-                if (subHeaderKeys_pm[i] > 0 || i == 0) 
+                if (subHeaderKeys[i] > 0 || i == 0) 
                 {
-                    UInt16 index_pm= subHeaderKeys_pm[i];
-                    if (index_pm >= subHeaders_pm.Length) 
+                    UInt16 index= subHeaderKeys[i];
+                    if (index >= subHeaders.Length) 
                     {
                         continue;
                     }
-                    for (int j= 0; j < subHeaders_pm[index_pm].EntryCount; j++) 
+                    for (int j= 0; j < subHeaders[index].EntryCount; j++) 
                     {
-                        int glyphPos_pm= subHeaders_pm[index_pm].GlyphOffset + j;
-                        int mapPos_pm= (i << 8) | (subHeaders_pm[index_pm].FirstCode + j);
-                        if (glyphPos_pm < 0 || glyphPos_pm >= glyphIndexArray_pm.Length
-                            || mapPos_pm < 0 || mapPos_pm >= _map_pm.Length) 
+                        int glyphPos= subHeaders[index].GlyphOffset + j;
+                        int mapPos= (i << 8) | (subHeaders[index].FirstCode + j);
+                        if (glyphPos < 0 || glyphPos >= glyphIndexArray.Length
+                            || mapPos < 0 || mapPos >= _map.Length) 
                         {
                             continue;
                         }
-                        UInt16 n_pm= glyphIndexArray_pm[glyphPos_pm];
-                        if (n_pm != 0) 
+                        UInt16 n= glyphIndexArray[glyphPos];
+                        if (n != 0) 
                         {
-                            n_pm+= (UInt16)subHeaders_pm[index_pm].IdDelta;
-                            _map_pm[mapPos_pm]= n_pm;
+                            n+= (UInt16)subHeaders[index].IdDelta;
+                            _map[mapPos]= n;
                         }
                     }
                 }
             }
         }
 
-        private void LoadFormat4Map_pm(InputBuffer stream_pm)
+        private void LoadFormat4Map(InputBuffer stream)
         {
             // read ByteLength
-            UInt16 byteLength_pm= stream_pm.ReadUShort();
+            UInt16 byteLength= stream.ReadUShort();
             // read UnicodeVersion
-            _unicodeVersion_pm= stream_pm.ReadUShort();
+            _unicodeVersion= stream.ReadUShort();
             // read SegCountX2
-            _segCountX2_pm= Convert.ToInt32(stream_pm.ReadUShort() / 2);
+            _segCountX2= Convert.ToInt32(stream.ReadUShort() / 2);
             // init arrays
-            _endCount_pm= new UInt16[_segCountX2_pm];
-            _startCount_pm= new UInt16[_segCountX2_pm];
-            _idDelta_pm= new UInt16[_segCountX2_pm];
-            _idRangeOffset_pm= new UInt16[_segCountX2_pm];
+            _endCount= new UInt16[_segCountX2];
+            _startCount= new UInt16[_segCountX2];
+            _idDelta= new UInt16[_segCountX2];
+            _idRangeOffset= new UInt16[_segCountX2];
 
             // skip searchRange, entrySelector, rangeShift
-            stream_pm.Move(6);
+            stream.Move(6);
 
             // read EndCount
-            for (int i= 0; i < _segCountX2_pm; i++) 
+            for (int i= 0; i < _segCountX2; i++) 
             {
-                _endCount_pm[i]= stream_pm.ReadUShort();
+                _endCount[i]= stream.ReadUShort();
             }
 
             // skip reservedPad			
-            stream_pm.Move(2);
+            stream.Move(2);
 
             // read StartCount
-            for (int i= 0; i < _segCountX2_pm; i++) 
+            for (int i= 0; i < _segCountX2; i++) 
             {
-                _startCount_pm[i]= stream_pm.ReadUShort();
+                _startCount[i]= stream.ReadUShort();
             }
 
             // read IdDelta
-            for (int i= 0; i < _segCountX2_pm; i++) 
+            for (int i= 0; i < _segCountX2; i++) 
             {
-                _idDelta_pm[i]= stream_pm.ReadUShort();
+                _idDelta[i]= stream.ReadUShort();
             }
 			
             // read IdRangeOffset
-            for (int i= 0; i < _segCountX2_pm; i++) 
+            for (int i= 0; i < _segCountX2; i++) 
             {
-                _idRangeOffset_pm[i]= stream_pm.ReadUShort();
+                _idRangeOffset[i]= stream.ReadUShort();
             }
 
             // read glyph Array
-            Int32 baseValue= stream_pm.Position;
-            for (int i= 0; i < _endCount_pm.Length; i++) 
+            Int32 baseValue= stream.Position;
+            for (int i= 0; i < _endCount.Length; i++) 
             {
-                for (Int32 j= _startCount_pm[i]; j <= _endCount_pm[i]; j++) 
+                for (Int32 j= _startCount[i]; j <= _endCount[i]; j++) 
                 {
-                    UInt16 n_pm= 0;
-                    if (_idRangeOffset_pm[i] > 0 && j != 0xFFFF) 
+                    UInt16 n= 0;
+                    if (_idRangeOffset[i] > 0 && j != 0xFFFF) 
                     {
-                        Int32 offset_pm= ((_idRangeOffset_pm[i] / 2) + j - _startCount_pm[i] + i - (_idRangeOffset_pm.Length)) * 2;
-                        stream_pm.Seek(baseValue);
-                        stream_pm.Move(offset_pm);
-                        n_pm= stream_pm.ReadUShort();
-                        if (n_pm > 0) 
+                        Int32 offset= ((_idRangeOffset[i] / 2) + j - _startCount[i] + i - (_idRangeOffset.Length)) * 2;
+                        stream.Seek(baseValue);
+                        stream.Move(offset);
+                        n= stream.ReadUShort();
+                        if (n > 0) 
                         {
-                            n_pm+= _idDelta_pm[i];
-                            n_pm&= 0xFFFF;
+                            n+= _idDelta[i];
+                            n&= 0xFFFF;
                         }
                     } 
                     else 
                     {
-                        n_pm= (UInt16)((j + _idDelta_pm[i]) & 0xFFFF);
+                        n= (UInt16)((j + _idDelta[i]) & 0xFFFF);
                     }
-                    _map_pm[j]= n_pm;
+                    _map[j]= n;
                 }
             }
         }
 
-        UInt16[] _idDelta_pm;
-        UInt16[] _endCount_pm;
-        UInt16[] _startCount_pm;
-        UInt16[] _map_pm;
-        UInt16[] _idRangeOffset_pm;
-        Int32 _segCountX2_pm;
-        UInt16 _unicodeVersion_pm;
-        UInt16 _versionNumber_pm;
-        UInt16 _platSpecId_pm;
-        UInt16 _format_pm;
-        Int32 _startPosition_pm;
-        Encoding _encoding_pm;
+        UInt16[] _idDelta;
+        UInt16[] _endCount;
+        UInt16[] _startCount;
+        UInt16[] _map;
+        UInt16[] _idRangeOffset;
+        Int32 _segCountX2;
+        UInt16 _unicodeVersion;
+        UInt16 _versionNumber;
+        UInt16 _platSpecId;
+        UInt16 _format;
+        Int32 _startPosition;
+        Encoding _encoding;
     }
 }

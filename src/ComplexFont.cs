@@ -10,15 +10,15 @@ namespace DataReports
     {
         #region Private members...
 
-        private static string subname_pm;
-        private string _baseFont_pm;
-        private TTFFile _ttffile_pm;
-        private Single _scale_pm;
-        private Single _sizeInPoints_pm;
-        private string _fontname_pm;
-        private FontStyle _style_pm;
-        private Single _ascent_pm;
-        private Single _descent_pm;
+        private static string subname;
+        private string _baseFont;
+        private TTFFile _ttffile;
+        private Single _scale;
+        private Single _sizeInPoints;
+        private string _fontname;
+        private FontStyle _style;
+        private Single _ascent;
+        private Single _descent;
 
         [DllImport("gdi32", EntryPoint="SelectObject")]
         private static extern IntPtr SelectObject (
@@ -43,20 +43,20 @@ namespace DataReports
 
         internal bool IsError;
 
-        internal ComplexFont(Font font_pm)
+        internal ComplexFont(Font font)
         {
-            _fontname_pm= font_pm.FontFamily.Name;
-            _style_pm= font_pm.Style;
-            _sizeInPoints_pm= font_pm.SizeInPoints;
+            _fontname= font.FontFamily.Name;
+            _style= font.Style;
+            _sizeInPoints= font.SizeInPoints;
             IsError= false;
-            this.Initialize_pm(font_pm);
+            this.Initialize(font);
         }
 
-        internal ComplexFont(string fontname_pm, string fontfile_pm, FontStyle style_pm)
+        internal ComplexFont(string fontname, string fontfile, FontStyle style)
         {
-            _fontname_pm= fontname_pm;
-            _style_pm= style_pm;
-            this.Initialize_pm(fontname_pm, fontfile_pm);
+            _fontname= fontname;
+            _style= style;
+            this.Initialize(fontname, fontfile);
             IsError= false;
         }
 
@@ -67,55 +67,55 @@ namespace DataReports
         {
             get
             {
-                string subname_pm= "ttcf";
-                return ((uint)(subname_pm[0] |
-                    (int)(subname_pm[1] << 8) |
-                    (int)(subname_pm[2] << 16) |
-                    (int)(subname_pm[3] << 24)));
+                string subname= "ttcf";
+                return ((uint)(subname[0] |
+                    (int)(subname[1] << 8) |
+                    (int)(subname[2] << 16) |
+                    (int)(subname[3] << 24)));
             }
         }
 
-        private void Initialize_pm(Font font_pm)
+        private void Initialize(Font font)
         {
-            Graphics grp_pm= Graphics.FromHwnd(IntPtr.Zero);
+            Graphics grp= Graphics.FromHwnd(IntPtr.Zero);
             try
             {
-                IntPtr graphicsHDC_pm = grp_pm.GetHdc();
-                IntPtr orig_pm = IntPtr.Zero;
+                IntPtr graphicsHDC = grp.GetHdc();
+                IntPtr orig = IntPtr.Zero;
 
-                Font fontClone_pm= (Font)font_pm.Clone();
-                IntPtr rawFont_pm= fontClone_pm.ToHfont();
+                Font fontClone= (Font)font.Clone();
+                IntPtr rawFont= fontClone.ToHfont();
 
                 try
                 {
-                    orig_pm = SelectObject(graphicsHDC_pm, rawFont_pm);
+                    orig = SelectObject(graphicsHDC, rawFont);
 
                     #region To get font data of ttf, ttc or otf
                      
-                    uint originalSize_pm = GetFontData(graphicsHDC_pm, ttcf, 0, null, 0);
+                    uint originalSize = GetFontData(graphicsHDC, ttcf, 0, null, 0);
                     // Is ttcf outline?
-                    uint isTTCFOutline = (originalSize_pm != uint.MaxValue) ? ttcf : 0;
-                    if (originalSize_pm == uint.MaxValue)
+                    uint isTTCFOutline = (originalSize != uint.MaxValue) ? ttcf : 0;
+                    if (originalSize == uint.MaxValue)
                     {
                         // Is true-type outline?
-                        originalSize_pm= GetFontData(graphicsHDC_pm, 0, 0, null, 0);
+                        originalSize= GetFontData(graphicsHDC, 0, 0, null, 0);
                     }
 
-                    if (originalSize_pm == uint.MaxValue)
+                    if (originalSize == uint.MaxValue)
                     {
                         throw (new Exception("Error when reading font file"));
                     }
 
-                    Byte[] originalData_pm = new Byte[originalSize_pm];
-                    originalSize_pm = GetFontData(graphicsHDC_pm, isTTCFOutline, 0, originalData_pm, originalSize_pm);
-                    if (originalSize_pm != originalData_pm.Length)
+                    Byte[] originalData = new Byte[originalSize];
+                    originalSize = GetFontData(graphicsHDC, isTTCFOutline, 0, originalData, originalSize);
+                    if (originalSize != originalData.Length)
                     {
                         throw (new Exception("Error when reading font file"));
                     }
 
                     #endregion
 
-                    SetFontFile_pm(font_pm, fontClone_pm.Name, originalData_pm, ((isTTCFOutline == ttcf) ? true : false)); 
+                    SetFontFile(font, fontClone.Name, originalData, ((isTTCFOutline == ttcf) ? true : false)); 
                 } 
                 catch 
                 {
@@ -124,122 +124,122 @@ namespace DataReports
                 } 
                 finally 
                 { 
-                    fontClone_pm.Dispose(); 
-                    SelectObject(graphicsHDC_pm, orig_pm); 
-                    DeleteObject(rawFont_pm); 
-                    grp_pm.ReleaseHdc(graphicsHDC_pm); 
+                    fontClone.Dispose(); 
+                    SelectObject(graphicsHDC, orig); 
+                    DeleteObject(rawFont); 
+                    grp.ReleaseHdc(graphicsHDC); 
                 }
 
             } 
             finally 
             { 
-                grp_pm.Dispose(); 
+                grp.Dispose(); 
             }
         }
 
-        private void Initialize_pm(string fontname_pm, string fontfile_pm)
+        private void Initialize(string fontname, string fontfile)
         {
-            using (FileStream fileStream_pm = new FileStream(fontfile_pm, 
+            using (FileStream fileStream = new FileStream(fontfile, 
                        FileMode.Open, FileAccess.Read)
                    )
             {
-                if (fileStream_pm.Length > 0)
+                if (fileStream.Length > 0)
                 {
-                    byte[] data_pm = new byte[fileStream_pm.Length];
-                    fileStream_pm.Read(data_pm, 0, data_pm.Length);
+                    byte[] data = new byte[fileStream.Length];
+                    fileStream.Read(data, 0, data.Length);
                     // Is ttcf outline?
-                    bool isTTCFile_pm = (Path.GetExtension(fontfile_pm).ToLower() == ".ttc")? true: false;
+                    bool isTTCFile = (Path.GetExtension(fontfile).ToLower() == ".ttc")? true: false;
                     // Set the font file
-                    SetFontFile_pm(null, fontname_pm, data_pm, isTTCFile_pm);
+                    SetFontFile(null, fontname, data, isTTCFile);
                 }
             }
         }
 
-        private void SetFontFile_pm(Font font_pm, string fontname_pm, byte[] data_pm, bool isTTCFile_pm)
+        private void SetFontFile(Font font, string fontname, byte[] data, bool isTTCFile)
         {
-            if (isTTCFile_pm) {
-                TTCFile ttcfile_pm= new TTCFile(); 
-                ttcfile_pm.Read(data_pm, fontname_pm);
-                _ttffile_pm= ttcfile_pm[fontname_pm];
+            if (isTTCFile) {
+                TTCFile ttcfile= new TTCFile(); 
+                ttcfile.Read(data, fontname);
+                _ttffile= ttcfile[fontname];
             } else {
-                _ttffile_pm= new TTFFile(); // truetype file
-                _ttffile_pm.Read(data_pm);
+                _ttffile= new TTFFile(); // truetype file
+                _ttffile.Read(data);
             }
 
-            if (font_pm != null && _ttffile_pm.CMap.Format == 2) 
+            if (font != null && _ttffile.CMap.Format == 2) 
             {
-                _ttffile_pm.CMap.Encoding= GetFontEncoding_pm(font_pm);
+                _ttffile.CMap.Encoding= GetFontEncoding(font);
             }
 
-            _scale_pm= 1000f / _ttffile_pm.Head.UnitsPerEm;
-            _ascent_pm= (Single)Math.Round(_ttffile_pm.HHea.Ascender * _scale_pm);
-            _descent_pm= (Single)Math.Round(_ttffile_pm.HHea.Descender * _scale_pm);
+            _scale= 1000f / _ttffile.Head.UnitsPerEm;
+            _ascent= (Single)Math.Round(_ttffile.HHea.Ascender * _scale);
+            _descent= (Single)Math.Round(_ttffile.HHea.Descender * _scale);
         }
 
-        internal Single GetAscent(Single fontsize_pm)
+        internal Single GetAscent(Single fontsize)
         {
-            return ((_ascent_pm * fontsize_pm) / 1000);
+            return ((_ascent * fontsize) / 1000);
         }
 
-        internal Single GetDescent(Single fontsize_pm)
+        internal Single GetDescent(Single fontsize)
         {
-            return ((_descent_pm * fontsize_pm) / 1000);
+            return ((_descent * fontsize) / 1000);
         }
 
-        internal Single GlyphWidth(char ch_pm)
+        internal Single GlyphWidth(char ch)
         {
-            return _ttffile_pm.GetCharWidth(ch_pm) * _scale_pm;
+            return _ttffile.GetCharWidth(ch) * _scale;
         }
 
-        internal Single GlyphWidth(UInt16 glyIndex_pm)
+        internal Single GlyphWidth(UInt16 glyIndex)
         {
-            return _ttffile_pm.GetCharWidth(glyIndex_pm) * _scale_pm;
+            return _ttffile.GetCharWidth(glyIndex) * _scale;
         }
 
-        internal Single GetCharWidth(char ch_pm, Single fontsize_pm)
+        internal Single GetCharWidth(char ch, Single fontsize)
         {
-            return ((GlyphWidth(ch_pm) / 1000) * fontsize_pm);
+            return ((GlyphWidth(ch) / 1000) * fontsize);
         }
 
-        internal Single GetTextWidth(String text_pm, Single fontsize_pm)
+        internal Single GetTextWidth(String text, Single fontsize)
         {
             Single result= 0;
-            for(int i= 0; i < text_pm.Length; i++)
+            for(int i= 0; i < text.Length; i++)
             {
-                result+= GetCharWidth(text_pm[i], fontsize_pm);
+                result+= GetCharWidth(text[i], fontsize);
             }
             return result;
         }
 
-        private static Encoding GetFontEncoding_pm(Font font_pm)
+        private static Encoding GetFontEncoding(Font font)
         {
-            if(font_pm ==null) return null;
+            if(font ==null) return null;
 			
             // always back up the font before using hfont or you risk blowing up in spectacular ways
-            Font cloneFont_pm= (Font)font_pm.Clone();
-            Encoding enc_pm= null;
-            Graphics grp_pm= Graphics.FromHwnd(IntPtr.Zero);
-            IntPtr graphicsHDC_pm= grp_pm.GetHdc();
-            IntPtr fontHDC_pm= cloneFont_pm.ToHfont();
-            IntPtr orig_pm= SelectObject(graphicsHDC_pm, fontHDC_pm);
+            Font cloneFont= (Font)font.Clone();
+            Encoding enc= null;
+            Graphics grp= Graphics.FromHwnd(IntPtr.Zero);
+            IntPtr graphicsHDC= grp.GetHdc();
+            IntPtr fontHDC= cloneFont.ToHfont();
+            IntPtr orig= SelectObject(graphicsHDC, fontHDC);
             try
             {
                 // http://msdn.microsoft.com/msdnmag/issues/04/04/OpenTypeFonts/
-                int iCharset = GetTextCharset(graphicsHDC_pm);
+                int iCharset = GetTextCharset(graphicsHDC);
                 CHARSETINFO csi = new CHARSETINFO();
                 TranslateCharsetInfo((uint)iCharset, ref csi, 0x1); // = TCI_SRCCHARSET, 0x1
 
-                enc_pm= System.Text.Encoding.GetEncoding(csi.ciACP);
+                enc= System.Text.Encoding.GetEncoding(csi.ciACP);
             }
             finally
             {
-                cloneFont_pm.Dispose();
-                SelectObject(graphicsHDC_pm, orig_pm);
-                DeleteObject(fontHDC_pm);
-                grp_pm.ReleaseHdc(graphicsHDC_pm);
-                grp_pm.Dispose();
+                cloneFont.Dispose();
+                SelectObject(graphicsHDC, orig);
+                DeleteObject(fontHDC);
+                grp.ReleaseHdc(graphicsHDC);
+                grp.Dispose();
             }
-            return enc_pm;
+            return enc;
         }
     }
 }

@@ -4,32 +4,32 @@ namespace DataReports
 
     internal class HHea: Table
     {
-        private UInt16 _advanceWidthMax_pm; 	
-        private Int16 _ascender_pm; 		
-        private Int16 _caretSlopeRise_pm; 	
-        private Int16 _caretSlopeRun_pm; 		
-        private Int16 _descender_pm; 		
-        private Int16 _lineGap_pm; 			
-        private Int16 _metricDataFormat_pm; 	
-        private Int16 _minLeftSideBearing_pm; 
-        private Int16 _minRightSideBearing_pm; 
-        private UInt16 _numberOfHMetrics_pm; 	
-        private byte[] _reserved_pm; 			
-        private byte[] _version_pm; 			
-        private Int16 _xMaxExtent_pm; 		
+        private UInt16 _advanceWidthMax; 	
+        private Int16 _ascender; 		
+        private Int16 _caretSlopeRise; 	
+        private Int16 _caretSlopeRun; 		
+        private Int16 _descender; 		
+        private Int16 _lineGap; 			
+        private Int16 _metricDataFormat; 	
+        private Int16 _minLeftSideBearing; 
+        private Int16 _minRightSideBearing; 
+        private UInt16 _numberOfHMetrics; 	
+        private byte[] _reserved; 			
+        private byte[] _version; 			
+        private Int16 _xMaxExtent; 		
 
-        internal HHea(TTFFile ttffile_pm): base(ttffile_pm)
+        internal HHea(TTFFile ttffile): base(ttffile)
         {
         }
         
         internal Int16 Ascender
         {
-            get {return _ascender_pm;}
+            get {return _ascender;}
         }
 
         internal Int16 Descender
         {
-            get {return _descender_pm;}
+            get {return _descender;}
         }
 
         internal override int Length
@@ -39,7 +39,7 @@ namespace DataReports
 
         internal int NumberOfHMetrics
         {
-            get {return _numberOfHMetrics_pm;}
+            get {return _numberOfHMetrics;}
         }
 
         internal static Int32 SizeOf
@@ -52,21 +52,21 @@ namespace DataReports
             get {return "hhea";}
         }
 
-        protected override void ReadTable(InputBuffer stream_pm)
+        protected override void ReadTable(InputBuffer stream)
         {
-            _version_pm= stream_pm.ReadBytes(4);
-            _ascender_pm= stream_pm.ReadShort();
-            _descender_pm= stream_pm.ReadShort();
-            _lineGap_pm= stream_pm.ReadShort();
-            _advanceWidthMax_pm= stream_pm.ReadUShort();
-            _minLeftSideBearing_pm= stream_pm.ReadShort();
-            _minRightSideBearing_pm= stream_pm.ReadShort();
-            _xMaxExtent_pm= stream_pm.ReadShort();
-            _caretSlopeRise_pm= stream_pm.ReadShort();
-            _caretSlopeRun_pm= stream_pm.ReadShort();
-            _reserved_pm= stream_pm.ReadBytes(10);
-            _metricDataFormat_pm= stream_pm.ReadShort();
-            _numberOfHMetrics_pm= stream_pm.ReadUShort();
+            _version= stream.ReadBytes(4);
+            _ascender= stream.ReadShort();
+            _descender= stream.ReadShort();
+            _lineGap= stream.ReadShort();
+            _advanceWidthMax= stream.ReadUShort();
+            _minLeftSideBearing= stream.ReadShort();
+            _minRightSideBearing= stream.ReadShort();
+            _xMaxExtent= stream.ReadShort();
+            _caretSlopeRise= stream.ReadShort();
+            _caretSlopeRun= stream.ReadShort();
+            _reserved= stream.ReadBytes(10);
+            _metricDataFormat= stream.ReadShort();
+            _numberOfHMetrics= stream.ReadUShort();
         }
 
     }

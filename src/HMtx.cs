@@ -16,11 +16,11 @@ namespace DataReports {
 	internal class HMtx : Table {
 
 		#region Variables
-		private HMtxEntry[] _entries_pm;
+		private HMtxEntry[] _entries;
 		#endregion
 
         #region Constructors
-		internal HMtx(TTFFile ttfFile_pm):base(ttfFile_pm){}
+		internal HMtx(TTFFile ttfFile):base(ttfFile){}
 		#endregion
         #region MustOverride properties
 		protected internal override string ID {
@@ -32,12 +32,12 @@ namespace DataReports {
 		#region Properties
 		internal int Count {
 			get {
-				return _entries_pm.Length;
+				return _entries.Length;
 			}
 		}
-		internal HMtxEntry this[ushort index_pm] {
+		internal HMtxEntry this[ushort index] {
 			get {
-				return _entries_pm[index_pm];
+				return _entries[index];
 			}
 		}
 		internal override int Length {
@@ -47,17 +47,17 @@ namespace DataReports {
 		}
 		#endregion
 		#region Overrides
-		protected override void ReadTable(InputBuffer stream_pm){
-			int numMetrics_lm = Math.Max(TTFFile.MaxP.NumGlyphs, TTFFile.HHea.NumberOfHMetrics);
-			_entries_pm = new HMtxEntry[numMetrics_lm];
-			for (int i_lm = 0; i_lm < TTFFile.HHea.NumberOfHMetrics; i_lm++) {
-				_entries_pm[i_lm].AdvanceWidth = stream_pm.ReadUShort();
-				_entries_pm[i_lm].LeftSideBearing = stream_pm.ReadShort();
+		protected override void ReadTable(InputBuffer stream){
+			int numMetrics = Math.Max(TTFFile.MaxP.NumGlyphs, TTFFile.HHea.NumberOfHMetrics);
+			_entries = new HMtxEntry[numMetrics];
+			for (int i = 0; i < TTFFile.HHea.NumberOfHMetrics; i++) {
+				_entries[i].AdvanceWidth = stream.ReadUShort();
+				_entries[i].LeftSideBearing = stream.ReadShort();
 			}
-			ushort lastWidth_lm = _entries_pm[TTFFile.HHea.NumberOfHMetrics-1].AdvanceWidth;
-			for (int i_lm = TTFFile.HHea.NumberOfHMetrics; i_lm < numMetrics_lm; i_lm++) {
-				_entries_pm[i_lm].AdvanceWidth = lastWidth_lm;
-				_entries_pm[i_lm].LeftSideBearing = stream_pm.ReadShort();
+			ushort lastWidth = _entries[TTFFile.HHea.NumberOfHMetrics-1].AdvanceWidth;
+			for (int i = TTFFile.HHea.NumberOfHMetrics; i < numMetrics; i++) {
+				_entries[i].AdvanceWidth = lastWidth;
+				_entries[i].LeftSideBearing = stream.ReadShort();
 			}
 		}
 		#endregion

@@ -10,27 +10,27 @@ namespace DataReports
     internal class Head : Table
     {
         #region Variables
-        private byte[] _version_pm;
-        private byte[] _fontRevision_pm;
-        private UInt32 _checkSumAdjustment_pm;
-        private UInt32 _magicNumber_pm;
-        private UInt16 _flags_pm;
-        private UInt16 _unitsPerEm_pm;
-        private byte[] _created_pm;
-        private byte[] _modified_pm;
-        private Int16 _xMin_pm;
-        private Int16 _yMin_pm;
-        private Int16 _xMax_pm;
-        private Int16 _yMax_pm;
-        private UInt16 _macStyle_pm;
-        private UInt16 _lowestRecPPEM_pm;
-        private Int16 _fontDirectionHint_pm;
-        private Int16 _indexToLocFormat_pm;
-        private Int16 _glyphDataFormat_pm;
+        private byte[] _version;
+        private byte[] _fontRevision;
+        private UInt32 _checkSumAdjustment;
+        private UInt32 _magicNumber;
+        private UInt16 _flags;
+        private UInt16 _unitsPerEm;
+        private byte[] _created;
+        private byte[] _modified;
+        private Int16 _xMin;
+        private Int16 _yMin;
+        private Int16 _xMax;
+        private Int16 _yMax;
+        private UInt16 _macStyle;
+        private UInt16 _lowestRecPPEM;
+        private Int16 _fontDirectionHint;
+        private Int16 _indexToLocFormat;
+        private Int16 _glyphDataFormat;
         #endregion
 
         #region Constructors
-        internal Head(TTFFile ttffile_pm) : base(ttffile_pm)
+        internal Head(TTFFile ttffile) : base(ttffile)
         {
         }
         #endregion
@@ -46,30 +46,30 @@ namespace DataReports
         /// </summary>
         internal UInt16 UnitsPerEm
         {
-            get { return _unitsPerEm_pm; }
+            get { return _unitsPerEm; }
         }
         #endregion
 
         #region Overrides
-        protected override void ReadTable(InputBuffer stream_pm)
+        protected override void ReadTable(InputBuffer stream)
         {
-            _version_pm = stream_pm.ReadBytes(4);
-            _fontRevision_pm = stream_pm.ReadBytes(4);
-            _checkSumAdjustment_pm = stream_pm.ReadULong();
-            _magicNumber_pm = stream_pm.ReadULong();
-            _flags_pm = stream_pm.ReadUShort();
-            _unitsPerEm_pm = stream_pm.ReadUShort();
-            _created_pm = stream_pm.ReadBytes(8);
-            _modified_pm = stream_pm.ReadBytes(8);
-            _xMin_pm = stream_pm.ReadShort();
-            _yMin_pm = stream_pm.ReadShort();
-            _xMax_pm = stream_pm.ReadShort();
-            _yMax_pm = stream_pm.ReadShort();
-            _macStyle_pm = stream_pm.ReadUShort();
-            _lowestRecPPEM_pm = stream_pm.ReadUShort();
-            _fontDirectionHint_pm = stream_pm.ReadShort();
-            _indexToLocFormat_pm = stream_pm.ReadShort();
-            _glyphDataFormat_pm = stream_pm.ReadShort();
+            _version = stream.ReadBytes(4);
+            _fontRevision = stream.ReadBytes(4);
+            _checkSumAdjustment = stream.ReadULong();
+            _magicNumber = stream.ReadULong();
+            _flags = stream.ReadUShort();
+            _unitsPerEm = stream.ReadUShort();
+            _created = stream.ReadBytes(8);
+            _modified = stream.ReadBytes(8);
+            _xMin = stream.ReadShort();
+            _yMin = stream.ReadShort();
+            _xMax = stream.ReadShort();
+            _yMax = stream.ReadShort();
+            _macStyle = stream.ReadUShort();
+            _lowestRecPPEM = stream.ReadUShort();
+            _fontDirectionHint = stream.ReadShort();
+            _indexToLocFormat = stream.ReadShort();
+            _glyphDataFormat = stream.ReadShort();
         }
         #endregion
     }

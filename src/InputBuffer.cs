@@ -13,56 +13,56 @@ namespace DataReports {
 	/// </summary>
 	internal class InputBuffer {
 		#region Variables
-		private byte[] _buffer_pm;
-		private int _position_pm;
+		private byte[] _buffer;
+		private int _position;
 		#endregion
 
 		#region Constructors
-		internal InputBuffer(byte[] data_pm) {
-			_buffer_pm = data_pm;
-			_position_pm = 0;
+		internal InputBuffer(byte[] data) {
+			_buffer = data;
+			_position = 0;
 		}
 		#endregion
 
 		#region Properties
 		internal int Length {
 			get {
-				return _buffer_pm.Length;
+				return _buffer.Length;
 			}
 		}
 		internal int Position {
 			get {
-				return _position_pm;
+				return _position;
 			}
 		}
 		#endregion
 
 		#region Public Methods
-		internal void Seek(int position_pm) {
-			if (position_pm < 0 || position_pm > Length) {
+		internal void Seek(int position) {
+			if (position < 0 || position > Length) {
 				throw new Exception("Error in reading FontFile");
 			}
-			_position_pm = position_pm;
+			_position = position;
 		}
 
-		internal void Move(int offset_pm) {
-			Seek(Position + offset_pm);
+		internal void Move(int offset) {
+			Seek(Position + offset);
 		}
 		internal byte ReadByte() {
 			if (Position < 0 || !(Position < Length)) {
 				throw new Exception("Error in reading FontFile");
 			}
-			return Read_pm();
+			return Read();
 		}
-		internal byte[] ReadBytes(int count_pm) {
-			if (Position < 0 || !(Position < Length - count_pm + 1)) {
+		internal byte[] ReadBytes(int count) {
+			if (Position < 0 || !(Position < Length - count + 1)) {
 				throw new Exception("Error in reading FontFile");
 			}
-			byte[] data_lm = new byte[count_pm];
-			for (int i_lm = 0; i_lm < count_pm; i_lm++) {
-				data_lm[i_lm] = Read_pm();
+			byte[] data = new byte[count];
+			for (int i = 0; i < count; i++) {
+				data[i] = Read();
 			}
-			return data_lm;
+			return data;
 		}
 		internal sbyte ReadChar() {
 			return unchecked((sbyte)ReadByte());
@@ -72,9 +72,9 @@ namespace DataReports {
 				throw new Exception("Error in reading FontFile");
 			}
 			if (BitConverter.IsLittleEndian) {
-				return (Read_pm() << 24) + (Read_pm() << 16) + (Read_pm() << 8) + Read_pm();
+				return (Read() << 24) + (Read() << 16) + (Read() << 8) + Read();
 			} else {
-				return Read_pm() + (Read_pm() << 8) + (Read_pm() << 16) + (Read_pm() << 24);
+				return Read() + (Read() << 8) + (Read() << 16) + (Read() << 24);
 			}
 
 
@@ -83,28 +83,28 @@ namespace DataReports {
 			if (Position < 0 || !(Position < Length - 9)) {
 				throw new Exception("Error in reading FontFile");
 			}
-			Panose panose_lm = new Panose();
-			panose_lm.FamilyType = Read_pm();
-			panose_lm.SerifType = Read_pm();
-			panose_lm.Weight = Read_pm();
-			panose_lm.Proportion = Read_pm();
-			panose_lm.Contrast = Read_pm();
-			panose_lm.StrokeVariation = Read_pm();
-			panose_lm.ArmStyle = Read_pm();
-			panose_lm.LetterForm = Read_pm();
-			panose_lm.Midline = Read_pm();
-			panose_lm.XHeight = Read_pm();
+			Panose panose = new Panose();
+			panose.FamilyType = Read();
+			panose.SerifType = Read();
+			panose.Weight = Read();
+			panose.Proportion = Read();
+			panose.Contrast = Read();
+			panose.StrokeVariation = Read();
+			panose.ArmStyle = Read();
+			panose.LetterForm = Read();
+			panose.Midline = Read();
+			panose.XHeight = Read();
 
-			 return panose_lm;
+			 return panose;
 		}
 		internal short ReadShort() {
 			if (Position < 0 || !(Position < Length - 1)) {
 				throw new Exception("Error in reading FontFile");
 			}
 			if (BitConverter.IsLittleEndian) {
-				return (short)((Read_pm() << 8) + Read_pm());
+				return (short)((Read() << 8) + Read());
 			} else {
-				return (short)(Read_pm() + (Read_pm() << 8));
+				return (short)(Read() + (Read() << 8));
 			}
 		}
 		internal uint ReadULong() {
@@ -112,33 +112,33 @@ namespace DataReports {
 				throw new Exception("Error in reading FontFile");
 			}
 			if (BitConverter.IsLittleEndian) {
-				return ((uint)Read_pm() << 24) + ((uint)Read_pm() << 16) + ((uint)Read_pm() << 8) + Read_pm();
+				return ((uint)Read() << 24) + ((uint)Read() << 16) + ((uint)Read() << 8) + Read();
 			} else {
-				return (uint)Read_pm() + ((uint)Read_pm() << 8) + ((uint)Read_pm() << 16) + ((uint)Read_pm() << 24);
+				return (uint)Read() + ((uint)Read() << 8) + ((uint)Read() << 16) + ((uint)Read() << 24);
 			}
 		}
-		internal string ReadUnicode(int lengthInBytes_pm) {
-			string str_lm = "";
-			for (int i_lm = 0; i_lm < lengthInBytes_pm; i_lm = i_lm + 2) {
-				str_lm = str_lm + Convert.ToChar(ReadUShort()).ToString();
+		internal string ReadUnicode(int lengthInBytes) {
+			string str = "";
+			for (int i = 0; i < lengthInBytes; i = i + 2) {
+				str = str + Convert.ToChar(ReadUShort()).ToString();
 			}
-			return str_lm;
+			return str;
 		}
 		internal ushort ReadUShort() {
 			if (Position < 0 || !(Position < Length - 1)) {
 				throw new Exception("Error in reading FontFile");
 			}
 			if (BitConverter.IsLittleEndian) {
-				return (ushort)((Read_pm() << 8) + Read_pm());
+				return (ushort)((Read() << 8) + Read());
 			} else {
-				return (ushort)(Read_pm() + (Read_pm() << 8));
+				return (ushort)(Read() + (Read() << 8));
 			}
 		}
 		#endregion 
 
 		#region Private Methods
-		private byte Read_pm() {
-			return _buffer_pm[_position_pm++];
+		private byte Read() {
+			return _buffer[_position++];
 		}
 		#endregion
 	}

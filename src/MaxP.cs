@@ -6,25 +6,25 @@ namespace DataReports {
 
 	internal  class MaxP : Table {
 		#region Variables
-		private byte[]  _version_pm; 
-		private ushort  _numGlyphs_pm; 
-		private ushort  _maxPoints_pm; 
-		private ushort  _maxContours_pm; 
-		private ushort  _maxCompositePoints_pm; 
-		private ushort  _maxCompositeContours_pm; 
-		private ushort  _maxZones_pm; 
-		private ushort  _maxTwilightPoints_pm; 
-		private ushort  _maxStorage_pm; 
-		private ushort  _maxFunctionDefs_pm; 
-		private ushort  _maxInstructionDefs_pm; 
-		private ushort  _maxStackElements_pm; 
-		private ushort  _maxSizeOfInstructions_pm; 
-		private ushort  _maxComponentElements_pm; 
-		private ushort  _maxComponentDepth_pm;
+		private byte[]  _version; 
+		private ushort  _numGlyphs; 
+		private ushort  _maxPoints; 
+		private ushort  _maxContours; 
+		private ushort  _maxCompositePoints; 
+		private ushort  _maxCompositeContours; 
+		private ushort  _maxZones; 
+		private ushort  _maxTwilightPoints; 
+		private ushort  _maxStorage; 
+		private ushort  _maxFunctionDefs; 
+		private ushort  _maxInstructionDefs; 
+		private ushort  _maxStackElements; 
+		private ushort  _maxSizeOfInstructions; 
+		private ushort  _maxComponentElements; 
+		private ushort  _maxComponentDepth;
 		#endregion
 
 		#region Constructors
-		internal MaxP(TTFFile ttfFile_pm):base(ttfFile_pm){}
+		internal MaxP(TTFFile ttfFile):base(ttfFile){}
 		#endregion
 		#region MustOverride properties
 		protected internal override string ID {
@@ -37,7 +37,7 @@ namespace DataReports {
 		}
 		internal int NumGlyphs {
 			get {
-				return Convert.ToInt32(_numGlyphs_pm);
+				return Convert.ToInt32(_numGlyphs);
 			}
 		}
 		internal static int SizeOf {
@@ -45,22 +45,22 @@ namespace DataReports {
 		}
 		#endregion
 		#region Overrides
-		protected override void ReadTable(InputBuffer stream_pm) {
-			_version_pm = stream_pm.ReadBytes(4);
-			_numGlyphs_pm = stream_pm.ReadUShort();
-			_maxPoints_pm = stream_pm.ReadUShort();
-			_maxContours_pm = stream_pm.ReadUShort();
-			_maxCompositePoints_pm = stream_pm.ReadUShort();
-			_maxCompositeContours_pm = stream_pm.ReadUShort();
-			_maxZones_pm = stream_pm.ReadUShort();
-			_maxTwilightPoints_pm = stream_pm.ReadUShort();
-			_maxStorage_pm = stream_pm.ReadUShort();
-			_maxFunctionDefs_pm = stream_pm.ReadUShort();
-			_maxInstructionDefs_pm = stream_pm.ReadUShort();
-			_maxStackElements_pm = stream_pm.ReadUShort();
-			_maxSizeOfInstructions_pm = stream_pm.ReadUShort();
-			_maxComponentElements_pm = stream_pm.ReadUShort();
-			_maxComponentDepth_pm = stream_pm.ReadUShort();
+		protected override void ReadTable(InputBuffer stream) {
+			_version = stream.ReadBytes(4);
+			_numGlyphs = stream.ReadUShort();
+			_maxPoints = stream.ReadUShort();
+			_maxContours = stream.ReadUShort();
+			_maxCompositePoints = stream.ReadUShort();
+			_maxCompositeContours = stream.ReadUShort();
+			_maxZones = stream.ReadUShort();
+			_maxTwilightPoints = stream.ReadUShort();
+			_maxStorage = stream.ReadUShort();
+			_maxFunctionDefs = stream.ReadUShort();
+			_maxInstructionDefs = stream.ReadUShort();
+			_maxStackElements = stream.ReadUShort();
+			_maxSizeOfInstructions = stream.ReadUShort();
+			_maxComponentElements = stream.ReadUShort();
+			_maxComponentDepth = stream.ReadUShort();
 		}
 		#endregion
 	}

@@ -4,36 +4,36 @@ namespace DataReports {
 	/// SubHeader
 	/// </summary>
 	internal struct SubHeader {
-		private int _glyphOffset_pm;
-		private ushort _firstCode_pm;
-		private ushort _entryCount_pm;
-		private short _idDelta_pm;
+		private int _glyphOffset;
+		private ushort _firstCode;
+		private ushort _entryCount;
+		private short _idDelta;
 
-		internal SubHeader(ushort firstCode_pm, ushort entryCount_pm, short idDelta_pm, int glyphOffset_pm) {
+		internal SubHeader(ushort firstCode, ushort entryCount, short idDelta, int glyphOffset) {
 			
-			_firstCode_pm = firstCode_pm;
-			_entryCount_pm = entryCount_pm;
-			_idDelta_pm = idDelta_pm;
-			_glyphOffset_pm = glyphOffset_pm;
+			_firstCode = firstCode;
+			_entryCount = entryCount;
+			_idDelta = idDelta;
+			_glyphOffset = glyphOffset;
 		}
 		internal ushort FirstCode {
 			get {
-				return _firstCode_pm;
+				return _firstCode;
 			}
 		}
 		internal ushort EntryCount {
 			get {
-				return 	_entryCount_pm;
+				return 	_entryCount;
 			}
 		}
 		internal short IdDelta {
 			get {
-				return _idDelta_pm;
+				return _idDelta;
 			}
 		}
 		internal int GlyphOffset {
 			get {
-				return _glyphOffset_pm;
+				return _glyphOffset;
 			}
 		}
 	}

@@ -1,7 +1,7 @@
 namespace DataReports {
 	internal class TTCFile {
 		#region Variables
-		private TTFFile[] _ttfFiles_pm;
+		private TTFFile[] _ttfFiles;
 		#endregion
 
 		#region Constructors
@@ -10,11 +10,11 @@ namespace DataReports {
 		#endregion
 
 		#region Indexers
-		internal TTFFile this[string fontName_pm] {
+		internal TTFFile this[string fontName] {
 			get {
-				foreach(TTFFile item_lm in _ttfFiles_pm) {		
-					if (item_lm != null && item_lm.Name.FullName == fontName_pm) { 
-						return item_lm; 
+				foreach(TTFFile item in _ttfFiles) {		
+					if (item != null && item.Name.FullName == fontName) { 
+						return item; 
 					}
 				}
 				return null;
@@ -23,18 +23,18 @@ namespace DataReports {
 		#endregion
 		#region Methods
 
-		internal void Read(byte[] data_pm, string fontName_pm) {
-			InputBuffer stream_lm = new InputBuffer(data_pm);
-			TTCHeader ttcHeader_lm = TTCHeader.CreateTTCHeader(stream_lm);
-			ttcHeader_lm.Read(stream_lm);
+		internal void Read(byte[] data, string fontName) {
+			InputBuffer stream = new InputBuffer(data);
+			TTCHeader ttcHeader = TTCHeader.CreateTTCHeader(stream);
+			ttcHeader.Read(stream);
 
-			_ttfFiles_pm = new TTFFile[ttcHeader_lm.FontCount];
-			for (int i = 0; i < ttcHeader_lm.FontCount; i++) {
-				_ttfFiles_pm[i] = new TTFFile(ttcHeader_lm.OffsetTable[i]);
-				_ttfFiles_pm[i].ReadNameTable(data_pm); 
+			_ttfFiles = new TTFFile[ttcHeader.FontCount];
+			for (int i = 0; i < ttcHeader.FontCount; i++) {
+				_ttfFiles[i] = new TTFFile(ttcHeader.OffsetTable[i]);
+				_ttfFiles[i].ReadNameTable(data); 
 				
-				if (_ttfFiles_pm[i].Name.FullName == fontName_pm) {
-					_ttfFiles_pm[i].Read(data_pm); 
+				if (_ttfFiles[i].Name.FullName == fontName) {
+					_ttfFiles[i].Read(data); 
 					break;
 				}
 			}

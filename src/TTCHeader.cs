@@ -3,8 +3,8 @@ namespace DataReports {
 		#region Variables
 		internal byte[] tag;
 		internal uint version;
-		private uint _fontCount_pm;
-		private uint[] _offsetTable_pm;
+		private uint _fontCount;
+		private uint[] _offsetTable;
 		#endregion
 
 		#region Constructors
@@ -15,12 +15,12 @@ namespace DataReports {
 		#region Properties
 		internal uint FontCount {
 			get {
-				return _fontCount_pm;
+				return _fontCount;
 			}
 		}
 		internal uint[] OffsetTable {
 			get {
-				return _offsetTable_pm;
+				return _offsetTable;
 			}
 		}
 		#endregion
@@ -29,17 +29,17 @@ namespace DataReports {
 			s.Seek(0);
 			tag = s.ReadBytes(4);
 			version = s.ReadULong();
-			_fontCount_pm = s.ReadULong();
-			_offsetTable_pm = new uint[_fontCount_pm ];
-			for (int i = 0; i < _fontCount_pm; i++) {
-				_offsetTable_pm[i] = s.ReadULong();
+			_fontCount = s.ReadULong();
+			_offsetTable = new uint[_fontCount ];
+			for (int i = 0; i < _fontCount; i++) {
+				_offsetTable[i] = s.ReadULong();
 			}
 		}
 		internal static TTCHeader CreateTTCHeader(InputBuffer s) {
 			
 			s.Seek(4);
-			uint version_lm = s.ReadULong();
-			return version_lm == 0x00010000 ? new TTCHeaderVer1() : new TTCHeaderVer2();
+			uint version = s.ReadULong();
+			return version == 0x00010000 ? new TTCHeaderVer1() : new TTCHeaderVer2();
 		}
 		#endregion
 	}

@@ -20,12 +20,12 @@ namespace DataReports
         internal int Offset;
         internal int Length;
 
-        internal DirectoryEntry(InputBuffer stream_pm)
+        internal DirectoryEntry(InputBuffer stream)
         {
-            Tag = Encoding.ASCII.GetString(stream_pm.ReadBytes(4));
-            CheckSum = stream_pm.ReadULong();
-            Offset = (int)stream_pm.ReadULong();
-            Length = (int)stream_pm.ReadULong();
+            Tag = Encoding.ASCII.GetString(stream.ReadBytes(4));
+            CheckSum = stream.ReadULong();
+            Offset = (int)stream.ReadULong();
+            Length = (int)stream.ReadULong();
         }
     }
     #endregion
@@ -34,19 +34,19 @@ namespace DataReports
     internal class TTFDirectory
     {
         #region Variables
-        private TTFFile _ttffile_pm;
-        private byte[] _sfntVersion_pm;
-        private UInt16 _numTables_pm;
-        private UInt16 _searchRange_pm;
-        private UInt16 _entrySelector_pm;
-        private UInt16 _rangeShift_pm;
-        private Dictionary<string, DirectoryEntry> _entries_pm = new Dictionary<string, DirectoryEntry>();
+        private TTFFile _ttffile;
+        private byte[] _sfntVersion;
+        private UInt16 _numTables;
+        private UInt16 _searchRange;
+        private UInt16 _entrySelector;
+        private UInt16 _rangeShift;
+        private Dictionary<string, DirectoryEntry> _entries = new Dictionary<string, DirectoryEntry>();
         #endregion
 
         #region Constructors
-        internal TTFDirectory(TTFFile ttffile_pm)
+        internal TTFDirectory(TTFFile ttffile)
         {
-            _ttffile_pm = ttffile_pm;
+            _ttffile = ttffile;
         }
         #endregion
 
@@ -54,12 +54,12 @@ namespace DataReports
         /// <summary>
         /// The record of the table with this four-letter tag (e.g. "head"), or null when the font has no such table.
         /// </summary>
-        internal DirectoryEntry this[string tag_pm]
+        internal DirectoryEntry this[string tag]
         {
             get
             {
-                DirectoryEntry entry_lm;
-                return _entries_pm.TryGetValue(tag_pm, out entry_lm) ? entry_lm : null;
+                DirectoryEntry entry;
+                return _entries.TryGetValue(tag, out entry) ? entry : null;
             }
         }
         #endregion
@@ -68,20 +68,20 @@ namespace DataReports
         /// <summary>
         /// Reads the offset table and its table records at the font's offset; a later read replaces the records.
         /// </summary>
-        internal void Read(InputBuffer stream_pm)
+        internal void Read(InputBuffer stream)
         {
-            stream_pm.Seek((int)_ttffile_pm.Offset);
-            _sfntVersion_pm = stream_pm.ReadBytes(4);
-            _numTables_pm = stream_pm.ReadUShort();
-            _searchRange_pm = stream_pm.ReadUShort();
-            _entrySelector_pm = stream_pm.ReadUShort();
-            _rangeShift_pm = stream_pm.ReadUShort();
+            stream.Seek((int)_ttffile.Offset);
+            _sfntVersion = stream.ReadBytes(4);
+            _numTables = stream.ReadUShort();
+            _searchRange = stream.ReadUShort();
+            _entrySelector = stream.ReadUShort();
+            _rangeShift = stream.ReadUShort();
 
-            _entries_pm.Clear();
-            for (int i_lm = 0; i_lm < _numTables_pm; i_lm++)
+            _entries.Clear();
+            for (int i = 0; i < _numTables; i++)
             {
-                DirectoryEntry entry_lm = new DirectoryEntry(stream_pm);
-                _entries_pm[entry_lm.Tag] = entry_lm;
+                DirectoryEntry entry = new DirectoryEntry(stream);
+                _entries[entry.Tag] = entry;
             }
         }
         #endregion

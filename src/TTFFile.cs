@@ -6,71 +6,71 @@ namespace DataReports {
 	/// </summary>
 	internal class TTFFile {
 		#region Variables
-		private CMap _cmap_pm;
-		private HHea _hhea_pm;
-		private HMtx _hmtx_pm;
-		private MaxP _maxp_pm;
-		private uint _offset_pm;
-		private TTFDirectory _tableDirectory_pm;
-		private Name _name_pm;
-		private Head _head_pm;
+		private CMap _cmap;
+		private HHea _hhea;
+		private HMtx _hmtx;
+		private MaxP _maxp;
+		private uint _offset;
+		private TTFDirectory _tableDirectory;
+		private Name _name;
+		private Head _head;
 
 		#endregion
 		#region Constructors
 		internal TTFFile():this(0){}
 		
-		internal TTFFile(uint offset_pm) {
-			_offset_pm = offset_pm;
-			_tableDirectory_pm = new TTFDirectory(this);
-			_head_pm = new Head(this);
-			_maxp_pm = new MaxP(this);
-			_hhea_pm = new HHea(this);
-			_hmtx_pm = new HMtx(this);
-			_cmap_pm = new CMap(this);
-			_name_pm = new Name(this);
+		internal TTFFile(uint offset) {
+			_offset = offset;
+			_tableDirectory = new TTFDirectory(this);
+			_head = new Head(this);
+			_maxp = new MaxP(this);
+			_hhea = new HHea(this);
+			_hmtx = new HMtx(this);
+			_cmap = new CMap(this);
+			_name = new Name(this);
 		}
 		#endregion
 
 		#region Properties
 		internal CMap CMap {
 			get {
-				return _cmap_pm;
+				return _cmap;
 			}
 		}
 
 		internal HHea HHea {
 			get {
-				return _hhea_pm;
+				return _hhea;
 			}
 		}
 		internal HMtx HMtx {
 			get {
-				return _hmtx_pm;
+				return _hmtx;
 			}
 		}
 		internal MaxP MaxP {
 			get {
-				return _maxp_pm;
+				return _maxp;
 			}
 		}
 		internal TTFDirectory TableDirectory {
 			get {
-				return _tableDirectory_pm;
+				return _tableDirectory;
 			}
 		}
 		internal uint Offset {
 			get {
-				return _offset_pm;
+				return _offset;
 			}
 		}
 		internal Name Name {
 			get {
-				return _name_pm;
+				return _name;
 			}
 		}
 		internal Head Head {
 			get {
-				return _head_pm;
+				return _head;
 			}
 		}
 
@@ -78,26 +78,26 @@ namespace DataReports {
 
 		#region Public Methods
 
-		internal ushort GetCharWidth(char ch_pm) {
-			return GetCharWidth(CMap[Convert.ToUInt16(ch_pm)]);
+		internal ushort GetCharWidth(char ch) {
+			return GetCharWidth(CMap[Convert.ToUInt16(ch)]);
 		}
-		internal ushort GetCharWidth(ushort glyphIndex_pm) {
-			return HMtx[glyphIndex_pm].AdvanceWidth;
+		internal ushort GetCharWidth(ushort glyphIndex) {
+			return HMtx[glyphIndex].AdvanceWidth;
 		}
-		internal ushort GetGlyphIndex(ushort ch_pm) {
-			return CMap[ch_pm];
+		internal ushort GetGlyphIndex(ushort ch) {
+			return CMap[ch];
 		}
-		internal void Read(byte[] data_pm) {
-			InputBuffer stream_lm = new InputBuffer(data_pm);
-			_tableDirectory_pm.Read(stream_lm);
-			_head_pm.Read(stream_lm);
-			_hhea_pm.Read(stream_lm);
-			_maxp_pm.Read(stream_lm);
-			_hmtx_pm.Read(stream_lm);
-			_cmap_pm.Read(stream_lm);
+		internal void Read(byte[] data) {
+			InputBuffer stream = new InputBuffer(data);
+			_tableDirectory.Read(stream);
+			_head.Read(stream);
+			_hhea.Read(stream);
+			_maxp.Read(stream);
+			_hmtx.Read(stream);
+			_cmap.Read(stream);
 		}
 
-		private bool ReadTable_pm(Table t, InputBuffer s) {
+		private bool ReadTable(Table t, InputBuffer s) {
 			
 			try {
 				t.Read(s);
@@ -106,10 +106,10 @@ namespace DataReports {
 				return false;
 			}
 		} 
-		internal void ReadNameTable(byte[] data_pm) {
-			InputBuffer stream_lm = new InputBuffer(data_pm);
-			_tableDirectory_pm.Read(stream_lm);
-			_name_pm.Read(stream_lm);
+		internal void ReadNameTable(byte[] data) {
+			InputBuffer stream = new InputBuffer(data);
+			_tableDirectory.Read(stream);
+			_name.Read(stream);
 		}
 
 

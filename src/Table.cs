@@ -10,8 +10,8 @@ namespace DataReports {
 	internal abstract class Table {
 
 		#region Variables
-		private DirectoryEntry _dirEntry_pm;
-		private TTFFile _ttffile_pm;
+		private DirectoryEntry _dirEntry;
+		private TTFFile _ttffile;
 		#endregion
 
 		#region Must Override Properties
@@ -19,39 +19,39 @@ namespace DataReports {
 		#endregion
 
 		#region Constructors
-		internal Table(TTFFile ttffile_pm) {
-			_ttffile_pm = ttffile_pm;
+		internal Table(TTFFile ttffile) {
+			_ttffile = ttffile;
 		}
 		#endregion
 
 		#region Properties
 		protected internal DirectoryEntry Entry {
 			get {
-				if (_dirEntry_pm == null) { _dirEntry_pm = TTFFile.TableDirectory[this.ID]; }
-				return _dirEntry_pm;
+				if (_dirEntry == null) { _dirEntry = TTFFile.TableDirectory[this.ID]; }
+				return _dirEntry;
 			}
 		}
 		virtual internal int Length {
 			get { return 0; }
 		}
 		internal TTFFile TTFFile {
-			get { return _ttffile_pm; }
+			get { return _ttffile; }
 		}
 		#endregion
 		#region Public Methods
 
-		internal void Read(InputBuffer stream_pm) {
+		internal void Read(InputBuffer stream) {
 			
 			if (Entry == null ) {
 				throw new Exception("The required Font table not found in font file");
 			}
-			stream_pm.Seek( Entry.Offset);
-			ReadTable(stream_pm);
+			stream.Seek( Entry.Offset);
+			ReadTable(stream);
 		}
 		#endregion
 		#region virtual methods
 
-		virtual protected void ReadTable(InputBuffer stream_pm) {}
+		virtual protected void ReadTable(InputBuffer stream) {}
 		#endregion
 	}
 	#endregion

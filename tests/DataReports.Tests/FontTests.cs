@@ -33,7 +33,7 @@ public class FontTests
 
     static TTFFile Ttf(ComplexFont font)
     {
-        return (TTFFile)typeof(ComplexFont).GetField("_ttffile_pm",
+        return (TTFFile)typeof(ComplexFont).GetField("_ttffile",
             BindingFlags.NonPublic | BindingFlags.Instance).GetValue(font);
     }
 
