@@ -82,12 +82,12 @@ namespace DataReports
         internal float Right;
         internal float Left;
 
-        internal MarginData(float top_pm, float bottom_pm, float right_pm, float left_pm)
+        internal MarginData(float top, float bottom, float right, float left)
         {
-            Top = top_pm;
-            Bottom = bottom_pm;
-            Right = right_pm;
-            Left = left_pm;
+            Top = top;
+            Bottom = bottom;
+            Right = right;
+            Left = left;
         }
     }
 

@@ -18,7 +18,7 @@ namespace DataReports
         internal MarginData marginData;
         internal string codeText;
         internal string captionText;
-        private bool _measured_pm;
+        private bool _measured;
         internal BarcodeInfo Info;
         /// <summary>
         /// One Graphics for measuring, created once and shared by every barcode field.
@@ -45,16 +45,16 @@ namespace DataReports
             this.barTextData = new BarTextData(ref barcode);
             this.barUPCData = new BarUPCData(ref barcode);
             this.marginData = new MarginData(barcode.TopMargin, barcode.BottomMargin, barcode.RightMargin, barcode.LeftMargin);
-            this._measured_pm = false;
+            this._measured = false;
             this.Info = new BarcodeInfo(ref barcode);
             this.Info.template = this;
         }
 
-        internal static BarcodeField Clone(ref BarcodeField bcField_pm)
+        internal static BarcodeField Clone(ref BarcodeField bcField)
         {
-            // _measured_pm is copied, so a clone of a field that was already sized is not measured
+            // _measured is copied, so a clone of a field that was already sized is not measured
             // again.
-            return new BarcodeField { colIdx = bcField_pm.colIdx, control = bcField_pm.control, bounddata = BoundData.Clone(ref bcField_pm.bounddata), visible = bcField_pm.visible, border = bcField_pm.border, codeText = bcField_pm.codeText, captionText = bcField_pm.captionText, Info = bcField_pm.Info, colorData = bcField_pm.colorData, barBaseData = bcField_pm.barBaseData, barCapData = bcField_pm.barCapData, barData = bcField_pm.barData, barTextData = bcField_pm.barTextData, barUPCData = bcField_pm.barUPCData, marginData = bcField_pm.marginData, _measured_pm = bcField_pm._measured_pm, SplitInfo = bcField_pm.SplitInfo };
+            return new BarcodeField { colIdx = bcField.colIdx, control = bcField.control, bounddata = BoundData.Clone(ref bcField.bounddata), visible = bcField.visible, border = bcField.border, codeText = bcField.codeText, captionText = bcField.captionText, Info = bcField.Info, colorData = bcField.colorData, barBaseData = bcField.barBaseData, barCapData = bcField.barCapData, barData = bcField.barData, barTextData = bcField.barTextData, barUPCData = bcField.barUPCData, marginData = bcField.marginData, _measured = bcField._measured, SplitInfo = bcField.SplitInfo };
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace DataReports
                 codeText = barcode.CodeText,
                 captionText = barcode.CaptionText,
                 Info = barField.Info,
-                _measured_pm = false,
+                _measured = false,
                 bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(barcode.Left, barcode.Top, barcode.Width, barcode.Height, true) : ((colIdx_pm <= 0) ? barField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : barField.bounddata)),
                 colorData = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(barcode.ForeColor, barcode.BackColor) : barField.colorData,
                 barData = (propertieschanged.Bar != ChangeStatus.None) ? new BarData(ref barcode) : barField.barData,
@@ -250,17 +250,17 @@ namespace DataReports
         /// Draws the barcode bitmap at the bound's position and draws the border afterwards. The
         /// clip region is restored even if drawing throws.
         /// </summary>
-        internal static void Render(Graphics g, BarcodeField bcField_pm, RectangleF bound_pm)
+        internal static void Render(Graphics g, BarcodeField bcField, RectangleF bound)
         {
             Region clip = g.Clip;
             try
             {
-                BarcodeGraphics barcodeGraphics = GetBarcodeGraphics(bcField_pm);
+                BarcodeGraphics barcodeGraphics = GetBarcodeGraphics(bcField);
                 if (barcodeGraphics != null)
                 {
-                    float dpiX = bcField_pm.barBaseData.DpiX;
-                    float dpiY = bcField_pm.barBaseData.DpiY;
-                    Bitmap image = barcodeGraphics.SaveAsBitmap(bcField_pm.codeText, dpiX, dpiY);
+                    float dpiX = bcField.barBaseData.DpiX;
+                    float dpiY = bcField.barBaseData.DpiY;
+                    Bitmap image = barcodeGraphics.SaveAsBitmap(bcField.codeText, dpiX, dpiY);
                     if (image != null)
                     {
                         // Converts bitmap pixels to inches using the barcode's DPI, then to pixels
@@ -270,11 +270,11 @@ namespace DataReports
                         float num4 = obtaDexGraphics.ScaleToDpi((image.Height / dpiY) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
                         // Auto-size draws the bitmap at its natural size, and the border follows
                         // that size.
-                        if (bcField_pm.barBaseData.AutoSize)
+                        if (bcField.barBaseData.AutoSize)
                         {
-                            bound_pm.Width = num3;
-                            bound_pm.Height = num4;
-                            g.DrawImage(image, bound_pm.X, bound_pm.Y, num3, num4);
+                            bound.Width = num3;
+                            bound.Height = num4;
+                            g.DrawImage(image, bound.X, bound.Y, num3, num4);
                         }
                         else
                         {
@@ -283,16 +283,16 @@ namespace DataReports
                             // keeps the bitmap's size.
                             if ((barcodeGraphics.Orientation == Barcodes.Orientation.Angle0) || (barcodeGraphics.Orientation == Barcodes.Orientation.Angle180))
                             {
-                                if (num3 > bound_pm.Width)
+                                if (num3 > bound.Width)
                                 {
-                                    num3 = bound_pm.Width;
+                                    num3 = bound.Width;
                                 }
                             }
-                            else if (num4 > bound_pm.Height)
+                            else if (num4 > bound.Height)
                             {
-                                num4 = bound_pm.Height;
+                                num4 = bound.Height;
                             }
-                            g.DrawImage(image, bound_pm.X, bound_pm.Y, num3, num4);
+                            g.DrawImage(image, bound.X, bound.Y, num3, num4);
                         }
                         // Bitmaps are made again for every render, so each one is freed here.
                         image.Dispose();
@@ -303,43 +303,43 @@ namespace DataReports
             {
                 g.Clip = clip;
             }
-            bcField_pm.border.Render(g, bound_pm);
+            bcField.border.Render(g, bound);
         }
 
         /// <summary>
         /// For auto-size barcodes, sets the bounds from the measured symbol only the first time and
         /// returns the bottom edge. A zero measured width or height leaves the bounds unchanged.
         /// </summary>
-        internal static float sizeField(ref BarcodeField bcField_pm, ref BoundData obound_pm)
+        internal static float sizeField(ref BarcodeField bcField, ref BoundData obound)
         {
-            if (bcField_pm.barBaseData.AutoSize)
+            if (bcField.barBaseData.AutoSize)
             {
-                BarcodeGraphics barcodeGraphics = GetBarcodeGraphics(bcField_pm);
-                if ((barcodeGraphics != null) && (bcField_pm._measured_pm == false))
+                BarcodeGraphics barcodeGraphics = GetBarcodeGraphics(bcField);
+                if ((barcodeGraphics != null) && (bcField._measured == false))
                 {
                     // Flagged before measuring, so a failed or zero measurement is not tried
                     // again.
-                    bcField_pm._measured_pm = true;
-                    SizeF ef = barcodeGraphics.MeasureSize(bcField_pm.codeText, g_pm, GraphicsUnit.Inch);
+                    bcField._measured = true;
+                    SizeF ef = barcodeGraphics.MeasureSize(bcField.codeText, g_pm, GraphicsUnit.Inch);
                     float width = ef.Width;
                     float height = ef.Height;
                     if ((width != 0f) && (height != 0f))
                     {
                         if ((barcodeGraphics.Orientation == Barcodes.Orientation.Angle0) || (barcodeGraphics.Orientation == Barcodes.Orientation.Angle180))
                         {
-                            BoundData.SetWidth(ref bcField_pm.bounddata, width);
-                            BoundData.SetHeight(ref bcField_pm.bounddata, height);
+                            BoundData.SetWidth(ref bcField.bounddata, width);
+                            BoundData.SetHeight(ref bcField.bounddata, height);
                         }
                         else
                         {
                             // At 90 or 270 degrees the measured width and height are swapped.
-                            BoundData.SetWidth(ref bcField_pm.bounddata, height);
-                            BoundData.SetHeight(ref bcField_pm.bounddata, width);
+                            BoundData.SetWidth(ref bcField.bounddata, height);
+                            BoundData.SetHeight(ref bcField.bounddata, width);
                         }
                     }
                 }
             }
-            return (bcField_pm.bounddata.Y + bcField_pm.bounddata.Height);
+            return (bcField.bounddata.Y + bcField.bounddata.Height);
         }
     }
 }

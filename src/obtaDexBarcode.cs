@@ -15,48 +15,48 @@ namespace DataReports
 {
     public class obtaDexBarcode : obtaDexControl
     {
-        private string _codeText_pm = string.Empty;
-        private string _captionText_pm = string.Empty;
-        private obtaDexField _field_pm;
+        private string _codeText = string.Empty;
+        private string _captionText = string.Empty;
+        private obtaDexField _field;
 
-        private Color _foreColor_pm = Color.Black;
-        private Color _backColor_pm = Color.White;
+        private Color _foreColor = Color.Black;
+        private Color _backColor = Color.White;
 
-        private bool _autoSize_pm = false;
-        private BarCodeType _barcodeType_pm = BarCodeType.Code128;
-        private Orientation _orientation_pm = Orientation.Angle0;
-        private GraphicsUnit _unit_pm = GraphicsUnit.Millimeter;
-        private float _dpiX_pm = 300f;
-        private float _dpiY_pm = 300f;
+        private bool _autoSize = false;
+        private BarCodeType _barcodeType = BarCodeType.Code128;
+        private Orientation _orientation = Orientation.Angle0;
+        private GraphicsUnit _unit = GraphicsUnit.Millimeter;
+        private float _dpiX = 300f;
+        private float _dpiY = 300f;
 
-        private float _barHeight_pm = 12f;
-        private Code11CheckSum _code11CheckSumType_pm = Code11CheckSum.OneDigit;
-        private bool _enableCheckSum_pm = true;
-        private string _fnc1Substitute_pm = "#";
-        private float _module_pm = 0.3f;
-        private MSICheckSum _msiCheckSumType_pm = MSICheckSum.Mod10;
-        private CodaBarStartStopPair _startStopPair_pm = CodaBarStartStopPair.AT;
-        private float _wideNarrowRatio_pm = 3f;
+        private float _barHeight = 12f;
+        private Code11CheckSum _code11CheckSumType = Code11CheckSum.OneDigit;
+        private bool _enableCheckSum = true;
+        private string _fnc1Substitute = "#";
+        private float _module = 0.3f;
+        private MSICheckSum _msiCheckSumType = MSICheckSum.Mod10;
+        private CodaBarStartStopPair _startStopPair = CodaBarStartStopPair.AT;
+        private float _wideNarrowRatio = 3f;
 
-        private TextAlignment _captionAlignment_pm = TextAlignment.Center;
-        private Font _captionFont_pm = BarcodeGraphics.DefaultFont();
-        private float _captionSpace_pm = 0.3f;
-        private CaptionType _captionType_pm = CaptionType.None;
+        private TextAlignment _captionAlignment = TextAlignment.Center;
+        private Font _captionFont = BarcodeGraphics.DefaultFont();
+        private float _captionSpace = 0.3f;
+        private CaptionType _captionType = CaptionType.None;
 
-        private TextAlignment _codeTextAlignment_pm = TextAlignment.Center;
-        private bool _codeTextAsSymbol_pm = false;
-        private Font _codeTextFont_pm = BarcodeGraphics.DefaultFont();
-        private float _codeTextSpace_pm = 0.3f;
-        private bool _codeTextVisible_pm = false;
+        private TextAlignment _codeTextAlignment = TextAlignment.Center;
+        private bool _codeTextAsSymbol = false;
+        private Font _codeTextFont = BarcodeGraphics.DefaultFont();
+        private float _codeTextSpace = 0.3f;
+        private bool _codeTextVisible = false;
 
-        private UPCSupplement _upcSupplement_pm = UPCSupplement.None;
-        private string _upcSupplementText_pm = string.Empty;
-        private float _supplementLeftPad_pm = 3f;
+        private UPCSupplement _upcSupplement = UPCSupplement.None;
+        private string _upcSupplementText = string.Empty;
+        private float _supplementLeftPad = 3f;
 
-        private float _topMargin_pm = 4f;
-        private float _bottomMargin_pm = 4f;
-        private float _leftMargin_pm = 4f;
-        private float _rightMargin_pm = 4f;
+        private float _topMargin = 4f;
+        private float _bottomMargin = 4f;
+        private float _leftMargin = 4f;
+        private float _rightMargin = 4f;
 
         public obtaDexBarcode()
             : base()
@@ -74,12 +74,12 @@ namespace DataReports
         /// Records the change for the page fields and raises OnPropertyChanged, when the value
         /// differs.
         /// </summary>
-        private void SetValue_pm<T>(ref T field_pm, T value_pm, Properties key_pm, PropertyChangeType type_pm)
+        private void SetValue_pm<T>(ref T field, T value_pm, Properties key, PropertyChangeType type)
         {
-            if (!Equals(field_pm, value_pm))
+            if (!Equals(field, value_pm))
             {
-                PropertyChangedEvent.SetValue(key_pm, type_pm, field_pm, value_pm);
-                field_pm = value_pm;
+                PropertyChangedEvent.SetValue(key, type, field, value_pm);
+                field = value_pm;
                 RaiseOnPropertyChanged(this);
             }
         }
@@ -90,20 +90,20 @@ namespace DataReports
         /// and null when that value is null.
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Data"), _Description_zm("CodeText")]
+        [Category("Data"), _Description("CodeText")]
         [DefaultValue("")]
         public string CodeText
         {
             get
             {
-                if (_field_pm != null)
+                if (_field != null)
                 {
-                    object value = _field_pm.Value;
+                    object value = _field.Value;
                     return (value == null || value is System.DBNull) ? null : value.ToString();
                 }
-                return _codeText_pm;
+                return _codeText;
             }
-            set { _codeText_pm = value; }
+            set { _codeText = value; }
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace DataReports
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public obtaDexField Field
         {
-            get { return _field_pm; }
-            set { _field_pm = value; }
+            get { return _field; }
+            set { _field = value; }
         }
         #endregion
 
@@ -123,56 +123,56 @@ namespace DataReports
         [Category("Appearance"), Description("Indicates the color of the bars and texts")]
         public Color ForeColor
         {
-            get { return _foreColor_pm; }
-            set { SetValue_pm(ref _foreColor_pm, value, Properties.ForeColor, PropertyChangeType.Color); }
+            get { return _foreColor; }
+            set { SetValue_pm(ref _foreColor, value, Properties.ForeColor, PropertyChangeType.Color); }
         }
-        public bool ShouldSerializeForeColor() { return _foreColor_pm != Color.Black; }
+        public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the barcode")]
         public Color BackColor
         {
-            get { return _backColor_pm; }
-            set { SetValue_pm(ref _backColor_pm, value, Properties.BackColor, PropertyChangeType.Color); }
+            get { return _backColor; }
+            set { SetValue_pm(ref _backColor, value, Properties.BackColor, PropertyChangeType.Color); }
         }
-        public bool ShouldSerializeBackColor() { return _backColor_pm != Color.White; }
+        public bool ShouldSerializeBackColor() { return _backColor != Color.White; }
         #endregion
 
         #region General
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description_zm("AutoSize")]
+        [Category("General"), _Description("AutoSize")]
         [DefaultValue(false)]
         public bool AutoSize
         {
-            get { return _autoSize_pm; }
-            set { SetValue_pm(ref _autoSize_pm, value, Properties.AutoSize, PropertyChangeType.BarBase); }
+            get { return _autoSize; }
+            set { SetValue_pm(ref _autoSize, value, Properties.AutoSize, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description_zm("BarCodeType")]
+        [Category("General"), _Description("BarCodeType")]
         [DefaultValue(BarCodeType.Code128)]
         public BarCodeType BarcodeType
         {
-            get { return _barcodeType_pm; }
-            set { SetValue_pm(ref _barcodeType_pm, value, Properties.BarcodeType, PropertyChangeType.BarBase); }
+            get { return _barcodeType; }
+            set { SetValue_pm(ref _barcodeType, value, Properties.BarcodeType, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description_zm("Orientation")]
+        [Category("General"), _Description("Orientation")]
         [DefaultValue(Orientation.Angle0)]
         public Orientation Orientation
         {
-            get { return _orientation_pm; }
-            set { SetValue_pm(ref _orientation_pm, value, Properties.Orientation, PropertyChangeType.BarBase); }
+            get { return _orientation; }
+            set { SetValue_pm(ref _orientation, value, Properties.Orientation, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description_zm("Unit")]
+        [Category("General"), _Description("Unit")]
         [DefaultValue(GraphicsUnit.Millimeter)]
         public GraphicsUnit Unit
         {
-            get { return _unit_pm; }
-            set { SetValue_pm(ref _unit_pm, value, Properties.Unit, PropertyChangeType.BarBase); }
+            get { return _unit; }
+            set { SetValue_pm(ref _unit, value, Properties.Unit, PropertyChangeType.BarBase); }
         }
 
         /// <summary>
@@ -183,8 +183,8 @@ namespace DataReports
         [DefaultValue(300f)]
         public float DpiX
         {
-            get { return _dpiX_pm; }
-            set { SetValue_pm(ref _dpiX_pm, value, Properties.DpiX, PropertyChangeType.BarBase); }
+            get { return _dpiX; }
+            set { SetValue_pm(ref _dpiX, value, Properties.DpiX, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
@@ -192,8 +192,8 @@ namespace DataReports
         [DefaultValue(300f)]
         public float DpiY
         {
-            get { return _dpiY_pm; }
-            set { SetValue_pm(ref _dpiY_pm, value, Properties.DpiY, PropertyChangeType.BarBase); }
+            get { return _dpiY; }
+            set { SetValue_pm(ref _dpiY, value, Properties.DpiY, PropertyChangeType.BarBase); }
         }
         #endregion
 
@@ -203,169 +203,169 @@ namespace DataReports
         /// key of the Bar change type, so it is announced that way.
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("BarHeight")]
+        [Category("Bar"), _Description("BarHeight")]
         [DefaultValue(12f)]
         public float BarHeight
         {
-            get { return _barHeight_pm; }
-            set { SetValue_pm(ref _barHeight_pm, value, Properties.CaptionAlignment, PropertyChangeType.Bar); }
+            get { return _barHeight; }
+            set { SetValue_pm(ref _barHeight, value, Properties.CaptionAlignment, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("CheckSum")]
+        [Category("Bar"), _Description("CheckSum")]
         [DefaultValue(Code11CheckSum.OneDigit)]
         public Code11CheckSum Code11CheckSumType
         {
-            get { return _code11CheckSumType_pm; }
-            set { SetValue_pm(ref _code11CheckSumType_pm, value, Properties.Code11CheckSumType, PropertyChangeType.Bar); }
+            get { return _code11CheckSumType; }
+            set { SetValue_pm(ref _code11CheckSumType, value, Properties.Code11CheckSumType, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("EnableCheckSum")]
+        [Category("Bar"), _Description("EnableCheckSum")]
         [DefaultValue(true)]
         public bool EnableCheckSum
         {
-            get { return _enableCheckSum_pm; }
-            set { SetValue_pm(ref _enableCheckSum_pm, value, Properties.EnableCheckSum, PropertyChangeType.Bar); }
+            get { return _enableCheckSum; }
+            set { SetValue_pm(ref _enableCheckSum, value, Properties.EnableCheckSum, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("FNC1Substitute")]
+        [Category("Bar"), _Description("FNC1Substitute")]
         [DefaultValue("#")]
         public string FNC1Substitute
         {
-            get { return _fnc1Substitute_pm; }
-            set { SetValue_pm(ref _fnc1Substitute_pm, value, Properties.FNC1Substitute, PropertyChangeType.Bar); }
+            get { return _fnc1Substitute; }
+            set { SetValue_pm(ref _fnc1Substitute, value, Properties.FNC1Substitute, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("Module")]
+        [Category("Bar"), _Description("Module")]
         [DefaultValue(0.3f)]
         public float Module
         {
-            get { return _module_pm; }
-            set { SetValue_pm(ref _module_pm, value, Properties.Module, PropertyChangeType.Bar); }
+            get { return _module; }
+            set { SetValue_pm(ref _module, value, Properties.Module, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("MSICheckSum")]
+        [Category("Bar"), _Description("MSICheckSum")]
         [DefaultValue(MSICheckSum.Mod10)]
         public MSICheckSum MSICheckSumType
         {
-            get { return _msiCheckSumType_pm; }
-            set { SetValue_pm(ref _msiCheckSumType_pm, value, Properties.MSICheckSumType, PropertyChangeType.Bar); }
+            get { return _msiCheckSumType; }
+            set { SetValue_pm(ref _msiCheckSumType, value, Properties.MSICheckSumType, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("CodaBarStartStopPair")]
+        [Category("Bar"), _Description("CodaBarStartStopPair")]
         [DefaultValue(CodaBarStartStopPair.AT)]
         public CodaBarStartStopPair StartStopPair
         {
-            get { return _startStopPair_pm; }
-            set { SetValue_pm(ref _startStopPair_pm, value, Properties.StartStopPair, PropertyChangeType.Bar); }
+            get { return _startStopPair; }
+            set { SetValue_pm(ref _startStopPair, value, Properties.StartStopPair, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description_zm("WideNarrowRatio")]
+        [Category("Bar"), _Description("WideNarrowRatio")]
         [DefaultValue(3f)]
         public float WideNarrowRatio
         {
-            get { return _wideNarrowRatio_pm; }
-            set { SetValue_pm(ref _wideNarrowRatio_pm, value, Properties.WideNarrowRatio, PropertyChangeType.Bar); }
+            get { return _wideNarrowRatio; }
+            set { SetValue_pm(ref _wideNarrowRatio, value, Properties.WideNarrowRatio, PropertyChangeType.Bar); }
         }
         #endregion
 
         #region Caption
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description_zm("CaptionText")]
+        [Category("Caption"), _Description("CaptionText")]
         [DefaultValue("")]
         public string CaptionText
         {
-            get { return _captionText_pm; }
-            set { _captionText_pm = value; }
+            get { return _captionText; }
+            set { _captionText = value; }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description_zm("CaptionAlignment")]
+        [Category("Caption"), _Description("CaptionAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CaptionAlignment
         {
-            get { return _captionAlignment_pm; }
-            set { SetValue_pm(ref _captionAlignment_pm, value, Properties.CaptionAlignment, PropertyChangeType.BarCap); }
+            get { return _captionAlignment; }
+            set { SetValue_pm(ref _captionAlignment, value, Properties.CaptionAlignment, PropertyChangeType.BarCap); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description_zm("CaptionFont")]
+        [Category("Caption"), _Description("CaptionFont")]
         public Font CaptionFont
         {
-            get { return _captionFont_pm; }
-            set { SetValue_pm(ref _captionFont_pm, value, Properties.CaptionFont, PropertyChangeType.BarCap); }
+            get { return _captionFont; }
+            set { SetValue_pm(ref _captionFont, value, Properties.CaptionFont, PropertyChangeType.BarCap); }
         }
-        public bool ShouldSerializeCaptionFont() { return !BarcodeGraphics.DefaultFont().Equals(_captionFont_pm); }
+        public bool ShouldSerializeCaptionFont() { return !BarcodeGraphics.DefaultFont().Equals(_captionFont); }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description_zm("CaptionSpace")]
+        [Category("Caption"), _Description("CaptionSpace")]
         [DefaultValue(0.3f)]
         public float CaptionSpace
         {
-            get { return _captionSpace_pm; }
-            set { SetValue_pm(ref _captionSpace_pm, value, Properties.CaptionSpace, PropertyChangeType.BarCap); }
+            get { return _captionSpace; }
+            set { SetValue_pm(ref _captionSpace, value, Properties.CaptionSpace, PropertyChangeType.BarCap); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description_zm("CaptionType")]
+        [Category("Caption"), _Description("CaptionType")]
         [DefaultValue(CaptionType.None)]
         public CaptionType CaptionType
         {
-            get { return _captionType_pm; }
-            set { SetValue_pm(ref _captionType_pm, value, Properties.CaptionType, PropertyChangeType.BarCap); }
+            get { return _captionType; }
+            set { SetValue_pm(ref _captionType, value, Properties.CaptionType, PropertyChangeType.BarCap); }
         }
         #endregion
 
         #region CodeText
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description_zm("CodeTextAlignment")]
+        [Category("CodeText"), _Description("CodeTextAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CodeTextAlignment
         {
-            get { return _codeTextAlignment_pm; }
-            set { SetValue_pm(ref _codeTextAlignment_pm, value, Properties.CodeTextAlignment, PropertyChangeType.BarText); }
+            get { return _codeTextAlignment; }
+            set { SetValue_pm(ref _codeTextAlignment, value, Properties.CodeTextAlignment, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description_zm("CodeTextAsSymbol")]
+        [Category("CodeText"), _Description("CodeTextAsSymbol")]
         [DefaultValue(false)]
         public bool CodeTextAsSymbol
         {
-            get { return _codeTextAsSymbol_pm; }
-            set { SetValue_pm(ref _codeTextAsSymbol_pm, value, Properties.CodeTextAsSymbol, PropertyChangeType.BarText); }
+            get { return _codeTextAsSymbol; }
+            set { SetValue_pm(ref _codeTextAsSymbol, value, Properties.CodeTextAsSymbol, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description_zm("CodeTextFont")]
+        [Category("CodeText"), _Description("CodeTextFont")]
         public Font CodeTextFont
         {
-            get { return _codeTextFont_pm; }
-            set { SetValue_pm(ref _codeTextFont_pm, value, Properties.CodeTextFont, PropertyChangeType.BarText); }
+            get { return _codeTextFont; }
+            set { SetValue_pm(ref _codeTextFont, value, Properties.CodeTextFont, PropertyChangeType.BarText); }
         }
-        public bool ShouldSerializeCodeTextFont() { return !BarcodeGraphics.DefaultFont().Equals(_codeTextFont_pm); }
+        public bool ShouldSerializeCodeTextFont() { return !BarcodeGraphics.DefaultFont().Equals(_codeTextFont); }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description_zm("CodeTextSpace")]
+        [Category("CodeText"), _Description("CodeTextSpace")]
         [DefaultValue(0.3f)]
         public float CodeTextSpace
         {
-            get { return _codeTextSpace_pm; }
-            set { SetValue_pm(ref _codeTextSpace_pm, value, Properties.CodeTextSpace, PropertyChangeType.BarText); }
+            get { return _codeTextSpace; }
+            set { SetValue_pm(ref _codeTextSpace, value, Properties.CodeTextSpace, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description_zm("CodeTextVisible")]
+        [Category("CodeText"), _Description("CodeTextVisible")]
         [DefaultValue(false)]
         public bool CodeTextVisible
         {
-            get { return _codeTextVisible_pm; }
-            set { SetValue_pm(ref _codeTextVisible_pm, value, Properties.CodeTextVisible, PropertyChangeType.BarText); }
+            get { return _codeTextVisible; }
+            set { SetValue_pm(ref _codeTextVisible, value, Properties.CodeTextVisible, PropertyChangeType.BarText); }
         }
         #endregion
 
@@ -375,68 +375,68 @@ namespace DataReports
         /// CodeTextAlignment key of the BarUPC change type, so it is announced that way.
         /// </summary>
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description_zm("UPCSupplement")]
+        [Category("UPC"), _Description("UPCSupplement")]
         [DefaultValue(UPCSupplement.None)]
         public UPCSupplement UPCSupplement
         {
-            get { return _upcSupplement_pm; }
-            set { SetValue_pm(ref _upcSupplement_pm, value, Properties.CodeTextAlignment, PropertyChangeType.BarUPC); }
+            get { return _upcSupplement; }
+            set { SetValue_pm(ref _upcSupplement, value, Properties.CodeTextAlignment, PropertyChangeType.BarUPC); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description_zm("UPCSupplementText")]
+        [Category("UPC"), _Description("UPCSupplementText")]
         [DefaultValue("")]
         public string UPCSupplementText
         {
-            get { return _upcSupplementText_pm; }
-            set { SetValue_pm(ref _upcSupplementText_pm, value, Properties.UPCText, PropertyChangeType.BarUPC); }
+            get { return _upcSupplementText; }
+            set { SetValue_pm(ref _upcSupplementText, value, Properties.UPCText, PropertyChangeType.BarUPC); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description_zm("SupplementLeftPad")]
+        [Category("UPC"), _Description("SupplementLeftPad")]
         [DefaultValue(3f)]
         public float SupplementLeftPad
         {
-            get { return _supplementLeftPad_pm; }
-            set { SetValue_pm(ref _supplementLeftPad_pm, value, Properties.UPCLeftPad, PropertyChangeType.BarUPC); }
+            get { return _supplementLeftPad; }
+            set { SetValue_pm(ref _supplementLeftPad, value, Properties.UPCLeftPad, PropertyChangeType.BarUPC); }
         }
         #endregion
 
         #region Margin
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description_zm("TopMargin")]
+        [Category("Margin"), _Description("TopMargin")]
         [DefaultValue(4f)]
         public float TopMargin
         {
-            get { return _topMargin_pm; }
-            set { SetValue_pm(ref _topMargin_pm, value, Properties.Top, PropertyChangeType.Margin); }
+            get { return _topMargin; }
+            set { SetValue_pm(ref _topMargin, value, Properties.Top, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description_zm("BottomMargin")]
+        [Category("Margin"), _Description("BottomMargin")]
         [DefaultValue(4f)]
         public float BottomMargin
         {
-            get { return _bottomMargin_pm; }
-            set { SetValue_pm(ref _bottomMargin_pm, value, Properties.Bottom, PropertyChangeType.Margin); }
+            get { return _bottomMargin; }
+            set { SetValue_pm(ref _bottomMargin, value, Properties.Bottom, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description_zm("LeftMargin")]
+        [Category("Margin"), _Description("LeftMargin")]
         [DefaultValue(4f)]
         public float LeftMargin
         {
-            get { return _leftMargin_pm; }
-            set { SetValue_pm(ref _leftMargin_pm, value, Properties.Left, PropertyChangeType.Margin); }
+            get { return _leftMargin; }
+            set { SetValue_pm(ref _leftMargin, value, Properties.Left, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description_zm("RightMargin")]
+        [Category("Margin"), _Description("RightMargin")]
         [DefaultValue(4f)]
         public float RightMargin
         {
-            get { return _rightMargin_pm; }
-            set { SetValue_pm(ref _rightMargin_pm, value, Properties.Right, PropertyChangeType.Margin); }
+            get { return _rightMargin; }
+            set { SetValue_pm(ref _rightMargin, value, Properties.Right, PropertyChangeType.Margin); }
         }
         #endregion
     }

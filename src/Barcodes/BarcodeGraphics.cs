@@ -16,7 +16,7 @@ namespace DataReports.Barcodes {
 		/// instance.
 		/// </summary>
 		static BarcodeGraphics() {
-			charsetAll = GetCharRange_pm("", 128);
+			charsetAll = GetCharRange("", 128);
             sf = (StringFormat)StringFormat.GenericTypographic.Clone();
 			sf.Alignment = StringAlignment.Center;
 			sf.LineAlignment = StringAlignment.Far;
@@ -31,12 +31,12 @@ namespace DataReports.Barcodes {
 		/// </summary>
 		internal static Font DefaultFont() {
 			
-			if(defaultfont_pm == null) {
+			if(defaultfont == null) {
 				lock (typeof(BarcodeGraphics)) {
-					defaultfont_pm = new Font("Courier New", 3, GraphicsUnit.Millimeter);
+					defaultfont = new Font("Courier New", 3, GraphicsUnit.Millimeter);
 				}
 			}
-			return defaultfont_pm;
+			return defaultfont;
 		}
 
 		/// <summary>
@@ -48,20 +48,20 @@ namespace DataReports.Barcodes {
 		}
 
 		/// <summary>
-		/// 取得 1 至 upperlimit_pm 所有字母(含數字符號)，排除exclude_pm
+		/// 取得 1 至 upperlimit 所有字母(含數字符號)，排除exclude_pm
 		/// </summary>
-		/// <param name="exclude_pm"></param>
-		/// <param name="upperlimit_pm"></param>
+		/// <param name="exclude"></param>
+		/// <param name="upperlimit"></param>
 		/// <returns></returns>
-		private static string GetCharRange_pm(string exclude_pm, int upperlimit_pm) {
-			// Collects every character from code 1 to upperlimit_pm - 1 that is not in exclude_pm.
+		private static string GetCharRange(string exclude, int upperlimit) {
+			// Collects every character from code 1 to upperlimit - 1 that is not in exclude.
 			// Code 0 is always left out.
-			StringBuilder sb = new StringBuilder(upperlimit_pm);
+			StringBuilder sb = new StringBuilder(upperlimit);
 			char c;
 
-			for(int i = 0x01; i < upperlimit_pm; i++) {
+			for(int i = 0x01; i < upperlimit; i++) {
 				c = (char)i;
-				if(exclude_pm.IndexOf(c) < 0) {
+				if(exclude.IndexOf(c) < 0) {
 					sb.Append(c);
 				}
 			}
@@ -71,7 +71,7 @@ namespace DataReports.Barcodes {
 
 		#region Static fields & properties
 
-		private static Font defaultfont_pm;
+		private static Font defaultfont;
 
 		static internal StringFormat sf;
         static internal string charsetDigits = "0123456789";
@@ -89,18 +89,18 @@ namespace DataReports.Barcodes {
 
             //CodeText
             _codeTextFont = DefaultFont();
-            _codeTextVisible_pm = false;
+            _codeTextVisible = false;
             _codeTextAlignment = TextAlignment.Center;
 
             //Caption
-            _captionText_pm = string.Empty;
-            _captionSpace_pm = 0.3f;
-            _captionAlignment_pm = TextAlignment.Center;
-            _captionType_pm = CaptionType.None;
-            _captionFont_pm = DefaultFont();
+            _captionText = string.Empty;
+            _captionSpace = 0.3f;
+            _captionAlignment = TextAlignment.Center;
+            _captionType = CaptionType.None;
+            _captionFont = DefaultFont();
 
             //Barcode
-            _enableCheckSum_pm = true;
+            _enableCheckSum = true;
             _codeTextAsSymbol = false;
             _orientation = Orientation.Angle0;
             _imageQuality = ImageQuality.Default;
@@ -108,11 +108,11 @@ namespace DataReports.Barcodes {
             _module = 0.3f; //0.3mm
 
             //Margin
-            _topMargin_pm = 4f;
-            _leftMargin_pm = 4f;
-            _bottomMargin_pm = 4f;
-            _rightMargin_pm = 4f;
-            _codeTextSpace_pm = 0.3f;
+            _topMargin = 4f;
+            _leftMargin = 4f;
+            _bottomMargin = 4f;
+            _rightMargin = 4f;
+            _codeTextSpace = 0.3f;
 
             _unit = GraphicsUnit.Millimeter;
         }
@@ -120,18 +120,18 @@ namespace DataReports.Barcodes {
 
         #region Private fields
 
-        private bool _codeTextVisible_pm;
-        private bool _enableCheckSum_pm;
-        private float _topMargin_pm;
-        private float _leftMargin_pm;
-        private float _bottomMargin_pm;
-        private float _rightMargin_pm;
-        private float _codeTextSpace_pm;
-        private string _captionText_pm;
-        private float _captionSpace_pm;
-        private TextAlignment _captionAlignment_pm;
-        private CaptionType _captionType_pm;
-        private Font _captionFont_pm;
+        private bool _codeTextVisible;
+        private bool _enableCheckSum;
+        private float _topMargin;
+        private float _leftMargin;
+        private float _bottomMargin;
+        private float _rightMargin;
+        private float _codeTextSpace;
+        private string _captionText;
+        private float _captionSpace;
+        private TextAlignment _captionAlignment;
+        private CaptionType _captionType;
+        private Font _captionFont;
 
         #endregion //Private fields
 
@@ -203,7 +203,7 @@ namespace DataReports.Barcodes {
 
         [
 		    Category("Bar"),
-            _Description_zm("BarHeight"),
+            _Description("BarHeight"),
 		    DefaultValue(typeof(float), "12")
         ]
 		internal virtual float BarHeight {
@@ -217,21 +217,21 @@ namespace DataReports.Barcodes {
 
 		[
             Category("Bar"),
-            _Description_zm("EnableCheckSum"),
+            _Description("EnableCheckSum"),
             DefaultValue(true)
 		]
 		internal virtual bool EnableCheckSum {
 			get  {
-				return _enableCheckSum_pm;
+				return _enableCheckSum;
 			}
 			set {
-				_enableCheckSum_pm = value;
+				_enableCheckSum = value;
 			}
 		}
 
 		[
             Category("Bar"),
-            _Description_zm("Module"),
+            _Description("Module"),
             DefaultValue(typeof(float), "0.3")
 		]
 		internal virtual float Module {
@@ -250,7 +250,7 @@ namespace DataReports.Barcodes {
         #region CodeText
         [
             Category("CodeText"),
-            _Description_zm("CodeTextFont"),
+            _Description("CodeTextFont"),
 		    DefaultValue(typeof(Font), "Courier New, 3mm")
         ]
         internal Font CodeTextFont {
@@ -269,35 +269,35 @@ namespace DataReports.Barcodes {
 
         [
             Category("CodeText"),
-            _Description_zm("CodeTextVisible"),
+            _Description("CodeTextVisible"),
 		    DefaultValue(false)
         ]
         internal bool CodeTextVisible {
             get {
-                return _codeTextVisible_pm;
+                return _codeTextVisible;
             }
             set {
-                _codeTextVisible_pm = value;
+                _codeTextVisible = value;
             }
         }
 
         [
             Category("CodeText"),
-            _Description_zm("CodeTextSpace"),
+            _Description("CodeTextSpace"),
             DefaultValue(typeof(float), "0.3")
         ]
         internal float CodeTextSpace {
 			get  {
-				return _codeTextSpace_pm;
+				return _codeTextSpace;
 			}
 			set  {
-				_codeTextSpace_pm = value;
+				_codeTextSpace = value;
 			}
 		}
 
 		[
             Category("CodeText"),
-            _Description_zm("CodeTextAlignment"),
+            _Description("CodeTextAlignment"),
 		    DefaultValue(typeof(TextAlignment), "Center")
         ]
         internal virtual TextAlignment CodeTextAlignment {
@@ -311,7 +311,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("CodeText"),
-            _Description_zm("CodeTextAsSymbol"),
+            _Description("CodeTextAsSymbol"),
             DefaultValue(false)
 		]
 		internal virtual bool CodeTextAsSymbol {
@@ -329,74 +329,74 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description_zm("CaptionText")
+            _Description("CaptionText")
         ]
         internal string CaptionText {
             get {
-                return _captionText_pm;
+                return _captionText;
             }
             set {
-                _captionText_pm = value;
+                _captionText = value;
             }
         }
 
         [
             Category("Caption"),
-            _Description_zm("CaptionSpace"),
+            _Description("CaptionSpace"),
 		    DefaultValue(typeof(float), "0.3")
         ]
         internal float CaptionSpace {
             get {
-                return _captionSpace_pm;
+                return _captionSpace;
             }
             set {
-                _captionSpace_pm = value;
+                _captionSpace = value;
             }
         }
 
         [
             Category("Caption"),
-            _Description_zm("CaptionAlignment"),
+            _Description("CaptionAlignment"),
 		    DefaultValue(typeof(TextAlignment), "Center")
         ]
         internal TextAlignment CaptionAlignment {
             get {
-                return _captionAlignment_pm;
+                return _captionAlignment;
             }
             set {
-                _captionAlignment_pm = value;
+                _captionAlignment = value;
             }
         }
 
         [
             Category("Caption"),
-            _Description_zm("CaptionFont"),
+            _Description("CaptionFont"),
 		    DefaultValue(typeof(Font), "Courier New, 3mm")
         ]
         internal Font CaptionFont {
             get {
-                return _captionFont_pm;
+                return _captionFont;
             }
             set {
                 if(value != null) {
-                    _captionFont_pm = value;
+                    _captionFont = value;
                 } else {
-                    _captionFont_pm = DefaultFont();
+                    _captionFont = DefaultFont();
                 }
             }
         }
 
         [
             Category("Caption"),
-            _Description_zm("CaptionType"),
+            _Description("CaptionType"),
 		    DefaultValue(typeof(CaptionType), "None")
         ]
         internal CaptionType CaptionType {
             get {
-                return _captionType_pm;
+                return _captionType;
             }
             set {
-                _captionType_pm = value;
+                _captionType = value;
             }
         }
         #endregion //Caption
@@ -404,57 +404,57 @@ namespace DataReports.Barcodes {
         #region Margin
         [
             Category("Margin"),
-            _Description_zm("TopMargin"),
+            _Description("TopMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float TopMargin {
             get {
-                return _topMargin_pm;
+                return _topMargin;
             }
             set {
-                _topMargin_pm = value;
+                _topMargin = value;
             }
         }
 
         [
             Category("Margin"),
-            _Description_zm("LeftMargin"),
+            _Description("LeftMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float LeftMargin {
             get {
-                return _leftMargin_pm;
+                return _leftMargin;
             }
             set {
-                _leftMargin_pm = value;
+                _leftMargin = value;
             }
         }
 
         [
             Category("Margin"),
-            _Description_zm("BottomMargin"),
+            _Description("BottomMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float BottomMargin {
             get {
-                return _bottomMargin_pm;
+                return _bottomMargin;
             }
             set {
-                _bottomMargin_pm = value;
+                _bottomMargin = value;
             }
         }
 
         [
             Category("Margin"),
-            _Description_zm("RightMargin"),
+            _Description("RightMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float RightMargin {
             get {
-                return _rightMargin_pm;
+                return _rightMargin;
             }
             set {
-                _rightMargin_pm = value;
+                _rightMargin = value;
             }
         }
 
@@ -464,7 +464,7 @@ namespace DataReports.Barcodes {
 		#region General
 		[
 		Category("General"),
-        _Description_zm("Orientation"),
+        _Description("Orientation"),
 		DefaultValue(typeof(Orientation), "Angle0"),
 		]
 		internal Orientation Orientation {
@@ -478,7 +478,7 @@ namespace DataReports.Barcodes {
 
 		[
 		Category("General"),
-        _Description_zm("Unit"),
+        _Description("Unit"),
 		DefaultValue(typeof(GraphicsUnit), "Millimeter"),
 		]
 		internal GraphicsUnit Unit {
@@ -492,7 +492,7 @@ namespace DataReports.Barcodes {
 
 		[
 		Category("General"),
-        _Description_zm("ImageQuality"),
+        _Description("ImageQuality"),
 		DefaultValue(typeof(ImageQuality), "Default")
 		]
 		internal ImageQuality ImageQuality {
@@ -509,11 +509,11 @@ namespace DataReports.Barcodes {
 
 		#region Internal abstract methods
 
-		internal abstract void ConvertUnits(float xfactor_pm, float yfactor_pm, 
-                                            float DpiX_pm, float DpiY_pm);
+		internal abstract void ConvertUnits(float xfactor, float yfactor, 
+                                            float DpiX, float DpiY);
 		internal abstract string GetValidCharSet();
-		internal abstract void DrawBarcode(Graphics g_pm, float barWidth_pm);
-		internal abstract float MeasureWidth(bool processData_pm);
+		internal abstract void DrawBarcode(Graphics g, float barWidth);
+		internal abstract float MeasureWidth(bool processData);
 		internal abstract void IntializeData();
 		internal abstract void Reset();
         #endregion //Internal abstract methods
@@ -521,55 +521,55 @@ namespace DataReports.Barcodes {
 		#region Internal methods
         /// <summary>
         /// Draws elements that alternate bar, space, bar, ..., starting with a bar, each bar
-        /// _barHeightInPixel tall from y_pm, and returns their total width in pixels. In elements_pm
-        /// 'w' is a wide element of wide_pm pixels, 'n' a narrow one of one module, and a digit that
-        /// many modules: "wn2" at a 2 px module and wide_pm 5 is a 5 px bar, a 2 px space and a 4 px
-        /// bar. With g_pm null nothing is drawn, so the same call measures.
+        /// _barHeightInPixel tall from y, and returns their total width in pixels. In elements
+        /// 'w' is a wide element of wide pixels, 'n' a narrow one of one module, and a digit that
+        /// many modules: "wn2" at a 2 px module and wide 5 is a 5 px bar, a 2 px space and a 4 px
+        /// bar. With g null nothing is drawn, so the same call measures.
         /// </summary>
-        internal int DrawElements(Graphics g_pm, Brush brush_pm, string elements_pm, int x_pm, int y_pm, int wide_pm) {
-            int start = x_pm;
-            for(int i = 0; i < elements_pm.Length; i++) {
-                char c = elements_pm[i];
-                int width = (c == 'w') ? wide_pm : ((c == 'n') ? 1 : c - '0') * _moduleInPixel;
-                if(g_pm != null && (i % 2) == 0) {
-                    g_pm.FillRectangle(brush_pm, x_pm, y_pm, width, _barHeightInPixel);
+        internal int DrawElements(Graphics g, Brush brush, string elements, int x, int y, int wide) {
+            int start = x;
+            for(int i = 0; i < elements.Length; i++) {
+                char c = elements[i];
+                int width = (c == 'w') ? wide : ((c == 'n') ? 1 : c - '0') * _moduleInPixel;
+                if(g != null && (i % 2) == 0) {
+                    g.FillRectangle(brush, x, y, width, _barHeightInPixel);
                 }
-                x_pm += width;
+                x += width;
             }
-            return x_pm - start;
+            return x - start;
         }
 
         /// <summary>
-        /// MeasureWidth of a renderer whose drawSymbol_pm draws its bars from (x, y), or with a null
+        /// MeasureWidth of a renderer whose drawSymbol draws its bars from (x, y), or with a null
         /// Graphics only measures them, and returns their width: the margins plus that width.
         /// </summary>
-        internal float MeasureSymbolWidth(bool processData_pm, Func<Graphics, Brush, int, int, int> drawSymbol_pm) {
-            if(processData_pm) {
+        internal float MeasureSymbolWidth(bool processData, Func<Graphics, Brush, int, int, int> drawSymbol) {
+            if(processData) {
                 IntializeData();
             }
-            return _leftMarginInPixel + drawSymbol_pm(null, null, 0, 0) + _rightMarginInPixel;
+            return _leftMarginInPixel + drawSymbol(null, null, 0, 0) + _rightMarginInPixel;
         }
 
         /// <summary>
         /// DrawBarcode of such a renderer: its bars below the top caption, then the code text, with
-        /// checkText_pm (or null) as the check characters to show.
+        /// checkText (or null) as the check characters to show.
         /// </summary>
-        internal void DrawSymbolBarcode(Graphics g_pm, float barWidth_pm, Func<Graphics, Brush, int, int, int> drawSymbol_pm, string checkText_pm) {
+        internal void DrawSymbolBarcode(Graphics g, float barWidth, Func<Graphics, Brush, int, int, int> drawSymbol, string checkText) {
             int top = GetBarTopInPixel();
             using(SolidBrush brush = new SolidBrush(_forecolor)) {
-                drawSymbol_pm(g_pm, brush, _leftMarginInPixel, top);
+                drawSymbol(g, brush, _leftMarginInPixel, top);
             }
-            DrawBarText(g_pm, top, barWidth_pm, checkText_pm);
+            DrawBarText(g, top, barWidth, checkText);
         }
 
         /// <summary>
         /// The modulo 10 check digit with weights 3, 1, 3, ... from the rightmost digit, as EAN, UPC
         /// and the 2 of 5 codes use it: "1234567" gives 7*3 + 6 + 5*3 + 4 + 3*3 + 2 + 1*3 = 60, so 0.
         /// </summary>
-        internal static char GetMod10CheckDigit(string digits_pm) {
+        internal static char GetMod10CheckDigit(string digits) {
             int sum = 0;
-            for(int i = 0; i < digits_pm.Length; i++) {
-                sum += CharToInt(digits_pm[digits_pm.Length - 1 - i]) * ((i % 2 == 0) ? 3 : 1);
+            for(int i = 0; i < digits.Length; i++) {
+                sum += CharToInt(digits[digits.Length - 1 - i]) * ((i % 2 == 0) ? 3 : 1);
             }
             return (char)('0' + (10 - sum % 10) % 10);
         }
@@ -578,8 +578,8 @@ namespace DataReports.Barcodes {
         /// The wide element in whole pixels for a wide to narrow ratio, e.g. 2.5 at a 7 px module
         /// is 17.5, rounded to even 18 px.
         /// </summary>
-        internal int WideInPixel(float ratio_pm) {
-            return (int)Math.Round(_moduleInPixel * ratio_pm);
+        internal int WideInPixel(float ratio) {
+            return (int)Math.Round(_moduleInPixel * ratio);
         }
 
         /// <summary>
@@ -598,19 +598,19 @@ namespace DataReports.Barcodes {
         /// Measures in pixels on a helper graphics, so the result depends on that device's dpi
         /// rather than the target's.
         /// </summary>
-        internal SizeF MeasureCodeText(string data_pm) {
+        internal SizeF MeasureCodeText(string data) {
 			using(Graphics g = Helper.CreateGraphics()) {
 				g.PageScale = 1;
 				g.PageUnit = GraphicsUnit.Pixel;
-				return MeasureCodeText(g, data_pm);
+				return MeasureCodeText(g, data);
 			}
 		}
 
-        internal SizeF MeasureCodeText(Graphics g_pm, string data_pm) {
+        internal SizeF MeasureCodeText(Graphics g, string data) {
             SetAlignment(_codeTextAlignment);
 
             // Rounds up to whole pixels so the text box never comes out smaller than the glyphs.
-            return (SizeF)Size.Ceiling(g_pm.MeasureString(data_pm,
+            return (SizeF)Size.Ceiling(g.MeasureString(data,
                                                          _codeTextFont,
                                                          PointF.Empty,
                                                          sf));
@@ -624,67 +624,67 @@ namespace DataReports.Barcodes {
 			}
         }
 
-		internal SizeF MeasureCaption(Graphics g_pm) {
-            SetAlignment(_captionAlignment_pm);
+		internal SizeF MeasureCaption(Graphics g) {
+            SetAlignment(_captionAlignment);
 
-            return (SizeF)Size.Ceiling(g_pm.MeasureString(_captionText_pm,
-                                                          _captionFont_pm,
+            return (SizeF)Size.Ceiling(g.MeasureString(_captionText,
+                                                          _captionFont,
                                                           PointF.Empty,
                                                           sf));
         }
 
 		/// <summary>
-		/// barWidth_pm is used as the caption box width. DrawBarText passes the width with the
+		/// barWidth is used as the caption box width. DrawBarText passes the width with the
 		/// margins already removed. The top caption is drawn at the top margin, and the bottom
-		/// caption at barBottom_pm.
+		/// caption at barBottom.
 		/// </summary>
-		internal void DrawCaption(Graphics g_pm,
-                                  float barBottom_pm,
-                                  float barWidth_pm) {
+		internal void DrawCaption(Graphics g,
+                                  float barBottom,
+                                  float barWidth) {
             if(IsCaption()) {
-                SetAlignment(_captionAlignment_pm);
+                SetAlignment(_captionAlignment);
                 using(SolidBrush brush = new SolidBrush(_forecolor)) {
                     RectangleF rect = new RectangleF(_leftMarginInPixel,
                                                      _topMarginInPixel,
-                                                     barWidth_pm,
+                                                     barWidth,
                                                      _captionHeightInPixel);
-                    if((_captionType_pm == CaptionType.Top) ||
-                       (_captionType_pm == CaptionType.TopAndBottom)) {
-                        g_pm.DrawString(_captionText_pm,
-                                        _captionFont_pm,
+                    if((_captionType == CaptionType.Top) ||
+                       (_captionType == CaptionType.TopAndBottom)) {
+                        g.DrawString(_captionText,
+                                        _captionFont,
                                         brush, rect, sf);
                     }
 
-                    if((_captionType_pm == CaptionType.Bottom) ||
-                       (_captionType_pm == CaptionType.TopAndBottom)) {
-                        rect.Y = barBottom_pm;
-                        g_pm.DrawString(_captionText_pm,
-                                        _captionFont_pm,
+                    if((_captionType == CaptionType.Bottom) ||
+                       (_captionType == CaptionType.TopAndBottom)) {
+                        rect.Y = barBottom;
+                        g.DrawString(_captionText,
+                                        _captionFont,
                                         brush, rect, sf);
                     }
                 }
             }
         }
 
-		internal void DrawCodeText(Graphics g_pm, string text_pm, RectangleF bound_pm) {
+		internal void DrawCodeText(Graphics g, string text, RectangleF bound) {
 			SetAlignment(_codeTextAlignment);
 
 			using(SolidBrush fb = new SolidBrush(_forecolor)) {
-                g_pm.DrawString(text_pm,
+                g.DrawString(text,
                                 _codeTextFont,
-                                fb, bound_pm, sf);
+                                fb, bound, sf);
 			}
 		}
 
-        internal void DrawBarText(Graphics g_pm,
-                                  float barTop_pm,
-                                  float barWidth_pm,
-                                  string checkDigit_pm) {
-            DrawBarText(g_pm,
-                        barTop_pm,
-                        barWidth_pm,
+        internal void DrawBarText(Graphics g,
+                                  float barTop,
+                                  float barWidth,
+                                  string checkDigit) {
+            DrawBarText(g,
+                        barTop,
+                        barWidth,
                         _codeText,
-                        checkDigit_pm);
+                        checkDigit);
         }
 
         /// <summary>
@@ -692,32 +692,32 @@ namespace DataReports.Barcodes {
         /// When there is no code text, only the caption spacing separates it from the bars. The
         /// check digit is appended only if it is shown as a symbol with checksums on.
         /// </summary>
-        internal void DrawBarText(Graphics g_pm,
-                                  float barTop_pm,
-                                  float barWidth_pm,
-                                  string codeText_pm,
-                                  string checkDigit_pm) {
-            // Both margins are taken from barWidth_pm so that text and captions are aligned within
+        internal void DrawBarText(Graphics g,
+                                  float barTop,
+                                  float barWidth,
+                                  string codeText,
+                                  string checkDigit) {
+            // Both margins are taken from barWidth so that text and captions are aligned within
             // the bar area, not across the whole image.
-            float codeWidth = barWidth_pm - _leftMarginInPixel - _rightMarginInPixel;
-            float barBottom = barTop_pm + this.TallBarHeightInPixel();
-            if(_codeTextVisible_pm) {
-                if(this.CodeTextAsSymbol && this.EnableCheckSum && checkDigit_pm != null) {
-                    codeText_pm += checkDigit_pm;
+            float codeWidth = barWidth - _leftMarginInPixel - _rightMarginInPixel;
+            float barBottom = barTop + this.TallBarHeightInPixel();
+            if(_codeTextVisible) {
+                if(this.CodeTextAsSymbol && this.EnableCheckSum && checkDigit != null) {
+                    codeText += checkDigit;
                 }
                 RectangleF rect = RectangleF.Empty;
                 rect.X = _leftMarginInPixel;
-                rect.Y = barTop_pm + this.TallBarHeightInPixel() + _codeTextSpaceInPixel;
+                rect.Y = barTop + this.TallBarHeightInPixel() + _codeTextSpaceInPixel;
                 rect.Height = this._textHeightInPixel;
                 rect.Width = codeWidth;
-                this.DrawCodeText(g_pm, codeText_pm, rect);
+                this.DrawCodeText(g, codeText, rect);
 
                 barBottom += _codeTextSpaceInPixel + this._textHeightInPixel;
             }
             else {
                 barBottom += _captionSpaceInPixel;
             }
-            this.DrawCaption(g_pm, barBottom, codeWidth);
+            this.DrawCaption(g, barBottom, codeWidth);
         }
 
 		/// <summary>
@@ -725,13 +725,13 @@ namespace DataReports.Barcodes {
 		/// alignment right before use. Concurrent instances on different threads would overwrite
 		/// each other's setting.
 		/// </summary>
-		internal static void SetAlignment(TextAlignment alignment_pm) {
-			if(alignment_pm == TextAlignment.Left) {
+		internal static void SetAlignment(TextAlignment alignment) {
+			if(alignment == TextAlignment.Left) {
 				sf.LineAlignment = StringAlignment.Center;
 
 				sf.Alignment = StringAlignment.Near;	
 			}
-			else if(alignment_pm == TextAlignment.Center) {
+			else if(alignment == TextAlignment.Center) {
 				sf.LineAlignment = StringAlignment.Center;
 
 				sf.Alignment = StringAlignment.Center;
@@ -749,38 +749,38 @@ namespace DataReports.Barcodes {
 		/// the rotated image back into positive coordinates. For example, at 90 degrees a bar W by
 		/// H would otherwise lie at x from -H to 0. Unknown orientations are only translated.
 		/// </summary>
-		internal static void SetTransform(Graphics g_pm, float x_pm, float y_pm, SizeF barSize_pm, Orientation orientation_pm) {
-			if(orientation_pm == Orientation.Angle0) {
-				g_pm.TranslateTransform(x_pm, y_pm);
+		internal static void SetTransform(Graphics g, float x, float y, SizeF barSize, Orientation orientation) {
+			if(orientation == Orientation.Angle0) {
+				g.TranslateTransform(x, y);
 			}
-			else if(orientation_pm == Orientation.Angle90) {
-				g_pm.TranslateTransform(x_pm, y_pm);
-				g_pm.RotateTransform(90);
-				g_pm.TranslateTransform(0, -barSize_pm.Height);
+			else if(orientation == Orientation.Angle90) {
+				g.TranslateTransform(x, y);
+				g.RotateTransform(90);
+				g.TranslateTransform(0, -barSize.Height);
 			}
-			else if(orientation_pm == Orientation.Angle180) {
-				g_pm.TranslateTransform(x_pm, y_pm);
-				g_pm.RotateTransform(180);
-				g_pm.TranslateTransform(-barSize_pm.Width, -barSize_pm.Height);
+			else if(orientation == Orientation.Angle180) {
+				g.TranslateTransform(x, y);
+				g.RotateTransform(180);
+				g.TranslateTransform(-barSize.Width, -barSize.Height);
 			}
-			else if(orientation_pm == Orientation.Angle270) {
-				g_pm.TranslateTransform(x_pm, y_pm);
-				g_pm.RotateTransform(270);
-				g_pm.TranslateTransform(-barSize_pm.Width, 0);
+			else if(orientation == Orientation.Angle270) {
+				g.TranslateTransform(x, y);
+				g.RotateTransform(270);
+				g.TranslateTransform(-barSize.Width, 0);
 			}
 			else {
-				g_pm.TranslateTransform(x_pm, y_pm);
+				g.TranslateTransform(x, y);
 			}
          }
 
-		internal static int RotateAngle(Orientation orientation_pm) {
-			if(orientation_pm == Orientation.Angle0) {
+		internal static int RotateAngle(Orientation orientation) {
+			if(orientation == Orientation.Angle0) {
 				return 0;
 			}
-			else if(orientation_pm == Orientation.Angle90) {
+			else if(orientation == Orientation.Angle90) {
 				return 90;
 			}
-			else if(orientation_pm == Orientation.Angle180) {
+			else if(orientation == Orientation.Angle180) {
 				return 180;
 			}
 			else {  //Angle270
@@ -791,181 +791,181 @@ namespace DataReports.Barcodes {
         /// <summary>
         /// 取得 src 及 des 兩種單位所須的轉換係數
         /// </summary>
-        /// <param name="srcUnit_pm">source unit</param>
-        /// <param name="desUnit_pm">destination unit</param>
-        /// <param name="xDpi_pm">x 解析度</param>
-        /// <param name="yDpi_pm"> y 解析度</param>
-        /// <param name="xfactor_pm">x 轉換係數</param>
-        /// <param name="yfactor_pm">y 轉換係數</param>
-        internal static void ConvertFactor(GraphicsUnit srcUnit_pm,
-                                           GraphicsUnit desUnit_pm,
-                                           float xDpi_pm, float yDpi_pm,
-                                           out float xfactor_pm,
-                                           out float yfactor_pm) {
-            xfactor_pm = 1;
-            yfactor_pm = 1;
-            switch(srcUnit_pm) {
+        /// <param name="srcUnit">source unit</param>
+        /// <param name="desUnit">destination unit</param>
+        /// <param name="xDpi">x 解析度</param>
+        /// <param name="yDpi"> y 解析度</param>
+        /// <param name="xfactor">x 轉換係數</param>
+        /// <param name="yfactor">y 轉換係數</param>
+        internal static void ConvertFactor(GraphicsUnit srcUnit,
+                                           GraphicsUnit desUnit,
+                                           float xDpi, float yDpi,
+                                           out float xfactor,
+                                           out float yfactor) {
+            xfactor = 1;
+            yfactor = 1;
+            switch(srcUnit) {
                 case GraphicsUnit.Pixel:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = 1;
-                        yfactor_pm = 1;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = 1;
+                        yfactor = 1;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
+                    else if(desUnit == GraphicsUnit.Display) {
                         // Dividing by dpi gives infinity when the dpi is 0, so callers must pass a
                         // positive resolution.
-                        xfactor_pm = 75f / xDpi_pm;
-                        yfactor_pm = 75f / yDpi_pm;
+                        xfactor = 75f / xDpi;
+                        yfactor = 75f / yDpi;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 1 / xDpi_pm;
-                        yfactor_pm = 1 / yDpi_pm;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 1 / xDpi;
+                        yfactor = 1 / yDpi;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 300f / xDpi_pm;
-                        yfactor_pm = 300f / yDpi_pm;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 300f / xDpi;
+                        yfactor = 300f / yDpi;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 25.4f / xDpi_pm;
-                        yfactor_pm = 25.4f / yDpi_pm;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 25.4f / xDpi;
+                        yfactor = 25.4f / yDpi;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 72f / xDpi_pm;
-                        yfactor_pm = 72f / yDpi_pm;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 72f / xDpi;
+                        yfactor = 72f / yDpi;
                     }
                     break;
                 case GraphicsUnit.Point:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = xDpi_pm / 72f;
-                        yfactor_pm = yDpi_pm / 72f;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = xDpi / 72f;
+                        yfactor = yDpi / 72f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
-                        xfactor_pm = 1.0416666f;
-                        yfactor_pm = 1.0416666f;
+                    else if(desUnit == GraphicsUnit.Display) {
+                        xfactor = 1.0416666f;
+                        yfactor = 1.0416666f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 0.013888889f;
-                        yfactor_pm = 0.013888889f;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 0.013888889f;
+                        yfactor = 0.013888889f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 4.1666665f;
-                        yfactor_pm = 4.1666665f;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 4.1666665f;
+                        yfactor = 4.1666665f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 0.35277778f;
-                        yfactor_pm = 0.35277778f;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 0.35277778f;
+                        yfactor = 0.35277778f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 1;
-                        yfactor_pm = 1;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 1;
+                        yfactor = 1;
                     }
                     break;
                 case GraphicsUnit.Inch:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = xDpi_pm;
-                        yfactor_pm = yDpi_pm;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = xDpi;
+                        yfactor = yDpi;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
-                        xfactor_pm = 75;
-                        yfactor_pm = 75;
+                    else if(desUnit == GraphicsUnit.Display) {
+                        xfactor = 75;
+                        yfactor = 75;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 1;
-                        yfactor_pm = 1;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 1;
+                        yfactor = 1;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 300;
-                        yfactor_pm = 300;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 300;
+                        yfactor = 300;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 25.4f;
-                        yfactor_pm = 25.4f;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 25.4f;
+                        yfactor = 25.4f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 72;
-                        yfactor_pm = 72;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 72;
+                        yfactor = 72;
                     }
                     break;
                 case GraphicsUnit.Document:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = xDpi_pm / 300f; 
-                        yfactor_pm = yDpi_pm / 300f;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = xDpi / 300f; 
+                        yfactor = yDpi / 300f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
-                        xfactor_pm = 0.25f;
-                        yfactor_pm = 0.25f;
+                    else if(desUnit == GraphicsUnit.Display) {
+                        xfactor = 0.25f;
+                        yfactor = 0.25f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 0.0033333334f;
-                        yfactor_pm = 0.0033333334f;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 0.0033333334f;
+                        yfactor = 0.0033333334f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 1;
-                        yfactor_pm = 1;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 1;
+                        yfactor = 1;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 0.08466666f;
-                        yfactor_pm = 0.08466666f;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 0.08466666f;
+                        yfactor = 0.08466666f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 0.24f;
-                        yfactor_pm = 0.24f;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 0.24f;
+                        yfactor = 0.24f;
                     }
                     break;
                 case GraphicsUnit.Millimeter:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = xDpi_pm / 25.4f;
-                        yfactor_pm = yDpi_pm / 25.4f;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = xDpi / 25.4f;
+                        yfactor = yDpi / 25.4f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
-                        xfactor_pm = 2.952756f;
-                        yfactor_pm = 2.952756f;
+                    else if(desUnit == GraphicsUnit.Display) {
+                        xfactor = 2.952756f;
+                        yfactor = 2.952756f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 0.03937008f;
-                        yfactor_pm = 0.03937008f;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 0.03937008f;
+                        yfactor = 0.03937008f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 11.811024f;
-                        yfactor_pm = 11.811024f;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 11.811024f;
+                        yfactor = 11.811024f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 1; 
-                        yfactor_pm = 1;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 1; 
+                        yfactor = 1;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 2.8346457f;
-                        yfactor_pm = 2.8346457f;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 2.8346457f;
+                        yfactor = 2.8346457f;
                     }
                     break;
                 case GraphicsUnit.Display:
-                    if(desUnit_pm == GraphicsUnit.Pixel) {
-                        xfactor_pm = xDpi_pm / 75f; 
-                        yfactor_pm = yDpi_pm / 75f;
+                    if(desUnit == GraphicsUnit.Pixel) {
+                        xfactor = xDpi / 75f; 
+                        yfactor = yDpi / 75f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Display) {
-                        xfactor_pm = 1;
-                        yfactor_pm = 1;
+                    else if(desUnit == GraphicsUnit.Display) {
+                        xfactor = 1;
+                        yfactor = 1;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Inch) {
-                        xfactor_pm = 0.013333334f;
-                        yfactor_pm = 0.013333334f;
+                    else if(desUnit == GraphicsUnit.Inch) {
+                        xfactor = 0.013333334f;
+                        yfactor = 0.013333334f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Document) {
-                        xfactor_pm = 4;
-                        yfactor_pm = 4;
+                    else if(desUnit == GraphicsUnit.Document) {
+                        xfactor = 4;
+                        yfactor = 4;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Millimeter) {
-                        xfactor_pm = 0.33866665f;
-                        yfactor_pm = 0.33866665f;
+                    else if(desUnit == GraphicsUnit.Millimeter) {
+                        xfactor = 0.33866665f;
+                        yfactor = 0.33866665f;
                     }
-                    else if(desUnit_pm == GraphicsUnit.Point) {
-                        xfactor_pm = 0.96f;
-                        yfactor_pm = 0.96f;
+                    else if(desUnit == GraphicsUnit.Point) {
+                        xfactor = 0.96f;
+                        yfactor = 0.96f;
                     }
                     break;
                 default:
-                    xfactor_pm = 1;
-                    yfactor_pm = 1;
+                    xfactor = 1;
+                    yfactor = 1;
                     break;
             }
         }
@@ -976,20 +976,20 @@ namespace DataReports.Barcodes {
         /// first through ConvertUnits. For example, a 0.3 mm module at 600 dpi is 0.3 * 600 / 25.4
         /// = 7.09, which rounds to 7 px.
         /// </summary>
-        private void ConvertToPixel_pm(float xDpi_pm, float yDpi_pm) {
+        private void ConvertToPixel(float xDpi, float yDpi) {
             float xfactor = 1;
             float yfactor = 1;
 
             ConvertFactor(_unit,
                          GraphicsUnit.Pixel,
-                         xDpi_pm, yDpi_pm,
+                         xDpi, yDpi,
                          out xfactor,
                          out yfactor);
 
-            this.ConvertUnits(xfactor, yfactor, xDpi_pm, yDpi_pm);
+            this.ConvertUnits(xfactor, yfactor, xDpi, yDpi);
 
-            _leftMarginInPixel = (int)Math.Round(xfactor * _leftMargin_pm, 0, MidpointRounding.ToEven);
-            _rightMarginInPixel = (int)Math.Round(xfactor * _rightMargin_pm, 0, MidpointRounding.ToEven);
+            _leftMarginInPixel = (int)Math.Round(xfactor * _leftMargin, 0, MidpointRounding.ToEven);
+            _rightMarginInPixel = (int)Math.Round(xfactor * _rightMargin, 0, MidpointRounding.ToEven);
             _moduleInPixel = (int)Math.Round(xfactor * _module, 0, MidpointRounding.ToEven);
             // A module that rounds to 0 at low dpi is raised to 1 px so that bars never vanish.
             if(_moduleInPixel < 1) {
@@ -997,88 +997,88 @@ namespace DataReports.Barcodes {
             }
             // The vertical values use Math.Round with its default mode, which is also
             // round-half-to-even, so they round the same way as the horizontal values.
-            _topMarginInPixel = (int)Math.Round(yfactor * _topMargin_pm, 0);
-            _bottomMarginInPixel = (int)Math.Round(yfactor * _bottomMargin_pm, 0);
+            _topMarginInPixel = (int)Math.Round(yfactor * _topMargin, 0);
+            _bottomMarginInPixel = (int)Math.Round(yfactor * _bottomMargin, 0);
             _barHeightInPixel = (int)Math.Round(yfactor * _barHeight, 0);
-            _codeTextSpaceInPixel = (int)Math.Round(yfactor * _codeTextSpace_pm, 0);
-            _captionSpaceInPixel = (int)Math.Round(yfactor * _captionSpace_pm, 0);
+            _codeTextSpaceInPixel = (int)Math.Round(yfactor * _codeTextSpace, 0);
+            _captionSpaceInPixel = (int)Math.Round(yfactor * _captionSpace, 0);
         }
 
         /// <summary>
         /// 將 length 自 Pixel 轉換為 des 單位
         /// </summary>
-        /// <param name="length_pm"></param>
-        /// <param name="desUnit_pm"></param>
+        /// <param name="length"></param>
+        /// <param name="desUnit"></param>
         /// <returns></returns>
-        internal float ConvertFromPixel(float length_pm, GraphicsUnit desUnit_pm, float Dpi_pm) {
+        internal float ConvertFromPixel(float length, GraphicsUnit desUnit, float Dpi) {
             float xfactor = 1;
             float yfactor = 1;
 
             ConvertFactor(GraphicsUnit.Pixel,
-                         desUnit_pm,
-                         Dpi_pm, Dpi_pm,
+                         desUnit,
+                         Dpi, Dpi,
                          out xfactor,
                          out yfactor);
 
-            return length_pm * xfactor;
+            return length * xfactor;
         }
 
         /// <summary>
         /// 轉換 x 座標為 des 單位的數值
         /// </summary>
-        /// <param name="xlength_pm">x 座標位置</param>
-        /// <param name="srcUnit_pm">source 單位</param>
-        /// <param name="desUnit_pm">destination 單位</param>
-        /// <param name="xDpi_pm">x 解析度</param>
+        /// <param name="xlength">x 座標位置</param>
+        /// <param name="srcUnit">source 單位</param>
+        /// <param name="desUnit">destination 單位</param>
+        /// <param name="xDpi">x 解析度</param>
         /// <returns></returns>
-        internal float ConvertX(float xlength_pm,
-                                GraphicsUnit srcUnit_pm,
-                                GraphicsUnit desUnit_pm,
-                                float xDpi_pm) {
+        internal float ConvertX(float xlength,
+                                GraphicsUnit srcUnit,
+                                GraphicsUnit desUnit,
+                                float xDpi) {
             float xfactor = 1;
             float yfactor = 1;
 
-            ConvertFactor(srcUnit_pm,
-                         desUnit_pm,
-                         xDpi_pm, xDpi_pm,
+            ConvertFactor(srcUnit,
+                         desUnit,
+                         xDpi, xDpi,
                          out xfactor,
                          out yfactor);
 
-            return xlength_pm * xfactor;
+            return xlength * xfactor;
         }
 
         /// <summary>
         ///  轉換 y 座標為 des 單位的數值
         /// </summary>
-        /// <param name="ylength_pm">y 座標位置</param>
-        /// <param name="srcUnit_pm">source 單位</param>
-        /// <param name="desUnit_pm">destination 單位</param>
-        /// <param name="yDpi_pm">y 解析度</param>
+        /// <param name="ylength">y 座標位置</param>
+        /// <param name="srcUnit">source 單位</param>
+        /// <param name="desUnit">destination 單位</param>
+        /// <param name="yDpi">y 解析度</param>
         /// <returns></returns>
-        internal float ConvertY(float ylength_pm,
-                                GraphicsUnit srcUnit_pm,
-                                GraphicsUnit desUnit_pm,
-                                float yDpi_pm) {
+        internal float ConvertY(float ylength,
+                                GraphicsUnit srcUnit,
+                                GraphicsUnit desUnit,
+                                float yDpi) {
             float xfactor = 1;
             float yfactor = 1;
 
-            ConvertFactor(srcUnit_pm,
-                        desUnit_pm,
-                         yDpi_pm, yDpi_pm,
+            ConvertFactor(srcUnit,
+                        desUnit,
+                         yDpi, yDpi,
                          out xfactor,
                          out yfactor);
 
-            return ylength_pm * yfactor;
+            return ylength * yfactor;
         }
 
         /// <summary>
-        /// A font's GetHeight already follows g_pm's page unit. With convert_pm true, that height
+        /// A font's GetHeight already follows g's page unit. With convert true, that height
         /// is treated as being in _unit and is scaled to pixels.
         /// </summary>
-        internal float GetTextHeight(Graphics g_pm, bool convert_pm) {
-            float height = _codeTextFont.GetHeight(g_pm);
-            if(convert_pm) {
-                height = ConvertY(height, _unit, GraphicsUnit.Pixel, g_pm.DpiY);
+        internal float GetTextHeight(Graphics g, bool convert) {
+            float height = _codeTextFont.GetHeight(g);
+            if(convert) {
+                height = ConvertY(height, _unit, GraphicsUnit.Pixel, g.DpiY);
             }
             return height;
         }
@@ -1090,16 +1090,16 @@ namespace DataReports.Barcodes {
 		/// <summary>
 		/// 檢查資料是否合法
 		/// </summary>
-		/// <param name="data_pm">要檢查的資料</param>
+		/// <param name="data">要檢查的資料</param>
 		/// <returns></returns>
-		internal virtual bool IsValidCharSet(string data_pm) {
+		internal virtual bool IsValidCharSet(string data) {
             // Null or empty data is invalid. Otherwise every character must appear in the
             // subclass's charset.
-            if(data_pm != null && data_pm.Length > 0) {
+            if(data != null && data.Length > 0) {
                 string charset = GetValidCharSet();
-                int length = data_pm.Length;
+                int length = data.Length;
                 for(int i = 0; i < length; i++) {
-                    if(charset.IndexOf(data_pm[i]) < 0) {
+                    if(charset.IndexOf(data[i]) < 0) {
                         return false;
                     }
                 }
@@ -1114,8 +1114,8 @@ namespace DataReports.Barcodes {
         /// A caption is drawn only when both a position and non-empty text are set.
         /// </summary>
         internal bool IsCaption() {
-            return (_captionType_pm != CaptionType.None) &&
-                   (_captionText_pm != null && _captionText_pm.Length > 0);
+            return (_captionType != CaptionType.None) &&
+                   (_captionText != null && _captionText.Length > 0);
         }
 
         internal virtual float TallBarHeightInPixel() {
@@ -1127,24 +1127,24 @@ namespace DataReports.Barcodes {
         /// text is hidden, because drawing code reads _textHeightInPixel. A caption at the top adds
         /// its spacing here, while a bottom-only caption gets its gap in DrawBarText instead.
         /// </summary>
-        internal virtual float MeasureHeight(Graphics g_pm) {
+        internal virtual float MeasureHeight(Graphics g) {
             float height = _topMarginInPixel + _bottomMarginInPixel + this.TallBarHeightInPixel();
-            SizeF size = MeasureCodeText(g_pm, "Q");
+            SizeF size = MeasureCodeText(g, "Q");
             _textHeightInPixel = size.Height;
-            if(this._codeTextVisible_pm) {
+            if(this._codeTextVisible) {
                 height += _codeTextSpaceInPixel + _textHeightInPixel;
             }
 
             if(this.IsCaption()) {
-                size = this.MeasureCaption(g_pm);
+                size = this.MeasureCaption(g);
                 this._captionHeightInPixel = size.Height;
-                if(this._captionType_pm == CaptionType.Top) {
+                if(this._captionType == CaptionType.Top) {
                     height += _captionHeightInPixel + _captionSpaceInPixel;
                 }
-                else if(this._captionType_pm == CaptionType.Bottom) {
+                else if(this._captionType == CaptionType.Bottom) {
                     height += _captionHeightInPixel;
                 }
-                else if(this._captionType_pm == CaptionType.TopAndBottom) {
+                else if(this._captionType == CaptionType.TopAndBottom) {
                     height += 2 * _captionHeightInPixel + _captionSpaceInPixel;
                 }
             }
@@ -1169,7 +1169,7 @@ namespace DataReports.Barcodes {
             if(IsValidData(_codeText)) {
 				// 轉換單位為 Pixel
 				// 還原為設定的單位
-				ConvertToPixel_pm(MeasurementGraphics.DpiX, MeasurementGraphics.DpiY);
+				ConvertToPixel(MeasurementGraphics.DpiX, MeasurementGraphics.DpiY);
 
 				// processData true lets the subclass prepare the data while measuring, which a
 				// plain measure needs because IntializeData is not called on this path.
@@ -1188,61 +1188,61 @@ namespace DataReports.Barcodes {
 		/// The order matters. The data is initialised first, then sizes become pixels for g's dpi,
 		/// and only then can the width and height be measured from those pixel fields.
 		/// </summary>
-		private void PreRender_pm(Graphics g_pm, out SizeF barSize_pm) {
-            barSize_pm = SizeF.Empty;
+		private void PreRender(Graphics g, out SizeF barSize) {
+            barSize = SizeF.Empty;
 
             // Initialize data
             IntializeData();
 
             // 轉換單位為 Pixel
-            ConvertToPixel_pm(g_pm.DpiX, g_pm.DpiY);
+            ConvertToPixel(g.DpiX, g.DpiY);
 
             // Measure Size
-            barSize_pm.Width = MeasureWidth(false);
+            barSize.Width = MeasureWidth(false);
             // MeasureHeight also stores the text and caption heights that the later drawing calls
             // read.
-            barSize_pm.Height = MeasureHeight(g_pm);
+            barSize.Height = MeasureHeight(g);
         }
 
 
         /// <summary>
         /// Drawing happens inside a graphics container, so the quality, unit and transform changes
-        /// are undone in finally even if DrawBarcode throws. orginUnit_pm is not read here. The
-        /// caller must already have run PreRender_pm so that the pixel fields are current.
+        /// are undone in finally even if DrawBarcode throws. orginUnit is not read here. The
+        /// caller must already have run PreRender so that the pixel fields are current.
         /// </summary>
-        private void Generate_pm(Graphics g_pm,
-                                 float orginX_pm,
-                                 float orginY_pm,
-                                 SizeF barSize_pm,
-                                 GraphicsUnit orginUnit_pm,
-                                 bool fillbackground_pm) {
+        private void Generate(Graphics g,
+                                 float orginX,
+                                 float orginY,
+                                 SizeF barSize,
+                                 GraphicsUnit orginUnit,
+                                 bool fillbackground) {
 
-            GraphicsContainer container = g_pm.BeginContainer();
+            GraphicsContainer container = g.BeginContainer();
 
 			try {
 				if(_imageQuality == ImageQuality.AntiAlias) {
-					g_pm.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
-					g_pm.SmoothingMode = SmoothingMode.AntiAlias;
-					g_pm.PixelOffsetMode = PixelOffsetMode.HighQuality;
+					g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
+					g.SmoothingMode = SmoothingMode.AntiAlias;
+					g.PixelOffsetMode = PixelOffsetMode.HighQuality;
 				}
 
                 // The pixel fields are integer device pixels, so the page unit is forced to Pixel
                 // before the transform is applied.
-                g_pm.PageScale = 1;
-                g_pm.PageUnit = GraphicsUnit.Pixel;
+                g.PageScale = 1;
+                g.PageUnit = GraphicsUnit.Pixel;
 
-                SetTransform(g_pm, orginX_pm, orginY_pm, barSize_pm, _orientation);
+                SetTransform(g, orginX, orginY, barSize, _orientation);
 
-                if(fillbackground_pm) {
+                if(fillbackground) {
                     using(SolidBrush bb = new SolidBrush(_backcolor)) {
-                        g_pm.FillRectangle(bb, 0, 0, barSize_pm.Width, barSize_pm.Height);
+                        g.FillRectangle(bb, 0, 0, barSize.Width, barSize.Height);
                     }
                 }
 
-                this.DrawBarcode(g_pm, barSize_pm.Width);
+                this.DrawBarcode(g, barSize.Width);
             }
             finally {
-                g_pm.EndContainer(container);
+                g.EndContainer(container);
             }
         }
 
@@ -1251,20 +1251,20 @@ namespace DataReports.Barcodes {
         /// measured size. Returns null when the data fails IsValidData. Resolutions of zero or less
         /// fall back to 600 dpi. The caller owns and must dispose the returned bitmap.
         /// </summary>
-        internal Bitmap SaveAsBitmap(string data_pm, float horizontialResolution_pm, float verticalResolution_pm) {
+        internal Bitmap SaveAsBitmap(string data, float horizontialResolution, float verticalResolution) {
             Bitmap bmp = null;
 
             Reset();
 
-            if(IsValidData(data_pm)) {
-                _codeText = data_pm;
+            if(IsValidData(data)) {
+                _codeText = data;
 
                 // These defaults also apply when the caller passes 0 to mean the default.
-                if(verticalResolution_pm <= 0) {
-                    verticalResolution_pm = 600f;
+                if(verticalResolution <= 0) {
+                    verticalResolution = 600f;
                 }
-                if(horizontialResolution_pm <= 0) {
-                    horizontialResolution_pm = 600f;
+                if(horizontialResolution <= 0) {
+                    horizontialResolution = 600f;
                 }
 
                 SizeF barSize = SizeF.Empty;
@@ -1272,17 +1272,17 @@ namespace DataReports.Barcodes {
 				//產生 bmp
 				bmp = new Bitmap(1, 1);
 
-                bmp.SetResolution(horizontialResolution_pm, verticalResolution_pm);
+                bmp.SetResolution(horizontialResolution, verticalResolution);
 
 				Graphics g = Graphics.FromImage(bmp);
                 
                 g.PageScale = 1;
 				g.PageUnit = GraphicsUnit.Pixel;
 
-                // PreRender_pm reads DpiX and DpiY from this throwaway 1x1 bitmap, so
+                // PreRender reads DpiX and DpiY from this throwaway 1x1 bitmap, so
                 // SetResolution must come before it or the pixel sizes would follow the default
                 // bitmap resolution.
-                PreRender_pm(g, out barSize);
+                PreRender(g, out barSize);
 
                 // 釋放現有的 Bitmap
                 g.Dispose();
@@ -1302,17 +1302,17 @@ namespace DataReports.Barcodes {
 
                 // The resolution is set again because the new bitmap does not take it from the
                 // disposed one, and font heights measured later depend on it.
-                bmp.SetResolution(horizontialResolution_pm, verticalResolution_pm);
+                bmp.SetResolution(horizontialResolution, verticalResolution);
 
                 g = Graphics.FromImage(bmp);
 
 				g.PageScale = 1;
 				g.PageUnit = GraphicsUnit.Pixel;
 
-                // The bitmap is cleared to the back color here, so Generate_pm is called with
+                // The bitmap is cleared to the back color here, so Generate is called with
                 // fillbackground false to avoid painting the background twice.
                 g.Clear(_backcolor);
-                Generate_pm(g, 0, 0, barSize, GraphicsUnit.Pixel, false);
+                Generate(g, 0, 0, barSize, GraphicsUnit.Pixel, false);
 				
                 g.Dispose();
             }

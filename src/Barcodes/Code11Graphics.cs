@@ -13,15 +13,15 @@ namespace DataReports.Barcodes
         /// <summary>
         /// Characters in value order, then the start/stop character '*'.
         /// </summary>
-        private const string chars_pm = "0123456789-*";
+        private const string chars = "0123456789-*";
 
-        private static readonly string[] patterns_pm = {
+        private static readonly string[] patterns = {
             "11112", "21112", "12112", "22111", "11212", "21211",
             "12211", "11122", "21121", "21111", "11211", "11221",
         };
 
-        private Code11CheckSum checkSum_pm = Code11CheckSum.OneDigit;
-        private string checkDigits_pm;
+        private Code11CheckSum checkSum = Code11CheckSum.OneDigit;
+        private string checkDigits;
 
         internal Code11Graphics()
         {
@@ -37,75 +37,75 @@ namespace DataReports.Barcodes
         /// </summary>
         internal Code11CheckSum CheckSum
         {
-            get { return checkSum_pm; }
-            set { checkSum_pm = value; }
+            get { return checkSum; }
+            set { checkSum = value; }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
 
         internal override string GetValidCharSet()
         {
-            return chars_pm.Substring(0, 11);
+            return chars.Substring(0, 11);
         }
 
         internal override void IntializeData()
         {
-            checkDigits_pm = string.Empty;
-            if (EnableCheckSum && checkSum_pm != Code11CheckSum.None)
+            checkDigits = string.Empty;
+            if (EnableCheckSum && checkSum != Code11CheckSum.None)
             {
-                checkDigits_pm += GetCheck_pm(_codeText, 10);
-                if (checkSum_pm == Code11CheckSum.TwoDigits)
+                checkDigits += GetCheck(_codeText, 10);
+                if (checkSum == Code11CheckSum.TwoDigits)
                 {
-                    checkDigits_pm += GetCheck_pm(_codeText + checkDigits_pm, 9);
+                    checkDigits += GetCheck(_codeText + checkDigits, 9);
                 }
             }
         }
 
         /// <summary>
-        /// Sum of the values times weights 1, 2, ... maxWeight_pm, 1, 2, ... counted from the
+        /// Sum of the values times weights 1, 2, ... maxWeight, 1, 2, ... counted from the
         /// rightmost character, modulo 11. For "123-45": 5*1 + 4*2 + 10*3 + 3*4 + 2*5 + 1*6 = 71,
         /// 71 mod 11 = 5.
         /// </summary>
-        private static char GetCheck_pm(string data_pm, int maxWeight_pm)
+        private static char GetCheck(string data, int maxWeight)
         {
             int sum = 0;
-            for (int i = 0; i < data_pm.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                sum += chars_pm.IndexOf(data_pm[data_pm.Length - 1 - i]) * (i % maxWeight_pm + 1);
+                sum += chars.IndexOf(data[data.Length - 1 - i]) * (i % maxWeight + 1);
             }
-            return chars_pm[sum % 11];
+            return chars[sum % 11];
         }
 
         internal override void Reset()
         {
             _codeText = string.Empty;
-            checkDigits_pm = null;
+            checkDigits = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, checkDigits_pm.Length > 0 ? checkDigits_pm : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, checkDigits.Length > 0 ? checkDigits : null);
         }
 
         /// <summary>
         /// Start, data, check characters and stop, each but the last followed by a narrow space.
         /// </summary>
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
-            string data = "*" + _codeText + checkDigits_pm + "*";
+            string data = "*" + _codeText + checkDigits + "*";
             int width = 0;
             for (int i = 0; i < data.Length; i++)
             {
-                string elements = patterns_pm[chars_pm.IndexOf(data[i])];
-                width += DrawElements(g_pm, brush_pm, (i < data.Length - 1) ? elements + "1" : elements, x_pm + width, y_pm, 0);
+                string elements = patterns[chars.IndexOf(data[i])];
+                width += DrawElements(g, brush, (i < data.Length - 1) ? elements + "1" : elements, x + width, y, 0);
             }
             return width;
         }

@@ -9,16 +9,16 @@ namespace DataReports.Barcodes
 	internal class Code128Graphics : BarcodeGraphics
 	{
 		internal static char[] CharSetA;
-		private static string validCharSet_pm;
-		private static char[] CharSetB_pm;
-		private static char[] onlyA_pm;
-		private static char[] onlyB_pm;
+		private static string validCharSet;
+		private static char[] CharSetB;
+		private static char[] onlyA;
+		private static char[] onlyB;
 		
-		private int[] _codeData_pm;
+		private int[] _codeData;
 
-		private const int CodeA_pm = 0;
-		private const int CodeB_pm = 1;
-		private const int CodeC_pm = 2;
+		private const int CodeA = 0;
+		private const int CodeB = 1;
+		private const int CodeC = 2;
         
 
 		#region Constructor
@@ -27,11 +27,11 @@ namespace DataReports.Barcodes
 
 		static Code128Graphics()
 		{
-			validCharSet_pm = charsetAll;
-			CharSetA = GetCharSetA_pm();
-			CharSetB_pm = GetCharSetB_pm();
-			onlyA_pm = GetOnlyA_pm();
-			onlyB_pm = GetOnlyB_pm();
+			validCharSet = charsetAll;
+			CharSetA = GetCharSetA();
+			CharSetB = GetCharSetB();
+			onlyA = GetOnlyA();
+			onlyB = GetOnlyB();
 		}
 
 		#endregion Constructor
@@ -42,13 +42,13 @@ namespace DataReports.Barcodes
 		/// Code set A: values 0 to 63 are space to '_', values 64 to 95 the control characters
 		/// NUL to US, so '\t' (9) is 73, '\n' 74 and '\r' 77.
 		/// </summary>
-		private static char[] GetCharSetA_pm()
+		private static char[] GetCharSetA()
 		{
-			string digit_pm = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_";
-			return (digit_pm + new string(GetOnlyA_pm())).ToCharArray();
+			string digit = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_";
+			return (digit + new string(GetOnlyA())).ToCharArray();
 		}
 
-		private static char[] GetOnlyA_pm()
+		private static char[] GetOnlyA()
 		{
 			char[] char_pm = new char[32];
 			for(int i = 0; i < char_pm.Length; i ++)
@@ -58,43 +58,43 @@ namespace DataReports.Barcodes
 			return char_pm;
 		}
 
-		private static char[] GetCharSetB_pm()
+		private static char[] GetCharSetB()
 		{
-			int index_pm = 0; 
+			int index = 0; 
 			
-			string digitAndAlpha_pm = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
-			string ext_pm = "\x7f" + "\xF5\xF6\xF7\xF8\xF9\xFA\xFB\xFC\xFD\xFE\xFF";
-			int totalSize_pm = digitAndAlpha_pm.Length + ext_pm.Length;
+			string digitAndAlpha = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
+			string ext = "\x7f" + "\xF5\xF6\xF7\xF8\xF9\xFA\xFB\xFC\xFD\xFE\xFF";
+			int totalSize = digitAndAlpha.Length + ext.Length;
 
-			char[] char_pm = new char[totalSize_pm];
+			char[] char_pm = new char[totalSize];
             
-			BuildCharList_pm(ref char_pm, ref index_pm, digitAndAlpha_pm);
-			BuildCharList_pm(ref char_pm, ref index_pm, ext_pm);
+			BuildCharList(ref char_pm, ref index, digitAndAlpha);
+			BuildCharList(ref char_pm, ref index, ext);
 
 			return char_pm;
 		}
 
-		private static char[] GetOnlyB_pm()
+		private static char[] GetOnlyB()
 		{
-			int index_pm = 0;
+			int index = 0;
 			
-			string ext_pm = "`abcdefghijklmnopqrstuvwxyz{|}~"+ "\x7F";
-			int totalSize_pm = ext_pm.Length;
+			string ext = "`abcdefghijklmnopqrstuvwxyz{|}~"+ "\x7F";
+			int totalSize = ext.Length;
 
-			char[] char_pm = new char[totalSize_pm];
+			char[] char_pm = new char[totalSize];
 
-			BuildCharList_pm(ref char_pm, ref index_pm, ext_pm);
+			BuildCharList(ref char_pm, ref index, ext);
 			return char_pm;
 		}
 
-		private static void BuildCharList_pm(ref char[] list_pm, ref int index_pm, string data_pm)
+		private static void BuildCharList(ref char[] list, ref int index, string data)
 		{
-			char ch_pm;
-			for(int i = 0; i < data_pm.Length; i ++)
+			char ch;
+			for(int i = 0; i < data.Length; i ++)
 			{
-				ch_pm = data_pm[i];
-				list_pm[index_pm] = ch_pm;
-				index_pm ++;
+				ch = data[i];
+				list[index] = ch;
+				index ++;
 			}
 		}
 		#endregion Initialize
@@ -127,45 +127,45 @@ namespace DataReports.Barcodes
 
 		#region abstract Method Implementation
 
-		internal override void ConvertUnits(float xfactor_pm, float yfactor_pm,
-			float DpiX_pm, float DpiY_pm)
+		internal override void ConvertUnits(float xfactor, float yfactor,
+			float DpiX, float DpiY)
 		{
 			//Nothing to do;
 		}
 
 		internal override string GetValidCharSet()
 		{
-			return validCharSet_pm;
+			return validCharSet;
 		}
 
-		internal override float MeasureWidth(bool processData_pm)
+		internal override float MeasureWidth(bool processData)
 		{
-			float ret_pm =0;
+			float ret =0;
 			
-			if(processData_pm)
+			if(processData)
 			{
 				IntializeData();
 			}
 
-			int count_pm = _codeData_pm.Length;
-			for(int i = 0; i < count_pm; i ++)
+			int count = _codeData.Length;
+			for(int i = 0; i < count; i ++)
 			{
-				ret_pm +=  GetCodeWidth_pm(_codeData_pm[i]);
+				ret +=  GetCodeWidth(_codeData[i]);
 			}
 
-			ret_pm *= _moduleInPixel;
-			ret_pm += _leftMarginInPixel + _rightMarginInPixel; 
-			return ret_pm;
+			ret *= _moduleInPixel;
+			ret += _leftMarginInPixel + _rightMarginInPixel; 
+			return ret;
 		}
 
-		private int GetPatternWidth_pm(char c)
+		private int GetPatternWidth(char c)
 		{
 			return _moduleInPixel * (c - '0');
 		}
 
-		private static int GetCodeWidth_pm(int patternIndex_pm)
+		private static int GetCodeWidth(int patternIndex)
 		{
-			switch(patternIndex_pm)
+			switch(patternIndex)
 			{
 				case 0: return 11;
 				case 1: return 11;
@@ -278,9 +278,9 @@ namespace DataReports.Barcodes
 			}
 		}
 
-		static string GetPattern_pm(int index_pm)
+		static string GetPattern(int index)
 		{
-			switch(index_pm)
+			switch(index)
 			{
 				case 0: return "212222";
 				case 1: return "222122";
@@ -393,16 +393,16 @@ namespace DataReports.Barcodes
 			}
 		}
 
-		private bool IsDigit_pm(char c_pm)
+		private bool IsDigit(char c)
 		{
-			return c_pm >= '0' && c_pm <= '9';
+			return c >= '0' && c <= '9';
 		}
 
-		private bool IsOnlyA_pm(char c_pm)
+		private bool IsOnlyA(char c)
 		{
-			for(int i = 0; i < onlyA_pm.Length; i ++)
+			for(int i = 0; i < onlyA.Length; i ++)
 			{
-				if(onlyA_pm[i] == c_pm)
+				if(onlyA[i] == c)
 				{
 					return true;
 				}
@@ -410,11 +410,11 @@ namespace DataReports.Barcodes
 			return false;
 		}
 
-		private bool IsOnlyB_pm(char c_pm)
+		private bool IsOnlyB(char c)
 		{
-			for(int i = 0; i < onlyB_pm.Length; i ++)
+			for(int i = 0; i < onlyB.Length; i ++)
 			{
-				if(onlyB_pm[i] == c_pm)
+				if(onlyB[i] == c)
 				{
 					return true;
 				}
@@ -424,277 +424,277 @@ namespace DataReports.Barcodes
 
 		internal override void IntializeData()
 		{
-			char ch_pm;
-			int CodeAContinueCount_pm = 0;
-			int CodeBContinueCount_pm = 0;
-			int DigitCount_pm = 0;
+			char ch;
+			int CodeAContinueCount = 0;
+			int CodeBContinueCount = 0;
+			int DigitCount = 0;
 
-			int CurrentCodeSet_pm = -1; //-1:undefined, 0 - CodeA, 1 - CodeB, 2 - CodeC
-			int dataBlockStart_pm = 0;
+			int CurrentCodeSet = -1; //-1:undefined, 0 - CodeA, 1 - CodeB, 2 - CodeC
+			int dataBlockStart = 0;
 
-			int totalCount_pm = 0;
-			ArrayList patterns_pm = new ArrayList(2 * _codeText.Length);
+			int totalCount = 0;
+			ArrayList patterns = new ArrayList(2 * _codeText.Length);
 
-			int textLength_pm = _codeText.Length;
-			for(int i = 0; i < textLength_pm; i ++)
+			int textLength = _codeText.Length;
+			for(int i = 0; i < textLength; i ++)
 			{
-				ch_pm = this._codeText[i];
+				ch = this._codeText[i];
 
-				if(IsDigit_pm(ch_pm))
+				if(IsDigit(ch))
 				{
-					DigitCount_pm ++;
-					if(CodeAContinueCount_pm > 0) //Digit start
+					DigitCount ++;
+					if(CodeAContinueCount > 0) //Digit start
 					{
 						//CodeA Buffered chars;
-						if(CurrentCodeSet_pm == -1)
+						if(CurrentCodeSet == -1)
 						{
-							patterns_pm.Add(103); //START CODE A
-							CurrentCodeSet_pm = CodeA_pm;
+							patterns.Add(103); //START CODE A
+							CurrentCodeSet = CodeA;
 						}
-						else if(CurrentCodeSet_pm != CodeA_pm)
+						else if(CurrentCodeSet != CodeA)
 						{
-							if(CurrentCodeSet_pm == CodeB_pm && CodeAContinueCount_pm == 1)
+							if(CurrentCodeSet == CodeB && CodeAContinueCount == 1)
 							{
-								patterns_pm.Add(98); //,SHIFT
+								patterns.Add(98); //,SHIFT
 							}
 							else
 							{
-								patterns_pm.Add(101);//,CODE A
-								CurrentCodeSet_pm = CodeA_pm;
+								patterns.Add(101);//,CODE A
+								CurrentCodeSet = CodeA;
 							}
 
 						}
 
-						for(int j = dataBlockStart_pm; j < i; j ++)
+						for(int j = dataBlockStart; j < i; j ++)
 						{
-							patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], true));
+							patterns.Add(GetIndexOfCode(this._codeText[j], true));
 						}
 
-						dataBlockStart_pm = i;
-						CodeAContinueCount_pm = 0;
+						dataBlockStart = i;
+						CodeAContinueCount = 0;
 
 					}
-					else if(CodeBContinueCount_pm >0) //Digit start
+					else if(CodeBContinueCount >0) //Digit start
 					{
-						if(CurrentCodeSet_pm == -1)
+						if(CurrentCodeSet == -1)
 						{
-							patterns_pm.Add(104);//, START CODE B
-							CurrentCodeSet_pm = CodeB_pm;
+							patterns.Add(104);//, START CODE B
+							CurrentCodeSet = CodeB;
 						}
-						else if (CurrentCodeSet_pm != CodeB_pm)
+						else if (CurrentCodeSet != CodeB)
 						{
-							if(CurrentCodeSet_pm == CodeA_pm && CodeBContinueCount_pm == 1)
+							if(CurrentCodeSet == CodeA && CodeBContinueCount == 1)
 							{
-								patterns_pm.Add(98);//, SHIFT
+								patterns.Add(98);//, SHIFT
 							}
 							else
 							{
-								patterns_pm.Add(100); //, CODE B
-								CurrentCodeSet_pm = CodeB_pm;
+								patterns.Add(100); //, CODE B
+								CurrentCodeSet = CodeB;
 							}
 						}
 
-						for(int j = dataBlockStart_pm; j < i; j ++)
+						for(int j = dataBlockStart; j < i; j ++)
 						{
-							patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], false));
+							patterns.Add(GetIndexOfCode(this._codeText[j], false));
 						}
 
-						dataBlockStart_pm = i;
-						CodeBContinueCount_pm = 0;
+						dataBlockStart = i;
+						CodeBContinueCount = 0;
 					}
 
 				}
-				else if (IsOnlyA_pm(ch_pm)) //Only Legal in CodeA, treat as CodeA.
+				else if (IsOnlyA(ch)) //Only Legal in CodeA, treat as CodeA.
 				{
-					CodeAContinueCount_pm ++;
-					if(CodeBContinueCount_pm > 0)
+					CodeAContinueCount ++;
+					if(CodeBContinueCount > 0)
 					{
-						if(CurrentCodeSet_pm == -1)
+						if(CurrentCodeSet == -1)
 						{
-							patterns_pm.Add(104); //START B
-							CurrentCodeSet_pm = CodeB_pm;
+							patterns.Add(104); //START B
+							CurrentCodeSet = CodeB;
 						}
-						else if(CurrentCodeSet_pm != CodeB_pm)
+						else if(CurrentCodeSet != CodeB)
 						{
 
-							if(CurrentCodeSet_pm == CodeA_pm && CodeBContinueCount_pm == 1)
+							if(CurrentCodeSet == CodeA && CodeBContinueCount == 1)
 							{
-								patterns_pm.Add(98); //SHIFT
+								patterns.Add(98); //SHIFT
 							}
 							else
 							{
-								patterns_pm.Add(100); //CODE B
-								CurrentCodeSet_pm = CodeB_pm;
+								patterns.Add(100); //CODE B
+								CurrentCodeSet = CodeB;
 							}
 						}
-						for(int j = dataBlockStart_pm; j < i; j ++)
+						for(int j = dataBlockStart; j < i; j ++)
 						{
-							patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], false));
+							patterns.Add(GetIndexOfCode(this._codeText[j], false));
 						}
 
-						dataBlockStart_pm = i;
-						CodeBContinueCount_pm = 0;
+						dataBlockStart = i;
+						CodeBContinueCount = 0;
 					}
-					else if(DigitCount_pm > 0)
+					else if(DigitCount > 0)
 					{
-						if(DigitCount_pm >= 4)
+						if(DigitCount >= 4)
 						{
-							if(CurrentCodeSet_pm == -1)
+							if(CurrentCodeSet == -1)
 							{
-								patterns_pm.Add(105); //START CODE C
-								CurrentCodeSet_pm = CodeC_pm;
+								patterns.Add(105); //START CODE C
+								CurrentCodeSet = CodeC;
 							}
-							else if(CurrentCodeSet_pm != CodeC_pm)
+							else if(CurrentCodeSet != CodeC)
 							{
-								patterns_pm.Add(99); //CODE C
-								CurrentCodeSet_pm = CodeC_pm;
+								patterns.Add(99); //CODE C
+								CurrentCodeSet = CodeC;
 							}
 
-							if((DigitCount_pm % 2) == 0)
+							if((DigitCount % 2) == 0)
 							{
 								int t = 0;
-								for(int j = dataBlockStart_pm; j < i; j ++)
+								for(int j = dataBlockStart; j < i; j ++)
 								{
 									t = CharToInt(this._codeText[j]) * 10;
 									j ++;
 									t += CharToInt(this._codeText[j]);
-									patterns_pm.Add(t);
+									patterns.Add(t);
 								}
-								CurrentCodeSet_pm = CodeC_pm;
+								CurrentCodeSet = CodeC;
 							}
 							else
 							{
 								int t = 0;
-								for(int j = dataBlockStart_pm; j < i -1; j ++)
+								for(int j = dataBlockStart; j < i -1; j ++)
 								{
 									t = CharToInt(this._codeText[j]) * 10;
 									j ++;
 									t += CharToInt(this._codeText[j]);
-									patterns_pm.Add(t);
+									patterns.Add(t);
 								}
 								
-								patterns_pm.Add(101);
-								patterns_pm.Add(GetIndexOfCode_pm(this._codeText[i -1], true));
-								CurrentCodeSet_pm = CodeA_pm;
+								patterns.Add(101);
+								patterns.Add(GetIndexOfCode(this._codeText[i -1], true));
+								CurrentCodeSet = CodeA;
 							}
 
 						}
 						else
 						{
-							if(CurrentCodeSet_pm == -1)  //Start with Code A
+							if(CurrentCodeSet == -1)  //Start with Code A
 							{
-								patterns_pm.Add(103); //START CODE A
-								CurrentCodeSet_pm = CodeA_pm;
+								patterns.Add(103); //START CODE A
+								CurrentCodeSet = CodeA;
 							}
-							else if(CurrentCodeSet_pm != CodeA_pm)
+							else if(CurrentCodeSet != CodeA)
 							{
-								patterns_pm.Add(101); //CODE A
-								CurrentCodeSet_pm = CodeA_pm;
+								patterns.Add(101); //CODE A
+								CurrentCodeSet = CodeA;
 							}
-							for(int j = dataBlockStart_pm; j < i; j ++)
+							for(int j = dataBlockStart; j < i; j ++)
 							{
-								patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], true));
+								patterns.Add(GetIndexOfCode(this._codeText[j], true));
 							}
 						}
 
-						dataBlockStart_pm = i;
-						DigitCount_pm = 0;
+						dataBlockStart = i;
+						DigitCount = 0;
 					}
 
 				}
 				else //CodeB Chars
 				{
-					CodeBContinueCount_pm ++;
-					if(CodeAContinueCount_pm > 0)
+					CodeBContinueCount ++;
+					if(CodeAContinueCount > 0)
 					{
-						if(CurrentCodeSet_pm == -1)
+						if(CurrentCodeSet == -1)
 						{
-							patterns_pm.Add(103);//, START CODE A
-							CurrentCodeSet_pm = CodeA_pm;
+							patterns.Add(103);//, START CODE A
+							CurrentCodeSet = CodeA;
 						}
-						else if (CurrentCodeSet_pm != CodeA_pm)
+						else if (CurrentCodeSet != CodeA)
 						{
-							if(CurrentCodeSet_pm == CodeB_pm && CodeAContinueCount_pm == 1)
+							if(CurrentCodeSet == CodeB && CodeAContinueCount == 1)
 							{
-								patterns_pm.Add(98); //SHIFT
+								patterns.Add(98); //SHIFT
 							}
 							else
 							{
-								patterns_pm.Add(101); //CODE A
-								CurrentCodeSet_pm = CodeA_pm;
+								patterns.Add(101); //CODE A
+								CurrentCodeSet = CodeA;
 							}
 						}
-						for(int j = dataBlockStart_pm; j < i; j ++)
+						for(int j = dataBlockStart; j < i; j ++)
 						{
-							patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], true));
+							patterns.Add(GetIndexOfCode(this._codeText[j], true));
 						}
 
-						dataBlockStart_pm = i;
-						CodeAContinueCount_pm = 0;
+						dataBlockStart = i;
+						CodeAContinueCount = 0;
 					}
-					else if(DigitCount_pm > 0)
+					else if(DigitCount > 0)
 					{
-						if(DigitCount_pm >= 4)
+						if(DigitCount >= 4)
 						{
-							if(CurrentCodeSet_pm == -1)
+							if(CurrentCodeSet == -1)
 							{
-								patterns_pm.Add(105); //START CODE C
-								CurrentCodeSet_pm = CodeC_pm;
+								patterns.Add(105); //START CODE C
+								CurrentCodeSet = CodeC;
 							}
-							else if(CurrentCodeSet_pm != CodeC_pm)
+							else if(CurrentCodeSet != CodeC)
 							{
-								patterns_pm.Add(99); //CODE C
-								CurrentCodeSet_pm = CodeC_pm;
+								patterns.Add(99); //CODE C
+								CurrentCodeSet = CodeC;
 							}
 
-							if((DigitCount_pm % 2) == 0)
+							if((DigitCount % 2) == 0)
 							{
 								int t = 0;
-								for(int j = dataBlockStart_pm; j < i; j ++)
+								for(int j = dataBlockStart; j < i; j ++)
 								{
 									t = CharToInt(this._codeText[j]) * 10;
 									j ++;
 									t += CharToInt(this._codeText[j]);
-									patterns_pm.Add(t);
+									patterns.Add(t);
 								}
-								CurrentCodeSet_pm = CodeC_pm;
+								CurrentCodeSet = CodeC;
 							}
 							else
 							{
 								int t = 0;
-								for(int j = dataBlockStart_pm; j < i -1; j ++)
+								for(int j = dataBlockStart; j < i -1; j ++)
 								{
 									t = CharToInt(this._codeText[j]) * 10;
 									j ++;
 									t += CharToInt(this._codeText[j]);
-									patterns_pm.Add(t);
+									patterns.Add(t);
 								}
 								
-								patterns_pm.Add(100);
-								patterns_pm.Add(GetIndexOfCode_pm(this._codeText[i -1], false));
-								CurrentCodeSet_pm = CodeB_pm;
+								patterns.Add(100);
+								patterns.Add(GetIndexOfCode(this._codeText[i -1], false));
+								CurrentCodeSet = CodeB;
 							}
 						}
 						else
 						{
-							if(CurrentCodeSet_pm == -1)
+							if(CurrentCodeSet == -1)
 							{
-								patterns_pm.Add(104); //START CODE B
-								CurrentCodeSet_pm = CodeB_pm;
+								patterns.Add(104); //START CODE B
+								CurrentCodeSet = CodeB;
 							}
-							else if(CurrentCodeSet_pm != CodeB_pm)
+							else if(CurrentCodeSet != CodeB)
 							{
-								patterns_pm.Add(100); //CODE B
-								CurrentCodeSet_pm = CodeB_pm;
+								patterns.Add(100); //CODE B
+								CurrentCodeSet = CodeB;
 							}
-							for(int j = dataBlockStart_pm; j < i; j ++)
+							for(int j = dataBlockStart; j < i; j ++)
 							{
-								patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], false));
+								patterns.Add(GetIndexOfCode(this._codeText[j], false));
 							}
 						}
 
-						dataBlockStart_pm = i;
-						DigitCount_pm = 0;
+						dataBlockStart = i;
+						DigitCount = 0;
 					}
 
 				}
@@ -704,176 +704,176 @@ namespace DataReports.Barcodes
 			//Write off-block data
 
 
-			if(CodeAContinueCount_pm > 0)
+			if(CodeAContinueCount > 0)
 			{
 				//CodeA Buffered chars;
-				if(CurrentCodeSet_pm == -1)
+				if(CurrentCodeSet == -1)
 				{
-					patterns_pm.Add(103);//, START CODE A
-					CurrentCodeSet_pm = CodeA_pm;
+					patterns.Add(103);//, START CODE A
+					CurrentCodeSet = CodeA;
 				}
-				else if(CurrentCodeSet_pm != CodeA_pm)
+				else if(CurrentCodeSet != CodeA)
 				{
-					if(CurrentCodeSet_pm == CodeB_pm && CodeAContinueCount_pm == 1)
+					if(CurrentCodeSet == CodeB && CodeAContinueCount == 1)
 					{
-						patterns_pm.Add(98); //,SHIFT
+						patterns.Add(98); //,SHIFT
 					}
 					else
 					{
-						patterns_pm.Add(101);//,CODE A
-						CurrentCodeSet_pm = CodeA_pm;
+						patterns.Add(101);//,CODE A
+						CurrentCodeSet = CodeA;
 					}
 				}
 
-				for(int j = dataBlockStart_pm; j < textLength_pm; j ++)
+				for(int j = dataBlockStart; j < textLength; j ++)
 				{
-					patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], true));
+					patterns.Add(GetIndexOfCode(this._codeText[j], true));
 				}
 			}
-			else if(CodeBContinueCount_pm > 0)
+			else if(CodeBContinueCount > 0)
 			{
-				if(CurrentCodeSet_pm == -1)
+				if(CurrentCodeSet == -1)
 				{
-					patterns_pm.Add(104);//, START CODE B
-					CurrentCodeSet_pm = CodeB_pm;
+					patterns.Add(104);//, START CODE B
+					CurrentCodeSet = CodeB;
 				}
-				else if (CurrentCodeSet_pm != CodeB_pm)
+				else if (CurrentCodeSet != CodeB)
 				{
-					if(CurrentCodeSet_pm == CodeA_pm && CodeBContinueCount_pm == 1)
+					if(CurrentCodeSet == CodeA && CodeBContinueCount == 1)
 					{
-						patterns_pm.Add(98);//, SHIFT
+						patterns.Add(98);//, SHIFT
 					}
 					else
 					{
-						patterns_pm.Add(100); //, CODE B
-						CurrentCodeSet_pm = CodeB_pm;
+						patterns.Add(100); //, CODE B
+						CurrentCodeSet = CodeB;
 					}
 				}
 
-				for(int j = dataBlockStart_pm; j < textLength_pm; j ++)
+				for(int j = dataBlockStart; j < textLength; j ++)
 				{
-					patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], false));
+					patterns.Add(GetIndexOfCode(this._codeText[j], false));
 				}
 			}
-			else if (DigitCount_pm > 0)
+			else if (DigitCount > 0)
 			{
-				if(DigitCount_pm >= 4)
+				if(DigitCount >= 4)
 				{
-					if(CurrentCodeSet_pm == -1)
+					if(CurrentCodeSet == -1)
 					{
-						patterns_pm.Add(105); //START CODE C
-						CurrentCodeSet_pm = CodeC_pm;
+						patterns.Add(105); //START CODE C
+						CurrentCodeSet = CodeC;
 					}
-					else if(CurrentCodeSet_pm != CodeC_pm)
+					else if(CurrentCodeSet != CodeC)
 					{
-						patterns_pm.Add(99); //CODE C
-						CurrentCodeSet_pm = CodeC_pm;
+						patterns.Add(99); //CODE C
+						CurrentCodeSet = CodeC;
 					}
 
-					if((DigitCount_pm % 2) == 0)
+					if((DigitCount % 2) == 0)
 					{
 						int t = 0;
-						for(int j = dataBlockStart_pm; j < textLength_pm; j ++)
+						for(int j = dataBlockStart; j < textLength; j ++)
 						{
 							t = CharToInt(this._codeText[j]) * 10;
 							j ++;
 							t += CharToInt(this._codeText[j]);
-							patterns_pm.Add(t);
+							patterns.Add(t);
 						}
 					}
 					else
 					{
 						int t = 0;
-						for(int j = dataBlockStart_pm; j < textLength_pm -1; j ++)
+						for(int j = dataBlockStart; j < textLength -1; j ++)
 						{
 							t = CharToInt(this._codeText[j]) * 10;
 							j ++;
 							t += CharToInt(this._codeText[j]);
-							patterns_pm.Add(t);
+							patterns.Add(t);
 						}
 								
-						patterns_pm.Add(100);
-						patterns_pm.Add(GetIndexOfCode_pm(this._codeText[textLength_pm -1], false));
-						CurrentCodeSet_pm = CodeB_pm;
+						patterns.Add(100);
+						patterns.Add(GetIndexOfCode(this._codeText[textLength -1], false));
+						CurrentCodeSet = CodeB;
 					}
 
 				}
 				else
 				{
-					if(CurrentCodeSet_pm == -1)
+					if(CurrentCodeSet == -1)
 					{
-						patterns_pm.Add(104); //START CODE B
-						CurrentCodeSet_pm = CodeB_pm;
+						patterns.Add(104); //START CODE B
+						CurrentCodeSet = CodeB;
 					}
-					else if(CurrentCodeSet_pm != CodeB_pm)
+					else if(CurrentCodeSet != CodeB)
 					{
-						patterns_pm.Add(100); //CODE B
-						CurrentCodeSet_pm = CodeB_pm;
+						patterns.Add(100); //CODE B
+						CurrentCodeSet = CodeB;
 					}
-					for(int j = dataBlockStart_pm; j < textLength_pm; j ++)
+					for(int j = dataBlockStart; j < textLength; j ++)
 					{
-						patterns_pm.Add(GetIndexOfCode_pm(this._codeText[j], false));
+						patterns.Add(GetIndexOfCode(this._codeText[j], false));
 					}
 				}
 
 			}
 
-			int[] ps_pm = AddCheckSum_pm(patterns_pm);
-			_codeData_pm = ps_pm;
+			int[] ps = AddCheckSum(patterns);
+			_codeData = ps;
 		}
 
-		private int[] AddCheckSum_pm(ArrayList patterns_pm)
+		private int[] AddCheckSum(ArrayList patterns)
 		{
-			int value_pm, checkSum_pm, arrayIndex_pm;
-			int[] ps_pm;
-			int count_pm = patterns_pm.Count;
+			int value_pm, checkSum, arrayIndex;
+			int[] ps;
+			int count = patterns.Count;
 
 			if(BarcodeType == BarCodeType.EAN128)
 			{
 				
-				ps_pm = new int[patterns_pm.Count + 3];
-				ps_pm[0] = (int)patterns_pm[0];
-				ps_pm[1] = 102;//FNC1
-				checkSum_pm = ((int)ps_pm[0]) + 102;//FNC1
-				arrayIndex_pm = 2;
+				ps = new int[patterns.Count + 3];
+				ps[0] = (int)patterns[0];
+				ps[1] = 102;//FNC1
+				checkSum = ((int)ps[0]) + 102;//FNC1
+				arrayIndex = 2;
 			}
 			else
 			{
-				ps_pm = new int[patterns_pm.Count + 2];
-				ps_pm[0] = (int)patterns_pm[0];
-				checkSum_pm = ((int)ps_pm[0]);
-				arrayIndex_pm = 1;
+				ps = new int[patterns.Count + 2];
+				ps[0] = (int)patterns[0];
+				checkSum = ((int)ps[0]);
+				arrayIndex = 1;
 			}
-			for(int i = 1; i < count_pm; i ++)
+			for(int i = 1; i < count; i ++)
 			{
-				value_pm = (int)patterns_pm[i];
-				ps_pm[arrayIndex_pm] = value_pm;
-				checkSum_pm += value_pm * arrayIndex_pm;
-				arrayIndex_pm ++;
+				value_pm = (int)patterns[i];
+				ps[arrayIndex] = value_pm;
+				checkSum += value_pm * arrayIndex;
+				arrayIndex ++;
 			}
 
-			ps_pm[ps_pm.Length - 2] = checkSum_pm % 103;
-			ps_pm[ps_pm.Length - 1] = 106; //Stop
+			ps[ps.Length - 2] = checkSum % 103;
+			ps[ps.Length - 1] = 106; //Stop
 
-			return  ps_pm;	  
+			return  ps;	  
 		}
 
-		private static int GetIndexOfCode_pm(char c_pm, bool useCodeA_pm)
+		private static int GetIndexOfCode(char c, bool useCodeA)
 		{
-			char[] charSet_pm;
-			if(useCodeA_pm)
+			char[] charSet;
+			if(useCodeA)
 			{
-				charSet_pm = Code128Graphics.CharSetA;
+				charSet = Code128Graphics.CharSetA;
 			}
 			else
 			{
-				charSet_pm = Code128Graphics.CharSetB_pm;
+				charSet = Code128Graphics.CharSetB;
 			}
 
-			int count_pm = charSet_pm.Length;
-			for(int i = 0; i < count_pm; i ++)
+			int count = charSet.Length;
+			for(int i = 0; i < count; i ++)
 			{
-				if(c_pm == charSet_pm[i])
+				if(c == charSet[i])
 				{
 					return i;
 				}
@@ -884,40 +884,40 @@ namespace DataReports.Barcodes
 		internal override void Reset()
 		{
 			_codeText = String.Empty;
-			_codeData_pm = null;
+			_codeData = null;
 		}
 
-		internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+		internal override void DrawBarcode(Graphics g, float barWidth)
 		{
-			int x_pm = _leftMarginInPixel;
+			int x = _leftMarginInPixel;
 
-			int y_pm = GetBarTopInPixel();
+			int y = GetBarTopInPixel();
 
-			using(SolidBrush br_pm = new SolidBrush(this._forecolor))
+			using(SolidBrush br = new SolidBrush(this._forecolor))
 			{
-				int count_pm = this._codeData_pm.Length;
-				for(int i = 0; i < count_pm; i ++)
+				int count = this._codeData.Length;
+				for(int i = 0; i < count; i ++)
 				{
-					x_pm += DrawPattern_pm(g_pm, br_pm, Code128Graphics.GetPattern_pm(_codeData_pm[i]), x_pm, y_pm);				}
+					x += DrawPattern(g, br, Code128Graphics.GetPattern(_codeData[i]), x, y);				}
 			}
-			DrawBarText(g_pm, y_pm, barWidth_pm, null);
+			DrawBarText(g, y, barWidth, null);
 		}
 
-		private int DrawPattern_pm(Graphics g_pm, Brush br_pm, string pattern_pm, int x_pm, int y_pm)
+		private int DrawPattern(Graphics g, Brush br, string pattern, int x, int y)
 		{
-			int totalWidth_pm = 0;
-			int width_pm = 0;
-			for(int i = 0; i < pattern_pm.Length; i ++)
+			int totalWidth = 0;
+			int width = 0;
+			for(int i = 0; i < pattern.Length; i ++)
 			{
-				width_pm = GetPatternWidth_pm(pattern_pm[i]);
+				width = GetPatternWidth(pattern[i]);
 				if((i % 2 )== 0)
 				{
-					g_pm.FillRectangle(br_pm, x_pm, y_pm, width_pm, this._barHeightInPixel);
+					g.FillRectangle(br, x, y, width, this._barHeightInPixel);
 				}
-				x_pm += width_pm;
-				totalWidth_pm += width_pm;
+				x += width;
+				totalWidth += width;
 			}
-			return totalWidth_pm;
+			return totalWidth;
 		}
 	}
 		#endregion abstract method implementation

@@ -5,12 +5,12 @@ namespace DataReports.Barcodes
 {
 	internal class Code39ExtendedGraphics : Code39Graphics
 	{
-		private static string validCharSet_pm;
+		private static string validCharSet;
 		
 		#region Constructor
 		static Code39ExtendedGraphics()
 		{
-			validCharSet_pm = charsetAll;
+			validCharSet = charsetAll;
 		}
 
 		internal Code39ExtendedGraphics()
@@ -41,12 +41,12 @@ namespace DataReports.Barcodes
 
 		internal override string GetValidCharSet()
 		{
-			return validCharSet_pm;
+			return validCharSet;
 		}
 
-		internal override float MeasureWidth(bool processData_pm)
+		internal override float MeasureWidth(bool processData)
 		{
-			if(processData_pm)
+			if(processData)
 				IntializeData();
 			
 			return base.MeasureWidth(false);
@@ -54,7 +54,7 @@ namespace DataReports.Barcodes
 
 		internal override void IntializeData()
 		{
-			this._codeData = EncodeData_pm(this._codeText);
+			this._codeData = EncodeData(this._codeText);
 
 			if(this.EnableCheckSum)
 			{
@@ -64,7 +64,7 @@ namespace DataReports.Barcodes
 			this._codeData = "*" + this._codeData + "*";
 		}
 
-		private string GetExtendedCode_pm(char c)
+		private string GetExtendedCode(char c)
 		{
 			switch(c)
 			{
@@ -161,25 +161,25 @@ namespace DataReports.Barcodes
 			}
 		}
 
-		private string EncodeData_pm(string data_pm)
+		private string EncodeData(string data)
 		{
-			string ls_pm;
-			int dataLength_pm = data_pm.Length;
-			StringBuilder sb_pm = new StringBuilder(dataLength_pm);
-			for(int i = 0; i < dataLength_pm; i ++)
+			string ls;
+			int dataLength = data.Length;
+			StringBuilder sb = new StringBuilder(dataLength);
+			for(int i = 0; i < dataLength; i ++)
 			{
-				ls_pm = GetExtendedCode_pm(data_pm[i]);
-				if(ls_pm != null)
+				ls = GetExtendedCode(data[i]);
+				if(ls != null)
 				{
-					sb_pm.Append(ls_pm);
+					sb.Append(ls);
 				}
 				else
 				{
-					sb_pm.Append(data_pm[i]);
+					sb.Append(data[i]);
 				}
 			}
 
-			return sb_pm.ToString();
+			return sb.ToString();
 		}
 		#endregion Methods
 	}

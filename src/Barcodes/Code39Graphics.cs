@@ -15,7 +15,7 @@ namespace DataReports.Barcodes
         /// <summary>
         /// Bar and space widths of each character in Chars, narrow 'n' or wide 'w'.
         /// </summary>
-        private static readonly string[] patterns_pm = {
+        private static readonly string[] patterns = {
             "nnnwwnwnn", "wnnwnnnnw", "nnwwnnnnw", "wnwwnnnnn", "nnnwwnnnw", "wnnwwnnnn",
             "nnwwwnnnn", "nnnwnnwnw", "wnnwnnwnn", "nnwwnnwnn", "wnnnnwnnw", "nnwnnwnnw",
             "wnwnnwnnn", "nnnnwwnnw", "wnnnwwnnn", "nnwnwwnnn", "nnnnnwwnw", "wnnnnwwnn",
@@ -26,7 +26,7 @@ namespace DataReports.Barcodes
             "nnnwnwnwn", "nwnnwnwnn",
         };
 
-        private float wideNarrowRatio_pm = 3f;
+        private float wideNarrowRatio = 3f;
 
         /// <summary>
         /// The characters drawn, "*" + data + check character + "*", set by IntializeData.
@@ -47,24 +47,24 @@ namespace DataReports.Barcodes
         /// </summary>
         internal float WideNarrowRatio
         {
-            get { return wideNarrowRatio_pm; }
-            set { wideNarrowRatio_pm = value; }
+            get { return wideNarrowRatio; }
+            set { wideNarrowRatio = value; }
         }
 
         /// <summary>
-        /// The check character: the sum of the values (positions in Chars) of data_pm modulo 43.
+        /// The check character: the sum of the values (positions in Chars) of data modulo 43.
         /// </summary>
-        internal static char GetCheckDigit(string data_pm)
+        internal static char GetCheckDigit(string data)
         {
             int sum = 0;
-            for (int i = 0; i < data_pm.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                sum += Chars.IndexOf(data_pm[i]);
+                sum += Chars.IndexOf(data[i]);
             }
             return Chars[sum % 43];
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -90,29 +90,29 @@ namespace DataReports.Barcodes
             _codeData = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
             // _codeData ends with the check character and '*' when the check is on.
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, EnableCheckSum ? _codeData[_codeData.Length - 2].ToString() : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, EnableCheckSum ? _codeData[_codeData.Length - 2].ToString() : null);
         }
 
         /// <summary>
-        /// Draws (or with g_pm null only measures) the characters of _codeData, each followed by a
+        /// Draws (or with g null only measures) the characters of _codeData, each followed by a
         /// narrow gap except the last.
         /// </summary>
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
-            int wide = WideInPixel(wideNarrowRatio_pm);
+            int wide = WideInPixel(wideNarrowRatio);
             int width = 0;
             for (int i = 0; i < _codeData.Length; i++)
             {
-                string elements = patterns_pm[Chars.IndexOf(_codeData[i])];
-                width += DrawElements(g_pm, brush_pm, (i < _codeData.Length - 1) ? elements + "n" : elements, x_pm + width, y_pm, wide);
+                string elements = patterns[Chars.IndexOf(_codeData[i])];
+                width += DrawElements(g, brush, (i < _codeData.Length - 1) ? elements + "n" : elements, x + width, y, wide);
             }
             return width;
         }

@@ -27,7 +27,7 @@ namespace DataReports.Barcodes
             StringBuilder sb = new StringBuilder(2 * _codeText.Length);
             for (int i = 0; i < _codeText.Length; i++)
             {
-                sb.Append(GetExtendedCode_pm(_codeText[i]));
+                sb.Append(GetExtendedCode(_codeText[i]));
             }
             SetCodeData(sb.ToString());
         }
@@ -36,7 +36,7 @@ namespace DataReports.Barcodes
         /// The Code 93 characters for one ASCII character; '\u0001' to '\u0004' stand for the
         /// shifts ($), (%), (/) and (+).
         /// </summary>
-        private static string GetExtendedCode_pm(char c)
+        private static string GetExtendedCode(char c)
         {
             int index = Chars.IndexOf(c);
             if (index >= 0 && index < 43) return c.ToString();

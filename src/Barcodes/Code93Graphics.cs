@@ -17,7 +17,7 @@ namespace DataReports.Barcodes
         /// </summary>
         internal const string Chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%\u0001\u0002\u0003\u0004*";
 
-        private static readonly string[] patterns_pm = {
+        private static readonly string[] patterns = {
             "131112", "111213", "111312", "111411", "121113", "121212", "121311", "111114",
             "131211", "141111", "211113", "211212", "211311", "221112", "221211", "231111",
             "112113", "112212", "112311", "122112", "132111", "111123", "111222", "111321",
@@ -29,7 +29,7 @@ namespace DataReports.Barcodes
         /// <summary>
         /// The characters between start and stop: the encoded data and the C and K characters.
         /// </summary>
-        private string codeData_pm;
+        private string codeData;
 
         internal Code93Graphics()
         {
@@ -54,7 +54,7 @@ namespace DataReports.Barcodes
             set { }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -70,20 +70,20 @@ namespace DataReports.Barcodes
         }
 
         /// <summary>
-        /// Appends C and K to data_pm, a string of characters from Chars.
+        /// Appends C and K to data, a string of characters from Chars.
         /// </summary>
-        internal void SetCodeData(string data_pm)
+        internal void SetCodeData(string data)
         {
-            data_pm += GetCheck_pm(data_pm, 20);
-            codeData_pm = data_pm + GetCheck_pm(data_pm, 15);
+            data += GetCheck(data, 20);
+            codeData = data + GetCheck(data, 15);
         }
 
-        private static char GetCheck_pm(string data_pm, int maxWeight_pm)
+        private static char GetCheck(string data, int maxWeight)
         {
             int sum = 0;
-            for (int i = 0; i < data_pm.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                sum += Chars.IndexOf(data_pm[data_pm.Length - 1 - i]) * (i % maxWeight_pm + 1);
+                sum += Chars.IndexOf(data[data.Length - 1 - i]) * (i % maxWeight + 1);
             }
             return Chars[sum % 47];
         }
@@ -91,27 +91,27 @@ namespace DataReports.Barcodes
         internal override void Reset()
         {
             _codeText = string.Empty;
-            codeData_pm = null;
+            codeData = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, null);
         }
 
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
-            int width = DrawElements(g_pm, brush_pm, patterns_pm[47], x_pm, y_pm, 0);
-            for (int i = 0; i < codeData_pm.Length; i++)
+            int width = DrawElements(g, brush, patterns[47], x, y, 0);
+            for (int i = 0; i < codeData.Length; i++)
             {
-                width += DrawElements(g_pm, brush_pm, patterns_pm[Chars.IndexOf(codeData_pm[i])], x_pm + width, y_pm, 0);
+                width += DrawElements(g, brush, patterns[Chars.IndexOf(codeData[i])], x + width, y, 0);
             }
-            return width + DrawElements(g_pm, brush_pm, patterns_pm[47] + "1", x_pm + width, y_pm, 0);
+            return width + DrawElements(g, brush, patterns[47] + "1", x + width, y, 0);
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Supplies a designer description attribute that turns a property name into readable help text,
- * plus enumerations shared across the engine. _Description_zm is built with a key such as a
+ * plus enumerations shared across the engine. _Description is built with a key such as a
  * property name. The first time Description is read, it looks the key up in a static table that is
  * filled on first use, then stores the result, so later reads return the stored text. The *Changed
  * enums give each property its own bit so several changes can be combined into one value. The
@@ -19,115 +19,115 @@ using DataReports.Barcodes;
 namespace DataReports.Barcodes
 {
     [AttributeUsage(AttributeTargets.All)]
-    internal class _Description_zm : DescriptionAttribute
+    internal class _Description : DescriptionAttribute
     {
         /// <summary>
         /// Set after the first lookup, so each attribute instance consults the table at most once.
         /// </summary>
-        private bool _updated_zm = false;
+        private bool _updated = false;
         /// <summary>
-        /// Shared by all instances; it stays null until the first GetDescription_zm call fills it.
+        /// Shared by all instances; it stays null until the first GetDescription call fills it.
         /// </summary>
-        private static Hashtable _data_zm = null;
+        private static Hashtable _data = null;
 
         /// <summary>
         /// Maps a key to help text and falls back to the key itself. For example, "BarHeight" gives
         /// "Height of the bars", while an unlisted key such as "Foo" comes back unchanged.
         /// </summary>
-        private static string GetDescription_zm(string description_pm)
+        private static string GetDescription(string description)
         {
-            if (_data_zm == null)
+            if (_data == null)
             {
-                _data_zm = new Hashtable();
+                _data = new Hashtable();
 
-                _data_zm["AutoSize"] =
+                _data["AutoSize"] =
                     "Indicates whether to adjust control size to fit the barcode.";
-                _data_zm["BarCodeType"] =
+                _data["BarCodeType"] =
                     "Gets or Sets value indicating type of Barcode.";
-                _data_zm["BarHeight"] =
+                _data["BarHeight"] =
                     "Height of the bars";
-                _data_zm["BorderColor"] =
+                _data["BorderColor"] =
                     "Gets or Sets the line color of border.";
-                _data_zm["BorderStyle"] =
+                _data["BorderStyle"] =
                     "Gets or Sets the line style of border.";
-                _data_zm["BottomMargin"] =
+                _data["BottomMargin"] =
                     "BottomMargin";
-                _data_zm["CaptionAlignment"] =
+                _data["CaptionAlignment"] =
                     "Indicates the alignment of caption text.";
-                _data_zm["CaptionFont"] =
+                _data["CaptionFont"] =
                     "Font used to draw the caption.";
-                _data_zm["CaptionSpace"] =
+                _data["CaptionSpace"] =
                     "Indicates the space between caption text and bar.";
-                _data_zm["CaptionText"] =
+                _data["CaptionText"] =
                     "Indicates the caption text.";
-                _data_zm["CaptionType"] =
+                _data["CaptionType"] =
                     "Indicates the type of caption.";
-                _data_zm["CheckSum"] =
+                _data["CheckSum"] =
                     "Indicates type of checksum for the barcode.";
-                _data_zm["CodaBarStartStopPair"] =
+                _data["CodaBarStartStopPair"] =
                     "CodaBarStartStopPair";
-                _data_zm["CodeText"] =
+                _data["CodeText"] =
                     "Get or Sets Data to be encoded in barcode.";
-                _data_zm["CodeTextAlignment"] =
+                _data["CodeTextAlignment"] =
                     "Indicates the alignment of code text.";
-                _data_zm["CodeTextAsSymbol"] =
+                _data["CodeTextAsSymbol"] =
                     "Indicates whether checksum character should be shown in the barcode text.";
-                _data_zm["CodeTextFont"] =
+                _data["CodeTextFont"] =
                     "Font used to draw the code text.";
-                _data_zm["CodeTextSpace"] =
+                _data["CodeTextSpace"] =
                     "Amount of space between code text and barcode.";
-                _data_zm["CodeTextVisible"] =
+                _data["CodeTextVisible"] =
                     "Indicates whether the value of the code text should be displayed along with the barcode image.";
-                _data_zm["EnableCheckSum"] =
+                _data["EnableCheckSum"] =
                     "Indicates whether to add checksum for the barcode.";
-                _data_zm["FNC1Substitute"] =
+                _data["FNC1Substitute"] =
                     "Gets or sets the symbol (or set of symbols) in the EAN 128 barcode's text which will be replaced with the FNC1 functional character when the barcode's bars are drawn.";
-                _data_zm["ImageFormat"] =
+                _data["ImageFormat"] =
                     "Specifies the format of barcode image.";
-                _data_zm["ImageQuality"] =
+                _data["ImageQuality"] =
                     "Get or Sets the image quality of the created barcode.";
-                _data_zm["LeftMargin"] =
+                _data["LeftMargin"] =
                     "LeftMargin";
-                _data_zm["Module"] =
+                _data["Module"] =
                     "Width of the narrowest bar or space.";
-                _data_zm["MSICheckSum"] = 
+                _data["MSICheckSum"] = 
                     "Gets or sets the checksum type for the MSI barcode.";
-                _data_zm["Orientation"] =
+                _data["Orientation"] =
                     "Orientation of the barcode.";
-                _data_zm["RightMargin"] =
+                _data["RightMargin"] =
                     "RightMargin";
-                _data_zm["SupplementLeftPad"] =
+                _data["SupplementLeftPad"] =
                     "Gets or sets the padding between the Main barcode and UPCSupplement barcode.";
-                _data_zm["TopMargin"] =
+                _data["TopMargin"] =
                     "TopMargin";
-                _data_zm["Unit"] =
+                _data["Unit"] =
                     "Units in which size parameters are specified.";
-                _data_zm["UPCSupplement"] =
+                _data["UPCSupplement"] =
                     "Gets or sets the type UPCSupplement.";
-                _data_zm["UPCSupplementText"] =
+                _data["UPCSupplementText"] =
                     "Gets or sets the UPCSupplement text.";
-                _data_zm["WideNarrowRatio"] =
+                _data["WideNarrowRatio"] =
                     "Gets or sets the value which specifies the density of barcode's bars.";
             }
 
             // Hashtable's indexer returns null for a missing key instead of throwing, and that
             // null is what triggers the fallback below.
-            object obj = _data_zm[description_pm];
+            object obj = _data[description];
             if (obj != null)
             {
                 return (string)obj;
             }
 
-            return description_pm;
+            return description;
         }
 
         /// <summary>
         /// The key is stored as the starting description; translating it waits until Description is
         /// first read.
         /// </summary>
-        internal _Description_zm(string description_pm) : base(description_pm)
+        internal _Description(string description) : base(description)
         {
-            _updated_zm = false;
+            _updated = false;
         }
 
         public override string Description
@@ -136,10 +136,10 @@ namespace DataReports.Barcodes
             {
                 // DescriptionValue is DescriptionAttribute's protected backing property, so
                 // writing to it changes what base.Description returns from then on.
-                if (!_updated_zm)
+                if (!_updated)
                 {
-                    this._updated_zm = true;
-                    DescriptionValue = GetDescription_zm(base.Description);
+                    this._updated = true;
+                    DescriptionValue = GetDescription(base.Description);
                 }
                 return base.Description;
             }

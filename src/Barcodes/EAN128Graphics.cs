@@ -8,7 +8,7 @@ namespace DataReports.Barcodes
 {
     internal class EAN128Graphics : Code128Graphics
     {
-        private string fnc1Substitute_pm;
+        private string fnc1Substitute;
 
         internal EAN128Graphics()
         {
@@ -21,8 +21,8 @@ namespace DataReports.Barcodes
 
         internal string FNC1Substitute
         {
-            get { return fnc1Substitute_pm; }
-            set { fnc1Substitute_pm = value; }
+            get { return fnc1Substitute; }
+            set { fnc1Substitute = value; }
         }
 
         /// <summary>
@@ -32,9 +32,9 @@ namespace DataReports.Barcodes
         internal override void IntializeData()
         {
             string text = _codeText;
-            if (!string.IsNullOrEmpty(fnc1Substitute_pm))
+            if (!string.IsNullOrEmpty(fnc1Substitute))
             {
-                _codeText = text.Replace(fnc1Substitute_pm, "\u00FB");
+                _codeText = text.Replace(fnc1Substitute, "\u00FB");
             }
             base.IntializeData();
             _codeText = text;

@@ -16,7 +16,7 @@ namespace DataReports.Barcodes
         /// <summary>
         /// Set A modules of the digits 0 to 9; set C is their inverse and set B set C reversed.
         /// </summary>
-        private static readonly string[] setA_pm = {
+        private static readonly string[] setA = {
             "0001101", "0011001", "0010011", "0111101", "0100011", "0110001", "0101111", "0111011", "0110111", "0001011",
         };
 
@@ -37,10 +37,10 @@ namespace DataReports.Barcodes
 
         internal string codeData;
         internal char checkDigit;
-        private UPCSupplement upcSupplement_pm = UPCSupplement.None;
-        private string upcSupplementText_pm = string.Empty;
-        private float supplementLeftPad_pm = 3f;
-        private int supplementLeftPadInPixel_pm;
+        private UPCSupplement upcSupplement = UPCSupplement.None;
+        private string upcSupplementText = string.Empty;
+        private float supplementLeftPad = 3f;
+        private int supplementLeftPadInPixel;
 
         internal EAN13Graphics()
         {
@@ -66,14 +66,14 @@ namespace DataReports.Barcodes
         /// </summary>
         internal float SupplementLeftPad
         {
-            get { return supplementLeftPad_pm; }
-            set { supplementLeftPad_pm = value; }
+            get { return supplementLeftPad; }
+            set { supplementLeftPad = value; }
         }
 
         internal UPCSupplement UPCSupplement
         {
-            get { return upcSupplement_pm; }
-            set { upcSupplement_pm = value; }
+            get { return upcSupplement; }
+            set { upcSupplement = value; }
         }
 
         /// <summary>
@@ -81,8 +81,8 @@ namespace DataReports.Barcodes
         /// </summary>
         internal string UPCSupplementText
         {
-            get { return upcSupplementText_pm; }
-            set { upcSupplementText_pm = value; }
+            get { return upcSupplementText; }
+            set { upcSupplementText = value; }
         }
 
         /// <summary>
@@ -122,9 +122,9 @@ namespace DataReports.Barcodes
             return _barHeightInPixel + 5 * _moduleInPixel;
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
-            supplementLeftPadInPixel_pm = (int)System.Math.Round(xfactor_pm * supplementLeftPad_pm);
+            supplementLeftPadInPixel = (int)System.Math.Round(xfactor * supplementLeftPad);
         }
 
         internal override string GetValidCharSet()
@@ -138,21 +138,21 @@ namespace DataReports.Barcodes
         internal override bool IsValidData(string data)
         {
             return base.IsValidData(data) && data.Length == GetDataLength() &&
-                   (upcSupplement_pm == UPCSupplement.None ||
-                    (IsValidCharSet(upcSupplementText_pm) &&
-                     upcSupplementText_pm.Length == ((upcSupplement_pm == UPCSupplement.Digits2) ? 2 : 5)));
+                   (upcSupplement == UPCSupplement.None ||
+                    (IsValidCharSet(upcSupplementText) &&
+                     upcSupplementText.Length == ((upcSupplement == UPCSupplement.Digits2) ? 2 : 5)));
         }
 
         /// <summary>
-        /// The digits as codeData characters: set B where parity_pm has 'B', set A elsewhere, or
-        /// the other way round with invert_pm.
+        /// The digits as codeData characters: set B where parity has 'B', set A elsewhere, or
+        /// the other way round with invert.
         /// </summary>
-        internal static string EncodeDigits(string digits_pm, string parity_pm, bool invert_pm)
+        internal static string EncodeDigits(string digits, string parity, bool invert)
         {
-            StringBuilder sb = new StringBuilder(digits_pm.Length);
-            for (int i = 0; i < digits_pm.Length; i++)
+            StringBuilder sb = new StringBuilder(digits.Length);
+            for (int i = 0; i < digits.Length; i++)
             {
-                sb.Append(((parity_pm[i] == 'B') != invert_pm) ? (char)(digits_pm[i] - '0' + 'A') : digits_pm[i]);
+                sb.Append(((parity[i] == 'B') != invert) ? (char)(digits[i] - '0' + 'A') : digits[i]);
             }
             return sb.ToString();
         }
@@ -184,16 +184,16 @@ namespace DataReports.Barcodes
         }
 
         /// <summary>
-        /// The modules of a codeData character; with supplement_pm true '*' is the add-on start
+        /// The modules of a codeData character; with supplement true '*' is the add-on start
         /// (1011) and '|' the separator between add-on digits (01).
         /// </summary>
-        internal virtual string GetPattern(char c, bool supplement_pm)
+        internal virtual string GetPattern(char c, bool supplement)
         {
-            if (c == '*') return supplement_pm ? "1011" : "101";
-            if (c == '|') return supplement_pm ? "01" : "01010";
+            if (c == '*') return supplement ? "1011" : "101";
+            if (c == '|') return supplement ? "01" : "01010";
             bool setB = c >= 'A' && c <= 'J';
             bool setC = c >= 'a' && c <= 'j';
-            string a = setA_pm[c - (setB ? 'A' : (setC ? 'a' : '0'))];
+            string a = setA[c - (setB ? 'A' : (setC ? 'a' : '0'))];
             StringBuilder sb = new StringBuilder(7);
             for (int i = 0; i < 7; i++)
             {
@@ -204,21 +204,21 @@ namespace DataReports.Barcodes
         }
 
         /// <summary>
-        /// Draws the modules of pattern_pm from top_pm down to the bottom of the bars (of the guard
-        /// bars with split_pm) and returns the width, which is also added to width_pm.
+        /// Draws the modules of pattern from top down to the bottom of the bars (of the guard
+        /// bars with split) and returns the width, which is also added to width.
         /// </summary>
-        internal int DrawPattern(Graphics g, Brush brush, string pattern_pm, int left, int top_pm, ref int width_pm, bool split_pm)
+        internal int DrawPattern(Graphics g, Brush brush, string pattern, int left, int top, ref int width, bool split)
         {
-            int bottom = GetBarTopInPixel() + (split_pm ? (int)TallBarHeightInPixel() : _barHeightInPixel);
-            for (int i = 0; i < pattern_pm.Length; i++)
+            int bottom = GetBarTopInPixel() + (split ? (int)TallBarHeightInPixel() : _barHeightInPixel);
+            for (int i = 0; i < pattern.Length; i++)
             {
-                if (pattern_pm[i] == '1')
+                if (pattern[i] == '1')
                 {
-                    g.FillRectangle(brush, left + i * _moduleInPixel, top_pm, _moduleInPixel, bottom - top_pm);
+                    g.FillRectangle(brush, left + i * _moduleInPixel, top, _moduleInPixel, bottom - top);
                 }
             }
-            width_pm += pattern_pm.Length * _moduleInPixel;
-            return pattern_pm.Length * _moduleInPixel;
+            width += pattern.Length * _moduleInPixel;
+            return pattern.Length * _moduleInPixel;
         }
 
         /// <summary>
@@ -228,11 +228,11 @@ namespace DataReports.Barcodes
         /// inverse of the last five sets in ParityE: "12345" gives 3 * 9 + 9 * 6 = 81, so the sets
         /// of ParityE[1] "ABABB" inverted, BABAA.
         /// </summary>
-        private string GetSupplementData_pm()
+        private string GetSupplementData()
         {
-            string text = upcSupplementText_pm;
+            string text = upcSupplementText;
             string encoded;
-            if (upcSupplement_pm == UPCSupplement.Digits2)
+            if (upcSupplement == UPCSupplement.Digits2)
             {
                 encoded = EncodeDigits(text, new string[] { "AA", "AB", "BA", "BB" }[int.Parse(text) % 4], false);
             }
@@ -249,45 +249,45 @@ namespace DataReports.Barcodes
             return sb.ToString();
         }
 
-        private int SupplementWidth_pm()
+        private int SupplementWidth()
         {
             int modules = 0;
-            foreach (char c in GetSupplementData_pm())
+            foreach (char c in GetSupplementData())
             {
                 modules += GetPattern(c, true).Length;
             }
-            return supplementLeftPadInPixel_pm + modules * _moduleInPixel;
+            return supplementLeftPadInPixel + modules * _moduleInPixel;
         }
 
         /// <summary>
-        /// Draws the add-on left_pm + SupplementLeftPad to the right; with the code text visible
+        /// Draws the add-on left + SupplementLeftPad to the right; with the code text visible
         /// its digits are printed above its bars, which then start one text line lower.
         /// </summary>
-        internal void RenderSupplement(Graphics g, int left_pm, int top_pm)
+        internal void RenderSupplement(Graphics g, int left, int top)
         {
-            if (upcSupplement_pm == UPCSupplement.None)
+            if (upcSupplement == UPCSupplement.None)
             {
                 return;
             }
-            int x = left_pm + supplementLeftPadInPixel_pm;
-            int barTop = CodeTextVisible ? top_pm + (int)_textHeightInPixel + _codeTextSpaceInPixel : top_pm;
+            int x = left + supplementLeftPadInPixel;
+            int barTop = CodeTextVisible ? top + (int)_textHeightInPixel + _codeTextSpaceInPixel : top;
             int width = 0;
             using (SolidBrush brush = new SolidBrush(_forecolor))
             {
-                foreach (char c in GetSupplementData_pm())
+                foreach (char c in GetSupplementData())
                 {
                     DrawPattern(g, brush, GetPattern(c, true), x + width, barTop, ref width, true);
                 }
             }
             if (CodeTextVisible)
             {
-                DrawCodeText(g, upcSupplementText_pm, new RectangleF(x, top_pm, width, _textHeightInPixel));
+                DrawCodeText(g, upcSupplementText, new RectangleF(x, top, width, _textHeightInPixel));
             }
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            if (processData_pm)
+            if (processData)
             {
                 IntializeData();
             }
@@ -301,9 +301,9 @@ namespace DataReports.Barcodes
             {
                 width += GetLeftSpaceInPixel(_codeText.Substring(0, 1)) + GetRightSpaceInPixel(checkDigit.ToString());
             }
-            if (upcSupplement_pm != UPCSupplement.None)
+            if (upcSupplement != UPCSupplement.None)
             {
-                width += SupplementWidth_pm();
+                width += SupplementWidth();
             }
             return width;
         }
@@ -312,7 +312,7 @@ namespace DataReports.Barcodes
         /// Draws the leading digit left of the bars, the guards to the bottom of the guard bars,
         /// the six digits of each half under their bars, then the add-on and the caption.
         /// </summary>
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
             int left = _leftMarginInPixel;
             int top = GetBarTopInPixel();
@@ -320,34 +320,34 @@ namespace DataReports.Barcodes
             SizeF firstSize = SizeF.Empty;
             if (CodeTextVisible)
             {
-                firstSize = MeasureCodeText(g_pm, _codeText.Substring(0, 1));
+                firstSize = MeasureCodeText(g, _codeText.Substring(0, 1));
                 left += (int)firstSize.Width;
             }
             using (SolidBrush brush = new SolidBrush(_forecolor))
             {
                 foreach (char c in codeData)
                 {
-                    left += DrawPattern(g_pm, brush, GetPattern(c, false), left, top, ref width, c == '*' || c == '|');
+                    left += DrawPattern(g, brush, GetPattern(c, false), left, top, ref width, c == '*' || c == '|');
                 }
             }
             float y = top + _barHeightInPixel;
             if (CodeTextVisible)
             {
                 RectangleF rect = new RectangleF(_leftMarginInPixel, y + _codeTextSpaceInPixel, firstSize.Width, _textHeightInPixel);
-                DrawCodeText(g_pm, _codeText.Substring(0, 1), rect);
+                DrawCodeText(g, _codeText.Substring(0, 1), rect);
                 rect.X += firstSize.Width + 3 * _moduleInPixel;
                 rect.Width = 42 * _moduleInPixel;
-                DrawCodeText(g_pm, _codeText.Substring(1, 6), rect);
+                DrawCodeText(g, _codeText.Substring(1, 6), rect);
                 rect.X += 47 * _moduleInPixel;
-                DrawCodeText(g_pm, _codeText.Substring(7) + checkDigit, rect);
+                DrawCodeText(g, _codeText.Substring(7) + checkDigit, rect);
                 y += _codeTextSpaceInPixel + _textHeightInPixel;
             }
             else
             {
                 y += _captionSpaceInPixel + _textHeightInPixel / 2f;
             }
-            RenderSupplement(g_pm, left, top);
-            DrawCaption(g_pm, y, barWidth_pm - _leftMarginInPixel - _rightMarginInPixel);
+            RenderSupplement(g, left, top);
+            DrawCaption(g, y, barWidth - _leftMarginInPixel - _rightMarginInPixel);
         }
     }
 }

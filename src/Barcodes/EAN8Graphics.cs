@@ -52,7 +52,7 @@ namespace DataReports.Barcodes
             return 0;
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
             char c;
             bool supplement;
@@ -65,7 +65,7 @@ namespace DataReports.Barcodes
             {
                 // The first character always passes true for the last argument, just like the '*'
                 // and '|' markers in the loop below.
-                left += DrawPattern(g_pm, brush, GetPattern(codeData[0], false), left, top, ref supplementWidthInPixel, true);
+                left += DrawPattern(g, brush, GetPattern(codeData[0], false), left, top, ref supplementWidthInPixel, true);
 
                 // The variable left grows by each pattern's width, so after the loop it marks the
                 // right edge of the bars, which is where the supplement is drawn.
@@ -78,11 +78,11 @@ namespace DataReports.Barcodes
                         supplement = false;
 
                     //get the pattern for each character
-                    left += DrawPattern(g_pm, brush, GetPattern(c, false), left, top, ref supplementWidthInPixel, supplement);
+                    left += DrawPattern(g, brush, GetPattern(c, false), left, top, ref supplementWidthInPixel, supplement);
                 }
             }
             // The width minus both margins, used only to lay out the caption.
-            float contentWidth = (float)barWidth_pm - this._leftMarginInPixel - this._rightMarginInPixel;
+            float contentWidth = (float)barWidth - this._leftMarginInPixel - this._rightMarginInPixel;
             //get the start y
             float y = top + this._barHeightInPixel;
 
@@ -100,13 +100,13 @@ namespace DataReports.Barcodes
                 tempString = s.Substring(0, 4);
                 // The first four digits start 3 modules in, past the start guard.
                 stringRect.X += 3 * _moduleInPixel;
-                DrawCodeText(g_pm, tempString, stringRect);
+                DrawCodeText(g, tempString, stringRect);
                 // The rest of the digits, including the check digit, form the right group.
                 tempString = s.Substring(4, s.Length - 4);
                 // This shift puts the group at 36 modules: 3 for the start guard, 28 for the left
                 // digits and 5 for the centre guard.
                 stringRect.X += 33 * _moduleInPixel;
-                DrawCodeText(g_pm, tempString, stringRect);
+                DrawCodeText(g, tempString, stringRect);
                 y += this._codeTextSpaceInPixel + this._textHeightInPixel;
             }
             else
@@ -117,9 +117,9 @@ namespace DataReports.Barcodes
             }
 
             //draw supplement
-            this.RenderSupplement(g_pm, left, top);
+            this.RenderSupplement(g, left, top);
 
-            DrawCaption(g_pm, y, contentWidth);
+            DrawCaption(g, y, contentWidth);
         }
 
         #endregion Methods

@@ -19,8 +19,8 @@ namespace DataReports.Barcodes
             "nnwwn", "wnnnw", "nwnnw", "wwnnn", "nnwnw", "wnwnn", "nwwnn", "nnnww", "wnnwn", "nwnwn",
         };
 
-        private float wideNarrowRatio_pm = 3f;
-        private string codeData_pm;
+        private float wideNarrowRatio = 3f;
+        private string codeData;
 
         internal Industrial2of5Graphics()
         {
@@ -33,11 +33,11 @@ namespace DataReports.Barcodes
 
         internal float WideNarrowRatio
         {
-            get { return wideNarrowRatio_pm; }
-            set { wideNarrowRatio_pm = value; }
+            get { return wideNarrowRatio; }
+            set { wideNarrowRatio = value; }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -49,41 +49,41 @@ namespace DataReports.Barcodes
 
         internal override void IntializeData()
         {
-            codeData_pm = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
+            codeData = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
         }
 
         internal override void Reset()
         {
             _codeText = string.Empty;
-            codeData_pm = null;
+            codeData = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, EnableCheckSum ? codeData_pm.Substring(codeData_pm.Length - 1) : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, EnableCheckSum ? codeData.Substring(codeData.Length - 1) : null);
         }
 
         /// <summary>
         /// The digits' patterns become bars, each followed by a narrow space, between the start
         /// and stop bars.
         /// </summary>
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
             StringBuilder elements = new StringBuilder("wnwnnn");
-            for (int i = 0; i < codeData_pm.Length; i++)
+            for (int i = 0; i < codeData.Length; i++)
             {
-                foreach (char c in Patterns[CharToInt(codeData_pm[i])])
+                foreach (char c in Patterns[CharToInt(codeData[i])])
                 {
                     elements.Append(c).Append('n');
                 }
             }
             elements.Append("wnnnw");
-            return DrawElements(g_pm, brush_pm, elements.ToString(), x_pm, y_pm, WideInPixel(wideNarrowRatio_pm));
+            return DrawElements(g, brush, elements.ToString(), x, y, WideInPixel(wideNarrowRatio));
         }
     }
 }

@@ -11,8 +11,8 @@ namespace DataReports.Barcodes
 {
     internal class Interleaved2of5Graphics : BarcodeGraphics
     {
-        private float wideNarrowRatio_pm = 3f;
-        private string codeData_pm;
+        private float wideNarrowRatio = 3f;
+        private string codeData;
 
         internal Interleaved2of5Graphics()
         {
@@ -25,11 +25,11 @@ namespace DataReports.Barcodes
 
         internal float WideNarrowRatio
         {
-            get { return wideNarrowRatio_pm; }
-            set { wideNarrowRatio_pm = value; }
+            get { return wideNarrowRatio; }
+            set { wideNarrowRatio = value; }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -45,43 +45,43 @@ namespace DataReports.Barcodes
         /// </summary>
         internal override void IntializeData()
         {
-            codeData_pm = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
-            if (codeData_pm.Length % 2 != 0)
+            codeData = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
+            if (codeData.Length % 2 != 0)
             {
-                codeData_pm = "0" + codeData_pm;
+                codeData = "0" + codeData;
             }
         }
 
         internal override void Reset()
         {
             _codeText = string.Empty;
-            codeData_pm = null;
+            codeData = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, EnableCheckSum ? codeData_pm.Substring(codeData_pm.Length - 1) : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, EnableCheckSum ? codeData.Substring(codeData.Length - 1) : null);
         }
 
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
             StringBuilder elements = new StringBuilder("nnnn");
-            for (int i = 0; i < codeData_pm.Length; i += 2)
+            for (int i = 0; i < codeData.Length; i += 2)
             {
-                string bars = Industrial2of5Graphics.Patterns[CharToInt(codeData_pm[i])];
-                string spaces = Industrial2of5Graphics.Patterns[CharToInt(codeData_pm[i + 1])];
+                string bars = Industrial2of5Graphics.Patterns[CharToInt(codeData[i])];
+                string spaces = Industrial2of5Graphics.Patterns[CharToInt(codeData[i + 1])];
                 for (int k = 0; k < 5; k++)
                 {
                     elements.Append(bars[k]).Append(spaces[k]);
                 }
             }
             elements.Append("wnn");
-            return DrawElements(g_pm, brush_pm, elements.ToString(), x_pm, y_pm, WideInPixel(wideNarrowRatio_pm));
+            return DrawElements(g, brush, elements.ToString(), x, y, WideInPixel(wideNarrowRatio));
         }
     }
 }

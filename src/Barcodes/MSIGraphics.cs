@@ -11,8 +11,8 @@ namespace DataReports.Barcodes
 {
     internal class MSIGraphics : BarcodeGraphics
     {
-        private MSICheckSum checkSumType_pm = MSICheckSum.Mod10;
-        private string checkDigits_pm;
+        private MSICheckSum checkSumType = MSICheckSum.Mod10;
+        private string checkDigits;
 
         internal MSIGraphics()
         {
@@ -28,11 +28,11 @@ namespace DataReports.Barcodes
         /// </summary>
         internal MSICheckSum CheckSumType
         {
-            get { return checkSumType_pm; }
-            set { checkSumType_pm = value; }
+            get { return checkSumType; }
+            set { checkSumType = value; }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -45,19 +45,19 @@ namespace DataReports.Barcodes
         internal override void IntializeData()
         {
             string data = _codeText;
-            if (EnableCheckSum && checkSumType_pm != MSICheckSum.None)
+            if (EnableCheckSum && checkSumType != MSICheckSum.None)
             {
-                if (checkSumType_pm == MSICheckSum.Mod11Mod10)
+                if (checkSumType == MSICheckSum.Mod11Mod10)
                 {
-                    data += GetMod11_pm(data);
+                    data += GetMod11(data);
                 }
-                data += GetMod10_pm(data);
-                if (checkSumType_pm == MSICheckSum.Mod10Mod10)
+                data += GetMod10(data);
+                if (checkSumType == MSICheckSum.Mod10Mod10)
                 {
-                    data += GetMod10_pm(data);
+                    data += GetMod10(data);
                 }
             }
-            checkDigits_pm = data.Substring(_codeText.Length);
+            checkDigits = data.Substring(_codeText.Length);
         }
 
         /// <summary>
@@ -65,12 +65,12 @@ namespace DataReports.Barcodes
         /// all products and the other digits are summed. "1234567": 14, 6, 10, 4, 6, 2, 2 give
         /// 5 + 6 + 1 + 4 + 6 + 2 + 2 = 26, so 4.
         /// </summary>
-        private static string GetMod10_pm(string data_pm)
+        private static string GetMod10(string data)
         {
             int sum = 0;
-            for (int i = 0; i < data_pm.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                int d = CharToInt(data_pm[data_pm.Length - 1 - i]) * ((i % 2 == 0) ? 2 : 1);
+                int d = CharToInt(data[data.Length - 1 - i]) * ((i % 2 == 0) ? 2 : 1);
                 sum += d / 10 + d % 10;
             }
             return ((10 - sum % 10) % 10).ToString();
@@ -80,12 +80,12 @@ namespace DataReports.Barcodes
         /// Weights 2 to 7 repeating from the rightmost digit; the check is 11 less the sum modulo 11,
         /// and a result of 10 is written as the two digits "10".
         /// </summary>
-        private static string GetMod11_pm(string data_pm)
+        private static string GetMod11(string data)
         {
             int sum = 0;
-            for (int i = 0; i < data_pm.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                sum += CharToInt(data_pm[data_pm.Length - 1 - i]) * (i % 6 + 2);
+                sum += CharToInt(data[data.Length - 1 - i]) * (i % 6 + 2);
             }
             return ((11 - sum % 11) % 11).ToString();
         }
@@ -93,22 +93,22 @@ namespace DataReports.Barcodes
         internal override void Reset()
         {
             _codeText = string.Empty;
-            checkDigits_pm = null;
+            checkDigits = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, checkDigits_pm.Length > 0 ? checkDigits_pm : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, checkDigits.Length > 0 ? checkDigits : null);
         }
 
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
-            string data = _codeText + checkDigits_pm;
+            string data = _codeText + checkDigits;
             StringBuilder elements = new StringBuilder("21");
             for (int i = 0; i < data.Length; i++)
             {
@@ -119,7 +119,7 @@ namespace DataReports.Barcodes
                 }
             }
             elements.Append("121");
-            return DrawElements(g_pm, brush_pm, elements.ToString(), x_pm, y_pm, 0);
+            return DrawElements(g, brush, elements.ToString(), x, y, 0);
         }
     }
 }

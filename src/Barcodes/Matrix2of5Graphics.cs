@@ -11,7 +11,7 @@ namespace DataReports.Barcodes
 {
     internal class Matrix2of5Graphics : BarcodeGraphics
     {
-        private string codeData_pm;
+        private string codeData;
 
         internal Matrix2of5Graphics()
         {
@@ -22,7 +22,7 @@ namespace DataReports.Barcodes
             get { return BarCodeType.Matrix2of5; }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -34,34 +34,34 @@ namespace DataReports.Barcodes
 
         internal override void IntializeData()
         {
-            codeData_pm = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
+            codeData = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
         }
 
         internal override void Reset()
         {
             _codeText = string.Empty;
-            codeData_pm = null;
+            codeData = null;
         }
 
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            return MeasureSymbolWidth(processData_pm, DrawSymbol_pm);
+            return MeasureSymbolWidth(processData, DrawSymbol);
         }
 
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
-            DrawSymbolBarcode(g_pm, barWidth_pm, DrawSymbol_pm, EnableCheckSum ? codeData_pm.Substring(codeData_pm.Length - 1) : null);
+            DrawSymbolBarcode(g, barWidth, DrawSymbol, EnableCheckSum ? codeData.Substring(codeData.Length - 1) : null);
         }
 
-        private int DrawSymbol_pm(Graphics g_pm, Brush brush_pm, int x_pm, int y_pm)
+        private int DrawSymbol(Graphics g, Brush brush, int x, int y)
         {
             StringBuilder elements = new StringBuilder("411111");
-            for (int i = 0; i < codeData_pm.Length; i++)
+            for (int i = 0; i < codeData.Length; i++)
             {
-                elements.Append(Industrial2of5Graphics.Patterns[CharToInt(codeData_pm[i])]).Append('n');
+                elements.Append(Industrial2of5Graphics.Patterns[CharToInt(codeData[i])]).Append('n');
             }
             elements.Append("41111");
-            return DrawElements(g_pm, brush_pm, elements.ToString(), x_pm, y_pm, 3 * _moduleInPixel);
+            return DrawElements(g, brush, elements.ToString(), x, y, 3 * _moduleInPixel);
         }
     }
 }

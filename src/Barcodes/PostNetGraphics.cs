@@ -13,11 +13,11 @@ namespace DataReports.Barcodes
         /// <summary>
         /// The bars of each digit, '1' full and '0' half height.
         /// </summary>
-        private static readonly string[] patterns_pm = {
+        private static readonly string[] patterns = {
             "11000", "00011", "00101", "00110", "01001", "01010", "01100", "10001", "10010", "10100",
         };
 
-        private char checkDigit_pm;
+        private char checkDigit;
 
         internal PostNetGraphics()
         {
@@ -35,7 +35,7 @@ namespace DataReports.Barcodes
             set { }
         }
 
-        internal override void ConvertUnits(float xfactor_pm, float yfactor_pm, float DpiX_pm, float DpiY_pm)
+        internal override void ConvertUnits(float xfactor, float yfactor, float DpiX, float DpiY)
         {
             //Nothing to do;
         }
@@ -52,22 +52,22 @@ namespace DataReports.Barcodes
             {
                 sum += CharToInt(_codeText[i]);
             }
-            checkDigit_pm = (char)('0' + (10 - sum % 10) % 10);
+            checkDigit = (char)('0' + (10 - sum % 10) % 10);
         }
 
         internal override void Reset()
         {
             _codeText = string.Empty;
-            checkDigit_pm = '0';
+            checkDigit = '0';
         }
 
         /// <summary>
         /// One module per bar and per space: 2 frame bars and 5 bars for each digit and the check
         /// digit, so 5 digits are 32 bars and 63 modules.
         /// </summary>
-        internal override float MeasureWidth(bool processData_pm)
+        internal override float MeasureWidth(bool processData)
         {
-            if (processData_pm)
+            if (processData)
             {
                 IntializeData();
             }
@@ -78,25 +78,25 @@ namespace DataReports.Barcodes
         /// <summary>
         /// Half bars are 40% of the bar height and stand on the same bottom line as the full ones.
         /// </summary>
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
             int top = GetBarTopInPixel();
             int half = (int)(_barHeightInPixel * 0.4f);
             string bars = "1";
             for (int i = 0; i < _codeText.Length; i++)
             {
-                bars += patterns_pm[CharToInt(_codeText[i])];
+                bars += patterns[CharToInt(_codeText[i])];
             }
-            bars += patterns_pm[CharToInt(checkDigit_pm)] + "1";
+            bars += patterns[CharToInt(checkDigit)] + "1";
             using (SolidBrush brush = new SolidBrush(_forecolor))
             {
                 for (int i = 0; i < bars.Length; i++)
                 {
                     int height = (bars[i] == '1') ? _barHeightInPixel : half;
-                    g_pm.FillRectangle(brush, _leftMarginInPixel + 2 * i * _moduleInPixel, top + _barHeightInPixel - height, _moduleInPixel, height);
+                    g.FillRectangle(brush, _leftMarginInPixel + 2 * i * _moduleInPixel, top + _barHeightInPixel - height, _moduleInPixel, height);
                 }
             }
-            DrawBarText(g_pm, top, barWidth_pm, checkDigit_pm.ToString());
+            DrawBarText(g, top, barWidth, checkDigit.ToString());
         }
     }
 }

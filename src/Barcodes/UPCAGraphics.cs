@@ -40,7 +40,7 @@ namespace DataReports.Barcodes
             return MeasureCodeText(c).Width;
         }
 
-        internal override void  DrawBarcode(System.Drawing.Graphics g_pm, float barWidth_pm)
+        internal override void  DrawBarcode(System.Drawing.Graphics g, float barWidth)
         {
             char code;
             bool split;
@@ -55,12 +55,12 @@ namespace DataReports.Barcodes
             {
                 if (CodeTextVisible)
                 {
-                    codeTextSizePixel = MeasureCodeText(g_pm, _codeText[0].ToString());
-                    chkDigitSizePixel = MeasureCodeText(g_pm, base.checkDigit.ToString());
+                    codeTextSizePixel = MeasureCodeText(g, _codeText[0].ToString());
+                    chkDigitSizePixel = MeasureCodeText(g, base.checkDigit.ToString());
                     barLeft += (int)codeTextSizePixel.Width;
                 }
 
-                barLeft += DrawPattern(g_pm, b, GetPattern(codeData[0], false),
+                barLeft += DrawPattern(g, b, GetPattern(codeData[0], false),
                     barLeft, barTop, ref pos, true);
                 for(int i = 1; i < codeData.Length; i++)
                 {
@@ -78,12 +78,12 @@ namespace DataReports.Barcodes
                     // DrawPattern returns the pixels it covered, so barLeft always holds the x
                     // where the next pattern starts; pos is carried from call to call by
                     // reference.
-                    barLeft += DrawPattern(g_pm, b, GetPattern(code, false),
+                    barLeft += DrawPattern(g, b, GetPattern(code, false),
                         barLeft, barTop, ref pos, split);
                 }
             }
 
-            float width = barWidth_pm - _leftMarginInPixel -
+            float width = barWidth - _leftMarginInPixel -
                 _rightMarginInPixel;
             float captionTop = barTop + _barHeightInPixel;
 
@@ -98,7 +98,7 @@ namespace DataReports.Barcodes
                 rect.X = _leftMarginInPixel;
 
                 rect.Y = (float)(barTop + _barHeightInPixel + _codeTextSpaceInPixel);
-                DrawCodeText(g_pm, s, rect);
+                DrawCodeText(g, s, rect);
 
                 s = codeText.Substring(1, 5);
                 // This group skips the 3-module start guard and spans 42 modules, six digits of 7
@@ -106,19 +106,19 @@ namespace DataReports.Barcodes
                 // 5 + 10 + 6 = 21 and width = 84.
                 rect.X = rect.X + codeTextSizePixel.Width + 3 * _moduleInPixel;
                 rect.Width = 42 * _moduleInPixel;
-                DrawCodeText(g_pm, s, rect);
+                DrawCodeText(g, s, rect);
 
                 s = codeText.Substring(6, 5);
                 // Moves 42 + 5 modules on, past the centre guard: 21 + 94 = 115 in the example.
                 rect.X = rect.X + 47 * _moduleInPixel;
-                DrawCodeText(g_pm, s, rect);
+                DrawCodeText(g, s, rect);
 
                 s = base.checkDigit.ToString();
                 // Moves 42 + 3 modules on, past the right half and the end guard: 115 + 90 = 205,
                 // drawn at its own measured size.
                 rect.X = rect.X + 45 * _moduleInPixel;
                 rect.Size = chkDigitSizePixel;
-                DrawCodeText(g_pm, s, rect);
+                DrawCodeText(g, s, rect);
 
                 captionTop = captionTop + _codeTextSpaceInPixel +
                     _textHeightInPixel;
@@ -132,8 +132,8 @@ namespace DataReports.Barcodes
             // nothing when the digits are hidden, because the measured size stays empty.
             barLeft = barLeft + (int)chkDigitSizePixel.Width;
 
-            RenderSupplement(g_pm, barLeft, barTop);
-            DrawCaption(g_pm, captionTop, width);
+            RenderSupplement(g, barLeft, barTop);
+            DrawCaption(g, captionTop, width);
         }
     }
 }

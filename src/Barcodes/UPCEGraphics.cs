@@ -37,9 +37,9 @@ namespace DataReports.Barcodes
         /// <summary>
         /// Outside the add-on, '|' is the end guard 010101.
         /// </summary>
-        internal override string GetPattern(char c, bool supplement_pm)
+        internal override string GetPattern(char c, bool supplement)
         {
-            return (c == '|' && !supplement_pm) ? "010101" : base.GetPattern(c, supplement_pm);
+            return (c == '|' && !supplement) ? "010101" : base.GetPattern(c, supplement);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace DataReports.Barcodes
         /// <summary>
         /// The number system left of the bars, the six digits under them, the check digit right.
         /// </summary>
-        internal override void DrawBarcode(Graphics g_pm, float barWidth_pm)
+        internal override void DrawBarcode(Graphics g, float barWidth)
         {
             int left = _leftMarginInPixel;
             int top = GetBarTopInPixel();
@@ -84,36 +84,36 @@ namespace DataReports.Barcodes
             SizeF checkSize = SizeF.Empty;
             if (CodeTextVisible)
             {
-                firstSize = MeasureCodeText(g_pm, _codeText.Substring(0, 1));
-                checkSize = MeasureCodeText(g_pm, checkDigit.ToString());
+                firstSize = MeasureCodeText(g, _codeText.Substring(0, 1));
+                checkSize = MeasureCodeText(g, checkDigit.ToString());
                 left += (int)firstSize.Width;
             }
             using (SolidBrush brush = new SolidBrush(_forecolor))
             {
                 foreach (char c in codeData)
                 {
-                    left += DrawPattern(g_pm, brush, GetPattern(c, false), left, top, ref width, c == '*' || c == '|');
+                    left += DrawPattern(g, brush, GetPattern(c, false), left, top, ref width, c == '*' || c == '|');
                 }
             }
             float y = top + _barHeightInPixel;
             if (CodeTextVisible)
             {
                 RectangleF rect = new RectangleF(_leftMarginInPixel, y + _codeTextSpaceInPixel, firstSize.Width, _textHeightInPixel);
-                DrawCodeText(g_pm, _codeText.Substring(0, 1), rect);
+                DrawCodeText(g, _codeText.Substring(0, 1), rect);
                 rect.X += firstSize.Width + 3 * _moduleInPixel;
                 rect.Width = 42 * _moduleInPixel;
-                DrawCodeText(g_pm, _codeText.Substring(1), rect);
+                DrawCodeText(g, _codeText.Substring(1), rect);
                 rect.X = left;
                 rect.Width = checkSize.Width;
-                DrawCodeText(g_pm, checkDigit.ToString(), rect);
+                DrawCodeText(g, checkDigit.ToString(), rect);
                 y += _codeTextSpaceInPixel + _textHeightInPixel;
             }
             else
             {
                 y += _captionSpaceInPixel + _textHeightInPixel / 2f;
             }
-            RenderSupplement(g_pm, left + (int)checkSize.Width, top);
-            DrawCaption(g_pm, y, barWidth_pm - _leftMarginInPixel - _rightMarginInPixel);
+            RenderSupplement(g, left + (int)checkSize.Width, top);
+            DrawCaption(g, y, barWidth - _leftMarginInPixel - _rightMarginInPixel);
         }
     }
 }
