@@ -27,7 +27,7 @@ namespace DataReports
         /// The horizontal distance from the start point to the end point; assignments are ignored,
         /// so the box is sized through StartPointX and EndPointX.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Width
         {
@@ -39,7 +39,7 @@ namespace DataReports
         /// Always 0 and ignores assignments: the vertical extent runs from section to section and
         /// comes from StartPointY and EndPointY.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Height
         {

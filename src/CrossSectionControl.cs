@@ -59,7 +59,7 @@ namespace DataReports
         #endregion
 
         #region Public Properties
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {
@@ -87,7 +87,7 @@ namespace DataReports
             return _BackColor != Color.Transparent ? true : false;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color used to paint the control border")]
         public Color LineColor
         {
@@ -111,7 +111,7 @@ namespace DataReports
             return _LineColor != Color.Black ? true : false;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen style used to paint the control border")]
         public LineStyle LineStyle
         {
@@ -138,7 +138,7 @@ namespace DataReports
         /// <summary>
         /// DefaultValue 1.0f plays the role of a ShouldSerialize method for this property.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen width of the line in pixels used to paint the control border")]
         [DefaultValue(1.0f)]
         public float LineWeight
@@ -158,7 +158,7 @@ namespace DataReports
         /// <summary>
         /// Sections are not written to the report file; only the end point coordinates are.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [Category("Layout"), Description("Indicates the Start Section of CrossSection Control.")]
         public Section StartSection
         {
@@ -166,7 +166,7 @@ namespace DataReports
             set { _startSection = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [Category("Layout"), Description("Indicates the End Section of CrossSection Control.")]
         public Section EndSection
         {
@@ -178,7 +178,7 @@ namespace DataReports
         /// Unlike the appearance setters, the point setters record no change and raise no
         /// notification.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's Start Point.")]
         public float StartPointX
@@ -187,7 +187,7 @@ namespace DataReports
             set { _startPointX = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's Start Point.")]
         public float StartPointY
@@ -196,7 +196,7 @@ namespace DataReports
             set { _startPointY = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X-Axis of CrossSection Control's End Point.")]
         public float EndPointX
@@ -205,7 +205,7 @@ namespace DataReports
             set { _endPointX = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y-Axis of CrossSection Control's End Point.")]
         public float EndPointY
@@ -226,7 +226,7 @@ namespace DataReports
         /// Borders do not apply to this control: getters return fixed empty values and setters
         /// discard input.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Border Border
         {
@@ -234,7 +234,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderTopColor
         {
@@ -242,7 +242,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderTopStyle
         {
@@ -250,7 +250,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderBottomColor
         {
@@ -258,7 +258,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderBottomStyle
         {
@@ -266,7 +266,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderLeftColor
         {
@@ -274,7 +274,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderLeftStyle
         {
@@ -282,7 +282,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override Color BorderRightColor
         {
@@ -290,7 +290,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override BorderLineStyle BorderRightStyle
         {
@@ -301,7 +301,7 @@ namespace DataReports
         /// <summary>
         /// Always null, so this control is never bound to a data field.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override string DataField
         {
@@ -313,7 +313,7 @@ namespace DataReports
         /// Top and Left follow the start point; assignments are ignored, so move the control
         /// through StartPointX and StartPointY.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Top
         {
@@ -321,7 +321,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Left
         {

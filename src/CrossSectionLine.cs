@@ -31,7 +31,7 @@ namespace DataReports
         /// Height and Width are always 0 and ignore assignments, since the end points define the
         /// line.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Height
         {
@@ -39,7 +39,7 @@ namespace DataReports
             set { }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
         public override float Width
         {

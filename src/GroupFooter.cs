@@ -29,7 +29,7 @@ namespace DataReports
         /// <summary>
         /// Determines whether the section should be printed on a single page
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
@@ -42,7 +42,7 @@ namespace DataReports
         /// <summary>
         /// Determines whether a new page should be inserted before and/or after printing the section
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         public NewPage NewPage
         {
@@ -60,7 +60,7 @@ namespace DataReports
         /// <summary>
         /// Determines whether the section should be printed at the bottom of the page immediately before any page footer section
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed at the bottom of the page immediately before any page footer section")]
         [DefaultValue(false)]
         public bool PrintAtBottom

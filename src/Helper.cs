@@ -21,59 +21,59 @@ namespace DataReports
 	/// </summary>
 	public class Helper
 	{
-		public static ImageList LoadImageListStream_zm(Assembly assembly_pm, string imageName_pm, Size imageSize_pm, Point transparentPixel_pm)
+		public static ImageList LoadImageListStream(Assembly assembly, string imageName, Size imageSize, Point transparentPixel)
 		{ 
 			ImageList iList = new ImageList(); 
-			iList.ImageSize = imageSize_pm; 
-			Stream s = assembly_pm.GetManifestResourceStream(imageName_pm);
-			Bitmap bmp = ToArgb_pm(new Bitmap(s));
-			Color clr = bmp.GetPixel(transparentPixel_pm.X, transparentPixel_pm.Y); 
+			iList.ImageSize = imageSize; 
+			Stream s = assembly.GetManifestResourceStream(imageName);
+			Bitmap bmp = ToArgb(new Bitmap(s));
+			Color clr = bmp.GetPixel(transparentPixel.X, transparentPixel.Y); 
 			bmp.MakeTransparent(clr);
 			bmp.MakeTransparent();
 			iList.Images.AddStrip(bmp);
 			return iList; 
 		} 
-		public static Bitmap[] ToolBoxBitmap_zm(Assembly assembly_pm)
+		public static Bitmap[] ToolBoxBitmap(Assembly assembly)
 		{
 			Bitmap[] bitmaps = new Bitmap[13];			 
-			Bitmap bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Label.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			Bitmap bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Label.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[0] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.TextBox.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.TextBox.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[1] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CheckBox.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.CheckBox.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[2] = bmp; 
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Picture.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Picture.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[3] = bmp; 
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Shape.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Shape.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[4] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Line.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Line.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[5] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.RichText.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.RichText.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[6] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.SubReport.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.SubReport.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[7] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.PageBreak.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.PageBreak.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[8] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Barcode.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Barcode.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[9] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.Chart.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.Chart.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[10] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionBox.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionBox.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[11] = bmp;
-			bmp = new Bitmap(assembly_pm.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionLine.bmp"));
-			GetToolBoxBitmap_pm(ref bmp);
+			bmp = new Bitmap(assembly.GetManifestResourceStream("DataReports.Design.Resources.CrossSectionLine.bmp"));
+			GetToolBoxBitmap(ref bmp);
 			bitmaps[12] = bmp;
 			return bitmaps;
 		} 
@@ -83,9 +83,9 @@ namespace DataReports
 		/// Replaces the bitmap by an ARGB copy in which the colour of the lower-left pixel, the
 		/// background of a toolbox bitmap, is transparent.
 		/// </summary>
-		private static void GetToolBoxBitmap_pm(ref Bitmap bmp)
+		private static void GetToolBoxBitmap(ref Bitmap bmp)
 		{ 
-			bmp = ToArgb_pm(bmp);
+			bmp = ToArgb(bmp);
 			bmp.MakeTransparent(bmp.GetPixel(0, bmp.Height - 1));
 		} 
 
@@ -93,25 +93,25 @@ namespace DataReports
 		/// A 32-bit ARGB copy of the bitmap. Mono's MakeTransparent turns the colour into opaque white
 		/// on a bitmap without alpha (the embedded 24-bit bmps), but keys it out on an ARGB one.
 		/// </summary>
-		private static Bitmap ToArgb_pm(Bitmap bmp_pm)
+		private static Bitmap ToArgb(Bitmap bmp)
 		{
-			Bitmap argb_pm = new Bitmap(bmp_pm.Width, bmp_pm.Height, PixelFormat.Format32bppArgb);
-			using (Graphics g_pm = Graphics.FromImage(argb_pm))
+			Bitmap argb = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format32bppArgb);
+			using (Graphics g = Graphics.FromImage(argb))
 			{
-				g_pm.DrawImage(bmp_pm, new Rectangle(0, 0, bmp_pm.Width, bmp_pm.Height));
+				g.DrawImage(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
 			}
-			return argb_pm;
+			return argb;
 		}
 
-		public static String FromBase64String_zm(String strBase64_pm)
+		public static String FromBase64String_zm(String strBase64)
 		{
-			Byte[] bytes = Convert.FromBase64String(strBase64_pm);
+			Byte[] bytes = Convert.FromBase64String(strBase64);
 			return System.Text.Encoding.Unicode.GetString(bytes);
 		}
 
-		public static String ToBase64String_zm(String strInput_pm)
+		public static String ToBase64String_zm(String strInput)
 		{
-			Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(strInput_pm);
+			Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(strInput);
 			return Convert.ToBase64String(bytes);
 		}
 
@@ -119,34 +119,34 @@ namespace DataReports
         /// <summary>
 		/// check picture
 		/// </summary>
-		/// <param name="bmp_pm">Bitmap object</param>
-		public static void Check_zm(ref Bitmap bmp_pm)
+		/// <param name="bmp">Bitmap object</param>
+		public static void Check(ref Bitmap bmp)
 		{
-			bmp_pm = new Bitmap(12, 12, PixelFormat.Format24bppRgb);
-			bmp_pm.MakeTransparent();
-			bmp_pm.SetPixel(8, 2, Color.Black);
-			bmp_pm.SetPixel(9, 2, Color.Black);
-			bmp_pm.SetPixel(8, 3, Color.Black);
-			bmp_pm.SetPixel(9, 3, Color.Black);
-			bmp_pm.SetPixel(7, 4, Color.Black);
-			bmp_pm.SetPixel(8, 4, Color.Black);
-			bmp_pm.SetPixel(7, 5, Color.Black);
-			bmp_pm.SetPixel(8, 5, Color.Black);
-			bmp_pm.SetPixel(3, 6, Color.Black);
-			bmp_pm.SetPixel(4, 6, Color.Black);
-			bmp_pm.SetPixel(6, 6, Color.Black);
-			bmp_pm.SetPixel(7, 6, Color.Black);
-			bmp_pm.SetPixel(3, 7, Color.Black);
-			bmp_pm.SetPixel(4, 7, Color.Black);
-			bmp_pm.SetPixel(6, 7, Color.Black);
-			bmp_pm.SetPixel(7, 7, Color.Black);
-			bmp_pm.SetPixel(4, 8, Color.Black);
-			bmp_pm.SetPixel(5, 8, Color.Black);
-			bmp_pm.SetPixel(6, 8, Color.Black);
-			bmp_pm.SetPixel(4, 9, Color.Black);
-			bmp_pm.SetPixel(5, 9, Color.Black);
-			bmp_pm.SetPixel(6, 9, Color.Black);
-			bmp_pm.SetPixel(5, 10, Color.Black);
+			bmp = new Bitmap(12, 12, PixelFormat.Format24bppRgb);
+			bmp.MakeTransparent();
+			bmp.SetPixel(8, 2, Color.Black);
+			bmp.SetPixel(9, 2, Color.Black);
+			bmp.SetPixel(8, 3, Color.Black);
+			bmp.SetPixel(9, 3, Color.Black);
+			bmp.SetPixel(7, 4, Color.Black);
+			bmp.SetPixel(8, 4, Color.Black);
+			bmp.SetPixel(7, 5, Color.Black);
+			bmp.SetPixel(8, 5, Color.Black);
+			bmp.SetPixel(3, 6, Color.Black);
+			bmp.SetPixel(4, 6, Color.Black);
+			bmp.SetPixel(6, 6, Color.Black);
+			bmp.SetPixel(7, 6, Color.Black);
+			bmp.SetPixel(3, 7, Color.Black);
+			bmp.SetPixel(4, 7, Color.Black);
+			bmp.SetPixel(6, 7, Color.Black);
+			bmp.SetPixel(7, 7, Color.Black);
+			bmp.SetPixel(4, 8, Color.Black);
+			bmp.SetPixel(5, 8, Color.Black);
+			bmp.SetPixel(6, 8, Color.Black);
+			bmp.SetPixel(4, 9, Color.Black);
+			bmp.SetPixel(5, 9, Color.Black);
+			bmp.SetPixel(6, 9, Color.Black);
+			bmp.SetPixel(5, 10, Color.Black);
 		}
         #endregion    
 
@@ -179,9 +179,9 @@ namespace DataReports
 				if (path.StartsWith("file://") || path.StartsWith("http://") || path.StartsWith("https://")) 
 				{
 					Uri url = new Uri(path);
-					Stream stream_pm = GetResponseStream(url);
-					if (stream_pm != null) 
-						img = Image.FromStream(stream_pm); 
+					Stream stream = GetResponseStream(url);
+					if (stream != null) 
+						img = Image.FromStream(stream); 
 					else 
 						img = null; 
 				} 
@@ -217,10 +217,10 @@ namespace DataReports
 			return stream;
 		}
 
-		public static string GetMimeType_zm(Image image_pm)
+		public static string GetMimeType(Image image)
 		{ 
-			ImageFormat format = image_pm.RawFormat; 
-			if (image_pm is Metafile) return "emf"; 
+			ImageFormat format = image.RawFormat; 
+			if (image is Metafile) return "emf"; 
 			else if (format.Equals(ImageFormat.Bmp)) return "bmp"; 
 			else if (format.Equals(ImageFormat.Gif)) return "gif"; 
 			else if (format.Equals(ImageFormat.Jpeg)) return "jpg"; 
@@ -228,25 +228,25 @@ namespace DataReports
 			return "png"; 
 		} 
 
-		public static string GenImageKey_zm(Image image_pm, int bytesize_pm)
+		public static string GenImageKey(Image image, int bytesize)
 		{ 
 			return string.Format(@"img[{0}{1}{2}{3}{4}{5}{6}]",
-								Helper.GetMimeType_zm(image_pm),
-								image_pm.Width,
-								image_pm.Height,
-								image_pm.HorizontalResolution,
-								image_pm.VerticalResolution,
-								image_pm.PixelFormat,
-								bytesize_pm);
+								Helper.GetMimeType(image),
+								image.Width,
+								image.Height,
+								image.HorizontalResolution,
+								image.VerticalResolution,
+								image.PixelFormat,
+								bytesize);
 		}
 
-		internal static string AESEncryptString(string key_pm, string data_pm)
+		internal static string AESEncryptString(string key, string data)
 		{
 			try
 			{
-				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key_pm, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key_pm))); 
+				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
 
-				byte[] clearBytes = Encoding.UTF8.GetBytes(data_pm); 
+				byte[] clearBytes = Encoding.UTF8.GetBytes(data); 
 				MemoryStream ms = new MemoryStream();
                 Rijndael aes1 = Rijndael.Create();
 
@@ -263,13 +263,13 @@ namespace DataReports
 			}
 		}
 
-		internal static string AESDecryptString(string key_pm, string data_pm)
+		internal static string AESDecryptString(string key, string data)
 		{
 			try 
 			{
-				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key_pm, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key_pm))); 
+				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
 
-				byte[] clearBytes = Convert.FromBase64String(data_pm); 
+				byte[] clearBytes = Convert.FromBase64String(data); 
 				MemoryStream ms = new MemoryStream();
                 Rijndael aes1 = Rijndael.Create();
 				aes1.Key = myRfc2898.GetBytes(32); 
@@ -293,19 +293,19 @@ namespace DataReports
 		}
 
 		#region -- saveimagetoarray/saveimagetostream --
-		public static byte[] SaveImageToArray_zm(Image image_pm)
+		public static byte[] SaveImageToArray(Image image)
 		{ 
 			byte[] buffer = new byte[0]; 
 			MemoryStream fs = new MemoryStream(); 
 			try 
 			{ 
-				ImageFormat imgFormat = image_pm.RawFormat; 
+				ImageFormat imgFormat = image.RawFormat; 
 				imgFormat = (!imgFormat.Equals(ImageFormat.Png) && !imgFormat.Equals(ImageFormat.Jpeg)) ? ImageFormat.Png : imgFormat; 
 				ImageCodecInfo encoderInfo = GetEncoder(imgFormat); 
 				if (encoderInfo == null) 
 					encoderInfo = GetEncoder(ImageFormat.Png); 
 
-				image_pm.Save(fs, encoderInfo, null); 
+				image.Save(fs, encoderInfo, null); 
 				buffer = fs.ToArray(); 
 			} 
 			finally 
@@ -316,18 +316,18 @@ namespace DataReports
 			return buffer; 
 		}
 
-		public static Stream SaveImageToStream_zm(Image image_pm)
+		public static Stream SaveImageToStream(Image image)
 		{
 			Stream stream = new MemoryStream();
 			try
 			{
-				ImageFormat format = image_pm.RawFormat;
+				ImageFormat format = image.RawFormat;
 				format = (format.Equals(ImageFormat.Png) || format.Equals(ImageFormat.Jpeg)) ? format : ImageFormat.Png;
 				ImageCodecInfo encoderInfo = GetEncoder(format);
 				if (encoderInfo == null)
 					encoderInfo = GetEncoder(ImageFormat.Png);
 
-				image_pm.Save(stream, encoderInfo, null);
+				image.Save(stream, encoderInfo, null);
 			} 
 			catch
 			{
@@ -337,22 +337,22 @@ namespace DataReports
 			return stream;
 		}
 
-		internal static ImageCodecInfo GetEncoder(ImageFormat format_pm)
+		internal static ImageCodecInfo GetEncoder(ImageFormat format)
 		{
 			ImageCodecInfo[] encoders = ImageCodecInfo.GetImageEncoders();
 
 			for (int i = 0; i < encoders.Length; i++) 
 			{ 
-				if (encoders[i].FormatID.Equals(format_pm.Guid)) 
+				if (encoders[i].FormatID.Equals(format.Guid)) 
 					return encoders[i]; 
 			}
 
 			return null; 
 		}
 
-		internal static bool strCompare(string strA_pm, string strB_pm, bool ignoreCase_pm)
+		internal static bool strCompare(string strA, string strB, bool ignoreCase)
 		{
-			if ((strA_pm != null) && ((strB_pm != null) && (string.Compare(strA_pm, strB_pm, ignoreCase_pm, CultureInfo.InvariantCulture) == 0)))
+			if ((strA != null) && ((strB != null) && (string.Compare(strA, strB, ignoreCase, CultureInfo.InvariantCulture) == 0)))
 			{
 				return true;
 			}
@@ -376,14 +376,14 @@ namespace DataReports
 		}
 
 		#region -- Script Editor --
-		public static void ScriptEdit_zm(ref string[] Name_pm, ref ScriptLanguage sLang_pm, ref string Script_pm, ref string[] refAssemblies_pm, ref string[] refNamespace_pm)
+		public static void ScriptEdit(ref string[] Name, ref ScriptLanguage sLang, ref string Script, ref string[] refAssemblies, ref string[] refNamespace)
 		{ 
-			ScriptEditor frmScript_pm = new ScriptEditor(); 
-			frmScript_pm.Initialize(Name_pm, ref sLang_pm, ref Script_pm, ref refAssemblies_pm, ref refNamespace_pm); 
-			if (frmScript_pm.ShowDialog() == DialogResult.OK) 
+			ScriptEditor frmScript = new ScriptEditor(); 
+			frmScript.Initialize(Name, ref sLang, ref Script, ref refAssemblies, ref refNamespace); 
+			if (frmScript.ShowDialog() == DialogResult.OK) 
 			{ 
-				Script_pm = frmScript_pm.rtfScript.Text; 
-				sLang_pm = frmScript_pm.Lang; 
+				Script = frmScript.rtfScript.Text; 
+				sLang = frmScript.Lang; 
 			}
 		}
 
@@ -391,18 +391,18 @@ namespace DataReports
 		public static bool CompileScript(ref ListView lvErrors, ScriptLanguage lang, ref string script, ref string[] refAssemblies, ref string[] refNamespace)
 		{ 
 			lvErrors.Items.Clear(); 
-			ScriptEngine se_pm = new ScriptEngine(); 
-			se_pm.Language = lang; 
-			se_pm.Source = script; 
-			se_pm.ScriptRefAssemblies = refAssemblies; 
-			se_pm.ScriptRefNameSpaces = refNamespace; 
-			if (!se_pm.Compile(false)) 
+			ScriptEngine se = new ScriptEngine(); 
+			se.Language = lang; 
+			se.Source = script; 
+			se.ScriptRefAssemblies = refAssemblies; 
+			se.ScriptRefNameSpaces = refNamespace; 
+			if (!se.Compile(false)) 
 			{ 
-				foreach (System.CodeDom.Compiler.CompilerError error_pm in se_pm.Errors) 
+				foreach (System.CodeDom.Compiler.CompilerError error in se.Errors) 
 				{ 
 					// add the compile error to the list 
-					ListViewItem lvi = new  ListViewItem(error_pm.ErrorText); 
-					lvi.SubItems.Add((error_pm.Line - se_pm.CodeStartIdx).ToString()); 
+					ListViewItem lvi = new  ListViewItem(error.ErrorText); 
+					lvi.SubItems.Add((error.Line - se.CodeStartIdx).ToString()); 
 					lvErrors.Items.Add(lvi); 
 				} 
 				return false; 
@@ -456,7 +456,7 @@ namespace DataReports
 		#endregion
 
 		#region -- ShowMessageBox --
-		private static Type[] paraShowMethod_pm = new Type[] {typeof(string), 
+		private static Type[] paraShowMethod = new Type[] {typeof(string), 
 																 typeof(string), 
 																 typeof(MessageBoxButtons), 
 																 typeof(MessageBoxIcon)};
@@ -472,7 +472,7 @@ namespace DataReports
 				try 
 				{
 					// invoke custom messagebox
-					MethodInfo mi = customMessageBox.GetType().GetMethod("Show", paraShowMethod_pm);
+					MethodInfo mi = customMessageBox.GetType().GetMethod("Show", paraShowMethod);
 					if (mi != null)
 					{
 						mi.Invoke(customMessageBox, new object[]{text, caption, msgButtons, msgIcon});
@@ -493,7 +493,7 @@ namespace DataReports
 		#endregion
 
 		#region -- encrypting/decrypting(native) --
-		internal static string XOREncryptDecrypt_zm(int[] s)
+		internal static string XOREncryptDecrypt(int[] s)
 		{
 			// get length
 			int len = s.Length;
@@ -511,17 +511,17 @@ namespace DataReports
 
 		#endregion
 
-		internal static bool IsSymmetric(Border border_pm)
+		internal static bool IsSymmetric(Border border)
 		{
-			if (border_pm.BorderTopStyle != border_pm.BorderLeftStyle ||
-				border_pm.BorderTopStyle != border_pm.BorderBottomStyle ||
-				border_pm.BorderTopStyle != border_pm.BorderRightStyle)
+			if (border.BorderTopStyle != border.BorderLeftStyle ||
+				border.BorderTopStyle != border.BorderBottomStyle ||
+				border.BorderTopStyle != border.BorderRightStyle)
 			{
 				return false;
 			}
-			if (border_pm.BorderTopColor != border_pm.BorderLeftColor ||
-				border_pm.BorderTopColor != border_pm.BorderBottomColor ||
-				border_pm.BorderTopColor != border_pm.BorderRightColor)
+			if (border.BorderTopColor != border.BorderLeftColor ||
+				border.BorderTopColor != border.BorderBottomColor ||
+				border.BorderTopColor != border.BorderRightColor)
 			{
 				return false;
 			}

@@ -54,7 +54,7 @@ namespace DataReports
             get { return _controls; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the height of the section")]
         public float Height
@@ -63,7 +63,7 @@ namespace DataReports
             set { _height = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the section")]
         public Color BackColor
         {
@@ -75,7 +75,7 @@ namespace DataReports
             return _backColor != Color.Transparent;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section is printed")]
         [DefaultValue(true)]
         public bool Visible
@@ -84,7 +84,7 @@ namespace DataReports
             set { _visible = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section grows to fit its controls")]
         [DefaultValue(true)]
         public bool CanGrow
@@ -93,7 +93,7 @@ namespace DataReports
             set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the section shrinks to fit its controls")]
         [DefaultValue(false)]
         public bool CanShrink
@@ -172,7 +172,7 @@ namespace DataReports
             _Type = SectionType.ReportHeader;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
@@ -181,7 +181,7 @@ namespace DataReports
             set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the report header is printed above the page header of the first page")]
         [DefaultValue(false)]
         public bool PrintBeforePageHeader
@@ -205,7 +205,7 @@ namespace DataReports
             _Type = SectionType.ReportFooter;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
@@ -214,7 +214,7 @@ namespace DataReports
             set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
@@ -223,7 +223,7 @@ namespace DataReports
             set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed at the bottom of the page immediately before any page footer section")]
         [DefaultValue(false)]
         public bool PrintAtBottom
@@ -292,7 +292,7 @@ namespace DataReports
             set { _groupFields = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the whole group should be printed on a single page")]
         [DefaultValue(GroupKeepTogether.None)]
         public GroupKeepTogether GroupKeepTogether
@@ -301,7 +301,7 @@ namespace DataReports
             set { _groupKeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
@@ -310,7 +310,7 @@ namespace DataReports
             set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage
@@ -319,7 +319,7 @@ namespace DataReports
             set { _NewPage = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the group header is printed again on each page the group spans")]
         [DefaultValue(false)]
         public bool RepeatAllPages
@@ -352,7 +352,7 @@ namespace DataReports
             get { return _multiColumn; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether the section should be printed on a single page")]
         [DefaultValue(false)]
         public bool KeepTogether
@@ -361,7 +361,7 @@ namespace DataReports
             set { _KeepTogether = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Determines whether a new page should be inserted before and/or after printing the section")]
         [DefaultValue(NewPage.None)]
         public NewPage NewPage

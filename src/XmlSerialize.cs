@@ -17,21 +17,21 @@ namespace DataReports
 	{
 		static XmlSerialize()
 		{
-			rexNotInvariant_pm = new Regex("([0-9])(,)([0-9])", RegexOptions.IgnoreCase);
+			rexNotInvariant = new Regex("([0-9])(,)([0-9])", RegexOptions.IgnoreCase);
 		}
 
-		internal static void Serialize(ref Stream stream_pm, obtaDexReport report_pm, string key_pm)
+		internal static void Serialize(ref Stream stream, obtaDexReport report, string key)
 		{
 			using (MemoryStream ms = new MemoryStream())
 			{
 				XmlTextWriter xtw = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
 				try
 				{
-					bool done = DoSerialize_pm(ref xtw, ref report_pm, key_pm);
+					bool done = DoSerialize(ref xtw, ref report, key);
 					if(done)
 					{
 						ms.Seek(0, SeekOrigin.Begin);
-						ms.WriteTo(stream_pm);
+						ms.WriteTo(stream);
 					}
 				}
 				catch
@@ -46,7 +46,7 @@ namespace DataReports
 			}
 		}
 
-		internal static void Serialize(string fileName_pm, obtaDexReport report_pm, string key_pm)
+		internal static void Serialize(string fileName, obtaDexReport report, string key)
 		{
 			using (MemoryStream ms = new MemoryStream())
 			{
@@ -54,12 +54,12 @@ namespace DataReports
 				XmlTextWriter xtw = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
 				try
 				{
-					bool done = DoSerialize_pm(ref xtw, ref report_pm, key_pm);
+					bool done = DoSerialize(ref xtw, ref report, key);
 					if(done)
 					{
 						ms.Seek(0, SeekOrigin.Begin);
 						// Opened only once the layout is complete, so a failed save leaves the previous file.
-						using (StreamWriter sw = new StreamWriter(fileName_pm, false, System.Text.Encoding.UTF8))
+						using (StreamWriter sw = new StreamWriter(fileName, false, System.Text.Encoding.UTF8))
 						{
 							sw.Write(sr.ReadToEnd());
 							sw.Flush();
@@ -80,38 +80,38 @@ namespace DataReports
 			}
 		}
 
-		private static bool DoSerialize_pm(ref XmlTextWriter xtw_pm, ref obtaDexReport report_pm, string key_pm)
+		private static bool DoSerialize(ref XmlTextWriter xtw, ref obtaDexReport report, string key)
 		{
-			SectionCollection secColl = report_pm.Sections;
+			SectionCollection secColl = report.Sections;
 			try
 			{
-				xtw_pm.Formatting	= Formatting.Indented;
-				xtw_pm.Indentation	= 2;
+				xtw.Formatting	= Formatting.Indented;
+				xtw.Indentation	= 2;
 
-				xtw_pm.WriteStartDocument();
-				xtw_pm.WriteComment("Data-Reports.NET");
-				xtw_pm.WriteStartElement("DataReports", "www.reportvendor.example");
-				xtw_pm.WriteAttributeString("Version", report_pm.Version);
+				xtw.WriteStartDocument();
+				xtw.WriteComment("Data-Reports.NET");
+				xtw.WriteStartElement("DataReports", "www.reportvendor.example");
+				xtw.WriteAttributeString("Version", report.Version);
 
 				for(int i=0; i<secColl.Count; i++)
 				{
 					Section section = secColl[i];
-					SerializeSection_pm(ref xtw_pm, ref section);
+					SerializeSection(ref xtw, ref section);
 				}
-				PageSettings pSettings = report_pm.PageSetting;
-				SerializePageSettings_pm(ref xtw_pm, ref pSettings);
+				PageSettings pSettings = report.PageSetting;
+				SerializePageSettings(ref xtw, ref pSettings);
 
-				xtw_pm.WriteStartElement("DataSource");
-				if (report_pm.DataAdapter != null)
+				xtw.WriteStartElement("DataSource");
+				if (report.DataAdapter != null)
 				{
 					string adaptorType = string.Empty;
 					string commandText = string.Empty;
 					string connString  = string.Empty;
 					bool validCmd = false;
-					if (report_pm.DataAdapter is OleDbDataAdapter)
+					if (report.DataAdapter is OleDbDataAdapter)
 					{
 						adaptorType = "1";
-						OleDbDataAdapter oleAdaptor = (OleDbDataAdapter)report_pm.DataAdapter;
+						OleDbDataAdapter oleAdaptor = (OleDbDataAdapter)report.DataAdapter;
 						if (oleAdaptor.SelectCommand != null)
 						{
 							validCmd = true;
@@ -125,10 +125,10 @@ namespace DataReports
 							}
 						}
 					}
-					else if (report_pm.DataAdapter is SqlDataAdapter)
+					else if (report.DataAdapter is SqlDataAdapter)
 					{
 						adaptorType = "2";
-						SqlDataAdapter sqlAdaptor = (SqlDataAdapter)report_pm.DataAdapter;
+						SqlDataAdapter sqlAdaptor = (SqlDataAdapter)report.DataAdapter;
 						if (sqlAdaptor.SelectCommand != null)
 						{
 							validCmd = true;
@@ -142,10 +142,10 @@ namespace DataReports
 							}
 						}
 					}
-					else if (report_pm.DataAdapter is OdbcDataAdapter)
+					else if (report.DataAdapter is OdbcDataAdapter)
 					{
 						adaptorType = "4";
-						OdbcDataAdapter odbcAdaptor = (OdbcDataAdapter)report_pm.DataAdapter;
+						OdbcDataAdapter odbcAdaptor = (OdbcDataAdapter)report.DataAdapter;
 						if (odbcAdaptor.SelectCommand != null)
 						{
 							validCmd = true;
@@ -163,47 +163,47 @@ namespace DataReports
 
 					if (validCmd == true)
 					{
-						xtw_pm.WriteAttributeString("AdaptorType", adaptorType);
-						xtw_pm.WriteAttributeString("CommandText", Helper.ToBase64String_zm(commandText));
-						xtw_pm.WriteAttributeString("ConnectionString", Helper.IsNullString(key_pm) ? Helper.ToBase64String_zm(connString) : Helper.AESEncryptString(key_pm, connString));
+						xtw.WriteAttributeString("AdaptorType", adaptorType);
+						xtw.WriteAttributeString("CommandText", Helper.ToBase64String_zm(commandText));
+						xtw.WriteAttributeString("ConnectionString", Helper.IsNullString(key) ? Helper.ToBase64String_zm(connString) : Helper.AESEncryptString(key, connString));
 					}
 				}
-				xtw_pm.WriteEndElement();
+				xtw.WriteEndElement();
 
-				xtw_pm.WriteStartElement("Scripting");
-				xtw_pm.WriteAttributeString("Lang", report_pm.ScriptLanguage.ToString());
-				if (!Helper.IsNullString(report_pm.Script))
+				xtw.WriteStartElement("Scripting");
+				xtw.WriteAttributeString("Lang", report.ScriptLanguage.ToString());
+				if (!Helper.IsNullString(report.Script))
 				{
-					xtw_pm.WriteAttributeString("Script", Helper.ToBase64String_zm(report_pm.Script));
+					xtw.WriteAttributeString("Script", Helper.ToBase64String_zm(report.Script));
 				}
-				if (report_pm.ScriptRefAssemblies != null)
+				if (report.ScriptRefAssemblies != null)
 				{
-					string refAss = ConvertFromList_pm(report_pm.ScriptRefAssemblies);
-					xtw_pm.WriteAttributeString("RefAssemblies", refAss);
+					string refAss = ConvertFromList(report.ScriptRefAssemblies);
+					xtw.WriteAttributeString("RefAssemblies", refAss);
 				}
-				if (report_pm.ScriptRefNameSpaces != null)
+				if (report.ScriptRefNameSpaces != null)
 				{
-					string refNS = ConvertFromList_pm(report_pm.ScriptRefNameSpaces);
-					xtw_pm.WriteAttributeString("RefNameSpaces", refNS);					
+					string refNS = ConvertFromList(report.ScriptRefNameSpaces);
+					xtw.WriteAttributeString("RefNameSpaces", refNS);					
 				}
-				xtw_pm.WriteEndElement();
+				xtw.WriteEndElement();
 
-				WaterMark wm = report_pm.WaterMark;
-				SerializeWaterMark_pm(ref xtw_pm, ref wm);
+				WaterMark wm = report.WaterMark;
+				SerializeWaterMark(ref xtw, ref wm);
 
-                xtw_pm.WriteStartElement("CrossSectionControls");
-                if (report_pm.CrossSectionControls != null && report_pm.CrossSectionControls.Count > 0)
+                xtw.WriteStartElement("CrossSectionControls");
+                if (report.CrossSectionControls != null && report.CrossSectionControls.Count > 0)
                 {
-                    for (int i = 0; i < report_pm.CrossSectionControls.Count; i++)
+                    for (int i = 0; i < report.CrossSectionControls.Count; i++)
                     {
-                        obtaDexControl control = report_pm.CrossSectionControls[i];
-                        SerializeControl_pm(ref xtw_pm, ref control);
+                        obtaDexControl control = report.CrossSectionControls[i];
+                        SerializeControl(ref xtw, ref control);
                     }
                 }
-                xtw_pm.WriteEndElement();
+                xtw.WriteEndElement();
 
-				xtw_pm.WriteEndDocument();
-				xtw_pm.Flush();
+				xtw.WriteEndDocument();
+				xtw.Flush();
 
 				return true;
 			}
@@ -213,83 +213,83 @@ namespace DataReports
 			}
 		}
 
-		private static void SerializeSection_pm(ref XmlTextWriter xtw_pm, ref Section section_pm)
+		private static void SerializeSection(ref XmlTextWriter xtw, ref Section section)
 		{
-			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(section_pm);
-			xtw_pm.WriteStartElement("Section");
-			xtw_pm.WriteAttributeString("Type", section_pm.Type.ToString());
-            xtw_pm.WriteAttributeString("Name", section_pm.Name);
-			if (section_pm.Type == SectionType.GroupHeader)
+			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(section);
+			xtw.WriteStartElement("Section");
+			xtw.WriteAttributeString("Type", section.Type.ToString());
+            xtw.WriteAttributeString("Name", section.Name);
+			if (section.Type == SectionType.GroupHeader)
 			{
-				string[] groupFields = ((GroupHeader)section_pm).GroupFields;
+				string[] groupFields = ((GroupHeader)section).GroupFields;
 				if (groupFields != null && groupFields.Length > 0)
 				{
-					xtw_pm.WriteAttributeString("GroupFields", ConvertFromList_pm(groupFields));
+					xtw.WriteAttributeString("GroupFields", ConvertFromList(groupFields));
 				}
 			}
 			foreach(PropertyDescriptor desc in descs)
 			{
-				if(desc.Attributes.Contains(XmlSerializeAttribute_zm.Visible_zm) && desc.ShouldSerializeValue(section_pm))
+				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible_zm) && desc.ShouldSerializeValue(section))
 				{
-					xtw_pm.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(section_pm)));
+					xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(section)));
 				}
 			}
 
-			if (section_pm.Type == SectionType.Detail)
+			if (section.Type == SectionType.Detail)
 			{
-				SerializeMultiColumn_pm(ref xtw_pm, ((Detail)section_pm).MultiColumn);
+				SerializeMultiColumn(ref xtw, ((Detail)section).MultiColumn);
 			}
 
-			for(int i=0; i<section_pm.Controls.Count; i++)
+			for(int i=0; i<section.Controls.Count; i++)
 			{
-				obtaDexControl control = section_pm.Controls[i];
-				SerializeControl_pm(ref xtw_pm, ref control);
+				obtaDexControl control = section.Controls[i];
+				SerializeControl(ref xtw, ref control);
 			}
-			xtw_pm.WriteEndElement();
+			xtw.WriteEndElement();
 		}
 
-		private static void SerializeControl_pm(ref XmlTextWriter xtw_pm, ref obtaDexControl control_pm)
+		private static void SerializeControl(ref XmlTextWriter xtw, ref obtaDexControl control)
 		{
-			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(control_pm);
-			xtw_pm.WriteStartElement("Control");
-			xtw_pm.WriteAttributeString("Type", control_pm.Type.ToString());
-			xtw_pm.WriteAttributeString("Name", control_pm.Name);
+			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(control);
+			xtw.WriteStartElement("Control");
+			xtw.WriteAttributeString("Type", control.Type.ToString());
+			xtw.WriteAttributeString("Name", control.Name);
 			foreach(PropertyDescriptor desc in descs)
 			{
-				if(desc.Attributes.Contains(XmlSerializeAttribute_zm.Visible_zm) && desc.ShouldSerializeValue(control_pm))
+				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible_zm) && desc.ShouldSerializeValue(control))
 				{
-					xtw_pm.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(control_pm)));
+					xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(control)));
 				}
 			}
 
-			if (control_pm.IsCrossSectionControl)
+			if (control.IsCrossSectionControl)
 			{
-				CrossSectionControl crossCtrl = control_pm as CrossSectionControl;
+				CrossSectionControl crossCtrl = control as CrossSectionControl;
 				if (crossCtrl.StartSection != null)
 				{
-					xtw_pm.WriteAttributeString("StartSection", crossCtrl.StartSection.Name);
+					xtw.WriteAttributeString("StartSection", crossCtrl.StartSection.Name);
 				}
 				if (crossCtrl.EndSection != null)
 				{
-					xtw_pm.WriteAttributeString("EndSection", crossCtrl.EndSection.Name);
+					xtw.WriteAttributeString("EndSection", crossCtrl.EndSection.Name);
 				}
 			}
-			else if (control_pm.Type == ControlType.Chart)
+			else if (control.Type == ControlType.Chart)
 			{
-                Chart chart = CloneChart(((obtaDexChart)control_pm).Chart);
+                Chart chart = CloneChart(((obtaDexChart)control).Chart);
                 if (chart != null)
 				{
 					using (MemoryStream ms = new MemoryStream())
 					{
                         chart.Serializer.Content = SerializationContents.Default;
                         chart.Serializer.Save(ms);
-						xtw_pm.WriteAttributeString("Chart", Convert.ToBase64String(ms.ToArray()));
+						xtw.WriteAttributeString("Chart", Convert.ToBase64String(ms.ToArray()));
 						ms.Dispose();
 					}
 				}
 			}
 
-			xtw_pm.WriteEndElement();
+			xtw.WriteEndElement();
 		}
 
         private static Chart CloneChart(Chart srcChart)
@@ -324,111 +324,111 @@ namespace DataReports
             return newChart;
         }
 
-		private static void SerializePageSettings_pm(ref XmlTextWriter xtw_pm, ref PageSettings pagesettings_pm)
+		private static void SerializePageSettings(ref XmlTextWriter xtw, ref PageSettings pagesettings)
 		{
-			if (pagesettings_pm != null)
+			if (pagesettings != null)
 			{
-				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(pagesettings_pm);
-				xtw_pm.WriteStartElement("PageSettings");
+				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(pagesettings);
+				xtw.WriteStartElement("PageSettings");
 				foreach(PropertyDescriptor desc in descs)
 				{
-					if(desc.ShouldSerializeValue(pagesettings_pm))
+					if(desc.ShouldSerializeValue(pagesettings))
 					{
 						if (desc.Name == "Margins")
 						{
-							Margins mg = (Margins)desc.GetValue(pagesettings_pm);
-							SerializeMargin_pm(ref xtw_pm, ref mg);
+							Margins mg = (Margins)desc.GetValue(pagesettings);
+							SerializeMargin(ref xtw, ref mg);
 						}
 						else
 						{
-							xtw_pm.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(pagesettings_pm)));
+							xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(pagesettings)));
 						}
 					}
 				}
-				xtw_pm.WriteEndElement();
+				xtw.WriteEndElement();
 			}
 		}
 
-		private static void SerializeMargin_pm(ref XmlTextWriter xtw_pm, ref Margins margin_pm)
+		private static void SerializeMargin(ref XmlTextWriter xtw, ref Margins margin)
 		{
-			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(margin_pm);
+			PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(margin);
 			foreach(PropertyDescriptor desc in descs)
 			{
-				if(desc.ShouldSerializeValue(margin_pm))
+				if(desc.ShouldSerializeValue(margin))
 				{
-					xtw_pm.WriteAttributeString("Margin"+desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(margin_pm)));
+					xtw.WriteAttributeString("Margin"+desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(margin)));
 				}
 			}
 		}
 
-		private static void SerializeMultiColumn_pm(ref XmlTextWriter xtw_pm, MultiColumn mCol_pm)
+		private static void SerializeMultiColumn(ref XmlTextWriter xtw, MultiColumn mCol)
 		{
-			if (mCol_pm != null)
+			if (mCol != null)
 			{
 				bool writeEleName = false;
-				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(mCol_pm);
+				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(mCol);
 				foreach(PropertyDescriptor desc in descs)
 				{
-					if(desc.ShouldSerializeValue(mCol_pm))
+					if(desc.ShouldSerializeValue(mCol))
 					{
 						if (!writeEleName)
 						{
-							xtw_pm.WriteStartElement("MultiColumn");
+							xtw.WriteStartElement("MultiColumn");
 							writeEleName = true;
 						}
 
-						xtw_pm.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(mCol_pm)));
+						xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(mCol)));
 					}
 				}
 				if (writeEleName)
 				{
-					xtw_pm.WriteEndElement();
+					xtw.WriteEndElement();
 				}
 			}
 		}
 
-		private static void SerializeWaterMark_pm(ref XmlTextWriter xtw_pm, ref WaterMark wMark_pm)
+		private static void SerializeWaterMark(ref XmlTextWriter xtw, ref WaterMark wMark)
 		{
-			if (wMark_pm != null)
+			if (wMark != null)
 			{
 				bool writeEleName = false;
 
-				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(wMark_pm);
+				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(wMark);
 				foreach(PropertyDescriptor desc in descs)
 				{
-					if(desc.ShouldSerializeValue(wMark_pm))
+					if(desc.ShouldSerializeValue(wMark))
 					{
 						if (!writeEleName)
 						{
-							xtw_pm.WriteStartElement("WaterMark");
+							xtw.WriteStartElement("WaterMark");
 							writeEleName = true;
 						}
 
-						xtw_pm.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(wMark_pm)));
+						xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(wMark)));
 					}
 				}
 				if (writeEleName)
 				{
-					xtw_pm.WriteEndElement();
+					xtw.WriteEndElement();
 				}
 			}
 		}
 
-		internal static void DeSerialize(Stream stream_pm, obtaDexReport report_pm, string key_pm)
+		internal static void DeSerialize(Stream stream, obtaDexReport report, string key)
 		{
-			DeSerialize(stream_pm, report_pm, null, key_pm);
+			DeSerialize(stream, report, null, key);
 		}
 
-		internal static void DeSerialize(Stream stream_pm, obtaDexReport report_pm, IDesignerHost host_pm, string key_pm)
+		internal static void DeSerialize(Stream stream, obtaDexReport report, IDesignerHost host, string key)
 		{
-			using(StreamReader sr = new StreamReader(stream_pm, System.Text.Encoding.UTF8))
+			using(StreamReader sr = new StreamReader(stream, System.Text.Encoding.UTF8))
 			{
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.XmlResolver = null;
 				try
 				{
 					xmlDoc.Load(sr);
-					DoDeSerialize_pm(xmlDoc, report_pm, host_pm, key_pm);
+					DoDeSerialize(xmlDoc, report, host, key);
 				}
 				catch
 				{
@@ -439,19 +439,19 @@ namespace DataReports
 			}
 		}
 
-		internal static void DeSerialize(string fileName_pm, obtaDexReport report_pm, string key_pm)
+		internal static void DeSerialize(string fileName, obtaDexReport report, string key)
 		{
-			DeSerialize(fileName_pm, report_pm, null, key_pm);
+			DeSerialize(fileName, report, null, key);
 		}
 
-		internal static void DeSerialize(string fileName_pm, obtaDexReport report_pm, IDesignerHost host_pm, string key_pm)
+		internal static void DeSerialize(string fileName, obtaDexReport report, IDesignerHost host, string key)
 		{
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.XmlResolver = null;
 			try
 			{
-				xmlDoc.Load(fileName_pm);
-				DoDeSerialize_pm(xmlDoc, report_pm, host_pm, key_pm);
+				xmlDoc.Load(fileName);
+				DoDeSerialize(xmlDoc, report, host, key);
 			}
 			catch
 			{
@@ -461,22 +461,22 @@ namespace DataReports
 			{}
 		}
 
-		private static void DoDeSerialize_pm(XmlDocument xmlDoc_pm, obtaDexReport report_pm, IDesignerHost host_pm, string key_pm)
+		private static void DoDeSerialize(XmlDocument xmlDoc, obtaDexReport report, IDesignerHost host, string key)
 		{
-            if (convToInvList_pm == null)
+            if (convToInvList == null)
             {
-                convToInvList_pm = new Dictionary<string, bool>(20);
-                convToInvList_pm.Add("TextFont", true);
-                convToInvList_pm.Add("LineWeight", true);
-                convToInvList_pm.Add("Gutter", true);
+                convToInvList = new Dictionary<string, bool>(20);
+                convToInvList.Add("TextFont", true);
+                convToInvList.Add("LineWeight", true);
+                convToInvList.Add("Gutter", true);
             }
-			bool convToInv_pm = false;
-			SectionCollection secColl = report_pm.Sections;
+			bool convToInv = false;
+			SectionCollection secColl = report.Sections;
 			// A loaded layout replaces the report's sections and cross-section controls.
 			secColl.Clear();
-			report_pm.CrossSectionControls.Clear();
+			report.CrossSectionControls.Clear();
 
-			XmlNode verItem = xmlDoc_pm.DocumentElement.Attributes.GetNamedItem("Version");
+			XmlNode verItem = xmlDoc.DocumentElement.Attributes.GetNamedItem("Version");
 			if (verItem != null)
 			{
 				string verStr = verItem.Value;
@@ -486,101 +486,101 @@ namespace DataReports
 					int mVer = 0;
 					if (vers.Length > 0 && int.TryParse(vers[0], out mVer) && mVer < 7)
 					{
-						convToInv_pm = true;
+						convToInv = true;
 					}
 				}
 			}
 			
-			foreach (XmlElement xd in xmlDoc_pm.DocumentElement.ChildNodes)
+			foreach (XmlElement xd in xmlDoc.DocumentElement.ChildNodes)
 			{
 				if(xd.Name == "Section")
 				{
-					Section section = (Section)CreateSection_pm(xd.Attributes[0].Value, xd.Attributes[1].Value, host_pm);
-					DeSerializeSection_pm(xd, section, host_pm, convToInv_pm);
+					Section section = (Section)CreateSection(xd.Attributes[0].Value, xd.Attributes[1].Value, host);
+					DeSerializeSection(xd, section, host, convToInv);
 					secColl.Add(section);
 				}
 				else if(xd.Name == "DataSource")
 				{
-					DeSerializeData_pm(report_pm, xd, key_pm, convToInv_pm);
+					DeSerializeData(report, xd, key, convToInv);
 				}
 				else if(xd.Name == "PageSettings")
 				{
-					DeSerializePageSetting_pm(xd, ref report_pm, convToInv_pm);
+					DeSerializePageSetting(xd, ref report, convToInv);
 				}
 				else if(xd.Name == "Scripting")
 				{
-					DeSerializeScript_pm(xd, ref report_pm);
+					DeSerializeScript(xd, ref report);
 				}
 				else if(xd.Name == "WaterMark")
 				{
-					DeSerializeWaterMark_pm(xd, ref report_pm, convToInv_pm);
+					DeSerializeWaterMark(xd, ref report, convToInv);
 				}
 				else if(xd.Name == "CrossSectionControls")
 				{
-					DeSerializeCrossControls_pm(xd, ref report_pm, host_pm, convToInv_pm);
+					DeSerializeCrossControls(xd, ref report, host, convToInv);
 				}
 			}
 		}
 
-		private static void DeSerializeScript_pm(XmlElement xmlE_pm, ref obtaDexReport report_pm)
+		private static void DeSerializeScript(XmlElement xmlE, ref obtaDexReport report)
 		{
-			foreach (XmlAttribute attrib in xmlE_pm.Attributes)
+			foreach (XmlAttribute attrib in xmlE.Attributes)
 			{
 				if (attrib.Name == "Lang")
 				{
 					if (attrib.Value == "VB")
 					{
-						report_pm.ScriptLanguage = ScriptLanguage.VB;
+						report.ScriptLanguage = ScriptLanguage.VB;
 					}
 					else if (attrib.Value == "CSharp")
 					{
-						report_pm.ScriptLanguage = ScriptLanguage.CSharp;
+						report.ScriptLanguage = ScriptLanguage.CSharp;
 					}
 				}
 				else if (attrib.Name == "Script")
 				{
-					report_pm.Script = Helper.FromBase64String_zm(attrib.Value);
+					report.Script = Helper.FromBase64String_zm(attrib.Value);
 				}
 				else if (attrib.Name == "RefAssemblies")
 				{
-					report_pm.ScriptRefAssemblies = ConvertToList_pm(attrib.Value);
+					report.ScriptRefAssemblies = ConvertToList(attrib.Value);
 				}
 				else if (attrib.Name == "RefNameSpaces")
 				{
-					report_pm.ScriptRefNameSpaces = ConvertToList_pm(attrib.Value);
+					report.ScriptRefNameSpaces = ConvertToList(attrib.Value);
 				}
 			}
 		}
 
-		private static void DeSerializeSection_pm(XmlElement xmlE_pm, Section section_pm, IDesignerHost host_pm, bool convToInvariant_pm)
+		private static void DeSerializeSection(XmlElement xmlE, Section section, IDesignerHost host, bool convToInvariant)
 		{
 			try
 			{
 				PropertyDescriptor desc;
 				XmlAttribute attrib;
 
-				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(section_pm);
-                bool convtLst = section_pm.Type == SectionType.GroupHeader ? true : false;
-				bool mColDeseri = (!convtLst && section_pm.Type == SectionType.Detail) ? true : false;
+				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(section);
+                bool convtLst = section.Type == SectionType.GroupHeader ? true : false;
+				bool mColDeseri = (!convtLst && section.Type == SectionType.Detail) ? true : false;
 
-				XmlAttributeCollection atrs = xmlE_pm.Attributes;
-				for (int i = 2; i < xmlE_pm.Attributes.Count; i++)
+				XmlAttributeCollection atrs = xmlE.Attributes;
+				for (int i = 2; i < xmlE.Attributes.Count; i++)
 				{
-					attrib = xmlE_pm.Attributes[i];
+					attrib = xmlE.Attributes[i];
 					if (attrib.Value != null)
 					{
 						desc = descs[attrib.Name];
 						if (desc != null)
-							desc.SetValue(section_pm, (convtLst && attrib.Name == "GroupFields") ? ConvertToList_pm(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
+							desc.SetValue(section, (convtLst && attrib.Name == "GroupFields") ? ConvertToList(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
 					}
 				}
 
-				foreach (XmlNode xmlN in xmlE_pm.ChildNodes)
+				foreach (XmlNode xmlN in xmlE.ChildNodes)
 				{
 					if (mColDeseri && xmlN.Name == "MultiColumn")
 					{
-						Detail det = (Detail)section_pm;
-						DeSerializeMultiColumn_pm(xmlN, ref det, convToInvariant_pm);
+						Detail det = (Detail)section;
+						DeSerializeMultiColumn(xmlN, ref det, convToInvariant);
 						mColDeseri = false;
 					}
 
@@ -588,18 +588,18 @@ namespace DataReports
 					XmlAttribute attrib1 = xmlN.Attributes["Name"];
 					if (attrib != null && attrib1 != null)
 					{
-						obtaDexControl control = (obtaDexControl)CreateControl_pm(attrib.Value, attrib1.Value, host_pm);
+						obtaDexControl control = (obtaDexControl)CreateControl(attrib.Value, attrib1.Value, host);
 						descs = TypeDescriptor.GetProperties(control);
 						if (control.Type == ControlType.Chart)
 						{
-							DeSerializeChart_pm(xmlN, descs, (obtaDexChart)control, host_pm, convToInvariant_pm);
+							DeSerializeChart(xmlN, descs, (obtaDexChart)control, host, convToInvariant);
 						}
 						else
 						{
-							DeSerializeControl_pm(xmlN, descs, control, host_pm, convToInvariant_pm);
+							DeSerializeControl(xmlN, descs, control, host, convToInvariant);
 						}
-						control.Parent = section_pm;
-						section_pm.Controls.Add(control);
+						control.Parent = section;
+						section.Controls.Add(control);
 					}
 				}
 
@@ -610,15 +610,15 @@ namespace DataReports
 			}
 		}
 
-        private static void DeSerializeCrossControls_pm(XmlElement xmlE_pm, ref obtaDexReport rpt, IDesignerHost host_pm, bool convToInvariant_pm)
+        private static void DeSerializeCrossControls(XmlElement xmlE, ref obtaDexReport rpt, IDesignerHost host, bool convToInvariant)
         {
-            foreach (XmlNode xmlN in xmlE_pm.ChildNodes)
+            foreach (XmlNode xmlN in xmlE.ChildNodes)
             {
                 XmlAttribute attrType = xmlN.Attributes["Type"];
                 XmlAttribute attrName = xmlN.Attributes["Name"];
                 if (attrType != null && attrName != null)
                 {
-                    CrossSectionControl crossCtrl = (CrossSectionControl)CreateControl_pm(attrType.Value, attrName.Value, host_pm);
+                    CrossSectionControl crossCtrl = (CrossSectionControl)CreateControl(attrType.Value, attrName.Value, host);
                     PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(crossCtrl);
                     PropertyDescriptor descr;
                     XmlAttribute attrib;
@@ -650,7 +650,7 @@ namespace DataReports
             }
         }
 
-        private static void DeSerializeData_pm(obtaDexReport report_pm, XmlElement xmlE_pm, string key_pm, bool convToInvariant_pm)
+        private static void DeSerializeData(obtaDexReport report, XmlElement xmlE, string key, bool convToInvariant)
 		{
 			try
 			{
@@ -658,17 +658,17 @@ namespace DataReports
 				string commandText = string.Empty;
 				string connString  = string.Empty;
 				XmlAttribute attrib;
-				attrib = xmlE_pm.Attributes["AdaptorType"];
+				attrib = xmlE.Attributes["AdaptorType"];
 				adaptorType = attrib == null ? "1" : attrib.Value;
-				XmlAttribute attrib1 = xmlE_pm.Attributes["CommandText"];
-				XmlAttribute attrib2 = xmlE_pm.Attributes["ConnectionString"];
+				XmlAttribute attrib1 = xmlE.Attributes["CommandText"];
+				XmlAttribute attrib2 = xmlE.Attributes["ConnectionString"];
 				if (attrib1 != null && attrib2 != null)
 				{
 					commandText = Helper.FromBase64String_zm(attrib1.Value);
 
-					connString = Helper.IsNullString(key_pm) ? Helper.FromBase64String_zm(attrib2.Value) : Helper.AESDecryptString(key_pm, attrib2.Value);
+					connString = Helper.IsNullString(key) ? Helper.FromBase64String_zm(attrib2.Value) : Helper.AESDecryptString(key, attrib2.Value);
 
-					report_pm.DataAdapter = DataManager.GetDataAdapter(adaptorType, commandText, connString);
+					report.DataAdapter = DataManager.GetDataAdapter(adaptorType, commandText, connString);
 
 				}
 			}
@@ -678,15 +678,15 @@ namespace DataReports
 			}
 		}
 
-		private static void DeSerializePageSetting_pm(XmlElement xmlE_pm, ref obtaDexReport report_pm, bool convToInvariant_pm)
+		private static void DeSerializePageSetting(XmlElement xmlE, ref obtaDexReport report, bool convToInvariant)
 		{
 			try
 			{
 				string tmpStr;
 				PropertyDescriptor desc;
-				PageSettings pageSetting = report_pm.PageSetting;
+				PageSettings pageSetting = report.PageSetting;
 				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(pageSetting);
-				foreach (XmlAttribute attrib in xmlE_pm.Attributes)
+				foreach (XmlAttribute attrib in xmlE.Attributes)
 				{
 					if (attrib.Value != null)
 					{
@@ -696,7 +696,7 @@ namespace DataReports
 							desc = descs1[attrib.Name.Substring(6)];
 							if (desc != null)
 							{
-								tmpStr = convToInvariant_pm ? ConvertToInvariant_pm(attrib.Value) : attrib.Value;
+								tmpStr = convToInvariant ? ConvertToInvariant(attrib.Value) : attrib.Value;
 
 								desc.SetValue(pageSetting.Margins, desc.Converter.ConvertFromInvariantString(tmpStr));
 							}
@@ -706,7 +706,7 @@ namespace DataReports
 							desc = descs[attrib.Name];
 							if (desc != null)
 							{
-								tmpStr = (convToInvariant_pm && convToInvList_pm.ContainsKey(attrib.Name)) ? ConvertToInvariant_pm(attrib.Value) : attrib.Value;
+								tmpStr = (convToInvariant && convToInvList.ContainsKey(attrib.Name)) ? ConvertToInvariant(attrib.Value) : attrib.Value;
 
 								desc.SetValue(pageSetting, desc.Converter.ConvertFromInvariantString(tmpStr));
 							}
@@ -720,14 +720,14 @@ namespace DataReports
 			}
 		}
 
-		private static void DeSerializeWaterMark_pm(XmlElement xmlE_pm, ref obtaDexReport report_pm, bool convToInvariant_pm)
+		private static void DeSerializeWaterMark(XmlElement xmlE, ref obtaDexReport report, bool convToInvariant)
 		{
 			try
 			{
 				PropertyDescriptor desc;
-				WaterMark wMark = report_pm.WaterMark;
+				WaterMark wMark = report.WaterMark;
 				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(wMark);
-				foreach (XmlAttribute attrib in xmlE_pm.Attributes)
+				foreach (XmlAttribute attrib in xmlE.Attributes)
 				{
 					if (attrib.Value != null)
 					{
@@ -745,14 +745,14 @@ namespace DataReports
 			}
 		}
 
-		private static void DeSerializeMultiColumn_pm(XmlNode xmlN_pm, ref Detail detail_pm, bool convToInvariant_pm)
+		private static void DeSerializeMultiColumn(XmlNode xmlN, ref Detail detail, bool convToInvariant)
 		{
 			try
 			{
 				PropertyDescriptor desc;
-				MultiColumn mCol = detail_pm.MultiColumn;
+				MultiColumn mCol = detail.MultiColumn;
 				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(mCol);
-				foreach (XmlAttribute attrib in xmlN_pm.Attributes)
+				foreach (XmlAttribute attrib in xmlN.Attributes)
 				{
 					if (attrib.Value != null)
 					{
@@ -770,115 +770,115 @@ namespace DataReports
 			}
 		}
 
-		private static void DeSerializeControl_pm(XmlNode xmlN_pm, PropertyDescriptorCollection collection_pm, obtaDexControl control_pm, IDesignerHost host_pm, bool convToInvariant_pm)
+		private static void DeSerializeControl(XmlNode xmlN, PropertyDescriptorCollection collection, obtaDexControl control, IDesignerHost host, bool convToInvariant)
 		{
 			PropertyDescriptor desc;
 			XmlAttribute attrib;
-			for (int i = 2; i < xmlN_pm.Attributes.Count; i++)
+			for (int i = 2; i < xmlN.Attributes.Count; i++)
 			{
-				attrib = xmlN_pm.Attributes[i];
+				attrib = xmlN.Attributes[i];
 				if (attrib.Value != null)
 				{
-					desc = collection_pm[attrib.Name];
+					desc = collection[attrib.Name];
 					if (desc != null)
 					{
 						string attrVal = attrib.Value;
-						if (convToInvariant_pm && attrVal != null)
+						if (convToInvariant && attrVal != null)
 						{
 							if (attrib.Name == "TextFont")
 							{
-								attrVal = ConvertToInvariant_pm(attrVal);
+								attrVal = ConvertToInvariant(attrVal);
 								attrVal = attrVal.Replace(';', ',');
 							}
-							else if (convToInvList_pm.ContainsKey(attrib.Name))
+							else if (convToInvList.ContainsKey(attrib.Name))
 							{
-								attrVal = ConvertToInvariant_pm(attrVal);
+								attrVal = ConvertToInvariant(attrVal);
 							}
 						}
-						desc.SetValue(control_pm, desc.Converter.ConvertFromInvariantString(attrVal));
+						desc.SetValue(control, desc.Converter.ConvertFromInvariantString(attrVal));
 					}
 				}
 			}
 
 		}
 
-		private static void DeSerializeChart_pm(XmlNode xmlN_pm, PropertyDescriptorCollection collection_pm, obtaDexChart chart_pm, IDesignerHost host_pm, bool convToInvariant_pm)
+		private static void DeSerializeChart(XmlNode xmlN, PropertyDescriptorCollection collection, obtaDexChart chart, IDesignerHost host, bool convToInvariant)
 		{
 			PropertyDescriptor desc;
 			XmlAttribute attrib;
-			for (int i = 2; i < xmlN_pm.Attributes.Count; i++)
+			for (int i = 2; i < xmlN.Attributes.Count; i++)
 			{
-				attrib = xmlN_pm.Attributes[i];
+				attrib = xmlN.Attributes[i];
 				if (attrib.Value != null)
 				{
-					desc = collection_pm[attrib.Name];
+					desc = collection[attrib.Name];
 					if (desc != null)
 					{
 						if (attrib.Name == "Chart")
 						{
 							MemoryStream mStream = new MemoryStream(Convert.FromBase64String(attrib.Value));
-							chart_pm.Chart.Serializer.Load(mStream);
+							chart.Chart.Serializer.Load(mStream);
 							mStream.Dispose();
 						}
 						else
 						{
-							desc.SetValue(chart_pm, desc.Converter.ConvertFromInvariantString(attrib.Value));
+							desc.SetValue(chart, desc.Converter.ConvertFromInvariantString(attrib.Value));
 						}
 					}
 				}
 			}
 		}
 
-		private static object CreateSection_pm(string type_pm, string name_pm, IDesignerHost host_pm)
+		private static object CreateSection(string type, string name, IDesignerHost host)
 		{
-			if(type_pm == "ReportHeader")
+			if(type == "ReportHeader")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(ReportHeader), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(ReportHeader), name);
 				else
-					return new ReportHeader(name_pm);
+					return new ReportHeader(name);
 			}
-			else if(type_pm == "PageHeader")
+			else if(type == "PageHeader")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(PageHeader), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(PageHeader), name);
 				else
-					return new PageHeader(name_pm);
+					return new PageHeader(name);
 			}
-			else if(type_pm == "GroupHeader")
+			else if(type == "GroupHeader")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(GroupHeader), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(GroupHeader), name);
 				else
-					return new GroupHeader(name_pm);
+					return new GroupHeader(name);
 			}
-			else if(type_pm == "Detail")
+			else if(type == "Detail")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(Detail), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(Detail), name);
 				else
-					return new Detail(name_pm);
+					return new Detail(name);
 			}
-			else if(type_pm == "GroupFooter")
+			else if(type == "GroupFooter")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(GroupFooter), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(GroupFooter), name);
 				else
-					return new GroupFooter(name_pm);
+					return new GroupFooter(name);
 			}
-			else if(type_pm == "PageFooter")
+			else if(type == "PageFooter")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(PageFooter), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(PageFooter), name);
 				else
-					return new PageFooter(name_pm);
+					return new PageFooter(name);
 			}
-			else if(type_pm == "ReportFooter")
+			else if(type == "ReportFooter")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(ReportFooter), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(ReportFooter), name);
 				else
-					return new ReportFooter(name_pm);
+					return new ReportFooter(name);
 			}
 			else
 			{
@@ -886,157 +886,157 @@ namespace DataReports
 			}
 		}
 
-		private static object CreateControl_pm(string type_pm, string name_pm, IDesignerHost host_pm)
+		private static object CreateControl(string type, string name, IDesignerHost host)
 		{
-			if(type_pm == "TextBox")
+			if(type == "TextBox")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexTextBox), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexTextBox), name);
 				else
-					return new obtaDexTextBox(name_pm);
+					return new obtaDexTextBox(name);
 			}
-			else if(type_pm == "Label")
+			else if(type == "Label")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexLabel), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexLabel), name);
 				else
-					return new obtaDexLabel(name_pm);
+					return new obtaDexLabel(name);
 			}
-			else if(type_pm == "Line")
+			else if(type == "Line")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexLine), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexLine), name);
 				else
-					return new obtaDexLine(name_pm);	
+					return new obtaDexLine(name);	
 			}
-			else if(type_pm == "Picture")
+			else if(type == "Picture")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexPicture), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexPicture), name);
 				else
-					return new obtaDexPicture(name_pm);
+					return new obtaDexPicture(name);
 			}
-			else if(type_pm == "PageBreak")
+			else if(type == "PageBreak")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexPageBreak), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexPageBreak), name);
 				else
-					return new obtaDexPageBreak(name_pm);
+					return new obtaDexPageBreak(name);
 			}
-			else if(type_pm == "Shape")
+			else if(type == "Shape")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexShape), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexShape), name);
 				else
-					return new obtaDexShape(name_pm);
+					return new obtaDexShape(name);
 			}
-			else if(type_pm == "CheckBox")
+			else if(type == "CheckBox")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexCheckBox), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexCheckBox), name);
 				else
-					return new obtaDexCheckBox(name_pm);
+					return new obtaDexCheckBox(name);
 			}
-			else if(type_pm == "SubReport")
+			else if(type == "SubReport")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexSubReport), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexSubReport), name);
 				else
-					return new obtaDexSubReport(name_pm);
+					return new obtaDexSubReport(name);
 			}
-			else if(type_pm == "RichTextField")
+			else if(type == "RichTextField")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexRichText), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexRichText), name);
 				else
-					return new obtaDexRichText(name_pm);
+					return new obtaDexRichText(name);
 			}
-			else if(type_pm == "Barcode")
+			else if(type == "Barcode")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(obtaDexBarcode), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(obtaDexBarcode), name);
 				else
-					return new obtaDexBarcode(name_pm);
+					return new obtaDexBarcode(name);
 			}
-			else if(type_pm == "Chart")
+			else if(type == "Chart")
 			{
-				if(host_pm != null)
+				if(host != null)
 				{
-					obtaDexChart rpChart = (obtaDexChart)host_pm.CreateComponent(typeof(obtaDexChart), name_pm);
+					obtaDexChart rpChart = (obtaDexChart)host.CreateComponent(typeof(obtaDexChart), name);
 					if (rpChart != null)
 					{
-						rpChart.Chart = (ChartEx)host_pm.CreateComponent(typeof(ChartEx));
+						rpChart.Chart = (ChartEx)host.CreateComponent(typeof(ChartEx));
 					}
 					return rpChart;
 				}
 				else
 				{
-					obtaDexChart rpChart = new obtaDexChart(name_pm);
+					obtaDexChart rpChart = new obtaDexChart(name);
 					rpChart.Chart = new ChartEx();
 					return rpChart;
 				}
 			}
-			else if(type_pm == "CrossSectionBox")
+			else if(type == "CrossSectionBox")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(CrossSectionBox), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(CrossSectionBox), name);
 				else
-					return new CrossSectionBox(name_pm);
+					return new CrossSectionBox(name);
 			}
-			else if(type_pm == "CrossSectionLine")
+			else if(type == "CrossSectionLine")
 			{
-				if(host_pm != null)
-					return host_pm.CreateComponent(typeof(CrossSectionLine), name_pm);
+				if(host != null)
+					return host.CreateComponent(typeof(CrossSectionLine), name);
 				else
-					return new CrossSectionLine(name_pm);
+					return new CrossSectionLine(name);
 			}
 			return null;
 		}
 
-		private static string ConvertToInvariant_pm(string val_pm)
+		private static string ConvertToInvariant(string val)
 		{
-			if (!Helper.IsNullString(val_pm))
+			if (!Helper.IsNullString(val))
 			{
-				val_pm = rexNotInvariant_pm.Replace(val_pm, "$1.$3");
+				val = rexNotInvariant.Replace(val, "$1.$3");
 			}
-			return val_pm;
+			return val;
 		}
 
-		private static string ConvertFromList_pm(string[] list_pm)
+		private static string ConvertFromList(string[] list)
 		{
-			if (list_pm == null || list_pm.Length == 0)
+			if (list == null || list.Length == 0)
 			{
 				return string.Empty;
 			}
 			else
 			{
 				System.Text.StringBuilder sb = new System.Text.StringBuilder();
-				for (int i = 0; i < list_pm.Length; i++)
+				for (int i = 0; i < list.Length; i++)
 				{
 					if (i > 0)
 					{
 						sb.Append("|");
 					}
-					sb.Append(list_pm[i]);
+					sb.Append(list[i]);
 				}
 				return Helper.ToBase64String_zm(sb.ToString());
 			}
 		}
 
-		private static string[] ConvertToList_pm(string data_pm)
+		private static string[] ConvertToList(string data)
 		{
-			if (Helper.IsNullString(data_pm))
+			if (Helper.IsNullString(data))
 			{
 				return null;
 			}
 			else
 			{
-				data_pm = Helper.FromBase64String_zm(data_pm);
-				return data_pm.Split('|');
+				data = Helper.FromBase64String_zm(data);
+				return data.Split('|');
 			}
 		}
 
-		private static Regex rexNotInvariant_pm;
-        private static Dictionary<string, bool> convToInvList_pm;
+		private static Regex rexNotInvariant;
+        private static Dictionary<string, bool> convToInvList;
 	}
 }

@@ -6,18 +6,18 @@ namespace DataReports
     /// Marks a property with whether it is written to the report file; applies to properties only.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
-    public class XmlSerializeAttribute_zm : Attribute
+    public class XmlSerializeAttribute : Attribute
     {
-        private XmlSerializationVisibility visibility_pm;
+        private XmlSerializationVisibility visibility;
 
-        public XmlSerializeAttribute_zm(XmlSerializationVisibility visibility_pm)
+        public XmlSerializeAttribute(XmlSerializationVisibility visibility)
         {
-            this.visibility_pm = visibility_pm;
+            this.visibility = visibility;
         }
 
-        public XmlSerializationVisibility Visibility_zm
+        public XmlSerializationVisibility Visibility
         {
-            get { return visibility_pm; }
+            get { return visibility; }
         }
 
         #region Member of Singleton
@@ -25,17 +25,17 @@ namespace DataReports
         /// <summary>
         /// Shared instances for the two visibility values, created once in the static constructor.
         /// </summary>
-        public static readonly XmlSerializeAttribute_zm Visible_zm;
+        public static readonly XmlSerializeAttribute Visible_zm;
 
-        public static readonly XmlSerializeAttribute_zm Hidden_zm;
+        public static readonly XmlSerializeAttribute Hidden_zm;
 
 
         #endregion
 
-        static XmlSerializeAttribute_zm()
+        static XmlSerializeAttribute()
         {
-            Visible_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible);
-            Hidden_zm = new XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden);
+            Visible_zm = new XmlSerializeAttribute(XmlSerializationVisibility.Visible);
+            Hidden_zm = new XmlSerializeAttribute(XmlSerializationVisibility.Hidden);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace DataReports
         /// The data encoded. While the control is bound (DataField) it is the bound field's value,
         /// and null when that value is null.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Data"), _Description("CodeText")]
         [DefaultValue("")]
         public string CodeText
@@ -119,7 +119,7 @@ namespace DataReports
         #endregion
 
         #region Appearance
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the bars and texts")]
         public Color ForeColor
         {
@@ -128,7 +128,7 @@ namespace DataReports
         }
         public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the barcode")]
         public Color BackColor
         {
@@ -139,7 +139,7 @@ namespace DataReports
         #endregion
 
         #region General
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), _Description("AutoSize")]
         [DefaultValue(false)]
         public bool AutoSize
@@ -148,7 +148,7 @@ namespace DataReports
             set { SetValue_pm(ref _autoSize, value, Properties.AutoSize, PropertyChangeType.BarBase); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), _Description("BarCodeType")]
         [DefaultValue(BarCodeType.Code128)]
         public BarCodeType BarcodeType
@@ -157,7 +157,7 @@ namespace DataReports
             set { SetValue_pm(ref _barcodeType, value, Properties.BarcodeType, PropertyChangeType.BarBase); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), _Description("Orientation")]
         [DefaultValue(Orientation.Angle0)]
         public Orientation Orientation
@@ -166,7 +166,7 @@ namespace DataReports
             set { SetValue_pm(ref _orientation, value, Properties.Orientation, PropertyChangeType.BarBase); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), _Description("Unit")]
         [DefaultValue(GraphicsUnit.Millimeter)]
         public GraphicsUnit Unit
@@ -178,7 +178,7 @@ namespace DataReports
         /// <summary>
         /// Horizontal resolution of the barcode bitmap, in dots per inch.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), Description("Indicates the horizontal resolution of the barcode image")]
         [DefaultValue(300f)]
         public float DpiX
@@ -187,7 +187,7 @@ namespace DataReports
             set { SetValue_pm(ref _dpiX, value, Properties.DpiX, PropertyChangeType.BarBase); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("General"), Description("Indicates the vertical resolution of the barcode image")]
         [DefaultValue(300f)]
         public float DpiY
@@ -202,7 +202,7 @@ namespace DataReports
         /// mainPageField.SetBarChanged_pm reads a BarHeight change under the CaptionAlignment
         /// key of the Bar change type, so it is announced that way.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("BarHeight")]
         [DefaultValue(12f)]
         public float BarHeight
@@ -211,7 +211,7 @@ namespace DataReports
             set { SetValue_pm(ref _barHeight, value, Properties.CaptionAlignment, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("CheckSum")]
         [DefaultValue(Code11CheckSum.OneDigit)]
         public Code11CheckSum Code11CheckSumType
@@ -220,7 +220,7 @@ namespace DataReports
             set { SetValue_pm(ref _code11CheckSumType, value, Properties.Code11CheckSumType, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("EnableCheckSum")]
         [DefaultValue(true)]
         public bool EnableCheckSum
@@ -229,7 +229,7 @@ namespace DataReports
             set { SetValue_pm(ref _enableCheckSum, value, Properties.EnableCheckSum, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("FNC1Substitute")]
         [DefaultValue("#")]
         public string FNC1Substitute
@@ -238,7 +238,7 @@ namespace DataReports
             set { SetValue_pm(ref _fnc1Substitute, value, Properties.FNC1Substitute, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("Module")]
         [DefaultValue(0.3f)]
         public float Module
@@ -247,7 +247,7 @@ namespace DataReports
             set { SetValue_pm(ref _module, value, Properties.Module, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("MSICheckSum")]
         [DefaultValue(MSICheckSum.Mod10)]
         public MSICheckSum MSICheckSumType
@@ -256,7 +256,7 @@ namespace DataReports
             set { SetValue_pm(ref _msiCheckSumType, value, Properties.MSICheckSumType, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("CodaBarStartStopPair")]
         [DefaultValue(CodaBarStartStopPair.AT)]
         public CodaBarStartStopPair StartStopPair
@@ -265,7 +265,7 @@ namespace DataReports
             set { SetValue_pm(ref _startStopPair, value, Properties.StartStopPair, PropertyChangeType.Bar); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Bar"), _Description("WideNarrowRatio")]
         [DefaultValue(3f)]
         public float WideNarrowRatio
@@ -276,7 +276,7 @@ namespace DataReports
         #endregion
 
         #region Caption
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Caption"), _Description("CaptionText")]
         [DefaultValue("")]
         public string CaptionText
@@ -285,7 +285,7 @@ namespace DataReports
             set { _captionText = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Caption"), _Description("CaptionAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CaptionAlignment
@@ -294,7 +294,7 @@ namespace DataReports
             set { SetValue_pm(ref _captionAlignment, value, Properties.CaptionAlignment, PropertyChangeType.BarCap); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Caption"), _Description("CaptionFont")]
         public Font CaptionFont
         {
@@ -303,7 +303,7 @@ namespace DataReports
         }
         public bool ShouldSerializeCaptionFont() { return !BarcodeGraphics.DefaultFont().Equals(_captionFont); }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Caption"), _Description("CaptionSpace")]
         [DefaultValue(0.3f)]
         public float CaptionSpace
@@ -312,7 +312,7 @@ namespace DataReports
             set { SetValue_pm(ref _captionSpace, value, Properties.CaptionSpace, PropertyChangeType.BarCap); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Caption"), _Description("CaptionType")]
         [DefaultValue(CaptionType.None)]
         public CaptionType CaptionType
@@ -323,7 +323,7 @@ namespace DataReports
         #endregion
 
         #region CodeText
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("CodeText"), _Description("CodeTextAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CodeTextAlignment
@@ -332,7 +332,7 @@ namespace DataReports
             set { SetValue_pm(ref _codeTextAlignment, value, Properties.CodeTextAlignment, PropertyChangeType.BarText); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("CodeText"), _Description("CodeTextAsSymbol")]
         [DefaultValue(false)]
         public bool CodeTextAsSymbol
@@ -341,7 +341,7 @@ namespace DataReports
             set { SetValue_pm(ref _codeTextAsSymbol, value, Properties.CodeTextAsSymbol, PropertyChangeType.BarText); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("CodeText"), _Description("CodeTextFont")]
         public Font CodeTextFont
         {
@@ -350,7 +350,7 @@ namespace DataReports
         }
         public bool ShouldSerializeCodeTextFont() { return !BarcodeGraphics.DefaultFont().Equals(_codeTextFont); }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("CodeText"), _Description("CodeTextSpace")]
         [DefaultValue(0.3f)]
         public float CodeTextSpace
@@ -359,7 +359,7 @@ namespace DataReports
             set { SetValue_pm(ref _codeTextSpace, value, Properties.CodeTextSpace, PropertyChangeType.BarText); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("CodeText"), _Description("CodeTextVisible")]
         [DefaultValue(false)]
         public bool CodeTextVisible
@@ -374,7 +374,7 @@ namespace DataReports
         /// mainPageField.SetBarUPCChanged_pm reads an UPCSupplement change under the
         /// CodeTextAlignment key of the BarUPC change type, so it is announced that way.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("UPC"), _Description("UPCSupplement")]
         [DefaultValue(UPCSupplement.None)]
         public UPCSupplement UPCSupplement
@@ -383,7 +383,7 @@ namespace DataReports
             set { SetValue_pm(ref _upcSupplement, value, Properties.CodeTextAlignment, PropertyChangeType.BarUPC); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("UPC"), _Description("UPCSupplementText")]
         [DefaultValue("")]
         public string UPCSupplementText
@@ -392,7 +392,7 @@ namespace DataReports
             set { SetValue_pm(ref _upcSupplementText, value, Properties.UPCText, PropertyChangeType.BarUPC); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("UPC"), _Description("SupplementLeftPad")]
         [DefaultValue(3f)]
         public float SupplementLeftPad
@@ -403,7 +403,7 @@ namespace DataReports
         #endregion
 
         #region Margin
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Margin"), _Description("TopMargin")]
         [DefaultValue(4f)]
         public float TopMargin
@@ -412,7 +412,7 @@ namespace DataReports
             set { SetValue_pm(ref _topMargin, value, Properties.Top, PropertyChangeType.Margin); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Margin"), _Description("BottomMargin")]
         [DefaultValue(4f)]
         public float BottomMargin
@@ -421,7 +421,7 @@ namespace DataReports
             set { SetValue_pm(ref _bottomMargin, value, Properties.Bottom, PropertyChangeType.Margin); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Margin"), _Description("LeftMargin")]
         [DefaultValue(4f)]
         public float LeftMargin
@@ -430,7 +430,7 @@ namespace DataReports
             set { SetValue_pm(ref _leftMargin, value, Properties.Left, PropertyChangeType.Margin); }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Margin"), _Description("RightMargin")]
         [DefaultValue(4f)]
         public float RightMargin

@@ -65,7 +65,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Chart-Design")]
         [Description("Sets or Gets the Chart ImageFromat")]
         public ImageFormat ImageFormat

@@ -47,7 +47,7 @@ namespace DataReports
             set { _field = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the caption beside the check box")]
         [DefaultValue("")]
         public string Text
@@ -68,7 +68,7 @@ namespace DataReports
         /// While bound, the field's current value as a bool (null and DBNull are false); otherwise
         /// the value set here.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates whether the box is ticked")]
         [DefaultValue(false)]
         public bool Checked
@@ -85,7 +85,7 @@ namespace DataReports
             set { _checked = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates where the box is placed; the caption takes the same alignment")]
         [DefaultValue(ContentAlignment.MiddleLeft)]
         public ContentAlignment CheckAlignment
@@ -102,7 +102,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the font of the caption")]
         public Font TextFont
         {
@@ -118,7 +118,7 @@ namespace DataReports
             return !(_textFont.Name == "Arial" && _textFont.Size == 10f && _textFont.Style == FontStyle.Regular && _textFont.Unit == GraphicsUnit.Point);
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the caption")]
         public Color ForeColor
         {
@@ -135,7 +135,7 @@ namespace DataReports
         }
         public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
@@ -152,7 +152,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the caption is written from right to left")]
         [DefaultValue(false)]
         public bool RightToLeft

@@ -65,7 +65,7 @@ namespace DataReports
             set { _parent = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control is printed")]
         [DefaultValue(true)]
         public bool Visible
@@ -86,7 +86,7 @@ namespace DataReports
             get { return false; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public virtual Border Border
         {
@@ -94,7 +94,7 @@ namespace DataReports
             set { _Border = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the top border")]
         public virtual Color BorderTopColor
         {
@@ -103,7 +103,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBorderTopColor() { return BorderTopColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the top border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderTopStyle
@@ -112,7 +112,7 @@ namespace DataReports
             set { _Border.BorderTopStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the bottom border")]
         public virtual Color BorderBottomColor
         {
@@ -121,7 +121,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBorderBottomColor() { return BorderBottomColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the bottom border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderBottomStyle
@@ -130,7 +130,7 @@ namespace DataReports
             set { _Border.BorderBottomStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the left border")]
         public virtual Color BorderLeftColor
         {
@@ -139,7 +139,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBorderLeftColor() { return BorderLeftColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the left border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderLeftStyle
@@ -148,7 +148,7 @@ namespace DataReports
             set { _Border.BorderLeftStyle = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the color of the right border")]
         public virtual Color BorderRightColor
         {
@@ -157,7 +157,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBorderRightColor() { return BorderRightColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Border"), Description("Indicates the line style of the right border")]
         [DefaultValue(BorderLineStyle.None)]
         public virtual BorderLineStyle BorderRightStyle
@@ -169,7 +169,7 @@ namespace DataReports
         /// <summary>
         /// The name of the data column or field whose value the control shows.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates the data field bound to the control")]
         [Editor(typeof(UITypeEditorDataField), typeof(UITypeEditor))]
         [DefaultValue(null)]
@@ -179,7 +179,7 @@ namespace DataReports
             set { _dataField = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the top of the control")]
         public virtual float Top
@@ -196,7 +196,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the left of the control")]
         public virtual float Left
@@ -213,7 +213,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the width of the control")]
         public virtual float Width
@@ -230,7 +230,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the height of the control")]
         public virtual float Height

@@ -32,7 +32,7 @@ namespace DataReports
             _Name = name;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the text shown by the label")]
         [DefaultValue("")]
         public string Text
@@ -41,7 +41,7 @@ namespace DataReports
             set { _text = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the font of the text")]
         public Font TextFont
         {
@@ -65,7 +65,7 @@ namespace DataReports
             return !(_textFont.Name == "Arial" && _textFont.Size == 10f && _textFont.Style == FontStyle.Regular && _textFont.Unit == GraphicsUnit.Point);
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
@@ -82,7 +82,7 @@ namespace DataReports
         }
         public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
@@ -99,7 +99,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the alignment of the text in the control")]
         [DefaultValue(ContentAlignment.TopLeft)]
         public ContentAlignment TextAlign
@@ -116,7 +116,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text wraps at the right edge of the control")]
         [DefaultValue(true)]
         public bool WordWrap
@@ -133,7 +133,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is written from right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
@@ -150,7 +150,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rotation of the text")]
         [DefaultValue(Angle.Angle0)]
         public Angle Angle

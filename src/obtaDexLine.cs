@@ -34,7 +34,7 @@ namespace DataReports
             _Name = name;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X coordinate of the line's start point")]
         [DefaultValue(0f)]
@@ -52,7 +52,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y coordinate of the line's start point")]
         [DefaultValue(0f)]
@@ -70,7 +70,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the X coordinate of the line's end point")]
         [DefaultValue(100f)]
@@ -88,7 +88,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterReportUnit))]
         [Category("Layout"), Description("Indicates the Y coordinate of the line's end point")]
         [DefaultValue(0f)]
@@ -106,7 +106,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the line")]
         public Color LineColor
         {
@@ -123,7 +123,7 @@ namespace DataReports
         }
         public bool ShouldSerializeLineColor() { return _lineColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen style of the line")]
         [DefaultValue(LineStyle.Solid)]
         public LineStyle LineStyle
@@ -140,7 +140,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen width of the line")]
         [DefaultValue(1f)]
         public float LineWeight
@@ -160,7 +160,7 @@ namespace DataReports
         /// <summary>
         /// The leftmost end point; assigning moves both end points sideways.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public override float Left
         {
@@ -176,7 +176,7 @@ namespace DataReports
         /// <summary>
         /// The topmost end point; assigning moves both end points up or down.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public override float Top
         {
@@ -192,7 +192,7 @@ namespace DataReports
         /// <summary>
         /// The horizontal distance between the end points; assigning moves the rightmost one.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public override float Width
         {
@@ -207,7 +207,7 @@ namespace DataReports
         /// <summary>
         /// The vertical distance between the end points; assigning moves the lower one.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Hidden)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Hidden)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
         public override float Height
         {

@@ -25,7 +25,7 @@ namespace DataReports
         /// <summary>
         /// When false the control is laid out like any other and no page is started at its top.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether a new page starts at the top of the control")]
         [DefaultValue(true)]
         public bool Enabled

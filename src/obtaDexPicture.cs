@@ -48,7 +48,7 @@ namespace DataReports
         /// While bound, the picture decoded from the field's current value (a byte[] or an Image;
         /// null when the value is neither or cannot be decoded); otherwise the image set here.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [TypeConverter(typeof(TypeConverterImage))]
         [Category("Appearance"), Description("Indicates the image shown by the control")]
         public Image Image
@@ -73,7 +73,7 @@ namespace DataReports
         /// <summary>
         /// Path of an image file drawn when the control has no image of its own.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the file the image is loaded from when no image is set")]
         [DefaultValue(null)]
         public string ImageFile
@@ -82,7 +82,7 @@ namespace DataReports
             set { _imageFile = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates where a clipped image is placed in the control")]
         [DefaultValue(PictureAlignment.TopLeft)]
         public PictureAlignment PictureAlignment
@@ -99,7 +99,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the image is clipped, stretched or zoomed to the control")]
         [DefaultValue(SizeMode.Clip)]
         public SizeMode SizeMode
@@ -116,7 +116,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {

@@ -38,7 +38,7 @@ namespace DataReports
         /// The rich text. While the control is bound (DataField) and its field holds a value, that
         /// value is the text.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rich text (RTF) shown by the control")]
         [DefaultValue("")]
         public string RTF
@@ -57,7 +57,7 @@ namespace DataReports
         /// <summary>
         /// When true, "[!Name]" placeholders in the text are filled from the report fields.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates whether [!FieldName] placeholders are replaced by field values")]
         [DefaultValue(false)]
         public bool DataBound
@@ -66,7 +66,7 @@ namespace DataReports
             set { _dataBound = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to fit its text")]
         [DefaultValue(true)]
         public bool CanGrow
@@ -75,7 +75,7 @@ namespace DataReports
             set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to fit its text")]
         [DefaultValue(false)]
         public bool CanShrink
@@ -84,7 +84,7 @@ namespace DataReports
             set { _canShrink = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is drawn right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
@@ -93,7 +93,7 @@ namespace DataReports
             set { _rightToLeft = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
@@ -120,7 +120,7 @@ namespace DataReports
         /// <summary>
         /// The page fields hand it to a RichTextBox, which takes no transparent colour.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {

@@ -29,7 +29,7 @@ namespace DataReports
             _Name = name;
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the kind of shape drawn")]
         [DefaultValue(ShapeStyle.Rectangle)]
         public ShapeStyle Style
@@ -46,7 +46,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color that fills the shape")]
         public Color BackColor
         {
@@ -63,7 +63,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the shape's outline")]
         public Color LineColor
         {
@@ -80,7 +80,7 @@ namespace DataReports
         }
         public bool ShouldSerializeLineColor() { return _lineColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen style of the shape's outline")]
         [DefaultValue(LineStyle.Solid)]
         public LineStyle LineStyle
@@ -97,7 +97,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the pen width of the shape's outline")]
         [DefaultValue(1f)]
         public float LineWeight

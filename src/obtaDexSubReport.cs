@@ -40,7 +40,7 @@ namespace DataReports
             set { _report = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to hold all rows of the sub-report")]
         [DefaultValue(true)]
         public bool CanGrow
@@ -49,7 +49,7 @@ namespace DataReports
             set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to the rows of the sub-report")]
         [DefaultValue(false)]
         public bool CanShrink
@@ -58,7 +58,7 @@ namespace DataReports
             set { _canShrink = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control area")]
         public Color BackColor
         {

@@ -71,7 +71,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the font of the text")]
         public Font TextFont
         {
@@ -95,7 +95,7 @@ namespace DataReports
             return !(_textFont.Name == "Arial" && _textFont.Size == 10f && _textFont.Style == FontStyle.Regular && _textFont.Unit == GraphicsUnit.Point);
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the color of the text")]
         public Color ForeColor
         {
@@ -112,7 +112,7 @@ namespace DataReports
         }
         public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the background color of the control")]
         public Color BackColor
         {
@@ -129,7 +129,7 @@ namespace DataReports
         }
         public bool ShouldSerializeBackColor() { return _backColor != Color.Transparent; }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the alignment of the text in the control")]
         [DefaultValue(ContentAlignment.TopLeft)]
         public ContentAlignment TextAlign
@@ -146,7 +146,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text wraps at the right edge of the control")]
         [DefaultValue(true)]
         public bool WordWrap
@@ -166,7 +166,7 @@ namespace DataReports
         /// <summary>
         /// When set, a growing text box always measures its whole text to find its height.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the text may take several lines")]
         [DefaultValue(false)]
         public bool MultiLine
@@ -175,7 +175,7 @@ namespace DataReports
             set { _multiLine = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates whether the text is written from right to left")]
         [DefaultValue(false)]
         public bool RightToLeft
@@ -192,7 +192,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Appearance"), Description("Indicates the rotation of the text")]
         [DefaultValue(Angle.Angle0)]
         public Angle Angle
@@ -204,7 +204,7 @@ namespace DataReports
         /// <summary>
         /// A .NET format string such as "N2" or "d"; null or empty shows the value unformatted.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Data"), Description("Indicates the format string used to show the value")]
         [Editor(typeof(UITypeEditorOutputFormat), typeof(System.Drawing.Design.UITypeEditor))]
         [DefaultValue(null)]
@@ -222,7 +222,7 @@ namespace DataReports
             }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control grows to fit its text")]
         [DefaultValue(true)]
         public bool CanGrow
@@ -231,7 +231,7 @@ namespace DataReports
             set { _canGrow = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Behavior"), Description("Indicates whether the control shrinks to fit its text")]
         [DefaultValue(false)]
         public bool CanShrink
@@ -243,7 +243,7 @@ namespace DataReports
         /// <summary>
         /// The aggregate a group or report footer text box shows over the bound field's values.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates the aggregate function of a summary text box")]
         [DefaultValue(AggregateType.None)]
         public AggregateType SummaryFunc
@@ -256,7 +256,7 @@ namespace DataReports
         /// Group or All makes a detail text box show a running Sum or Count, restarted at each
         /// group or carried over the whole report.
         /// </summary>
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates whether and over what range the summary runs")]
         [DefaultValue(SummaryRunning.None)]
         public SummaryRunning SummaryRunning
@@ -265,7 +265,7 @@ namespace DataReports
             set { _summaryRunning = value; }
         }
 
-        [XmlSerializeAttribute_zm(XmlSerializationVisibility.Visible)]
+        [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
         [Category("Summary"), Description("Indicates whether a running count skips null values")]
         [DefaultValue(false)]
         public bool IgnoreNullValue

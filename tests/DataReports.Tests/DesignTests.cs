@@ -228,7 +228,7 @@ public class DesignTests
         {
             MemoryStream ms = new MemoryStream();
             new Bitmap(4, 3).Save(ms, formats[i]);
-            Assert.Equal(names[i], Helper.GetMimeType_zm(Image.FromStream(ms)));
+            Assert.Equal(names[i], Helper.GetMimeType(Image.FromStream(ms)));
         }
     }
 
@@ -241,7 +241,7 @@ public class DesignTests
     [Fact]
     public void ToolboxBitmapsAreEmbeddedWithATransparentBackground()
     {
-        Bitmap[] bitmaps = Helper.ToolBoxBitmap_zm(typeof(obtaDexReport).Assembly);
+        Bitmap[] bitmaps = Helper.ToolBoxBitmap(typeof(obtaDexReport).Assembly);
         Assert.Equal(13, bitmaps.Length);
         Assert.All(bitmaps, b =>
         {
@@ -249,7 +249,7 @@ public class DesignTests
             Assert.Equal(0, b.GetPixel(0, 15).A);
             Assert.Contains(Enumerable.Range(0, 256), i => b.GetPixel(i % 16, i / 16).A == 255);
         });
-        ImageList list = Helper.LoadImageListStream_zm(typeof(obtaDexReport).Assembly, "DataReports.Design.Resources.Chart.bmp", new Size(16, 16), new Point(0, 0));
+        ImageList list = Helper.LoadImageListStream(typeof(obtaDexReport).Assembly, "DataReports.Design.Resources.Chart.bmp", new Size(16, 16), new Point(0, 0));
         Assert.Equal(1, list.Images.Count);
         Assert.Equal(0, ((Bitmap)list.Images[0]).GetPixel(0, 15).A);
     }
