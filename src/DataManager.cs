@@ -330,7 +330,7 @@ namespace DataReports
 			if(!bCreated)
 			{
 				report.DataManager = null;
-				CallNoData_zm(report, scriptengine);
+				CallNoData(report, scriptengine);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace DataReports
 		/// Raises the report's NoData, then the script's when the engine reports IsNew. SetNew calls
 		/// it when no manager fits, SetEOF when the first fetch finds no row.
 		/// </summary>
-		protected static void CallNoData_zm(obtaDexReport report, ScriptEngine scriptengine)
+		protected static void CallNoData(obtaDexReport report, ScriptEngine scriptengine)
 		{
 			report.CallNoData();
 			if(scriptengine.IsNew)
@@ -355,7 +355,7 @@ namespace DataReports
 		{
 			_report.EOF = true;
 			if(_rowIndex == -1)
-				CallNoData_zm(_report, _sEngine);
+				CallNoData(_report, _sEngine);
 		}
 
 		/// <summary>
@@ -593,7 +593,7 @@ namespace DataReports
 				base.DataFetch();
 				// A handler that ends the data on the first fetch means there were no rows.
 				if(_report.EOF && _rowIndex == -1)
-					CallNoData_zm(_report, _sEngine);
+					CallNoData(_report, _sEngine);
 				_rowIndex ++;
 			}
 			else

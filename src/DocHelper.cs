@@ -343,12 +343,12 @@ namespace DataReports
 		internal static bool IsOfGroup(ref SectionInfo GHInfo)
 		{
 			bool isOfGroup = false;
-			GroupField[] groupFields_pm = GHInfo.groupFields;
-			if(groupFields_pm != null)
+			GroupField[] groupFields = GHInfo.groupFields;
+			if(groupFields != null)
 			{
-				for(int i=0; i < groupFields_pm.Length; i++)
+				for(int i=0; i < groupFields.Length; i++)
 				{
-					if(groupFields_pm[i].IsGroup)
+					if(groupFields[i].IsGroup)
 						isOfGroup = true;
 					else return false;
 				}
@@ -842,12 +842,12 @@ namespace DataReports
 			int gLevel = -1;//grouping level
 			FieldsCollection fields, dbFields;
 			FieldSR fieldSR = null;
-			mainPageRow mPageHeader_pm = null;
-			mainPageRow mPageFooter_pm = null;
-			mainPageRow mReportHeader_pm = null;
-			mainPageRow mReportFooter_pm = null;
+			mainPageRow mPageHeader = null;
+			mainPageRow mPageFooter = null;
+			mainPageRow mReportHeader = null;
+			mainPageRow mReportFooter = null;
 			mainPageField[] mDetailFields = null;
-			mainPageRows mPageRows_pm; 
+			mainPageRows mPageRows; 
 			int dIdx = 0;//detail index
 			mainPageRow mPageRow = null;
 			mainPageField mfield = null;
@@ -868,7 +868,7 @@ namespace DataReports
 				dbFields = doc.Report.boundFields;
 				report = doc.Report;
 			}
-			mPageRows_pm = new mainPageRows(sections.Count); 
+			mPageRows = new mainPageRows(sections.Count); 
 			for(int secidx = 0; secidx < sections.Count; secidx++)
 			{
 				Section section = sections[secidx];
@@ -882,9 +882,9 @@ namespace DataReports
 					curControls.SetIndex();
 					mPageRow = new mainPageRow(ref section, cCount);
 					if(secType == SectionType.PageHeader)
-						mPageHeader_pm = mPageRow;
+						mPageHeader = mPageRow;
 					else
-						mPageFooter_pm = mPageRow;
+						mPageFooter = mPageRow;
 					int fieldIndex = 0;
 					for(int cIdx = 0; cIdx < cCount; cIdx++)
 					{
@@ -1218,7 +1218,7 @@ namespace DataReports
 						mPageRow.Trim(fieldIndex);
 					if(secType == SectionType.GroupHeader)
 					{
-						mPageRows_pm.Add(mPageRow);
+						mPageRows.Add(mPageRow);
 						pRow.Info.AddGroupField(groupFieldArr, gLevel);
 						// gLevel is passed as the previous level to the next group header, so
 						// nested headers build on the outer ones.
@@ -1235,26 +1235,26 @@ namespace DataReports
 					}
 					else if(secType == SectionType.GroupFooter)
 					{
-						mPageRows_pm.Add(mPageRow);
+						mPageRows.Add(mPageRow);
 						// This index expression locates the group header row paired with this
-						// footer; it depends on the order rows were added to mPageRows_pm.
-						PageRow grow = mPageRows_pm[dIdx - mPageRows_pm.Count+1+dIdx].PRow; 
+						// footer; it depends on the order rows were added to mPageRows.
+						PageRow grow = mPageRows[dIdx - mPageRows.Count+1+dIdx].PRow; 
 						pRow.Info.ParentGHInfo = grow.Info;
 					}
 					else if(secType == SectionType.ReportHeader)
-						mReportHeader_pm = mPageRow;
+						mReportHeader = mPageRow;
 					else if(secType == SectionType.ReportFooter)
-						mReportFooter_pm = mPageRow;
+						mReportFooter = mPageRow;
 					else if(secType == SectionType.Detail)
 					{
 						mDetailFields = mPageRow.mPageFields;
-						mPageRows_pm.Add(mPageRow);
-						dIdx = mPageRows_pm.Count - 1;
+						mPageRows.Add(mPageRow);
+						dIdx = mPageRows.Count - 1;
 						if(MC)
 							mPageRow.SetMutliColFields(Right - Top);
 					}
 					else
-						mPageRows_pm.Add(mPageRow);
+						mPageRows.Add(mPageRow);
 				}
 				// Cross-section pieces are built for every section, including page header and
 				// footer.
@@ -1262,26 +1262,26 @@ namespace DataReports
 			}//end for
 			//special process for crosssectionfield(textfield):notice mDetailFields and summary calculate
 			if(mDetailFields != null && 
-				mPageFooter_pm != null && mPageFooter_pm.mPageFields.Length > 0)
+				mPageFooter != null && mPageFooter.mPageFields.Length > 0)
 			{
-				SetFxTextFieldPF(ref mPageFooter_pm, ref mDetailFields, fields);
+				SetFxTextFieldPF(ref mPageFooter, ref mDetailFields, fields);
 			}
 			if(!IsSubReport)
 			{
-				doc.mPageHeader = mPageHeader_pm;
-				doc.mPageFooter = mPageFooter_pm;
-				doc.mReportHeader = mReportHeader_pm;
-				doc.mReportFooter = mReportFooter_pm;
-				doc.mPageRows = mPageRows_pm;
+				doc.mPageHeader = mPageHeader;
+				doc.mPageFooter = mPageFooter;
+				doc.mReportHeader = mReportHeader;
+				doc.mReportFooter = mReportFooter;
+				doc.mPageRows = mPageRows;
 				doc.GroupFields = SetGroupFields(groupFieldArr);
 			}
 			else
 			{
-				fieldSR.mPageHeader = mPageHeader_pm;
-				fieldSR.mPageFooter = mPageFooter_pm;
-				fieldSR.mReportHeader = mReportHeader_pm;
-				fieldSR.mReportFooter = mReportFooter_pm;
-				fieldSR.mPageRows = mPageRows_pm;
+				fieldSR.mPageHeader = mPageHeader;
+				fieldSR.mPageFooter = mPageFooter;
+				fieldSR.mReportHeader = mReportHeader;
+				fieldSR.mReportFooter = mReportFooter;
+				fieldSR.mPageRows = mPageRows;
 				fieldSR.GroupFields = SetGroupFields(groupFieldArr);
 			}
 		}

@@ -462,7 +462,7 @@ namespace DataReports
             }
 
             // The measuring Graphics is disposed after generation.
-            this.Dispose_pm();
+            this.Dispose();
         }
         private void Generate_pm(RectangleF printBound)
         {
@@ -653,7 +653,7 @@ namespace DataReports
             if (this.mPageHeader != null)
                 this.RenderPHPF();
             else
-                this.CallPageInitialize_pm();
+                this.CallPageInitialize();
 
             //roll paper
             if (this.Report.UseRollPaper)
@@ -1126,7 +1126,7 @@ namespace DataReports
                         {
                             // A print-at-bottom footer returns at once, so no page break after it
                             // is applied for this group.
-                            page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pagerow, ref page, sinfo.KeepTogether);
+                            page = this.PrintAtBottom(ref mPageRow, ref curPos, ref pagerow, ref page, sinfo.KeepTogether);
                             return page;
                         }
                         page = this.AddPageRow(ref mPageRow, ref curPos, ref pagerow, ref page);
@@ -1179,7 +1179,7 @@ namespace DataReports
                 // they change shows on this page.
                 if (btmp)
                 {
-                    CallPageInitialize_pm(ref page);
+                    CallPageInitialize(ref page);
                 }
 
                 // Pages before _startIdxPH get no page header. This covers pages filled by a
@@ -1288,7 +1288,7 @@ namespace DataReports
                 isFirst = false;
             }
         }
-        private void CallPageInitialize_pm()
+        private void CallPageInitialize()
         {
             if (this._Report.pageInitialize == null)
             {
@@ -1299,11 +1299,11 @@ namespace DataReports
             for (int i = 0; i < this._Pages.MaxPages; i++)
             {
                 page = this._Pages.GetPage(i);
-                CallPageInitialize_pm(ref page);
+                CallPageInitialize(ref page);
             }
         }
 
-        private void CallPageInitialize_pm(ref Page page)
+        private void CallPageInitialize(ref Page page)
         {
             // One argument object is reused for every page, and only its page number changes.
             if (pageInitializeArgs == null) pageInitializeArgs = new PageInitializeArgs();
@@ -1508,7 +1508,7 @@ namespace DataReports
                 {
                     if (rfinfo.RF.PrintAtBottom && !flagRollPaper)
                     {
-                        page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pagerow, ref page, rfinfo.KeepTogether);
+                        page = this.PrintAtBottom(ref mPageRow, ref curPos, ref pagerow, ref page, rfinfo.KeepTogether);
                     }
                     else
                     {
@@ -1543,7 +1543,7 @@ namespace DataReports
                 this._Hfx.SplitPageRow(ref mPageRow, ref pr, out pr2, rowTop, height + curPos);
                 if (IsPrintAtBottom)
                 {
-                    page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
+                    page = this.PrintAtBottom(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
                 }
                 else
                 {
@@ -1560,7 +1560,7 @@ namespace DataReports
             curPos = rowTop;
             if (IsPrintAtBottom)
             {
-                page = this.PrintAtBottom_pm(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
+                page = this.PrintAtBottom(ref mPageRow, ref curPos, ref pr, ref page, KeepTogether);
             }
             else
             {
@@ -1615,19 +1615,19 @@ namespace DataReports
                         else
                         {
                             this._AddRowPageIndex = page.PageIndex;
-                            page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
+                            page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
                         }
                     }
                     else
                     {
                         this._AddRowPageIndex = page.PageIndex;
-                        page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false,gtmp);
+                        page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false,gtmp);
                     }
                 }
                 else
                 {
                     this._AddRowPageIndex = page.PageIndex;
-                    page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
+                    page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
                 }
             }
             else
@@ -1669,7 +1669,7 @@ namespace DataReports
             }
         }
 
-        private Page SplitPageRow_pm(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page page, bool IsPrintAtBottom,float heightRepeatGH)
+        private Page SplitPageRow(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page page, bool IsPrintAtBottom,float heightRepeatGH)
         {
             bool flag = false;
             PageRow newPR = null;
@@ -1725,7 +1725,7 @@ namespace DataReports
             nPage.SetPageRow(newPR);
             return nPage;
         }
-        private Page PrintAtBottom_pm(ref mainPageRow mPageRow, ref float curPos, ref PageRow pagerow, ref Page page_pm, bool KeepTogether)
+        private Page PrintAtBottom(ref mainPageRow mPageRow, ref float curPos, ref PageRow pagerow, ref Page page_pm, bool KeepTogether)
         {
             Page page = page_pm;
 
@@ -1741,7 +1741,7 @@ namespace DataReports
                 }
                 else
                 {
-                    page = this.SplitPageRow_pm(ref mPageRow, ref curPos, ref pagerow, ref page, true,0);
+                    page = this.SplitPageRow(ref mPageRow, ref curPos, ref pagerow, ref page, true,0);
                 }
             }
             else
@@ -2427,7 +2427,7 @@ namespace DataReports
                         strField = "";
                     }
 
-                    if (strField.Length > 0 && this.IsMatch_pm(strField, findInfo))
+                    if (strField.Length > 0 && this.IsMatch(strField, findInfo))
                     {
                         bdata = pf.bounddata;
                         RectF = new RectangleF(left + bdata.X * 96f, top + (bdata.Y + PdRow.Top) * 96f,
@@ -2460,7 +2460,7 @@ namespace DataReports
             return null;
         }
 
-        private Boolean IsMatch_pm(string strInput, FindInfo findInfo)
+        private Boolean IsMatch(string strInput, FindInfo findInfo)
         {
             if (findInfo.IsMatchWhole)
             {
@@ -2600,7 +2600,7 @@ namespace DataReports
             return finfos;
 
         }
-        private void Dispose_pm()
+        private void Dispose()
         {
             this.GroupFields = null;
             if (this.g != null)

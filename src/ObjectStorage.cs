@@ -48,7 +48,7 @@ namespace DataReports
 
         private void Insert(int index, object data)
         {
-            // DBNull is stored as null, so Count_pm needs only the null test.
+            // DBNull is stored as null, so Count needs only the null test.
             if (data == null || data == DBNull.Value)
             {
                 _values[index] = null;
@@ -88,7 +88,7 @@ namespace DataReports
             object result = null;
             if (summfx == AggregateType.Count)
             {
-                result = Count_pm(this, index, endIndex);
+                result = Count(this, index, endIndex);
             }
 
             return result;
@@ -99,7 +99,7 @@ namespace DataReports
         /// Counts only the non-null values in the inclusive range. An index past the array ends the
         /// loop, and the count so far is returned.
         /// </summary>
-        private static int Count_pm(ObjectStorage objectStorage, int index, int endIndex)
+        private static int Count(ObjectStorage objectStorage, int index, int endIndex)
         {
             int result = 0;
             try

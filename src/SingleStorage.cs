@@ -137,11 +137,11 @@ namespace DataReports
             }
             else if (summfx == AggregateType.Max)
             {
-                result = Max_pm(this, index, endIndex);
+                result = Max(this, index, endIndex);
             }
             else if (summfx == AggregateType.Min)
             {
-                result = Min_pm(this, index, endIndex);
+                result = Min(this, index, endIndex);
             }
             else if (summfx == AggregateType.StdDev)
             {
@@ -204,7 +204,7 @@ namespace DataReports
         /// Returns null when the start is past the end or outside the array, or when the loop reads
         /// past the array.
         /// </summary>
-        private static object Max_pm(SingleStorage singleStorage, int index, int endIndex)
+        private static object Max(SingleStorage singleStorage, int index, int endIndex)
         {
             try
             {
@@ -230,7 +230,7 @@ namespace DataReports
             return null;
         }
 
-        private static object Min_pm(SingleStorage singleStorage, int index, int endIndex)
+        private static object Min(SingleStorage singleStorage, int index, int endIndex)
         {
             try
             {

@@ -182,9 +182,9 @@ namespace DataReports
             else if (summfx == AggregateType.Count)
                 return endIndex - index + 1;
             else if (summfx == AggregateType.Max)
-                return Max_pm(this, index, endIndex);
+                return Max(this, index, endIndex);
             else if (summfx == AggregateType.Min)
-                return Min_pm(this, index, endIndex);
+                return Min(this, index, endIndex);
             else if (summfx == AggregateType.StdDev)
                 return Stat(this, index, endIndex, summfx);
             else if (summfx == AggregateType.StdDevP)
@@ -228,7 +228,7 @@ namespace DataReports
         /// Otherwise it starts from the first value and keeps the larger of each pair, so 3, 8 and
         /// 5 give 8.
         /// </summary>
-        private static object Max_pm(DecimalStorage decimalStorage, int index, int endIndex)
+        private static object Max(DecimalStorage decimalStorage, int index, int endIndex)
         {
             try
             {
@@ -247,9 +247,9 @@ namespace DataReports
             return null;
         }
         /// <summary>
-        /// Mirrors Max_pm but keeps the smaller value, so 3, 8 and 5 give 3.
+        /// Mirrors Max but keeps the smaller value, so 3, 8 and 5 give 3.
         /// </summary>
-        private static object Min_pm(DecimalStorage decimalStorage, int index, int endIndex)
+        private static object Min(DecimalStorage decimalStorage, int index, int endIndex)
         {
             try
             {
@@ -422,9 +422,9 @@ namespace DataReports
             else if (summfx == AggregateType.Count)
                 return endIndex - index + 1;
             else if (summfx == AggregateType.Max)
-                return Max_pm(this, index, endIndex);
+                return Max(this, index, endIndex);
             else if (summfx == AggregateType.Min)
-                return Min_pm(this, index, endIndex);
+                return Min(this, index, endIndex);
             else if (summfx == AggregateType.StdDev)
                 return Stat(this, index, endIndex, summfx);
             else if (summfx == AggregateType.StdDevP)
@@ -466,7 +466,7 @@ namespace DataReports
         /// Returns null for the same empty or reversed ranges as the decimal version; Math.Max
         /// returns NaN if any value in the range is NaN.
         /// </summary>
-        private static object Max_pm(DoubleStorage doubleStorage, int index, int endIndex)
+        private static object Max(DoubleStorage doubleStorage, int index, int endIndex)
         {
             try
             {
@@ -485,9 +485,9 @@ namespace DataReports
             return null;
         }
         /// <summary>
-        /// Uses the same guards as Max_pm but keeps the smaller value.
+        /// Uses the same guards as Max but keeps the smaller value.
         /// </summary>
-        private static object Min_pm(DoubleStorage doubleStorage, int index, int endIndex)
+        private static object Min(DoubleStorage doubleStorage, int index, int endIndex)
         {
             try
             {
