@@ -240,7 +240,7 @@ namespace DataReports
 		/// <summary>
 		/// Empty for every kind except a check box.
 		/// </summary>
-		public RectangleF CheckBound_zm
+		public RectangleF CheckBound
 		{
 			get
 			{
@@ -253,7 +253,7 @@ namespace DataReports
 			}
 		}
 
-		public RectangleF StringBound_zm
+		public RectangleF StringBound
 		{
 			get
 			{
@@ -572,7 +572,7 @@ namespace DataReports
 			}
 		}
 
-		public CrossSectionVertex Vertex_zm { get { return _vertex; } }
+		public CrossSectionVertex Vertex { get { return _vertex; } }
 
 		public bool IsCrossSectionControl { get { return _isCrossSectionControl; } }
 

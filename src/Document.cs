@@ -2014,7 +2014,7 @@ namespace DataReports
 
                         // The subreport frame is drawn first, and its rows are drawn on top inside
                         // its own clip.
-                        srctrl.Render_zm(g, prb);
+                        srctrl.Render(g, prb);
 
                         PrintSR(ref g, ref pagesrfield, prb);
                     }

@@ -96,7 +96,7 @@ namespace DataReports
         internal static void Render(Graphics g, PictureField picField, RectangleF bound)
         {
             ImageData imgData = picField.imagedata;
-            picField.Info.Picture.Render_zm(g, bound, ref picField.image, picField.imageFile,
+            picField.Info.Picture.Render(g, bound, ref picField.image, picField.imageFile,
                 imgData.PictureAlignment, imgData.SizeMode, imgData.BackColor);
         }
     }

@@ -324,7 +324,7 @@ namespace DataReports
             {
                 // When both vertices are present, the box is closed and drawn as a single
                 // Rectangle that carries the fill.
-                if (context.Vertex_zm == CrossSectionVertex.Both)
+                if (context.Vertex == CrossSectionVertex.Both)
                 {
                     sb.Append(string.Format("<Rectangle Canvas.Left=\"{0}\" Canvas.Top=\"{1}\" Width=\"{2}\" Height=\"{3}\" Stroke=\"{4}\" StrokeThickness=\"{5}\"{6}{7} IsHitTestVisible=\"False\" />",
                         x, y, width, height, lineColor, context.LineWeight, lineStyle, (context.BackColor != Color.Transparent) ? string.Format(" Fill=\"{0}\"", backColor) : ""));
@@ -335,13 +335,13 @@ namespace DataReports
 
                     // A Top vertex gives an open-bottom outline: up the left side, across the top,
                     // and down the right side.
-                    if (context.Vertex_zm == CrossSectionVertex.Top)
+                    if (context.Vertex == CrossSectionVertex.Top)
                     {
                         status = new PointF[]{
                              new PointF(x, maxY), new PointF(x, y), new PointF(maxX, y), new PointF(maxX, maxY)
                         };
                     }
-                    else if (context.Vertex_zm == CrossSectionVertex.Bottom)
+                    else if (context.Vertex == CrossSectionVertex.Bottom)
                     {
                         status = new PointF[]{
                              new PointF(x, y), new PointF(x, maxY), new PointF(maxX, maxY), new PointF(maxX, y)

@@ -45,8 +45,8 @@ namespace DataReports{
 		/// Copies the column index, type code and database flag from the source field but not its
 		/// value; the value arrives only when Update runs.
 		/// </summary>
-		internal obtaDexField(string name, obtaDexField dbField_pm):this(name, dbField_pm._index, dbField_pm._tc, dbField_pm._isDBValue){
-			this.dbField = dbField_pm;				
+		internal obtaDexField(string name, obtaDexField dbField):this(name, dbField._index, dbField._tc, dbField._isDBValue){
+			this.dbField = dbField;				
 		}
 
 		internal obtaDexField(string name, int colIndex, TypeCode typecode, bool dbValue){

@@ -138,7 +138,7 @@ namespace DataReports
         /// imageFile when image is null and the file exists (the loaded image is handed back
         /// through image, so the field keeps it), draws it, then the control's border.
         /// </summary>
-        public void Render_zm(Graphics g, RectangleF bound, ref Image image, string imageFile, PictureAlignment pictureAlignment, SizeMode sizeMode, Color backColor)
+        public void Render(Graphics g, RectangleF bound, ref Image image, string imageFile, PictureAlignment pictureAlignment, SizeMode sizeMode, Color backColor)
         {
             using (SolidBrush brush = new SolidBrush(backColor))
             {

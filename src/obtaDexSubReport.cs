@@ -1,7 +1,7 @@
 /*
  * Sub-report control: a report nested in a section. While the parent is generated, the sections of
  * Report are laid out inside the control's area (RenderSR), which grows or shrinks to the rows
- * produced when CanGrow / CanShrink allow; on a page, Render_zm draws the area's background and
+ * produced when CanGrow / CanShrink allow; on a page, Render draws the area's background and
  * frame and the sub-report rows are drawn over it.
  */
 using System.ComponentModel;
@@ -78,7 +78,7 @@ namespace DataReports
         /// Draws the area given in page coordinates: the background (none when Transparent), then
         /// the border.
         /// </summary>
-        public void Render_zm(Graphics g, RectangleF bound)
+        public void Render(Graphics g, RectangleF bound)
         {
             if (_backColor != Color.Transparent)
             {

@@ -264,12 +264,12 @@ public class ControlsBTests
         ControlContext cc = new ControlContext();
         List<string> pieces = new List<string>();
         Assert.True(page.PageHeaderContext(ref sc) && sc.GetCrossSectionControlContext(ref cc, 0));
-        pieces.Add(cc.Vertex_zm + " " + cc.X + " " + cc.Y + " " + cc.Width);
+        pieces.Add(cc.Vertex + " " + cc.X + " " + cc.Y + " " + cc.Width);
         for (int s = 0; page.SectionContext(ref sc, s); s++)
             if (sc.GetCrossSectionControlContext(ref cc, 0))
-                pieces.Add(cc.Vertex_zm + " " + cc.Height + " " + cc.LineColor.Name);
+                pieces.Add(cc.Vertex + " " + cc.Height + " " + cc.LineColor.Name);
         Assert.True(page.PageFooterContext(ref sc) && sc.GetCrossSectionControlContext(ref cc, 0));
-        pieces.Add(cc.Vertex_zm + " " + cc.Y + " " + cc.Height);
+        pieces.Add(cc.Vertex + " " + cc.Y + " " + cc.Height);
         Assert.Equal(new[] { "Top 1 0.25 4", "None 0.5 Black", "None 0.5 Red", "Bottom 0 0.125" }, pieces);
     }
 

@@ -168,7 +168,7 @@ public class ControlsTests
         check.Width = 96; check.Height = 24;
         // The box sits at the right edge, centred in height; the caption takes the rest.
         Assert.Equal(new[] { "True ok 0.875 0.0625 0.8333333", "False ok 0.875 0.0625 0.8333333", "True ok 0.875 0.0625 0.8333333" },
-            Each(Generate(check), "chk", (cc, sc) => cc.Checked + " " + cc.Text + " " + cc.CheckBound_zm.X + " " + cc.CheckBound_zm.Y + " " + cc.StringBound_zm.Width));
+            Each(Generate(check), "chk", (cc, sc) => cc.Checked + " " + cc.Text + " " + cc.CheckBound.X + " " + cc.CheckBound.Y + " " + cc.StringBound.Width));
     }
 
     /// <summary>
