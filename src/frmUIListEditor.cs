@@ -32,7 +32,7 @@ namespace DataReports
 
 		private TextBox tbxNewItem;
 
-		public bool OK_zm;
+		public bool OK;
 
 		private DoubleBufferListBox listBox;
 
