@@ -25,14 +25,14 @@ namespace DataReports
             Info.template = this;
         }
 
-        internal static PictureField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static PictureField GetNew(ref mainPageField mPField, int colIdx)
         {
             PictureField picField = mPField.picField;
             PropertiesChanged propChanged = mPField.propertieschanged;
             obtaDexPicture picture = picField.Info.Picture;
             obtaDexField field = picField.Info.Field;
             PictureField newPicField = new PictureField();
-            newPicField.colIdx = colIdx_pm;
+            newPicField.colIdx = colIdx;
             newPicField.control = picField.control;
             newPicField.visible = picture.Visible;
             newPicField.border = picture.Border;
@@ -52,8 +52,8 @@ namespace DataReports
                 // Columns after the first use their own stored bounds when present; column 0
                 // always uses the template's.
                 newPicField.bounddata =
-                    (colIdx_pm > 0 && mPField.colBoundData != null) ?
-                    mPField.colBoundData[colIdx_pm] : picField.bounddata;
+                    (colIdx > 0 && mPField.colBoundData != null) ?
+                    mPField.colBoundData[colIdx] : picField.bounddata;
             }
 
             if (propChanged.Image != PropertiesChanged.ChangeType.None)

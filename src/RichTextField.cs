@@ -61,14 +61,14 @@ namespace DataReports
         /// Per-row copy that captures field values now, while the bound fields hold the current
         /// row.
         /// </summary>
-        internal static RichTextField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static RichTextField GetNew(ref mainPageField mPField, int colIdx)
         {
             RichTextField richField = mPField.rtfField;
             PropertiesChanged propChanged = mPField.propertieschanged;
             obtaDexRichText richText = richField.Info.RichText;
             obtaDexField[] fields = richField.Info.Fields;
             RichTextField newRichField = new RichTextField();
-            newRichField.colIdx = colIdx_pm;
+            newRichField.colIdx = colIdx;
             newRichField.Info = richField.Info;
             newRichField.control = richField.control;
             newRichField.visible = richText.Visible;
@@ -107,8 +107,8 @@ namespace DataReports
             else
             {
                 newRichField.bounddata =
-                    (colIdx_pm > 0 && mPField.colBoundData != null) ?
-                    mPField.colBoundData[colIdx_pm] : richField.bounddata;
+                    (colIdx > 0 && mPField.colBoundData != null) ?
+                    mPField.colBoundData[colIdx] : richField.bounddata;
             }
 
             if (propChanged.Color != PropertiesChanged.ChangeType.None)
@@ -226,9 +226,9 @@ namespace DataReports
             }
 
             // An end of -1 means the whole text.
-            int charTo_pm = richField.charTo == -1 ? box.TextLength : richField.charTo;
+            int charTo = richField.charTo == -1 ? box.TextLength : richField.charTo;
             Image res = obtaDexGraphics.RenderRTF(g, box.Handle, box.BackColor, richField.border, bound,
-                false, richField.rightToLeft, richField.charFrom, charTo_pm, useMetafile, drawToInputGraphics);
+                false, richField.rightToLeft, richField.charFrom, charTo, useMetafile, drawToInputGraphics);
             box.Dispose();
             return res;
         }

@@ -22,13 +22,13 @@ namespace DataReports
             Info.template = this;
         }
 
-        internal static ShapeField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static ShapeField GetNew(ref mainPageField mPField, int colIdx)
         {
             ShapeField shpField = mPField.shpField;
             PropertiesChanged propChanged = mPField.propertieschanged;
             obtaDexShape shape = shpField.Info.Shape;
             ShapeField newShpField = new ShapeField();
-            newShpField.colIdx = colIdx_pm;
+            newShpField.colIdx = colIdx;
             newShpField.control = shpField.control;
             newShpField.visible = shape.Visible;
             newShpField.border = shape.Border;
@@ -44,8 +44,8 @@ namespace DataReports
                 // Same column bound rule as the other fields: only columns after the first use
                 // per-column bounds.
                 newShpField.bounddata =
-                    (colIdx_pm > 0 && mPField.colBoundData != null) ?
-                    mPField.colBoundData[colIdx_pm] : shpField.bounddata;
+                    (colIdx > 0 && mPField.colBoundData != null) ?
+                    mPField.colBoundData[colIdx] : shpField.bounddata;
             }
 
             if (propChanged.Shape != PropertiesChanged.ChangeType.None)

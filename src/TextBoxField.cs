@@ -47,13 +47,13 @@ namespace DataReports
         /// rebuilding layout data only for property groups marked changed, otherwise sharing the
         /// template's.
         /// </summary>
-        internal static TextBoxField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static TextBoxField GetNew(ref mainPageField mPField, int colIdx)
         {
             TextBoxField txtField = mPField.tbxField;
             PropertiesChanged propChanged = mPField.propertieschanged;
             obtaDexTextBox textBox = txtField.Info.TextBox;
             TextBoxField newTxtField = new TextBoxField();
-            newTxtField.colIdx = colIdx_pm;
+            newTxtField.colIdx = colIdx;
             newTxtField.control = txtField.control;
             newTxtField.visible = textBox.Visible;
             newTxtField.border = textBox.Border;
@@ -68,8 +68,8 @@ namespace DataReports
             else
             {
                 newTxtField.bounddata =
-                    (colIdx_pm > 0 && mPField.colBoundData != null) ?
-                    mPField.colBoundData[colIdx_pm] : txtField.bounddata;
+                    (colIdx > 0 && mPField.colBoundData != null) ?
+                    mPField.colBoundData[colIdx] : txtField.bounddata;
             }
 
             if (propChanged.Text != PropertiesChanged.ChangeType.None)

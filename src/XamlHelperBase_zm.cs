@@ -16,7 +16,7 @@ namespace DataReports
         /// </summary>
         public static string tagError = "%ERROR%";
 
-        public static string GetPage_zm(Document doc, int pageNo, XamlImageSource imgSource, bool isWpf, bool addPageInfo)
+        public static string GetPage(Document doc, int pageNo, XamlImageSource imgSource, bool isWpf, bool addPageInfo)
         {
             // XAML numbers must use '.' as the decimal separator, so formatting runs under the
             // invariant culture. The caller's culture is put back in the finally block.

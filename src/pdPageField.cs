@@ -97,7 +97,7 @@ namespace DataReports
         /// <summary>
         /// Builds a page copy of the template chart. The image and Info are shared, not copied.
         /// </summary>
-        internal static ChartField GetNew(ref mainPageField mPField, Int32 colIdx_pm)
+        internal static ChartField GetNew(ref mainPageField mPField, Int32 colIdx)
         {
             ChartField cField = mPField.chartField;
             PropertiesChanged pChange = mPField.propertieschanged;
@@ -117,7 +117,7 @@ namespace DataReports
 
             ChartField chartField_l = new ChartField();
 
-            chartField_l.colIdx = colIdx_pm;
+            chartField_l.colIdx = colIdx;
             chartField_l.control = cField.control;
             chartField_l.visible = chart.Visible;
             chartField_l.border = chart.Border;
@@ -136,8 +136,8 @@ namespace DataReports
             else
             {
                 chartField_l.bounddata
-                    = (colIdx_pm <= 0 || mPField.colBoundData == null) ?
-                    cField.bounddata : mPField.colBoundData[colIdx_pm];
+                    = (colIdx <= 0 || mPField.colBoundData == null) ?
+                    cField.bounddata : mPField.colBoundData[colIdx];
             }
 
             return chartField_l;

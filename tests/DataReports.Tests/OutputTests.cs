@@ -220,7 +220,7 @@ public class OutputTests
         report.WaterMark.TextAngle = 0;
         report.Generate();
         Document doc = report.Document;
-        string xaml = XamlHelperBase.GetPage_zm(doc, 1, null, true, false);
+        string xaml = XamlHelperBase.GetPage(doc, 1, null, true, false);
         XElement canvas = XElement.Parse(xaml);
         string text = string.Join("|", canvas.DescendantsAndSelf().SelectMany(e => e.Attributes()).Select(a => a.Value)) + canvas.Value;
         Assert.Contains("A-1", text);
@@ -228,9 +228,9 @@ public class OutputTests
         Assert.Contains("DRAFT", text);
         Assert.DoesNotContain("B-1", text);
 
-        string withInfo = XamlHelperBase.GetPage_zm(doc, 2, null, true, true);
+        string withInfo = XamlHelperBase.GetPage(doc, 2, null, true, true);
         Assert.StartsWith("%PISTART%2|3%PIEND%", withInfo);
-        Assert.Equal(string.Empty, XamlHelperBase.GetPage_zm(doc, 4, null, true, false));
+        Assert.Equal(string.Empty, XamlHelperBase.GetPage(doc, 4, null, true, false));
     }
 
     /// <summary>
@@ -252,10 +252,10 @@ public class OutputTests
         pic.Height = 30;
         report.Sections.Cast<Section>().First(s => s is GroupHeader).Controls.Add(pic);
         report.Generate();
-        XElement canvas = XElement.Parse(XamlHelperBase.GetPage_zm(report.Document, 1, img => "pic.png", true, false));
+        XElement canvas = XElement.Parse(XamlHelperBase.GetPage(report.Document, 1, img => "pic.png", true, false));
         XElement image = canvas.Descendants().Single(e => e.Name.LocalName == "Image");
         Assert.Equal("pic.png 40 20", image.Attribute("Source").Value + " " + image.Attribute("Width").Value + " " + image.Attribute("Height").Value);
-        Assert.Equal(XamlHelperBase.tagError, XamlHelperBase.GetPage_zm(report.Document, 1, img => { throw new IOException("disk full"); }, true, false));
+        Assert.Equal(XamlHelperBase.tagError, XamlHelperBase.GetPage(report.Document, 1, img => { throw new IOException("disk full"); }, true, false));
         File.Delete(path);
     }
 
