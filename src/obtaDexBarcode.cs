@@ -74,7 +74,7 @@ namespace DataReports
         /// Records the change for the page fields and raises OnPropertyChanged, when the value
         /// differs.
         /// </summary>
-        private void SetValue_pm<T>(ref T field, T value_pm, Properties key, PropertyChangeType type)
+        private void SetValue<T>(ref T field, T value_pm, Properties key, PropertyChangeType type)
         {
             if (!Equals(field, value_pm))
             {
@@ -124,7 +124,7 @@ namespace DataReports
         public Color ForeColor
         {
             get { return _foreColor; }
-            set { SetValue_pm(ref _foreColor, value, Properties.ForeColor, PropertyChangeType.Color); }
+            set { SetValue(ref _foreColor, value, Properties.ForeColor, PropertyChangeType.Color); }
         }
         public bool ShouldSerializeForeColor() { return _foreColor != Color.Black; }
 
@@ -133,7 +133,7 @@ namespace DataReports
         public Color BackColor
         {
             get { return _backColor; }
-            set { SetValue_pm(ref _backColor, value, Properties.BackColor, PropertyChangeType.Color); }
+            set { SetValue(ref _backColor, value, Properties.BackColor, PropertyChangeType.Color); }
         }
         public bool ShouldSerializeBackColor() { return _backColor != Color.White; }
         #endregion
@@ -145,7 +145,7 @@ namespace DataReports
         public bool AutoSize
         {
             get { return _autoSize; }
-            set { SetValue_pm(ref _autoSize, value, Properties.AutoSize, PropertyChangeType.BarBase); }
+            set { SetValue(ref _autoSize, value, Properties.AutoSize, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -154,7 +154,7 @@ namespace DataReports
         public BarCodeType BarcodeType
         {
             get { return _barcodeType; }
-            set { SetValue_pm(ref _barcodeType, value, Properties.BarcodeType, PropertyChangeType.BarBase); }
+            set { SetValue(ref _barcodeType, value, Properties.BarcodeType, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -163,7 +163,7 @@ namespace DataReports
         public Orientation Orientation
         {
             get { return _orientation; }
-            set { SetValue_pm(ref _orientation, value, Properties.Orientation, PropertyChangeType.BarBase); }
+            set { SetValue(ref _orientation, value, Properties.Orientation, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -172,7 +172,7 @@ namespace DataReports
         public GraphicsUnit Unit
         {
             get { return _unit; }
-            set { SetValue_pm(ref _unit, value, Properties.Unit, PropertyChangeType.BarBase); }
+            set { SetValue(ref _unit, value, Properties.Unit, PropertyChangeType.BarBase); }
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace DataReports
         public float DpiX
         {
             get { return _dpiX; }
-            set { SetValue_pm(ref _dpiX, value, Properties.DpiX, PropertyChangeType.BarBase); }
+            set { SetValue(ref _dpiX, value, Properties.DpiX, PropertyChangeType.BarBase); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -193,7 +193,7 @@ namespace DataReports
         public float DpiY
         {
             get { return _dpiY; }
-            set { SetValue_pm(ref _dpiY, value, Properties.DpiY, PropertyChangeType.BarBase); }
+            set { SetValue(ref _dpiY, value, Properties.DpiY, PropertyChangeType.BarBase); }
         }
         #endregion
 
@@ -208,7 +208,7 @@ namespace DataReports
         public float BarHeight
         {
             get { return _barHeight; }
-            set { SetValue_pm(ref _barHeight, value, Properties.CaptionAlignment, PropertyChangeType.Bar); }
+            set { SetValue(ref _barHeight, value, Properties.CaptionAlignment, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -217,7 +217,7 @@ namespace DataReports
         public Code11CheckSum Code11CheckSumType
         {
             get { return _code11CheckSumType; }
-            set { SetValue_pm(ref _code11CheckSumType, value, Properties.Code11CheckSumType, PropertyChangeType.Bar); }
+            set { SetValue(ref _code11CheckSumType, value, Properties.Code11CheckSumType, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -226,7 +226,7 @@ namespace DataReports
         public bool EnableCheckSum
         {
             get { return _enableCheckSum; }
-            set { SetValue_pm(ref _enableCheckSum, value, Properties.EnableCheckSum, PropertyChangeType.Bar); }
+            set { SetValue(ref _enableCheckSum, value, Properties.EnableCheckSum, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -235,7 +235,7 @@ namespace DataReports
         public string FNC1Substitute
         {
             get { return _fnc1Substitute; }
-            set { SetValue_pm(ref _fnc1Substitute, value, Properties.FNC1Substitute, PropertyChangeType.Bar); }
+            set { SetValue(ref _fnc1Substitute, value, Properties.FNC1Substitute, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -244,7 +244,7 @@ namespace DataReports
         public float Module
         {
             get { return _module; }
-            set { SetValue_pm(ref _module, value, Properties.Module, PropertyChangeType.Bar); }
+            set { SetValue(ref _module, value, Properties.Module, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -253,7 +253,7 @@ namespace DataReports
         public MSICheckSum MSICheckSumType
         {
             get { return _msiCheckSumType; }
-            set { SetValue_pm(ref _msiCheckSumType, value, Properties.MSICheckSumType, PropertyChangeType.Bar); }
+            set { SetValue(ref _msiCheckSumType, value, Properties.MSICheckSumType, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -262,7 +262,7 @@ namespace DataReports
         public CodaBarStartStopPair StartStopPair
         {
             get { return _startStopPair; }
-            set { SetValue_pm(ref _startStopPair, value, Properties.StartStopPair, PropertyChangeType.Bar); }
+            set { SetValue(ref _startStopPair, value, Properties.StartStopPair, PropertyChangeType.Bar); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -271,7 +271,7 @@ namespace DataReports
         public float WideNarrowRatio
         {
             get { return _wideNarrowRatio; }
-            set { SetValue_pm(ref _wideNarrowRatio, value, Properties.WideNarrowRatio, PropertyChangeType.Bar); }
+            set { SetValue(ref _wideNarrowRatio, value, Properties.WideNarrowRatio, PropertyChangeType.Bar); }
         }
         #endregion
 
@@ -291,7 +291,7 @@ namespace DataReports
         public TextAlignment CaptionAlignment
         {
             get { return _captionAlignment; }
-            set { SetValue_pm(ref _captionAlignment, value, Properties.CaptionAlignment, PropertyChangeType.BarCap); }
+            set { SetValue(ref _captionAlignment, value, Properties.CaptionAlignment, PropertyChangeType.BarCap); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -299,7 +299,7 @@ namespace DataReports
         public Font CaptionFont
         {
             get { return _captionFont; }
-            set { SetValue_pm(ref _captionFont, value, Properties.CaptionFont, PropertyChangeType.BarCap); }
+            set { SetValue(ref _captionFont, value, Properties.CaptionFont, PropertyChangeType.BarCap); }
         }
         public bool ShouldSerializeCaptionFont() { return !BarcodeGraphics.DefaultFont().Equals(_captionFont); }
 
@@ -309,7 +309,7 @@ namespace DataReports
         public float CaptionSpace
         {
             get { return _captionSpace; }
-            set { SetValue_pm(ref _captionSpace, value, Properties.CaptionSpace, PropertyChangeType.BarCap); }
+            set { SetValue(ref _captionSpace, value, Properties.CaptionSpace, PropertyChangeType.BarCap); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -318,7 +318,7 @@ namespace DataReports
         public CaptionType CaptionType
         {
             get { return _captionType; }
-            set { SetValue_pm(ref _captionType, value, Properties.CaptionType, PropertyChangeType.BarCap); }
+            set { SetValue(ref _captionType, value, Properties.CaptionType, PropertyChangeType.BarCap); }
         }
         #endregion
 
@@ -329,7 +329,7 @@ namespace DataReports
         public TextAlignment CodeTextAlignment
         {
             get { return _codeTextAlignment; }
-            set { SetValue_pm(ref _codeTextAlignment, value, Properties.CodeTextAlignment, PropertyChangeType.BarText); }
+            set { SetValue(ref _codeTextAlignment, value, Properties.CodeTextAlignment, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -338,7 +338,7 @@ namespace DataReports
         public bool CodeTextAsSymbol
         {
             get { return _codeTextAsSymbol; }
-            set { SetValue_pm(ref _codeTextAsSymbol, value, Properties.CodeTextAsSymbol, PropertyChangeType.BarText); }
+            set { SetValue(ref _codeTextAsSymbol, value, Properties.CodeTextAsSymbol, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -346,7 +346,7 @@ namespace DataReports
         public Font CodeTextFont
         {
             get { return _codeTextFont; }
-            set { SetValue_pm(ref _codeTextFont, value, Properties.CodeTextFont, PropertyChangeType.BarText); }
+            set { SetValue(ref _codeTextFont, value, Properties.CodeTextFont, PropertyChangeType.BarText); }
         }
         public bool ShouldSerializeCodeTextFont() { return !BarcodeGraphics.DefaultFont().Equals(_codeTextFont); }
 
@@ -356,7 +356,7 @@ namespace DataReports
         public float CodeTextSpace
         {
             get { return _codeTextSpace; }
-            set { SetValue_pm(ref _codeTextSpace, value, Properties.CodeTextSpace, PropertyChangeType.BarText); }
+            set { SetValue(ref _codeTextSpace, value, Properties.CodeTextSpace, PropertyChangeType.BarText); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -365,7 +365,7 @@ namespace DataReports
         public bool CodeTextVisible
         {
             get { return _codeTextVisible; }
-            set { SetValue_pm(ref _codeTextVisible, value, Properties.CodeTextVisible, PropertyChangeType.BarText); }
+            set { SetValue(ref _codeTextVisible, value, Properties.CodeTextVisible, PropertyChangeType.BarText); }
         }
         #endregion
 
@@ -380,7 +380,7 @@ namespace DataReports
         public UPCSupplement UPCSupplement
         {
             get { return _upcSupplement; }
-            set { SetValue_pm(ref _upcSupplement, value, Properties.CodeTextAlignment, PropertyChangeType.BarUPC); }
+            set { SetValue(ref _upcSupplement, value, Properties.CodeTextAlignment, PropertyChangeType.BarUPC); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -389,7 +389,7 @@ namespace DataReports
         public string UPCSupplementText
         {
             get { return _upcSupplementText; }
-            set { SetValue_pm(ref _upcSupplementText, value, Properties.UPCText, PropertyChangeType.BarUPC); }
+            set { SetValue(ref _upcSupplementText, value, Properties.UPCText, PropertyChangeType.BarUPC); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -398,7 +398,7 @@ namespace DataReports
         public float SupplementLeftPad
         {
             get { return _supplementLeftPad; }
-            set { SetValue_pm(ref _supplementLeftPad, value, Properties.UPCLeftPad, PropertyChangeType.BarUPC); }
+            set { SetValue(ref _supplementLeftPad, value, Properties.UPCLeftPad, PropertyChangeType.BarUPC); }
         }
         #endregion
 
@@ -409,7 +409,7 @@ namespace DataReports
         public float TopMargin
         {
             get { return _topMargin; }
-            set { SetValue_pm(ref _topMargin, value, Properties.Top, PropertyChangeType.Margin); }
+            set { SetValue(ref _topMargin, value, Properties.Top, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -418,7 +418,7 @@ namespace DataReports
         public float BottomMargin
         {
             get { return _bottomMargin; }
-            set { SetValue_pm(ref _bottomMargin, value, Properties.Bottom, PropertyChangeType.Margin); }
+            set { SetValue(ref _bottomMargin, value, Properties.Bottom, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -427,7 +427,7 @@ namespace DataReports
         public float LeftMargin
         {
             get { return _leftMargin; }
-            set { SetValue_pm(ref _leftMargin, value, Properties.Left, PropertyChangeType.Margin); }
+            set { SetValue(ref _leftMargin, value, Properties.Left, PropertyChangeType.Margin); }
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
@@ -436,7 +436,7 @@ namespace DataReports
         public float RightMargin
         {
             get { return _rightMargin; }
-            set { SetValue_pm(ref _rightMargin, value, Properties.Right, PropertyChangeType.Margin); }
+            set { SetValue(ref _rightMargin, value, Properties.Right, PropertyChangeType.Margin); }
         }
         #endregion
     }
