@@ -103,13 +103,13 @@ namespace DataReports
 			return argb;
 		}
 
-		public static String FromBase64String_zm(String strBase64)
+		public static String FromBase64String(String strBase64)
 		{
 			Byte[] bytes = Convert.FromBase64String(strBase64);
 			return System.Text.Encoding.Unicode.GetString(bytes);
 		}
 
-		public static String ToBase64String_zm(String strInput)
+		public static String ToBase64String(String strInput)
 		{
 			Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(strInput);
 			return Convert.ToBase64String(bytes);

@@ -164,8 +164,8 @@ namespace DataReports
 					if (validCmd == true)
 					{
 						xtw.WriteAttributeString("AdaptorType", adaptorType);
-						xtw.WriteAttributeString("CommandText", Helper.ToBase64String_zm(commandText));
-						xtw.WriteAttributeString("ConnectionString", Helper.IsNullString(key) ? Helper.ToBase64String_zm(connString) : Helper.AESEncryptString(key, connString));
+						xtw.WriteAttributeString("CommandText", Helper.ToBase64String(commandText));
+						xtw.WriteAttributeString("ConnectionString", Helper.IsNullString(key) ? Helper.ToBase64String(connString) : Helper.AESEncryptString(key, connString));
 					}
 				}
 				xtw.WriteEndElement();
@@ -174,7 +174,7 @@ namespace DataReports
 				xtw.WriteAttributeString("Lang", report.ScriptLanguage.ToString());
 				if (!Helper.IsNullString(report.Script))
 				{
-					xtw.WriteAttributeString("Script", Helper.ToBase64String_zm(report.Script));
+					xtw.WriteAttributeString("Script", Helper.ToBase64String(report.Script));
 				}
 				if (report.ScriptRefAssemblies != null)
 				{
@@ -229,7 +229,7 @@ namespace DataReports
 			}
 			foreach(PropertyDescriptor desc in descs)
 			{
-				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible_zm) && desc.ShouldSerializeValue(section))
+				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible) && desc.ShouldSerializeValue(section))
 				{
 					xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(section)));
 				}
@@ -256,7 +256,7 @@ namespace DataReports
 			xtw.WriteAttributeString("Name", control.Name);
 			foreach(PropertyDescriptor desc in descs)
 			{
-				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible_zm) && desc.ShouldSerializeValue(control))
+				if(desc.Attributes.Contains(XmlSerializeAttribute.Visible) && desc.ShouldSerializeValue(control))
 				{
 					xtw.WriteAttributeString(desc.Name, desc.Converter.ConvertToInvariantString(desc.GetValue(control)));
 				}
@@ -539,7 +539,7 @@ namespace DataReports
 				}
 				else if (attrib.Name == "Script")
 				{
-					report.Script = Helper.FromBase64String_zm(attrib.Value);
+					report.Script = Helper.FromBase64String(attrib.Value);
 				}
 				else if (attrib.Name == "RefAssemblies")
 				{
@@ -664,9 +664,9 @@ namespace DataReports
 				XmlAttribute attrib2 = xmlE.Attributes["ConnectionString"];
 				if (attrib1 != null && attrib2 != null)
 				{
-					commandText = Helper.FromBase64String_zm(attrib1.Value);
+					commandText = Helper.FromBase64String(attrib1.Value);
 
-					connString = Helper.IsNullString(key) ? Helper.FromBase64String_zm(attrib2.Value) : Helper.AESDecryptString(key, attrib2.Value);
+					connString = Helper.IsNullString(key) ? Helper.FromBase64String(attrib2.Value) : Helper.AESDecryptString(key, attrib2.Value);
 
 					report.DataAdapter = DataManager.GetDataAdapter(adaptorType, commandText, connString);
 
@@ -1019,7 +1019,7 @@ namespace DataReports
 					}
 					sb.Append(list[i]);
 				}
-				return Helper.ToBase64String_zm(sb.ToString());
+				return Helper.ToBase64String(sb.ToString());
 			}
 		}
 
@@ -1031,7 +1031,7 @@ namespace DataReports
 			}
 			else
 			{
-				data = Helper.FromBase64String_zm(data);
+				data = Helper.FromBase64String(data);
 				return data.Split('|');
 			}
 		}

@@ -25,17 +25,17 @@ namespace DataReports
         /// <summary>
         /// Shared instances for the two visibility values, created once in the static constructor.
         /// </summary>
-        public static readonly XmlSerializeAttribute Visible_zm;
+        public static readonly XmlSerializeAttribute Visible;
 
-        public static readonly XmlSerializeAttribute Hidden_zm;
+        public static readonly XmlSerializeAttribute Hidden;
 
 
         #endregion
 
         static XmlSerializeAttribute()
         {
-            Visible_zm = new XmlSerializeAttribute(XmlSerializationVisibility.Visible);
-            Hidden_zm = new XmlSerializeAttribute(XmlSerializationVisibility.Hidden);
+            Visible = new XmlSerializeAttribute(XmlSerializationVisibility.Visible);
+            Hidden = new XmlSerializeAttribute(XmlSerializationVisibility.Hidden);
         }
     }
 }
