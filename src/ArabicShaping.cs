@@ -150,12 +150,12 @@ namespace DataReports
                     continue;
                 }
                 char ch = text[i];
-                char class_lm = JoiningClass(ch);
+                char joiningClass = JoiningClass(ch);
                 int prev = Neighbour(text, i, -1);
                 int next = Neighbour(text, i, 1);
-                bool joinsPrev = (class_lm == 'D' || class_lm == 'R') && prev >= 0
+                bool joinsPrev = (joiningClass == 'D' || joiningClass == 'R') && prev >= 0
                     && "DC".IndexOf(JoiningClass(text[prev])) >= 0;
-                bool joinsNext = class_lm == 'D' && next >= 0
+                bool joinsNext = joiningClass == 'D' && next >= 0
                     && "DRC".IndexOf(JoiningClass(text[next])) >= 0;
 
                 int lamAlef = ch == '\u0644' && next >= 0 ? LamAlef(text[next]) : 0;
