@@ -67,11 +67,11 @@ namespace DataReports
         {
             get
             {
-                string subname= "ttcf";
-                return ((uint)(subname[0] |
-                    (int)(subname[1] << 8) |
-                    (int)(subname[2] << 16) |
-                    (int)(subname[3] << 24)));
+                string tag= "ttcf";
+                return ((uint)(tag[0] |
+                    (tag[1] << 8) |
+                    (tag[2] << 16) |
+                    (tag[3] << 24)));
             }
         }
 
@@ -94,7 +94,7 @@ namespace DataReports
                      
                     uint originalSize = GetFontData(graphicsHDC, ttcf, 0, null, 0);
                     // Is ttcf outline?
-                    uint isTTCFOutline = (originalSize != uint.MaxValue) ? ttcf : 0;
+                    uint tableTag = (originalSize != uint.MaxValue) ? ttcf : 0;
                     if (originalSize == uint.MaxValue)
                     {
                         // Is true-type outline?
@@ -107,7 +107,7 @@ namespace DataReports
                     }
 
                     Byte[] originalData = new Byte[originalSize];
-                    originalSize = GetFontData(graphicsHDC, isTTCFOutline, 0, originalData, originalSize);
+                    originalSize = GetFontData(graphicsHDC, tableTag, 0, originalData, originalSize);
                     if (originalSize != originalData.Length)
                     {
                         throw (new Exception("Error when reading font file"));
@@ -115,7 +115,7 @@ namespace DataReports
 
                     #endregion
 
-                    SetFontFile(font, fontClone.Name, originalData, ((isTTCFOutline == ttcf) ? true : false)); 
+                    SetFontFile(font, fontClone.Name, originalData, ((tableTag == ttcf) ? true : false)); 
                 } 
                 catch 
                 {
@@ -220,8 +220,8 @@ namespace DataReports
             Encoding enc= null;
             Graphics grp= Graphics.FromHwnd(IntPtr.Zero);
             IntPtr graphicsHDC= grp.GetHdc();
-            IntPtr fontHDC= cloneFont.ToHfont();
-            IntPtr orig= SelectObject(graphicsHDC, fontHDC);
+            IntPtr hfont= cloneFont.ToHfont();
+            IntPtr orig= SelectObject(graphicsHDC, hfont);
             try
             {
                 // http://msdn.microsoft.com/msdnmag/issues/04/04/OpenTypeFonts/
@@ -235,7 +235,7 @@ namespace DataReports
             {
                 cloneFont.Dispose();
                 SelectObject(graphicsHDC, orig);
-                DeleteObject(fontHDC);
+                DeleteObject(hfont);
                 grp.ReleaseHdc(graphicsHDC);
                 grp.Dispose();
             }
