@@ -42,8 +42,8 @@ namespace DataReports
                 {
                     // Format 2 maps multi-byte character codes; re-encode the
                     // unicode character into the font's code page to look up its glyph
-                    byte[] tmpBA= Encoding.Convert(Encoding.Unicode, _encoding, Encoding.Unicode.GetBytes(new char[]{(char)code}));
-                    actualCode= (tmpBA.Length > 1)?(UInt16)((tmpBA[0] << 8) + tmpBA[1]):tmpBA[0];
+                    byte[] encoded= Encoding.Convert(Encoding.Unicode, _encoding, Encoding.Unicode.GetBytes(new char[]{(char)code}));
+                    actualCode= (encoded.Length > 1)?(UInt16)((encoded[0] << 8) + encoded[1]):encoded[0];
                 }
 				
                 return _map[actualCode];

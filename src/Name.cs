@@ -94,7 +94,7 @@ namespace DataReports {
 		#region Private Methods
 		private void ReadStringStorage(InputBuffer stream) {
 			for	(int nRecordNumber = 0; nRecordNumber < _records.Length; nRecordNumber++) {
-				if (_records[nRecordNumber].PlatformID == 3 && _records[nRecordNumber].EncodingID == 1 && _records[nRecordNumber].LanguageID == (ushort)1033) {
+				if (_records[nRecordNumber].PlatformID == 3 && _records[nRecordNumber].EncodingID == 1 && _records[nRecordNumber].LanguageID == 1033) {
 					stream.Seek(_startIdx);
 					stream.Move(_offsetStringStore);
 					stream.Move(_records[nRecordNumber].StringOffset);
