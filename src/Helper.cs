@@ -169,7 +169,7 @@ namespace DataReports
 		} 
 		#endregion 
 
-		#region -- maketransparent(zm) --
+		#region -- GetImage/GenImageKey/AES --
 		public static Image GetImage(string path)
 		{ 
 			if (IsNullString(path)) return null; 
@@ -415,7 +415,7 @@ namespace DataReports
 		}
 		#endregion
 
-		#region -- GetColor/GetBrush for ATPage(zm) --
+		#region -- GetColor/CreateLinearGradientBrush --
 		public static Color GetColor(int rgb)
 		{ 
 			if ((rgb == -1)) return Color.Empty; 
