@@ -244,14 +244,14 @@ namespace DataReports
 		{
 			try
 			{
-				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
+				PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
 
 				byte[] clearBytes = Encoding.UTF8.GetBytes(data); 
 				MemoryStream ms = new MemoryStream();
                 Rijndael aes1 = Rijndael.Create();
 
-                aes1.Key = myRfc2898.GetBytes(32); 
-				aes1.IV = myRfc2898.GetBytes(16); 			
+                aes1.Key = deriveBytes.GetBytes(32); 
+				aes1.IV = deriveBytes.GetBytes(16); 			
 				CryptoStream cs = new CryptoStream(ms, aes1.CreateEncryptor(),CryptoStreamMode.Write); 
 				cs.Write(clearBytes, 0, clearBytes.Length); 
 				cs.FlushFinalBlock(); 
@@ -267,13 +267,13 @@ namespace DataReports
 		{
 			try 
 			{
-				PasswordDeriveBytes myRfc2898 = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
+				PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(key, new MD5CryptoServiceProvider().ComputeHash(new UnicodeEncoding().GetBytes(key))); 
 
 				byte[] clearBytes = Convert.FromBase64String(data); 
 				MemoryStream ms = new MemoryStream();
                 Rijndael aes1 = Rijndael.Create();
-				aes1.Key = myRfc2898.GetBytes(32); 
-				aes1.IV = myRfc2898.GetBytes(16); 
+				aes1.Key = deriveBytes.GetBytes(32); 
+				aes1.IV = deriveBytes.GetBytes(16); 
 				CryptoStream cs = new CryptoStream(ms, aes1.CreateDecryptor(), CryptoStreamMode.Write); 
 				cs.Write(clearBytes, 0, clearBytes.Length); 
 				cs.FlushFinalBlock(); 
@@ -466,7 +466,7 @@ namespace DataReports
 										MessageBoxButtons msgButtons, 
 										MessageBoxIcon msgIcon)
 		{
-			bool _standardMB = false;
+			bool customShown = false;
 			if (customMessageBox != null)
 			{
 				try 
@@ -476,15 +476,15 @@ namespace DataReports
 					if (mi != null)
 					{
 						mi.Invoke(customMessageBox, new object[]{text, caption, msgButtons, msgIcon});
-						_standardMB = true;
+						customShown = true;
 					}
 				} 
 				catch 
 				{
-					_standardMB = false;
+					customShown = false;
 				}
 			}
-			if (!_standardMB)
+			if (!customShown)
 			{
 				// invoke standard default message
 				MessageBox.Show(text, caption, msgButtons, msgIcon);
