@@ -210,7 +210,7 @@ namespace DataReports
 			{
 				WebRequest request = WebRequest.Create(url); 
 				WebResponse response = request != null ? request.GetResponse() : null; 
-				stream = response != null ? response.GetResponseStream() : (Stream)null; 
+				stream = response != null ? response.GetResponseStream() : null; 
 			} 
 			catch{stream = null;} 
 
@@ -365,7 +365,7 @@ namespace DataReports
 			Graphics graphics;
 			try 
 			{
-				graphics = Graphics.FromHwnd((IntPtr)0);
+				graphics = Graphics.FromHwnd(IntPtr.Zero);
 			}
 			catch
 			{
@@ -419,13 +419,13 @@ namespace DataReports
 		public static Color GetColor(int rgb)
 		{ 
 			if ((rgb == -1)) return Color.Empty; 
-			return Color.FromArgb((int)((rgb & 16711680) >> 16), (int)((rgb & 65280) >> 8), (int)(rgb & 255)); 
+			return Color.FromArgb((rgb & 16711680) >> 16, (rgb & 65280) >> 8, rgb & 255); 
 		} 
 
 		public static Color GetColor(int alpha, int rgb)
 		{ 
 			if ((rgb == -1)) return Color.Empty; 
-			return Color.FromArgb(alpha, (int)((rgb & 16711680) >> 16), (int)((rgb & 65280) >> 8), (int)(rgb & 255)); 
+			return Color.FromArgb(alpha, (rgb & 16711680) >> 16, (rgb & 65280) >> 8, rgb & 255); 
 		} 
 
 		public static Brush CreateLinearGradientBrush(Rectangle r,
@@ -504,7 +504,7 @@ namespace DataReports
 			// xor each character with character code 129
 			for(int i=0; i < len; i++)
 			{
-				str.Append((char)(s[i] ^ (int)129));
+				str.Append((char)(s[i] ^ 129));
 			}
 			return str.ToString();
 		}
