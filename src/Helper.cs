@@ -25,10 +25,8 @@ namespace DataReports
 		{ 
 			ImageList iList = new ImageList(); 
 			iList.ImageSize = imageSize; 
-			Stream s = assembly.GetManifestResourceStream(imageName);
-			Bitmap bmp = ToArgb(new Bitmap(s));
-			Color clr = bmp.GetPixel(transparentPixel.X, transparentPixel.Y); 
-			bmp.MakeTransparent(clr);
+			Bitmap bmp = ToArgb(new Bitmap(assembly.GetManifestResourceStream(imageName)));
+			bmp.MakeTransparent(bmp.GetPixel(transparentPixel.X, transparentPixel.Y));
 			bmp.MakeTransparent();
 			iList.Images.AddStrip(bmp);
 			return iList; 
@@ -105,14 +103,12 @@ namespace DataReports
 
 		public static String FromBase64String(String strBase64)
 		{
-			Byte[] bytes = Convert.FromBase64String(strBase64);
-			return System.Text.Encoding.Unicode.GetString(bytes);
+			return System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(strBase64));
 		}
 
 		public static String ToBase64String(String strInput)
 		{
-			Byte[] bytes = System.Text.Encoding.Unicode.GetBytes(strInput);
-			return Convert.ToBase64String(bytes);
+			return Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(strInput));
 		}
 
         #region -- Check box image --
@@ -178,8 +174,7 @@ namespace DataReports
 			{ 
 				if (path.StartsWith("file://") || path.StartsWith("http://") || path.StartsWith("https://")) 
 				{
-					Uri url = new Uri(path);
-					Stream stream = GetResponseStream(url);
+					Stream stream = GetResponseStream(new Uri(path));
 					if (stream != null) 
 						img = Image.FromStream(stream); 
 					else 
@@ -277,8 +272,7 @@ namespace DataReports
 				CryptoStream cs = new CryptoStream(ms, aes1.CreateDecryptor(), CryptoStreamMode.Write); 
 				cs.Write(clearBytes, 0, clearBytes.Length); 
 				cs.FlushFinalBlock(); 
-				byte[] decBytes = ms.ToArray(); 
-				return Encoding.UTF8.GetString(decBytes); 
+				return Encoding.UTF8.GetString(ms.ToArray()); 
 			}
 			catch
 			{
@@ -369,8 +363,7 @@ namespace DataReports
 			}
 			catch
 			{
-				Bitmap temp = new Bitmap(1,1);
-				graphics = Graphics.FromImage(temp);
+				graphics = Graphics.FromImage(new Bitmap(1,1));
 			}
 			return graphics;
 		}
@@ -439,17 +432,15 @@ namespace DataReports
 
 			if(color2 != Color.Empty)
 			{	
-				LinearGradientBrush lgb = new LinearGradientBrush(
+				return new LinearGradientBrush(
 					new Rectangle(r.X, r.Y - 1, r.Width , r.Height + 1),
 					color1,
 					color2,
 					gradientAngle);
-				return lgb;
 			}
 			else
 			{
-				Brush br = new SolidBrush(color1);
-				return br;
+				return new SolidBrush(color1);
 			}
 		}
 
