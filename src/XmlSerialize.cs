@@ -27,8 +27,7 @@ namespace DataReports
 				XmlTextWriter xtw = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
 				try
 				{
-					bool done = DoSerialize(ref xtw, ref report, key);
-					if(done)
+					if(DoSerialize(ref xtw, ref report, key))
 					{
 						ms.Seek(0, SeekOrigin.Begin);
 						ms.WriteTo(stream);
@@ -54,8 +53,7 @@ namespace DataReports
 				XmlTextWriter xtw = new XmlTextWriter(ms, System.Text.Encoding.UTF8);
 				try
 				{
-					bool done = DoSerialize(ref xtw, ref report, key);
-					if(done)
+					if(DoSerialize(ref xtw, ref report, key))
 					{
 						ms.Seek(0, SeekOrigin.Begin);
 						// Opened only once the layout is complete, so a failed save leaves the previous file.
@@ -178,13 +176,11 @@ namespace DataReports
 				}
 				if (report.ScriptRefAssemblies != null)
 				{
-					string refAss = ConvertFromList(report.ScriptRefAssemblies);
-					xtw.WriteAttributeString("RefAssemblies", refAss);
+					xtw.WriteAttributeString("RefAssemblies", ConvertFromList(report.ScriptRefAssemblies));
 				}
 				if (report.ScriptRefNameSpaces != null)
 				{
-					string refNS = ConvertFromList(report.ScriptRefNameSpaces);
-					xtw.WriteAttributeString("RefNameSpaces", refNS);					
+					xtw.WriteAttributeString("RefNameSpaces", ConvertFromList(report.ScriptRefNameSpaces));
 				}
 				xtw.WriteEndElement();
 
