@@ -556,8 +556,8 @@ namespace DataReports
 				XmlAttribute attrib;
 
 				PropertyDescriptorCollection descs = TypeDescriptor.GetProperties(section);
-                bool convtLst = section.Type == SectionType.GroupHeader ? true : false;
-				bool mColDeseri = (!convtLst && section.Type == SectionType.Detail) ? true : false;
+                bool isGroupHeader = section.Type == SectionType.GroupHeader ? true : false;
+				bool readMultiColumn = (!isGroupHeader && section.Type == SectionType.Detail) ? true : false;
 
 				XmlAttributeCollection atrs = xmlE.Attributes;
 				for (int i = 2; i < xmlE.Attributes.Count; i++)
@@ -567,24 +567,24 @@ namespace DataReports
 					{
 						desc = descs[attrib.Name];
 						if (desc != null)
-							desc.SetValue(section, (convtLst && attrib.Name == "GroupFields") ? ConvertToList(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
+							desc.SetValue(section, (isGroupHeader && attrib.Name == "GroupFields") ? ConvertToList(attrib.Value) : desc.Converter.ConvertFromInvariantString(attrib.Value));
 					}
 				}
 
 				foreach (XmlNode xmlN in xmlE.ChildNodes)
 				{
-					if (mColDeseri && xmlN.Name == "MultiColumn")
+					if (readMultiColumn && xmlN.Name == "MultiColumn")
 					{
 						Detail det = (Detail)section;
 						DeSerializeMultiColumn(xmlN, ref det, convToInvariant);
-						mColDeseri = false;
+						readMultiColumn = false;
 					}
 
 					attrib = xmlN.Attributes["Type"];
-					XmlAttribute attrib1 = xmlN.Attributes["Name"];
-					if (attrib != null && attrib1 != null)
+					XmlAttribute attribName = xmlN.Attributes["Name"];
+					if (attrib != null && attribName != null)
 					{
-						obtaDexControl control = (obtaDexControl)CreateControl(attrib.Value, attrib1.Value, host);
+						obtaDexControl control = (obtaDexControl)CreateControl(attrib.Value, attribName.Value, host);
 						descs = TypeDescriptor.GetProperties(control);
 						if (control.Type == ControlType.Chart)
 						{
@@ -656,13 +656,13 @@ namespace DataReports
 				XmlAttribute attrib;
 				attrib = xmlE.Attributes["AdaptorType"];
 				adaptorType = attrib == null ? "1" : attrib.Value;
-				XmlAttribute attrib1 = xmlE.Attributes["CommandText"];
-				XmlAttribute attrib2 = xmlE.Attributes["ConnectionString"];
-				if (attrib1 != null && attrib2 != null)
+				XmlAttribute attribCommand = xmlE.Attributes["CommandText"];
+				XmlAttribute attribConnection = xmlE.Attributes["ConnectionString"];
+				if (attribCommand != null && attribConnection != null)
 				{
-					commandText = Helper.FromBase64String(attrib1.Value);
+					commandText = Helper.FromBase64String(attribCommand.Value);
 
-					connString = Helper.IsNullString(key) ? Helper.FromBase64String(attrib2.Value) : Helper.AESDecryptString(key, attrib2.Value);
+					connString = Helper.IsNullString(key) ? Helper.FromBase64String(attribConnection.Value) : Helper.AESDecryptString(key, attribConnection.Value);
 
 					report.DataAdapter = DataManager.GetDataAdapter(adaptorType, commandText, connString);
 
@@ -688,8 +688,8 @@ namespace DataReports
 					{
 						if (attrib.Name.StartsWith("Margin"))
 						{
-							PropertyDescriptorCollection descs1 = TypeDescriptor.GetProperties(pageSetting.Margins);
-							desc = descs1[attrib.Name.Substring(6)];
+							PropertyDescriptorCollection marginDescs = TypeDescriptor.GetProperties(pageSetting.Margins);
+							desc = marginDescs[attrib.Name.Substring(6)];
 							if (desc != null)
 							{
 								tmpStr = convToInvariant ? ConvertToInvariant(attrib.Value) : attrib.Value;
