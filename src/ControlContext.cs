@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Drawing;
-using System.Data.Bind_zm;
 using DataReports.Barcodes;
 
 namespace DataReports

@@ -5,10 +5,6 @@
  */
 using System;
 
-namespace System.Data.Bind_zm
-{
-}
-
 namespace DataReports.XmlDataReport
 {
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Data.Bind_zm;
 using System.Windows.Forms;
 
 namespace DataReports

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Data.Bind_zm;
 
 namespace DataReports
 {
