@@ -68,7 +68,7 @@ namespace DataReports
 
 				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
-					return GetControlContext_pm(ref context, ref field, useMetafile);
+					return FillContext(ref context, ref field, useMetafile);
 				}
 			}
 
@@ -80,7 +80,7 @@ namespace DataReports
 			if (index > -1 && index < Count)
 			{
 				PageField field = _pagefields[index];
-				return GetControlContext_pm(ref context, ref field, useMetafile);
+				return FillContext(ref context, ref field, useMetafile);
 			}
 
 			return false;
@@ -105,7 +105,7 @@ namespace DataReports
 
 				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
-					return GetControlContext_pm(ref context, ref field, false);
+					return FillContext(ref context, ref field, false);
 				}
 			}
 
@@ -117,7 +117,7 @@ namespace DataReports
 			if (index > -1 && index < CrossSectionControlCount)
 			{
 				PageField field = _crossSectionFields[index];
-				return GetControlContext_pm(ref context, ref field, false);
+				return FillContext(ref context, ref field, false);
 			}
 
 			return false;
@@ -127,7 +127,7 @@ namespace DataReports
 		/// The context must already exist; it is refilled, not created. Returns false for a kind
 		/// not listed, and then the context keeps its previous field.
 		/// </summary>
-		private bool GetControlContext_pm(ref ControlContext context, ref PageField field, bool useMetafile)
+		private bool FillContext(ref ControlContext context, ref PageField field, bool useMetafile)
 		{
 			if (field.Type == ControlType.TextBox)
 			{
