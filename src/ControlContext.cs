@@ -829,11 +829,11 @@ namespace DataReports
 		/// last line's source string. The ref text argument is unused; the field is written
 		/// directly.
 		/// </summary>
-		private bool ProcessLines(ref TextLineBase[] lines, ref string text, ref Object value_pm)
+		private bool ProcessLines(ref TextLineBase[] lines, ref string text, ref Object value)
 		{
 			if (lines != null && lines.Length != 0)
 			{
-				value_pm = "";
+				value = "";
 
 				text = "";
 				// Only the last line's Data is read, on the premise that all lines share one
