@@ -297,7 +297,7 @@ namespace DataReports
 
     public void SortByIndex()
     {
-      _al.Sort(new SortIndex_pm());
+      _al.Sort(new SortIndex());
     }
 
     /// <summary>
@@ -373,7 +373,7 @@ namespace DataReports
 
       #endregion
     }
-    private class SortIndex_pm: IComparer
+    private class SortIndex: IComparer
     {
       #region IComparer Members
 
