@@ -2,7 +2,7 @@
  * Box between two sections: a rectangle from its start point in the start section to its end
  * point in the end section. Each section it crosses gets one piece of it (DocHelper), drawn with
  * the top edge in the start section, the bottom edge in the end section and only the sides in
- * between (obtaDexGraphics_zm.RenderCrossSectionControl_zm).
+ * between (obtaDexGraphics.RenderCrossSectionControl).
  */
 using System.ComponentModel;
 

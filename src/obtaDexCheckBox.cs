@@ -3,7 +3,7 @@
  * CheckAlignment places the box (left, centre or right; top, middle or bottom) and aligns the
  * caption; CheckLayout and StringLayout are the box and caption rectangles that follow from
  * it, relative to the control's corner and in the control's units (pixels, or inches after
- * ConvertToInch_zm). Checked comes from the bound data field while bound. Setters send the change
+ * ConvertToInch). Checked comes from the bound data field while bound. Setters send the change
  * notices that mainPageField.OnCheckBoxFieldChanged listens to.
  */
 using System;
