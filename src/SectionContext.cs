@@ -64,7 +64,7 @@ namespace DataReports
 
 			for (int i = 0; i < c; ++i)
 			{
-				field = (PageField)_pagefields[i];
+				field = _pagefields[i];
 
 				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
@@ -101,7 +101,7 @@ namespace DataReports
 
 			for (int i = 0; i < c; ++i)
 			{
-				field = (PageField)_crossSectionFields[i];
+				field = _crossSectionFields[i];
 
 				if (field != null && Helper.strCompare(field.Name, name, true))
 				{
