@@ -21,7 +21,7 @@ namespace DataReports
             _chartImage = null;
             // Png here is the default that ShouldSerializeImageFormat compares against, so the two
             // must change together.
-            _imagFormat = ImageFormat.Png;
+            _imageFormat = ImageFormat.Png;
             _Type = ControlType.Chart;
         }
 
@@ -36,7 +36,7 @@ namespace DataReports
         }
 
         Image _chartImage = null;
-        ImageFormat _imagFormat = null;
+        ImageFormat _imageFormat = null;
         ChartEx _chart = null;
         obtaDexField _Field = null;
 
@@ -72,11 +72,11 @@ namespace DataReports
         {
             get
             {
-                return _imagFormat;
+                return _imageFormat;
             }
             set
             {
-                _imagFormat = value;
+                _imageFormat = value;
             }
         }
 
@@ -116,7 +116,7 @@ namespace DataReports
                 _chart.Width = (int)this.Width;
                 _chart.Height = (int)this.Height;
                 stream = new MemoryStream();
-                _chart.SaveImage(stream, _imagFormat);
+                _chart.SaveImage(stream, _imageFormat);
 
                 currentImage = Image.FromStream(stream);
                 g.Clip = new Region(new Rectangle((int)this.Left, (int)this.Top, (int)this.Width, (int)this.Height));
@@ -145,7 +145,7 @@ namespace DataReports
         /// </summary>
         public void UpdateChart()
         {
-            MemoryStream strem=null;
+            MemoryStream stream=null;
                     try
                     {
                         using (Graphics graphics = Helper.CreateGraphics ())
@@ -156,19 +156,19 @@ namespace DataReports
                                // value is used as pixels unchanged.
                                _chart.Width = (int)(this.Width * (isInch?96.0f:1.0f));
                                _chart.Height = (int)(this.Height*(isInch ? 96.0f : 1.0f));
-                                strem = new MemoryStream();
-                               _chart.SaveImage(strem, _imagFormat);
+                                stream = new MemoryStream();
+                               _chart.SaveImage(stream, _imageFormat);
                                // The stream stays open on success because an Image from
                                // Image.FromStream needs its stream for its lifetime.
-                               _chartImage= Image.FromStream(strem);
+                               _chartImage= Image.FromStream(stream);
                         }
                     }
                     catch
                     {
                         _chartImage = null;
-                        if (strem != null)
+                        if (stream != null)
                         {
-                            strem.Dispose();
+                            stream.Dispose();
                         }
                     }
         }
