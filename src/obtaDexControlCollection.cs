@@ -334,17 +334,17 @@ namespace DataReports
       controlList = new obtaDexControl[_al.Count];
       int size = _al.Count;
       int Index = 0;
-      obtaDexControl crtl;
+      obtaDexControl ctrl;
       for (int i = 0; i < size; i++)
       {
-        crtl = (obtaDexControl)_al[i];
-        controlList[i] = crtl;
-        if(crtl.Type == ControlType.PageBreak || crtl.IsCrossSectionControl)
+        ctrl = (obtaDexControl)_al[i];
+        controlList[i] = ctrl;
+        if(ctrl.Type == ControlType.PageBreak || ctrl.IsCrossSectionControl)
         {
           continue;
         }
          
-        crtl.Index = Index;
+        ctrl.Index = Index;
         Index++;
       }
 
