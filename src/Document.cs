@@ -71,7 +71,7 @@ namespace DataReports
         {
             // Templates are attached to their target controls only once. Each template's level is
             // its position in the list.
-            if (_Report == null || _Report.bookmarkIntialized) return;
+            if (_Report == null || _Report.bookmarkInitialized) return;
 
             int level = 0;
 

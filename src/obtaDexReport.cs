@@ -123,7 +123,7 @@ namespace DataReports
         /// </summary>
         internal string bookmarkTitle;
         internal List<Bookmark> bookmarkTemplates;
-        internal bool bookmarkIntialized;
+        internal bool bookmarkInitialized;
 
         /// <summary>
         /// Sets the defaults that the DefaultValue attributes and ShouldSerialize methods compare
@@ -147,7 +147,7 @@ namespace DataReports
             _useRollPaper = false;
             bookmarkTitle = string.Empty;
             bookmarkTemplates = new List<Bookmark>();
-            bookmarkIntialized = false;
+            bookmarkInitialized = false;
         }
 
         /// <summary>
@@ -397,8 +397,7 @@ namespace DataReports
         /// </summary>
         private string CreateUniqueID()
         {
-            string radomstring = Guid.NewGuid().ToString().ToUpper();              
-            return radomstring.Replace("-", "");
+            return Guid.NewGuid().ToString().ToUpper().Replace("-", "");
         }
         public string ReportNumber
         {
@@ -1142,8 +1141,7 @@ namespace DataReports
             // GetManifestResourceStream returns null when it does not. Unlike the other overloads,
             // this one replaces the section collection with an empty one before deserializing and
             // passes a null password.
-            Assembly asmb = Assembly.GetAssembly(type);
-            Stream stream = asmb.GetManifestResourceStream(Resource);
+            Stream stream = Assembly.GetAssembly(type).GetManifestResourceStream(Resource);
             _Sections = new SectionCollection();
             XmlSerialize.DeSerialize(stream, this, (string)null);
             _generated = false;
