@@ -843,10 +843,10 @@ namespace DataReports
 				{
 					string baseStr = tlb.Data;
 					int firstIndex = lines[0].StartIndex;
-					int secondIndex = tlb.StartIndex + tlb.Length;
+					int endIndex = tlb.StartIndex + tlb.Length;
 					// E.g. first start 5, last start 20 with length 8: the span is Substring(5,
 					// 23).
-					_text = baseStr.Substring(firstIndex, secondIndex - firstIndex);
+					_text = baseStr.Substring(firstIndex, endIndex - firstIndex);
 				}
 
 				return true;
