@@ -42,7 +42,7 @@ namespace DataReports
             _NewValue = newvalue;
         }
 
-        internal static void Invoke(global::System.Object sender, global::DataReports.PropertyChanged e)
+        internal static void Invoke(object sender, PropertyChanged e)
         {
             // A null delegate means no handler is attached, so nothing is raised.
             if (e != null)
