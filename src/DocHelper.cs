@@ -32,27 +32,27 @@ namespace DataReports
 			float H = 0, ey = 0, rowH = 0;
 			int preIdx = 0;
 			int curIdx = 0;
-			ControlType ControlType_pm;
-			PageRow PageRow_pm = mPRow.PRow;
-			mainPageField[] PageFields_pm = mPRow.mPageFields;
+			ControlType controlType;
+			PageRow templateRow = mPRow.PRow;
+			mainPageField[] mPageFields = mPRow.mPageFields;
 			// Columns after the first reuse the row created for column 0, so all columns share one
 			// PageRow.
 			PageRow newPRow = (colIdx > 0) ? curPRow :
-				PageRow_pm.GetNew(rowId, top);
+				templateRow.GetNew(rowId, top);
 			PageFields PFields = newPRow.PFields;
 			// In a multicolumn detail each column's fields are placed after the previous columns'
 			// fields: column 2 with 4 fields starts at slot 8.
-			int index = (colIdx > 0) ? colIdx * PageFields_pm.Length : 0;
+			int index = (colIdx > 0) ? colIdx * mPageFields.Length : 0;
 			//set first row index
-			if(PageFields_pm.Length > 0)
-				preIdx = PageFields_pm[0].FRIndex;
+			if(mPageFields.Length > 0)
+				preIdx = mPageFields[0].FRIndex;
 			mainPageField mPField = null;
-			for(int fIdx = 0; fIdx < PageFields_pm.Length; fIdx++)
+			for(int fIdx = 0; fIdx < mPageFields.Length; fIdx++)
 			{
-				mainPageField pfield = PageFields_pm[fIdx];
+				mainPageField pfield = mPageFields[fIdx];
 				mPField = pfield;
-				ControlType_pm = pfield.cType;
-				if(ControlType_pm == ControlType.TextBox)
+				controlType = pfield.cType;
+				if(controlType == ControlType.TextBox)
 				{
 					TextBoxField TextField = TextBoxField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;
@@ -63,7 +63,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref TextField.bounddata, TextField.bounddata.Y + ey);
@@ -71,39 +71,39 @@ namespace DataReports
 					}
 					PFields.AddToIndex(TextField, index);
 				}
-				else if(ControlType_pm == ControlType.Label)
+				else if(controlType == ControlType.Label)
 				{
-					LabelField LabelField_pm = LabelField.GetNew(ref pfield, colIdx);
+					LabelField labelField = LabelField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;
-					rowH = LabelField_pm.Y + LabelField_pm.Height;
+					rowH = labelField.Y + labelField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
-						BoundData.SetY(ref LabelField_pm.bounddata, LabelField_pm.bounddata.Y + ey);
+						BoundData.SetY(ref labelField.bounddata, labelField.bounddata.Y + ey);
 						rowH += ey;
 					}
-					PFields.AddToIndex(LabelField_pm, index);
+					PFields.AddToIndex(labelField, index);
 				}
-				else if(ControlType_pm == ControlType.Line)
+				else if(controlType == ControlType.Line)
 				{
-					LineField LineField_pm = LineField.GetNew(ref pfield, colIdx);
+					LineField lineField = LineField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;	
-					rowH = LineField_pm.Y + LineField_pm.Height;
+					rowH = lineField.Y + lineField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
-						LineBaseData.SetY(ref LineField_pm.linebasedata, ey);
+						LineBaseData.SetY(ref lineField.linebasedata, ey);
 						rowH += ey;
 					}
-					PFields.AddToIndex(LineField_pm, index);
+					PFields.AddToIndex(lineField, index);
 				}
-				else if(ControlType_pm == ControlType.Picture)
+				else if(controlType == ControlType.Picture)
 				{
 					PictureField pField = PictureField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;	
@@ -111,7 +111,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref pField.bounddata, pField.bounddata.Y + ey);
@@ -119,7 +119,7 @@ namespace DataReports
 					}
 					PFields.AddToIndex(pField, index);
 				}
-				else if(ControlType_pm == ControlType.CheckBox)
+				else if(controlType == ControlType.CheckBox)
 				{
 					CheckBoxField CheckField = CheckBoxField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;
@@ -127,7 +127,7 @@ namespace DataReports
 
 					//grow rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref CheckField.bounddata, CheckField.bounddata.Y + ey);
@@ -135,23 +135,23 @@ namespace DataReports
 					}
 					PFields.AddToIndex(CheckField, index);
 				}
-				else if(ControlType_pm == ControlType.Shape)
+				else if(controlType == ControlType.Shape)
 				{
-					ShapeField ShapeField = ShapeField.GetNew(ref pfield, colIdx);
+					ShapeField shapeField = ShapeField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;
-					rowH = ShapeField.Y + ShapeField.Height;
+					rowH = shapeField.Y + shapeField.Height;
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
-						BoundData.SetY(ref ShapeField.bounddata, ShapeField.bounddata.Y + ey);
+						BoundData.SetY(ref shapeField.bounddata, shapeField.bounddata.Y + ey);
 						rowH += ey;
 					}
-					PFields.AddToIndex(ShapeField, index);
+					PFields.AddToIndex(shapeField, index);
 				}
-				else if(ControlType_pm == ControlType.RichTextField)
+				else if(controlType == ControlType.RichTextField)
 				{
 					RichTextField rtf = RichTextField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;
@@ -162,7 +162,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					// SizeRow returns the vertical shift for fields on a later field row: the
 					// height reached so far minus the bottom recorded for the previous field row.
 					// Example: row 0 limit 0.5, tallest field so far ends at 0.8, so fields on row
@@ -174,7 +174,7 @@ namespace DataReports
 					}
 					PFields.AddToIndex(rtf, index);
 				}
-				else if(ControlType_pm == ControlType.SubReport)
+				else if(controlType == ControlType.SubReport)
 				{
 					//there may be two subreport fields on one detail band...
 					//we need a distinct PageSRField per PageRow..
@@ -186,7 +186,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref subreport.bounddata, subreport.bounddata.Y + ey);
@@ -194,7 +194,7 @@ namespace DataReports
 					}
 					PFields.AddToIndex(subreport, index);
 				}
-				else if(ControlType_pm == ControlType.Barcode)
+				else if(controlType == ControlType.Barcode)
 				{
 					BarcodeField barcode = BarcodeField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;	
@@ -206,7 +206,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref barcode.bounddata, barcode.bounddata.Y + ey);
@@ -214,7 +214,7 @@ namespace DataReports
 					}
 					PFields.AddToIndex(barcode, index);
 				}
-				else if(ControlType_pm == ControlType.Chart)
+				else if(controlType == ControlType.Chart)
 				{
 					ChartField chart = ChartField.GetNew(ref pfield, colIdx);
 					curIdx = pfield.FRIndex;	
@@ -222,7 +222,7 @@ namespace DataReports
 
 					//growth rows
 					ey = SizeRow(preIdx, curIdx, H, 
-						ref PageRow_pm.Info.FieldRowLimit, ey);
+						ref templateRow.Info.FieldRowLimit, ey);
 					if(ey != 0)
 					{
 						BoundData.SetY(ref chart.bounddata, chart.bounddata.Y + ey);
@@ -230,19 +230,19 @@ namespace DataReports
 					}
 					PFields.AddToIndex(chart, index);
 				}
-				else if(ControlType_pm == ControlType.PageBreak)
+				else if(controlType == ControlType.PageBreak)
 				{
-					PageField Page = pfield.pbField;	
-					if(((obtaDexPageBreak)Page.control).Enabled)
+					PageField pageBreak = pfield.pbField;	
+					if(((obtaDexPageBreak)pageBreak.control).Enabled)
 					{
 						curIdx = pfield.FRIndex;	
 						ey = SizeRow(preIdx, curIdx, H, 
-							ref PageRow_pm.Info.FieldRowLimit, ey);
+							ref templateRow.Info.FieldRowLimit, ey);
 						// The break position is shifted by the same growth as the fields above it,
 						// so the page breaks at the grown position.
-						PbTop.Add(Page.bounddata.Y + ey);		
+						PbTop.Add(pageBreak.bounddata.Y + ey);		
 					}
-					rowH = Page.Y + Page.Height + ey;
+					rowH = pageBreak.Y + pageBreak.Height + ey;
 				}
 				// The shift computed on a row change is kept in ey and reused for every following
 				// field on the same row, because SizeRow returns Delta unchanged when the
@@ -254,15 +254,15 @@ namespace DataReports
 			}
 			// ey now becomes the gap between the last field row's bottom and the section height,
 			// so free space under the controls is kept when the row grows or shrinks.
-			if(PageRow_pm.Info.FieldRowLimit.Count > 0)
-				ey = PageRow_pm.Height - (float)PageRow_pm.Info.FieldRowLimit[
-					PageRow_pm.Info.FieldRowLimit.Count-1];
+			if(templateRow.Info.FieldRowLimit.Count > 0)
+				ey = templateRow.Height - (float)templateRow.Info.FieldRowLimit[
+					templateRow.Info.FieldRowLimit.Count-1];
 			else
 				ey = 0;
 			//check section height
-			if(PageRow_pm.Info.S.CanGrow && H + ey > PageRow_pm.Height )
+			if(templateRow.Info.S.CanGrow && H + ey > templateRow.Height )
 				newPRow.Height = H + ey;
-			else if(PageRow_pm.Info.S.CanShrink && H + ey < PageRow_pm.Height)
+			else if(templateRow.Info.S.CanShrink && H + ey < templateRow.Height)
 				newPRow.Height = H + ey;
 			//process CrossSectionFields
 			mainPageField[] cfields = mPRow.mCrossSectionFields;
@@ -1286,14 +1286,14 @@ namespace DataReports
 			}
 		}
 
-		private GroupField[] SetGroupFields(ArrayList groupFields_pm)
+		private GroupField[] SetGroupFields(ArrayList groupFieldList)
 		{
-			if(groupFields_pm != null && groupFields_pm.Count > 0)
+			if(groupFieldList != null && groupFieldList.Count > 0)
 			{
-				GroupField[] groupFields = new GroupField[groupFields_pm.Count];
-				for(int i=0; i < groupFields_pm.Count; i++)
+				GroupField[] groupFields = new GroupField[groupFieldList.Count];
+				for(int i=0; i < groupFieldList.Count; i++)
 				{
-					groupFields[i] = (GroupField)groupFields_pm[i];
+					groupFields[i] = (GroupField)groupFieldList[i];
 				}
 				return groupFields;
 			}
