@@ -1036,13 +1036,13 @@ namespace DataReports
 			return -1;
 		}
 
-		private bool IsValid(DataFieldSchema schema_pm)
+		private bool IsValid(DataFieldSchema newSchema)
 		{
 			DataFieldSchema schema;
 			for(int i = 0; i < _size; i++)
 			{
 				schema = _items[i];
-				if(schema_pm == schema || schema_pm.DataFieldName == schema.DataFieldName)
+				if(newSchema == schema || newSchema.DataFieldName == schema.DataFieldName)
 				{
 					return false;
 				}

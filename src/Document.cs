@@ -434,7 +434,7 @@ namespace DataReports
             if (this._dataManager != null)
             {
                 this._dataManager.Initialize();
-                this.Generate_pm(this.PrintBound);
+                this.LayoutPages(this.PrintBound);
             }
             if (this._Pages.MaxPages == 0)
             {
@@ -464,7 +464,7 @@ namespace DataReports
             // The measuring Graphics is disposed after generation.
             this.Dispose();
         }
-        private void Generate_pm(RectangleF printBound)
+        private void LayoutPages(RectangleF printBound)
         {
             float curPos;
             ProcessText_zm ProcessText = new ProcessText_zm();
@@ -1520,11 +1520,11 @@ namespace DataReports
         }
 
         //******Page Break***********//
-        private Page PageBreak(ref mainPageRow mPageRow, ref PageRow pagerow, ref PageBreaks pagebreakTop, ref Page page_pm, bool KeepTogether, ref float curPos, bool IsPrintAtBottom)
+        private Page PageBreak(ref mainPageRow mPageRow, ref PageRow pagerow, ref PageBreaks pagebreakTop, ref Page currentPage, bool KeepTogether, ref float curPos, bool IsPrintAtBottom)
         {
             float oldTop = 0f;
             float height;
-            Page page = page_pm;
+            Page page = currentPage;
             PageRow pr = pagerow;
             PageRow pr2 = null;
 
@@ -1568,9 +1568,9 @@ namespace DataReports
             }
             return page;
         }
-        private Page AddPageRow(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page page_pm)
+        private Page AddPageRow(ref mainPageRow mPageRow, ref float curPos, ref PageRow pageRow, ref Page currentPage)
         {
-            Page page = page_pm;
+            Page page = currentPage;
             if (Report.UseRollPaper)
             {
                 pageRow.Top = curPos;
@@ -1578,7 +1578,7 @@ namespace DataReports
                 curPos += pageRow.Height;
                 page.SetPageRow(pageRow);
 
-                return page_pm;
+                return currentPage;
             }
 
             float gtmp = (isGroupRepeatAllPage && (pageRow.Type == SectionType.Detail|| pageRow.Type == SectionType.GroupFooter))
@@ -1725,9 +1725,9 @@ namespace DataReports
             nPage.SetPageRow(newPR);
             return nPage;
         }
-        private Page PrintAtBottom(ref mainPageRow mPageRow, ref float curPos, ref PageRow pagerow, ref Page page_pm, bool KeepTogether)
+        private Page PrintAtBottom(ref mainPageRow mPageRow, ref float curPos, ref PageRow pagerow, ref Page currentPage, bool KeepTogether)
         {
-            Page page = page_pm;
+            Page page = currentPage;
 
             if (curPos + pagerow.Height > this._PRBottom)
             {
@@ -2368,7 +2368,7 @@ namespace DataReports
 
         private FindFieldInfo FindPdRow(float top, float left,
                                            PageRow PdRow, int From_IDX_Field,
-                                            FindInfo findInfo, FindSRInfo FSr_pm, ref RectangleF RectF)
+                                            FindInfo findInfo, FindSRInfo parentSR, ref RectangleF RectF)
         {
             String strField;
             BoundData bdata;
@@ -2395,7 +2395,7 @@ namespace DataReports
                 PageField pf = PdRow.PFields[From_IDX_Field];
                 if (pf.Type == ControlType.SubReport)
                 {
-                    FindSRInfo FSr = new FindSRInfo(FSr_pm);
+                    FindSRInfo FSr = new FindSRInfo(parentSR);
                     FSr.PF = pf;
                     FSr.IDX = From_IDX_Field;
                     // Subreport offsets add up in pixels, so fields in nested subreports get

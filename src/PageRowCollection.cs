@@ -17,20 +17,20 @@ namespace DataReports
         {
             return (PageRow)List[Index];
         }
-        internal void Add(PageRow value_pm)
+        internal void Add(PageRow row)
         {
-            List.Add(value_pm);
+            List.Add(row);
         }
         /// <summary>
         /// Returns -1 when the row is not in the list.
         /// </summary>
-        internal int IndexOf(PageRow value_pm)
+        internal int IndexOf(PageRow row)
         {
-            return List.IndexOf(value_pm);
+            return List.IndexOf(row);
         }
-        internal void Insert(int index, PageRow value_pm)
+        internal void Insert(int index, PageRow row)
         {
-            List.Insert(index, value_pm);
+            List.Insert(index, row);
         }
         internal void Remove(int Index)
         {

@@ -276,7 +276,7 @@ namespace DataReports
         private static object Stat(DecimalStorage decimalStorage, int index, int endIndex, AggregateType summfx)
         {
             decimal rCount = endIndex - index + 1;
-            decimal value_lm;
+            decimal x;
             decimal SumX;
             decimal SumXsq;
             decimal dret;
@@ -285,16 +285,16 @@ namespace DataReports
             {
                 try
                 {
-                    value_lm = 0;
+                    x = 0;
                     SumX = 0;
                     SumXsq = 0;
                     dret = 0;
                     decimal[] values = decimalStorage.Values;
                     for (int i = index; i <= endIndex; i++)
                     {
-                        value_lm = values[i];
-                        SumXsq += (value_lm * value_lm);
-                        SumX += value_lm;
+                        x = values[i];
+                        SumXsq += (x * x);
+                        SumX += x;
                     }
                     // Square roots are taken in double and converted back to decimal, so those two
                     // results carry only double precision; the final else handles VarP.
@@ -513,7 +513,7 @@ namespace DataReports
         private static object Stat(DoubleStorage doubleStorage, int index, int endIndex, AggregateType summfx)
         {
             double rCount = (double)(endIndex - index + 1);
-            double value_lm;
+            double x;
             double SumX;
             double SumXsq;
             double dret;
@@ -522,16 +522,16 @@ namespace DataReports
             {
                 try
                 {
-                    value_lm = 0;
+                    x = 0;
                     SumX = 0;
                     SumXsq = 0;
                     dret = 0;
                     double[] values = doubleStorage.Values;
                     for (int i = index; i <= endIndex; i++)
                     {
-                        value_lm = values[i];
-                        SumXsq += (value_lm * value_lm);
-                        SumX += value_lm;
+                        x = values[i];
+                        SumXsq += (x * x);
+                        SumX += x;
                     }
                     if (summfx == AggregateType.StdDev)
                         dret = System.Math.Sqrt(((rCount * SumXsq) - (SumX * SumX)) / (rCount * (rCount - 1)));
