@@ -1,143 +1,163 @@
-using System;
-
-using DataReports.XmlDataReport;
-
 namespace DataReports
 {
-    /// <summary>
-    /// Pairs a text field with the control it came from; IsSkip marks the pair to be passed over.
-    /// </summary>
-    internal class FxTextFieldPF
-    {
-        internal TextBoxField tbxField = null;
-
-        internal obtaDexControl DetailControl = null;
-
-        internal bool IsSkip = false;
-    }
+    using System;
 
     /// <summary>
-    /// One output page: its body sections in order, plus optional header and footer rows.
+    /// Base type for a field placed on a page, made from a template control.
     /// </summary>
-    public class Page
+    internal class PageField
     {
-        int _pageIndex;
+        internal BoundData bounddata;
+        internal bool IsClone;
+        internal obtaDexControl control;
+        internal bool visible;
+        internal Border border;
+        internal SplitInfoPF SplitInfo;
+        internal int colIdx;
 
-        PageRowCollection _pageRows = null;
+        internal PageField()
+        {
+        }
+
+        internal PageField(ref obtaDexControl c)
+        {
+            this.control = c;
+            this.bounddata = new BoundData(c.Left, c.Top, c.Width, c.Height, false);
+            this.border = c.Border;
+            this.visible = c.Visible;
+        }
 
         /// <summary>
-        /// Determines whether to show watermarks
+        /// Joins a split field back together. A clone puts its state back into the parent (lines
+        /// cleared, rich text position and height restored); otherwise the parent's Y goes back.
+        /// Both links are then cleared.
         /// </summary>
-        internal bool showWaterMark = true;
-
-        internal PageRow PageHeaderRow = null;
-        
-        internal PageRow PageFooterRow = null;
-
-        /// <summary>
-        /// The index is fixed for the life of the page; rows are added later through SetPageRow.
-        /// </summary>
-        internal Page(int index)
+        internal static void RestoreSplitInfo(ref PageField pf)
         {
-            _pageRows = new PageRowCollection();
-
-            _pageIndex = index;
+            SplitInfoPF splitInfo = pf.SplitInfo;
+            if ((splitInfo != null) && (splitInfo.Parent != null))
+            {
+                PageField parent = splitInfo.Parent;
+                if (pf.IsClone)
+                {
+                    if (pf.Type == ControlType.TextBox)
+                    {
+                        ((TextBoxField) parent).TextLines = null;
+                    }
+                    else if (pf.Type == ControlType.Label)
+                    {
+                        ((LabelField) parent).TextLines = null;
+                    }
+                    else if (pf.Type == ControlType.RichTextField)
+                    {
+                        ((RichTextField) parent).charTo = ((RichTextField) pf).charTo;
+                    }
+                    // A line's height comes from its endpoints, so the stored height is not set
+                    // back on it.
+                    if (parent.Type != ControlType.Line)
+                    {
+                        parent.Height = splitInfo.Height;
+                    }
+                }
+                else
+                {
+                    parent.Y = splitInfo.Y;
+                }
+                pf.SplitInfo = null;
+                parent.SplitInfo = null;
+            }
         }
 
-        public int PageIndex
+        internal static void SaveSplitInfo(ref PageField pf)
         {
-            get { return _pageIndex; }
+            if (pf.SplitInfo == null)
+            {
+                pf.SplitInfo = new SplitInfoPF();
+            }
+            pf.SplitInfo.UpdateParent(ref pf);
         }
 
-        internal PageRowCollection PageRows
-        {
-            get { return _pageRows; }
-        }
-
-        internal int CountPageRow
+        internal virtual float Height
         {
             get
             {
-                return _pageRows.Count;
+                return this.bounddata.Height;
+            }
+            set
+            {
+                BoundData.SetHeight(ref this.bounddata, value);
             }
         }
 
-        internal void SetPageRow(PageRow pageRow)
+        internal string Name
         {
-            _pageRows.Add(pageRow);
+            get
+            {
+                // Column 0 and below use the control's name as is, and later columns add their
+                // index, e.g. "Total2".
+                return (this.control.Name + ((this.colIdx > 0) ? this.colIdx.ToString() : string.Empty));
+            }
+        }
+
+        internal ControlType Type
+        {
+            get
+            {
+                return this.control.Type;
+            }
         }
 
         /// <summary>
-        /// True unless showWaterMark is cleared from inside the assembly.
+        /// Fields without text lines always return null and ignore any value set here.
         /// </summary>
-        public bool ShowWaterMark
+        internal virtual TextLineBase[] TextLines
         {
-            get { return showWaterMark; }
-        }
-
-        public Int32 SectionCount
-        {
-            get { return _pageRows.Count; }
-        }
-
-        /// <summary>
-        /// Returns false and leaves the context unchanged when the page has no header row.
-        /// </summary>
-        public bool PageHeaderContext(ref SectionContext context)
-        {
-            if (PageHeaderRow != null)
+            get
             {
-                context.SetContext(PageHeaderRow);
-                return true;
+                return null;
             }
-            return false;
-        }
-        public bool PageFooterContext(ref SectionContext context)
-        {
-            if (PageFooterRow != null)
+            set
             {
-                context.SetContext(PageFooterRow);
-                return true;
             }
-            return false;
-        }
-        /// <summary>
-        /// Out-of-range indexes return false and do not throw.
-        /// </summary>
-        public bool SectionContext(ref SectionContext context, Int32 index)
-        {
-            if (index > -1 && index < PageRows.Count)
-            {
-                context.SetContext(PageRows.Item(index));
-                return true;
-            }
-            else
-                return false;
         }
 
-        /// <summary>
-        /// Returns the first section whose name matches, ignoring case as far as the strCompare
-        /// flag shows; null rows are skipped.
-        /// </summary>
-        public bool SectionContext(ref SectionContext context, string name)
+        internal virtual object Value
         {
-            Int32 count = PageRows.Count;
-
-            PageRow row;
-
-            for (Int32 i = 0; i < count; i++)
+            get
             {
-                row = PageRows.Item(i);
-                if (row != null
-                    && Helper.strCompare(row.Info.Name, name, true))
-                {
-                    context.SetContext(row);
-                    return true;
-                }
+                return null;
             }
+            set
+            {
+            }
+        }
 
-            return false;
+        internal virtual float Width
+        {
+            get
+            {
+                return this.bounddata.Width;
+            }
+        }
+
+        internal virtual float X
+        {
+            get
+            {
+                return this.bounddata.X;
+            }
+        }
+
+        internal virtual float Y
+        {
+            get
+            {
+                return this.bounddata.Y;
+            }
+            set
+            {
+                BoundData.SetY(ref this.bounddata, value);
+            }
         }
     }
-
 }
