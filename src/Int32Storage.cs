@@ -36,16 +36,16 @@ namespace DataReports
         /// </summary>
         internal override void Update(object data)
         {
-            int index_l;
+            int idx;
             if (_size > 0)
             {
-                index_l = _size - 1;
+                idx = _size - 1;
             }
             else
             {
-                index_l = 0;
+                idx = 0;
             }
-            this.Insert(index_l, data);
+            this.Insert(idx, data);
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace DataReports
                 return;
 
             int[] array = new int[_values.Length + 1000];
-            System.Array.Copy((System.Array)_values, (System.Array)array, _size);
+            System.Array.Copy(_values, array, _size);
             _values = array;
         }
 

@@ -34,16 +34,16 @@ namespace DataReports
         /// </summary>
         internal override void Update(object data)
         {
-            int index_l;
+            int idx;
             if (_size > 0)
             {
-                index_l = _size - 1;
+                idx = _size - 1;
             }
             else
             {
-                index_l = 0;
+                idx = 0;
             }
-            this.Insert(index_l, data);
+            this.Insert(idx, data);
         }
 
         private void Insert(int index, object data)
@@ -64,9 +64,9 @@ namespace DataReports
             if (_size < _values.Length)
                 return;
 
-            object[] objectStorage_l = new object[_values.Length + 1000];
-            System.Array.Copy((System.Array)_values, (System.Array)objectStorage_l, _size);
-            _values = objectStorage_l;
+            object[] array = new object[_values.Length + 1000];
+            System.Array.Copy(_values, array, _size);
+            _values = array;
         }
 
         internal object[] Values
