@@ -274,9 +274,9 @@ namespace DataReports
 						(IDataReader)report.DataSource);
 					bCreated = true;
 				}
-				else if((object)report.DataAdapter is DbDataAdapter)
+				else if(report.DataAdapter is DbDataAdapter)
 				{
-					DbDataAdapter ada = (DbDataAdapter)(object)report.DataAdapter;
+					DbDataAdapter ada = (DbDataAdapter)report.DataAdapter;
 					DbCommand cmd = ada.SelectCommand;
 					if(cmd != null && cmd.Connection != null)
 					{
@@ -923,7 +923,7 @@ namespace DataReports
 			{
 				if(index > -1 && index < _size)
 				{
-					return (DataFieldSchema)_items[index];
+					return _items[index];
 				}
 				else
 					return null;

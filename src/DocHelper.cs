@@ -1320,7 +1320,7 @@ namespace DataReports
 					fxInfo = mPfield.tbxField.Info;
 					obtaDexTextBox txt = fxInfo.TextBox;
 					datafield = txt.DataField;
-					if((int)txt.SummaryFunc != 0 && !Helper.IsNullString(datafield))
+					if(txt.SummaryFunc != AggregateType.None && !Helper.IsNullString(datafield))
 					{
 						dfield = fields[datafield];
 						if(dfield != null)
@@ -1374,7 +1374,7 @@ namespace DataReports
 				obtaDexField dfield = fxfield.Info.Field;
 				// Running sums only work for Sum and Count; other aggregates leave the value
 				// untouched.
-				if((int)runtSum != 0  && (summaryFunc == AggregateType.Sum || summaryFunc == AggregateType.Count))
+				if(runtSum != SummaryRunning.None && (summaryFunc == AggregateType.Sum || summaryFunc == AggregateType.Count))
 				{
 					//for bug#1194-- if it is IsFirstDetail group summaryrunning field is clear to null
 					if(runtSum == SummaryRunning.Group && mPageRow.IsFirstDetail)
