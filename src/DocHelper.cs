@@ -953,7 +953,7 @@ namespace DataReports
 						if(mC.ColumnCount > 1)
 							MC = true;
 					}
-					bool pgSeted = false;
+					bool hasPageBreak = false;
 					obtaDexControl[] curControls;
 					// Controls are sorted by top because SetFRIndex only compares against the last
 					// field row.
@@ -1117,7 +1117,7 @@ namespace DataReports
 						}
 						else if(ctrl.Type == ControlType.PageBreak)
 						{
-							pgSeted = true;
+							hasPageBreak = true;
 							if(!IsSubReport)
 							{
 								mainPageField.SetMainPageBreak(ref mfield, ref ctrl);
@@ -1223,7 +1223,7 @@ namespace DataReports
 						// gLevel is passed as the previous level to the next group header, so
 						// nested headers build on the outer ones.
 						gLevel = groupFieldArr.Count - 1;
-						if(!pgSeted)
+						if(!hasPageBreak)
 						{
 							GroupHeader GH = pRow.Info.GH;
 							if(GH.RepeatAllPages)

@@ -507,7 +507,7 @@ namespace DataReports
             if (this.mReportHeader != null)
             {
                 PageRow prRowRH = this.mReportHeader.PRow;
-                bool btmp = prRowRH.Info.RH.PrintBeforePageHeader;
+                bool beforePageHeader = prRowRH.Info.RH.PrintBeforePageHeader;
 
                 NewPage ipb = prRowRH.Info.RH.NewPage;
                 // A single pipe between two bools evaluates both sides without short-circuiting,
@@ -521,7 +521,7 @@ namespace DataReports
 
                 // A report header printed before the page header starts at the top margin. With no
                 // page header both positions are the same.
-                curPos = (btmp || this.mPageHeader == null) ? this._mTop : this._PRTop;
+                curPos = (beforePageHeader || this.mPageHeader == null) ? this._mTop : this._PRTop;
                 pg = this.RenderReportHeader(ref this.mReportHeader, ref pg, ref curPos);
 
                 // The page is closed after the report header only if the header actually added
@@ -531,13 +531,13 @@ namespace DataReports
                     this._Pages.AddPage(pg);
                     pg = new Page(this._Pages.MaxPages + 1);
                     curPos = this._PRTop;
-                    _startIdxPH = (btmp) ? _Pages.Count : 0;
+                    _startIdxPH = (beforePageHeader) ? _Pages.Count : 0;
                 }
                 else
                 {
                     if (this.mPageHeader != null)
                     {
-                        if (btmp)
+                        if (beforePageHeader)
                         {
                             // The page header is placed inline below the report header only if it
                             // fits above the body bottom. Otherwise the page is closed, and
@@ -780,7 +780,7 @@ namespace DataReports
                 sinfo.StartPoint = curPos;
                 bool isVisible;
                 PageBreaks pg;
-                PageRow WhatIsThis;
+                PageRow groupHeaderRow;
 
 
 
@@ -794,14 +794,14 @@ namespace DataReports
                 }
                 isVisible = sinfo.GH.Visible;
                 pg = new PageBreaks();
-                WhatIsThis = null;
+                groupHeaderRow = null;
 
                 if (isVisible)
                 {
-                    WhatIsThis = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref WhatIsThis, ref mPageRow, ref pg, curPos, true);
+                    groupHeaderRow = this._Hfx.CreatePageRow(this._cRowIndex, 0, ref groupHeaderRow, ref mPageRow, ref pg, curPos, true);
                 }
 
-                sinfo.GHInstance = WhatIsThis;    
+                sinfo.GHInstance = groupHeaderRow;    
                 // AddPageRow updates this index to the page where the header actually lands,
                 // which may be a later page.
                 this._AddRowPageIndex = page.PageIndex;
@@ -813,15 +813,15 @@ namespace DataReports
                         // A header repeats on later pages only when it has RepeatAllPages and did
                         // not itself need a page break. Otherwise its slot in the repeat list is
                         // cleared.
-                        groupRepeatList.UpdateItem(sinfo.GH.Name, ((pg.Count <= 0) && (sinfo.GH.RepeatAllPages)) ? WhatIsThis : null);
+                        groupRepeatList.UpdateItem(sinfo.GH.Name, ((pg.Count <= 0) && (sinfo.GH.RepeatAllPages)) ? groupHeaderRow : null);
                     }
 
                     if (pg.Count > 0 && !flagRollPaper)
                     {
-                        page = PageBreak(ref mPageRow, ref WhatIsThis, ref pg, ref page, sinfo.KeepTogether, ref curPos, false);
+                        page = PageBreak(ref mPageRow, ref groupHeaderRow, ref pg, ref page, sinfo.KeepTogether, ref curPos, false);
                     }
                     else {
-                        page = AddPageRow(ref mPageRow, ref curPos, ref WhatIsThis, ref page);
+                        page = AddPageRow(ref mPageRow, ref curPos, ref groupHeaderRow, ref page);
                     }
                 }
 
@@ -1170,14 +1170,14 @@ namespace DataReports
 
             if (fxTextPF != null) xl = fxTextPF.Length;
 
-            bool btmp = this._Report.pageInitialize != null;
+            bool hasPageInitialize = this._Report.pageInitialize != null;
             for (int i = 0; i < maxPage; i++)
             {
                 Page page = this._Pages.GetPage(i);
 
                 // The handlers run before the page's header and footer rows are copied, so what
                 // they change shows on this page.
-                if (btmp)
+                if (hasPageInitialize)
                 {
                     CallPageInitialize(ref page);
                 }
@@ -1581,13 +1581,13 @@ namespace DataReports
                 return currentPage;
             }
 
-            float gtmp = (isGroupRepeatAllPage && (pageRow.Type == SectionType.Detail|| pageRow.Type == SectionType.GroupFooter))
+            float heightRepeatGH = (isGroupRepeatAllPage && (pageRow.Type == SectionType.Detail|| pageRow.Type == SectionType.GroupFooter))
                                    ? groupRepeatList.GetHeight() : 0;
 
             // The repeated group-header height counts only when the row would start at the top of
             // the body area. Further down the page, those headers are already on it, so only the
             // row itself must fit above the body bottom.
-            if (curPos + ((curPos > this._PRTop) ? 0 : gtmp) + pageRow.Height > this._PRBottom)
+            if (curPos + ((curPos > this._PRTop) ? 0 : heightRepeatGH) + pageRow.Height > this._PRBottom)
             {
                 if (pageRow.Info.KeepTogether)
                 {
@@ -1596,7 +1596,7 @@ namespace DataReports
                         // A keep-together row moves whole to a fresh page only if it fits there
                         // together with any repeated headers. A row taller than the whole body
                         // area is split anyway, since no page could hold it.
-                        if (gtmp + pageRow.Height <= (this._PRBottom - this._PRTop))
+                        if (heightRepeatGH + pageRow.Height <= (this._PRBottom - this._PRTop))
                         {
                             this._Pages.AddPage(page);
                             page = new Page(page.PageIndex + 1);
@@ -1604,7 +1604,7 @@ namespace DataReports
 
                             // The repeated headers are laid out first on the new page, so the
                             // moved row starts below them.
-                            if(gtmp>0) RepeatGroupHeader(ref page, ref curPos);
+                            if(heightRepeatGH>0) RepeatGroupHeader(ref page, ref curPos);
 
                             pageRow.Top = curPos;
                             page.SetPageRow(pageRow);
@@ -1615,19 +1615,19 @@ namespace DataReports
                         else
                         {
                             this._AddRowPageIndex = page.PageIndex;
-                            page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
+                            page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, heightRepeatGH);
                         }
                     }
                     else
                     {
                         this._AddRowPageIndex = page.PageIndex;
-                        page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false,gtmp);
+                        page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false,heightRepeatGH);
                     }
                 }
                 else
                 {
                     this._AddRowPageIndex = page.PageIndex;
-                    page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, gtmp);
+                    page = this.SplitPageRow(ref mPageRow, ref curPos, ref pageRow, ref page, false, heightRepeatGH);
                 }
             }
             else
@@ -1635,7 +1635,7 @@ namespace DataReports
                 // With repeated headers active, this adds them when the page is still empty. The
                 // row's top is then reset so it lands below them instead of at the position
                 // computed before.
-                if (gtmp > 0)
+                if (heightRepeatGH > 0)
                 {
                     RepeatGroupHeader(ref page, ref curPos);
                     pageRow.Top = curPos;
@@ -1921,7 +1921,7 @@ namespace DataReports
 
             // This keeps the previous row's bottom before lastRowY is overwritten with this row's
             // bottom.
-            float lrya = lastRowY;
+            float prevRowBottom = lastRowY;
 
             if (g.PageUnit == GraphicsUnit.Display)
             {
@@ -1953,7 +1953,7 @@ namespace DataReports
                 CrossSectionField f = null;
                 // For print-at-bottom rows with a gap above them, the code takes the
                 // bottom-anchored cross-section fields and lines.
-                bool btm = pagerow.Info.PrintAtBottom && (prrb.Y - lrya > 0f);
+                bool btm = pagerow.Info.PrintAtBottom && (prrb.Y - prevRowBottom > 0f);
                 foreach (PageField pf in pagerow.CrossSectionFields)
                 {
                     if (!pf.visible) continue;
@@ -1980,8 +1980,8 @@ namespace DataReports
                     {
                         // Those fields are stretched upward to the bottom of the previous row, so
                         // they span the gap.
-                        float t = prb.Y - lrya;
-                        prb.Y = lrya;
+                        float t = prb.Y - prevRowBottom;
+                        prb.Y = prevRowBottom;
                         prb.Height += t;
                     }
 
