@@ -1,5 +1,5 @@
 /*
- * ScriptEditor: the dialog in which a report's script is edited (Helper.ScriptEdit_zm), with a
+ * ScriptEditor: the dialog in which a report's script is edited (Helper.ScriptEdit), with a
  * language choice, a check that lists compile errors, and an insert of event method stubs.
  */
 using System;
@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace DataReports
 {
     /// <summary>
-    /// Edits a report script. Helper.ScriptEdit_zm calls Initialize, shows the dialog and, on OK,
+    /// Edits a report script. Helper.ScriptEdit calls Initialize, shows the dialog and, on OK,
     /// takes rtfScript.Text and Lang. Event methods follow ScriptEngine's ObjectName_Method
     /// convention; the Insert button writes an empty one for the chosen object and event.
     /// </summary>
@@ -25,8 +25,8 @@ namespace DataReports
         private ComboBox cboEvent;
         private ListView lvErrors;
         private Label lblStatus;
-        private string[] refAssemblies_pm;
-        private string[] refNamespaces_pm;
+        private string[] _refAssemblies;
+        private string[] _refNamespaces;
 
         public ScriptEditor()
         {
@@ -98,8 +98,8 @@ namespace DataReports
         {
             cboLang.SelectedIndex = lang == ScriptLanguage.VB ? 1 : 0;
             rtfScript.Text = script ?? string.Empty;
-            refAssemblies_pm = refAssemblies;
-            refNamespaces_pm = refNamespaces;
+            _refAssemblies = refAssemblies;
+            _refNamespaces = refNamespaces;
             cboObject.Items.Clear();
             if (names != null)
                 cboObject.Items.AddRange(names);
@@ -140,7 +140,7 @@ namespace DataReports
         private void OnCheck(object sender, EventArgs e)
         {
             string script = rtfScript.Text;
-            bool ok = Helper.CompileScript(ref lvErrors, Lang, ref script, ref refAssemblies_pm, ref refNamespaces_pm);
+            bool ok = Helper.CompileScript(ref lvErrors, Lang, ref script, ref _refAssemblies, ref _refNamespaces);
             lblStatus.Text = ok ? "No errors" : lvErrors.Items.Count + " error(s)";
         }
 

@@ -163,11 +163,11 @@ namespace DataReports
             if (args.Length > 0 && args[0] is obtaDexReport)
                 _instance.GetType().GetField("rpt").SetValue(_instance, args[0]);
 
-            string name_pm = objectName + "_" + method.ToString();
+            string methodName = objectName + "_" + method.ToString();
             foreach (MethodInfo mi in _instance.GetType().GetMethods(
                 BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static))
             {
-                if (string.Equals(mi.Name, name_pm, StringComparison.OrdinalIgnoreCase)
+                if (string.Equals(mi.Name, methodName, StringComparison.OrdinalIgnoreCase)
                     && mi.GetParameters().Length == args.Length)
                 {
                     mi.Invoke(_instance, args);
@@ -282,11 +282,11 @@ namespace DataReports
         /// <summary>
         /// A reference that is not an existing file is taken from the framework's directory.
         /// </summary>
-        private static string ResolveReference(string ref_pm)
+        private static string ResolveReference(string reference)
         {
-            if (File.Exists(ref_pm))
-                return ref_pm;
-            string name = ref_pm;
+            if (File.Exists(reference))
+                return reference;
+            string name = reference;
             if (!name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase)
                 && !name.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
                 name += ".dll";
