@@ -8,11 +8,11 @@ using System.Drawing.Printing;
 
 namespace DataReports.Design {
 	[ToolboxItemFilter("DataReports", ToolboxItemFilterType.Prevent), ToolboxItem(false), 
-	RootDesignerSerializer("DataReports.Design.ReportRootCodeDomSerializer_zm,  DataReports.Design, "
+	RootDesignerSerializer("DataReports.Design.ReportRootCodeDomSerializer,  DataReports.Design, "
 			 + "Version=7.5.0.0, Culture=neutral", "System.ComponentModel.Design."
 			 + "Serialization.CodeDomSerializer, System.Design, Version=4.0.0.0, Culture="
 			 + "neutral, PublicKeyToken=b03f5f7f11d50a3a", true), Designer("DataReports.Design."
-			 + "ReportRootDesigner_zm, DataReports.Design, Version=7.5.0.0, Culture=neutral", 
+			 + "ReportRootDesigner, DataReports.Design, Version=7.5.0.0, Culture=neutral", 
 			 typeof(IRootDesigner))]
 	public class obtaDexReport : DataReports.obtaDexReport {		
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), 
