@@ -202,14 +202,14 @@ namespace DataReports
 
 		private string[] GetListData()
 		{
-			string[] __ret = new string[_listItems.Count];
+			string[] result = new string[_listItems.Count];
 		
 			for(int i=0;i<_listItems.Count;++i)
 			{
-				__ret[i]=(string)_listItems[i];
+				result[i]=(string)_listItems[i];
 			}
 
-			return __ret;
+			return result;
 		}
 		
 		/// <summary>
@@ -303,8 +303,8 @@ namespace DataReports
 
 		private void lbGroupOrderDragEnter( object sender, DragEventArgs e )
 		{
-			string __data=e.Data.GetData(DataFormats.Text) as string;
-			if(__data!=null && __data.Split('.')[0].Equals("dragGroup"))
+			string data=e.Data.GetData(DataFormats.Text) as string;
+			if(data!=null && data.Split('.')[0].Equals("dragGroup"))
 			{
 				e.Effect = DragDropEffects.Move;
 			}
@@ -321,14 +321,14 @@ namespace DataReports
 
 			// The drop is only acted on when the text carries the "dragGroup" prefix set in the
 			// mouse-down handler, so text dragged in from elsewhere is not reordered.
-			string[] __ar_text=((String)e.Data.GetData(DataFormats.Text)).Split('.');
+			string[] parts=((String)e.Data.GetData(DataFormats.Text)).Split('.');
 
 			Point point = lb.PointToClient(new Point(e.X, e.Y));
 			_dropIndex = lb.IndexFromPoint(point);
 
 			// A drop below the last row gives -1 and is ignored, so items cannot be dropped past
 			// the end.
-			if(_dropIndex>=0 && __ar_text[0].Equals("dragGroup"))
+			if(_dropIndex>=0 && parts[0].Equals("dragGroup"))
 			{
 				OrderGroup();
 				ResetListView();
