@@ -25,7 +25,7 @@ namespace DataReports
         private bool _HasImage;
         private bool _HasText;
 
-        bool resize=false;
+        bool _locationsSet=false;
 
         private enum MouseState
         {
@@ -216,9 +216,9 @@ namespace DataReports
         {
             // Image and text positions are computed once, on the first paint, and never again: a
             // later change to Size, Image or Text leaves the old positions in place.
-            if (!this.resize)
+            if (!this._locationsSet)
             {
-                this.resize =true;
+                this._locationsSet =true;
                 SetImageTextLocation();
             }
 
@@ -451,21 +451,21 @@ namespace DataReports
             // This matrix zeroes the R, G and B scales, so each pixel becomes black, keeping 0.3
             // of its alpha. Fully transparent pixels stay transparent, so the shadow keeps the
             // image's outline.
-            System.Drawing.Imaging.ImageAttributes obj = new System.Drawing.Imaging.ImageAttributes();
+            System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes();
             System.Drawing.Imaging.ColorMatrix matrix = new System.Drawing.Imaging.ColorMatrix();
             matrix.Matrix00 = 0;        //red from red
             matrix.Matrix11 = 0;        //green from green
             matrix.Matrix22 = 0;        //blue from blue
             matrix.Matrix33 = 0.3F;     //alpha
-            obj.SetColorMatrix(matrix);
+            attributes.SetColorMatrix(matrix);
 
             // The shadow is drawn at the image's own pixel size with no scaling. The fractional
             // parts of x and y are cut off.
             g.DrawImage(Img,
                 new Rectangle((int)x, (int)y, Img.Width, Img.Height),
                 0, 0, Img.Width, Img.Height,
-                GraphicsUnit.Pixel, obj);
-            obj.Dispose();
+                GraphicsUnit.Pixel, attributes);
+            attributes.Dispose();
         }
 
         private void SetImageTextLocation()
