@@ -141,7 +141,7 @@ namespace DataReports
         private void tbxFormat_TextChanged(object sender, EventArgs e)
         {
             string format = tbxFormat.Text;
-            object sample = IsDateFormat(format) ? (object)sampleDate : (object)sampleNumber;
+            object sample = IsDateFormat(format) ? (object)sampleDate : sampleNumber;
             lblSample.Text = "Sample: " + DocHelper.FormatValue(ref sample, ref format);
         }
 
