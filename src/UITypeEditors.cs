@@ -7,9 +7,9 @@ using System.ComponentModel.Design;
 
 namespace DataReports
 {
-	#region -- DataSourceUITypeEditor --
+	#region -- UITypeEditorDataField --
 	/// <summary>
-	/// Summary description for DataSourceUITypeEditorHelper.
+	/// Summary description for UITypeEditorDataField.
 	/// </summary>
 	public class UITypeEditorDataField : UITypeEditor
 	{
@@ -139,11 +139,11 @@ namespace DataReports
 			if ((columns == null) || (columns.Count <= 0)) return null;
 			int columnCount = columns.Count;
 
-			string[] Columns = new string[columnCount];
+			string[] names = new string[columnCount];
 			for (int i = 0; i < columnCount; i++) 
-				Columns[i] = columns[i].ColumnName;
+				names[i] = columns[i].ColumnName;
 
-			return Columns;
+			return names;
 		}
 		
 		private string[] UpdateDataField(DataFieldSchemaList fieldlist)
@@ -151,11 +151,11 @@ namespace DataReports
 			if ((fieldlist == null) || (fieldlist.Count <= 0)) return null;
 			int columnCount = fieldlist.Count;
 			
-			string[] Columns = new string[columnCount];
+			string[] names = new string[columnCount];
 			for (int i = 0; i < columnCount; i++) 
-				Columns[i] = fieldlist[i].DataFieldName;
+				names[i] = fieldlist[i].DataFieldName;
 			
-			return Columns;
+			return names;
 		}
 
 		private string[] UpdateDataField(System.Data.IDataReader reader)
@@ -163,19 +163,19 @@ namespace DataReports
 			if ((reader == null) || (reader.FieldCount <= 0)) return null;
 			int columnCount = reader.FieldCount;
 			
-			string[] Columns = new string[columnCount];
+			string[] names = new string[columnCount];
 			for (int i = 0; i < columnCount; i++) 
-				Columns[i] = reader.GetName(i);
+				names[i] = reader.GetName(i);
 			
-			return Columns;
+			return names;
 		}
 	}
 	#endregion 
 
 
-	#region -- OutputFormatUITypeEditor --
+	#region -- UITypeEditorOutputFormat --
 	/// <summary>
-	/// Summary description for OutputFormatUITypeEditor.
+	/// Summary description for UITypeEditorOutputFormat.
 	/// </summary>
 	public class UITypeEditorOutputFormat : UITypeEditor
 	{
@@ -205,7 +205,7 @@ namespace DataReports
 	#endregion
 
 
-	#region -- ListUITypeEditor --
+	#region -- UITypeEditorList --
 	/// <summary>
 	/// Edits a string[] property (ScriptRefAssemblies, ScriptRefNameSpaces) in an IListEditorDialog.
 	/// </summary>
