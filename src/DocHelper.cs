@@ -17,9 +17,9 @@ namespace DataReports
         private static CultureInfo culInfo = CultureInfo.CurrentCulture;
 		
 		//textfield
-		private ProcessText_zm _processText;
+		private ProcessText _processText;
 
-		internal DocHelper( ProcessText_zm txtProcessor )
+		internal DocHelper( ProcessText txtProcessor )
 		{
 			_RenderSR = new RenderSR( txtProcessor );
 			_processText = txtProcessor;
@@ -706,7 +706,7 @@ namespace DataReports
 				{
 					// Not even one line fits, so the original prints no text and all lines move to
 					// the continuation.
-					oField.TextLines = ProcessText_zm.DummyLines;
+					oField.TextLines = ProcessText.DummyLines;
 					Y = 0;
 					for(; i < lines.Length; i++)
 						Y += lines[i].Height;

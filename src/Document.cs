@@ -467,8 +467,8 @@ namespace DataReports
         private void LayoutPages(RectangleF printBound)
         {
             float curPos;
-            ProcessText_zm ProcessText = new ProcessText_zm();
-            _Hfx = new DocHelper(ProcessText);
+            ProcessText processText = new ProcessText();
+            _Hfx = new DocHelper(processText);
 
             this._mLeft = printBound.Left;
             this._mRight = printBound.Right;
@@ -700,8 +700,8 @@ namespace DataReports
                 this._Hfx = null;
             }
 
-            if (ProcessText != null)
-                ProcessText.Dispose();
+            if (processText != null)
+                processText.Dispose();
         }
         private void AddDefaultPage()
         {

@@ -6,9 +6,9 @@ namespace DataReports
 {
     internal class RenderSR
     {
-        private ProcessText_zm _processText;
+        private ProcessText _processText;
 
-        internal RenderSR(ProcessText_zm txtProcessor)
+        internal RenderSR(ProcessText txtProcessor)
         {
             _processText = txtProcessor;
         }

@@ -138,7 +138,7 @@ namespace DataReports
         }
     }
 
-    public class ProcessText_zm
+    public class ProcessText
     {
         private String _txtInput;
         private int _txtLen;
@@ -156,7 +156,7 @@ namespace DataReports
         internal static StringFormat sf;
         internal static TextLine[] DummyLines;
 
-        static ProcessText_zm()
+        static ProcessText()
         {
             space = " ";
             dummyLine = "\n\n";
@@ -172,7 +172,7 @@ namespace DataReports
             DummyLines[0] = line;
         }
 
-        public ProcessText_zm()
+        public ProcessText()
         {
             _IsPartialTrust = Helper.IsPartialTrust();
         }
@@ -199,7 +199,7 @@ namespace DataReports
 
             TextLines textLines = new TextLines();
             int len = txt.Length;
-            int i = 0, nextWordIndex = 0, start_pm = 0;
+            int i = 0, nextWordIndex = 0, lineStart = 0;
             float widthAcc = 0;
             float currentLineH = 0;
            SizeF wordSize = SizeF.Empty;
@@ -248,9 +248,9 @@ namespace DataReports
                         }
                         // A break with no text before it becomes a NewLine entry so blank lines
                         // keep their height.
-                        if (i > start_pm)
+                        if (i > lineStart)
                         {
-                            textLines.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH));
+                            textLines.Add(new TextLine(ref txt, lineStart, i - lineStart, currentLineH));
                         }
                         else
                         {
@@ -259,7 +259,7 @@ namespace DataReports
                         // A CR LF pair counts as one break and is consumed together, so it does
                         // not yield an extra empty line.
                         i += isEndOf2Chars ? 2 : 1;
-                        start_pm = i;
+                        lineStart = i;
                         widthAcc = 0;
                         currentLineH = 0;
                     }
@@ -300,7 +300,7 @@ namespace DataReports
                             // word of 6 characters gives 0.4 per character, so breaking is by
                             // average width rather than by real glyph widths.
                             float charSize = wordSize.Width / wordLen;
-                            if (nextWordIndex > start_pm)
+                            if (nextWordIndex > lineStart)
                             {
                                 // A run of spaces that overflows is partly kept on the current
                                 // line: with 1.0 left and 0.25 per space, 4 spaces stay and the
@@ -315,9 +315,9 @@ namespace DataReports
                                         nextWordIndex += divi;
                                     }
                                 }
-                                textLines.Add(new TextLine(ref txt, start_pm,
-                                    nextWordIndex - start_pm, currentLineH));
-                                start_pm = nextWordIndex;
+                                textLines.Add(new TextLine(ref txt, lineStart,
+                                    nextWordIndex - lineStart, currentLineH));
+                                lineStart = nextWordIndex;
                                 widthAcc = 0;
                                 currentLineH = 0;
                             }
@@ -325,7 +325,7 @@ namespace DataReports
                             currentLineH = wordSize.Height;
                             if (wordSize.Width > boundWidth)
                             {
-                                int start_zm = 0, ext = 0;
+                                int pieceStart = 0, ext = 0;
                                 float tempAcc = 0;
                                 // One average character wider than the bound cannot be placed on
                                 // any line, so layout stops and the trailing text is not added as
@@ -341,9 +341,9 @@ namespace DataReports
                                 {
                                     if (tempAcc + charSize > boundWidth)
                                     {
-                                        textLines.Add(new TextLine(ref txt, start_pm, ext - start_zm, currentLineH));
-                                        start_pm += ext - start_zm;
-                                        start_zm = ext;
+                                        textLines.Add(new TextLine(ref txt, lineStart, ext - pieceStart, currentLineH));
+                                        lineStart += ext - pieceStart;
+                                        pieceStart = ext;
                                         widthAcc = charSize;
                                         tempAcc = charSize;
                                     }
@@ -358,10 +358,10 @@ namespace DataReports
                                 {
                                     break;
                                 }
-                                if (ext > start_zm)
+                                if (ext > pieceStart)
                                 {
-                                    textLines.Add(new TextLine(ref txt, start_pm, ext - start_zm, currentLineH));
-                                    start_pm += ext - start_zm;
+                                    textLines.Add(new TextLine(ref txt, lineStart, ext - pieceStart, currentLineH));
+                                    lineStart += ext - pieceStart;
                                     widthAcc = 0;
                                 }
                             }
@@ -369,7 +369,7 @@ namespace DataReports
                             {
                                 // The word fits a fresh line on its own, so it becomes the start
                                 // of the new line and its width seeds the accumulator.
-                                start_pm = i - wordLen;
+                                lineStart = i - wordLen;
                                 widthAcc = wordSize.Width;
                                 currentLineH = wordSize.Height;
                             }
@@ -386,9 +386,9 @@ namespace DataReports
                 }
                 // Text after the last break or wrap is added here; it is skipped when layout
                 // stopped on a too-wide character.
-                if (!tooWider && i > start_pm)
+                if (!tooWider && i > lineStart)
                 {
-                    textLines.Add(new TextLine(ref txt, start_pm, i - start_pm, currentLineH));
+                    textLines.Add(new TextLine(ref txt, lineStart, i - lineStart, currentLineH));
                     widthAcc = 0;
                 }
             }
@@ -565,7 +565,7 @@ namespace DataReports
         /// Returns the size of a character range in inches; both paths measure in points and divide
         /// by 72, e.g. 36 points give 0.5.
         /// </summary>
-        private SizeF GetCharRangeHeight(ref String txt_pm, int rangeSIdx, int rangeLength,
+        private SizeF GetCharRangeHeight(ref String text, int rangeSIdx, int rangeLength,
             float boundWidth, bool isArabicWord)
         {
             if (_hasArabicTxt)
@@ -575,13 +575,13 @@ namespace DataReports
 
             if (_ttfMetric != null && !_ttfMetric.IsError)
             {
-                String txt_zm = txt_pm.Substring(rangeSIdx, rangeLength);
+                String rangeText = text.Substring(rangeSIdx, rangeLength);
                 if (isArabicWord)
                 {
-                    txt_zm = ProcessText_zm.DoArabicShaping(ref txt_zm);
+                    rangeText = ProcessText.DoArabicShaping(ref rangeText);
                 }
                 float fsize = _font.SizeInPoints;
-                return new SizeF(_ttfMetric.GetTextWidth(txt_zm, fsize) / 72.0F,
+                return new SizeF(_ttfMetric.GetTextWidth(rangeText, fsize) / 72.0F,
                     (Math.Abs(_ttfMetric.GetAscent(fsize)) + Math.Abs(_ttfMetric.GetDescent(fsize))) / 72.0F);
             }
             else
@@ -601,12 +601,12 @@ namespace DataReports
                     // so the surrounding text's direction does not move its bounds.
                     if (_rightToLeft && !isArabicWord)
                     {
-                        str = txt_pm.Substring(rangeSIdx, rangeLength);
+                        str = text.Substring(rangeSIdx, rangeLength);
                         rangeSIdx = 0;
                     }
                     else
                     {
-                        str = txt_pm;
+                        str = text;
                     }
 
                     CharacterRange[] ranges = { new CharacterRange(rangeSIdx, rangeLength) };

@@ -45,9 +45,9 @@ public class FontTests
         Graphics g = obtaDexGraphics.GetGraphics();
         GraphicsUnit unit = g.PageUnit;
         g.PageUnit = GraphicsUnit.Point;
-        ProcessText_zm.sf.SetMeasurableCharacterRanges(new[] { new CharacterRange(0, 1) });
+        ProcessText.sf.SetMeasurableCharacterRanges(new[] { new CharacterRange(0, 1) });
         float width = g.MeasureCharacterRanges(" ", font, new RectangleF(0, 0, 1000, 999999),
-            ProcessText_zm.sf)[0].GetBounds(g).Width / 72f;
+            ProcessText.sf)[0].GetBounds(g).Width / 72f;
         g.PageUnit = unit;
         return width;
     }
