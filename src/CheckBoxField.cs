@@ -40,17 +40,17 @@ namespace DataReports
         }
 
         /// <summary>
-        /// Builds the field for column colIdx_pm. Each style group is rebuilt from the control only
+        /// Builds the field for column colIdx. Each style group is rebuilt from the control only
         /// when its change flag is set; otherwise the template's object is reused.
         /// </summary>
-        internal static CheckBoxField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static CheckBoxField GetNew(ref mainPageField mPField, int colIdx)
         {
             CheckBoxField cbxField = mPField.cbxField;
             PropertiesChanged propertieschanged = mPField.propertieschanged;
             obtaDexCheckBox checkBox = cbxField.Info.CheckBox;
             // For bounds the order is: a changed control, then column 0 or below using the
             // template, then the per-column bounds when there are any.
-            return new CheckBoxField { colIdx = colIdx_pm, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx_pm <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout, checkBox.StringLayout, checkBox.Text) : cbxField.checkdata };
+            return new CheckBoxField { colIdx = colIdx, control = cbxField.control, Info = cbxField.Info, visible = checkBox.Visible, border = checkBox.Border, Checked = checkBox.Checked, bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(checkBox.Left, checkBox.Top, checkBox.Width, checkBox.Height, true) : ((colIdx <= 0) ? cbxField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx] : cbxField.bounddata)), colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(checkBox.ForeColor, checkBox.BackColor) : cbxField.colordata, textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(checkBox.TextFont, checkBox.CheckAlignment, true, checkBox.RightToLeft, Angle.Angle0) : cbxField.textdata, checkdata = (propertieschanged.Check != ChangeStatus.None) ? new CheckData(checkBox.CheckLayout, checkBox.StringLayout, checkBox.Text) : cbxField.checkdata };
         }
 
         internal static void Render(Graphics g, CheckBoxField checkField, RectangleF bound)

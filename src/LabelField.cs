@@ -36,13 +36,13 @@ namespace DataReports
             return new LabelField { colIdx = lblField.colIdx, control = lblField.control, bounddata = BoundData.Clone(ref lblField.bounddata), textdata = lblField.textdata, colordata = lblField.colordata, visible = lblField.visible, border = lblField.border, IsClone = true, Info = lblField.Info, Value = lblField.Value, SplitInfo = lblField.SplitInfo };
         }
 
-        internal static LabelField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static LabelField GetNew(ref mainPageField mPField, int colIdx)
         {
             LabelField lblField = mPField.lblField;
             PropertiesChanged propertieschanged = mPField.propertieschanged;
             obtaDexLabel label = lblField.Info.Label;
             LabelField f = new LabelField {
-                colIdx = colIdx_pm,
+                colIdx = colIdx,
                 control = lblField.control,
                 visible = label.Visible,
                 border = label.Border,
@@ -57,7 +57,7 @@ namespace DataReports
             {
                 f.Value = label.Text;
             }
-            f.bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(label.Left, label.Top, label.Width, label.Height, true) : ((colIdx_pm <= 0) ? lblField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : lblField.bounddata));
+            f.bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(label.Left, label.Top, label.Width, label.Height, true) : ((colIdx <= 0) ? lblField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx] : lblField.bounddata));
             f.textdata = (propertieschanged.Text != ChangeStatus.None) ? new TextData(label.TextFont, label.TextAlign, label.WordWrap, label.RightToLeft, label.Angle) : lblField.textdata;
             f.colordata = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(label.ForeColor, label.BackColor) : lblField.colordata;
             return f;

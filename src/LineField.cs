@@ -30,13 +30,13 @@ namespace DataReports
             return new LineField { colIdx = linField.colIdx, control = linField.control, linedata = linField.linedata, linebasedata = LineBaseData.Clone(ref linField.linebasedata), visible = linField.visible, IsClone = true, Info = linField.Info, SplitInfo = linField.SplitInfo };
         }
 
-        internal static LineField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static LineField GetNew(ref mainPageField mPField, int colIdx)
         {
             LineField linField = mPField.linField;
             PropertiesChanged propertieschanged = mPField.propertieschanged;
             obtaDexLine line = linField.Info.Line;
             // Per-column endpoints are read from colLineBaseData, which a line fills.
-            return new LineField { colIdx = colIdx_pm, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx_pm <= 0) ? linField.linebasedata : ((mPField.colLineBaseData != null) ? mPField.colLineBaseData[colIdx_pm] : linField.linebasedata)) };
+            return new LineField { colIdx = colIdx, control = linField.control, visible = line.Visible, Info = linField.Info, linedata = (propertieschanged.Line != ChangeStatus.None) ? new LineData(ref line) : linField.linedata, linebasedata = (propertieschanged.LineBase != ChangeStatus.None) ? new LineBaseData(ref line, true) : ((colIdx <= 0) ? linField.linebasedata : ((mPField.colLineBaseData != null) ? mPField.colLineBaseData[colIdx] : linField.linebasedata)) };
         }
 
         private static float GetTop(ref LineBaseData linebase)
