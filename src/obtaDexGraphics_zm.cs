@@ -1467,7 +1467,7 @@ namespace DataReports
         /// and is longer than 78 bytes. If that fails, or the header is not present, it decodes
         /// from offset 0. It returns null for null input or when both attempts fail.
         /// </summary>
-        public static Image ImageFromBytes_zm(byte[] buffer)
+        public static Image ImageFromBytes(byte[] buffer)
         {
             Image img;
             if (buffer == null)
@@ -1477,18 +1477,18 @@ namespace DataReports
                 buffer[0] == 21 &&
                 buffer[1] == 28)
             {
-                img = ImageFromBytes_pm(buffer, 78);
+                img = DecodeImageAt(buffer, 78);
             }
             else
                 img = null;
 
             if (img == null)
-                img = ImageFromBytes_pm(buffer, 0);
+                img = DecodeImageAt(buffer, 0);
 
             return img;
         }
 
-        private static Image ImageFromBytes_pm(byte[] buffer, int offset)
+        private static Image DecodeImageAt(byte[] buffer, int offset)
         {
             MemoryStream stream = null;
             Image img;

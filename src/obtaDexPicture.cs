@@ -60,7 +60,7 @@ namespace DataReports
                     object value = _field.Value;
                     if (value is byte[])
                     {
-                        return obtaDexGraphics.ImageFromBytes_zm((byte[])value);
+                        return obtaDexGraphics.ImageFromBytes((byte[])value);
                     }
                     return value as Image;
                 }
