@@ -287,7 +287,7 @@ namespace DataReports
                     {
                         // Subreports render their own child sections inside a nested clipped
                         // canvas.
-                        RenderSR_pm(ref sb, control, imgSource);
+                        DrawSubReport(ref sb, control, imgSource);
                     }
                 }
             }
@@ -1214,7 +1214,7 @@ namespace DataReports
         /// The subreport gets its own clipped canvas. Its child sections start at 0,0 and take the
         /// subreport's width, so their Top values are relative to the subreport.
         /// </summary>
-        private static void RenderSR_pm(ref StringBuilder sb, ControlContext control, XamlImageSource imgSource)
+        private static void DrawSubReport(ref StringBuilder sb, ControlContext control, XamlImageSource imgSource)
         {
             SectionContext srSectionContext = new SectionContext();
             float left = control.X * 96;
