@@ -470,7 +470,7 @@ namespace DataReports
             }
             else
             {
-                //calculate TxtBound_zm;
+                //calculate _txtBound;
 
                 //center point of Page bound.
                 PointF centerPoint = new PointF(pageBound.X + pageBound.Width / 2, pageBound.Y + pageBound.Height / 2);
