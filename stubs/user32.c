@@ -1,6 +1,6 @@
 /*
  * libuser32.so — stand-in for the one user32.dll entry DataReports calls (SendMessage, used by
- * obtaDexGraphics_zm for EM_FORMATRANGE on a RichTextBox): NOT Windows user32. Linux has no Win32
+ * obtaDexGraphics for EM_FORMATRANGE on a RichTextBox): NOT Windows user32. Linux has no Win32
  * rich edit control, so this native shim only forwards the call into the managed stand-in
  * User32Stub.SendMessage (User32Stub.dll, which must sit next to this library) through the Mono
  * embedding API of the running mono process; all answers come from there. Mono loads it for

@@ -11,10 +11,10 @@ using System.Windows.Forms;
 
 namespace DataReports
 {
-    #region "Class obtaDexGraphics_zm"
+    #region "Class obtaDexGraphics"
 
     /// <summary>
-    /// Summary description for obtaDexGraphics1.
+    /// Summary description for obtaDexGraphics.
     /// </summary>
     public class obtaDexGraphics
     {
