@@ -22,31 +22,31 @@ using System.Windows.Forms;
 
 public static class User32Stub
 {
-    const int EM_FORMATRANGE_pm = 0x400 + 57;
+    const int EM_FORMATRANGE = 0x400 + 57;
 
     [StructLayout(LayoutKind.Sequential)]
-    struct RECT_pm { public int left, top, right, bottom; }
+    struct RECT { public int left, top, right, bottom; }
 
     [StructLayout(LayoutKind.Sequential)]
-    struct CHARRANGE_pm { public int cpMin, cpMax; }
+    struct CHARRANGE { public int cpMin, cpMax; }
 
     [StructLayout(LayoutKind.Sequential)]
-    struct FORMATRANGE_pm
+    struct FORMATRANGE
     {
         public IntPtr hdc, hdcTarget;
-        public RECT_pm rc, rcPage;
-        public CHARRANGE_pm chrg;
+        public RECT rc, rcPage;
+        public CHARRANGE chrg;
     }
 
-    static Graphics measure_pm;
+    static Graphics measure;
 
     public static int SendMessage(IntPtr hWnd, int msg, int wParam, IntPtr lParam)
     {
-        if (msg != EM_FORMATRANGE_pm || lParam == IntPtr.Zero)
+        if (msg != EM_FORMATRANGE || lParam == IntPtr.Zero)
             return 0;
 
         RichTextBox box = (RichTextBox)Control.FromHandle(hWnd);
-        FORMATRANGE_pm fr = (FORMATRANGE_pm)Marshal.PtrToStructure(lParam, typeof(FORMATRANGE_pm));
+        FORMATRANGE fr = (FORMATRANGE)Marshal.PtrToStructure(lParam, typeof(FORMATRANGE));
         string text = box.Text;
         int from = Math.Min(Math.Max(fr.chrg.cpMin, 0), text.Length);
         int to = (fr.chrg.cpMax < 0 || fr.chrg.cpMax > text.Length) ? text.Length : Math.Max(fr.chrg.cpMax, from);
@@ -56,12 +56,12 @@ public static class User32Stub
         Font font = box.SelectionFont ?? box.Font;
         Color color = box.SelectionColor.IsEmpty ? box.ForeColor : box.SelectionColor;
 
-        if (measure_pm == null)
+        if (measure == null)
         {
             Bitmap bitmap = new Bitmap(1, 1);
             bitmap.SetResolution(96, 96);
-            measure_pm = Graphics.FromImage(bitmap);
-            measure_pm.PageUnit = GraphicsUnit.Pixel;
+            measure = Graphics.FromImage(bitmap);
+            measure.PageUnit = GraphicsUnit.Pixel;
         }
         StringFormat format = new StringFormat(StringFormat.GenericDefault);
         format.FormatFlags |= StringFormatFlags.LineLimit;
@@ -70,16 +70,16 @@ public static class User32Stub
         int fitted = 0, lines;
         if (part.Length > 0)
         {
-            measure_pm.MeasureString(part, font, rc.Size, format, out fitted, out lines);
+            measure.MeasureString(part, font, rc.Size, format, out fitted, out lines);
             if (fitted == 0)
             {
                 // The box is lower than one line: the first line is placed anyway.
-                measure_pm.MeasureString(part, font, new SizeF(rc.Width, font.GetHeight(measure_pm) * 1.5f), format, out fitted, out lines);
+                measure.MeasureString(part, font, new SizeF(rc.Width, font.GetHeight(measure) * 1.5f), format, out fitted, out lines);
                 fitted = Math.Max(fitted, 1);
             }
         }
         string placed = part.Substring(0, fitted);
-        float used = (fitted > 0) ? measure_pm.MeasureString(placed, font, new SizeF(rc.Width, 1e6f), format).Height : 0;
+        float used = (fitted > 0) ? measure.MeasureString(placed, font, new SizeF(rc.Width, 1e6f), format).Height : 0;
         fr.rc.bottom = fr.rc.top + (int)Math.Ceiling(used * 15);
         Marshal.StructureToPtr(fr, lParam, false);
 

@@ -22,7 +22,7 @@
 #include <mono/metadata/object.h>
 #include <mono/metadata/exception.h>
 
-static MonoMethod *method_pm;
+static MonoMethod *method;
 
 /* Finds User32Stub.SendMessage(IntPtr, int, int, IntPtr) in User32Stub.dll beside this library. */
 static MonoMethod *find_method(void)
@@ -50,9 +50,9 @@ int SendMessage(void *hWnd, int msg, int wParam, void *lParam)
     MonoObject *exc = NULL;
     MonoObject *ret;
 
-    if (!method_pm)
-        method_pm = find_method();
-    if (!method_pm)
+    if (!method)
+        method = find_method();
+    if (!method)
     {
         /* Without an answer the callers' pagination loops could not end, so stop here. */
         fprintf(stderr, "libuser32: User32Stub.dll not found beside libuser32.so\n");
@@ -62,7 +62,7 @@ int SendMessage(void *hWnd, int msg, int wParam, void *lParam)
     args[1] = &msg;
     args[2] = &wParam;
     args[3] = &lParam;
-    ret = mono_runtime_invoke(method_pm, NULL, args, &exc);
+    ret = mono_runtime_invoke(method, NULL, args, &exc);
     /* A managed failure is thrown on to the caller of SendMessage. */
     if (exc)
         mono_raise_exception((MonoException *)exc);
