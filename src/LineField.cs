@@ -55,31 +55,31 @@ namespace DataReports
         /// </summary>
         internal static void Render(Graphics g, LineField lineField, float pagetop, float pageleft, float pagerowtop, bool scaleXY)
         {
-            float num2;
-            float num3;
-            float num4;
-            float num5;
-            float num6;
+            float x1;
+            float y1;
+            float x2;
+            float y2;
+            float top;
             LineData linedata = lineField.linedata;
             LineBaseData linebase = lineField.linebasedata;
             if (g.PageUnit == GraphicsUnit.Display)
             {
                 float scaleDpi = obtaDexGraphics.GetScaleDpi();
-                num6 = (pagetop * (scaleXY ? scaleDpi : 1f)) + ((pagerowtop * 96f) * scaleDpi);
-                num2 = ((linebase.X1 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
-                num3 = ((linebase.Y1 * 96f) * scaleDpi) + num6;
-                num4 = ((linebase.X2 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
-                num5 = ((linebase.Y2 * 96f) * scaleDpi) + num6;
+                top = (pagetop * (scaleXY ? scaleDpi : 1f)) + ((pagerowtop * 96f) * scaleDpi);
+                x1 = ((linebase.X1 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
+                y1 = ((linebase.Y1 * 96f) * scaleDpi) + top;
+                x2 = ((linebase.X2 * 96f) * scaleDpi) + (pageleft * (scaleXY ? scaleDpi : 1f));
+                y2 = ((linebase.Y2 * 96f) * scaleDpi) + top;
             }
             else
             {
-                num6 = pagetop + pagerowtop;
-                num2 = linebase.X1 + pageleft;
-                num3 = linebase.Y1 + num6;
-                num4 = linebase.X2 + pageleft;
-                num5 = linebase.Y2 + num6;
+                top = pagetop + pagerowtop;
+                x1 = linebase.X1 + pageleft;
+                y1 = linebase.Y1 + top;
+                x2 = linebase.X2 + pageleft;
+                y2 = linebase.Y2 + top;
             }
-            obtaDexGraphics.RenderLine(ref g, num2, num3, num4, num5, linedata.LineColor, linedata.LineStyle, linedata.LineWeight);
+            obtaDexGraphics.RenderLine(ref g, x1, y1, x2, y2, linedata.LineColor, linedata.LineStyle, linedata.LineWeight);
         }
 
         /// <summary>
