@@ -647,7 +647,7 @@ namespace DataReports
 
                 a = Math.Abs(line.X1 - line.X2);
                 b = Math.Abs(line.Y1 - line.Y2);
-                return (float)Math.Sqrt((double)(a * a + b * b));
+                return (float)Math.Sqrt(a * a + b * b);
             }
 
             if (pts1.Count == 1)
@@ -667,7 +667,7 @@ namespace DataReports
                     line.X1 = pt.X;
                     line.Y1 = pt.Y;
 
-                    return (float)Math.Sqrt((double)c1);
+                    return (float)Math.Sqrt(c1);
                 }
                 else
                 {
@@ -675,13 +675,13 @@ namespace DataReports
                     line.X2 = pt.X;
                     line.Y2 = pt.Y;
 
-                    return (float)Math.Sqrt((double)c);
+                    return (float)Math.Sqrt(c);
                 }
             }
             //Pts.Count =0 ||==3
             a = Math.Abs(line.X1 - line.X2);
             b = Math.Abs(line.Y1 - line.Y2);
-            return (float)Math.Sqrt((double)(a * a + b * b));
+            return (float)Math.Sqrt(a * a + b * b);
 
         }
         #endregion

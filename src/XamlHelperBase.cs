@@ -81,10 +81,10 @@ namespace DataReports
                 WaterMark wm = doc.Report.WaterMark;
                 // MarginBounds stays in inches. Its width is the clamped printable width converted
                 // back from 96-per-inch units.
-                RectangleF MarginBounds = new RectangleF((float)doc.LeftMargin,
-                                (float)doc.TopMargin,
-                                (float)(pageWidth / 96f),
-                                (float)(doc.PageHeight - (doc.TopMargin + doc.BottomMargin)));
+                RectangleF MarginBounds = new RectangleF(doc.LeftMargin,
+                                doc.TopMargin,
+                                pageWidth / 96f,
+                                doc.PageHeight - (doc.TopMargin + doc.BottomMargin));
 
                 // A StateId of -1 marks a watermark that has not been laid out yet. It is
                 // initialized once here with the margin box scaled to the graphics DPI, so later
@@ -442,7 +442,7 @@ namespace DataReports
                     height1 = width;
                     left = 0;
                     top = height;
-                    fAngle = (float)270;
+                    fAngle = 270;
                 }
                 else if (angle == Angle.Angle180)
                 {
@@ -1168,7 +1168,7 @@ namespace DataReports
         /// <summary>
         /// This converts point sizes to units of 96 per inch. For example, 12 pt becomes 16.
         /// </summary>
-        private static float fontFactor = (float)(96f / 72f);
+        private static float fontFactor = 96f / 72f;
 
         /// <summary>
         /// textDecorations controls whether underline is written. The bold attribute relies on

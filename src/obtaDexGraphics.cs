@@ -911,7 +911,7 @@ namespace DataReports
         /// </summary>
         private static int FormatRange(IntPtr rtfHandle, IntPtr hdc, float DpiY, int widthTwips, int heightTwips, bool measureOnly, int charFrom, int charTo, out int charEnd)
         {
-            int lrMargins = (int)75;
+            int lrMargins = 75;
             int textHeight = 0;
             CHARRANGE cr;
             cr.cpMin = charFrom;
@@ -962,7 +962,7 @@ namespace DataReports
         /// </summary>
         private static int FormatRange(IntPtr rtfHandle, IntPtr hdc, int widthTwips, int heightTwips, bool measureOnly, int charFrom, int charTo)
         {
-            int lrMargins = (int)75;
+            int lrMargins = 75;
             CHARRANGE cr;
             cr.cpMin = charFrom;
             cr.cpMax = charTo;

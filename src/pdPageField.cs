@@ -565,7 +565,7 @@ namespace DataReports
 
                     rtbxTemp.Rtf = richField.RTF;
 
-                    float height = (float)obtaDexGraphics.MeasureRTF(null,
+                    float height = obtaDexGraphics.MeasureRTF(null,
                         rtbxTemp.Handle,
                         rtbxTemp.TextLength, bound.Width, bound.Height);
                     rtbxTemp.Dispose();
