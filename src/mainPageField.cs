@@ -419,8 +419,8 @@ namespace DataReports
             {
                 // The result is true only when width or height differs from the saved design. A
                 // pure move does not re-evaluate the check layout.
-                bool isWithDiff = SetBoundChanged(ref this.propertieschanged.Bound, e, this.cbxField.bounddata);
-                if (isWithDiff)
+                bool isSizeDifferent = SetBoundChanged(ref this.propertieschanged.Bound, e, this.cbxField.bounddata);
+                if (isSizeDifferent)
                 {
                     // A resize can shift where the check mark and its text are drawn, so both
                     // layout flags are recomputed against the control's current rectangles.
@@ -514,8 +514,8 @@ namespace DataReports
         /// </summary>
         static bool SetBoundChanged(ref BoundChanged boundchanged, PropertyChangedArgs e, BoundData bounddata)
         {
-            // Despite its name, this becomes true when either the width or the height differs.
-            bool isWidthDifferent = false;
+            // This becomes true when either the width or the height differs.
+            bool isSizeDifferent = false;
 
             if (e.Property == Properties.Top)
             {
@@ -554,7 +554,7 @@ namespace DataReports
                 if ((bounddata.Width != (float)e.NewValue))
                 {
                     boundchanged |= BoundChanged.Width;
-                    isWidthDifferent = true;
+                    isSizeDifferent = true;
                 }
                 else
                 {
@@ -569,7 +569,7 @@ namespace DataReports
                 if ((bounddata.Height != (float)e.NewValue))
                 {
                     boundchanged |= BoundChanged.Height;
-                    isWidthDifferent = true;
+                    isSizeDifferent = true;
                 }
                 else
                 {
@@ -616,7 +616,7 @@ namespace DataReports
                 if ((bounddata.Width != size.Width))
                 {
                     boundchanged |= BoundChanged.Width;
-                    isWidthDifferent = true;
+                    isSizeDifferent = true;
                 }
                 else
                 {
@@ -628,7 +628,7 @@ namespace DataReports
                 if ((bounddata.Height != size.Height))
                 {
                     boundchanged |= BoundChanged.Height;
-                    isWidthDifferent = true;
+                    isSizeDifferent = true;
                 }
                 else
                 {
@@ -638,7 +638,7 @@ namespace DataReports
                     }
                 }
             }
-            return isWidthDifferent;
+            return isSizeDifferent;
         }
 
         /// <summary>
