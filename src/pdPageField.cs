@@ -525,9 +525,9 @@ namespace DataReports
             {
                 foreach (obtaDexField field in fields)
                 {
-                    string name_l = string.Format("[!{0}]", field.Name);
+                    string fieldTag = string.Format("[!{0}]", field.Name);
 
-                    if (this.RichText.Find(name_l,
+                    if (this.RichText.Find(fieldTag,
                         System.Windows.Forms.RichTextBoxFinds.None) != -1)
                     {
                         al.Add(field);
