@@ -468,9 +468,9 @@ namespace DataReports
                 // The width is truncated to whole points before padding is subtracted, and the
                 // height 999999 acts as effectively unbounded. For example, width 2 in and pad 2
                 // give a layout width of 144 - 4 = 140 pt.
-                RectangleF LayourRectF = new RectangleF(0, 0, (int)(width * 72) - 2 * pad, 999999);
+                RectangleF layoutRectF = new RectangleF(0, 0, (int)(width * 72) - 2 * pad, 999999);
                 sf.SetMeasurableCharacterRanges(charRange);
-                Region[] measureRegions = g.MeasureCharacterRanges(tmpTxt, font, LayourRectF, sf);
+                Region[] measureRegions = g.MeasureCharacterRanges(tmpTxt, font, layoutRectF, sf);
                 requiredRectF = measureRegions[0].GetBounds(g);
 
             }
@@ -1024,7 +1024,6 @@ namespace DataReports
             float DpiX = g.DpiX;
             float DpiY = g.DpiY;
             int wid, ht, splitht;
-            float geihtTmp = height;
             wid = (int)(width * 1440);
             ht = (int)(height * 1440);
             splitht = (int)(splitHeight * 1440);
@@ -1047,18 +1046,18 @@ namespace DataReports
                     int restht = ht - splitht;
                     do
                     {
-                        int ht_ = 0;
+                        int lastHeight = 0;
                         while (charEnd < textLength)
                         {
                             textHeight = FormatRange(rtfHandle, hdc, DpiY, wid, restht, true, charFrom, -1, out charEnd);
-                            if (textHeight == ht_)
+                            if (textHeight == lastHeight)
                             {
                                 charFrom = charEnd;
                                 break;
                             }
                             else
                             {
-                                ht_ = textHeight;
+                                lastHeight = textHeight;
                                 restht = (int)((textHeight * 2 - 1) / DpiY * 1440);
                             }
 
@@ -1115,18 +1114,18 @@ namespace DataReports
             {
                 do
                 {
-                    int ht_ = 0;
+                    int lastHeight = 0;
                     while (charEnd < textLength)
                     {
                         textHeight = FormatRange(rtfHandle, hdc, DpiY, wid, ht, true, charStart, textLength, out charEnd);
-                        if (textHeight == ht_)
+                        if (textHeight == lastHeight)
                         {
                             charStart = charEnd;
                             break;
                         }
                         else
                         {
-                            ht_ = textHeight;
+                            lastHeight = textHeight;
                             ht = (int)((textHeight * 2 - 1) / DpiY * 1440);
                         }
 
@@ -1289,12 +1288,12 @@ namespace DataReports
         {
             float DpiX = 96;
             float DpiY = 96;
-            float wid_ = ScaleToDpi(richField.Width * DpiX);
-            float ht_ = ScaleToDpi(richField.Height * DpiY);
-            Image dummy = new Bitmap((int)Math.Ceiling(wid_), (int)Math.Ceiling(ht_));
-            Graphics g_ = Graphics.FromImage(dummy);
-            Image result = RichTextField.Render(g_, richField, new RectangleF(0, 0, wid_, ht_), useMetafile, !useMetafile);
-            g_.Dispose();
+            float width = ScaleToDpi(richField.Width * DpiX);
+            float height = ScaleToDpi(richField.Height * DpiY);
+            Image dummy = new Bitmap((int)Math.Ceiling(width), (int)Math.Ceiling(height));
+            Graphics g = Graphics.FromImage(dummy);
+            Image result = RichTextField.Render(g, richField, new RectangleF(0, 0, width, height), useMetafile, !useMetafile);
+            g.Dispose();
 
             if (result != null)
             {
