@@ -195,7 +195,7 @@ namespace DataReports
             _rightToLeft = rightToLeft;
             _hasArabicTxt = false;
             _ttfMetric = null;
-            _spaceSize = GetCharRangeHeight(ref space, 0, 1, boundWidth, rightToLeft);
+            _spaceSize = GetCharRangeSize(ref space, 0, 1, boundWidth, rightToLeft);
 
             TextLines textLines = new TextLines();
             int len = txt.Length;
@@ -213,7 +213,7 @@ namespace DataReports
                 Char c;
                 // Height per line is measured from two line breaks and halved, giving a height for
                 // empty lines and lines holding only a break.
-                float lineH = this.GetCharRangeHeight(ref dummyLine, 0, dummyLine.Length, _boundWidth, rightToLeft).Height / dummyLine.Length;
+                float lineH = this.GetCharRangeSize(ref dummyLine, 0, dummyLine.Length, _boundWidth, rightToLeft).Height / dummyLine.Length;
                 bool tooWider = false;
                 bool isEndOf2Chars = false;
                 while (i < _txtLen)
@@ -428,7 +428,7 @@ namespace DataReports
                 {
                     if (i > sIdx) // Not first character
                     {
-                        wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                        wordSize = GetCharRangeSize(ref _txtInput, sIdx, len,
                             _boundWidth, isArabicWord);
                         isSpace = false;
                         return;
@@ -480,7 +480,7 @@ namespace DataReports
                             }
                             else // Tab or other white space
                             {
-                                wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                                wordSize = GetCharRangeSize(ref _txtInput, sIdx, len,
                                     _boundWidth, isArabicWord);
                             }
 
@@ -508,7 +508,7 @@ namespace DataReports
             }
             if (len > 0)
             {
-                wordSize = GetCharRangeHeight(ref _txtInput, sIdx, len,
+                wordSize = GetCharRangeSize(ref _txtInput, sIdx, len,
                             _boundWidth, isArabicWord);
             }
         }
@@ -565,7 +565,7 @@ namespace DataReports
         /// Returns the size of a character range in inches; both paths measure in points and divide
         /// by 72, e.g. 36 points give 0.5.
         /// </summary>
-        private SizeF GetCharRangeHeight(ref String text, int rangeSIdx, int rangeLength,
+        private SizeF GetCharRangeSize(ref String text, int rangeSIdx, int rangeLength,
             float boundWidth, bool isArabicWord)
         {
             if (_hasArabicTxt)
@@ -612,10 +612,10 @@ namespace DataReports
                     CharacterRange[] ranges = { new CharacterRange(rangeSIdx, rangeLength) };
                     // The large height lets the range be measured without vertical clipping; only
                     // the width constrains wrapping.
-                    RectangleF rectagle = new RectangleF(0, 0, (int)boundWidth, 999999);
+                    RectangleF rectangle = new RectangleF(0, 0, (int)boundWidth, 999999);
                     sf.SetMeasurableCharacterRanges(ranges);
                     Region[] regions = g.MeasureCharacterRanges(str,
-                        _font, rectagle, sf);
+                        _font, rectangle, sf);
 
                     using (Region region = regions[0])
                     {
