@@ -187,8 +187,8 @@ namespace DataReports
             float thumb_height = GetThumbnailHeight(1);
             // At 200 per page, Top 450 and Bottom 900 give from = floor(2.25) = 2 and to =
             // ceil(4.5) = 5; from is held at 1 or more and to at MaxPages or less.
-            _fromPageNo = (int)Math.Max(Math.Floor((double)(clientRectangle.Top / thumb_height)), 1);
-            _toPageNo = (int)Math.Min(Math.Ceiling((double)(clientRectangle.Bottom / thumb_height)), _document.MaxPages);
+            _fromPageNo = (int)Math.Max(Math.Floor(clientRectangle.Top / thumb_height), 1);
+            _toPageNo = (int)Math.Min(Math.Ceiling(clientRectangle.Bottom / thumb_height), _document.MaxPages);
 
             // Keeps the range non-empty, so MaxPages 0 still yields the range 1 to 1.
             if (_toPageNo < _fromPageNo)
