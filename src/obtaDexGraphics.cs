@@ -61,7 +61,7 @@ namespace DataReports
 
         #endregion "Header"
 
-        #region "STEP 2: GRAPHICS"
+        #region "Graphics"
 
         #region "GraphicsText"
 
@@ -1313,9 +1313,9 @@ namespace DataReports
         #endregion
 
 
-        #endregion "STEP 2: GRAPHICS"
+        #endregion "Graphics"
 
-        #region "STEP 3: UTILITIES"
+        #region "Utilities"
 
         #region "UtililiesConvert"
 
