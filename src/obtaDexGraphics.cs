@@ -1517,18 +1517,18 @@ namespace DataReports
         /// </summary>
         private static Metafile GetMetaFile(Graphics g, float width, float height)
         {
-            Metafile mf_f;//This resolution is the resolution of parent graphics, thus use Unit.Pixel.
+            Metafile metafile;//This resolution is the resolution of parent graphics, thus use Unit.Pixel.
             IntPtr hdc = g.GetHdc();
             try
             {
-                mf_f = new Metafile(new MemoryStream(), hdc, new RectangleF(0, 0, width, height), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
+                metafile = new Metafile(new MemoryStream(), hdc, new RectangleF(0, 0, width, height), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
             }
             finally
             {
                 g.ReleaseHdc(hdc);
             }
 
-            return mf_f;
+            return metafile;
 
         }
         #endregion

@@ -115,32 +115,32 @@ namespace DataReports
                 }
             }
 
-            ChartField chartField_l = new ChartField();
+            ChartField chartField = new ChartField();
 
-            chartField_l.colIdx = colIdx;
-            chartField_l.control = cField.control;
-            chartField_l.visible = chart.Visible;
-            chartField_l.border = chart.Border;
+            chartField.colIdx = colIdx;
+            chartField.control = cField.control;
+            chartField.visible = chart.Visible;
+            chartField.border = chart.Border;
 
-            chartField_l.ChartImage = chart.ChartImage;
+            chartField.ChartImage = chart.ChartImage;
 
-            chartField_l.Info = cField.Info;
+            chartField.Info = cField.Info;
 
             // When the bounds changed, the bounds come from the chart again; otherwise a column
             // bound is used for columns after 0.
             if (pChange.Bound != 0)
             {
-                chartField_l.bounddata = new BoundData(chart.Left, chart.Top,
+                chartField.bounddata = new BoundData(chart.Left, chart.Top,
                     chart.Width, chart.Height, true);
             }
             else
             {
-                chartField_l.bounddata
+                chartField.bounddata
                     = (colIdx <= 0 || mPField.colBoundData == null) ?
                     cField.bounddata : mPField.colBoundData[colIdx];
             }
 
-            return chartField_l;
+            return chartField;
         }
 
         /// <summary>
