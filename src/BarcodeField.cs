@@ -23,11 +23,11 @@ namespace DataReports
         /// <summary>
         /// One Graphics for measuring, created once and shared by every barcode field.
         /// </summary>
-        private static Graphics g_pm;
+        private static Graphics measureGraphics;
 
         static BarcodeField()
         {
-            g_pm = Helper.CreateGraphics();
+            measureGraphics = Helper.CreateGraphics();
         }
 
         internal BarcodeField()
@@ -61,13 +61,13 @@ namespace DataReports
         /// Starts unmeasured so sizeField measures the new code text once. Style groups are rebuilt
         /// only when their change flag is set.
         /// </summary>
-        internal static BarcodeField GetNew(ref mainPageField mPField, int colIdx_pm)
+        internal static BarcodeField GetNew(ref mainPageField mPField, int colIdx)
         {
             BarcodeField barField = mPField.barField;
             PropertiesChanged propertieschanged = mPField.propertieschanged;
             obtaDexBarcode barcode = barField.Info.Barcode;
             BarcodeField f = new BarcodeField {
-                colIdx = colIdx_pm,
+                colIdx = colIdx,
                 control = barField.control,
                 visible = barcode.Visible,
                 border = barcode.Border,
@@ -75,7 +75,7 @@ namespace DataReports
                 captionText = barcode.CaptionText,
                 Info = barField.Info,
                 _measured = false,
-                bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(barcode.Left, barcode.Top, barcode.Width, barcode.Height, true) : ((colIdx_pm <= 0) ? barField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx_pm] : barField.bounddata)),
+                bounddata = (propertieschanged.Bound != ChangeStatus.None) ? new BoundData(barcode.Left, barcode.Top, barcode.Width, barcode.Height, true) : ((colIdx <= 0) ? barField.bounddata : ((mPField.colBoundData != null) ? mPField.colBoundData[colIdx] : barField.bounddata)),
                 colorData = (propertieschanged.Color != ChangeStatus.None) ? new ColorData(barcode.ForeColor, barcode.BackColor) : barField.colorData,
                 barData = (propertieschanged.Bar != ChangeStatus.None) ? new BarData(ref barcode) : barField.barData,
                 barBaseData = (propertieschanged.BarBase != ChangeStatus.None) ? new BarBaseData(ref barcode) : barField.barBaseData,
@@ -266,15 +266,15 @@ namespace DataReports
                         // Converts bitmap pixels to inches using the barcode's DPI, then to pixels
                         // at 96 per inch when the page unit is Display. For example, 300 px at 300
                         // dpi is 1 in, or 96 display units.
-                        float num3 = obtaDexGraphics.ScaleToDpi((image.Width / dpiX) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
-                        float num4 = obtaDexGraphics.ScaleToDpi((image.Height / dpiY) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
+                        float width = obtaDexGraphics.ScaleToDpi((image.Width / dpiX) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
+                        float height = obtaDexGraphics.ScaleToDpi((image.Height / dpiY) * ((g.PageUnit == GraphicsUnit.Display) ? 96 : 1));
                         // Auto-size draws the bitmap at its natural size, and the border follows
                         // that size.
                         if (bcField.barBaseData.AutoSize)
                         {
-                            bound.Width = num3;
-                            bound.Height = num4;
-                            g.DrawImage(image, bound.X, bound.Y, num3, num4);
+                            bound.Width = width;
+                            bound.Height = height;
+                            g.DrawImage(image, bound.X, bound.Y, width, height);
                         }
                         else
                         {
@@ -283,16 +283,16 @@ namespace DataReports
                             // keeps the bitmap's size.
                             if ((barcodeGraphics.Orientation == Barcodes.Orientation.Angle0) || (barcodeGraphics.Orientation == Barcodes.Orientation.Angle180))
                             {
-                                if (num3 > bound.Width)
+                                if (width > bound.Width)
                                 {
-                                    num3 = bound.Width;
+                                    width = bound.Width;
                                 }
                             }
-                            else if (num4 > bound.Height)
+                            else if (height > bound.Height)
                             {
-                                num4 = bound.Height;
+                                height = bound.Height;
                             }
-                            g.DrawImage(image, bound.X, bound.Y, num3, num4);
+                            g.DrawImage(image, bound.X, bound.Y, width, height);
                         }
                         // Bitmaps are made again for every render, so each one is freed here.
                         image.Dispose();
@@ -320,7 +320,7 @@ namespace DataReports
                     // Flagged before measuring, so a failed or zero measurement is not tried
                     // again.
                     bcField._measured = true;
-                    SizeF ef = barcodeGraphics.MeasureSize(bcField.codeText, g_pm, GraphicsUnit.Inch);
+                    SizeF ef = barcodeGraphics.MeasureSize(bcField.codeText, measureGraphics, GraphicsUnit.Inch);
                     float width = ef.Width;
                     float height = ef.Height;
                     if ((width != 0f) && (height != 0f))

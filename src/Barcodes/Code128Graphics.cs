@@ -50,12 +50,12 @@ namespace DataReports.Barcodes
 
 		private static char[] GetOnlyA()
 		{
-			char[] char_pm = new char[32];
-			for(int i = 0; i < char_pm.Length; i ++)
+			char[] chars = new char[32];
+			for(int i = 0; i < chars.Length; i ++)
 			{
-				char_pm[i] = (char)i;
+				chars[i] = (char)i;
 			}
-			return char_pm;
+			return chars;
 		}
 
 		private static char[] GetCharSetB()
@@ -66,12 +66,12 @@ namespace DataReports.Barcodes
 			string ext = "\x7f" + "\xF5\xF6\xF7\xF8\xF9\xFA\xFB\xFC\xFD\xFE\xFF";
 			int totalSize = digitAndAlpha.Length + ext.Length;
 
-			char[] char_pm = new char[totalSize];
+			char[] chars = new char[totalSize];
             
-			BuildCharList(ref char_pm, ref index, digitAndAlpha);
-			BuildCharList(ref char_pm, ref index, ext);
+			BuildCharList(ref chars, ref index, digitAndAlpha);
+			BuildCharList(ref chars, ref index, ext);
 
-			return char_pm;
+			return chars;
 		}
 
 		private static char[] GetOnlyB()
@@ -81,10 +81,10 @@ namespace DataReports.Barcodes
 			string ext = "`abcdefghijklmnopqrstuvwxyz{|}~"+ "\x7F";
 			int totalSize = ext.Length;
 
-			char[] char_pm = new char[totalSize];
+			char[] chars = new char[totalSize];
 
-			BuildCharList(ref char_pm, ref index, ext);
-			return char_pm;
+			BuildCharList(ref chars, ref index, ext);
+			return chars;
 		}
 
 		private static void BuildCharList(ref char[] list, ref int index, string data)
@@ -824,7 +824,7 @@ namespace DataReports.Barcodes
 
 		private int[] AddCheckSum(ArrayList patterns)
 		{
-			int value_pm, checkSum, arrayIndex;
+			int symbolValue, checkSum, arrayIndex;
 			int[] ps;
 			int count = patterns.Count;
 
@@ -846,9 +846,9 @@ namespace DataReports.Barcodes
 			}
 			for(int i = 1; i < count; i ++)
 			{
-				value_pm = (int)patterns[i];
-				ps[arrayIndex] = value_pm;
-				checkSum += value_pm * arrayIndex;
+				symbolValue = (int)patterns[i];
+				ps[arrayIndex] = symbolValue;
+				checkSum += symbolValue * arrayIndex;
 				arrayIndex ++;
 			}
 
