@@ -1,9 +1,11 @@
 /*
  * Enumerations, delegates and constants shared by the layout, the generated pages and the change
  * tracking. The names of ControlType and SectionType are the "Type" strings of a layout file. The
- * *Changed enums give each property its own bit, like their siblings in Barcodes/DRStubs.cs.
+ * *Changed enums give each property its own bit so several changes can be combined into one
+ * value. The public enums are plain option lists for layout, borders, rotation and totals.
  */
 using System;
+using System.Runtime.InteropServices;
 
 namespace DataReports.XmlDataReport
 {
@@ -299,5 +301,175 @@ namespace DataReports
     internal enum RTFChanged
     {
         None = 0x00,
+    }
+
+    // Barcode related props
+    internal enum BarBaseChanged
+    {
+        None			= 0x00,
+        AutoSize        = 0x01,
+        BarcodeType     = 0x02,
+        Orientation		= 0x04,
+        Unit			= 0x08,
+        DpiX			= 0x10,
+        DpiY			= 0x20,
+    }
+
+    /// <summary>
+    /// Each value is a distinct power of two, so changes can be ORed into one mask; here they run
+    /// from 0x01 to 0x80 and fit in a byte.
+    /// </summary>
+    internal enum BarChanged
+    {
+        None			= 0x00,
+        BarHeight		= 0x01,
+        Code11CheckSumType = 0x02,
+        EnableCheckSum  = 0x04,
+        FNC1Substitute  = 0x08,
+        Module          = 0x10,
+        MSICheckSumType = 0x20,
+        StartStopPair   = 0x40,
+        WideNarrowRatio = 0x80,
+    }
+
+    internal enum BarTextChanged
+    {
+        None			    = 0x00,
+        CodeTextAlignment   = 0x01,
+        CodeTextAsSymbol    = 0x02,
+        CodeTextFont        = 0x04,
+        CodeTextSpace       = 0x08,
+        CodeTextVisible     = 0x10,
+    }
+
+    internal enum BarUPCChanged
+    {
+        None			= 0x00,
+        UPC              = 0x01,
+        UPCText          = 0x02,
+        UPCLeftPad       = 0x04,
+    }
+
+    internal enum BarCapChanged
+    {
+        None			   = 0x00,
+        CaptionAlignment   = 0x01,
+        CaptionFont        = 0x02,
+        CaptionSpace       = 0x04,
+        CaptionType        = 0x08,
+    }
+
+    public enum ColumnLayout
+    {
+        AcrossThenDown	= 0x00,
+        DownThenAcross	= 0x01,
+    }
+
+    /// <summary>
+    /// None is 0, so a default value selects neither mode.
+    /// </summary>
+    public enum ColumnMode
+    {
+        None		  = 0x00,
+        UseColumnCount  = 0x01,
+        UseColumnWidth  = 0x02,
+    }
+
+    /// <summary>
+    /// Unlike the change masks, these are consecutive codes, not bits, and are not meant to be
+    /// combined.
+    /// </summary>
+    public enum BorderLineStyle
+    {
+        None            = 0x00,
+        Solid           = 0x01,
+        Dash            = 0x02,
+        Dot             = 0x03,
+        DashDot         = 0x04,
+        DashDotDot      = 0x05,
+        Double          = 0x06,
+        ThickSolid      = 0x07,
+        ThickDash       = 0x08,
+        ThickDot        = 0x09,
+        ThickDashDot    = 0x0A,
+        ThickDashDotDot = 0x0B,
+        ThickDouble     = 0x0C,
+        ExtraThickSolid = 0x0D,
+    }
+
+    /// <summary>
+    /// Each value times 90 gives the degrees in the member's name.
+    /// </summary>
+    public enum Angle
+    {
+        Angle0          = 0x00,
+        Angle90         = 0x01,
+        Angle180        = 0x02,
+        Angle270        = 0x03,
+    }
+
+    /// <summary>
+    /// Also single-bit values, written in decimal.
+    /// </summary>
+    internal enum CheckChanged
+    {
+        None            = 0,
+		CheckBound      = 1,
+		StringBound     = 2,
+		Text			= 4,
+		CheckAlign		= 8,
+    }
+
+    /// <summary>
+    /// Callback signature that receives the affected index and its item.
+    /// </summary>
+    public delegate void CollectionChange(int index, object value);
+
+    internal enum ColorChanged
+    {
+        None		= 0x00,
+        BackColor   = 0x01,
+        ForeColor   = 0x02,
+    }
+
+	/// <summary>
+	/// Sequential layout keeps the fields in declared order, matching the Win32 CHARSETINFO
+	/// structure for native calls.
+	/// </summary>
+	[StructLayoutAttribute(LayoutKind.Sequential)]
+	public struct CHARSETINFO
+	{
+		public int ciCharset;
+		public int ciACP;
+		public DataReports.tagFONTSIGNATURE fs;
+	}
+
+    /// <summary>
+    /// None is 0 and the rest count up from 1 in declared order, so Sum is 1 and StdDevP is 9.
+    /// </summary>
+    public enum AggregateType
+    {
+        None = 0,
+        Sum,
+        Avg,
+        Count,
+        Min,
+        Max,
+        Var,
+        VarP,
+        StdDev,
+        StdDevP,   
+    }
+
+    /// <summary>
+    /// Bits for which bound changed; Width | Height, 0x0C, marks a resize.
+    /// </summary>
+    internal enum BoundChanged
+    {
+        None    = 0x00,
+        Left    = 0x01,
+        Top     = 0x02,
+        Width   = 0x04,
+        Height  = 0x08,
     }
 }

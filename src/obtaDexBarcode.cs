@@ -74,12 +74,12 @@ namespace DataReports
         /// Records the change for the page fields and raises OnPropertyChanged, when the value
         /// differs.
         /// </summary>
-        private void SetValue<T>(ref T field, T value_pm, Properties key, PropertyChangeType type)
+        private void SetValue<T>(ref T field, T value, Properties key, PropertyChangeType type)
         {
-            if (!Equals(field, value_pm))
+            if (!Equals(field, value))
             {
-                PropertyChangedEvent.SetValue(key, type, field, value_pm);
-                field = value_pm;
+                PropertyChangedEvent.SetValue(key, type, field, value);
+                field = value;
                 RaiseOnPropertyChanged(this);
             }
         }
@@ -90,7 +90,7 @@ namespace DataReports
         /// and null when that value is null.
         /// </summary>
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Data"), _Description("CodeText")]
+        [Category("Data"), BarcodeDescription("CodeText")]
         [DefaultValue("")]
         public string CodeText
         {
@@ -140,7 +140,7 @@ namespace DataReports
 
         #region General
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description("AutoSize")]
+        [Category("General"), BarcodeDescription("AutoSize")]
         [DefaultValue(false)]
         public bool AutoSize
         {
@@ -149,7 +149,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description("BarCodeType")]
+        [Category("General"), BarcodeDescription("BarCodeType")]
         [DefaultValue(BarCodeType.Code128)]
         public BarCodeType BarcodeType
         {
@@ -158,7 +158,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description("Orientation")]
+        [Category("General"), BarcodeDescription("Orientation")]
         [DefaultValue(Orientation.Angle0)]
         public Orientation Orientation
         {
@@ -167,7 +167,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("General"), _Description("Unit")]
+        [Category("General"), BarcodeDescription("Unit")]
         [DefaultValue(GraphicsUnit.Millimeter)]
         public GraphicsUnit Unit
         {
@@ -199,11 +199,11 @@ namespace DataReports
 
         #region Bar
         /// <summary>
-        /// mainPageField.SetBarChanged_pm reads a BarHeight change under the CaptionAlignment
+        /// mainPageField.SetBarChanged reads a BarHeight change under the CaptionAlignment
         /// key of the Bar change type, so it is announced that way.
         /// </summary>
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("BarHeight")]
+        [Category("Bar"), BarcodeDescription("BarHeight")]
         [DefaultValue(12f)]
         public float BarHeight
         {
@@ -212,7 +212,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("CheckSum")]
+        [Category("Bar"), BarcodeDescription("CheckSum")]
         [DefaultValue(Code11CheckSum.OneDigit)]
         public Code11CheckSum Code11CheckSumType
         {
@@ -221,7 +221,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("EnableCheckSum")]
+        [Category("Bar"), BarcodeDescription("EnableCheckSum")]
         [DefaultValue(true)]
         public bool EnableCheckSum
         {
@@ -230,7 +230,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("FNC1Substitute")]
+        [Category("Bar"), BarcodeDescription("FNC1Substitute")]
         [DefaultValue("#")]
         public string FNC1Substitute
         {
@@ -239,7 +239,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("Module")]
+        [Category("Bar"), BarcodeDescription("Module")]
         [DefaultValue(0.3f)]
         public float Module
         {
@@ -248,7 +248,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("MSICheckSum")]
+        [Category("Bar"), BarcodeDescription("MSICheckSum")]
         [DefaultValue(MSICheckSum.Mod10)]
         public MSICheckSum MSICheckSumType
         {
@@ -257,7 +257,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("CodaBarStartStopPair")]
+        [Category("Bar"), BarcodeDescription("CodaBarStartStopPair")]
         [DefaultValue(CodaBarStartStopPair.AT)]
         public CodaBarStartStopPair StartStopPair
         {
@@ -266,7 +266,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Bar"), _Description("WideNarrowRatio")]
+        [Category("Bar"), BarcodeDescription("WideNarrowRatio")]
         [DefaultValue(3f)]
         public float WideNarrowRatio
         {
@@ -277,7 +277,7 @@ namespace DataReports
 
         #region Caption
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description("CaptionText")]
+        [Category("Caption"), BarcodeDescription("CaptionText")]
         [DefaultValue("")]
         public string CaptionText
         {
@@ -286,7 +286,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description("CaptionAlignment")]
+        [Category("Caption"), BarcodeDescription("CaptionAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CaptionAlignment
         {
@@ -295,7 +295,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description("CaptionFont")]
+        [Category("Caption"), BarcodeDescription("CaptionFont")]
         public Font CaptionFont
         {
             get { return _captionFont; }
@@ -304,7 +304,7 @@ namespace DataReports
         public bool ShouldSerializeCaptionFont() { return !BarcodeGraphics.DefaultFont().Equals(_captionFont); }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description("CaptionSpace")]
+        [Category("Caption"), BarcodeDescription("CaptionSpace")]
         [DefaultValue(0.3f)]
         public float CaptionSpace
         {
@@ -313,7 +313,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Caption"), _Description("CaptionType")]
+        [Category("Caption"), BarcodeDescription("CaptionType")]
         [DefaultValue(CaptionType.None)]
         public CaptionType CaptionType
         {
@@ -324,7 +324,7 @@ namespace DataReports
 
         #region CodeText
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description("CodeTextAlignment")]
+        [Category("CodeText"), BarcodeDescription("CodeTextAlignment")]
         [DefaultValue(TextAlignment.Center)]
         public TextAlignment CodeTextAlignment
         {
@@ -333,7 +333,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description("CodeTextAsSymbol")]
+        [Category("CodeText"), BarcodeDescription("CodeTextAsSymbol")]
         [DefaultValue(false)]
         public bool CodeTextAsSymbol
         {
@@ -342,7 +342,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description("CodeTextFont")]
+        [Category("CodeText"), BarcodeDescription("CodeTextFont")]
         public Font CodeTextFont
         {
             get { return _codeTextFont; }
@@ -351,7 +351,7 @@ namespace DataReports
         public bool ShouldSerializeCodeTextFont() { return !BarcodeGraphics.DefaultFont().Equals(_codeTextFont); }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description("CodeTextSpace")]
+        [Category("CodeText"), BarcodeDescription("CodeTextSpace")]
         [DefaultValue(0.3f)]
         public float CodeTextSpace
         {
@@ -360,7 +360,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("CodeText"), _Description("CodeTextVisible")]
+        [Category("CodeText"), BarcodeDescription("CodeTextVisible")]
         [DefaultValue(false)]
         public bool CodeTextVisible
         {
@@ -371,11 +371,11 @@ namespace DataReports
 
         #region UPC
         /// <summary>
-        /// mainPageField.SetBarUPCChanged_pm reads an UPCSupplement change under the
+        /// mainPageField.SetBarUPCChanged reads an UPCSupplement change under the
         /// CodeTextAlignment key of the BarUPC change type, so it is announced that way.
         /// </summary>
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description("UPCSupplement")]
+        [Category("UPC"), BarcodeDescription("UPCSupplement")]
         [DefaultValue(UPCSupplement.None)]
         public UPCSupplement UPCSupplement
         {
@@ -384,7 +384,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description("UPCSupplementText")]
+        [Category("UPC"), BarcodeDescription("UPCSupplementText")]
         [DefaultValue("")]
         public string UPCSupplementText
         {
@@ -393,7 +393,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("UPC"), _Description("SupplementLeftPad")]
+        [Category("UPC"), BarcodeDescription("SupplementLeftPad")]
         [DefaultValue(3f)]
         public float SupplementLeftPad
         {
@@ -404,7 +404,7 @@ namespace DataReports
 
         #region Margin
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description("TopMargin")]
+        [Category("Margin"), BarcodeDescription("TopMargin")]
         [DefaultValue(4f)]
         public float TopMargin
         {
@@ -413,7 +413,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description("BottomMargin")]
+        [Category("Margin"), BarcodeDescription("BottomMargin")]
         [DefaultValue(4f)]
         public float BottomMargin
         {
@@ -422,7 +422,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description("LeftMargin")]
+        [Category("Margin"), BarcodeDescription("LeftMargin")]
         [DefaultValue(4f)]
         public float LeftMargin
         {
@@ -431,7 +431,7 @@ namespace DataReports
         }
 
         [XmlSerializeAttribute(XmlSerializationVisibility.Visible)]
-        [Category("Margin"), _Description("RightMargin")]
+        [Category("Margin"), BarcodeDescription("RightMargin")]
         [DefaultValue(4f)]
         public float RightMargin
         {

@@ -1,10 +1,8 @@
 /*
- * Supplies a designer description attribute that turns a property name into readable help text,
- * plus enumerations shared across the engine. _Description is built with a key such as a
+ * Supplies a designer description attribute that turns a property name into readable help text.
+ * BarcodeDescription is built with a key such as a
  * property name. The first time Description is read, it looks the key up in a static table that is
- * filled on first use, then stores the result, so later reads return the stored text. The *Changed
- * enums give each property its own bit so several changes can be combined into one value. The
- * public enums are plain option lists for layout, borders, rotation and totals.
+ * filled on first use, then stores the result, so later reads return the stored text.
  */
 using System;
 using System.ComponentModel;
@@ -19,7 +17,7 @@ using DataReports.Barcodes;
 namespace DataReports.Barcodes
 {
     [AttributeUsage(AttributeTargets.All)]
-    internal class _Description : DescriptionAttribute
+    internal class BarcodeDescription : DescriptionAttribute
     {
         /// <summary>
         /// Set after the first lookup, so each attribute instance consults the table at most once.
@@ -125,7 +123,7 @@ namespace DataReports.Barcodes
         /// The key is stored as the starting description; translating it waits until Description is
         /// first read.
         /// </summary>
-        internal _Description(string description) : base(description)
+        internal BarcodeDescription(string description) : base(description)
         {
             _updated = false;
         }
@@ -144,178 +142,5 @@ namespace DataReports.Barcodes
                 return base.Description;
             }
         }
-    }
-}
-
-namespace DataReports
-{
-    // Barcode related props
-    internal enum BarBaseChanged
-    {
-        None			= 0x00,
-        AutoSize        = 0x01,
-        BarcodeType     = 0x02,
-        Orientation		= 0x04,
-        Unit			= 0x08,
-        DpiX			= 0x10,
-        DpiY			= 0x20,
-    }
-
-    /// <summary>
-    /// Each value is a distinct power of two, so changes can be ORed into one mask; here they run
-    /// from 0x01 to 0x80 and fit in a byte.
-    /// </summary>
-    internal enum BarChanged
-    {
-        None			= 0x00,
-        BarHeight		= 0x01,
-        Code11CheckSumType = 0x02,
-        EnableCheckSum  = 0x04,
-        FNC1Substitute  = 0x08,
-        Module          = 0x10,
-        MSICheckSumType = 0x20,
-        StartStopPair   = 0x40,
-        WideNarrowRatio = 0x80,
-    }
-
-    internal enum BarTextChanged
-    {
-        None			    = 0x00,
-        CodeTextAlignment   = 0x01,
-        CodeTextAsSymbol    = 0x02,
-        CodeTextFont        = 0x04,
-        CodeTextSpace       = 0x08,
-        CodeTextVisible     = 0x10,
-    }
-
-    internal enum BarUPCChanged
-    {
-        None			= 0x00,
-        UPC              = 0x01,
-        UPCText          = 0x02,
-        UPCLeftPad       = 0x04,
-    }
-
-    internal enum BarCapChanged
-    {
-        None			   = 0x00,
-        CaptionAlignment   = 0x01,
-        CaptionFont        = 0x02,
-        CaptionSpace       = 0x04,
-        CaptionType        = 0x08,
-    }
-
-    public enum ColumnLayout
-    {
-        AcrossThenDown	= 0x00,
-        DownThenAcross	= 0x01,
-    }
-
-    /// <summary>
-    /// None is 0, so a default value selects neither mode.
-    /// </summary>
-    public enum ColumnMode
-    {
-        None		  = 0x00,
-        UseColumnCount  = 0x01,
-        UseColumnWidth  = 0x02,
-    }
-
-    /// <summary>
-    /// Unlike the change masks, these are consecutive codes, not bits, and are not meant to be
-    /// combined.
-    /// </summary>
-    public enum BorderLineStyle
-    {
-        None            = 0x00,
-        Solid           = 0x01,
-        Dash            = 0x02,
-        Dot             = 0x03,
-        DashDot         = 0x04,
-        DashDotDot      = 0x05,
-        Double          = 0x06,
-        ThickSolid      = 0x07,
-        ThickDash       = 0x08,
-        ThickDot        = 0x09,
-        ThickDashDot    = 0x0A,
-        ThickDashDotDot = 0x0B,
-        ThickDouble     = 0x0C,
-        ExtraThickSolid = 0x0D,
-    }
-
-    /// <summary>
-    /// Each value times 90 gives the degrees in the member's name.
-    /// </summary>
-    public enum Angle
-    {
-        Angle0          = 0x00,
-        Angle90         = 0x01,
-        Angle180        = 0x02,
-        Angle270        = 0x03,
-    }
-
-    /// <summary>
-    /// Also single-bit values, written in decimal.
-    /// </summary>
-    internal enum CheckChanged
-    {
-        None            = 0,
-		CheckBound      = 1,
-		StringBound     = 2,
-		Text			= 4,
-		CheckAlign		= 8,
-    }
-
-    /// <summary>
-    /// Callback signature that receives the affected index and its item.
-    /// </summary>
-    public delegate void CollectionChange(int index, object value);
-
-    internal enum ColorChanged
-    {
-        None		= 0x00,
-        BackColor   = 0x01,
-        ForeColor   = 0x02,
-    }
-
-	/// <summary>
-	/// Sequential layout keeps the fields in declared order, matching the Win32 CHARSETINFO
-	/// structure for native calls.
-	/// </summary>
-	[StructLayoutAttribute(LayoutKind.Sequential)]
-	public struct CHARSETINFO
-	{
-		public int ciCharset;
-		public int ciACP;
-		public DataReports.tagFONTSIGNATURE fs;
-	}
-
-    /// <summary>
-    /// None is 0 and the rest count up from 1 in declared order, so Sum is 1 and StdDevP is 9.
-    /// </summary>
-    public enum AggregateType
-    {
-        None = 0,
-        Sum,
-        Avg,
-        Count,
-        Min,
-        Max,
-        Var,
-        VarP,
-        StdDev,
-        StdDevP,   
-    }
-
-    /// <summary>
-    /// Bits for which bound changed; Width | Height, 0x0C, marks a resize.
-    /// </summary>
-    internal enum BoundChanged
-    {
-        None    = 0x00,
-        Left    = 0x01,
-        Top     = 0x02,
-        Width   = 0x04,
-        Height  = 0x08,
     }
 }

@@ -203,7 +203,7 @@ namespace DataReports.Barcodes {
 
         [
 		    Category("Bar"),
-            _Description("BarHeight"),
+            BarcodeDescription("BarHeight"),
 		    DefaultValue(typeof(float), "12")
         ]
 		internal virtual float BarHeight {
@@ -217,7 +217,7 @@ namespace DataReports.Barcodes {
 
 		[
             Category("Bar"),
-            _Description("EnableCheckSum"),
+            BarcodeDescription("EnableCheckSum"),
             DefaultValue(true)
 		]
 		internal virtual bool EnableCheckSum {
@@ -231,7 +231,7 @@ namespace DataReports.Barcodes {
 
 		[
             Category("Bar"),
-            _Description("Module"),
+            BarcodeDescription("Module"),
             DefaultValue(typeof(float), "0.3")
 		]
 		internal virtual float Module {
@@ -250,7 +250,7 @@ namespace DataReports.Barcodes {
         #region CodeText
         [
             Category("CodeText"),
-            _Description("CodeTextFont"),
+            BarcodeDescription("CodeTextFont"),
 		    DefaultValue(typeof(Font), "Courier New, 3mm")
         ]
         internal Font CodeTextFont {
@@ -269,7 +269,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("CodeText"),
-            _Description("CodeTextVisible"),
+            BarcodeDescription("CodeTextVisible"),
 		    DefaultValue(false)
         ]
         internal bool CodeTextVisible {
@@ -283,7 +283,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("CodeText"),
-            _Description("CodeTextSpace"),
+            BarcodeDescription("CodeTextSpace"),
             DefaultValue(typeof(float), "0.3")
         ]
         internal float CodeTextSpace {
@@ -297,7 +297,7 @@ namespace DataReports.Barcodes {
 
 		[
             Category("CodeText"),
-            _Description("CodeTextAlignment"),
+            BarcodeDescription("CodeTextAlignment"),
 		    DefaultValue(typeof(TextAlignment), "Center")
         ]
         internal virtual TextAlignment CodeTextAlignment {
@@ -311,7 +311,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("CodeText"),
-            _Description("CodeTextAsSymbol"),
+            BarcodeDescription("CodeTextAsSymbol"),
             DefaultValue(false)
 		]
 		internal virtual bool CodeTextAsSymbol {
@@ -329,7 +329,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description("CaptionText")
+            BarcodeDescription("CaptionText")
         ]
         internal string CaptionText {
             get {
@@ -342,7 +342,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description("CaptionSpace"),
+            BarcodeDescription("CaptionSpace"),
 		    DefaultValue(typeof(float), "0.3")
         ]
         internal float CaptionSpace {
@@ -356,7 +356,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description("CaptionAlignment"),
+            BarcodeDescription("CaptionAlignment"),
 		    DefaultValue(typeof(TextAlignment), "Center")
         ]
         internal TextAlignment CaptionAlignment {
@@ -370,7 +370,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description("CaptionFont"),
+            BarcodeDescription("CaptionFont"),
 		    DefaultValue(typeof(Font), "Courier New, 3mm")
         ]
         internal Font CaptionFont {
@@ -388,7 +388,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Caption"),
-            _Description("CaptionType"),
+            BarcodeDescription("CaptionType"),
 		    DefaultValue(typeof(CaptionType), "None")
         ]
         internal CaptionType CaptionType {
@@ -404,7 +404,7 @@ namespace DataReports.Barcodes {
         #region Margin
         [
             Category("Margin"),
-            _Description("TopMargin"),
+            BarcodeDescription("TopMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float TopMargin {
@@ -418,7 +418,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Margin"),
-            _Description("LeftMargin"),
+            BarcodeDescription("LeftMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float LeftMargin {
@@ -432,7 +432,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Margin"),
-            _Description("BottomMargin"),
+            BarcodeDescription("BottomMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float BottomMargin {
@@ -446,7 +446,7 @@ namespace DataReports.Barcodes {
 
         [
             Category("Margin"),
-            _Description("RightMargin"),
+            BarcodeDescription("RightMargin"),
             DefaultValue(typeof(float), "4")
         ]
         internal float RightMargin {
@@ -464,7 +464,7 @@ namespace DataReports.Barcodes {
 		#region General
 		[
 		Category("General"),
-        _Description("Orientation"),
+        BarcodeDescription("Orientation"),
 		DefaultValue(typeof(Orientation), "Angle0"),
 		]
 		internal Orientation Orientation {
@@ -478,7 +478,7 @@ namespace DataReports.Barcodes {
 
 		[
 		Category("General"),
-        _Description("Unit"),
+        BarcodeDescription("Unit"),
 		DefaultValue(typeof(GraphicsUnit), "Millimeter"),
 		]
 		internal GraphicsUnit Unit {
@@ -492,7 +492,7 @@ namespace DataReports.Barcodes {
 
 		[
 		Category("General"),
-        _Description("ImageQuality"),
+        BarcodeDescription("ImageQuality"),
 		DefaultValue(typeof(ImageQuality), "Default")
 		]
 		internal ImageQuality ImageQuality {
