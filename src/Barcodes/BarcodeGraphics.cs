@@ -48,7 +48,7 @@ namespace DataReports.Barcodes {
 		}
 
 		/// <summary>
-		/// 取得 1 至 upperlimit 所有字母(含數字符號)，排除exclude_pm
+		/// 取得 1 至 upperlimit 所有字母(含數字符號)，排除exclude
 		/// </summary>
 		/// <param name="exclude"></param>
 		/// <param name="upperlimit"></param>
