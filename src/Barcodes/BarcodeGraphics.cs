@@ -514,7 +514,7 @@ namespace DataReports.Barcodes {
 		internal abstract string GetValidCharSet();
 		internal abstract void DrawBarcode(Graphics g, float barWidth);
 		internal abstract float MeasureWidth(bool processData);
-		internal abstract void IntializeData();
+		internal abstract void InitializeData();
 		internal abstract void Reset();
         #endregion //Internal abstract methods
 
@@ -545,7 +545,7 @@ namespace DataReports.Barcodes {
         /// </summary>
         internal float MeasureSymbolWidth(bool processData, Func<Graphics, Brush, int, int, int> drawSymbol) {
             if(processData) {
-                IntializeData();
+                InitializeData();
             }
             return _leftMarginInPixel + drawSymbol(null, null, 0, 0) + _rightMarginInPixel;
         }
@@ -1172,7 +1172,7 @@ namespace DataReports.Barcodes {
 				ConvertToPixel(MeasurementGraphics.DpiX, MeasurementGraphics.DpiY);
 
 				// processData true lets the subclass prepare the data while measuring, which a
-				// plain measure needs because IntializeData is not called on this path.
+				// plain measure needs because InitializeData is not called on this path.
 				width = MeasureWidth(true);
 				height = MeasureHeight(MeasurementGraphics);
 
@@ -1192,7 +1192,7 @@ namespace DataReports.Barcodes {
             barSize = SizeF.Empty;
 
             // Initialize data
-            IntializeData();
+            InitializeData();
 
             // 轉換單位為 Pixel
             ConvertToPixel(g.DpiX, g.DpiY);

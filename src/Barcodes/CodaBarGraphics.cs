@@ -64,7 +64,7 @@ namespace DataReports.Barcodes
         /// codeData becomes start + data + check character + stop, e.g. "A" + "1234" + "6" + "A"
         /// for AT: 16 + 1 + 2 + 3 + 4 + 6 + 16 = 48, a multiple of 16.
         /// </summary>
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             string startStop = chars[16 + (int)startStopPair].ToString();
             codeData = startStop + _codeText;

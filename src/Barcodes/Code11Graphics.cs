@@ -51,7 +51,7 @@ namespace DataReports.Barcodes
             return chars.Substring(0, 11);
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             checkDigits = string.Empty;
             if (EnableCheckSum && checkSum != Code11CheckSum.None)

@@ -144,7 +144,7 @@ namespace DataReports.Barcodes
 			
 			if(processData)
 			{
-				IntializeData();
+				InitializeData();
 			}
 
 			int count = _codeData.Length;
@@ -422,7 +422,7 @@ namespace DataReports.Barcodes
 			return false;
 		}
 
-		internal override void IntializeData()
+		internal override void InitializeData()
 		{
 			char ch;
 			int CodeAContinueCount = 0;

@@ -47,12 +47,12 @@ namespace DataReports.Barcodes
 		internal override float MeasureWidth(bool processData)
 		{
 			if(processData)
-				IntializeData();
+				InitializeData();
 			
 			return base.MeasureWidth(false);
 		}
 
-		internal override void IntializeData()
+		internal override void InitializeData()
 		{
 			this._codeData = EncodeData(this._codeText);
 

@@ -29,7 +29,7 @@ namespace DataReports.Barcodes
         private float wideNarrowRatio = 3f;
 
         /// <summary>
-        /// The characters drawn, "*" + data + check character + "*", set by IntializeData.
+        /// The characters drawn, "*" + data + check character + "*", set by InitializeData.
         /// </summary>
         internal string _codeData;
 
@@ -74,7 +74,7 @@ namespace DataReports.Barcodes
             return Chars.Substring(0, 43);
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             _codeData = _codeText;
             if (EnableCheckSum)

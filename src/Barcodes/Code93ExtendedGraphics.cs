@@ -22,7 +22,7 @@ namespace DataReports.Barcodes
             return charsetAll;
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             StringBuilder sb = new StringBuilder(2 * _codeText.Length);
             for (int i = 0; i < _codeText.Length; i++)

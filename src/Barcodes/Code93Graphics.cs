@@ -64,7 +64,7 @@ namespace DataReports.Barcodes
             return Chars.Substring(0, 43);
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             SetCodeData(_codeText);
         }

@@ -29,14 +29,14 @@ namespace DataReports.Barcodes
         /// Encodes the text with each FNC1Substitute replaced by '\u00FB', the character whose
         /// value in code set B (and so in Code128Graphics) is 102, FNC1; the text is restored after.
         /// </summary>
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             string text = _codeText;
             if (!string.IsNullOrEmpty(fnc1Substitute))
             {
                 _codeText = text.Replace(fnc1Substitute, "\u00FB");
             }
-            base.IntializeData();
+            base.InitializeData();
             _codeText = text;
         }
     }

@@ -161,7 +161,7 @@ namespace DataReports.Barcodes
         /// The left half holds the digits before GetSplitIndex(), after the leading EAN-13 digit
         /// that only picks their sets; the right half the rest and the check digit, in set C.
         /// </summary>
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             checkDigit = GetMod10CheckDigit(_codeText);
             string digits = _codeText + checkDigit;
@@ -289,7 +289,7 @@ namespace DataReports.Barcodes
         {
             if (processData)
             {
-                IntializeData();
+                InitializeData();
             }
             int modules = 0;
             foreach (char c in codeData)

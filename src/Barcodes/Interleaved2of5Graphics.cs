@@ -43,7 +43,7 @@ namespace DataReports.Barcodes
         /// The check digit is computed on the data before the padding 0, which does not change it:
         /// "12345" becomes "12345" + "7", "1234" becomes "0" + "1234" + "8".
         /// </summary>
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             codeData = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
             if (codeData.Length % 2 != 0)

@@ -42,7 +42,7 @@ namespace DataReports.Barcodes
             return charsetDigits;
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             string data = _codeText;
             if (EnableCheckSum && checkSumType != MSICheckSum.None)

@@ -32,7 +32,7 @@ namespace DataReports.Barcodes
             return charsetDigits;
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             codeData = EnableCheckSum ? _codeText + GetMod10CheckDigit(_codeText) : _codeText;
         }

@@ -45,7 +45,7 @@ namespace DataReports.Barcodes
             return charsetDigits;
         }
 
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             int sum = 0;
             for (int i = 0; i < _codeText.Length; i++)
@@ -69,7 +69,7 @@ namespace DataReports.Barcodes
         {
             if (processData)
             {
-                IntializeData();
+                InitializeData();
             }
             int bars = 2 + 5 * (_codeText.Length + 1);
             return _leftMarginInPixel + (2 * bars - 1) * _moduleInPixel + _rightMarginInPixel;

@@ -48,7 +48,7 @@ namespace DataReports.Barcodes
         /// "0123456" stands for 01234500006, check digit 5. The sets are ParityE[check] for number
         /// system 1 and its inverse for 0.
         /// </summary>
-        internal override void IntializeData()
+        internal override void InitializeData()
         {
             string d = _codeText.Substring(1);
             string upca;
