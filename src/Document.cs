@@ -395,7 +395,7 @@ namespace DataReports
             }            
         }
 
-        private void ReportInitilaize()
+        private void ReportInitialize()
         {
             this.Sections = _Report.Sections;
             this.CompileScript();
@@ -416,7 +416,7 @@ namespace DataReports
             this._Pages.Clear();
             // The last run ends with the EOF fetch marked as taken; a new run fetches afresh.
             this._IsFetched = false;
-            this.ReportInitilaize();
+            this.ReportInitialize();
 
             int index = 0;
             foreach (Section s in this.Report.Sections)

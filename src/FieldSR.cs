@@ -27,7 +27,7 @@ namespace DataReports
 		}
 		
 		/// <summary>
-		/// True only after a ReportInitilaize that built new page rows for a changed report.
+		/// True only after a ReportInitialize that built new page rows for a changed report.
 		/// </summary>
 		internal bool SetPageRows
 		{
@@ -81,7 +81,7 @@ namespace DataReports
 		/// Sections, page rows and script are rebuilt only when the sub-report's report changed;
 		/// Start and the data reset run on every call.
 		/// </summary>
-		internal void ReportInitilaize()
+		internal void ReportInitialize()
 		{
 			_setPageRows = false;
 			if (Report == null || Report != SR.Report)
