@@ -27,7 +27,7 @@ namespace DataReports
             float curTop = 0;
 
             FieldSR fieldSR = PSR.FieldSR;
-            fieldSR.ReportInitilaize();
+            fieldSR.ReportInitialize();
 
             if (fieldSR.IsValidDataManager)
             {

@@ -33,7 +33,7 @@ namespace DataReports
         private Angle _stdTxtAngle;
 
         /// <summary>
-        /// Set to -1 by every layout-affecting setter; Intialize then rebuilds the layout and
+        /// Set to -1 by every layout-affecting setter; Initialize then rebuilds the layout and
         /// increments it.
         /// </summary>
         private int _stateId; //If this number change,then the Watermark has been changed.
@@ -361,7 +361,7 @@ namespace DataReports
             if (!Helper.IsNullString(this._text))
             {
 
-                this.Intialize(ref g, pageBound);
+                this.Initialize(ref g, pageBound);
 
                 // Text transparency maps 0..100 to alpha 255..0, for example 25 gives 255 * 75 /
                 // 100 = 191 with integer division; at 0 the colour is used as is, keeping its own
@@ -426,7 +426,7 @@ namespace DataReports
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public void Intialize(ref Graphics g, RectangleF pageBound)
+        public void Initialize(ref Graphics g, RectangleF pageBound)
         {
             // Layout is recomputed only after a setter has reset the state id to -1; otherwise the
             // id is just advanced, so StateId changes on every render.

@@ -102,7 +102,7 @@ namespace DataReports
                     r.Width = r.Width * 96 * scaleDpi;
                     r.Height = r.Height * 96 * scaleDpi;
 
-                    wm.Intialize(ref g, r);
+                    wm.Initialize(ref g, r);
                 }
                 #region Draw Watermark
                 // A non-overlay watermark is written before any section. In a Canvas, later
