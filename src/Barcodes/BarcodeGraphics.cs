@@ -44,7 +44,7 @@ namespace DataReports.Barcodes {
 		/// are not digits give values outside 0 to 9.
 		/// </summary>
 		internal static int CharToInt(char c) {
-			return (int)c - (int)'0';
+			return c - '0';
 		}
 
 		/// <summary>
@@ -610,7 +610,7 @@ namespace DataReports.Barcodes {
             SetAlignment(_codeTextAlignment);
 
             // Rounds up to whole pixels so the text box never comes out smaller than the glyphs.
-            return (SizeF)Size.Ceiling(g.MeasureString(data,
+            return Size.Ceiling(g.MeasureString(data,
                                                          _codeTextFont,
                                                          PointF.Empty,
                                                          sf));
@@ -627,7 +627,7 @@ namespace DataReports.Barcodes {
 		internal SizeF MeasureCaption(Graphics g) {
             SetAlignment(_captionAlignment);
 
-            return (SizeF)Size.Ceiling(g.MeasureString(_captionText,
+            return Size.Ceiling(g.MeasureString(_captionText,
                                                           _captionFont,
                                                           PointF.Empty,
                                                           sf));

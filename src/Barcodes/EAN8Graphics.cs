@@ -82,7 +82,7 @@ namespace DataReports.Barcodes
                 }
             }
             // The width minus both margins, used only to lay out the caption.
-            float contentWidth = (float)barWidth - this._leftMarginInPixel - this._rightMarginInPixel;
+            float contentWidth = barWidth - this._leftMarginInPixel - this._rightMarginInPixel;
             //get the start y
             float y = top + this._barHeightInPixel;
 

@@ -97,7 +97,7 @@ namespace DataReports.Barcodes
                 rect.Size = codeTextSizePixel;
                 rect.X = _leftMarginInPixel;
 
-                rect.Y = (float)(barTop + _barHeightInPixel + _codeTextSpaceInPixel);
+                rect.Y = barTop + _barHeightInPixel + _codeTextSpaceInPixel;
                 DrawCodeText(g, s, rect);
 
                 s = codeText.Substring(1, 5);
