@@ -94,7 +94,7 @@ namespace DataReports
         internal static BarcodeGraphics GetBarcodeGraphics(BarcodeField bc)
         {
             Barcodes.BarCodeType barcodeType = bc.barBaseData.BarcodeType;
-            BarcodeGraphics barCodeControl = null;
+            BarcodeGraphics barcodeGraphics = null;
             BarBaseData barBaseData = bc.barBaseData;
             BarData barData = bc.barData;
             BarCapData barCapData = bc.barCapData;
@@ -105,145 +105,145 @@ namespace DataReports
             {
                 case Barcodes.BarCodeType.Codabar:
                 {
-                    CodaBarGraphics graphics2 = new CodaBarGraphics();
-                    graphics2.StartStopPair = barData.StartStopPair;
-                    graphics2.WideNarrowRatio = barData.WideNarrowRatio;
-                    barCodeControl = graphics2;
+                    CodaBarGraphics codaBar = new CodaBarGraphics();
+                    codaBar.StartStopPair = barData.StartStopPair;
+                    codaBar.WideNarrowRatio = barData.WideNarrowRatio;
+                    barcodeGraphics = codaBar;
                     break;
                 }
                 case Barcodes.BarCodeType.Code11:
                 {
-                    Code11Graphics graphics3 = new Code11Graphics();
-                    graphics3.CheckSum = barData.Code11CheckSumType;
-                    barCodeControl = graphics3;
+                    Code11Graphics code11 = new Code11Graphics();
+                    code11.CheckSum = barData.Code11CheckSumType;
+                    barcodeGraphics = code11;
                     break;
                 }
                 case Barcodes.BarCodeType.Code128:
-                    barCodeControl = new Code128Graphics();
+                    barcodeGraphics = new Code128Graphics();
                     break;
 
                 case Barcodes.BarCodeType.Code39:
                 {
-                    Code39Graphics graphics4 = new Code39Graphics();
-                    graphics4.WideNarrowRatio = barData.WideNarrowRatio;
-                    barCodeControl = graphics4;
+                    Code39Graphics code39 = new Code39Graphics();
+                    code39.WideNarrowRatio = barData.WideNarrowRatio;
+                    barcodeGraphics = code39;
                     break;
                 }
                 case Barcodes.BarCodeType.Code39Extended:
                 {
-                    Code39ExtendedGraphics graphics5 = new Code39ExtendedGraphics();
-                    graphics5.WideNarrowRatio = barData.WideNarrowRatio;
-                    barCodeControl = graphics5;
+                    Code39ExtendedGraphics code39Extended = new Code39ExtendedGraphics();
+                    code39Extended.WideNarrowRatio = barData.WideNarrowRatio;
+                    barcodeGraphics = code39Extended;
                     break;
                 }
                 case Barcodes.BarCodeType.Code93:
-                    barCodeControl = new Code93Graphics();
+                    barcodeGraphics = new Code93Graphics();
                     break;
 
                 case Barcodes.BarCodeType.Code93Extended:
-                    barCodeControl = new Code93ExtendedGraphics();
+                    barcodeGraphics = new Code93ExtendedGraphics();
                     break;
 
                 case Barcodes.BarCodeType.EAN128:
                 {
-                    EAN128Graphics graphics7 = new EAN128Graphics();
-                    graphics7.FNC1Substitute = barData.FNC1Substitute;
-                    barCodeControl = graphics7;
+                    EAN128Graphics ean128 = new EAN128Graphics();
+                    ean128.FNC1Substitute = barData.FNC1Substitute;
+                    barcodeGraphics = ean128;
                     break;
                 }
                 case Barcodes.BarCodeType.EAN13:
                 {
-                    EAN13Graphics graphics8 = new EAN13Graphics();
-                    graphics8.SupplementLeftPad = barUPCData.UPCLeftPad;
-                    graphics8.UPCSupplement = barUPCData.UPC;
-                    graphics8.UPCSupplementText = barUPCData.UPCText;
-                    barCodeControl = graphics8;
+                    EAN13Graphics ean13 = new EAN13Graphics();
+                    ean13.SupplementLeftPad = barUPCData.UPCLeftPad;
+                    ean13.UPCSupplement = barUPCData.UPC;
+                    ean13.UPCSupplementText = barUPCData.UPCText;
+                    barcodeGraphics = ean13;
                     break;
                 }
                 case Barcodes.BarCodeType.EAN8:
                 {
-                    EAN8Graphics graphics9 = new EAN8Graphics();
-                    graphics9.SupplementLeftPad = barUPCData.UPCLeftPad;
-                    graphics9.UPCSupplement = barUPCData.UPC;
-                    graphics9.UPCSupplementText = barUPCData.UPCText;
-                    barCodeControl = graphics9;
+                    EAN8Graphics ean8 = new EAN8Graphics();
+                    ean8.SupplementLeftPad = barUPCData.UPCLeftPad;
+                    ean8.UPCSupplement = barUPCData.UPC;
+                    ean8.UPCSupplementText = barUPCData.UPCText;
+                    barcodeGraphics = ean8;
                     break;
                 }
                 case Barcodes.BarCodeType.Industrial2of5:
                 {
-                    Industrial2of5Graphics graphics10 = new Industrial2of5Graphics();
-                    graphics10.WideNarrowRatio = barData.WideNarrowRatio;
-                    barCodeControl = graphics10;
+                    Industrial2of5Graphics industrial2of5 = new Industrial2of5Graphics();
+                    industrial2of5.WideNarrowRatio = barData.WideNarrowRatio;
+                    barcodeGraphics = industrial2of5;
                     break;
                 }
                 case Barcodes.BarCodeType.Interleaved2of5:
                 {
-                    Interleaved2of5Graphics graphics11 = new Interleaved2of5Graphics();
-                    graphics11.WideNarrowRatio = barData.WideNarrowRatio;
-                    barCodeControl = graphics11;
+                    Interleaved2of5Graphics interleaved2of5 = new Interleaved2of5Graphics();
+                    interleaved2of5.WideNarrowRatio = barData.WideNarrowRatio;
+                    barcodeGraphics = interleaved2of5;
                     break;
                 }
                 case Barcodes.BarCodeType.Matrix2of5:
-                    barCodeControl = new Matrix2of5Graphics();
+                    barcodeGraphics = new Matrix2of5Graphics();
                     break;
 
                 case Barcodes.BarCodeType.MSI:
                 {
-                    MSIGraphics graphics12 = new MSIGraphics();
-                    graphics12.CheckSumType = barData.MSICheckSumType;
-                    barCodeControl = graphics12;
+                    MSIGraphics msi = new MSIGraphics();
+                    msi.CheckSumType = barData.MSICheckSumType;
+                    barcodeGraphics = msi;
                     break;
                 }
                 case Barcodes.BarCodeType.PostNet:
-                    barCodeControl = new PostNetGraphics();
+                    barcodeGraphics = new PostNetGraphics();
                     break;
 
                 case Barcodes.BarCodeType.UPCA:
                 {
-                    UPCAGraphics graphics13 = new UPCAGraphics();
-                    graphics13.SupplementLeftPad = barUPCData.UPCLeftPad;
-                    graphics13.UPCSupplement = barUPCData.UPC;
-                    graphics13.UPCSupplementText = barUPCData.UPCText;
-                    barCodeControl = graphics13;
+                    UPCAGraphics upca = new UPCAGraphics();
+                    upca.SupplementLeftPad = barUPCData.UPCLeftPad;
+                    upca.UPCSupplement = barUPCData.UPC;
+                    upca.UPCSupplementText = barUPCData.UPCText;
+                    barcodeGraphics = upca;
                     break;
                 }
                 case Barcodes.BarCodeType.UPCE:
                 {
-                    UPCEGraphics graphics14 = new UPCEGraphics();
-                    graphics14.SupplementLeftPad = barUPCData.UPCLeftPad;
-                    graphics14.UPCSupplement = barUPCData.UPC;
-                    graphics14.UPCSupplementText = barUPCData.UPCText;
-                    barCodeControl = graphics14;
+                    UPCEGraphics upce = new UPCEGraphics();
+                    upce.SupplementLeftPad = barUPCData.UPCLeftPad;
+                    upce.UPCSupplement = barUPCData.UPC;
+                    upce.UPCSupplementText = barUPCData.UPCText;
+                    barcodeGraphics = upce;
                     break;
                 }
             }
             // The common settings are applied after the type-specific ones; a null renderer skips
             // them.
-            if (barCodeControl != null)
+            if (barcodeGraphics != null)
             {
-                barCodeControl.CodeTextVisible = barTextData.CodeTextVisible;
-                barCodeControl.CodeTextSpace = barTextData.CodeTextSpace;
-                barCodeControl.CodeTextAsSymbol = barTextData.CodeTextAsSymbol;
-                barCodeControl.CodeTextFont = barTextData.CodeTextFont;
-                barCodeControl.CodeTextAlignment = barTextData.CodeTextAlignment;
-                barCodeControl.CaptionText = bc.captionText;
-                barCodeControl.CaptionSpace = barCapData.CaptionSpace;
-                barCodeControl.CaptionAlignment = barCapData.CaptionAlignment;
-                barCodeControl.CaptionType = barCapData.CaptionType;
-                barCodeControl.CaptionFont = barCapData.CaptionFont;
-                barCodeControl.TopMargin = marginData.Top;
-                barCodeControl.BottomMargin = marginData.Bottom;
-                barCodeControl.RightMargin = marginData.Right;
-                barCodeControl.LeftMargin = marginData.Left;
-                barCodeControl.BackColor = bc.colorData.BackColor;
-                barCodeControl.ForeColor = bc.colorData.ForeColor;
-                barCodeControl.Orientation = barBaseData.Orientation;
-                barCodeControl.EnableCheckSum = barData.EnableCheckSum;
-                barCodeControl.BarHeight = barData.BarHeight;
-                barCodeControl.Module = barData.Module;
-                barCodeControl.Unit = barBaseData.Unit;
+                barcodeGraphics.CodeTextVisible = barTextData.CodeTextVisible;
+                barcodeGraphics.CodeTextSpace = barTextData.CodeTextSpace;
+                barcodeGraphics.CodeTextAsSymbol = barTextData.CodeTextAsSymbol;
+                barcodeGraphics.CodeTextFont = barTextData.CodeTextFont;
+                barcodeGraphics.CodeTextAlignment = barTextData.CodeTextAlignment;
+                barcodeGraphics.CaptionText = bc.captionText;
+                barcodeGraphics.CaptionSpace = barCapData.CaptionSpace;
+                barcodeGraphics.CaptionAlignment = barCapData.CaptionAlignment;
+                barcodeGraphics.CaptionType = barCapData.CaptionType;
+                barcodeGraphics.CaptionFont = barCapData.CaptionFont;
+                barcodeGraphics.TopMargin = marginData.Top;
+                barcodeGraphics.BottomMargin = marginData.Bottom;
+                barcodeGraphics.RightMargin = marginData.Right;
+                barcodeGraphics.LeftMargin = marginData.Left;
+                barcodeGraphics.BackColor = bc.colorData.BackColor;
+                barcodeGraphics.ForeColor = bc.colorData.ForeColor;
+                barcodeGraphics.Orientation = barBaseData.Orientation;
+                barcodeGraphics.EnableCheckSum = barData.EnableCheckSum;
+                barcodeGraphics.BarHeight = barData.BarHeight;
+                barcodeGraphics.Module = barData.Module;
+                barcodeGraphics.Unit = barBaseData.Unit;
             }
-            return barCodeControl;
+            return barcodeGraphics;
         }
 
         /// <summary>
@@ -320,9 +320,9 @@ namespace DataReports
                     // Flagged before measuring, so a failed or zero measurement is not tried
                     // again.
                     bcField._measured = true;
-                    SizeF ef = barcodeGraphics.MeasureSize(bcField.codeText, measureGraphics, GraphicsUnit.Inch);
-                    float width = ef.Width;
-                    float height = ef.Height;
+                    SizeF size = barcodeGraphics.MeasureSize(bcField.codeText, measureGraphics, GraphicsUnit.Inch);
+                    float width = size.Width;
+                    float height = size.Height;
                     if ((width != 0f) && (height != 0f))
                     {
                         if ((barcodeGraphics.Orientation == Barcodes.Orientation.Angle0) || (barcodeGraphics.Orientation == Barcodes.Orientation.Angle180))
