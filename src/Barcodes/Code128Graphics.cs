@@ -818,8 +818,7 @@ namespace DataReports.Barcodes
 
 			}
 
-			int[] ps = AddCheckSum(patterns);
-			_codeData = ps;
+			_codeData = AddCheckSum(patterns);
 		}
 
 		private int[] AddCheckSum(ArrayList patterns)
@@ -834,14 +833,14 @@ namespace DataReports.Barcodes
 				ps = new int[patterns.Count + 3];
 				ps[0] = (int)patterns[0];
 				ps[1] = 102;//FNC1
-				checkSum = ((int)ps[0]) + 102;//FNC1
+				checkSum = ps[0] + 102;//FNC1
 				arrayIndex = 2;
 			}
 			else
 			{
 				ps = new int[patterns.Count + 2];
 				ps[0] = (int)patterns[0];
-				checkSum = ((int)ps[0]);
+				checkSum = ps[0];
 				arrayIndex = 1;
 			}
 			for(int i = 1; i < count; i ++)
